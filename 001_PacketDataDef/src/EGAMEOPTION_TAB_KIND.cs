@@ -1,0 +1,12 @@
+/// <summary>
+/// Tab values follow the order listed, from 0 to 5; reordering the members renumbers the tabs.
+/// </summary>
+public enum EGAMEOPTION_TAB_KIND
+{
+	GameOption = 0,		/// 게임 설정
+	GameOption2,		/// 게임 설정2
+	Account,			/// 계정
+	Input,				/// 입력
+	Restore,			/// 보상
+	PaymentLog,			/// 결재기록
+}

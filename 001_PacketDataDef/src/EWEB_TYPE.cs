@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Ordinal order matters: types from URL on are for in-game use only, so new pre-login types must
+/// go before URL.
+/// </summary>
+public enum EWEB_TYPE
+{
+    Start,
+    Notice,
+    //URL 아래 타입은 인게임에서만 보여준다.
+    URL,
+    Patch,
+}

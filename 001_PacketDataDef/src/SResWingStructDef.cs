@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty struct holding no data.
+/// </summary>
+public struct SResWingStructDef
+{
+}
+
+public enum EWING_TAB_KIND
+{
+    Wing,
+    Costume,
+}
+
+public enum EWING_STATE
+{
+	/// <summary>
+	/// OFF is 0, so a wing is hidden by default.
+	/// </summary>
+	EWING_STATE_VISIBLE_OFF,
+	EWING_STATE_VISIBLE_ON
+}
+
+public enum EWING_COSTUME_GETTTYPE
+{
+    EWING_COSTUME_GETTTYPE_BUY,
+    EWING_COSTUME_GETTTYPE_PRODUCT,
+}

@@ -1,0 +1,6 @@
+public enum VertexZ
+{
+        Front = 0,
+        Back = 1,
+        Center = 2
+}

@@ -1,0 +1,789 @@
+using UnityEngine; 
+public enum EGUILDMEMBER_LIST_TYPE {
+   EGUILDMEMBER_LIST_TYPE_ALL,
+   EGUILDMEMBER_LIST_TYPE_ONLINE,
+   EGUILDMEMBER_LIST_TYPE_OFFINE,
+} ; 
+
+/// <summary>
+/// MASTER shares the value 1 with BEGIN, and END equals NORMAL (5), so BEGIN..END is an inclusive
+/// loop over real ranks. NONE (0) lies outside that range.
+/// </summary>
+public enum EGUILDMEMBER_POSITION {
+  EGUILDMEMBER_NONE,
+  EGUILDMEMBER_BEGIN,
+  EGUILDMEMBER_MASTER = EGUILDMEMBER_BEGIN,
+  EGUILDMEMBER_SUBMASTER,
+  EGUILDMEMBER_ELDER,
+  EGUILDMEMBER_KNIGHT,
+  EGUILDMEMBER_NORMAL,
+  EGUILDMEMBER_END = EGUILDMEMBER_NORMAL  
+}
+ 
+/// <summary>
+/// The values start at 1, so 0 matches no reward type.
+/// </summary>
+public enum EGUILD_BOSSREWARDTYPE { 
+ EGUILD_BOSSREWARDTYPE_EXP = 1,
+ EGUILD_BOSSREWARDTYPE_POINT = 2,
+}; 
+
+public enum EGUILD_CELLCLICK_TYPE {
+   ECELLCLICK_TYPE_NONE, 
+   ECELLCLICK_TYPE_EXAMINE, 
+   ECELLCLICK_TYPE_WHSIPER, 
+   EPOPUP_TYPE_CHANGEPOSITION_DEGRADE, 
+   EPOPUP_TYPE_CHANGEPOSITION_KNIGHT,
+   EPOPUP_TYPE_CHANGEPOSITION_ELDER,
+   EPOPUP_TYPE_CHANGEPOSITION_SUBMASTER,
+   ECELLCLICK_TYPE_ENTRUST, 
+   ECELLCLICK_TYPE_DEPORT, 
+   ECELLCLICK_TYPE_PARTY,
+};
+public enum EGUILD_CONTRIBREWARDTYPE { 
+ EGUILD_CONTRIBREWARDTYPE_EXP = 1,
+ EGUILD_CONTRIBREWARDTYPE_POINT = 2,
+}; 
+
+/// <summary>
+/// The values are powers of two, but without [Flags] ToString prints a combination of them as a
+/// number.
+/// </summary>
+public enum EGUILD_CONTRIBTYPE { 
+ EGUILD_CONTRIBTYPE_FREE = 1, 
+ EGUILD_CONTRIBTYPE_SMALL = 2, 
+ EGUILD_CONTRIBTYPE_BIG = 4, 
+ EGUILD_CONTRIBTYPEEX_SMALL = 8, 
+ EGUILD_CONTRIBTYPEEX_BIG = 16, 
+};
+public enum EGUILD_EVENTTYPE { 
+ /// <summary>
+ /// BEGIN and CONTRIB both equal 1. MAX (5) is exclusive.
+ /// </summary>
+ EGUILD_EVENTTYPE_BEGIN = 1,
+ EGUILD_EVENTTYPE_CONTRIB = 1,
+ EGUILD_EVENTTYPE_GUILDBOSS = 2,
+ EGUILD_EVENTTYPE_GUILDWAR = 3,
+ EGUILD_EVENTTYPE_GUILDWARFARE = 4,
+ EGUILD_EVENTTYPE_MAX = 5,
+}; 
+public enum EGUILD_FIND_TYPE { 
+ EFIND_TYPE_RECOMMENED, 
+ EFIND_TYPE_FIND, 
+}; 
+
+public enum EGUILD_HISTORY { 
+EGUILD_HISTORY_CREATEGUILD = 0,
+EGUILD_HISTORY_JOIN = 1,
+EGUILD_HISTORY_QUIT = 2,
+EGUILD_HISTORY_LEVELUP = 3,
+EGUILD_HISTORY_CONTRIB = 4,
+EGUILD_HISTORY_OLDMASTER = 5,
+EGUILD_HISTORY_NEWMASTER = 6,
+EGUILD_HISTORY_CHANGEPOSITION = 7,
+EGUILD_HISTORY_INSERTSKILL = 8,
+EGUILD_HISTORY_GUILDWAR = 9,
+EGUILD_HISTORY_CANCELGUILDWAR = 10,
+EGUILD_HISTORY_RECALLMONSTER = 11,
+EGUILD_HISTORY_KILLMONSTER = 12, 
+EGUILD_HISTORY_SIEGEWAR = 13,
+EGUILD_HISTORY_CANCELSIEGEWAR = 14,   
+};
+public enum EGUILD_JOIN_STATE { 
+ EGUILD_JOIN_STATE_BLOCK = 0, 
+ EGUILD_JOIN_STATE_AUTO = 1,
+ EGUILD_JOIN_STATE_ACCEPT = 2,
+}; 
+public enum EGUILD_RANKWIN_TYPE { 
+ ERANKWIN_TYPE_NONEGUILD_RANK,
+ ERANKWIN_TYPE_GUILD_RANK,
+ ERANKWIN_TYPE_GUILD_FIND,
+}; 
+public enum EGUILD_SEARCHTYPE { 
+ EGUILD_SEARCHTYPE_RANKING,
+ EGUILD_SEARCHTYPE_RANDOM,
+ EGUILD_SEARCHTYPE_KEYWORD,
+}; 
+
+/// <summary>
+/// Members are numbered by position. Inserting a member in the middle shifts every later value,
+/// including any value stored or compared as an int.
+/// </summary>
+public enum EHEROMENUWIN_TYPE {
+	Main,
+	Bag,
+	Skill,
+	Wing,
+	Pet,
+	Trans,
+	Astra,
+	Post,
+	Achieve,
+	Quest,
+	Rank,
+	Event,
+	Option,
+	Store,
+	GuildStore,
+	Enhanced,
+	Craft,
+	Polishing,
+	Decompose,
+	Descent,
+	Reforge,
+    Guild,
+    Dungeon,
+    Arena,
+    Territory,
+    Make,
+    Alchemy,
+	Messenger,
+    CashSHop,
+	CraftCosume,
+	Extract,
+	Warehouse,
+};
+public enum EIABHELPER_ERROR {
+    /// <summary>
+    /// Positive values are billing response codes and negative values are helper-side errors. They
+    /// are compared to returned integers, so keep the numbers unchanged.
+    /// </summary>
+    OK = 0,
+    BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED = 7,
+    IABHELPER_VERIFICATION_FAILED = -1003,
+    IABHELPER_USER_CANCELLED = -1005,
+}
+public enum EICON_SPRITE_ID {
+	None = 0,
+	Exp = 30,
+	Pvp = 28,
+	/// <summary>
+	/// Grade icons 61..64 follow EITEM_GRADE order, NORMAL through LEGEND.
+	/// </summary>
+	Grade_Nomal = 61,
+	Grade_Rare = 62,
+	Grade_Uniq = 63,
+	Grade_Legend = 64,
+	Reforge = 69,
+	Equip = 70,
+	SkillHighlight = 71,
+	Check = 72,
+	Select = 73,
+
+	/// <summary>
+	/// Sub-grade icons 170..174 line up with EITEM_SUB_GRADE D..S (values 1..5), so each icon id is
+	/// 169 + sub grade.
+	/// </summary>
+	SUB_GRADE_D = 170,
+	SUB_GRADE_C = 171,
+	SUB_GRADE_B = 172,
+	SUB_GRADE_A = 173,
+	SUB_GRADE_S = 174,
+
+	BOSS		= 160,
+	SKIRMISH	= 161,
+
+	GUILDWAR	= 162,
+	PVP_TEAM	= 163,
+	SIEGEWAR	= 164,
+	BATTLE		= 165,
+};
+/// <summary>
+/// Members are numbered 0..7 in the order listed, so reordering changes the value each currency
+/// sends.
+/// </summary>
+public enum EIGAWORKS_CURRENCY_TYPE {
+    EIGAWORKS_CURRENCY_TYPE_KRW = 0,   /*!< South Korea(대한민국) */
+    EIGAWORKS_CURRENCY_TYPE_USD,       /*!< United States(미국) */
+    EIGAWORKS_CURRENCY_TYPE_JPY,       /*!< Japan(일본) */
+    EIGAWORKS_CURRENCY_TYPE_EUR,       /*!< Europe(유로) */
+    EIGAWORKS_CURRENCY_TYPE_GBP,       /*!< United Kingdom(영국) */
+    EIGAWORKS_CURRENCY_TYPE_CHY,       /*!< China(중국) */
+    EIGAWORKS_CURRENCY_TYPE_TWD,       /*!< Taiwan(대만) */
+    EIGAWORKS_CURRENCY_TYPE_HKD,        /*!< Hong Kong(홍콩) */
+}; 
+public enum EINDUNRANKING_TYPE {
+ EINDUNRANKING_TYPE_CLAER,
+ EINDUNRANKING_TYPE_BATTLESCORE, 
+};
+/// <summary>
+/// These are single bits meant to be combined, but the enum lacks [Flags], so a combined value
+/// prints as a number.
+/// </summary>
+public enum EINDUN_ATTRIB {
+	EINDUN_ATTRIB_ENTER_PARTY = 1 << 0,
+	EINDUN_ATTRIB_LEV_REWARD = 1 << 1,
+	EINDUN_ATTRIB_NO_REWARD = 1 << 2,
+	EINDUN_ATTRIB_ENTER_DIRECT = 1 << 3,
+	EINDUN_ATTRIB_DONT_ENTER_SOLO = 1 << 4,
+	EINDUN_ATTRIB_RANDOM_REGEN = 1 << 5,
+	EINDUN_ATTRIB_NOTICE = 1 << 6,
+	EINDUN_ATTRIB_RANKING = 1 << 7,
+	EINDUN_ATTRIB_NO_REWARD_MAXLEV = 1 << 8,
+	EINDUN_ATTRIB_DONT_REVIVE = 1 << 9,
+	EINDUN_ATTRIB_UNLIMITED_ENTER = 1 << 10,
+	EINDUN_ATTRIB_DONTENTER_MONSTER = 1 << 11,
+	EINDUN_ATTRIB_DONTENTER_PET = 1 << 12,
+	EINDUN_ATTRIB_DEFERREDPRICE = 1 << 13,
+};
+public enum EINDUN_CLEARTYPE {
+	EINDUN_CLEARTYPE_UNKNOWN,
+	EINDUN_CLEARTYPE_KILLALL,
+	/// <summary>
+	/// Value 2 has no name. A 2 received from data matches no member here.
+	/// </summary>
+	EINDUN_CLEARTYPE_KILLBOSS = 3,
+};
+public enum EINDUN_REWARDATTRIB {
+	EINDUN_REWARDATTRIB_CLEARCOUNT = 1 << 0,
+};
+
+/// <summary>
+/// NONE (0) is the default, and EXP through BOOTY are 1..4.
+/// </summary>
+public enum EINDUN_REWARDTYPE {
+	EINDUN_REWARDTYPE_NONE,
+	EINDUN_REWARDTYPE_EXP,
+	EINDUN_REWARDTYPE_POINT,
+	EINDUN_REWARDTYPE_ITEM,
+	EINDUN_REWARDTYPE_BOOTY,
+};
+public enum EINDUN_SUBTYPE {
+	EINDUN_SUBTYPE_NONE,
+	EINDUN_SUBTYPE_NORMAL_COLLECT = 11,
+	EINDUN_SUBTYPE_PVP_SKIRMISH = 410,
+	/// <summary>
+	/// Implicitly 411.
+	/// </summary>
+	EINDUN_SUBTYPE_PVP_TEAM,
+};
+public enum EINDUN_TYPE {
+	EINDUN_TYPE_NORMAL	= 1,
+	EINDUN_TYPE_ELITE	= 2,
+	EINDUN_TYPE_CHAOS	= 3,
+	EINDUN_TYPE_CHALLENGE = 10,
+	EINDUN_TYPE_WAVE = 20,
+	EINDUN_TYPE_BOSS = 30,
+	EINDUN_TYPE_ARENA = 40,
+	EINDUN_TYPE_PVP = 41,
+	EINDUN_TYPE_GUILDWAR = 42,
+	EINDUN_TYPE_SIEGEWAR = 43,	
+	/// <summary>
+	/// Implicitly 44, following SIEGEWAR.
+	/// </summary>
+	EINDUN_TYPE_BATTLE,
+	EINDUN_TYPE_MISSION = 50,
+	EINDUN_TYPE_GUILD = 60,
+	EINDUN_TYPE_QUEST = 70,
+};
+[System.Flags]
+public enum EINFLUENCE_ATTRIB {
+	INFLUENCE_ATTRIB_SAVE                 = 1 << 0,
+	INFLUENCE_ATTRIB_CLEAR_DEAD           = 1 << 1,
+	INFLUENCE_ATTRIB_CLEAR_DAMAGE         = 1 << 2,
+	INFLUENCE_ATTRIB_OVERLAP              = 1 << 3,
+	INFLUENCE_ATTRIB_SYNC                 = 1 << 4,
+	INFLUENCE_ATTRIB_EFFECT_AUTO_SCALE    = 1 << 5,
+	INFLUENCE_ATTRIB_EFFECT_ASTRA         = 1 << 6,
+	INFLUENCE_ATTRIB_FIELD                = 1 << 7,
+	INFLUENCE_ATTRIB_INFINITE             = 1 << 8,
+};
+[System.Flags]
+public enum EINFLUENCE_DISORDER {
+	/// <summary>
+	/// Bit 3 (value 8) is not assigned.
+	/// </summary>
+	INFLUENCE_DISORDER_RESTRICTMOVE       = 1 << 0,
+	INFLUENCE_DISORDER_RESTRICTSKILL      = 1 << 1,
+	INFLUENCE_DISORDER_RESTRICTITEM       = 1 << 2,
+
+	INFLUENCE_DISORDER_RESTRICTPUSHPULL   = 1 << 4,
+
+	INFLUENCE_DISORDER_RESTRICTMOVESPEED  = 1 << 5,
+	INFLUENCE_DISORDER_RESTRICTATTACKSPEED= 1 << 6,
+};
+public enum EINFLUENCE_TYPE {
+	INFLUENCE_TYPE_UNKNOWN,
+	INFLUENCE_TYPE_HP,
+	INFLUENCE_TYPE_MP,
+	INFLUENCE_TYPE_HPRATE,
+	INFLUENCE_TYPE_MPRATE,
+	INFLUENCE_TYPE_HIT,
+	INFLUENCE_TYPE_DODGE,
+	INFLUENCE_TYPE_CRITICAL,
+	INFLUENCE_TYPE_CRITICALBLOCK,
+	INFLUENCE_TYPE_PHYATT,
+	INFLUENCE_TYPE_MAGATT,
+	INFLUENCE_TYPE_PHYDEF,
+	INFLUENCE_TYPE_MAGDEF,
+	INFLUENCE_TYPE_MAXHP,
+	INFLUENCE_TYPE_MAXMP,
+	INFLUENCE_TYPE_MOVESPEED,
+	INFLUENCE_TYPE_ATTACKSPEED,
+	INFLUENCE_TYPE_REFLECTDAMAGE,
+	INFLUENCE_TYPE_BLOCKDAMAGE,
+	INFLUENCE_TYPE_ABSORBHP,
+	INFLUENCE_TYPE_ABSORBMP,			
+	INFLUENCE_TYPE_PENETRATERATE,
+	INFLUENCE_TYPE_NEGLECTRATE,
+	INFLUENCE_TYPE_PUSHPULL,
+	INFLUENCE_TYPE_DASH,
+	INFLUENCE_TYPE_IMMUNEDISORDER,
+	INFLUENCE_TYPE_IMMORTAL,
+	INFLUENCE_TYPE_SIZE,
+
+	INFLUENCE_TYPE_AGGRO,
+
+	INFLUENCE_TYPE_SKILL,
+	INFLUENCE_TYPE_SKILLCOOLTIME,
+
+	INFLUENCE_TYPE_CRITICALATTACK,
+	INFLUENCE_TYPE_PHYATTBLOCK,
+	INFLUENCE_TYPE_MAGATTBLOCK,
+	INFLUENCE_TYPE_OBJECTDAMAGE,
+	INFLUENCE_TYPE_OBJECTDAMAGEBLOCK,
+	INFLUENCE_TYPE_BLOCKDISORDER,
+	INFLUENCE_TYPE_HPATTACK,
+	INFLUENCE_TYPE_MPATTACK,
+	INFLUENCE_TYPE_TRUEDAMAGE,
+
+	/// <summary>
+	/// Extended types start at 100, so the base list can grow up to 99 without clashing.
+	/// </summary>
+	INFLUENCE_TYPEEX_INCREASEEXP = 100,
+	INFLUENCE_TYPEEX_INCREASEDROP,
+	INFLUENCE_TYPEEX_ITEMABILITY,
+	INFLUENCE_TYPEEX_RECALLMONSTER,
+	INFLUENCE_TYPEEX_TRANSFORMTIME,
+	INFLUENCE_TYPEEX_MAXDAMAGE,
+};
+public enum EINFLUENCE_UI_UPDATE {
+	NO_UDATE = 0,
+	HERO_STATE_WIN = 1,
+};
+/// <summary>
+/// Numbered by position, as with EHEROMENUWIN_TYPE. Append new modes at the end.
+/// </summary>
+public enum EINVENTORY_MODE {
+	None,
+	Use,
+	Buy,
+	Sell,
+	Enhanced,
+	Reforge,
+	Craft,
+	Polishing,
+	Decompose,
+	Alchemy,
+	Descent,
+	CraftCostume,
+	Extract,
+	Warehouse,
+};
+public enum EINVENTORY_SORT {
+    None,
+    ItemTypeOrder,
+    ItemTypeSelect,
+};
+public enum EINVENTORY_TAB {
+    ETAB_0,
+    ETAB_1,
+    ETAB_2,
+    ETAB_3,
+    ETAB_4,
+    ETAB_5,
+    ETAB_6,
+    ETAB_7,
+    /// <summary>
+    /// Resolves to 8, the tab count.
+    /// </summary>
+    MAX
+}
+public enum EITEMABILITY_TYPE {
+	/// <summary>
+	/// BEGIN and MAXHP are both 0. END resolves to 36, the number of ability types, so it can size
+	/// arrays indexed by this enum. Add new types just above END.
+	/// </summary>
+	ITEMABILITY_TYPE_BEGIN,
+	ITEMABILITY_TYPE_MAXHP = 0,
+	ITEMABILITY_TYPE_MAXHPRATE,
+	ITEMABILITY_TYPE_MAXMP,
+	ITEMABILITY_TYPE_MAXMPRATE,
+	ITEMABILITY_TYPE_PHYATT,
+	ITEMABILITY_TYPE_PHYATTRATE,
+	ITEMABILITY_TYPE_PHYDEF,
+	ITEMABILITY_TYPE_PHYDEFRATE,
+	ITEMABILITY_TYPE_MAGATT,
+	ITEMABILITY_TYPE_MAGATTRATE,
+	ITEMABILITY_TYPE_MAGDEF,
+	ITEMABILITY_TYPE_MAGDEFRATE,
+	ITEMABILITY_TYPE_HIT,
+	ITEMABILITY_TYPE_DODGE,
+	ITEMABILITY_TYPE_CRITICAL,
+	ITEMABILITY_TYPE_CRITICALATTACK,
+	ITEMABILITY_TYPE_CRITICALBLOCK,
+	ITEMABILITY_TYPE_MOVESPEED,
+	ITEMABILITY_TYPE_ATTACKSPEED,
+	ITEMABILITY_TYPE_ABSORBHP,
+	ITEMABILITY_TYPE_ABSORBMP,
+	ITEMABILITY_TYPE_PENETRATERATE,
+	ITEMABILITY_TYPE_NEGLECTRATE,
+	ITEMABILITY_TYPE_ATTACK,
+	ITEMABILITY_TYPE_ATTACKRATE,
+	ITEMABILITY_TYPE_DEFENSE,
+	ITEMABILITY_TYPE_DEFENSERATE,
+	ITEMABILITY_TYPE_PHYATTBLOCK,
+	ITEMABILITY_TYPE_MAGATTBLOCK,
+	ITEMABILITY_TYPE_SKILLCOOLTIME,
+	ITEMABILITY_TYPE_OBJECTDAMAGE,
+	ITEMABILITY_TYPE_OBJECTDAMAGEBLOCK,
+	ITEMABILITY_TYPE_BLOCKDISORDER, 
+	ITEMABILITY_TYPE_HPATTACK,
+	ITEMABILITY_TYPE_MPATTACK,
+	ITEMABILITY_TYPE_TRUEDAMAGE,
+	ITEMABILITY_TYPE_END
+};
+/// <summary>
+/// Numbered by position. NONE is 0.
+/// </summary>
+public enum EITEMWORKSHOP_TAB {
+	NONE,
+	ENHANCED,
+	CRAFT,
+	POLISHING,
+	DECOMPOSE,
+	DESCENT,
+	REFORGE,
+	CRAFTCOSTUME,
+	EXTRACT,
+};
+[System.Flags]
+public enum EITEM_ATTRIB {
+	ITEM_ATTRIB_NONE				= 0x00000000,
+	ITEM_ATTRIB_NOEQUIP				= 1 << 0,
+	ITEM_ATTRIB_EQUIPONTAKE			= 1 << 1,
+	ITEM_ATTRIB_EXTRACTING			= 1 << 2,
+	ITEM_ATTRIB_DURABILITYREMOVE	= 1 << 3,
+	ITEM_ATTRIB_NOACCRATIO			= 1 << 4,
+	ITEM_ATTRIB_ITEMLIMIT_CLASS		= 1 << 5,
+	ITEM_ATTRIB_USENOTICE			= 1 << 6,
+	ITEM_ATTRIB_IMMEDIATELY_OPEN	= 1 << 7,
+	ITEM_ATTRIB_POLISHING_ABILITYPOS= 1 << 8,
+	ITEM_ATTRIB_POLISHING_ABILITYMAX= 1 << 9,
+	/// <summary>
+	/// Bits 10 and 11 are not assigned.
+	/// </summary>
+	ITEM_ATTRIB_GUIDEITEM			= 1 << 12,
+	ITEM_ATTRIB_QUESTITEM			= 1 << 13,
+};
+public enum EITEM_ENHANCE_MATERIALTYPE {
+	ITEM,
+	POINT,
+	BOOTY,
+};
+public enum EITEM_EQUIP {
+	ITEM_EQUIP_MIN = 0,
+	ITEM_EQUIP_BEGIN = 0,
+	ITEM_EQUIP_HEAD = 0,																// 투구	: Hair					이동 장착 장비용
+	ITEM_EQUIP_BODY,																	// 갑옷	: Chest					이동 장착 장비용
+	ITEM_EQUIP_RWEAPON,																	// 무기	: RightWeapon			이동 장착 장비용
+	ITEM_EQUIP_LWEAPON,																	// 무기 : LeftWeapon			
+	ITEM_EQUIP_HAND, 																	// 장갑	: Hand					이동 장착 장비용    
+	ITEM_EQUIP_FOOT,																	// 신	: Feet					이동 장착 장비용
+	ITEM_EQUIP_WAIST,																	//		: Wasit
+	ITEM_EQUIP_SHOULDER,																//		: shoulder
+	ITEM_EQUIP_RING,																	// 악세사리 : ring					이동 장착 장비용
+	ITEM_EQUIP_EARRING,																	// 악세사리 : earring				이동 장착 장비용
+	ITEM_EQUIP_NECKLACE,																// 악세사리 : necklace				이동 장착 장비용		
+	ITEM_EQUIP_BRACELET,																// 악세사리 : bracelet				이동 장착 장비용
+	ITEM_EQUIP_CHARM,																	// :charm			
+	ITEM_EQUIP_TAN,																		// : tan
+	/// <summary>
+	/// Resolves to 14. Costume slots start at 16, so 14 and 15 belong to no slot.
+	/// </summary>
+	ITEM_EQUIP_END,
+	/// <summary>
+	/// Costume slots mirror the order of HEAD..FOOT with an offset of 16. For example, COSTUME_BODY
+	/// is 17 and BODY is 1.
+	/// </summary>
+	ITEM_EQUIP_COSTUME_BEGIN = 16,
+	ITEM_EQUIP_COSTUME_HEAD = 16,														// 투구	: Hair					이동 장착 장비용
+	ITEM_EQUIP_COSTUME_BODY,														// 갑옷	: Chest					이동 장착 장비용
+	ITEM_EQUIP_COSTUME_RWEAPON,														// 무기	: RightWeapon			이동 장착 장비용
+	ITEM_EQUIP_COSTUME_LWEAPON,														// 무기 : LeftWeapon			
+	ITEM_EQUIP_COSTUME_HAND, 														// 장갑	: Hand					이동 장착 장비용    
+	ITEM_EQUIP_COSTUME_FOOT,														// 신	: Feet					이동 장착 장비용                                 
+	/// <summary>
+	/// Resolves to 22, one past COSTUME_FOOT.
+	/// </summary>
+	ITEM_EQUIP_COSTUME_END,
+
+
+
+	ITEM_TICKET_PET = 30,
+	ITEM_TICKET_VIP = 31,
+	/// <summary>
+	/// Follows ITEM_TICKET_VIP (31) and so equals 32, the first inventory position. Members after
+	/// this one carry explicit values and do not continue the count.
+	/// </summary>
+	ITEM_EQUIP_MAX,
+	/// <summary>
+	/// HEAD through FOOT are 0..5, so this is the count of those six slots.
+	/// </summary>
+	ITEM_EQUIP_RESOURCE_MAX = 6,
+	/// <summary>
+	/// Weapon slot range: RWEAPON is 2 and LWEAPON is 3, so MAX 4 is exclusive.
+	/// </summary>
+	ITEM_EQUIP_WEAPON_MIN = 2,
+	ITEM_EQUIP_WEAPON_MAX = 4,
+	/// <summary>
+	/// Same pattern for costumes: COSTUME_RWEAPON 18 and COSTUME_LWEAPON 19, with 20 exclusive.
+	/// </summary>
+	ITEM_EQUIP_COSTUME_WEAPON_MIN = 18,
+	ITEM_EQUIP_COSTUME_WEAPON_MAX = 20,
+
+};
+public enum EITEM_GACHA_GROUP {
+	EITEM_GACHA_GROUP_NONE,
+	EITEM_GACHA_GROUP_PET
+};
+public enum EITEM_GLOBALS {
+	/// <summary>
+	/// Both stores have 150 slots. EITEM_INVEN derives its ranges from ITEM_INVEN_POS_COUNT.
+	/// </summary>
+	ITEM_INVEN_POS_COUNT = 150,	
+	ITEM_WAREHOUSE_MAX_COUNT = 150,		
+};
+public enum EITEM_GRADE {
+	ITEM_GRADE_NORMAL,
+	ITEM_GRADE_RARE,
+	ITEM_GRADE_UNIQUE,
+	ITEM_GRADE_LEGEND,
+	/// <summary>
+	/// Set well outside the contiguous 0..3 range, so it never falls into a loop over the real
+	/// grades.
+	/// </summary>
+	ITEM_GRADE_UNKNOWN = 1000,
+};
+public enum EITEM_INVEN {
+	ITEM_INVEN_POS_MIN		= 32,
+	/// <summary>
+	/// Inventory slots run from 32 up to but not including 182 (32 + 150). Values below 32 are left
+	/// for the equipment ids in EITEM_EQUIP, whose ITEM_EQUIP_MAX is 32. Changing
+	/// ITEM_INVEN_POS_COUNT moves every member derived from it.
+	/// </summary>
+	ITEM_INVEN_POS_MAX		= 32 + (int)EITEM_GLOBALS.ITEM_INVEN_POS_COUNT,
+	ITEM_INVEN_SIZE			= 32 + (int)EITEM_GLOBALS.ITEM_INVEN_POS_COUNT,
+	/// <summary>
+	/// Pet slots start where the main inventory ends, so 182 is both the end of one range and the
+	/// start of the other. The pet range is 182 to 246, which is 64 slots and matches
+	/// PETITEM_INVEN_SIZE.
+	/// </summary>
+	PETITEM_INVEN_POS_MIN	= 32 + (int)EITEM_GLOBALS.ITEM_INVEN_POS_COUNT,
+	PETITEM_INVEN_POS_MAX	= 32 + (int)EITEM_GLOBALS.ITEM_INVEN_POS_COUNT + 64,
+	PETITEM_INVEN_SIZE		= 64,
+	ITEM_BEGIN				= 0,
+	/// <summary>
+	/// 246 is one past the last pet slot. All bag positions lie in [ITEM_BEGIN, ITEM_END).
+	/// </summary>
+	ITEM_END	  	        = 32 + (int)EITEM_GLOBALS.ITEM_INVEN_POS_COUNT + 64,
+	ITEM_EXTRA_INVEN_SIZE	= 64,
+	/// <summary>
+	/// Warehouse positions are offset to 10000, far above ITEM_END, so a position value alone shows
+	/// which store it belongs to.
+	/// </summary>
+	ITEM_POS_WAREHOUSE     	= 10000,	
+};
+public enum EITEM_LOG_STATE { 
+  /// <summary>
+  /// Numbering starts at 1, and 0 has no state. CHEAT and UNKNOWN sit apart at 100 and 101.
+  /// </summary>
+  ESTATE_INSERT = 1,
+  ESTATE_BUY,
+  ESTATE_SELL,
+  ESTATE_PICK,
+  ESTATE_REMOVE ,
+  ESTATE_USE, 
+  ESTATE_ENHANCE , 
+  ESTATE_REFORGE , 
+  ESTATE_CRAFT ,
+  ESTATE_POLISHING ,
+  ESTATE_MAKING,
+  ESTATE_DECOMPOSE ,
+  ESTATE_ALCHEMY ,
+  ESTATE_QUEST ,
+  ESTATE_ACHIEVE ,
+  ESTATE_POST ,
+  ESTATE_BOX,
+  ESTATE_TRANSFORM,
+  ESTATE_INDUNREWARD,
+  ESTATE_WING,
+  ESTATE_TERRITORY, 
+  ESTATE_DESCENT, 
+  ESTATE_CASHSHOP, 
+  ESTATE_WIRHDRAW, 
+  ESTATE_EXTRACTING,
+  ESTATE_WAREHOUSE,	
+  ESTATE_BOOTY,	
+  ESTATE_EVENT,	
+  ESTATE_SOCIALREWARD,
+  ESTATE_GACHA,
+  ESTATE_CHEAT = 100,
+  ESTATE_UNKNOWN = 101,
+};
+public enum EITEM_REFORGE_ATTRIB {
+	EITEM_REFORGE_ATTRIB_LIMITLEV = 1 << 0,
+};
+public enum EITEM_REFORGE_TYPE {
+	EITEM_REFORGE_TYPE_ABILITY,
+	EITEM_REFORGE_TYPE_POLISHINGABILITY	
+};
+public enum EITEM_SPAN_TYPE {
+	ITEMSPAN_TYPE_NONE,				
+	ITEMSPAN_TYPE_TIME,				
+	ITEMSPAN_TYPE_UNLIMIT,		
+};
+public enum EITEM_SUBTYPE { 
+	/// <summary>
+	/// Each category takes its own block of hundreds. The *_BEGIN member equals the first entry and
+	/// *_END is exclusive, so a range check is BEGIN &lt;= v &lt; END.
+	/// </summary>
+	ITEM_SUBTYPE_UNKNOWN = 0, 
+	ITEM_SUBTYPE_WEAPON_BEGIN		= 100,
+	ITEM_SUBTYPE_WEAPON_SWORD		= 100,
+	ITEM_SUBTYPE_WEAPON_STAFF		= 101,
+	ITEM_SUBTYPE_WEAPON_GUN			= 102,
+	ITEM_SUBTYPE_WEAPON_END			= 103,
+	ITEM_SUBTYPE_ARMOR_BEGIN		= 200,
+	ITEM_SUBTYPE_ARMOR_HELM			= 200,
+	ITEM_SUBTYPE_ARMOR_ARMOR		= 201,
+	ITEM_SUBTYPE_ARMOR_GLOVE		= 202,
+	ITEM_SUBTYPE_ARMOR_BOOTS		= 203,
+	ITEM_SUBTYPE_ARMOR_BELT		    = 204,
+	ITEM_SUBTYPE_ARMOR_SPAULDER	    = 205,
+	ITEM_SUBTYPE_ARMOR_END			= 206,
+	ITEM_SUBTYPE_ACCESSORY_BEGIN	= 300,
+	ITEM_SUBTYPE_ACCESSORY_RING		= 300,
+	ITEM_SUBTYPE_ACCESSORY_EARRING	= 301,
+	ITEM_SUBTYPE_ACCESSORY_NECKLACE	= 302,
+	ITEM_SUBTYPE_ACCESSORY_BRACELET	= 303,
+	ITEM_SUBTYPE_ACCESSORY_CHARM	= 304,
+	ITEM_SUBTYPE_ACCESSORY_TAN		= 305,
+	ITEM_SUBTYPE_ACCESSORY_END		= 306,
+	ITEM_SUBTYPE_POTION_BEGIN		= 400,
+	ITEM_SUBTYPE_POTION_RECOVERY	= 400,
+	ITEM_SUBTYPE_POTION_BUFF		= 401,
+	ITEM_SUBTYPE_POTION_EXP			= 402,
+	ITEM_SUBTYPE_POTION_REVIVE		= 403,
+	ITEM_SUBTYPE_POTION_FILLPOINT	= 404,
+	ITEM_SUBTYPE_POTION_TRANSFORM	= 405,
+	ITEM_SUBTYPE_POTION_RECALLMONSTER=406,
+	ITEM_SUBTYPE_POTION_END			= 407,
+	ITEM_SUBTYPE_BOX_BEGIN			= 500,
+	ITEM_SUBTYPE_BOX_GIFT			= 500,
+	ITEM_SUBTYPE_BOX_JEWEL			= 501,
+	ITEM_SUBTYPE_BOX_SCROLL			= 502,
+	ITEM_SUBTYPE_BOX_PET			= 503,
+	ITEM_SUBTYPE_BOX_END			= 504,
+	ITEM_SUBTYPE_JEWEL_BEGIN		= 600,
+	ITEM_SUBTYPE_JEWEL_ENHANCE		= 600,
+	ITEM_SUBTYPE_JEWEL_CRAFT		= 601,
+	ITEM_SUBTYPE_JEWEL_REFORGE		= 602,
+	ITEM_SUBTYPE_JEWEL_POLISHING	= 603,
+	ITEM_SUBTYPE_JEWEL_ENHANCEAID	= 604,
+	ITEM_SUBTYPE_JEWEL_DESCENT		= 605,
+	ITEM_SUBTYPE_JEWEL_SCROLL		= 606,
+	ITEM_SUBTYPE_JEWEL_END			= 607,
+	ITEM_SUBTYPE_COSTUME_BEGIN		= 700,
+	ITEM_SUBTYPE_COSTUME_SWORD		= 700,
+	ITEM_SUBTYPE_COSTUME_STAFF		= 701,
+	ITEM_SUBTYPE_COSTUME_GUN		= 702,
+	ITEM_SUBTYPE_COSTUME_HELM		= 703,
+	ITEM_SUBTYPE_COSTUME_ARMOR		= 704,
+	ITEM_SUBTYPE_COSTUME_GLOVE		= 705,
+	ITEM_SUBTYPE_COSTUME_BOOTS		= 706,
+	ITEM_SUBTYPE_COSTUME_WING		= 707,
+	ITEM_SUBTYPE_COSTUME_END		= 708,
+	ITEM_SUBTYPE_MATERIAL_BEGIN		= 800,
+	ITEM_SUBTYPE_MATERIAL_WING		= 800,
+	ITEM_SUBTYPE_MATERIAL_GENERAL	= 801,
+	ITEM_SUBTYPE_MATERIAL_END		= 802,
+	ITEM_SUBTYPE_COIN_BEGIN			= 900,
+	ITEM_SUBTYPE_COIN_ANCIENT		= 900,
+	ITEM_SUBTYPE_COIN_END			= 901,
+	ITEM_SUBTYPE_TICKET_BEGIN		= 1000,
+	ITEM_SUBTYPE_TICKET_VIP			= 1000,
+	ITEM_SUBTYPE_TICKET_CHANGENAME	= 1001,
+	ITEM_SUBTYPE_TICKET_CHANGERACE	= 1002,
+	ITEM_SUBTYPE_TICKET_CHANGECOUNTRY=1003,
+	ITEM_SUBTYPE_TICKET_INITINDUN	= 1004,
+	ITEM_SUBTYPE_TICKET_END			= 1005,
+	ITEM_SUBTYPE_PET_BEGIN = 1100,
+	ITEM_SUBTYPE_PET = 1100,
+	ITEM_SUBTYPE_PET_END = 1101,
+	ITEM_SUBTYPE_QUEST_BEGIN		= 10000,
+	ITEM_SUBTYPE_QUEST_NONE			= 10000,
+	ITEM_SUBTYPE_QUEST_END			= 10001
+};
+[System.Flags]
+public enum EITEM_SUBTYPE_WEAPON_BITS {
+	ITEM_SUBTYPE_WEAPON_SWORD_BITS = 1 << 0,
+	ITEM_SUBTYPE_WEAPON_STAFF_BITS = 1 << 1,
+	ITEM_SUBTYPE_WEAPON_GUN_BITS = 1 << 2,
+	ITEM_SUBTYPE_WEAPON_BITS = 1 << 3
+};
+public enum EITEM_SUB_GRADE
+{
+	EITEM_SUB_GRADE_NONE,
+	EITEM_SUB_GRADE_D,
+	EITEM_SUB_GRADE_C,
+	EITEM_SUB_GRADE_B,
+	EITEM_SUB_GRADE_A,
+	EITEM_SUB_GRADE_S,
+	/// <summary>
+	/// Resolves to 6, one past S. NONE is 0.
+	/// </summary>
+	EITEM_SUB_GRADE_MAX
+};
+public enum EITEM_TOOL_TIP_TYPE {
+    NONE,
+    USE,
+    EQUIP,
+    SELL,
+    VIEW,
+    CRAFT_ATTACH,
+    CRAFT_DETACH,
+    COSTUMECRAFT_ATTACH,
+    COSTUMECRAFT_DETACH,
+    DESCENT,
+    WAREHOUSE_ATTACH,
+    WAREHOUSE_DETACH,
+	REFORGE
+};
+public enum EITEM_TYPE {
+	ITEM_TYPE_UNKNOWN		= 0,
+	ITEM_TYPE_WEAPON		= 10,
+	ITEM_TYPE_ARMOR			= 11,
+	ITEM_TYPE_ACCESSORY		= 12,
+	ITEM_TYPE_COSTUME		= 13,
+	ITEM_TYPE_POTION		= 20,
+	ITEM_TYPE_BOX			= 21,
+	ITEM_TYPE_JEWEL			= 22,
+	ITEM_TYPE_MATERIAL		= 30,
+	ITEM_TYPE_COIN			= 31,
+	ITEM_TYPE_TICKET		= 32,
+	ITEM_TYPE_PET			= 40,
+	ITEM_TYPE_QUEST			= 1000,
+};
+public enum ELANGUAGE_TYPE
+{
+  /// <summary>
+  /// none is 0, so a default-initialised field reads as no language.
+  /// </summary>
+  none,
+  kor,
+  eng,
+  deu,
+  fra,
+  jpn,
+};
