@@ -1,5 +1,4 @@
 using System;
-using PELRITRO;
 
 /// <summary>
 /// SRAV holds five lookups, g1 to g5, that share one shape and differ only in the encoded strings

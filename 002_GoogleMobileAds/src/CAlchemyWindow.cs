@@ -1,4 +1,3 @@
-using ProtocolBuffer;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -592,7 +591,7 @@ public class CAlchemyWindow : CWindow
         else if (ResultDef.Value.Amount > Alchemy.Value.Amount)
         {
             ushort Pos;
-            if (!Global.ItemMgr.EmptySlot_Inven((PROTOCOL.GITEM_ID)ResultDef.Value.Id, (uint)Alchemy.Value.Amount, out Pos))
+            if (!Global.ItemMgr.EmptySlot_Inven((ushort)ResultDef.Value.Id, (uint)Alchemy.Value.Amount, out Pos))
             {
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(System.Math.Abs((short)-1603)));
                 return false;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using PROTOCOL;
 using PacketDataDef;
-using ProtocolBuffer;
 using System.Collections.Generic;
 using System.Text;
 

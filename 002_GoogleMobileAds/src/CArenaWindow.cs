@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using ZNet.Data;
 using System.Text;
 
 #pragma warning disable 108, 114

@@ -6,7 +6,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ZNet.Data;
 
 /// <summary>
 /// Stacks skill pop-ups: each new one pushes the earlier ones along, and each removes itself when

@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Security.Policy;
 using UnityEngine;
-using PacketStructL;
 
 /// <summary>
 /// Tooltip for one booty entry: portrait, experience bar, level, the NPC it helps, a skill preview

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Google.Protobuf.Protocol;
 using Navigation;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Photon;
 using Navigation;
 using System.Text;
 

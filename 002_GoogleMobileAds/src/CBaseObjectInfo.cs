@@ -1,5 +1,4 @@
 using UnityEngine;
-using KEPlugin.KECommon;
 
 /// <summary>
 /// 객체 정보 셋

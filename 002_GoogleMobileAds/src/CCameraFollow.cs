@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
-using GameDB;
 
 /// <summary>
 /// Runs in edit mode too, so Awake and LateUpdate also place the camera in the editor.
@@ -378,7 +377,7 @@ public class CCameraFollow : MonoBehaviour
 	
 	private void SetFog()
 	{
-		SFieldDEF? FieldDef = GameDB.IGlobal.DataMgr.GetFieldDef(Global.SceneMgr.CurrentFieldID);
+		SFieldDEF? FieldDef = IGlobal.DataMgr.GetFieldDef(Global.SceneMgr.CurrentFieldID);
 		if(FieldDef.HasValue)
 		{
 			// Fog modes: 0 leaves fog unchanged. 1 and 4 apply the view defaults. 2 turns fog on
@@ -417,7 +416,7 @@ public class CCameraFollow : MonoBehaviour
 	/// </summary>
 	private void SetEndZoomExceptionCameraAndFog()
 	{
-		SFieldDEF? FieldDef = GameDB.IGlobal.DataMgr.GetFieldDef(Global.SceneMgr.CurrentFieldID);
+		SFieldDEF? FieldDef = IGlobal.DataMgr.GetFieldDef(Global.SceneMgr.CurrentFieldID);
 		if(FieldDef != null)
 		{
 			SFieldDEF Value = FieldDef.Value;

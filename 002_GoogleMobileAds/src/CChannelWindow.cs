@@ -1,5 +1,4 @@
 using UnityEngine;
-using PelraFen.Network.Protocol;
 using PacketDataDef;
 
 /// <summary>

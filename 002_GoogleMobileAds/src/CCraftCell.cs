@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using GAME_MSG;
 
 /// <summary>
 /// Scroll-list cell for a piece of equipment: shows the item and one icon per option slot, marks

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Network;
-using GAME_MSG;
-using DATA;
 
 /// <summary>
 /// Costume variant of the craft cell: slots are locked until paid for, and clicking a locked slot

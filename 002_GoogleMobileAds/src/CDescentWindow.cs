@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CSV_Table;
 
 #region Enchant
 

@@ -1,8 +1,3 @@
-using ClientCommon;
-using ClientCommon.Define;
-using DataCommon;
-using ProtoUserPacket;
-using Shared;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

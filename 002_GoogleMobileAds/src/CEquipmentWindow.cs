@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Shared;
-using DataCommon;
-using ClientCommon.Define;
-using ClientCommon;
-using ProtoUserPacket;
 
 /// <summary>
 /// Shows the hero's worn gear or costume slots on one set of icons, and sends costume and helmet

@@ -1,4 +1,3 @@
-using PacketStructL;
 
 /// <summary>
 /// Message cell data for an item box. Index always reads 0.

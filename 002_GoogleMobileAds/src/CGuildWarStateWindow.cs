@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using IG;
 
 /// <summary>
 /// Slide-out scoreboard for a guild battle: row 0 always shows the hero's guild, row 1 the opposing

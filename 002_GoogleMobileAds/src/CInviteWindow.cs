@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using IG;
 
 /// <summary>
 /// Picker that lists community players in m_CommunityGrid and collects chosen ones in m_InviteGrid,

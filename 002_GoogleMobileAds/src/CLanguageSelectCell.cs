@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Cell in the language list; one tap asks for confirmation before switching the client language.

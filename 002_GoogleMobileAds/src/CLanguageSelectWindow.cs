@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using IG;
 //언어 설정 윈도우
 public class CLanguageSelectWindow : CWindow
 {

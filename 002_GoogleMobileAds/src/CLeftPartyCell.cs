@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Party member cell: shows name, level, connection state, gear score, class and country, and opens

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using IG;
 
 /// <summary>
 /// Slide-out party list; also reused for PvP team members, where the quit button does not leave the

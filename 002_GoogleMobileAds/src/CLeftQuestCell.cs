@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Quest tracker cell: shows quest state, optional use item icon, and starts auto quest or item use

@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Map list cell: lists a monster or NPC and toggles location tracking for it.

@@ -1,5 +1,3 @@
-using GameDefine;
-using GameDefine.Log;
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Monster collection cell: shows a collected monster's level, experience and the linked skill for

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// Floating name card over one character: name label, an optional icon, a lazily created slider

@@ -13,7 +13,6 @@ using UnityEngine.SceneManagement;
 using PacketDataDef;
 using PacketDef;
 using System.Reflection;
-using DG.Tweening;
 using Facebook.Unity;
 
 #region " CNetwork "

@@ -1,6 +1,4 @@
 using UnityEngine;
-using mxml;
-using BrivaVik;
 using System;
 /*
     윈도우 ID : 107 ( ++ 하고있으니 ...0부터)

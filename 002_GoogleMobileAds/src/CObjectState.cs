@@ -1,4 +1,3 @@
-using KEPlugin.KECommon;
 
 /// <summary>
 /// 객체 상태 셋

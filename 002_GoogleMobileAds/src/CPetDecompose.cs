@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Shared;
 
 /// <summary>
 /// Panel that collects up to m_IconPos.Length items for breakdown and keeps m_Grid as the summed

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Shared;
 
 /// <summary>
 /// Reforge panel: one target item plus material items that feed it experience. m_Exp is the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketStructL;
 
 /// <summary>
 /// Cell data for one polishing ability line. m_iPolishingIdx defaults to 0 and m_bPolishingIdx to

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PacketDef;
-using PacketStruct;
 using PacketDataDef;
 using NetWork.Tcp;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using PacketDef;
-using PacketStruct;
 using PacketDataDef;
 using NetWork.Tcp;
 using NetWork;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using NetWork.Tcp;
-using PacketData;
 using PacketDef;
 using PacketDataDef;
 

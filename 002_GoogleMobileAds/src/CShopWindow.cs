@@ -1,4 +1,3 @@
-using protocol.game;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketStructDef;
 
 /// <summary>
 /// Reused list cell for one chat line; colour and markup handling are reset on every update because

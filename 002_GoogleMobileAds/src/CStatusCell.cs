@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketStructDef;
 
 /// <summary>
 /// Reused list cell that only shows the status text from its data.

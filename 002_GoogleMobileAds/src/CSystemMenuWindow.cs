@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using miralinLib;
 
 public class CSystemMenuWindow : CWindow
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using miralinLib;
-using miralinLib.CUST_TABLE_0;
-using miralinLib.CUST_TABLE_1;
 
 /// <summary>
 /// One scrolling headline: its text, start time and cloned label object.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using KEPlugin.KECommon;
 
 /// <summary>
 /// 캐릭터 모델 컨트롤

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using KEPlugin.KECommon;
 
 /// <summary>
 /// 기본 객체 상태 셋

@@ -5,7 +5,6 @@ using IniParser;
 using IniParser.Model;
 using IniParser.Parser;
 
-using UnityUtil;
 
 [Serializable]
 public struct SPatchFileData
