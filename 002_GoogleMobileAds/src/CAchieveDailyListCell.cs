@@ -298,8 +298,8 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
 
             // Most Move cases act only while both the achievement window and the hero menu are
             // open. The dungeon cases further down use menuwindow without that check.
-            CAchieveWindow wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
-            CHeroMenuWindow menuwindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CAchieveWindow wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
+            CHeroMenuWindow menuwindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
             switch ((EACHIEVE_TYPE)m_AchieveData.Value.Type)
             {
@@ -425,7 +425,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.NORMAL:
                               menuwindow.OnShowDungeon();
 
-                           CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                           CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                            if (null != normalEnterDungeonWnd && normalEnterDungeonWnd.IsActive())
                            {
                               normalEnterDungeonWnd.SetNormalTab();
@@ -434,7 +434,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.HARD:
                               menuwindow.OnShowDungeon();
 
-                           CDungeonEnterWindow hardEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                           CDungeonEnterWindow hardEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                            if (null != hardEnterDungeonWnd && hardEnterDungeonWnd.IsActive())
                            {
                               hardEnterDungeonWnd.SetHardTab();
@@ -443,7 +443,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.PROOF:
                               menuwindow.OnShowDungeon();
 
-                           CDungeonEnterWindow chaosEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                           CDungeonEnterWindow chaosEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                            if (null != chaosEnterDungeonWnd && chaosEnterDungeonWnd.IsActive())
                            {
                               chaosEnterDungeonWnd.SetChaosTab();
@@ -452,7 +452,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.GUILDSECNE:
                               menuwindow.OnShowGuild();
 
-                           CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+                           CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
                            if ( null != guildWindow && guildWindow.IsActive() )
                            {
                               guildWindow.Tab01();
@@ -476,7 +476,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                            {
                               if (0 < indunList.Count)
                               {                                 
-                                 CDungeonEnterWindow challengeEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                                 CDungeonEnterWindow challengeEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                                  if (null != challengeEnterDungeonWnd)
                                  {
                                     challengeEnterDungeonWnd.SetChallenge_NormalTab();
@@ -509,7 +509,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                               // null.
                               menuwindow.OnShowDungeon();
 
-                                 CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                                 CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                                  if (null != normalEnterDungeonWnd && normalEnterDungeonWnd.IsActive())
                                  {
                                     normalEnterDungeonWnd.SetNormalTab();
@@ -519,7 +519,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.HARD:
                               menuwindow.OnShowDungeon();
 
-                              CDungeonEnterWindow hardEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                              CDungeonEnterWindow hardEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                               if (null != hardEnterDungeonWnd && hardEnterDungeonWnd.IsActive())
                               {
                                  hardEnterDungeonWnd.SetHardTab();
@@ -529,7 +529,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.PROOF:
                               menuwindow.OnShowDungeon();
 
-                              CDungeonEnterWindow chaosEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                              CDungeonEnterWindow chaosEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                               if (null != chaosEnterDungeonWnd && chaosEnterDungeonWnd.IsActive())
                               {
                                   chaosEnterDungeonWnd.SetChaosTab();
@@ -539,7 +539,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.GUILDSECNE:
                               menuwindow.OnShowGuild();
 
-                              CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+                              CGuildWindow guildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
                               if ( null != guildWindow && guildWindow.IsActive() )
                               {
                                  guildWindow.Tab01();
@@ -555,7 +555,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         case EINDUN_TYPE.INVADE:
                            menuwindow.OnShowChallenge();
 
-                           CDungeonEnterWindow challengeEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEONENTER);
+                           CDungeonEnterWindow challengeEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                            if (null != challengeEnterDungeonWnd)
                            {
                               // Dungeons priced as BURNING open the time tab; all others open the

@@ -477,7 +477,7 @@ public class CAchieveManager
         {
             case EACHIEVE_ATTRIB.PERSONAL:
                 {
-                    CShopWindow ShopWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.STORE);
+                    CShopWindow ShopWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
                     if (null != ShopWin && ShopWin.IsActive() == true)
                     {
                         ShopWin.UpdateCashAchieveList();
@@ -486,14 +486,14 @@ public class CAchieveManager
                 break;
             default:
                 {
-                    CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+                    CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
                     if (null != AchieveWin && AchieveWin.IsActive() == true)
                     {
                         AchieveWin.UpdateWindow(iAchieveIdx);
                         AchieveWin.SetNewSprite();
                     }
 
-                    CEventAchieveWindow EvAchieveWin = Global.WindowMgr.GetActiveWindow<CEventAchieveWindow>(EWINDOW_ID.EVENT_ACHIEVE);
+                    CEventAchieveWindow EvAchieveWin = Global.WindowMgr.GetActiveWindow<CEventAchieveWindow>(EWINDOW_ID.EventAchieveWindow);
                     if (null != EvAchieveWin && EvAchieveWin.IsActive() == true)
                     {
                         EvAchieveWin.UpdateWindow();
@@ -505,20 +505,20 @@ public class CAchieveManager
 
     public void UpdateUI()
     {
-        CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+        CAchieveWindow AchieveWin = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (null != AchieveWin && AchieveWin.IsActive() == true)
         {
             AchieveWin.UpdateWindow();
             AchieveWin.SetNewSprite();
         }
 
-        CEventAchieveWindow EvAchieveWin = Global.WindowMgr.GetActiveWindow<CEventAchieveWindow>(EWINDOW_ID.EVENT_ACHIEVE);
+        CEventAchieveWindow EvAchieveWin = Global.WindowMgr.GetActiveWindow<CEventAchieveWindow>(EWINDOW_ID.EventAchieveWindow);
         if (null != EvAchieveWin && EvAchieveWin.IsActive() == true)
         {
             EvAchieveWin.UpdateWindow();
         }
 
-        CShopWindow ShopWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.STORE);
+        CShopWindow ShopWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (null != ShopWin && ShopWin.IsActive() == true)
         {
             ShopWin.UpdateCashAchieveList();

@@ -578,7 +578,7 @@ public class CAchieveWindow : CWindow
     #region BUTTON EVENT
     public void OnBtnClose()
     {
-        CRightTopWIndow pRightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.EWINDOW_RIGHTTOP);
+        CRightTopWIndow pRightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         pRightTopWindow.SetActiveWindow(true);
 
         SetActiveWindow(false);

@@ -62,7 +62,7 @@ public class CAlchemyListCell : UIReuseScrollViewCell
 			this.Clear();
 			return;
 		}
-		CAlchemyWindow activeWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+		CAlchemyWindow activeWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
 		// Highlights this row only when the open alchemy window already holds the material item
 		// this recipe needs.
 		if (null != activeWindow && activeWindow.Item != null && activeWindow.Item.m_ItemDefID == this.m_Data.m_Def.Value.ItemId)
@@ -103,7 +103,7 @@ public class CAlchemyListCell : UIReuseScrollViewCell
 
 	public void OnClick()
 	{
-		CAlchemyWindow activeWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+		CAlchemyWindow activeWindow = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
 		// Only acts with enough material; otherwise the click does nothing beyond any tooltip.
 		if (null != activeWindow && activeWindow.IsActive() && (long)Global.ItemMgr.GetItemCount_Inven(this.m_Data.m_Def.Value.ItemId) >= this.m_Data.m_Def.Value.Amount)
 		{

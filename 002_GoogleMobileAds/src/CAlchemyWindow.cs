@@ -623,7 +623,7 @@ public class CAlchemyWindow : CWindow
     {
         // After a result the list is rebuilt, so the affordable ordering reflects the updated
         // inventory.
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTORWINDOW);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != Window)
         {
             Window.ShowSuccessEffect(this.gameObject, null, 1f);
@@ -664,7 +664,7 @@ public class CAlchemyWindow : CWindow
         {
             Global.ItemMgr.HideToolTip();
 
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTORWINDOW);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             if (null != Window)
             {
                 Window.ShowWorkEffectFX2(m_ResultDef.Value.IconId, this.gameObject, () =>

@@ -153,7 +153,7 @@ public class CArena
     /// </summary>
     public void AddRanking(ARENAEVENTRANK_INFO Info)
     {
-        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (ArenaWin)
         {
             ArenaWin.AddRank(Info);
@@ -166,7 +166,7 @@ public class CArena
     /// </summary>
     public void RankUIReset(bool bUpdateInfo)
     {
-        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (ArenaWin)
         {
             if (bUpdateInfo)
@@ -219,7 +219,7 @@ public class CArena
             return;
         }
 
-        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (ArenaWin)
         {
             // 현재 리스트 Clear
@@ -254,7 +254,7 @@ public class CArena
 
     public void MatchingUIReset()
     {
-        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (ArenaWin)
         {
             ArenaWin.SetMatchingInfo();
@@ -340,7 +340,7 @@ public class CArena
 
         Global.CurrentCamera.TargetSearch = true;
 
-        var HeromenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        var HeromenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeromenuWin == null)
         {
             return;
@@ -353,7 +353,7 @@ public class CArena
 
         HeromenuWin.OnShowArena();
 
-        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        var ArenaWin = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (ArenaWin != null)
         {
             ArenaWin.OnBtnMatchingStart();
@@ -390,7 +390,7 @@ public class CArena
         Global.HERO.AutoManager.AutoHunting();
         Global.HERO.AutoManager.StopAutoUseItem();
 
-        var Timer = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+        var Timer = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         Timer.SetTime(ETIMERWIN_TYPE.TIMEOUT, RunTime, null, true, null);
     }
 
@@ -407,7 +407,7 @@ public class CArena
         //자동 사냥 종료.
         Global.HERO.AutoManager.StopAutoHunting();
 
-        var ArenaResult = Global.WindowMgr.GetDynamicWindow<CArenaResultWindow>(EWINDOW_ID.ARENARESULT);
+        var ArenaResult = Global.WindowMgr.GetDynamicWindow<CArenaResultWindow>(EWINDOW_ID.ArenaResultWindow);
         if (ArenaResult != null)
         {
             if (ArenaResult.IsActive() == false)
@@ -418,7 +418,7 @@ public class CArena
             ArenaResult.ShowResult(Result, TimeOut, Info, Score);
         }
 
-        var Timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+        var Timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (Timer != null)
         {
             Timer.StopTime();
@@ -431,7 +431,7 @@ public class CArena
     /// </summary>
     public void DestroyState()
     {
-        var Timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+        var Timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
         if (Timer != null)
         {
             Timer.StopTime();
@@ -442,7 +442,7 @@ public class CArena
             Global.HERO.InputMoveStop = false;
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ARENARESULT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaResultWindow);
         m_IsArenaStart = false;
     }
 }

@@ -245,7 +245,7 @@ public class CArenaWindow : CWindow
             {
                 this.SetActiveWindow(true);
                 
-                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (HeroWindow != null)
                 {
                     HeroWindow.OnShowMain();

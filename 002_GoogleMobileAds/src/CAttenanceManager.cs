@@ -251,7 +251,7 @@ public class CAttenanceManager
 
     public void UpdateUI(ushort iType)
     {
-        CEventWindow EventWindow = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EVENT);
+        CEventWindow EventWindow = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != EventWindow && EventWindow.IsActive() == true)
         {
             switch (iType)
@@ -275,7 +275,7 @@ public class CAttenanceManager
 
     public void UpdateUI()
     {
-        CEventWindow EventWindow = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EVENT);
+        CEventWindow EventWindow = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != EventWindow && EventWindow.IsActive() == true)
         {
             if (EventWindow.m_AttendanceWin.IsActive() == true)
@@ -289,7 +289,7 @@ public class CAttenanceManager
             }
         }
 
-        CBottomWindow MainWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+        CBottomWindow MainWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
         if (null != MainWin)
         {
             MainWin.UpdateAttendBtnState();
@@ -319,11 +319,11 @@ public class CAttenanceManager
             break;
         }
 
-        CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow MenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == MenuWindow)
         {
             // Falls back to creating the menu window when it is not already active.
-            MenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+            MenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         }
 
         if (null == MenuWindow) return;

@@ -593,7 +593,7 @@ public class CAutoManager : MonoBehaviour
         // Only the skill that is currently selected is reset; any other id is ignored.
         if (SkillId == m_UserSelectSkillId)
         {
-            CBottomWindow TBWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_BOTTOM);
+            CBottomWindow TBWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
             // The selection is cleared only when the bottom window exists, so without the window
             // the skill stays selected.
             if (TBWindow != null)
@@ -627,7 +627,7 @@ public class CAutoManager : MonoBehaviour
                     {
                         if (SkillDef.Value.Mp > Global.HERO.ObjectStatus.m_MP)
                         {
-                            CBottomWindow TBWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_BOTTOM);
+                            CBottomWindow TBWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
                             if (TBWindow != null)
                             {
                                 TBWindow.ResetTween();
@@ -1370,10 +1370,10 @@ public class CAutoManager : MonoBehaviour
             return;
         }
 
-        CHeroMenuWindow TWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HERO);
+        CHeroMenuWindow TWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == TWindow)
         {
-            TWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HERO);
+            TWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         }
 
         if (null != TWindow)
@@ -1398,7 +1398,7 @@ public class CAutoManager : MonoBehaviour
                         CItem Item = Global.ItemMgr.FindItem(QProcess.Value.ItemId);
                         if (Item != null)
                         {
-                            CItemWorkshopWindow TGrindingWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.EWINDOW_GRINDING);
+                            CItemWorkshopWindow TGrindingWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                             if (TGrindingWindow != null)
                             {
                                 TGrindingWindow.SetItem(Item);
@@ -1493,14 +1493,14 @@ public class CAutoManager : MonoBehaviour
             }
             else
             {
-                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HERO);
+                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroWindow)
                 {
                     HeroWindow.SetActiveWindow(true);
                     HeroWindow.OnShowDungeon();
                 }
 
-                CDungeonEnterWindow TGrindingWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.EWINDOW_DUNGEON_ENTER);
+                CDungeonEnterWindow TGrindingWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                 if (TGrindingWindow != null)
                 {
                     if (IndunDef.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_NORMAL)

@@ -67,7 +67,7 @@ public class CBattle
     public void EndLoadSession()
     {
         m_IsBattle = false;
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BATTLE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BattleWindow);
     }
 
     public void WaitState()
@@ -76,7 +76,7 @@ public class CBattle
 
         Global.WindowMgr.HideWindow(EWINDOW_ID.MOB_DEAD);
 
-        var BattleWindow = Global.WindowMgr.GetDynamicWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+        var BattleWindow = Global.WindowMgr.GetDynamicWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
         if (BattleWindow != null)
         {
             if (BattleWindow.IsActive() == false)
@@ -93,7 +93,7 @@ public class CBattle
         //전투 자동 아이템 사용 설정.
         Global.HERO.AutoManager.AutoUseItem();
 
-        var BattleWindow = Global.WindowMgr.GetDynamicWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+        var BattleWindow = Global.WindowMgr.GetDynamicWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
         if (BattleWindow != null)
         {
             if (BattleWindow.IsActive() == false)
@@ -107,14 +107,14 @@ public class CBattle
 
     public void RunState(float RunTime)
     {
-        var BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+        var BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
         if (BattleWindow != null)
         {
             BattleWindow.HideStart();
             BattleWindow.ShowState(RunTime);
         }
 
-        var Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        var Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (Map != null)
         {
             Map.OnBtnOpenMap();
@@ -135,10 +135,10 @@ public class CBattle
             Global.HERO.ObjectState.IsPlayerView = false;
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PLAYER_VIEW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PlayerViewWindow);
         Global.WindowMgr.HideWindow(EWINDOW_ID.TRADE);
 
-        var BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+        var BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
         if (BattleWindow != null)
         {
             BattleWindow.HideState();
@@ -158,8 +158,8 @@ public class CBattle
             Global.HERO.ObjectState.IsPlayerView = false;
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BATTLE);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PLAYER_VIEW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BattleWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PlayerViewWindow);
 
         RemoveAllRegen();
 
@@ -175,10 +175,10 @@ public class CBattle
         Global.WindowMgr.HideWindow(EWINDOW_ID.INDUNSTART);
         Global.WindowMgr.HideWindow(EWINDOW_ID.QUICKSLOT);
         Global.WindowMgr.HideWindow(EWINDOW_ID.ODTOOLTIPQUICKSLOT);
-        Global.WindowMgr.HideWindow(EWINDOW_ID.MINIMAP);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.MapWindow);
         Global.WindowMgr.HideWindow(EWINDOW_ID.ITEM_PICKER);
 
-        var NearViewWindow = Global.WindowMgr.GetDynamicWindow<CPlayerViewWindow>(EWINDOW_ID.PLAYER_VIEW, true);
+        var NearViewWindow = Global.WindowMgr.GetDynamicWindow<CPlayerViewWindow>(EWINDOW_ID.PlayerViewWindow, true);
         if (NearViewWindow != null)
         {
             NearViewWindow.SetText(IGlobal.DataMgr.GetInterFaceText(1361u));

@@ -40,7 +40,7 @@ public class CBiddingWindow : CWindow
 			if (!isOpenPopup)
 			{
 				isOpenPopup = true;
-				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EWINDOW_ID_BIDDING);
+				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.BiddingWindow);
 			}
 		}
 		else
@@ -48,7 +48,7 @@ public class CBiddingWindow : CWindow
 			if (isOpenPopup)
 			{
 				isOpenPopup = false;
-				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_NULL);
+				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NONE);
 			}
 		}
 	}
@@ -115,6 +115,6 @@ public class CBiddingWindow : CWindow
 	public void OnClose()
 	{
 		SetActiveWindow(false);
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_BIDDING);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BiddingWindow);
 	}
 }

@@ -32,7 +32,7 @@ public class CBookmarkCell : UIReuseScrollViewCell
 
 	public void OnDeleteButton()
 	{
-		CChatWindow activeWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+		CChatWindow activeWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		// Assumes the chat window is active; if the lookup returns null this call throws.
 		activeWindow.DelBookmark(this.m_Data);
 	}

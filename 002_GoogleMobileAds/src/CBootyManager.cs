@@ -154,20 +154,20 @@ public class CBootyManager  {
     {
         Global.TerritoryMgr.CheckUpgradeNew();
 
-        CTransformWindow TransFormWindow = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.EWINDOW_ID_TRANSFROM);
+        CTransformWindow TransFormWindow = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (TransFormWindow != null && TransFormWindow.IsActive())
         {
             TransFormWindow.UIReset();
         }
 
-        CMonsterCollectWindow CollectionWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.EWINDOW_ID_MONSTERCOLLECT);
+        CMonsterCollectWindow CollectionWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
         if (CollectionWindow != null && CollectionWindow.IsActive())
         {
             CollectionWindow.UIReset();
         }
 
         //개척지 업데이트
-        CTerritoryWindow TerrittoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.EWINDOW_ID_TERRITORY);
+        CTerritoryWindow TerrittoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         // The territory window reloads only for upgrade stones; the other windows reset on every
         // change.
         if (null != TerrittoryWindow && eBootyType == EBOOTY_TYPE.EBOOTY_TYPE_UPGRADE_STONE && TerrittoryWindow.IsActive())

@@ -153,13 +153,13 @@ public class CBossRankingWindow : CWindow
         if (false == Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.eCONTENT_LIMIT_DUNGEON, true, this))
             return;
 
-        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_MENU);
+        CHeroMenuWindow HeroMenuWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != HeroMenuWin)
         {
             HeroMenuWin.SetActiveWindow(true);
             HeroMenuWin.OnShowChallenge();
 
-            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.EWINDOW_ID_DUNGEON_ENTER);
+            CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (null != DungeonEnterWindow)
             {
                 // The dungeon is opened by clicking the fourth-chapter challenge button, not by

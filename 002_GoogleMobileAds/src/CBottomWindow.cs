@@ -639,7 +639,7 @@ public class CBottomWindow : CWindow
             Global.InDungeonMgr.Pvp.PvpInputTime = Time.time;
         }
 
-        CLeftQuestWindow leftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.EWINDOW_ID_QUESTLPOPUP);
+        CLeftQuestWindow leftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != leftQuestWindow)
         {
             leftQuestWindow.AllSelectSpriteOff();

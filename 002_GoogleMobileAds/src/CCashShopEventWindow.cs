@@ -58,12 +58,12 @@ public class CCashShopEventWindow : CWindow
             // Each popup gets a depth from the manager's count, so this window stacks above
             // earlier popups.
             m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CashShopEventWindow, this);
         }
         else
         {
             Global.WindowMgr.DecPopupCount(this);
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CashShopEventWindow);
         }
     }
 
@@ -109,7 +109,7 @@ public class CCashShopEventWindow : CWindow
 
         if (!m_CashShopEvent.HasValue)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
             return;
         }
         m_eCashShopEventWinType = ECASHSHOPEVENTWIN_TYPE.ECASHSHOPWINTYPE_EVENT;
@@ -127,7 +127,7 @@ public class CCashShopEventWindow : CWindow
         // Enabled again first so a reused window does not keep an earlier disabled state; a guide
         // waiting to run disables it.
         m_MoveCashItem.isEnabled = true;
-        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.EWINDOW_ID_CASHGUIDENCE);
+        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (null != tGuideWindow && tGuideWindow.IsActive() && tGuideWindow.IsWaitGuide)
         {
             m_MoveCashItem.isEnabled = false;
@@ -142,7 +142,7 @@ public class CCashShopEventWindow : CWindow
     {
         if(!PurchaseGuidingData.HasValue)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
             return;
         }
         m_eCashShopEventWinType = ECASHSHOPEVENTWIN_TYPE.ECASHSHOPWINTYPE_PURCHASE;
@@ -151,7 +151,7 @@ public class CCashShopEventWindow : CWindow
         m_CashShopEventObj.SetActive(false);
         m_PurchasingGuidanceObj.SetActive(true);
 
-        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.EWINDOW_ID_CASHGUIDENCE);
+        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (null != tGuideWindow && tGuideWindow.IsActive() && tGuideWindow.IsWaitGuide)
         {
             m_MoveCashItem.isEnabled = false;
@@ -164,7 +164,7 @@ public class CCashShopEventWindow : CWindow
             if(!tCashProductData.HasValue)
             {
                 Global.NoticePopupMgr.ShowFirstPopup();
-                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
                 return;
             }
 
@@ -283,7 +283,7 @@ public class CCashShopEventWindow : CWindow
     /// </summary>
     public void OnMoveCashItemWindow()
     {
-        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.EWINDOW_ID_CASHGUIDENCE);
+        CGuideWindow tGuideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
         if (null != tGuideWindow && tGuideWindow.IsActive())
         {
@@ -306,7 +306,7 @@ public class CCashShopEventWindow : CWindow
 
         // The window is destroyed after the move without going through Close, so no queued notice
         // is shown here.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
     }
 
     void MoveCashShop()
@@ -316,7 +316,7 @@ public class CCashShopEventWindow : CWindow
             return;
         }
 
-        CHeroMenuWindow HeroMenuwindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HEROMENU);
+        CHeroMenuWindow HeroMenuwindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuwindow != null)
         {
 
@@ -345,7 +345,7 @@ public class CCashShopEventWindow : CWindow
 
     void MovePurchaseGuidence()
     {
-        CHeroMenuWindow HeroMenuwindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HEROMENU);
+        CHeroMenuWindow HeroMenuwindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuwindow != null)
         {
             if (m_PurchaseGuidingData.HasValue)
@@ -405,7 +405,7 @@ public class CCashShopEventWindow : CWindow
             Global.GameMgr.m_GameConfig.m_CharacterOption.Save();
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
         // The next queued notice popup is shown only after this one is destroyed.
         Global.NoticePopupMgr.ShowFirstPopup();
     }
@@ -421,7 +421,7 @@ public class CCashShopEventWindow : CWindow
             }
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CASHSHOP_EVENT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
         Global.NoticePopupMgr.ShowFirstPopup();
     }
 }

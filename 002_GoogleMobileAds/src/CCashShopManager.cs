@@ -145,7 +145,7 @@ public class CCashShopManager
             if (null != m_CashShopEventInfo) m_CashShopEventInfo.Clear();
         }
 
-        CShopWindow PopUpWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.SHOP);
+        CShopWindow PopUpWin = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
 
         // Popups are only tried while the shop window is closed, so they never stack on top of it.
         if (null == PopUpWin)
@@ -255,7 +255,7 @@ public class CCashShopManager
                 {
                     if (!Global.GameMgr.m_GameConfig.m_CharacterOption.IsTodayNotOpen(item.Value.Category))
                     {
-                        CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CASHSHOPEVENT);
+                        CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
                         if (null != Win)
                         {
                             if (false == Win.IsActive())
@@ -267,7 +267,7 @@ public class CCashShopManager
                         {
                             // With no active window, a dynamic window is created; Win is then used
                             // without a further null check.
-                            Win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.CASHSHOPEVENT);
+                            Win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
                             if (null != Win && !Win.IsActive())
                                 Win.SetActiveWindow(true);
                         }
@@ -426,7 +426,7 @@ public class CCashShopManager
 
         if (true == CheckPurchasingGuiding())
         {
-            CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CASHSHOPEVENT);
+            CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
             if (null != Win)
             {
                 if (false == Win.IsActive())
@@ -436,7 +436,7 @@ public class CCashShopManager
             }
             else
             {
-                Win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.CASHSHOPEVENT);
+                Win = Global.WindowMgr.GetDynamicWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
                 if (null != Win && !Win.IsActive())
                     Win.SetActiveWindow(true);
             }
@@ -461,14 +461,14 @@ public class CCashShopManager
         {
             // Candidates are used up, so any event window is closed and destroyed, guiding is
             // turned off, and the cached lists are dropped before the system notice popup runs.
-            CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CASHSHOPEVENT);
+            CCashShopEventWindow Win = Global.WindowMgr.GetActiveWindow<CCashShopEventWindow>(EWINDOW_ID.CashShopEventWindow);
             if(null != Win)
             {
                 if(true == Win.IsActive())
                 {
                     Win.SetActiveWindow(false);
                 }
-                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CASHSHOPEVENT);
+                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShopEventWindow);
             }
 
             // 모든 팝업을 출력하였으므로 더이상 구매유도 팝업을 체크하지 않는다.
@@ -531,7 +531,7 @@ public class CCashShopManager
     /// </summary>
     public void AnsCashItemList(ushort Category, PacketDataDef.CASHSHOPITEM[] CashItem)
     {
-        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.SHOP);
+        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (null != Win && true == Win.IsActive())
         {
              Win.AnsCashItemList(Category, CashItem);
@@ -563,7 +563,7 @@ public class CCashShopManager
 
     public void CompleteBuy(bool bSeccessComplete = true, uint iInitTime = 0)
     {
-        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.SHOP);
+        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (null != Win && true == Win.IsActive())
         {
             Win.CompleteBuy(bSeccessComplete, iInitTime);

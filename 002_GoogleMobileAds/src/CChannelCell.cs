@@ -39,7 +39,7 @@ public class CChannelCell : UIReuseScrollViewCell
 
     public void OnClick()
     {
-        CChannelWindow Window = Global.WindowMgr.GetActiveWindow< CChannelWindow >( EWINDOW_ID.MINIMAPCHANNEL );
+        CChannelWindow Window = Global.WindowMgr.GetActiveWindow< CChannelWindow >( EWINDOW_ID.ChannelWindow );
 
         if( Window != null )
         {

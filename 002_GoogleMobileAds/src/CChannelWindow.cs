@@ -23,11 +23,11 @@ public class CChannelWindow : CWindow
 
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EWINDOW_ID_CHANNEL, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ChannelWindow, null);
         }
         else
         {
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_CHANNEL);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ChannelWindow);
         }  
     }
 
@@ -37,7 +37,7 @@ public class CChannelWindow : CWindow
 
         if (!bActive)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CHANNEL);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ChannelWindow);
         }
     }
 
@@ -118,13 +118,13 @@ public class CChannelWindow : CWindow
             SetActiveWindow(false);
             Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
             Global.ChannelMgr.SessionToSession(m_SelectData.ServerInfo);
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CHANNEL);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ChannelWindow);
         }
     }
 
     public void OnCloseBtn()
     {
         SetActiveWindow(false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_CHANNEL);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ChannelWindow);
     }
 }

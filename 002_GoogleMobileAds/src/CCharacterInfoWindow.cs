@@ -109,7 +109,7 @@ public class CCharacterInfoWindow : CWindow
             if (false == isOpenPopup)
             {
                 isOpenPopup = true;
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CHARACTER_INFO, this);
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CharacterInfoWindow, this);
             }
         }
         else
@@ -117,7 +117,7 @@ public class CCharacterInfoWindow : CWindow
             if (isOpenPopup)
             {
                 isOpenPopup = false;
-                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CHARACTER_INFO);
+                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CharacterInfoWindow);
             }
         }
     }
@@ -157,9 +157,9 @@ public class CCharacterInfoWindow : CWindow
             DeleteAll();
             Global.ItemMgr.HideToolTip();
 
-            if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.CHARACTER))
+            if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HeroMenuWindow))
             { // 띄워져 있다면 -> 복원
-                CHeroMenuWindow CharacterWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER);
+                CHeroMenuWindow CharacterWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (CharacterWindow != null)
                 {
                     CharacterWindow.SetModel();

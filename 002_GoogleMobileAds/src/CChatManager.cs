@@ -50,7 +50,7 @@ public class CChatManager
 		m_PartyChatList.Clear();
 		m_WhisperChatList.Clear();	
 		m_RaceChatList.Clear();
-        CChatWindow Window  = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.CHAT);
+        CChatWindow Window  = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.ChatWindow);
         if (Window != null)
         {
             Window.SmallGridClear();
@@ -454,7 +454,7 @@ public class CChatManager
 		
 		// The lists are updated even when the chat window is not open. Only the display and the
 		// whisper alert need the window.
-		CChatWindow	chatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.CHAT);
+		CChatWindow	chatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.ChatWindow);
 		if(null != chatWindow)
 		{
             // Text is pushed to the window only on fields with id 1000 or higher. It still goes

@@ -180,7 +180,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
                 return;
             }
 
-            CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHATWINDOW);
+            CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
             if ( Window != null )
             {
@@ -256,7 +256,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     //## 귓속말.
     public void OnButton1()
     {
-        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHATWINDOW );
+        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow );
 
         //### 반드시 큰 모드(입력 가능모드) 이어야 한다.
         Window.SetBigMode( EChatTab.TOTAL, true ); 
@@ -290,7 +290,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     //## 즐겨찾기 추가.
     public void OnButton6()
     {
-        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHATWINDOW);
+        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
         Window.AddBookmark( m_Data.m_ChatData.SendInfo );
     }
@@ -383,7 +383,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
     /// </summary>
     void OnDrag( Vector2 delta )
     {
-        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHATWINDOW);
+        CChatWindow Window = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
         if ( null != Window )
         {

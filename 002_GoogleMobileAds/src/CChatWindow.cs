@@ -949,7 +949,7 @@ public class CChatWindow : CWindow
         InputClear();
         m_Type = ECAHTWIN_SIZE_TYPE.CLOSE;
         this.SetSmall();
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
@@ -1371,15 +1371,15 @@ public class CChatWindow : CWindow
         if (isBookMarkPopup)
         {
             isBookMarkPopup = false;
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.BOOKMARK);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.BookMark);
         }
 
         if (isPopupOpen)
         {
             isPopupOpen = false;
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CHATWINDOW);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ChatWindow);
         }
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null)
         {
             // At this point Close has already set m_Type to CLOSE, so this always takes the else
@@ -1420,7 +1420,7 @@ public class CChatWindow : CWindow
     #region Mode button
     public void OnBigInputModeBtn()
     {
-        CPopUpMenuWindow PopupMenu = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUP_MENU);
+        CPopUpMenuWindow PopupMenu = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         int Num = 0;
 
@@ -1499,7 +1499,7 @@ public class CChatWindow : CWindow
 
     public void OnSmallInputModeBtn()
     {
-        CPopUpMenuWindow PopupMenu = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUP_MENU);
+        CPopUpMenuWindow PopupMenu = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         int Num = 0;
 
@@ -1608,7 +1608,7 @@ public class CChatWindow : CWindow
                  if (isPopupOpen == false)
                  {
                     isPopupOpen = true;
-                    Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CHATWINDOW, this);
+                    Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ChatWindow, this);
                  }
                 break;
             case ECAHTWIN_SIZE_TYPE.BIG:
@@ -1616,7 +1616,7 @@ public class CChatWindow : CWindow
                 break;
         }
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null)
         {
             if (m_Type == ECAHTWIN_SIZE_TYPE.BIG)
@@ -1636,13 +1636,13 @@ public class CChatWindow : CWindow
                 SetLayer(true);
         }
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
         }
 
-        CMapWindow Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 
         // The simple map forces the popup layer for the big view; this runs last, after the hero
         // menu's layer choice.
@@ -1663,17 +1663,17 @@ public class CChatWindow : CWindow
         if (isPopupOpen)
         {
             isPopupOpen = false;
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CHATWINDOW);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ChatWindow);
         }
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null)
         {
             HeroMenu.UpdateShowModel(true);
             SetLayer(true);
         }
 
-        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+        CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeWin != null)
         {
             NoticeWin.SetNoticePos();
@@ -1706,13 +1706,13 @@ public class CChatWindow : CWindow
 			if (isPopupOpen == false)
 			{
 				isPopupOpen = true;
-				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CHATWINDOW, this);
+				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ChatWindow, this);
 			}
 			SetBig ();
 			break;
 		}
 		
-		CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+		CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (HeroMenu != null)
 		{
 			if (m_Type == ECAHTWIN_SIZE_TYPE.BIG)
@@ -1725,7 +1725,7 @@ public class CChatWindow : CWindow
 			}
 		}
 		
-		CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NOTICE_LIST);
+		CNoticeListWindow NoticeWin = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
 		if (NoticeWin != null)
 		{
 			NoticeWin.SetNoticePos();
@@ -1915,7 +1915,7 @@ public class CChatWindow : CWindow
             if (isBookMarkPopup)
             {
                 isBookMarkPopup = false;
-                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.BOOKMARK);
+                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.BookMark);
             }
         }
         else
@@ -1931,7 +1931,7 @@ public class CChatWindow : CWindow
             if(isBookMarkPopup == false)
             {
                 isBookMarkPopup = true;
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.BOOKMARK, this);
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.BookMark, this);
             }
         }
 

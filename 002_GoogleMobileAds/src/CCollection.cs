@@ -398,7 +398,7 @@ public class CCollection : MonoBehaviour
 			return;
 		}
 
-		CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+		CTerritoryWindow TerritoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
 		// A tap is ignored unless the territory window is open and active.
 		if (null == TerritoryWindow) return;
 		if (!TerritoryWindow.IsActive()) return;

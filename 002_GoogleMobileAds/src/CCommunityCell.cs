@@ -53,7 +53,7 @@ public class CCommunityCell : UIReuseScrollViewCell
     }
     public void OnInviteButton()
     {
-        CInviteWindow Window = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.INVITEWINDOW);
+        CInviteWindow Window = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.InviteWindow);
 
         if( Window != null )
         {

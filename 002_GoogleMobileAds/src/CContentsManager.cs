@@ -274,13 +274,13 @@ public class CContentsManager
 
     public void UpdateUI()
     {
-        CBottomWindow Win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_ID_BOTTOM);
+        CBottomWindow Win = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
         if (Win != null)
         {
             Win.CheckContentsLimit();
         }
 
-        CHeroStateWindow HeroWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.EWINDOW_ID_HEROSTATE);
+        CHeroStateWindow HeroWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (HeroWin != null)
         {
             HeroWin.CheckContentsLimit();
@@ -533,13 +533,13 @@ public class CContentsManager
         SetNoticContents(ECONTENTS_NOTICE_TYPE.ECONTENTS_PVP, bNewPvp);
 
         // Sprites are refreshed only after all flags are set, so they read a consistent set.
-        CRightTopWIndow MenuWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.EWINDOW_ID_HERO_MENU);
+        CRightTopWIndow MenuWin = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if (MenuWin != null)
         {
             MenuWin.UpdateNewSprite();
         }
 
-        CHeroMenuWindow MainMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_MAIN_MENU);
+        CHeroMenuWindow MainMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(MainMenu != null)
         {
             MainMenu.UpdateNewSprite();

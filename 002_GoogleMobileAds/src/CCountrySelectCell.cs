@@ -35,7 +35,7 @@ public class CCountrySelectCell : UIReuseScrollViewCell
             return;
         }
 
-        CCountrySelectWindow Win = Global.WindowMgr.GetActiveWindow< CCountrySelectWindow >( EWINDOW_ID.COUNTRYSELECTWINDOW );
+        CCountrySelectWindow Win = Global.WindowMgr.GetActiveWindow< CCountrySelectWindow >( EWINDOW_ID.CountrySelectWindow );
         
         if( Win != null )
         {

@@ -28,7 +28,7 @@ public class CCountrySelectWindow : CWindow
 
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.CountrySelectWindow, this);
         }
     }
 
@@ -99,14 +99,14 @@ public class CCountrySelectWindow : CWindow
     {
         // The popup is popped before the callback runs so the caller sees it off the display
         // stack, and it is destroyed only after the callback returns.
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CountrySelectWindow);
         if (m_CallBack != null )
         {
             // A cancel reports country id 0 with false, so callers must check the flag before
             // using the id.
             m_CallBack(false, 0);
         }
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CountrySelectWindow);
     }
 
 
@@ -117,13 +117,13 @@ public class CCountrySelectWindow : CWindow
         {
             return;
         }
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.CountrySelectWindow);
 
         if (m_CallBack != null )
         {
             m_CallBack(true, Def.Value.Id);
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CountrySelectWindow);
     }
 }

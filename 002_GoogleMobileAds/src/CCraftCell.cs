@@ -195,7 +195,7 @@ public class CCraftCell : UIReuseScrollViewCell
 
 	void SetSelectItemState()
 	{
-		CItemWorkshopWindow kWindow	= Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow	= Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		// Only the cell currently selected in the craft panel restores its slot selection after a
 		// refresh.
 		if ( null != kWindow && kWindow.IsActive() && kWindow.Craft.IsActive() && kWindow.Craft.IsSelectCell(m_Data.Index) )
@@ -247,7 +247,7 @@ public class CCraftCell : UIReuseScrollViewCell
 		if ( kCraftBase.Value.ItemCount <= (ushort)iIconSlotIdx )
 			return;
 		
-		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		if ( null != kWindow && kWindow.IsActive() && kWindow.Craft.IsActive() )
 		{
 			int iOpenSlotIdx = OpenSlotIdx(iIconSlotIdx);
@@ -258,7 +258,7 @@ public class CCraftCell : UIReuseScrollViewCell
 			// OpenSlotIdx.
 			if ( kOptionPrice == null )
 			{
-				CItemInfoWindow kTiptWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow kTiptWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				if ( kTiptWindow != null )
 				{
 					if ( kTiptWindow.IsActive() && kTiptWindow.CenterToolTipType == EITEM_TOOL_TIP_TYPE.WORKSHOP_SUPPORT )
@@ -383,7 +383,7 @@ public class CCraftCell : UIReuseScrollViewCell
 		if ( false == kCraftBase.HasValue )
 			return;
 		
-		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		if ( null != kWindow )
 		{
 			if ( 0 > m_OptionSlotIdx )

@@ -166,7 +166,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 
 	void SetSelectItemState()
 	{
-		CItemWorkshopWindow kWindow	= Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow	= Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		if ( null != kWindow && kWindow.IsActive() && kWindow.CraftCos.IsActive() && kWindow.CraftCos.IsSelectCell(m_Data.Index) )
 		{
 			for ( int i = 0 ; i < m_CraftSlotIcon.Length ; ++i )
@@ -192,7 +192,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 		// the refreshed slot.
 		Global.ItemMgr.HideToolTip();
 		
-		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		if ( null != kWindow )
 		{
 			if ( 0 > m_OptionSlotIdx )
@@ -237,7 +237,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 		
 		if ( kTargetIcon.m_Item != null )
 		{
-			CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+			CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 			if ( null != kWindow )
 				kWindow.CraftCos.AllDetach(kTargetIcon.m_Item, kTargetIcon, m_Data.Index);
 		}
@@ -272,7 +272,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 		if ( iIconSlotIdx >= GameDefine._MAX_COSTUME_OPTION )
 			return;
 			
-		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ITEM_WORKSHOP );
+		CItemWorkshopWindow kWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>( EWINDOW_ID.ItemWorkshopWindow );
 		if ( null != kWindow && kWindow.CraftCos.IsActive() )
 		{
 			int iLAstSlotIdx = LastSlotLock(iIconSlotIdx);
@@ -324,7 +324,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 
 				if(m_Data.m_Item.GetOptionItem(iIconSlotIdx).Value.OptionItemId == 0)
 				{
-					CItemInfoWindow kTiptWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+					CItemInfoWindow kTiptWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 					if ( kTiptWindow != null && kTiptWindow.IsActive() && kTiptWindow.CenterToolTipType != EITEM_TOOL_TIP_TYPE.REMOVE )
 						Global.ItemMgr.HideToolTip();
 				}

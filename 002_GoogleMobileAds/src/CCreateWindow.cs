@@ -128,7 +128,7 @@ public class CCreateWindow : CWindow
     void SetCountry()
     {
         // SetCountry does nothing if the country window does not exist.
-        CCountrySelectWindow Win = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.DYNAMIC_WINDOW_COUNTRY_SELECT);
+        CCountrySelectWindow Win = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.CountrySelectWindow);
         if (Win != null)
         {
             // The close button is hidden so a country has to be picked.
@@ -518,7 +518,7 @@ public class CCreateWindow : CWindow
     {
         // The window is destroyed before the return to login; OnDestroy then deletes the preview
         // model.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DYNAMIC_WINDOW_CAHARCTER_CREATE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CreateWindow);
         Global.GameMgr.BackToLogin(false);
     }
 }

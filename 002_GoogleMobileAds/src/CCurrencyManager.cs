@@ -191,7 +191,7 @@ public class CCurrencyManager
         // updates the main menu and rechecks territory upgrade badges.
         if (Type == EPOINT_TYPE.OBEJCT_EXP)
         {
-            CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.EWINDOW_ID_HEROSTATE);
+            CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (null != Win && Win.IsActive())
             {
                 Win.UpdateExpBooster();
@@ -199,7 +199,7 @@ public class CCurrencyManager
         }
         else
         {
-            CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_MAIN_MENU);
+            CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (Win != null && Win.IsActive())
             {
                 Win.UpdatePoint(Type);

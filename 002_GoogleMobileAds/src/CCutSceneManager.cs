@@ -199,7 +199,7 @@ public class CCutSceneManager
 
                 if (CRevivalWindow.IsOpen() == true)
                 {
-                    CRevivalWindow Revival = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+                    CRevivalWindow Revival = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
                     if(Revival != null)
                     {
                         // The revival window's remaining time is kept here so HideMonsterCutScene
@@ -207,7 +207,7 @@ public class CCutSceneManager
                         m_RevivalTime = Revival.RemainTime;
                     }                    
                 }
-                EWINDOW_ID[] Ids = { EWINDOW_ID.DIRECTOR, EWINDOW_ID.REVIVAL, EWINDOW_ID.AUTOPLAY };
+                EWINDOW_ID[] Ids = { EWINDOW_ID.DirectorWindow, EWINDOW_ID.RevivalWindow, EWINDOW_ID.AUTOPLAY };
                 Global.WindowMgr.HideWindowAll(Ids);
 
                 if (AniId != 0)
@@ -239,7 +239,7 @@ public class CCutSceneManager
 
         if (CRevivalWindow.IsOpen() == true)
         {
-            CRevivalWindow Revival = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+            CRevivalWindow Revival = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
             if (Revival != null)
             {
                 // The saved time is written back only while the revival window still has time
@@ -293,7 +293,7 @@ public class CCutSceneManager
             if (Global.HERO != null)
                 Global.HERO.MoveStop();
 
-            CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+            CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 
             DirectorWindow.ShowBossMonsterCut(CutScene.Value.AtlasId, delegate()
             {
@@ -308,7 +308,7 @@ public class CCutSceneManager
         m_IsIndunCutScene = false;
         HideMonsterCutScene();
 
-        CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+        CDirectorWindow DirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         DirectorWindow.HideMonsterCut();
 
         // Auto-hunting starts again only if ShowIndunCutScene stopped it.

@@ -479,7 +479,7 @@ public class CDecomposeWindow : CWindow
 
 	public void UpdateResult()
 	{
-		CDirectorWindow DirWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.UI_UPGRADE);
+		CDirectorWindow DirWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		// The queue is cleared only after the effect finishes, 1.3 seconds in, so the icons stay
 		// visible during it.
 		DirWin.ShowWorkEffect(gameObject, ShowResult, 1.3f);

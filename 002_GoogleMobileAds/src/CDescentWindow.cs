@@ -300,11 +300,11 @@ public class CDescentWindow : CWindow
             {
                 if (bResult == true)
                 {
-                    CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                    CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if (null != window && Global.ContentsMgr.IsActiveContents(ECONTENTS_LIMIT_TYPE.CRAFT_LIMIT, true, this))
                     {
                         window.OnShowCraft();
-                        CItemWorkshopWindow workshop_window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+                        CItemWorkshopWindow workshop_window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
                         workshop_window.SetItem(Item);
                     }
                 }
@@ -430,7 +430,7 @@ public class CDescentWindow : CWindow
     /// </summary>
     public void OnBtnBuyDescentStoneClick()
     {
-        CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null != window)
         {
@@ -504,7 +504,7 @@ public class CDescentWindow : CWindow
 	{
 		m_bResult = bResult;
 
-		CDirectorWindow	window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow	window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 
 		// Effect runs for 2.5 seconds, then ShowResult clears or plays the fail effect based on
 		// m_bResult stored above.
@@ -522,7 +522,7 @@ public class CDescentWindow : CWindow
 		}
 		else
 		{
-			CDirectorWindow	window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+			CDirectorWindow	window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 
 			window.ShowFailEffect(this.gameObject, () =>
 			{

@@ -1291,7 +1291,7 @@ public class CDungeonEnterWindow : CWindow
         m_EliteBack.SetActive(false);
         m_ChaosBack.SetActive(false);
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive() == true)
         {
             HeroMenu.m_ActionPoint.gameObject.SetActive(true);
@@ -1311,7 +1311,7 @@ public class CDungeonEnterWindow : CWindow
         m_EliteBack.SetActive(true);
         m_ChaosBack.SetActive(false);
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive() == true)
         {
             HeroMenu.m_ActionPoint.gameObject.SetActive(true);
@@ -1331,7 +1331,7 @@ public class CDungeonEnterWindow : CWindow
         m_EliteBack.SetActive(false);
         m_ChaosBack.SetActive(true);
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive() == true)
         {
             HeroMenu.m_ActionPoint.gameObject.SetActive(false);
@@ -1349,7 +1349,7 @@ public class CDungeonEnterWindow : CWindow
 
         m_ChallengeBack01.SetActive(true);
         m_ChallengeBack02.SetActive(false);
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive() == true)
         {
             HeroMenu.m_TimePoint.gameObject.SetActive(false);
@@ -1366,7 +1366,7 @@ public class CDungeonEnterWindow : CWindow
 
         m_ChallengeBack01.SetActive(false);
         m_ChallengeBack02.SetActive(true);
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive() == true)
         {
             HeroMenu.PointInit();
@@ -1421,7 +1421,7 @@ public class CDungeonEnterWindow : CWindow
 
     public void OnClose()
     {
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(HeroMenu != null )
             HeroMenu.OnClose();
 
@@ -1894,7 +1894,7 @@ public class CDungeonEnterWindow : CWindow
 
     public void OnHelpButtonClick()
     {
-        CGameToolTip ToolTip = Global.WindowMgr.GetActiveWindow<CGameToolTip>(EWINDOW_ID.EWINDOW_GAMETOOLTIP);
+        CGameToolTip ToolTip = Global.WindowMgr.GetActiveWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
         if(ToolTip != null && ToolTip.IsActive() == true )
         {
             ToolTip.HideTip();

@@ -28,7 +28,7 @@ public class CDungeonReadyWindow : CWindow
 	{
 		Global.NetworkMgr.ReqCancelMatchingIndun();
 		Reset();
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEONREADY_WINDOW);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow);
 
 		return true;
 	}
@@ -49,7 +49,7 @@ public class CDungeonReadyWindow : CWindow
 				StartCoroutine("Coroutine_Time");
 			}
 
-			Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.DUNGEONREADY_WINDOW, this);
+			Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.DungeonReadyWindow, this);
 		}
 	}
 
@@ -61,10 +61,10 @@ public class CDungeonReadyWindow : CWindow
 	{
 		if (CRevivalWindow.IsOpen() == true)
 		{
-			var revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL_WINDOW);
+			var revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 			if (revivalWindow == null || !revivalWindow.IsActive())
 			{
-				Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL_WINDOW);
+				Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 			}
 		}		
 	}
@@ -132,7 +132,7 @@ public class CDungeonReadyWindow : CWindow
 		}
 
 		Reset();
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEONREADY_WINDOW);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow);
 	}
 
 	public void		OnBtnReady()
@@ -150,6 +150,6 @@ public class CDungeonReadyWindow : CWindow
 		Global.NetworkMgr.ReqCancelMatchingIndun();
 		Reset();
 		Global.WindowMgr.PopDisplayStack(false);
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEONREADY_WINDOW);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow);
 	}
 }

@@ -426,7 +426,7 @@ public class CEnhancedWindow : CWindow
         // VIP, otherwise walking to the potion NPC.
         if (GlobalLocal.IsEnhancedBuyStoneCashShop)
         {
-            CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.WID_HEROINFO);
+            CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != window)
             {
                 if (!window.IsActive())
@@ -464,7 +464,7 @@ public class CEnhancedWindow : CWindow
             }
             Global.WindowMgr.HideSystemWindow();
             Global.HERO.AutoManager.MoveToNPC(this.m_PotionNpcId, this.m_PotionNpcFieldId);
-            CHeroMenuWindow window2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WID_HEROINFO);
+            CHeroMenuWindow window2 = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if ((null != window2) && window2.IsActive())
             {
                 window2.OnClose();
@@ -521,7 +521,7 @@ public class CEnhancedWindow : CWindow
             if (this.CheckEnhanced())
             {
                 Global.ItemMgr.HideToolTip();
-                CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WID_DIRECTOR);
+                CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
                 // The request is sent only after the work effect finishes (2.5 s), and it reads
                 // m_Item and m_RateItem at that moment.
                 dynamicWindow.ShowWorkEffectFX2(this.m_Item, base.gameObject, new Action(delegate
@@ -544,7 +544,7 @@ public class CEnhancedWindow : CWindow
     {
         if (this.m_bResult)
         {
-            CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WID_DIRECTOR);
+            CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             // Both outcomes rebuild the window for the same item after the effect, which reads its
             // new level and relocks it.
             dynamicWindow.ShowSuccessEffect(base.gameObject, new Action(delegate
@@ -557,7 +557,7 @@ public class CEnhancedWindow : CWindow
         }
         else
         {
-            CDirectorWindow window2 = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.WID_DIRECTOR);
+            CDirectorWindow window2 = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             window2.ShowFailEffect(base.gameObject, new Action(delegate
             {
                 this.SetItem(this.m_Item);

@@ -81,7 +81,7 @@ public class CEventManager : System.Object
             {
                 case ECHARACTEREVENT_TYPE.CHARACTEREVENT_TYPE_CASH:
                     {
-                        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.SHOP);
+                        CShopWindow Win = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
                         if (null != Win)
                         {
                             Win.UpdateCashShopCell_CharacterEvent();
@@ -355,7 +355,7 @@ public class CEventManager : System.Object
 
     public void Update_ServerEvent()
     {
-        CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+        CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (null == Win) return;
 
         bool IsEvent = true;

@@ -29,13 +29,13 @@ public class CEventWindow : CWindow
 
             // 가이드 중이면 창을 숨겨준다
             if (Global.GameMgr.m_GuideData != null)
-                Global.WindowMgr.HideWindow(EWINDOW_ID.EVENT);     
+                Global.WindowMgr.HideWindow(EWINDOW_ID.EventWindow);     
         }
         else
         {
             // On close the bottom bar refreshes its attendance button so its state matches the
             // rewards just claimed.
-            CBottomWindow BottomWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+            CBottomWindow BottomWin = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 
             if (BottomWin != null)
                 BottomWin.UpdateAttendBtnState();

@@ -68,7 +68,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CPopUpMenuWindow PopUpWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POP_UP_MENU_WINDOW);
+        CPopUpMenuWindow PopUpWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
         Vector2 pos;
         // Fixed menu offset, passed to SetPopUpMenu with the buttons.
         pos.x = 120.0f;
@@ -184,13 +184,13 @@ public class CFriendListCell : UIReuseScrollViewCell
 
     private void Whisper()
     {
-        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT_WINDOW);
+        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             if (ChatWin.IsActive() == false)
                 ChatWin.SetActiveWindow(true);
 
-            CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU_WINDOW);
+            CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != HeroMenu && HeroMenu.IsActive())
                 HeroMenu.OnClose();
 
@@ -222,7 +222,7 @@ public class CFriendListCell : UIReuseScrollViewCell
         // disappears from view.
         Global.FriendMgr.DeleteBlock(m_Data.m_Idx);
 
-        CMessengerWindow MessWin = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow MessWin = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != MessWin)
         {
             if (MessWin.IsActive())

@@ -198,7 +198,7 @@ public class CGameManager : MonoBehaviour
             UnityEngine.Debug.LogWarning("--------------------------------------------------------------------");
             UnityEngine.Debug.LogWarning("[CHECK..............Enable -> Debug Window    ................CHECK]");
             UnityEngine.Debug.LogWarning("--------------------------------------------------------------------");
-            Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.WND_DEBUGWINDOW);
+            Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
         }
 
         switch (m_StoreType)
@@ -333,7 +333,7 @@ public class CGameManager : MonoBehaviour
                 // pops the top window instead of stacking another dialog.
                 if (m_bExit)
                 {
-                    Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.WND_NONE);
+                    Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.NONE);
                     return;
                 }
 
@@ -346,13 +346,13 @@ public class CGameManager : MonoBehaviour
                     if (Global.SceneMgr.IsSelectScene())
                     {
                         m_bExit = false;
-                        CSelectWindow window = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.WND_SELECT);
+                        CSelectWindow window = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
                         if (window != null)
                             window.OnBackBtnClick();
                     }
                     else
                     {
-                        CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.WND_SERVER_SELECT);
+                        CServerSelectWindow window = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
                         if (window != null)
                         {
                             m_bExit = false;
@@ -387,7 +387,7 @@ public class CGameManager : MonoBehaviour
                     {
                         m_bExit = false;
                         if (!Global.WindowMgr.IsActiveWindow(EWINDOW_ID.WND_MENU_INDUN_OPTION)
-                            && Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.WND_NONE))
+                            && Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.NONE))
                         {
                             string szText;
                             if (Global.InDungeonMgr.Arena.IsArena)
@@ -410,7 +410,7 @@ public class CGameManager : MonoBehaviour
                                          // Cancelling brings the tutorial window back when guide
                                          // data is still active.
                                          if (Global.GameMgr.m_GuideData != null)
-                                             Global.WindowMgr.ActiveWindow(EWINDOW_ID.WND_GUIDE);
+                                             Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow);
                                      }
                                  });
                         }
@@ -436,15 +436,15 @@ public class CGameManager : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.WND_NONE))
+                                    if (Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.NONE))
                                     {
-                                        if (Global.WindowMgr.GetActiveWindow<CSystemMenuWindow>(EWINDOW_ID.WND_SYSTEM_MENU) == null)
+                                        if (Global.WindowMgr.GetActiveWindow<CSystemMenuWindow>(EWINDOW_ID.SystemMenuWindow) == null)
                                         {
-                                            Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.WND_SYSTEM_MENU);
+                                            Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.SystemMenuWindow);
                                         }
                                         else
                                         {
-                                            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WND_SYSTEM_MENU);
+                                            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SystemMenuWindow);
                                         }
                                     }
                                 }
@@ -458,12 +458,12 @@ public class CGameManager : MonoBehaviour
             {
                 if (m_bExit)
                 {
-                    Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.WND_NONE);
+                    Global.WindowMgr.PopDisplayStack(true, EWINDOW_ID.NONE);
                     return;
                 }
 
                 bool bWeb = false;
-                CWebNoticeWindow WebWindow = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WND_WEBNOTICE);
+                CWebNoticeWindow WebWindow = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                 // A web view that is not a plain notice is closed while the dialog is open and
                 // shown again if the player cancels.
                 if (WebWindow != null && WebWindow.IsActive())
@@ -490,7 +490,7 @@ public class CGameManager : MonoBehaviour
                         {
                             if (bWeb)
                             {
-                                CWebNoticeWindow window = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WND_WEBNOTICE);
+                                CWebNoticeWindow window = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                                 if (window != null)
                                 {
                                     window.ShowWebView();
@@ -697,7 +697,7 @@ public class CGameManager : MonoBehaviour
         m_GuideData.Reset();
         if (Global.WindowMgr != null)
         {
-            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.WND_GUIDE);
+            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             if (guideWindow != null) guideWindow.Reset();
         }
     }
@@ -752,14 +752,14 @@ public class CGameManager : MonoBehaviour
         Global.ObjectMgr.RemoveCharacterMonsterAll();
         Global.PartyMgr.ClearParty();
 
-        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.WND_MAP);
+        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (mapWindow != null) mapWindow.Close(true);
 
-        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.WND_SYSTEM_MSG);
+        CSystemMsgWindow systemMsgWindow = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if (systemMsgWindow != null) systemMsgWindow.Clear();
 
-        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.WND_GUIDE);
-        if (guideWindow != null) Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WND_GUIDE);
+        CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
+        if (guideWindow != null) Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 
         Global.WindowMgr.HideWindowAll();
         Global.WindowMgr.DestroyBaseWindow();

@@ -256,7 +256,7 @@ public class CGameOptionWindow : CWindow
 			{
 				m_ChangeViewTimeNetwork = false;
 				Global.GameMgr.m_Option.SaveViewTimeNetwork();
-				CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP_WINDOW);
+				CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 				if (window != null)
 				{
 					window.EnableViewTimeNetwork();
@@ -368,7 +368,7 @@ public class CGameOptionWindow : CWindow
 			{
 				m_ChangeViewTimeNetwork = false;
 				Global.GameMgr.m_Option.SaveViewTimeNetwork();
-				CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP_WINDOW);
+				CRightTopWIndow window = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 				if (window != null)
 				{
 					window.EnableViewTimeNetwork();
@@ -1402,7 +1402,7 @@ public class CGameOptionWindow : CWindow
 
 	public void OnSelectLanguage()
 	{
-		CLanguageSelectWindow window = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LANGUAGE_SELECT_WINDOW);
+		CLanguageSelectWindow window = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LanguageSelectWindow);
 		if (window != null)
 		{
 			window.SetCloseBtn(true);
@@ -1415,7 +1415,7 @@ public class CGameOptionWindow : CWindow
 		{
 			Global.WindowMgr.LoginWindow.SetMainCameraDepth(true);
 		}
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GAMEOPTION_WINDOW);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
 	}
 
 	/// <summary>
@@ -1755,7 +1755,7 @@ public class CGameOptionWindow : CWindow
 			return;
 		}
 
-		CSelectLoginWindow window = Global.WindowMgr.GetDynamicWindow<CSelectLoginWindow>(EWINDOW_ID.SELECT_LOGIN_WINDOW);
+		CSelectLoginWindow window = Global.WindowMgr.GetDynamicWindow<CSelectLoginWindow>(EWINDOW_ID.SelectLoginWindow);
 		if (window != null)
 		{
 			window.StartSignOut = true;
@@ -1823,7 +1823,7 @@ public class CGameOptionWindow : CWindow
 		{
 			return;
 		}
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.CUSTOMER, 
@@ -1837,7 +1837,7 @@ public class CGameOptionWindow : CWindow
 
 	public void OnCafe()
 	{
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = IGlobal.DataMgr.GetInterFaceText(13000);
@@ -1847,7 +1847,7 @@ public class CGameOptionWindow : CWindow
 
 	public void OnNotice()
 	{
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = IGlobal.DataMgr.GetInterFaceText(13001);
@@ -1857,7 +1857,7 @@ public class CGameOptionWindow : CWindow
 
 	public void OnFacebook()
 	{
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = IGlobal.DataMgr.GetInterFaceText(13100);
@@ -2220,7 +2220,7 @@ public class CGameOptionWindow : CWindow
 		{
 			return;
 		}
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.PAYMENT, 
@@ -2434,7 +2434,7 @@ public class CGameOptionWindow : CWindow
 		{
 			return;
 		}
-		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
 			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.CASH_WITHDRAW,

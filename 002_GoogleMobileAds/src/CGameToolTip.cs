@@ -260,7 +260,7 @@ public class CGameToolTip : CWindow
 	public static CGameToolTip Show(string text, bool bInputClose = true)
 	{
 		// Returns null when the window manager supplies no window.
-		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.WND_GAMETOOLTIP);
+		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (dynamicWindow != null)
 		{
 			if (!dynamicWindow.IsActive())
@@ -275,7 +275,7 @@ public class CGameToolTip : CWindow
 
 	public static CGameToolTip Show(string text, float CloseTime, bool bInputClose = true)
 	{
-		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.WND_GAMETOOLTIP);
+		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (dynamicWindow != null)
 		{
 			if (!dynamicWindow.IsActive())
@@ -290,7 +290,7 @@ public class CGameToolTip : CWindow
 
 	public static CGameToolTip Show(string text, uint AtlasID, bool bInputClose = true)
 	{
-		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.WND_GAMETOOLTIP);
+		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (dynamicWindow != null)
 		{
 			if (!dynamicWindow.IsActive())
@@ -305,7 +305,7 @@ public class CGameToolTip : CWindow
 
 	public static CGameToolTip Show(string text, uint AtlasID, float CloseTime)
 	{
-		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.WND_GAMETOOLTIP);
+		CGameToolTip dynamicWindow = Global.WindowMgr.GetDynamicWindow<CGameToolTip>(EWINDOW_ID.GameToolTip);
 		if (dynamicWindow != null)
 		{
 			if (!dynamicWindow.IsActive())

@@ -114,13 +114,13 @@ public class CGearscoreWindow : CWindow
 
 	void OpenClear()
 	{
-		CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+		CMapWindow pMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 		if( null != pMapWindow && pMapWindow.IsActiveMiniMap() )
 		{
 			return;
 		}
 
-		CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+		CNpcWindow pNpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 		if (null != pNpcWindow && pNpcWindow.IsActive())
 		{
 			return;

@@ -23,12 +23,12 @@ public class CGrowthInfoWindow : CWindow
 	/// </summary>
 	public void OnClose()
 	{
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GROWTHINFO);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GrowthInfoWindow);
 
 		if( Global.GameMgr.m_GuideData != null )
 		{
-			Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE, true );
-			CGuideWindow pWin = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+			Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true );
+			CGuideWindow pWin = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 			pWin.UpdateState();
 		}
 	}
@@ -39,10 +39,10 @@ public class CGrowthInfoWindow : CWindow
 	/// </summary>
 	CHeroMenuWindow ShowHeroWin()
 	{
-		CHeroMenuWindow pHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO);
+		CHeroMenuWindow pHeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (null == pHeroWindow)
 		{
-			pHeroWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO);
+			pHeroWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		}
 
 		if (null == pHeroWindow)

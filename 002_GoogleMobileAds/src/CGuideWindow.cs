@@ -236,7 +236,7 @@ public class CGuideWindow : CWindow
 			SGuideDef? lastGuideDef = IGlobal.DataMgr.GetGuideDef((ushort)IGlobal.DataMgr.GetGuideMax());
 			Global.GameMgr.m_GuideData.SaveCompleteGuide(lastGuideDef.Value.Id);
 		}
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUIDE);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 		Global.GameMgr.m_GuideData = null;
 	}
 
@@ -541,7 +541,7 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private bool CheackStartGuide_Skill()
 	{
-		CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+		CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 		if (bottomWindow.GetSetQuickSlotCnt() < 3)
 		{
 			long needMoney = CheckLearnSkillMoney();
@@ -828,7 +828,7 @@ public class CGuideWindow : CWindow
 		CheckGuideCircle(true);
 
 		if (m_NpcWindow == null)
-			m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+			m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 
 		if (m_NpcWindow != null && m_NpcWindow.IsActive())
 		{
@@ -852,7 +852,7 @@ public class CGuideWindow : CWindow
 		}
 
 		if (m_LeftQuestWindow == null)
-			m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+			m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 
 		if (m_LeftQuestWindow == null || !m_LeftQuestWindow.IsActive())
 			return;
@@ -1034,9 +1034,9 @@ public class CGuideWindow : CWindow
 		if (enable)
 		{
 			if (m_NpcWindow == null)
-				m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+				m_NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 			if (m_LeftQuestWindow == null)
-				m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+				m_LeftQuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 			if (m_LeftQuestWindow != null)
 				m_LeftQuestWindow.EnableGuide(this, "OnClickLeftWinodw", "OnClickLeftWindowItem", "OnClickLeftWindowOnOff");
 		}
@@ -1121,7 +1121,7 @@ public class CGuideWindow : CWindow
 				SetGuideUIQuest(false);
 				CompleteGuide();
 				StopDectectQuestProcess();
-				Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUIDE);
+				Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 				Global.GameMgr.SkipGuide();
 			}
 		}));
@@ -1191,7 +1191,7 @@ public class CGuideWindow : CWindow
 	{
 		SetActiveNPCTalkBase(false);
 		SetActiveGuideBtn(false);
-		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		GameObject homeGo;
 		UIWidget homeWidget;
 		rightTopWindow.EnableGuide(this, "OnNextStep", out homeGo, out homeWidget);
@@ -1210,7 +1210,7 @@ public class CGuideWindow : CWindow
 	private void CloseGuideHome()
 	{
 		m_PopupBlockArea.DestroyCopyGameObject();
-		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		rightTopWindow.DisableGuide();
 	}
 
@@ -1286,7 +1286,7 @@ public class CGuideWindow : CWindow
 	{
 		UIWidget slotWidget;
 		GameObject slotGo;
-		CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+		CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		if (inventoryWindow.EnableGuide(m_CurStep, m_NextGuideDef.Value.ItemId, this, "OnNextStep", out slotGo, out slotWidget, out m_BackupInventorySlotButton))
 		{
 			GameObject copy = SetPosArrowAndCopyGameObjectFromPopupOverlay(slotGo, slotWidget, true);
@@ -1503,7 +1503,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.EQUIP_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -1519,7 +1519,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.EQUIP_INVENTORY:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1528,13 +1528,13 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.EQUIP_ITEM_INFO:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				// Must run before GuideClickItem so the original slot button is restored before
 				// the click is simulated.
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				inventoryWindow.GuideClickItem(m_NextGuideDef.Value.ItemId);
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget infoWidget;
 				infoWindow.EnableGuide(m_CurStep, this, "OnNextStep", out infoWidget);
 				SetPosArrowFromPopupBlockArea(infoWidget, false);
@@ -1542,10 +1542,10 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.EQUIP_CLOSE:
 			{
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				infoWindow.DisableGuide();
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget closeWidget;
 				GameObject closeGo;
 				if (menuWindow.EnableGuide(m_CurStep, this, "OnNextStep", out closeGo, out closeWidget))
@@ -1563,7 +1563,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.EQUIP_END:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				SetActiveBlockArea(false);
@@ -1592,7 +1592,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.QUICKSLOT_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -1609,7 +1609,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.QUICKSLOT_INVENTORY:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1618,11 +1618,11 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.QUICKSLOT_ITEM_INFO:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				inventoryWindow.GuideClickItem(m_NextGuideDef.Value.ItemId);
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget infoWidget;
 				infoWindow.EnableGuide(m_CurStep, this, "OnNextStep", out infoWidget);
 				SetPosArrowFromPopupBlockArea(infoWidget, false);
@@ -1630,10 +1630,10 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.QUICKSLOT_CLOSE:
 			{
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				infoWindow.DisableGuide();
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget closeWidget;
 				GameObject closeGo;
 				if (menuWindow.EnableGuide(m_CurStep, this, "OnNextStep", out closeGo, out closeWidget))
@@ -1649,7 +1649,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.QUICKSLOT_END:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1678,7 +1678,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.SKILL_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -1695,7 +1695,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.SKILL_SELECT:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1705,7 +1705,7 @@ public class CGuideWindow : CWindow
 					SetActiveArrow(true);
 					SetActiveBlockArea(true);
 					SetActivePopupBlockArea(true);
-					CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+					CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 					UIWidget skillWidget;
 					GameObject skillGo;
 					skillWindow.EnableGuide(m_CurStep, this, "OnNextStep", out skillWidget, out skillGo);
@@ -1726,7 +1726,7 @@ public class CGuideWindow : CWindow
 			{
 				UIWidget learnWidget;
 				GameObject learnGo;
-				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				skillWindow.EnableGuide(m_CurStep, this, "OnNextStep", out learnWidget, out learnGo);
 				SetPosArrowAndCopyGameObjectFromPopup(learnGo, learnWidget, true);
@@ -1759,7 +1759,7 @@ public class CGuideWindow : CWindow
 				panel.depth = m_OldDepth;
 				UIWidget tabWidget;
 				GameObject tabGo;
-				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				skillWindow.EnableGuide(m_CurStep, this, "OnNextStep", out tabWidget, out tabGo);
 				SetPosArrowAndCopyGameObjectFromPopup(tabGo, tabWidget, true);
 			}
@@ -1769,7 +1769,7 @@ public class CGuideWindow : CWindow
 				m_PopupBlockArea.DestroyCopyGameObject();
 				UIWidget slotWidget;
 				GameObject slotGo;
-				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				skillWindow.EnableGuide(m_CurStep, this, "OnNextStep", out slotWidget, out slotGo);
 				SetPosArrowAndCopyGameObjectFromPopupOverlay(slotGo, slotWidget, true);
 			}
@@ -1780,7 +1780,7 @@ public class CGuideWindow : CWindow
 				m_PopupBlockArea.DestroyCopyGameObject();
 				UIWidget setWidget;
 				GameObject setGo;
-				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILL_LEARN);
+				CSkilllearnWindow skillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 				skillWindow.EnableGuide(m_CurStep, this, "OnNextStep", out setWidget, out setGo);
 				SetPosArrowAndCopyGameObjectFromPopup(setGo, setWidget, true);
 			}
@@ -1788,7 +1788,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.SKILL_CLOSE:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget closeWidget;
 				GameObject closeGo;
 				if (menuWindow.EnableGuide(m_CurStep, this, "OnNextStep", out closeGo, out closeWidget))
@@ -1799,7 +1799,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.SKILL_END:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1827,7 +1827,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.ENHANCE_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -1844,14 +1844,14 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ENHANCE_TAB:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActivePopupBlockArea(false);
 				GameObject tabGo;
 				UIWidget tabWidget;
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				// Toggle index 2 is taken as the tab already selected, so the tab click step is
 				// skipped.
 				if (inventoryWindow.m_Toggle[2].value)
@@ -1876,7 +1876,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ENHANCE_TAB_SELECT:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				GameObject tabGo;
 				UIWidget tabWidget;
@@ -1897,16 +1897,16 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ENHANCE_WORKSHOP:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				inventoryWindow.GuideClickItem(GetNeedItemId());
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget infoWidget;
 				// The info window is opened without a callback. The workshop button gets the
 				// "OnNextStep" handler instead.
 				infoWindow.EnableGuide(m_CurStep, null, null, out infoWidget);
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				UIWidget workshopWidget;
 				GameObject workshopGo;
 				workshopWindow.EnableGuide(m_CurStep, this, "OnNextStep", out workshopWidget, out workshopGo);
@@ -1916,10 +1916,10 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ENHANCE_CLOSE:
 			{
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				infoWindow.DisableGuide();
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget closeWidget;
 				GameObject closeGo;
 				if (menuWindow.EnableGuide(m_CurStep, this, "OnNextStep", out closeGo, out closeWidget))
@@ -1935,7 +1935,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ENHANCE_END:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -1964,7 +1964,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DECOMPOSE_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -1981,14 +1981,14 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DECOMPOSE_TAB:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActivePopupBlockArea(false);
 				GameObject tabGo;
 				UIWidget tabWidget;
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				if (inventoryWindow.m_Toggle[2].value)
 				{
 					NextStep(true);
@@ -2011,7 +2011,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DECOMPOSE_TAB_SELECT:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				GameObject tabGo;
 				UIWidget tabWidget;
@@ -2030,13 +2030,13 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DECOMPOSE_WORKSHOP:
 			{
-				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+				CInventoryWindow inventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 				inventoryWindow.DisableGuide(m_CurStep, ref m_BackupInventorySlotButton);
 				inventoryWindow.GuideClickItem(GetNeedItemId());
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				UIWidget infoWidget;
 				infoWindow.EnableGuide(m_CurStep, null, null, out infoWidget);
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				UIWidget workshopWidget;
 				GameObject workshopGo;
 				workshopWindow.EnableGuide(m_CurStep, this, "OnNextStep", out workshopWidget, out workshopGo);
@@ -2046,9 +2046,9 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DECOMPOSE_CLOSE:
 			{
-				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+				CItemInfoWindow infoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 				infoWindow.DisableGuide();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				UIWidget closeWidget;
 				GameObject closeGo;
 				if (menuWindow.EnableGuide(m_CurStep, this, "OnNextStep", out closeGo, out closeWidget))
@@ -2064,7 +2064,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DECOMPOSE_END:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2093,7 +2093,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.WING_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2110,7 +2110,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.WING_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2120,7 +2120,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.WING_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+				CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 				if (wingWindow != null)
 				{
 					UIWidget wingWidget;
@@ -2132,7 +2132,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.WING_END:
 			{
-				CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+				CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 				if (wingWindow != null)
 					wingWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2161,7 +2161,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.TERRITORY_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2178,7 +2178,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.TERRITORY_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2190,7 +2190,7 @@ public class CGuideWindow : CWindow
 			{
 				SetActiveNPCTalkBase(false);
 				m_PopupBlockArea.ClearCalcInBoxSetting();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 					menuWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2219,7 +2219,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DUNGEON_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2236,7 +2236,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DUNGEON_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2246,7 +2246,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DUNGEON_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CDungeonEnterWindow dungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+				CDungeonEnterWindow dungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				if (dungeonWindow != null)
 				{
 					UIWidget dungeonWidget;
@@ -2259,7 +2259,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DUNGEON_END:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CDungeonEnterWindow dungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+				CDungeonEnterWindow dungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 				if (dungeonWindow != null)
 					dungeonWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2288,7 +2288,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.EVENTDUNGEON_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2305,7 +2305,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.EVENTDUNGEON_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2342,7 +2342,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.ASTRA_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2359,7 +2359,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.ASTRA_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2369,7 +2369,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.ASTRA_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CAstraWindow astraWindow = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.ASTRA);
+				CAstraWindow astraWindow = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
 				if (astraWindow != null)
 				{
 					UIWidget astraWidget;
@@ -2382,7 +2382,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.ASTRA_END:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CAstraWindow astraWindow = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.ASTRA);
+				CAstraWindow astraWindow = Global.WindowMgr.GetActiveWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
 				if (astraWindow != null)
 					astraWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2411,7 +2411,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.CRAFT_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2428,7 +2428,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.CRAFT_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2438,7 +2438,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.CRAFT_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if (workshopWindow != null)
 				{
 					UIWidget workshopWidget;
@@ -2451,7 +2451,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.CRAFT_END:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if (workshopWindow != null)
 					workshopWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2478,7 +2478,7 @@ public class CGuideWindow : CWindow
 			{
 				SetActiveNPCTalkBase(false);
 				SetActiveGuideBtn(false);
-				CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+				CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 				if (bottomWindow != null && bottomWindow.IsActive())
 				{
 					SetActiveArrow(true);
@@ -2494,7 +2494,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.TRANS_NPC_TALK2:
 			{
-				CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BOTTOM);
+				CBottomWindow bottomWindow = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 				bottomWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2529,7 +2529,7 @@ public class CGuideWindow : CWindow
 			{
 				SetActiveNPCTalkBase(false);
 				SetActiveGuideBtn(false);
-				CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HERO_STATE);
+				CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 				if (stateWindow != null)
 				{
 					if (stateWindow.IsActive())
@@ -2552,7 +2552,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.LINK_NPC_TALK2:
 			{
-				CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HERO_STATE);
+				CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 				stateWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2589,7 +2589,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.MONSTERCOLLECT_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2606,7 +2606,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.MONSTERCOLLECT_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2616,7 +2616,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.MONSTERCOLLECT_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CMonsterCollectWindow collectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MONSTER_COLLECT);
+				CMonsterCollectWindow collectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
 				if (collectWindow != null)
 				{
 					UIWidget collectWidget;
@@ -2629,7 +2629,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.MONSTERCOLLECT_END:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
-				CMonsterCollectWindow collectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MONSTER_COLLECT);
+				CMonsterCollectWindow collectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
 				if (collectWindow != null)
 					collectWindow.DisableGuide(m_CurStep);
 				SetActiveArrow(false);
@@ -2658,7 +2658,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.PET_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2675,7 +2675,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.PET_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2710,7 +2710,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DESCENT_MENU:
 			{
 				CloseGuideHome();
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (menuWindow != null)
 				{
 					SetActiveArrow(true);
@@ -2727,7 +2727,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DESCENT_NPC_TALK2:
 			{
-				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				menuWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
 				SetActiveNPCTalk(true, m_NextGuideDef.Value.GameTextId1);
@@ -2737,7 +2737,7 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.DESCENT_WINDOW:
 			{
 				SetActiveNPCTalkBase(false);
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if (workshopWindow != null)
 				{
 					UIWidget workshopWidget;
@@ -2749,7 +2749,7 @@ public class CGuideWindow : CWindow
 			break;
 		case EGUIDE_STEP.DESCENT_END:
 			{
-				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+				CItemWorkshopWindow workshopWindow = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 				if (workshopWindow != null)
 					workshopWindow.DisableGuide(m_CurStep);
 				m_PopupBlockArea.DestroyCopyGameObject();
@@ -2860,7 +2860,7 @@ public class CGuideWindow : CWindow
 
 	public void OnHomeBtn()
 	{
-		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+		CRightTopWIndow rightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		rightTopWindow.DisableGuide();
 		NextStep(true);
 	}
@@ -2891,7 +2891,7 @@ public class CGuideWindow : CWindow
 		WaitForSeconds rtn2 = new WaitForSeconds(0.2f);
 		while (true)
 		{
-			CHeroMenuWindow MenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+			CHeroMenuWindow MenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 			if (Global.RestExpMgr.IsWillRecv() || Global.CashShopMgr.IsEvent() || Global.CashShopMgr.bPurchaseGuiding || Global.NoticePopupMgr.IsShowSystemNoticePopup() || Global.WindowMgr.IsActiveWindow(EWINDOW_ID.ATTEND) || Global.WindowMgr.IsActiveWindow(EWINDOW_ID.ATTEND_REWARD))
 			{
 				CheckGuideCircle(true);

@@ -28,13 +28,13 @@ public class CGuildBossWindow : CWindow
 		{
 			// The ranking window is closed and destroyed before this list is rebuilt and
 			// requested.
-			CBossRankingWindow tBossWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.EWINDOW_BOSS_RANKING);
+			CBossRankingWindow tBossWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 			if (null != tBossWindow)
 			{
 				tBossWindow.SetActiveWindow(false);
 			}
 			
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_BOSS_RANKING);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.BossRankingWindow);
 
 			Clear();
 			LoadData();
@@ -44,7 +44,7 @@ public class CGuildBossWindow : CWindow
 			//튜토리얼 처리
 			if (Global.GameMgr.m_GuideData != null)
 			{
-				Global.WindowMgr.HideWindow(EWINDOW_ID.EWINDOW_NOTICE);
+				Global.WindowMgr.HideWindow(EWINDOW_ID.NoticeWindow);
 			}
 
 			// isOpenPopup makes sure the dynamic boss display is pushed once and popped at most
@@ -52,14 +52,14 @@ public class CGuildBossWindow : CWindow
 			if (!isOpenPopup)
 			{
 				isOpenPopup = true;
-				Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.EWINDOW_DYNAMIC_GUILD_BOSS, null);
+				Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.GuildBossWindow, null);
 			}
 		}
 		else
 		{
 			if (Global.GameMgr.m_GuideData != null)
 			{
-				Global.WindowMgr.ActiveWindow(EWINDOW_ID.EWINDOW_NOTICE, true);
+				Global.WindowMgr.ActiveWindow(EWINDOW_ID.NoticeWindow, true);
 			}
 		}
 	}
@@ -87,7 +87,7 @@ public class CGuildBossWindow : CWindow
 					if (isOpenPopup)
 					{
 						isOpenPopup = false;
-						Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_DYNAMIC_GUILD_BOSS);
+						Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.GuildBossWindow);
 					}
 					Global.NetworkMgr.ReqRecallGuildBoss(m_GuildBossData.Value.MonsterId);
 				}
@@ -112,7 +112,7 @@ public class CGuildBossWindow : CWindow
 						if (isOpenPopup)
 						{
 							isOpenPopup = false;							
-							Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_DYNAMIC_GUILD_BOSS);
+							Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.GuildBossWindow);
 						}
 						Global.NetworkMgr.ReqRecallGuildBoss(m_GuildBossData.Value.MonsterId);
 					}
@@ -128,7 +128,7 @@ public class CGuildBossWindow : CWindow
 		if (isOpenPopup)
 		{
 			isOpenPopup = false;
-			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_DYNAMIC_GUILD_BOSS);
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.GuildBossWindow);
 		}
 	}
 

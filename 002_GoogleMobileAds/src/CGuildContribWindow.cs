@@ -34,7 +34,7 @@ public class CGuildContribWindow : CWindow
 				Global.NetworkMgr.ReqGuildContribState();
 			}
 
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.EWINDOW_GUILD_CONTRIB, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.GuildContribWindow, this );
 		}
 	}
 
@@ -87,6 +87,6 @@ public class CGuildContribWindow : CWindow
 	{
 		SetActiveWindow(false);
 
-		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.EWINDOW_GUILD_CONTRIB );
+		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.GuildContribWindow );
 	}
 }

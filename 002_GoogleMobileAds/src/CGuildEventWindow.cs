@@ -26,7 +26,7 @@ public class CGuildEventWindow : CWindow
 		}
 		else
 		{
-			CBiddingWindow tWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.EWINDOW_DYNAMIC_MESSAGE_BIDDING);
+			CBiddingWindow tWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
 
 			if (tWindow != null)
 			{
@@ -262,7 +262,7 @@ public class CGuildEventWindow : CWindow
 
 		Global.NetworkMgr.ReqSiegeWarEventMatchingState(IndunId);
 
-		Global.WindowMgr.GetDynamicWindow<CBiddingWindow>(EWINDOW_ID.EWINDOW_DYNAMIC_MESSAGE_BIDDING, false);
+		Global.WindowMgr.GetDynamicWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow, false);
 	}
 
 	//EVENT_HANDLER
@@ -290,7 +290,7 @@ public class CGuildEventWindow : CWindow
 
 	public void	BiddingWindowSet( bool bClose )
 	{
-		CBiddingWindow tWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.EWINDOW_DYNAMIC_MESSAGE_BIDDING);
+		CBiddingWindow tWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
 
 		if (tWindow != null)
 		{

@@ -81,7 +81,7 @@ public class CGuildWar
             m_GuildWarIndunMemberState.Clear();
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUILD_WAR);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkirmishWindow);
     }
 
     public void WaitState()
@@ -90,7 +90,7 @@ public class CGuildWar
 
         Global.WindowMgr.HideWindow(EWINDOW_ID.MOB_DEAD);
 
-        var Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        var Map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (Map != null)
         {
             Map.OnBtnOpenMap();
@@ -103,7 +103,7 @@ public class CGuildWar
 
         Global.WindowMgr.HideWindow(EWINDOW_ID.MOB_DEAD);
 
-        var Skirmish = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.GUILD_WAR);
+        var Skirmish = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Skirmish != null)
         {
             if (Skirmish.IsActive() == false)
@@ -119,7 +119,7 @@ public class CGuildWar
     {
         Global.WindowMgr.HideWindow(EWINDOW_ID.MOB_DEAD);
 
-        var Skirmish = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.GUILD_WAR);
+        var Skirmish = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Skirmish != null)
         {
             Skirmish.HideStart();
@@ -133,7 +133,7 @@ public class CGuildWar
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GUILD_WAR_VIEW);
         Global.WindowMgr.HideWindow(EWINDOW_ID.TRADE);
 
-        var Skirmish = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.GUILD_WAR);
+        var Skirmish = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Skirmish != null)
         {
             if (Skirmish.IsActive() == false)

@@ -111,7 +111,7 @@ public class CGuildWindow : CWindow
 		ClearToggle();
 		ClearChild();
 
-		CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow heroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		// The hero menu only gets its guild point refreshed while it is open.
 		if(null!=heroMenu && heroMenu.IsActive())
 		{

@@ -975,7 +975,7 @@ public class CHero : CCharacter
     }
     protected void SetTatgetWindow(CBaseObject BaseObject)
     {
-        CTargetWindow Window = Global.WindowMgr.GetDynamicWindow<CTargetWindow>(EWINDOW_ID.EWINDOW_ID_TARGET_LIFE);
+        CTargetWindow Window = Global.WindowMgr.GetDynamicWindow<CTargetWindow>(EWINDOW_ID.TargetWindow);
 
         if (Window != null)
         {
@@ -1470,7 +1470,7 @@ public class CHero : CCharacter
         // and battle modes are notified of the death.
         if (CRevivalWindow.IsOpen() == true)
         {
-            CRevivalWindow Window = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.EWINDOW_ID_REVIVAL_COUNT);
+            CRevivalWindow Window = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 
             if (Window != null)
             {
@@ -1548,7 +1548,7 @@ public class CHero : CCharacter
         base.SetRestric(Restric);
 
         // The bottom window re-checks its state whenever restrictions change.
-        CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_ID_BOTTOM);
+        CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 
         if (Window != null)
         {

@@ -177,7 +177,7 @@ public class CHeroMenuWindow : CWindow
             Global.MiniMap.EnableCamera(false);
 
             //최초에는 Sub창들을 닫아준다.
-            EWINDOW_ID[] hideSystemWindows = new EWINDOW_ID[] { EWINDOW_ID.HeroMenuWindow, EWINDOW_ID.WingWindow, EWINDOW_ID.Dungeon, EWINDOW_ID.AlchemyWindow };
+            EWINDOW_ID[] hideSystemWindows = new EWINDOW_ID[] { EWINDOW_ID.HeroMenuWindow, EWINDOW_ID.WingWindow, EWINDOW_ID.DungeonWindow, EWINDOW_ID.AlchemyWindow };
             // The array also names this window; the manager is relied on to handle hiding it while
             // it is being activated.
             Global.WindowMgr.HideSystemWindowbyArray(hideSystemWindows);
@@ -203,7 +203,7 @@ public class CHeroMenuWindow : CWindow
             // at the hero menu.
             m_BeforeType.Clear();
             m_bShowStore = false;
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Inventory);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.InventoryWindow);
             Clear();
 
             m_Type = EHEROMENUWIN_TYPE.HEROMENU;
@@ -212,7 +212,7 @@ public class CHeroMenuWindow : CWindow
             // on.
             if (Global.InDungeonMgr.IsInDun)
             {
-                CDungeonWindow dungeonWin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.Dungeon);
+                CDungeonWindow dungeonWin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                 if (null != dungeonWin)
                 {
                     dungeonWin.SetActiveWindow(true);
@@ -395,7 +395,7 @@ public class CHeroMenuWindow : CWindow
 
                 if (needChange)
                 {
-                    CWingWindow WingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.Wing);
+                    CWingWindow WingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
                     if (null != WingWindow)
                     {
                         if (WingWindow.IsActive())
@@ -880,36 +880,36 @@ public class CHeroMenuWindow : CWindow
         GlobalUtill.GameObjectActive(m_MainBack, false);
         GlobalUtill.GameObjectActive(m_MainMenuBts, true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin != null && inventoryWin.IsActive())
             inventoryWin.SetActiveWindow(false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Wing);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Territory);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TransformWin);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBox);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Skilllearn);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Astra);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Achieve);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Quest);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Rank);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollect);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Making);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Alchemy);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnter);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatus);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStore);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkShop);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TerritoryWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TransformWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBoxWIndow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkilllearnWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AstraWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AchieveWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RankWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollectWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MakingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AlchemyWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatusWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStoreWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkshopWindow);
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Mission);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Equipment);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Guild);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOption);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Messenger);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Arena);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShop);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Event);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Warehouse);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Collection);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Pet);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EquipmentWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuildWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MessengerWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ShopWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EventWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WarehouseWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollectWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PetWindow);
 
         // All three view cameras are turned off; each screen switches on only the one it uses.
         ViewCamera1.SetActive(false);
@@ -962,7 +962,7 @@ public class CHeroMenuWindow : CWindow
     //스킬배우기 UI체크 창.
     private void ShowSkillToMain()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive())
@@ -1034,7 +1034,7 @@ public class CHeroMenuWindow : CWindow
 
                 // When a guide is in progress, its window comes back when the hub closes.
                 if (Global.GameMgr.m_GuideData != null)
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
 
                 return false;
             }
@@ -1043,11 +1043,11 @@ public class CHeroMenuWindow : CWindow
             {
                 //개별 상점.
                 case EHEROMENUWIN_TYPE.NPCSTORE:
-                    BackCallBack(EWINDOW_ID.NpcStore, beforetype);
+                    BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.WAREHOUSE:
-                    BackCallBack(EWINDOW_ID.Warehouse, beforetype);
+                    BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                     break;
 
                 default:
@@ -1062,7 +1062,7 @@ public class CHeroMenuWindow : CWindow
             SetActiveWindow(false);
 
             if (Global.GameMgr.m_GuideData != null)
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
 
             return false;
         }
@@ -1095,16 +1095,16 @@ public class CHeroMenuWindow : CWindow
                 case EHEROMENUWIN_TYPE.POLISHING:
                 case EHEROMENUWIN_TYPE.DECOMPOSE:
                 case EHEROMENUWIN_TYPE.DESCENT:
-                    BackCallBack(EWINDOW_ID.ItemWorkShop, beforetype);
+                    BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.ARENA:
-                    BackCallBack(EWINDOW_ID.Arena, beforetype);
+                    BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.ENTERDUNGEON:
-                    BackCallBack(EWINDOW_ID.DungeonEnter, beforetype);
+                    BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.TERRITORY:
-                    BackCallBack(EWINDOW_ID.Territory, beforetype);
+                    BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
                 default:
@@ -1134,7 +1134,7 @@ public class CHeroMenuWindow : CWindow
                 SetActiveWindow(false);
 
                 if (Global.GameMgr.m_GuideData != null)
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             }
             else
             {
@@ -1143,11 +1143,11 @@ public class CHeroMenuWindow : CWindow
                     //개별 상점.
                     case EHEROMENUWIN_TYPE.NPCSTORE:
                     case EHEROMENUWIN_TYPE.CRONSTORE:
-                        BackCallBack(EWINDOW_ID.NpcStore, beforetype);
+                        BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                         break;
 
                     case EHEROMENUWIN_TYPE.WAREHOUSE:
-                        BackCallBack(EWINDOW_ID.Warehouse, beforetype);
+                        BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                         break;
 
                     default:
@@ -1162,7 +1162,7 @@ public class CHeroMenuWindow : CWindow
             SetActiveWindow(false);
 
             if (Global.GameMgr.m_GuideData != null)
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
         }
         //그 외 의 경우.
         else
@@ -1189,19 +1189,19 @@ public class CHeroMenuWindow : CWindow
                 case EHEROMENUWIN_TYPE.POLISHING:
                 case EHEROMENUWIN_TYPE.DECOMPOSE:
                 case EHEROMENUWIN_TYPE.DESCENT:
-                    BackCallBack(EWINDOW_ID.ItemWorkShop, beforetype);
+                    BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.ARENA:
-                    BackCallBack(EWINDOW_ID.Arena, beforetype);
+                    BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.ENTERDUNGEON:
-                    BackCallBack(EWINDOW_ID.DungeonEnter, beforetype);
+                    BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.TERRITORY:
-                    BackCallBack(EWINDOW_ID.Territory, beforetype);
+                    BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
                 default:
@@ -1254,14 +1254,14 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
         ShowModel(m_LeftTop2.transform, m_RightBottom2.transform, ModelUpateEquip);
 
-        CEquipmentWindow equipmentWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.Equipment);
+        CEquipmentWindow equipmentWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
         if (equipmentWin == null)
         {
             Debug.LogError("EquipmentWindow == null");
             return;
         }
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1272,7 +1272,7 @@ public class CHeroMenuWindow : CWindow
         // window stops the bag setup here.
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
 
-        CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatus);
+        CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
         if (heroStatusWin == null)
         {
             Debug.LogError("HeroStatusWindow == null");
@@ -1300,7 +1300,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.SKILLLEARN;
         m_SkillPoint.gameObject.SetActive(true);
 
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (SkillLearnWin == null)
         {
             Debug.LogError("SkilllearnWindow == null");
@@ -1323,7 +1323,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.ENHANCED;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1347,7 +1347,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.REFORGE;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1371,7 +1371,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.CRAFT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1395,7 +1395,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.POLISHING;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1419,7 +1419,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.DECOMPOSE;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1443,7 +1443,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.DESCENT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1464,7 +1464,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.QUEST;
         SetMainBack(true);
 
-        CQuestWindow Window = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.Quest);
+        CQuestWindow Window = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (Window == null)
         {
             Debug.LogError("QuestWindow == null");
@@ -1483,7 +1483,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.RANK;
         SetMainBack(true);
 
-        CRankWindow Window = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.Rank);
+        CRankWindow Window = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (Window == null)
         {
             Debug.LogError("QuestWindow == null");
@@ -1505,7 +1505,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.RANK;
         SetMainBack(true);
 
-        CMonsterCollectWindow Window = Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollect);
+        CMonsterCollectWindow Window = Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
         if (Window == null)
         {
             Debug.LogError("MonsterCollectWindow == null");
@@ -1535,7 +1535,7 @@ public class CHeroMenuWindow : CWindow
             m_GuildPoint.gameObject.SetActive(false);
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.Guild);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
@@ -1560,7 +1560,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.COSTUME_CRAFT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1584,7 +1584,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.EXTRACT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1611,7 +1611,7 @@ public class CHeroMenuWindow : CWindow
 
         // Re-entering an open mailbox would push a duplicate entry onto the back stack, so it
         // returns early.
-        CMailBoxWindow mailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow mailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null != mailWin && mailWin.IsActive())
         {
             return;
@@ -1623,7 +1623,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.POST;
         SetMainBack(true);
 
-        CMailBoxWindow Window = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow Window = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (Window == null)
         {
             Debug.LogError("MailBoxWindow == null");
@@ -1642,7 +1642,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ACHIEVE;
         SetMainBack(true);
 
-        CAchieveWindow Window = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.Achieve);
+        CAchieveWindow Window = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (Window == null)
         {
             Debug.LogError("AchieveWindow == null");
@@ -1699,7 +1699,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ARENA;
         SetMainBack(true);
 
-        CArenaWindow Window = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.Arena);
+        CArenaWindow Window = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (Window == null)
         {
             Debug.LogError("ArenaWindow == null");
@@ -1758,7 +1758,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
         SetMainBack(true);
 
-        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Window == null)
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1783,7 +1783,7 @@ public class CHeroMenuWindow : CWindow
         //ui를 맞추기 위해서.
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1791,7 +1791,7 @@ public class CHeroMenuWindow : CWindow
         }
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
 
-        CNpcStoreWindow npcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStore);
+        CNpcStoreWindow npcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
         if (npcStoreWin == null)
         {
             Debug.LogError("NpcStoreWindow == null");
@@ -1829,7 +1829,7 @@ public class CHeroMenuWindow : CWindow
         //ui를 맞추기 위해서.
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if(inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1838,7 +1838,7 @@ public class CHeroMenuWindow : CWindow
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_WAREHOUSE);
 
 
-        CWarehouseWindow warehouseWin = Global.WindowMgr.GetDynamicWindow<CWarehouseWindow>(EWINDOW_ID.Warehouse);
+        CWarehouseWindow warehouseWin = Global.WindowMgr.GetDynamicWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
         if(warehouseWin == null)
         {
             Debug.LogError("WarehouseWindow == null");
@@ -1862,7 +1862,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CTransformWindow Window = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWin);
+        CTransformWindow Window = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (Window == null)
         {
             Debug.LogError("TransformWindow == null");
@@ -1911,7 +1911,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
         SetMainBack(true);
 
-        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Window == null)
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1935,7 +1935,7 @@ public class CHeroMenuWindow : CWindow
 
         Global.WindowMgr.WindowSelct = EWINDOW_SELECT.AccountGPS;
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
@@ -1966,7 +1966,7 @@ public class CHeroMenuWindow : CWindow
     {
         // While an attendance reward is pending on an open event window, closing is refused with
         // two notices.
-        CEventWindow attendWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow attendWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != attendWin)
         {
             if (attendWin.IsActive())
@@ -1989,7 +1989,7 @@ public class CHeroMenuWindow : CWindow
     //스킬배우기 UI체크 창.
     private void SkillToClose()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive())
@@ -2030,10 +2030,10 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             // A guide window is assumed to exist whenever guide data is present; its state is
             // refreshed after it is shown.
-            CGuideWindow guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.Guide);
+            CGuideWindow guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             guide.UpdateState();
         }
     }
@@ -2055,7 +2055,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CWingWindow Window = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.Wing);
+        CWingWindow Window = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (Window == null)
         {
             Debug.LogError("CWingWindow == null");
@@ -2078,7 +2078,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CAstraWindow Window = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.Astra);
+        CAstraWindow Window = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
@@ -2101,7 +2101,7 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(false);
 
-        CPetWindow Window = Global.WindowMgr.GetDynamicWindow<CPetWindow>(EWINDOW_ID.Pet);
+        CPetWindow Window = Global.WindowMgr.GetDynamicWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
@@ -2123,7 +2123,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.TERRITORY;
         SetMainBack(true);
 
-        CTerritoryWindow Window = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.Territory);
+        CTerritoryWindow Window = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (Window == null)
         {
             Debug.LogError("TerritoryWin == null");
@@ -2150,7 +2150,7 @@ public class CHeroMenuWindow : CWindow
 
         ViewCamera1.SetActive(true);
 
-        CMakingWindow Window = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.Making);
+        CMakingWindow Window = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.MakingWindow);
         if (Window == null)
         {
             Debug.LogError("AlchemyWindow == null");
@@ -2173,7 +2173,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ALCHEMY;
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -2182,7 +2182,7 @@ public class CHeroMenuWindow : CWindow
 
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_DUNGEON);
 
-        CAlchemyWindow Window = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.Alchemy);
+        CAlchemyWindow Window = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (Window == null)
         {
             Debug.LogError("AlchemyWindow == null");
@@ -2202,7 +2202,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.EVENT;
         SetMainBack(true);
 
-        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (Window == null)
         {
             Debug.LogError("EventWin == null");
@@ -2227,7 +2227,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.EVENT;
         SetMainBack(true);
 
-        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (Window == null)
         {
             Debug.LogError("EventWin == null");
@@ -2254,7 +2254,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.GAMEOPTION;
         SetMainBack(true);
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
@@ -2275,7 +2275,7 @@ public class CHeroMenuWindow : CWindow
 
         Global.WindowMgr.WindowSelct = select;
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
@@ -2294,7 +2294,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.MESSENGER;
         SetMainBack(true);
 
-        CMessengerWindow Window = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.Messenger);
+        CMessengerWindow Window = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (Window == null)
         {
             Debug.LogError("MeessengerWindow == null");
@@ -2313,7 +2313,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.CASHSHOP;
         SetMainBack(true);
 
-        CShopWindow Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.CashShop);
+        CShopWindow Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (Window == null)
         {
             Debug.LogError("CashShopWindow == null");
@@ -2345,10 +2345,10 @@ public class CHeroMenuWindow : CWindow
 
         // This reuses an open shop window if there is one, and creates it otherwise. If neither
         // works, OnBack pops the entry pushed just above.
-        CShopWindow Window = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.CashShop);
+        CShopWindow Window = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (null == Window)
         {
-            Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.CashShop);
+            Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
             if (null == Window)
             {
                 OnBack();

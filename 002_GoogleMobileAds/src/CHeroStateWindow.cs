@@ -496,7 +496,7 @@ public class CHeroStateWindow : CWindow
         // Per below the filter window's low-HP rate turns the red low-HP filter on while alive;
         // death or recovery turns it off.
         float Per = (float)Global.HERO.ObjectStatus.m_HP / (float)Global.HERO.ObjectStatus.m_MaxHP;
-        CFilterWindow wnd = Global.WindowMgr.GetDynamicWindow<CFilterWindow>(EWINDOW_ID.WINDOW_ID_FILTER);
+        CFilterWindow wnd = Global.WindowMgr.GetDynamicWindow<CFilterWindow>(EWINDOW_ID.FilterWindow);
         if (wnd == null)
             return;
 
@@ -530,14 +530,14 @@ public class CHeroStateWindow : CWindow
         if (Global.InDungeonMgr.Arena.IsArena)
             return;
 
-        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.WINDOW_ID_MAP);
+        CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (mapWindow != null && mapWindow.IsActiveMiniMap())
       	    return;
-        CNpcWindow npcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.WINDOW_ID_NPC);
+        CNpcWindow npcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (npcWindow != null && npcWindow.IsActive())
       	    return;
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_ID_HEROMENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != HeroMenu)
         {
             if (HeroMenu.IsActive() == false)
@@ -689,7 +689,7 @@ public class CHeroStateWindow : CWindow
             if (m_PkModeBack.activeSelf == false)
             {
                 m_PkModeBack.SetActive(true);
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WINDOW_ID_HEROSTATE, this); ;
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.HeroStateWindow, this); ;
             }
         }
         else
@@ -697,7 +697,7 @@ public class CHeroStateWindow : CWindow
             if (m_PkModeBack.activeSelf)
             {
                 m_PkModeBack.SetActive(false);
-                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WINDOW_ID_HEROSTATE);
+                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.HeroStateWindow);
             }
         }
     }

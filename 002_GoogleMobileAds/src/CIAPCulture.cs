@@ -55,7 +55,7 @@ public class CIAPCulture
 					,(bool bResult) => {
 						if (true == bResult)
 						{
-							var itemWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+							var itemWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 							if (itemWindow != null)
 							{
 								itemWindow.ShowGameOption(EWINDOW_SELECT.GameOptionRestore);
@@ -134,7 +134,7 @@ public class CIAPCulture
 					                              {
 							if (true == bResult)
 							{
-								var noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+								var noticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 								if (noticeWindow != null)
 								{
 									noticeWindow.Init(EWEB_TYPE.ETYPE_GAMEBUG, IGlobal.DataMgr.GetInterFaceText(791), IGlobal.DataMgr.GetInterFaceText(13200));

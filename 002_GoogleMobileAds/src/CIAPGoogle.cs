@@ -81,7 +81,7 @@ public class CIAPGoogle
 					{
 						if (bResult)
 						{
-							CHeroMenuWindow activeWindow5=Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HERO_MENU);
+							CHeroMenuWindow activeWindow5=Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 							if (activeWindow5!=null)
 							{
 								activeWindow5.ShowGameOption(EWINDOW_SELECT.GameOptionRestore);
@@ -97,7 +97,7 @@ public class CIAPGoogle
 					{
 						if (bResult)
 						{
-							CWebNoticeWindow dynamicWindow2=Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.EWINDOW_ID_WEBDLG);
+							CWebNoticeWindow dynamicWindow2=Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 							if (dynamicWindow2!=null)
 							{
 								dynamicWindow2.Init(EWEB_TYPE.EWEB_TYPE_NOTICE, IGlobal.DataMgr.GetInterFaceText(791u), IGlobal.DataMgr.GetInterFaceText(13200u));

@@ -56,7 +56,7 @@ public class CIAPOne
                 {
                     if (bResult)
                     {
-                        CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HERO_MENU);
+                        CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                         if (window != null) window.ShowGameOption(EWINDOW_SELECT.GameOptionRestore);
                     }
                 });

@@ -154,10 +154,10 @@ public class CInDungeonManager
 		SiegeWar.Init();
 		Battle.Init();
 
-		CDungeonWindow window = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+		CDungeonWindow window = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 		if (window != null)
 		{
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_DUNGEON);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
 		}
 
 		// ReqIndunList sends a request only while IsReqIndunInfo is false. After AnsIndunList sets
@@ -184,13 +184,13 @@ public class CInDungeonManager
 		m_HeroRanking.Clear();
 
 
-		CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+		CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 		if ( ewin != null )
 		{
 			ewin.UpdateMatching();
 		}
 
-		CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.WINDOW_RIGHTTOP );
+		CRightTopWIndow win = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
 		if(win != null)
 		{ win.SetDungeonMatching( this.IsMatching ); }
 	}
@@ -333,7 +333,7 @@ public class CInDungeonManager
 	
 	public void EndLoadSession()
 	{
-		CHeroMenuWindow rwin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.WINDOW_HERO_MENU);
+		CHeroMenuWindow rwin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		
 		if( rwin != null )
 		{
@@ -384,7 +384,7 @@ public class CInDungeonManager
 					if (IsDieNotice == true && Global.HERO != null && Global.HERO.ObjectInfo.m_Lev <= 40)
 					{
 						CGrowthInfoWindow ginfo_win;
-						ginfo_win = Global.WindowMgr.GetDynamicWindow<CGrowthInfoWindow>(EWINDOW_ID.WINDOW_GROWTH_INFO);
+						ginfo_win = Global.WindowMgr.GetDynamicWindow<CGrowthInfoWindow>(EWINDOW_ID.GrowthInfoWindow);
 						if (ginfo_win != null)
 						{
 							if (ginfo_win.IsActive() == false)
@@ -403,7 +403,7 @@ public class CInDungeonManager
 					
 					rwin.OnShowDungeon();
 					
-					CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+					CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 					if(ewin != null)
 					{
 						// The tab follows the dungeon type. Chaos and normal have their own tabs,
@@ -435,7 +435,7 @@ public class CInDungeonManager
 						rwin.SetActiveWindow( true );
 					}
 					rwin.OnShowChallenge();
-					CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+					CDungeonEnterWindow ewin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 					if(ewin != null)
 					{
 						// A challenge dungeon paid in arena count points opens on the timed tab.
@@ -482,13 +482,13 @@ public class CInDungeonManager
 	
 	public void IndunLogout()
 	{
-		CTimerWindow timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+		CTimerWindow timer = Global.WindowMgr.GetActiveWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 		if ( timer != null )
 		{
 			timer.StopTime();
 		}
 
-		CDungeonWindow dwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+		CDungeonWindow dwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 		if(dwin != null)
 		{
 			dwin.HideExitDungeon(true);
@@ -507,7 +507,7 @@ public class CInDungeonManager
 		Global.InputMgr.SetInputStop(true, false);
 		
 		// GetDynamicWindow is not null-checked here, unlike the GetActiveWindow lookups.
-		CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+		CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 		win.ShowDungeonWait();
 
 		Nullable<SIndunDEF> Def = IGlobal.DataMgr.GetIndunDef( this.InDunFieldId );
@@ -561,7 +561,7 @@ public class CInDungeonManager
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
 			case EINDUN_TYPE.DUNGEON_ARENA:
-				CDungeonWindow win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if ( win != null )
 				{
 					win.HideDungeonWait(false);
@@ -571,7 +571,7 @@ public class CInDungeonManager
 				break;
 			case EINDUN_TYPE.DUNGEON_PVP:
 				{
-					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 					if (pwin != null)
 					{
 						pwin.HideDungeonWait(true);
@@ -581,7 +581,7 @@ public class CInDungeonManager
 				break;
 			case EINDUN_TYPE.DUNGEON_BATTLE:
 				{
-					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 					if (pwin != null)
 					{
 						pwin.HideDungeonWait(true);
@@ -591,7 +591,7 @@ public class CInDungeonManager
 				break;
 			case EINDUN_TYPE.DUNGEON_GUILDPVP:
 			{
-				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (gwin != null)
 				{
 					gwin.HideDungeonWait(true);
@@ -601,7 +601,7 @@ public class CInDungeonManager
 			}
 			case EINDUN_TYPE.DUNGEON_GUILD:
 			{
-				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (gwin != null)
 				{
 					gwin.HideDungeonWait(true);
@@ -610,7 +610,7 @@ public class CInDungeonManager
 			}
 			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
 			{
-				CDungeonWindow swin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow swin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (swin != null)
 				{
 					swin.HideDungeonWait(true);
@@ -620,7 +620,7 @@ public class CInDungeonManager
 			}
 			default:
 			{
-				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				dwin.HideDungeonWait(false);
 				dwin.ShowDungeonInfo( Def, WaitTime );
 			}
@@ -643,14 +643,14 @@ public class CInDungeonManager
 			{
 			case EINDUN_TYPE.DUNGEON_ARENA:
 			{
-				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				win.HideDungeonInfo(false);
 			}
 				Arena.RunState(RunTime);
 				break;
 			case EINDUN_TYPE.DUNGEON_PVP:
 			{
-				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 			}
 				Pvp.RunState(RunTime);
@@ -660,31 +660,31 @@ public class CInDungeonManager
 				break;
 			case EINDUN_TYPE.DUNGEON_GUILDPVP:
 			{
-				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 				GuildWar.RunState(RunTime);
 			}
 				break;
 			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
 			{
-				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 				SiegeWar.RunState(RunTime);
 			}
 				break;
 			case EINDUN_TYPE.DUNGEON_GUILD:
 			{
-				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				win.ShowExitDungeon();
 				win.SetGuildSummon(true);
 				break;
 			}
 			default:
 			{
-				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				dwin.HideDungeonInfo(false);
 				
-				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 				
 				dwin.ShowExitDungeon();
@@ -708,7 +708,7 @@ public class CInDungeonManager
 
 		RewardCount = 0;
 
-		CTimerWindow timeWin = Global.WindowMgr.GetActiveWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+		CTimerWindow timeWin = Global.WindowMgr.GetActiveWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 		if ( timeWin != null )
 		{
 			timeWin.StopTime();
@@ -751,7 +751,7 @@ public class CInDungeonManager
 		case EINDUN_TYPE.DUNGEON_CHALLENGE_INTERMEDIATE:
 			{
 				Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ARENA_TIMER);
-				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				dwin.HideExitDungeon(false);
 				if( dwin.IsActive() == false )
 				{ dwin.SetActiveWindow( true ); }
@@ -765,7 +765,7 @@ public class CInDungeonManager
 		default:
 			{
 				Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ARENA_TIMER);
-				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+				CDungeonWindow dwin = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				dwin.HideExitDungeon(false);
 				if( dwin.IsActive() == false )
 				{ dwin.SetActiveWindow( true ); }
@@ -815,7 +815,7 @@ public class CInDungeonManager
 			}
 		case EINDUN_TYPE.DUNGEON_CHALLENGE_INTERMEDIATE:
 		{
-			CDungeonWindow win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+			CDungeonWindow win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 			if( win != null )
 			{ win.HideResult(); }
 			Global.ChannelMgr.InDunToSession();
@@ -823,12 +823,12 @@ public class CInDungeonManager
 			break;
 		default:
 		{
-			CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.WINDOW_DUNGEON);
+			CDungeonWindow DungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 			DungeonWindow.HideResult();
 			DungeonWindow.ShowExitDungeon();
 			DungeonWindow.CheckAndroidBackBtn();
 
-			CTimerWindow timer = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.WINDOW_TIMER );
+			CTimerWindow timer = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 			// Outside the special modes, the exit timer runs for 60 seconds. When it expires it
 			// hides the exit button and moves the client back to the session server. Until then
 			// the player stays in the dungeon and can look at the result.
@@ -854,13 +854,13 @@ public class CInDungeonManager
 		if( !IsMatching )
 			m_MatchingInDunId = 0;
 
-		CDungeonEnterWindow win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+		CDungeonEnterWindow win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 		if ( win != null )
 		{
 			win.UpdateMatching();
 		}
 
-		CRightTopWIndow win2 = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.WINDOW_RIGHTTOP );
+		CRightTopWIndow win2 = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>( EWINDOW_ID.RightTopWindow );
 		if(win2 != null)
 		{ win2.SetDungeonMatching( this.IsMatching ); }
 	}
@@ -1035,10 +1035,10 @@ public class CInDungeonManager
 	#region CInDungeonManager. Invite Window
 	public void SetInvite(ushort Level)
 	{
-		CInviteWindow win = Global.WindowMgr.GetDynamicWindow<CInviteWindow>(EWINDOW_ID.WINDOW_INVITE);
+		CInviteWindow win = Global.WindowMgr.GetDynamicWindow<CInviteWindow>(EWINDOW_ID.InviteWindow);
 		if(win != null)
 		{
-			CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+			CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 			if(DungeonEnterWindow != null)
 			{
 				UIPanel mUiPanel = DungeonEnterWindow.gameObject.GetComponent<UIPanel>();
@@ -1061,7 +1061,7 @@ public class CInDungeonManager
 		if( InviteList == null )
 			return;
 
-		CDungeonEnterWindow win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.WINDOW_DUNGEONENTER);
+		CDungeonEnterWindow win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 		if( win != null )
 		{
 			bool SetMessageView = true;
@@ -1095,7 +1095,7 @@ public class CInDungeonManager
 
 				Global.WindowMgr.CreateMsgBoxPoint(string.Empty, Text,
                                                 (EPOINT_TYPE)win.SelectDef.Value.PriceType, win.SelectDef.Value.Price, null, delegate(bool b) {
-					Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_INVITE);
+					Global.WindowMgr.HideWindow(EWINDOW_ID.InviteWindow);
 
 					if( b )
 					{
@@ -1109,7 +1109,7 @@ public class CInDungeonManager
 			}
 			else
 			{
-				Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_INVITE);
+				Global.WindowMgr.HideWindow(EWINDOW_ID.InviteWindow);
 				Global.NetworkMgr.ReqInviteMatchingIndun( InviteList );
 			}
 		}

@@ -132,7 +132,7 @@ public class CInfluenceManager
 
                 UpdateInfluenceUI(ApplyObject, Info.m_InfluenceDEF, true);
 
-                CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                 if (Window != null)
                 {
                     // Only the player's own hero drives notices and the status window; other
@@ -168,7 +168,7 @@ public class CInfluenceManager
 
                 if (ApplyObject.GetObjectType() == EOBJECT_TYPE.MY_HERO)
                 {
-                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                     if (Window != null)
                     {
                         // Converted to seconds here because the window takes seconds.
@@ -207,7 +207,7 @@ public class CInfluenceManager
 
         if (ApplyObject.GetObjectType() == EOBJECT_TYPE.MY_HERO)
         {
-            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (Window != null)
             {
                 Window.DelInfluence(Idx);
@@ -235,7 +235,7 @@ public class CInfluenceManager
             // A full clear resets the hero's influence UI regardless of UI type.
             UpdateInfluenceUI_All(false);
 
-            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (Window != null)
             {
                 Window.DelInfluence();
@@ -297,7 +297,7 @@ public class CInfluenceManager
         {
             case EINFLUENCE_UI_UPDATE.SPEED:
                 {
-                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                     if (Window != null)
                     {
                         Window.UpdateInfluenceUI(bSet);
@@ -313,7 +313,7 @@ public class CInfluenceManager
 
     public void UpdateInfluenceUI_All(bool bSet)
     {
-        CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+        CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (Window != null)
         {
             Window.UpdateInfluenceUI(bSet);

@@ -862,7 +862,7 @@ public class CInventoryWindow : CWindow, IMark
         {
             if(EVIP_TYPE.VIP == Global.VipMgr.GetVipType())
             {
-                if (true == Global.WindowMgr.IsActiveWindow(EWINDOW_ID.NPC_SHOP_LIMIT))
+                if (true == Global.WindowMgr.IsActiveWindow(EWINDOW_ID.NpcStoreWindow))
                 {
                     return;
                 }
@@ -897,12 +897,12 @@ public class CInventoryWindow : CWindow, IMark
         {
             if (EVIP_TYPE.VIP == Global.VipMgr.GetVipType())
             {
-                if (true == Global.WindowMgr.IsActiveWindow(EWINDOW_ID.WAREHOUSE))
+                if (true == Global.WindowMgr.IsActiveWindow(EWINDOW_ID.WarehouseWindow))
                 {
                     return;
                 }
 
-                CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.SUBMENU);
+                CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != Window)
                 {
                     if (false == Window.IsActive())
@@ -971,7 +971,7 @@ public class CInventoryWindow : CWindow, IMark
         // guide
         if( null != Global.GameMgr && null != Global.GameMgr.m_GuideData )
         {
-            CGuideWindow TutorialWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.TUTORIAL);
+            CGuideWindow TutorialWin = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             if (null != TutorialWin && EGUIDE_STEP.EGUIDE_ITEM_DECOMPOSE_2_UI_INVEN_USE_4 == TutorialWin.GetCurStep)
             {
                 return;
@@ -1240,7 +1240,7 @@ public class CInventoryWindow : CWindow, IMark
         // Locked items only show a tooltip and are never offered for sale.
         if (false == m_SelectItemIcon.m_Item.IsLock())
         {
-            CNpcStoreWindow NpcStoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPC_SHOP_LIMIT);
+            CNpcStoreWindow NpcStoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
             if (null != NpcStoreWindow)
             {
                 if (NpcStoreWindow.IsActive())
@@ -1321,7 +1321,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickEnhancedMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
@@ -1341,7 +1341,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickReforgeMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Window.Reforge.IsSetReforgeItem())
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
@@ -1383,7 +1383,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickCraftMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
@@ -1408,7 +1408,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickPolishingMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
@@ -1418,7 +1418,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickDecomposeMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
@@ -1433,7 +1433,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickDescentMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             // Clicking an item that is already placed in the descent slot or material slot takes
@@ -1458,7 +1458,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickCraftCostumeMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
@@ -1483,7 +1483,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickExtractMode()
     {
-        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.WORK_SHOP);
+        CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
             Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
@@ -1639,7 +1639,7 @@ public class CInventoryWindow : CWindow, IMark
         if (!UIToggle.current.value)
             return;
 
-        Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.TUTORIAL).OnNextStep();
+        Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow).OnNextStep();
     }
 
     private void CheckTab0()

@@ -26,7 +26,7 @@ public class CInviteCell : UIReuseScrollViewCell
 
     public void OnDeleteButton()
     {
-        CInviteWindow _Window = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.INVITE);
+        CInviteWindow _Window = Global.WindowMgr.GetActiveWindow<CInviteWindow>(EWINDOW_ID.InviteWindow);
         if (_Window != null)
         {
             // Clears the invite flag, removes the entry, then rebuilds the list, in that order.

@@ -36,9 +36,9 @@ public class CInviteWindow : CWindow
         base.SetActiveWindow(bActive);
 
         if (bActive)
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.INVITE, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.InviteWindow, null);
         else
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.INVITE);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.InviteWindow);
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ public class CInviteWindow : CWindow
             if(m_CloseAction != null)
                 m_CloseAction = null;
 
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.INVITE);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.InviteWindow);
         }
     }
 

@@ -183,11 +183,11 @@ public class CItemInfoWindow : CWindow
                 }
             }
 
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ITEM_INFO);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ItemInfoWindow);
         }
         else
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEM_INFO, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemInfoWindow, this);
         }
 
         // Any depth raised by SetDepth is reset to the saved default on every show or hide.

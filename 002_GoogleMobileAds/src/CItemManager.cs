@@ -742,31 +742,31 @@ public class CItemManager
 	/// </summary>
 	public void UIReset(bool bUpdateViewModel = false, bool bWingAsync = true)
 	{
-		CEquipmentWindow EquipmentWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EWINDOW_EQUIPMENT);
+		CEquipmentWindow EquipmentWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
 		if (null != EquipmentWindow && EquipmentWindow.IsActive())
 		{
 			EquipmentWindow.UIReset();
 		}
 
-		CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.EWINDOW_INVENTORY);
+		CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		if (null != InventoryWindow && InventoryWindow.IsActive())
 		{
 			InventoryWindow.UIReset();
 		}
 
-		CWarehouseWindow WarehouseWindow = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.EWINDOW_WAREHOUSE);
+		CWarehouseWindow WarehouseWindow = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
 		if (null != WarehouseWindow && WarehouseWindow.IsActive())
 		{
 			WarehouseWindow.UIReset();
 		}
 
-		CPetWindow ActivePetWindow = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.EWINDOW_PET);
+		CPetWindow ActivePetWindow = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
 		if (null != ActivePetWindow && ActivePetWindow.IsActive())
 		{
 			ActivePetWindow.UpdatePetList();
 		}
 
-		CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_HUD_HEROMENU);
+		CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (null != HeroMenuWindow && HeroMenuWindow.IsActive())
 		{
 			HeroMenuWindow.UIReset(bUpdateViewModel, bWingAsync);
@@ -778,7 +778,7 @@ public class CItemManager
 
 	public void UpdateUIAccordingToRestric()
 	{
-		CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.EWINDOW_INVENTORY);
+		CInventoryWindow InventoryWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
 		if ((null != InventoryWindow) && InventoryWindow.IsActive())
 		{
 			InventoryWindow.CheckStateLimit();
@@ -2508,7 +2508,7 @@ public class CItemManager
 	/// <param name="ItemOwner"></param>
 	public void ShowToolTipDef(SItemDEF? Def, SItemOwner? ItemOwner, bool bCloseCollider = false, int Depth = 0)
 	{
-		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.EWINDOW_ITEMINFO);
+		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 		if (null != ItemInfoWindow)
 		{
 			if (!ItemInfoWindow.IsActive())
@@ -2546,7 +2546,7 @@ public class CItemManager
 	/// <param name="Type"></param>
 	public void ShowToolTip(CItem Item, SItemOwner? ItemOwner, EITEM_TOOL_TIP_TYPE Type, bool bCloseCollider = false, int Depth = 0)
 	{
-		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.EWINDOW_ITEMINFO);
+		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 		if (null != ItemInfoWindow)
 		{
 			if (!ItemInfoWindow.IsActive())
@@ -2578,7 +2578,7 @@ public class CItemManager
 
 	public void ShowToolTipView(CItem Item, SItemOwner? ItemOwner, CItemInfoWindow.EType Type, bool bCloseCollider = false, int Depth = 0)
 	{
-		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.EWINDOW_ITEMINFO);
+		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetDynamicWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 		if (null != ItemInfoWindow)
 		{
 			if (!ItemInfoWindow.IsActive())
@@ -2599,7 +2599,7 @@ public class CItemManager
 	/// </summary>
 	public void HideToolTip()
 	{
-		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.EWINDOW_ITEMINFO);
+		CItemInfoWindow ItemInfoWindow = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
 		if (null != ItemInfoWindow)
 		{
 			ItemInfoWindow.Close();
@@ -2773,7 +2773,7 @@ public class CItemManager
 			ShowMagBoxText = IGlobal.DataMgr.GetInterFaceText(468);
 		}
 
-		CWindow Parent = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.EWINDOW_HUD_HEROMENU);
+		CWindow Parent = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (bShowMagBox)
 		{
 			if (IsParticle)
@@ -2854,7 +2854,7 @@ public class CItemManager
 
 		if (bShowMagBox)
 		{
-			CWindow Parent = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.EWINDOW_HUD_HEROMENU);
+			CWindow Parent = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
 			if (null != ItemBoxData.Get())
 			{
 				Global.WindowMgr.CreateMsgItemBox(ShowMagBoxText, Parent, ItemBoxData.Get());

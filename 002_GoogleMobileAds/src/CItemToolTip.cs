@@ -1581,7 +1581,7 @@ public class CItemToolTip : CWindow
       #region 상점
       case EBUTTON_FUNC.STORE:
         {
-          CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPC_STORE);
+          CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
           if (Win != null && Win.IsActive())
           {
             Win.AddSellItem(m_Item);
@@ -1594,7 +1594,7 @@ public class CItemToolTip : CWindow
       #region Equip
       case EBUTTON_FUNC.CRAFT:
         {
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           Item.SetItem(m_Item);
           m_ItemInfoWindow.Close();
         }
@@ -1602,7 +1602,7 @@ public class CItemToolTip : CWindow
 
       case EBUTTON_FUNC.CRAFT_ATTACH:
         {
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           Item.Craft.ToolTipAttach(ref m_Item);
         }
         break;
@@ -1610,7 +1610,7 @@ public class CItemToolTip : CWindow
         {
           m_ItemInfoWindow.Close();
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           Item.Craft.ToolTipDetach(ref m_Item);
         }
         break;
@@ -1619,7 +1619,7 @@ public class CItemToolTip : CWindow
         {
           m_ItemInfoWindow.Close();
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           Item.CraftCos.ToolTipAttach(ref m_Item);
         }
         break;
@@ -1627,25 +1627,25 @@ public class CItemToolTip : CWindow
         {
           m_ItemInfoWindow.Close();
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           Item.CraftCos.ToolTipDetach(ref m_Item);
         }
         break;
       case EBUTTON_FUNC.POLISHING:
         {
-          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
           if(null != Hero && Hero.IsActive())
           {
             Hero.OnShowPolishing();
           }
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           // The item is passed on only if the workshop and its polishing panel are both active.
           if(null != Item && Item.IsActive() && Item.Polishing.IsActive())
           {
             Item.Polishing.SetItem(m_Item);
           }
-          CInventoryWindow Inven = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+          CInventoryWindow Inven = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
           if (Inven != null && Inven.IsActive())
           {
             Inven.SetTab(EINVENTORY_TAB.COST);
@@ -1715,7 +1715,7 @@ public class CItemToolTip : CWindow
         {
           m_ItemInfoWindow.Close();
 
-          CItemWorkshopMenuWindow Menu = Global.WindowMgr.GetDynamicWindow<CItemWorkshopMenuWindow>(EWINDOW_ID.ITEM_WORK_SHOP_MENU);
+          CItemWorkshopMenuWindow Menu = Global.WindowMgr.GetDynamicWindow<CItemWorkshopMenuWindow>(EWINDOW_ID.ItemWorkshopMenuWindow);
           if (null != Menu)
           {
             Menu.SetActiveWindow(true);
@@ -1729,13 +1729,13 @@ public class CItemToolTip : CWindow
       // 코스튬 튜닝
       case EBUTTON_FUNC.COS_CRAFT:
         {
-          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
           if(null != Hero && Hero.IsActive())
           {
             Hero.OnShowCraftCostume();
           }
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           if(null != Item && Item.IsActive() && Item.m_CraftCostumeWindow.IsActive())
           {
             Item.m_CraftCostumeWindow.SetToolTipAction(m_Item);
@@ -1748,7 +1748,7 @@ public class CItemToolTip : CWindow
 
       case EBUTTON_FUNC.REFORGE:
         {
-          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           // Reforge opens only through an active hero menu. The item is handed over only when the
           // reforge panel is active.
@@ -1756,7 +1756,7 @@ public class CItemToolTip : CWindow
           if (!Hero.IsActive()) return;
 
           Hero.OnShowReforge();
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 
           if (null == Item) return;
           if (!Item.Reforge.IsActive()) return;
@@ -1766,12 +1766,12 @@ public class CItemToolTip : CWindow
         break;
       case EBUTTON_FUNC.REFORGE_COST:
         {
-          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           if (null == Hero) return;
           if (!Hero.IsActive()) return;
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 
           if (null == Item) return;
           if (!Item.Reforge.IsActive()) return;
@@ -1855,7 +1855,7 @@ public class CItemToolTip : CWindow
           {
             if(m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.RACE_CHANGE)
             {
-              CRaceChangeWindow RaceChange = Global.WindowMgr.GetDynamicWindow<CRaceChangeWindow>(EWINDOW_ID.RACE_CHANGE);
+              CRaceChangeWindow RaceChange = Global.WindowMgr.GetDynamicWindow<CRaceChangeWindow>(EWINDOW_ID.RaceChangeWindow);
               if(RaceChange != null)
               {
                 RaceChange.SetItem(m_Item);
@@ -1882,7 +1882,7 @@ public class CItemToolTip : CWindow
           {
             if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.COUNTRY_CHANGE)
             {    
-              CCountrySelectWindow CountrySelect = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.COUNTRY_SELECT);
+              CCountrySelectWindow CountrySelect = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.CountrySelectWindow);
 
               if (CountrySelect != null)
               {
@@ -1952,14 +1952,14 @@ public class CItemToolTip : CWindow
         {
           m_ItemInfoWindow.Close();
 
-          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           if (null == hero) return;
           if (!hero.IsActive()) return;
 
           hero.OnShowAlchemy();
 
-          CAlchemyWindow Alchemy = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+          CAlchemyWindow Alchemy = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
 
           if (null != Alchemy)
           {
@@ -1972,14 +1972,14 @@ public class CItemToolTip : CWindow
       #region Decompose
       case EBUTTON_FUNC.DECOMPOSE:
         {
-            CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+            CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
             if (null == hero) return;
             if (!hero.IsActive()) return;
 
             hero.OnShowDecompose();
 
-            CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+            CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 
             if (null == Item) return;
 
@@ -1988,7 +1988,7 @@ public class CItemToolTip : CWindow
         break;
       case EBUTTON_FUNC.DESCENT_TARGET:
         {
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           if(null != Item && Item.Descent.IsActive())
           {
             // The same item is not set twice as the descent target.
@@ -1999,7 +1999,7 @@ public class CItemToolTip : CWindow
         break;
       case EBUTTON_FUNC.DESCENT_MATERIAL:
         {
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
           if (null != Item && Item.Descent.IsActive())
           {
             // The same item is not added twice as a descent material.
@@ -2014,14 +2014,14 @@ public class CItemToolTip : CWindow
       #region Enhanced
       case EBUTTON_FUNC.ENHANCED:
         {
-          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           if (null == hero) return;
           if (!hero.IsActive()) return;
 
           hero.OnShowEnhanced();
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 
           if (null == Item) return;
 
@@ -2030,7 +2030,7 @@ public class CItemToolTip : CWindow
         break;
       case EBUTTON_FUNC.WING_MAIN:
         {
-          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           if (null == hero) return;
           if (!hero.IsActive()) return;
@@ -2043,14 +2043,14 @@ public class CItemToolTip : CWindow
       #region 보석 추출
       case EBUTTON_FUNC.EXTRACT:
         {
-          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
           if (null == hero) return;
           if (!hero.IsActive()) return;
 
           hero.OnShowExtract();
 
-          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORK_SHOP);
+          CItemWorkshopWindow Item = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
 
           if (null == Item) return;
 
@@ -2063,7 +2063,7 @@ public class CItemToolTip : CWindow
       case EBUTTON_FUNC.WAREHOUSE:
         {
           m_ItemInfoWindow.Close();
-          CWarehouseWindow Warehouse = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.WAREHOUSE);
+          CWarehouseWindow Warehouse = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
           if (Warehouse == null)
           {
             Debug.LogError("WarehouseWindow == null");
@@ -2090,7 +2090,7 @@ public class CItemToolTip : CWindow
       case EBUTTON_FUNC.WAREHOUSE_CANCEL:
         {
           m_ItemInfoWindow.Close();
-          CWarehouseWindow Warehouse = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.WAREHOUSE);
+          CWarehouseWindow Warehouse = Global.WindowMgr.GetActiveWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
           if (Warehouse == null)
           {
             Debug.LogError("WarehouseWindow == null");
@@ -2111,7 +2111,7 @@ public class CItemToolTip : CWindow
       #region Special Use
       case EBUTTON_FUNC.SPECIAL_USE:
         {
-          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.CHARACTER_INFO);
+          CHeroMenuWindow Hero = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
           if (null != Hero && Hero.IsActive())
           {
             Hero.OnShowCraft();

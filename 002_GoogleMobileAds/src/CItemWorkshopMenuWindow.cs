@@ -26,10 +26,10 @@ public class CItemWorkshopMenuWindow : CWindow
 	        // Pushes onto the display stack only when going from hidden to shown, so repeated
 	        // shows do not add duplicate entries.
 	        if (this.gameObject.activeSelf == false) {
-	            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEM_WORKSHOP_MENU);
+	            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ItemWorkshopMenuWindow);
 	        }
 	    } else {
-	        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ITEM_WORKSHOP_MENU);
+	        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ItemWorkshopMenuWindow);
         }
 
 		base.SetActiveWindow(bActive);
@@ -45,7 +45,7 @@ public class CItemWorkshopMenuWindow : CWindow
     // 강화
     public void OnSetEnhanced()
     {
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null) {
             return;
@@ -57,7 +57,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowEnhanced();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null) {
             return;
         }
@@ -69,7 +69,7 @@ public class CItemWorkshopMenuWindow : CWindow
     // 조합
     public void OnSetCraft()
     {
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null)
         {
@@ -83,7 +83,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowCraft();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null)
         {
             return;
@@ -96,7 +96,7 @@ public class CItemWorkshopMenuWindow : CWindow
     // 연마
     public void OnSetPolishing()
     {
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null)
         {
@@ -110,7 +110,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowPolishing();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null)
         {
             return;
@@ -132,7 +132,7 @@ public class CItemWorkshopMenuWindow : CWindow
             return;
         }
 
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null)
         {
@@ -146,7 +146,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowDecompose();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null)
         {
             return;
@@ -159,7 +159,7 @@ public class CItemWorkshopMenuWindow : CWindow
     // 강등
     public void OnSetDescent()
     {
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null)
         {
@@ -173,7 +173,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowDescent();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null)
         {
             return;
@@ -186,7 +186,7 @@ public class CItemWorkshopMenuWindow : CWindow
     // 완벽 인챈트.
     public void OnSetReforge()
     {
-        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (HeroWindow == null)
         {
@@ -200,7 +200,7 @@ public class CItemWorkshopMenuWindow : CWindow
 
         HeroWindow.OnShowReforge();
 
-        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow ItemWorkshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (ItemWorkshop == null)
         {
             return;

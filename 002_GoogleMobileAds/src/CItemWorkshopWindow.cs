@@ -220,7 +220,7 @@ public class CItemWorkshopWindow : CWindow
 		Clear();
 
 		CInventoryWindow pkInvenWin =
-			Global.WindowMgr.GetActiveWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetActiveWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pkInvenWin != null )
 		{
@@ -240,7 +240,7 @@ public class CItemWorkshopWindow : CWindow
 		// GetDynamicWindow may return null. In that case the sub-panel still opens, but without an
 		// inventory to pick from.
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
@@ -266,7 +266,7 @@ public class CItemWorkshopWindow : CWindow
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE;
 		
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
@@ -290,7 +290,7 @@ public class CItemWorkshopWindow : CWindow
 
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT;
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow> (EWINDOW_ID.EWINDOW_INVENTORY);
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow> (EWINDOW_ID.InventoryWindow);
 		if (pIChildWindow != null) {
 			// Craft opens on the materials tab, not the equipment tab.
 			pIChildWindow.SetActiveWindow (true, EINVENTORY_MODE.EINVENTORY_MODE_CREFT_REVERSE_MAT);
@@ -315,7 +315,7 @@ public class CItemWorkshopWindow : CWindow
         m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING;
 
         CInventoryWindow pIChildWindow =
-            Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.EWINDOW_INVENTORY);
+            Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (pIChildWindow != null)
         {
             pIChildWindow.SetActiveWindow(true, EINVENTORY_MODE.EINVENTORY_MODE_POLISH);
@@ -339,7 +339,7 @@ public class CItemWorkshopWindow : CWindow
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE;
 		
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
@@ -362,7 +362,7 @@ public class CItemWorkshopWindow : CWindow
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT;
 		
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
@@ -385,7 +385,7 @@ public class CItemWorkshopWindow : CWindow
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFTCOSTUME;
 
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 
 		if( pIChildWindow != null )
 		{
@@ -409,7 +409,7 @@ public class CItemWorkshopWindow : CWindow
 		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT;
 
 		CInventoryWindow pIChildWindow =
-			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.EWINDOW_INVENTORY );
+			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 
 		if( pIChildWindow != null )
 		{

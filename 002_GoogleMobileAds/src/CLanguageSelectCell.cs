@@ -21,7 +21,7 @@ public class CLanguageSelectCell : UIReuseScrollViewCell
 
     public void OnButtonClick()
     {
-        CLanguageSelectWindow Win = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.EWI_LANGUAGE_SELECT_WINDOW);
+        CLanguageSelectWindow Win = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LanguageSelectWindow);
         if (Win != null)
         {
             string Msg = null;

@@ -24,7 +24,7 @@ public class CLanguageSelectWindow : CWindow
         if (bActive)
         {
             AddData();
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.LANGUAGE, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.LanguageSelectWindow, null);
         }
     }
 
@@ -60,12 +60,12 @@ public class CLanguageSelectWindow : CWindow
 
     public void OnCloseBtn()
     {
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LanguageSelectWindow);
 
         if (m_CallBack != null)
             m_CallBack(false);
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LanguageSelectWindow);
     }
 
     public void SetCallBack(Action<bool> CallBack)
@@ -79,7 +79,7 @@ public class CLanguageSelectWindow : CWindow
     /// </summary>
     public void SetLanguage(ELANGUAGE_TYPE Type)
     {
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LanguageSelectWindow);
 
         Global.GameMgr.m_Option.Language = (int)Type;
         Global.GameMgr.m_Option.SaveLanguage();
@@ -102,6 +102,6 @@ public class CLanguageSelectWindow : CWindow
         }
 
         // Destroyed last so the callback and reload run while the window still exists.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LanguageSelectWindow);
     }
 }

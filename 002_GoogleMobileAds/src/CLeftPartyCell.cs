@@ -73,7 +73,7 @@ public class CLeftPartyCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CPopUpMenuWindow _PopUpMenuWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.EWI_POPUP_MENU_WINDOW);
+        CPopUpMenuWindow _PopUpMenuWin = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         SPopUpMenuBtn[] _PopUpMenuData;
         // Non-owners, and everyone in PVP, get only the character info entry; owners also get quit
@@ -122,7 +122,7 @@ public class CLeftPartyCell : UIReuseScrollViewCell
         else
             _InterfaceMsg = string.Format(IGlobal.DataMgr.GetInterFaceText(675), m_Data.m_PartyData.szName);
 
-        CLeftPartyWindow _LeftPartyWin = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.EWI_LEFT_PARTY_WINDOW);
+        CLeftPartyWindow _LeftPartyWin = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
         Global.WindowMgr.CreateMsgBox(_InterfaceMsg, EMSG_BOX_STYLE.EMBS_OK_CANCEL, _LeftPartyWin, delegate (bool bResult)
         {
             if (bResult)
@@ -146,13 +146,13 @@ public class CLeftPartyCell : UIReuseScrollViewCell
     /// </summary>
     public void SetWhisper()
     {
-        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.EWI_CHAT_WINDOW);
+        CChatWindow ChatWin = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             if (!ChatWin.IsActive())
                 ChatWin.SetActiveWindow(true);
 
-            CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWI_HERO_MENU_WINDOW);
+            CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != Win && Win.IsActive())
                 Win.OnClose();
 

@@ -125,11 +125,11 @@ public class CLeftPartyWindow : CWindow
         {
             // Opening this panel first slides the quest and skirmish panels closed, since they
             // share the same side of the screen.
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 
@@ -143,11 +143,11 @@ public class CLeftPartyWindow : CWindow
     {
         if (bState)
         {
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 

@@ -198,7 +198,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 		if( null == Data )
 			return;
 
-		CLeftQuestWindow QuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.EWI_LEFT_QUEST_WINDOW);
+		CLeftQuestWindow QuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 		if( QuestWin == null)
 			return;
 

@@ -46,7 +46,7 @@ public class CLeftQuestWindow : CWindow
 		Background1.gameObject.SetActive( false );
 		Background2.gameObject.SetActive( true );
 	
-		CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.PARTY );
+		CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
 		if( wnd != null )
 			wnd.MoveWindow(false);
 	}
@@ -241,7 +241,7 @@ public class CLeftQuestWindow : CWindow
         }
         else if(m_bOnOff == false)
 		{	
-			CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.PARTY );
+			CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
 			if( wnd != null )
 				wnd.MoveWindow(false);
 
@@ -259,7 +259,7 @@ public class CLeftQuestWindow : CWindow
 		// 열려는 상태인 경우
 		if( bState == true )
 		{
-			CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.PARTY );
+			CLeftPartyWindow wnd = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>( EWINDOW_ID.LeftPartyWindow );
 			if( wnd != null )
 				wnd.MoveWindow(false);
 				
@@ -554,7 +554,7 @@ public class CLeftQuestWindow : CWindow
 
 			if (ItemIcon == true)
 			{
-				CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+				CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 				if (guideW != null)
 				{
 					UIWidget widget = data.m_ItemIcon.GetComponentInChildren<UIWidget>();
@@ -576,7 +576,7 @@ public class CLeftQuestWindow : CWindow
                 Transform back = data.transform.Find("Back");
                 if ( back != null)
 				{
-					CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+					CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 					if (guideW != null)
 					{
 						UISprite widget = back.GetComponent<UISprite>();
@@ -613,7 +613,7 @@ public class CLeftQuestWindow : CWindow
 		}			
 		
 		// GuideWindow가 Clipping 영역 갱신
-		CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow guideW = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		// 로컬좌표를 Clipping 영역 안의 좌표로 변환후 리턴
 		UIWidget widget = button.GetComponentInChildren<UIWidget>();
@@ -689,7 +689,7 @@ public class CLeftQuestWindow : CWindow
 			data.OnBtnClick();
 
 			// 관리자에게 알려줌.
-			CGuideWindow guide = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+			CGuideWindow guide = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 			if (null != guide && guide.IsActive())
 			{
 				guide.OnClickLeftWinodw(data);

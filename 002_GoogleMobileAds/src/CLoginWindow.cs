@@ -286,7 +286,7 @@ public class CLoginWindow : CWindow
 		// calls back; the callback's bool is ignored.
 		if (GlobalLocal.UseSelectLanguage && GlobalLocal.IsNotSelect)
 		{
-			CLanguageSelectWindow langlSelectWin = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LANGUAGE_SELECT);
+			CLanguageSelectWindow langlSelectWin = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LanguageSelectWindow);
 			if (langlSelectWin != null)
 			{
 				langlSelectWin.SetCallBack(LanguageSelectBack);
@@ -322,7 +322,7 @@ public class CLoginWindow : CWindow
 	public void EnableWebNoticeGUI(bool bStart = true)
 	{
 		//다이나믹윈도우 방식으로 변경
-		CWebNoticeWindow _win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow> (EWINDOW_ID. WEB_NOTICE);
+		CWebNoticeWindow _win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow> (EWINDOW_ID.WebNoticeWindow);
 		if (_win != null) 
 		{
 			EWEB_TYPE _eObjType = EWEB_TYPE.NONE;
@@ -386,7 +386,7 @@ public class CLoginWindow : CWindow
                     if( Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.E_ACCT_NONE &&
                         GlobalLocal.IsOpenFirstTOSWin == true )
                     {
-                        Global.WindowMgr.GetDynamicWindow<CTOSWindow>( EWINDOW_ID.INGAME_TOS );
+                        Global.WindowMgr.GetDynamicWindow<CTOSWindow>( EWINDOW_ID.TOSWindow );
                     }
 
                 } ) );
@@ -489,7 +489,7 @@ public class CLoginWindow : CWindow
 		if(bActive)
 		{
 			// 패치버튼 클릭시 다이나믹으로 변경
-			_win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow> (EWINDOW_ID. WEB_NOTICE);
+			_win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow> (EWINDOW_ID.WebNoticeWindow);
 			if (_win != null) 
 			{
 				if (bActive == true) {
@@ -500,7 +500,7 @@ public class CLoginWindow : CWindow
 		}
 		else
 		{
-			_win = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow> (EWINDOW_ID.WEB_NOTICE);
+			_win = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow> (EWINDOW_ID.WebNoticeWindow);
 			if (_win != null)
 			{
 				_win.CloseWebView (true);
@@ -525,7 +525,7 @@ public class CLoginWindow : CWindow
 		SetLoginBtnLock( true );
 
 		// 공용 로그인시 계정 선택창
-		CSelectLoginWindow _win = Global.WindowMgr.GetDynamicWindow<CSelectLoginWindow>(EWINDOW_ID.SELECT_LOGIN);
+		CSelectLoginWindow _win = Global.WindowMgr.GetDynamicWindow<CSelectLoginWindow>(EWINDOW_ID.SelectLoginWindow);
 		if(_win != null)
 		{
 			_win.SetSignInCallBack(EntryServerConnect);

@@ -48,7 +48,7 @@ public class CMailCell : UIReuseScrollViewCell
         // Selection is rebuilt from the mailbox window on each refill, because cells are reused
         // for different mails.
         m_MailSelect.gameObject.SetActive(false);
-        CMailBoxWindow MailBoxWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.EWI_MAIL_BOX_WINDOW);
+        CMailBoxWindow MailBoxWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if((null != MailBoxWin) && (MailBoxWin.IsActive()))
         {
             if (MailBoxWin.IsSelectIdx(m_Data.m_MailIdx))
@@ -58,7 +58,7 @@ public class CMailCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CMailBoxWindow m_MailBoxWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.EWI_MAIL_BOX_WINDOW);
+        CMailBoxWindow m_MailBoxWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (m_MailBoxWin == null)
             return;
 

@@ -58,7 +58,7 @@ public class CMapInfoCell : UIReuseScrollViewCell
     }
     public void BtnClick()
     {
-        CMapWindow Script = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.EWI_MAP_WINDOW);
+        CMapWindow Script = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         // Tapping the already selected cell stops tracking and clears the selection; any other
         // cell starts tracking and turns gray.
         if (Script.SelectMapInfoCell == this)

@@ -340,7 +340,7 @@ public class CMapWindow : CWindow
                 Global.MiniMap.ChangeMode(EMinimpMode.EMM_NONE);
                 Global.MiniMap.RemoveLoactionTracking();
             }
-            CChatWindow ChatDungeonWnd = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.EWINDOW_ID_INDUN_CHAT);
+            CChatWindow ChatDungeonWnd = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
             if (ChatDungeonWnd != null)
             {
                 if (ChatDungeonWnd.IsActive() == true && ChatDungeonWnd.WinType == ECAHTWIN_SIZE_TYPE.ECHATWIN_SMALL_DUNGEON)

@@ -133,7 +133,7 @@ public class CMonsterCollectCell : UIReuseScrollViewCell
 
     public void OnClick()
     {
-        CMonsterCollectWindow Win = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.EWI_MONSTER_COLLECT);
+        CMonsterCollectWindow Win = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
         if (Win != null && Win.IsActive())
             Win.SetLevelUpPage(m_Data.m_Def, true);
     }

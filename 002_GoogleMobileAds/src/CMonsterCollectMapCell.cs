@@ -17,7 +17,7 @@ public class CMonsterCollectMapCell : UIReuseScrollViewCell
 
         // The window is cached at fill time, and tab and move taps do nothing if it was not open
         // then.
-        m_MonsterCollectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.EWI_MONSTER_COLLECT);
+        m_MonsterCollectWindow = Global.WindowMgr.GetActiveWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
         if (m_MonsterCollectWindow != null)
         {
             // The highlight changes only when the window is found, so without it the last

@@ -47,7 +47,7 @@ public class CMsgBox : CWindow
             // Each open box takes the next popup depth, so newer boxes draw above older ones.
             m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
 
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EWINDOW_ID_MSGBOX, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBox, this);
 
             if (m_CoolTime != 0)
             {
@@ -85,7 +85,7 @@ public class CMsgBox : CWindow
     {
         if (m_bPopDisplayStack == false)
         {
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_MSGBOX);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBox);
             m_bPopDisplayStack = true;
         }
     }

@@ -65,7 +65,7 @@ public class CMsgBox3Btn : CWindow
         {
             Global.WindowMgr.DecPopupCount(this);
             //UI Window Display 스택에서 pop
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBox3Btn);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBox3);
         }
         // 창 활성화
         else
@@ -74,7 +74,7 @@ public class CMsgBox3Btn : CWindow
             // draws above the ones before it.
             m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
             //UI Window Display 스택에 push
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBox3Btn, this); ;
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBox3, this); ;
         }
     }
 

@@ -46,14 +46,14 @@ public class CMsgBoxEdit : CWindow
                 AndroidKeyboardManager.Close();
 
             //UI Window Display 스택에서 pop
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBoxEdit);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBoxEditor);
         }
         else
         {
             m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
 
             //UI Window Display 스택에 push
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBoxEdit, this); ;
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBoxEditor, this); ;
         }
     }
 

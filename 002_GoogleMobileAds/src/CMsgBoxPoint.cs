@@ -293,7 +293,7 @@ public class CMsgBoxPoint : CWindow
                     OnBtnClose();
 
                     // 충전상품으로 넘어짐
-                    CHeroMenuWindow menu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU); 
+                    CHeroMenuWindow menu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow); 
                     if (menu != null)
                     {
                         // CASH opens the charge tab. ROYALTYPOINT and GACHA open the point tab.

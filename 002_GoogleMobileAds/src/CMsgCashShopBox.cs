@@ -37,7 +37,7 @@ public class CMsgCashShopBox : CWindow
 		if(false == bActive)
 		{
 			Global.WindowMgr.DecPopupCount(this);
-			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MSGBOX);
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgBox);
 		}
 		else
 		{
@@ -45,7 +45,7 @@ public class CMsgCashShopBox : CWindow
 			// grid draws over the window frame.
 			m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
 			m_ScrollPanel.depth = m_WindowPanel.depth + 1;
-			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MSGBOX, this);
+			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgBox, this);
 		}
 	}
 

@@ -49,7 +49,7 @@ public class CMsgSystemNoticeBox : CWindow
 		if( true == bActive )
 		{
 			m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
-			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.ITEM_BOX, this);
+			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.MsgSystemNoticeBox, this);
 		}
 		else
 		{
@@ -62,7 +62,7 @@ public class CMsgSystemNoticeBox : CWindow
 	{
 		if (!m_bPopDisplayStack)
 		{
-			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.SYSTEM_NOTICE);
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MsgSystemNoticeBox);
 			m_bPopDisplayStack = true;
 		}
 	}

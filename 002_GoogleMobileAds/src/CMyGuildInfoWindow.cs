@@ -733,7 +733,7 @@ public class CMyGuildInfoWindow : CWindow
 
     void whisper()
     {
-        CChatWindow ChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow ChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWindow)
         {
             if(!ChatWindow.IsActive())
@@ -742,7 +742,7 @@ public class CMyGuildInfoWindow : CWindow
             }
 
 
-            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
             if (null != HeroMenuWindow && HeroMenuWindow.IsActive())
             {

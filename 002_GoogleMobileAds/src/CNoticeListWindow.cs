@@ -50,7 +50,7 @@ public class CNoticeListWindow : CWindow
 			if (isOpenPopup)
 			{
 				isOpenPopup = false;
-				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NOTICE_LIST);
+				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NoticeListWindow);
 			}
 
 			StopCoroutine("Co_Update");
@@ -72,7 +72,7 @@ public class CNoticeListWindow : CWindow
 
 	public void SetNoticePos()
 	{
-		CChatWindow Win = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.CHAT);
+		CChatWindow Win = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
 		if (Win != null)
 		{
@@ -245,7 +245,7 @@ public class CNoticeListWindow : CWindow
 			if (!isOpenPopup)
 			{
 				isOpenPopup = true;
-				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NOTICE_LIST, this);
+				Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NoticeListWindow, this);
 			}
 		}
 		else
@@ -263,7 +263,7 @@ public class CNoticeListWindow : CWindow
 
 	public void OnMail()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		// Taps are ignored while the guide is running.
 		if (Win != null && Win.IsGuide)
@@ -274,7 +274,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnParty()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -284,7 +284,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnGuild()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -294,7 +294,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnCommunity()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -304,7 +304,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnInvite()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -314,7 +314,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnSystem()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -324,7 +324,7 @@ public class CNoticeListWindow : CWindow
 	}
 	public void OnWhisper()
 	{
-		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+		CGuideWindow Win = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 
 		if (Win != null && Win.IsGuide)
 			return;
@@ -344,7 +344,7 @@ public class CNoticeListWindow : CWindow
 		if (isOpenPopup)
 		{
 			isOpenPopup = false;
-			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NOTICE_LIST);
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NoticeListWindow);
 		}
 	}
 

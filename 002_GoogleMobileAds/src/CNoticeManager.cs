@@ -39,7 +39,7 @@ public class CNoticeManager
         // UI 
         if(bUIUpdate)
         {
-            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (NoticeListWindow != null)
             {
                 if (!NoticeListWindow.IsActive() && IsShowNoticeAlarms())
@@ -50,7 +50,7 @@ public class CNoticeManager
 
                 if (bUIOpen)
                 {
-                    CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow <CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                    CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow <CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if(HeroMenuWindow==null||(HeroMenuWindow!=null && !HeroMenuWindow.IsActive()))
 	                {
                     	switch(Type)
@@ -85,7 +85,7 @@ public class CNoticeManager
     public void UpdateNoticeAlarm()
     {
         // UI 
-        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeListWindow != null)
         {
             if(!NoticeListWindow.IsActive())
@@ -116,7 +116,7 @@ public class CNoticeManager
 
         if (bClose)
         {
-            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (NoticeListWindow != null)
             {
                 NoticeListWindow.SetActiveWindow(false);
@@ -125,7 +125,7 @@ public class CNoticeManager
     }
     public void AlarmDelete()
     {
-        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
 
         // Alarm 
         Dictionary<ENoticeAlarmType, List<SNoticeAlarm>>.Enumerator i = m_NoticeAlarms.GetEnumerator();
@@ -150,7 +150,7 @@ public class CNoticeManager
     public void UpdateAlarmDelete()
     {
         // UI 정보가 없으면 리턴
-        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeListWindow == null)
         {
             return;
@@ -205,7 +205,7 @@ public class CNoticeManager
         // UI 
         if(bUIUpdate)
         {
-            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (NoticeListWindow != null)
             {
                 NoticeListWindow.UIReset();
@@ -235,7 +235,7 @@ public class CNoticeManager
         // UI 수동
         if(bUIUpdate)
         {
-            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (NoticeListWindow != null)
             {
                 NoticeListWindow.UIReset();
@@ -267,7 +267,7 @@ public class CNoticeManager
         // UI 수동
         if(bUIUpdate)
         {
-            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+            CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
             if (NoticeListWindow != null)
             {
                 NoticeListWindow.UIReset();
@@ -429,7 +429,7 @@ public class CNoticeManager
         {
             case ENoticeAlarmSubType.GuildInviteMember:
             {
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -442,7 +442,7 @@ public class CNoticeManager
 
             case ENoticeAlarmSubType.GuildRankwarInvite:
             {
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -450,7 +450,7 @@ public class CNoticeManager
 
                     HeroMenuWindow.OnShowGuild();
 
-                    CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.Guild);
+                    CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
                     if (null != GuildWindow)
                     {
                         if (GuildWindow.IsActive())
@@ -555,7 +555,7 @@ public class CNoticeManager
         SIndunDEF? IndunDef = IGlobal.DataMgr.GetIndunDef(IndunId);
 
 
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == HeroMenuWindow)
             return;
 
@@ -570,7 +570,7 @@ public class CNoticeManager
                 {
                     HeroMenuWindow.OnShowDungeon();
 
-                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                     if (null != DungeonEnterWindow)
                     {
                         if (DungeonEnterWindow.IsActive())
@@ -586,7 +586,7 @@ public class CNoticeManager
                 {
                     HeroMenuWindow.OnShowDungeon();
 
-                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+                    CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                     if (null != DungeonEnterWindow)
                     {
                         if (DungeonEnterWindow.IsActive())
@@ -601,7 +601,7 @@ public class CNoticeManager
 				case EINDUN_TYPE.WORLDBOSS:
 				{
 					HeroMenuWindow.OnShowChallenge();
-					CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+					CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 					if (null != DungeonEnterWindow)
 					{
 						if (DungeonEnterWindow.IsActive())
@@ -699,7 +699,7 @@ public class CNoticeManager
         {
             case ENoticeAlarmSubType.MailArrived:
             {
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -711,7 +711,7 @@ public class CNoticeManager
             break;
             case ENoticeAlarmSubType.AchieveRewardArrived:
             {
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -735,7 +735,7 @@ public class CNoticeManager
             break;
 	        case ENoticeAlarmSubType.CashShopAlarm:
 	        {
-				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (null != HeroMenuWindow)
 				{
 					if (!HeroMenuWindow.IsActive())
@@ -749,7 +749,7 @@ public class CNoticeManager
 
         DeleteNoticeAlarm(AlarmData.Value.m_Type, AlarmData.Value.m_SubType);
 
-        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeListWindow != null)
         {
             NoticeListWindow.OnListClose();
@@ -767,7 +767,7 @@ public class CNoticeManager
 
 			case ENoticeAlarmSubType.SkillRemainLearn:
             {
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -781,7 +781,7 @@ public class CNoticeManager
 			case ENoticeAlarmSubType.MetamorphoseRemainAll:
 			case ENoticeAlarmSubType.MetamorphoseRemainUpgrade:
 			{
-                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+                CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != HeroMenuWindow)
                 {
                     if (!HeroMenuWindow.IsActive())
@@ -794,7 +794,7 @@ public class CNoticeManager
 
 			case ENoticeAlarmSubType.GuildRemainTerritory:
         	{
-	            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+	            CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 	            if (null != HeroMenuWindow)
 	            {
     	            if (!HeroMenuWindow.IsActive())
@@ -806,7 +806,7 @@ public class CNoticeManager
             break;
 			case ENoticeAlarmSubType.ArenaRematch:
 			{
-				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (null != HeroMenuWindow)
 				{
 					if (!HeroMenuWindow.IsActive())
@@ -825,7 +825,7 @@ public class CNoticeManager
 			case ENoticeAlarmSubType.AstraSessionLock:
 			case ENoticeAlarmSubType.AstraQuestGet:
 			{
-				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (null != HeroMenuWindow)
 				{
 					if (!HeroMenuWindow.IsActive())
@@ -839,7 +839,7 @@ public class CNoticeManager
 			case ENoticeAlarmSubType.WingSessionLock:
 			case ENoticeAlarmSubType.WingQuestGet:
 			{
-				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				if (null != HeroMenuWindow)
 				{
 					if (!HeroMenuWindow.IsActive())
@@ -853,7 +853,7 @@ public class CNoticeManager
 
         DeleteNoticeAlarm(AlarmData.Value.m_Type, AlarmData.Value.m_SubType);
 
-        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeList);
+        CNoticeListWindow NoticeListWindow = Global.WindowMgr.GetActiveWindow<CNoticeListWindow>(EWINDOW_ID.NoticeListWindow);
         if (NoticeListWindow != null)
         {
             NoticeListWindow.OnListClose();
@@ -866,7 +866,7 @@ public class CNoticeManager
         {
             case ENoticeAlarmSubType.WhisperIn:
             {
-                CChatWindow ChatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.Chat);
+                CChatWindow ChatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
                 if (null != ChatWindow)
                 {
                     ChatWindow.SetChatWin(ECAHTWIN_SIZE_TYPE.NORMAL);
@@ -925,19 +925,19 @@ public class CNoticeManager
             return false;
         }
 
-        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.Dungeon);
+        CDungeonWindow DungeonWindow = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
         if (DungeonWindow != null && DungeonWindow.IsActive() && DungeonWindow.bShowResult)
         {
             return false;
         }
 
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenu);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != HeroMenuWindow && HeroMenuWindow.IsActive() && HeroMenuWindow.WinType != EHEROMENUWIN_TYPE.NONE)
         {
             return false;
         }
 
-        CBattleWindow BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.Battle);
+        CBattleWindow BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
         if (BattleWindow != null && BattleWindow.IsActive() && BattleWindow.bShowResult)
         {
             return false;
@@ -950,7 +950,7 @@ public class CNoticeManager
     {
         if (!string.IsNullOrEmpty(str))
         {
-            CSystemMsgWindow SystemMsgWindow = Global.WindowMgr.GetDynamicWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsg);
+            CSystemMsgWindow SystemMsgWindow = Global.WindowMgr.GetDynamicWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
             if (SystemMsgWindow != null)
             {
                 if (!SystemMsgWindow.IsActive())
@@ -965,7 +965,7 @@ public class CNoticeManager
     {
         if (Def.HasValue)
         {
-            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (NoticeWindow != null)
             {
                 if (!NoticeWindow.IsActive())
@@ -983,7 +983,7 @@ public class CNoticeManager
         SBootyDEF? BootyDef = IGlobal.DataMgr.GetBootyDef(DefId);
         if (BootyDef.HasValue)
         {
-            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (NoticeWindow != null)
             {
                 if (!NoticeWindow.IsActive())
@@ -998,7 +998,7 @@ public class CNoticeManager
 
     public void AddNotic_Quest(uint SpriteId, ushort Id, string Notic)
     {
-        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (NoticeWindow != null)
         {
             if (!NoticeWindow.IsActive())
@@ -1010,7 +1010,7 @@ public class CNoticeManager
 
     public void AddNotic(ushort Id, uint SpriteId, string Notic)
     {
-        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (NoticeWindow != null)
         {
             if (!NoticeWindow.IsActive())
@@ -1039,7 +1039,7 @@ public class CNoticeManager
 
         if (Exp > 0)
         {
-            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+            CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
             if (NoticeWindow != null)
             {
                 if (!NoticeWindow.IsActive())
@@ -1060,7 +1060,7 @@ public class CNoticeManager
         if (Type == EPOINT_TYPE.Exp)
             return;
 
-        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.Notice);
+        CNoticeWindow NoticeWindow = Global.WindowMgr.GetActiveWindow<CNoticeWindow>(EWINDOW_ID.NoticeWindow);
         if (NoticeWindow != null)
         {
             if (!NoticeWindow.IsActive())
@@ -1074,7 +1074,7 @@ public class CNoticeManager
     {
         if (!string.IsNullOrEmpty(Text))
         {
-            CPopUpNoticeWindow PopUpNoticeWindow = Global.WindowMgr.GetDynamicWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNotice);
+            CPopUpNoticeWindow PopUpNoticeWindow = Global.WindowMgr.GetDynamicWindow<CPopUpNoticeWindow>(EWINDOW_ID.PopUpNoticeWindow);
             if (PopUpNoticeWindow != null)
             {
                 if (!PopUpNoticeWindow.IsActive())

@@ -448,7 +448,7 @@ public class CNoticeWindow : CWindow
 				if(isOpenPopup == false)
 				{
 					isOpenPopup = true;						
-					Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.NOTICE_WINDOW, this );
+					Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.NoticeWindow, this );
 				}
 				
 				break;

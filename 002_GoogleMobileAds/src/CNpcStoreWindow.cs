@@ -88,7 +88,7 @@ public class CNpcStoreWindow : CWindow, IMark
             if (!isOpenPopup)
             {
                 isOpenPopup = true;
-                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NPCSTORE, this);
+                Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NpcStoreWindow, this);
             }
         }
         else
@@ -106,7 +106,7 @@ public class CNpcStoreWindow : CWindow, IMark
         // The flag is reset without popping the display stack here; going back is left to the
         // schedule menu window when one is active.
         isOpenPopup = false;
-        CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.SCHEDULE);
+        CHeroMenuWindow window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(window != null)
         {
             window.OnBack();
@@ -137,7 +137,7 @@ public class CNpcStoreWindow : CWindow, IMark
             if (isOpenPopup)
             {
                 isOpenPopup = false;
-                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NPCSTORE);
+                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NpcStoreWindow);
             }
         }
     }
@@ -197,7 +197,7 @@ public class CNpcStoreWindow : CWindow, IMark
     {
         Clear();
 
-        CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (window != null)
         {
             window.SetMode(EINVENTORY_MODE.STORE_BUY);
@@ -211,7 +211,7 @@ public class CNpcStoreWindow : CWindow, IMark
     {
         Clear();
 
-        CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.INVENTORY);
+        CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (window != null )
         {
             window.SetMode(EINVENTORY_MODE.STORE_SELL);

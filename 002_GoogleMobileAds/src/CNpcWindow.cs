@@ -161,7 +161,7 @@ public class CNpcWindow : CWindow
 		
 		if(true == bActive)
 		{
-			CLeftQuestWindow window = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.EWINDOW_ID_LEFT_QUEST);
+			CLeftQuestWindow window = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 			
 			if(null != window)
 			{
@@ -190,14 +190,14 @@ public class CNpcWindow : CWindow
 				Global.WindowMgr.ShowBaseWindow();
 			if(Global.NoticeMgr.IsNoticeAlarms())
 			{
-				Global.WindowMgr.ShowWindow(EWINDOW_ID.EWINDOW_ID_NOTICE, true);
+				Global.WindowMgr.ShowWindow(EWINDOW_ID.NoticeWindow, true);
 				Global.NoticeMgr.UpdateNoticeAlarm();
 			}
 
 			if(isOpenPopup)
 			{
 				isOpenPopup = false;
-				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_NONE);
+				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NONE);
 			}
 
 			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.EWINDOW_ID_DIALOGUE );
@@ -1062,7 +1062,7 @@ public class CNpcWindow : CWindow
 		Global.NoticePopupMgr.ShowSystemNoticePopup();
 
 		if (Global.GameMgr.m_GuideData != null)
-			Global.WindowMgr.ActiveWindow(EWINDOW_ID.EWINDOW_ID_GUIDE, false);
+			Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
 	}
 	
 	public void OnBtnMain(CButtonControl Btn)
@@ -1120,7 +1120,7 @@ public class CNpcWindow : CWindow
 		case ENPC_FUNCTION.WARE_HOUSE:
 			{
 				// 창고 열기
-				CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow< CHeroMenuWindow >( EWINDOW_ID.EWINDOW_ID_HEROMENU );
+				CHeroMenuWindow window = Global.WindowMgr.GetDynamicWindow< CHeroMenuWindow >( EWINDOW_ID.HeroMenuWindow );
 				
 				if(window != null)
 				{
@@ -1315,7 +1315,7 @@ public class CNpcWindow : CWindow
 		
 		UISprite bg = background.GetComponent<UISprite>();
 		
-		CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow< CGuideWindow >( EWINDOW_ID.EWINDOW_ID_GUIDE );
+		CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow< CGuideWindow >( EWINDOW_ID.GuideWindow );
 		
 		// The centre is given in the guide window's block area space, so a guide window must be
 		// active.

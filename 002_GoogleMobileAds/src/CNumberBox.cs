@@ -64,14 +64,14 @@ public class CNumberBox : CWindow
         if (bActive == false)
         {
             Global.WindowMgr.DecPopupCount(this);
-			Global.WindowMgr.PopDisplayStack(false,EWINDOW_ID.WINDOW_ID_POPUP_NUMBERBOX);
+			Global.WindowMgr.PopDisplayStack(false,EWINDOW_ID.NumberBox);
         }
         else
         {
             // Each activation takes the next popup depth so this box draws above windows opened
             // before it. Deactivation must undo it to keep the count balanced.
             m_WindowPanel.depth = Global.WindowMgr.IncPopupCount(this);
-			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WINDOW_ID_POPUP_NUMBERBOX, this);
+			Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.NumberBox, this);
         }
     }
 

@@ -171,23 +171,23 @@ public class CPartyManager
         {
             if (m_IsParty == true)
             {
-                CLeftPartyWindow win = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+                CLeftPartyWindow win = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 
                 // If the window is not active, it is fetched or created as a dynamic window so its
                 // state can be reset.
                 if (win == null)
-                    win = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+                    win = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 
                 if (win != null)
                 {
                     win.UIReset(false);
-                    CLeftQuestWindow tempWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+                    CLeftQuestWindow tempWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
                     if (tempWin != null && tempWin.OnOff)
                         win.MoveWindow(false);
                 }
             }
             else
-                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LEFT_PARTY);
+                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LeftPartyWindow);
         }
 
     }

@@ -889,7 +889,7 @@ public class CPatch : MonoBehaviour
     {
         if (!success)
         {
-            CWebNoticeWindow webNoticeWnd = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+            CWebNoticeWindow webNoticeWnd = Global.WindowMgr.GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 
             if (webNoticeWnd != null)
             {

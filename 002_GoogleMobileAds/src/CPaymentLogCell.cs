@@ -307,7 +307,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                                          if (null == Global.HERO)
                                              return;
 
-                                         CWebNoticeWindow win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE_WINDOW);
+                                         CWebNoticeWindow win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                                          if (null != win)
                                          {
                                              string szCashFaqWebUrl = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.GAME_CASH_FAQ, Global.HERO.ObjectIdentity.m_Name, Global.HERO.ObjectIdentity.m_Idx, GlobalValue.EMail);

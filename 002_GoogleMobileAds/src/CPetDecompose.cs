@@ -420,7 +420,7 @@ public class CPetDecompose : MonoBehaviour
 	{
 		m_PetWindow.SelectPetItem = null;
 		
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		Window.ShowWorkEffect( gameObject, ShowResult, 1.3f );
 	}
 	

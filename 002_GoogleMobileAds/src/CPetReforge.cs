@@ -583,7 +583,7 @@ public class CPetReforge : MonoBehaviour
 
 	public void UpdateResult()
 	{
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		Window.ShowWorkEffect( gameObject, ShowResult, 1.3f );
 	}
 	
@@ -593,7 +593,7 @@ public class CPetReforge : MonoBehaviour
 	/// </summary>
 	private void ShowResult()
 	{
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		if( null == Window )
 			return;
 

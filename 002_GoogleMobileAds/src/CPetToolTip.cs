@@ -154,7 +154,7 @@ public class CPetToolTip : MonoBehaviour
             case EToolTipType.View:
                 break;
             case EToolTipType.Reforge:
-                CPetWindow Pset = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.Pet);
+                CPetWindow Pset = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
                 if (Pset != null && Pset.IsActive() && Pset.m_Reforge != null)
                 {
                     Pset.m_Reforge.SelectMaterialItem(m_Item);
@@ -164,7 +164,7 @@ public class CPetToolTip : MonoBehaviour
                 OnCloseBtn();
                 break;
             case EToolTipType.Decompose:
-                CPetWindow Pset2 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.Pet);
+                CPetWindow Pset2 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
                 if (Pset2 != null && Pset2.IsActive() && Pset2.m_Decompose != null)
                 {
                     Pset2.m_Decompose.SetItem(m_Item);
@@ -180,7 +180,7 @@ public class CPetToolTip : MonoBehaviour
     {
         // Hiding the tooltip also hides the pet window's info so the two close together.
         GlobalUtill.GameObjectActive(gameObject, false);
-        CPetWindow Pset = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.Pet);
+        CPetWindow Pset = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (Pset != null && Pset.IsActive())
         {
             Pset.HideInfo();

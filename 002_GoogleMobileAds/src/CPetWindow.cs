@@ -641,7 +641,7 @@ public class CPetWindow : CWindow
 					m_PetToolTip[(int)CPetToolTip.EPivotType.EQUIPED].SetPetInfo(m_SelectPetItem, CPetToolTip.EToolTipType.View, true);
 
 					// Select Materia Item
-					CPetWindow win = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PET);
+					CPetWindow win = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
 					if (win != null && win.IsActive() == true)
 					{
 						if (win.m_Reforge != null)

@@ -435,14 +435,14 @@ public class CPolishingWindow : CWindow {
 	//------------------------------------------------------------------------
 	public void UpdateResult()
 	{
-        CDirectorWindow pIDWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.EWINDOW_DIRECTOR);
+        CDirectorWindow pIDWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         // Plays the work effect for 1.3 seconds, then ShowResult.
         pIDWin.ShowWorkEffect(this.gameObject, ShowResult, 1.3f);
 	}
 	//------------------------------------------------------------------------
     void ShowResult()
     {
-        CDirectorWindow pIDWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.EWINDOW_DIRECTOR);
+        CDirectorWindow pIDWin = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         Vector3 vPos = new Vector3(40, -30, 0);
         pIDWin.ShowSlotSuccessEffect(this.gameObject, m_IconPos.transform, vPos, () =>
         {

@@ -28,13 +28,13 @@ public class CPopUpMenuWindow : CWindow
         base.SetActiveWindow(bActive);
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.POPUP_MENU, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.PopUpMenuWindow, null);
         }
         else
         {
             // Deactivation pops the display stack; this must mirror the add above or the stack
             // gets out of step.
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.POPUP_MENU);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.PopUpMenuWindow);
         }
     }
 
@@ -46,7 +46,7 @@ public class CPopUpMenuWindow : CWindow
             // The popup count is released before the window is destroyed; on activation the count
             // returned becomes the panel depth so newer popups draw on top.
             Global.WindowMgr.DecPopupCount(this);
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.POPUP_MENU);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PopUpMenuWindow);
         }
         else
         {

@@ -86,7 +86,7 @@ public class CPostManager
 
     public void ReSetUI()
     {
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null == MailBoxWindow)
             return;
 
@@ -109,7 +109,7 @@ public class CPostManager
 
     public void OpenFirstPost()
     {
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null == MailBoxWindow)
             return;
 
@@ -122,7 +122,7 @@ public class CPostManager
 
     public void SetPostInfo(int PageSize, ushort ListNum)
     {
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 
         if (null == MailBoxWindow)
             return;
@@ -148,7 +148,7 @@ public class CPostManager
             }
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
 
         if (null != MailBoxWindow)
             if (MailBoxWindow.IsActive())

@@ -79,7 +79,7 @@ public class CPvp
     public void EndLoadSession()
     {
         m_IsPvp = false;
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkirmishWindow);
     }
 
     /// <summary>
@@ -96,19 +96,19 @@ public class CPvp
         SIndunDEF? kIndunInfoDef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
         if (kIndunInfoDef != null && kIndunInfoDef.Value.SubType == (int)EDUNGEON_TYPE.DUNGEON_TYPE_INFINITE)
         {
-            CSkirmishStateWindow StateWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishStateWindow>(EWINDOW_ID.WINDOW_ID_INDUNGOLDSTATE);
+            CSkirmishStateWindow StateWindow = Global.WindowMgr.GetDynamicWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (StateWindow != null && !StateWindow.IsActive())
                 StateWindow.SetActiveWindow(true);
         }
 
-        CChatWindow pChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.WINDOW_ID_CHAT);
+        CChatWindow pChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (pChatWindow != null)
             pChatWindow.SetTeamMode(true);
 
         if (kIndunInfoDef != null && kIndunInfoDef.Value.SubType == (int)EDUNGEON_TYPE.DUNGEON_TYPE_INFINITE)
         {
             // Open Map
-            CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.WINDOW_ID_MINIMAP);
+            CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 
             if (MapWindow != null)
                 MapWindow.OnBtnOpenMap();
@@ -124,7 +124,7 @@ public class CPvp
         Global.HERO.AutoManager.AutoUseItem();
 
         // Show Start
-        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             if( !Window.IsActive() )
@@ -142,13 +142,13 @@ public class CPvp
     public void RunState(float RunTime)
     {
         // Hide Start
-        CSkirmishWindow Window = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             Window.HideStart();
         }   
 
-        CSkirmishStateWindow StateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.WINDOW_ID_INDUNGOLDSTATE);
+        CSkirmishStateWindow StateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
         if (StateWindow != null)
         {
             StateWindow.MoveWindow(true);
@@ -168,11 +168,11 @@ public class CPvp
         // this line.
         if (Global.HERO != null) Global.HERO.ObjectState.IsPlayerView = false;
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_INDUN_ENTER);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_PLAYERVIEW);
-        Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_MAP);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PlayerViewWindow);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.MapWindow);
 
-        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             if( !Window.IsActive() )
@@ -193,7 +193,7 @@ public class CPvp
         DeleteTeamMember();
 
         // 채팅창 그룹 제거
-        CChatWindow pChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.WINDOW_ID_CHAT);
+        CChatWindow pChatWindow = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (pChatWindow != null)
             pChatWindow.SetTeamMode(false);
 
@@ -201,9 +201,9 @@ public class CPvp
             Global.HERO.ObjectState.IsPlayerView = false;
 
         // 파티 윈도우 제거
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_LEFTPARTY);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_INDUNGOLDSTATE);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_PLAYERVIEW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LeftPartyWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkirmishStateWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PlayerViewWindow);
 
         PvpInputTime = 0.0f;
         m_InputCheckCount = 0;
@@ -291,15 +291,15 @@ public class CPvp
         SIndunDEF? kIndunInfoDef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
         if (kIndunInfoDef != null && kIndunInfoDef.Value.SubType == (int)EDUNGEON_TYPE.DUNGEON_TYPE_INFINITE)
         {
-            CLeftPartyWindow pWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.WINDOW_ID_LEFTPARTY);
+            CLeftPartyWindow pWindow = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
             // Falls back to GetDynamicWindow when the party window is not already active.
             if (pWindow == null)
-                pWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.WINDOW_ID_LEFTPARTY);
+                pWindow = Global.WindowMgr.GetDynamicWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
 
             if (pWindow != null)
             {
                 pWindow.UIReset(true);
-                CSkirmishStateWindow pStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.WINDOW_ID_INDUNGOLDSTATE);
+                CSkirmishStateWindow pStateWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
                 // The party window is shifted only while the state window is open, so the two do
                 // not overlap.
                 if (pStateWindow != null && pStateWindow.OnOff == true)
@@ -426,10 +426,10 @@ public class CPvp
         Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_BATTLESTAT);
 
         // Target
-        Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_TARGET);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.TargetWindow);
 
         // Party
-        Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_PARTY);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.LeftPartyWindow);
         
         // D/U 상단 지도
         Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_INDUNMAPTOP);
@@ -446,7 +446,7 @@ public class CPvp
                 return;
         }
 
-        CPlayerViewWindow PlayerView = Global.WindowMgr.GetDynamicWindow<CPlayerViewWindow>(EWINDOW_ID.WINDOW_ID_PLAYERVIEW, true);
+        CPlayerViewWindow PlayerView = Global.WindowMgr.GetDynamicWindow<CPlayerViewWindow>(EWINDOW_ID.PlayerViewWindow, true);
         if (PlayerView != null)
         {
             PlayerView.SetText(IGlobal.DataMgr.GetInterFaceText(943));

@@ -23,7 +23,7 @@ public class CQuestCell : UIReuseScrollViewCell
 
     public void OnBtnClick()
     {
-        CQuestWindow win = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QUEST_WINDOW);
+        CQuestWindow win = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (win != null)
         {
             win.BtnClick(m_SelectSpite, m_QuestIdx);

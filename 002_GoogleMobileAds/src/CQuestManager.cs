@@ -72,7 +72,7 @@ public class CQuestManager
         ListClear();
         // Clear also empties the left quest window grid, so the UI does not keep showing quests
         // the lists no longer hold.
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (LeftWindow != null) LeftWindow.GridClear();
     }
 
@@ -94,8 +94,8 @@ public class CQuestManager
 
     public void ClearDailyQuest(ushort Type)
     {
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.HERO_QUEST);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
 
         // Works on a copy because RemoveQuest changes m_QuestList[Type] while this loop runs.
         List<CQuest> DailyList = new List<CQuest>(m_QuestList[Type]);
@@ -587,7 +587,7 @@ public class CQuestManager
             // The guide window is used only while guide data exists.
             if (Global.GameMgr.m_GuideData != null)
             {
-                CGuideWindow GWindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+                CGuideWindow GWindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                 GWindow.UpdateState();
             }
 
@@ -601,34 +601,34 @@ public class CQuestManager
         // refreshed in any case.
         if (InfoData.HasValue && QuestData.HasValue && QuestProcessData.HasValue)
         {
-            CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (null != LeftWindow && LeftWindow.IsActive())
                 LeftWindow.LeftWindowUpdate(InfoData, QuestData, QuestProcessData);
         }
 
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.HERO_QUEST);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (null != QuestWindow && QuestWindow.IsActive())
             QuestWindow.UpdateQuest();
     }
     
     public void LeftWindowUpdate(CQuest QData)
     {
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftWindow && LeftWindow.IsActive())
             LeftWindow.LeftWindowUpdate(QData);
 
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.HERO_QUEST);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (null != QuestWindow && QuestWindow.IsActive())
             QuestWindow.UpdateQuest();
     }
     
     public void LeftWindowUpdate()
     {
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftWindow && LeftWindow.IsActive())
             LeftWindow.UpdateLeftQuest();
 
-        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.HERO_QUEST);
+        CQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (null != QuestWindow && QuestWindow.IsActive())
             QuestWindow.UpdateQuest();
     }
@@ -925,7 +925,7 @@ public class CQuestManager
                 // be requested.
                 AutoQuestReq();
 
-                CNpcWindow NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+                CNpcWindow NpcWindow = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
                 if (NpcWindow != null && NpcWindow.IsActive()) NpcWindow.ClearQuest();
                 SB.Clear();
                 SB.AppendFormat(IGlobal.DataMgr.GetInterFaceText(608), IGlobal.DataMgr.GetGameText(DefQuest.Value.NameId)); ;
@@ -944,7 +944,7 @@ public class CQuestManager
                 // 가이드 완료.
                 if (Global.GameMgr.m_GuideData != null)
                 {
-                    CGuideWindow GWindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+                    CGuideWindow GWindow = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
                     GWindow.UpdateState();
                     GWindow.CheckEndGuide(QInfo.QuestId);
                 }
@@ -952,7 +952,7 @@ public class CQuestManager
                 break;
         }
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenu != null && HeroMenu.IsActive())
         {
             HeroMenu.UpdateContentsLimit();

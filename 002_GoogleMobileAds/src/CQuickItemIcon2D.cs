@@ -212,7 +212,7 @@ public class CQuickItemIcon2D : CItemIcon2D
 				SetCount(m_ItemCount);
 
 				// A change in stock alerts the bottom window when it is showing.
-				CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow< CBottomWindow >( EWINDOW_ID.BOTTOM );
+				CBottomWindow BottomWindow = Global.WindowMgr.GetActiveWindow< CBottomWindow >( EWINDOW_ID.BottomWindow );
 				if( null != BottomWindow && BottomWindow.IsActive() )
 				{
 					BottomWindow.SetNoticeAlarm();

@@ -49,7 +49,7 @@ public class CRaceChangeWindow : CWindow
         base.SetActiveWindow(bActive);
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EWI_RACECHANGE, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.RaceChangeWindow, null);
         }
     }
 
@@ -72,9 +72,9 @@ public class CRaceChangeWindow : CWindow
             // the hero menu's model if that window is open, or is hidden.
             if (!this.m_bSend)
             {
-                if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.EWI_HERO_MENU))
+                if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HeroMenuWindow))
                 {
-                    CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWI_HERO_MENU);
+                    CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if (activeWindow != null)
                     {
                         activeWindow.SetModel();
@@ -189,12 +189,12 @@ public class CRaceChangeWindow : CWindow
 
     public void OnClickCloseBtn()
     {
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWI_RACECHANGE);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.RaceChangeWindow);
         if (Global.NoticeMgr.IsShowNoticeAlarms())
         {
             Global.WindowMgr.ShowWindow(EWINDOW_ID.EWI_QUESTALARM, true);
         }
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWI_RACECHANGE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RaceChangeWindow);
     }
 
     /// <summary>
@@ -218,7 +218,7 @@ public class CRaceChangeWindow : CWindow
                         {
                             // The request is skipped while the item network lock is held. The
                             // window still closes and m_bSend is still set.
-                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWI_RACECHANGE);
+                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.RaceChangeWindow);
                             if (!Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM))
                             {
                                 Global.NetworkMgr.ReqUpdateCharacterStatus(this.m_Item.m_SlotPos, null, (ushort) this.m_Race, this.m_Hair, (byte) this.m_Gender, 0);
@@ -228,7 +228,7 @@ public class CRaceChangeWindow : CWindow
                                 Global.WindowMgr.ShowWindow(EWINDOW_ID.EWI_QUESTALARM, true);
                             }
                             this.m_bSend = true;
-                            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWI_RACECHANGE);
+                            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RaceChangeWindow);
                         }
                     });
                 }
@@ -463,7 +463,7 @@ public class CRaceChangeWindow : CWindow
                             }
                             if (flag)
                             {
-                                CWingWindow wing = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.EWT_WING);
+                                CWingWindow wing = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
                                 if (null != wing)
                                 {
                                     if (wing.IsActive())

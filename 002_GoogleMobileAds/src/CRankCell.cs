@@ -117,7 +117,7 @@ public class CRankCell : UIReuseScrollViewCell
 
         // Each bound row tells an active ranking window its id so the window can request further
         // pages.
-        var oRankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANKING);
+        var oRankWindow = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (null != oRankWindow)
             oRankWindow.ReqPage(m_Data.m_Id);
     }

@@ -647,7 +647,7 @@ public class CRecvParser
                 array2[j] = cPacketReader.Read<PacketDataDef.USER_CHARACTERINFO>();
             }
         }
-        CServerSelectWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+        CServerSelectWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if ((bool)dynamicWindow)
         {
             dynamicWindow.AddServerList(array, array2);
@@ -679,7 +679,7 @@ public class CRecvParser
             }
             else
             {
-                CChannelWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CChannelWindow>(EWINDOW_ID.CHANNEL);
+                CChannelWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CChannelWindow>(EWINDOW_ID.ChannelWindow);
                 if ((bool)dynamicWindow)
                 {
                     if (!dynamicWindow.IsActive())
@@ -717,7 +717,7 @@ public class CRecvParser
             Global.WindowMgr.WaitingWindow.Stop();
             if (aNS_ENTERSERVER.WaitCount != 0)
             {
-                CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+                CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
                 if ((bool)activeWindow && activeWindow.IsActive())
                 {
                     activeWindow.SetWaitingLines(true, aNS_ENTERSERVER.WaitCount);
@@ -730,7 +730,7 @@ public class CRecvParser
         if (aNS_ENTERSERVER.ServerInfo.Idx == 0L)
         {
             Global.WindowMgr.WaitingWindow.Stop();
-            CServerSelectWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+            CServerSelectWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
             if ((bool)activeWindow2 && activeWindow2.IsActive())
             {
                 activeWindow2.SetWaitingLines(false, 0u);
@@ -750,7 +750,7 @@ public class CRecvParser
     {
         CPacketReader cPacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_ENTERSERVER sYN_ENTERSERVER = cPacketReader.Read<PacketDef.SYN_ENTERSERVER>();
-        CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+        CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if ((bool)activeWindow && activeWindow.IsActive())
         {
             activeWindow.SetWaitingLines(true, sYN_ENTERSERVER.WaitCount);
@@ -769,7 +769,7 @@ public class CRecvParser
         PacketDef.SYN_SERVERSTATE sYN_SERVERSTATE = cPacketReader.Read<PacketDef.SYN_SERVERSTATE>();
         if (sYN_SERVERSTATE.Rtn >= 0)
         {
-            CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+            CServerSelectWindow activeWindow = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
             if ((bool)activeWindow && activeWindow.IsActive())
             {
                 // The name is decoded only inside the active-window branch, so the struct keeps
@@ -780,7 +780,7 @@ public class CRecvParser
         }
         else
         {
-            CServerSelectWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVERSELECT);
+            CServerSelectWindow activeWindow2 = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
             if ((bool)activeWindow2 && activeWindow2.IsActive())
             {
                 activeWindow2.DeleteServerState(sYN_SERVERSTATE.ServerInfo);
@@ -937,7 +937,7 @@ public class CRecvParser
         }
         else
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SERVERSELECT);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ServerSelectWindow);
             if (Global.WindowMgr.LoginWindow != null)
             {
                 UnityEngine.Object.Destroy(Global.WindowMgr.LoginWindow.gameObject);
@@ -974,7 +974,7 @@ public class CRecvParser
         GlobalValue.EMail = string.Empty;
         Global.GameMgr.LockESC = false;
         Global.WindowMgr.WaitingWindow.Stop();
-        CGameOptionWindow activeWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow activeWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if ((bool)activeWindow && activeWindow.IsLogOut)
         {
             activeWindow.AnsServerLogOut();
@@ -1068,7 +1068,7 @@ public class CRecvParser
             Global.WindowMgr.CreateMsgBox(text, EMSG_BOX_STYLE.OK);
             return true;
         }
-        CGameOptionWindow activeWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow activeWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if ((bool)activeWindow)
         {
             activeWindow.AnsDestoryAccount();
@@ -1108,7 +1108,7 @@ public class CRecvParser
         else
         {
             Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
-            CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+            CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
             if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
             {
                 activeWindow.AnsUpdateSocialLink();
@@ -1161,7 +1161,7 @@ public class CRecvParser
         Global.WindowMgr.WaitingWindow.Stop();
         CPacketReader cPacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_INSERTSOCIALFRIEND aNS_INSERTSOCIALFRIEND = cPacketReader.Read<PacketDef.ANS_INSERTSOCIALFRIEND>();
-        CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
         {
             activeWindow.UpdateSocialFriendUI();
@@ -1178,7 +1178,7 @@ public class CRecvParser
         Global.WindowMgr.WaitingWindow.Stop();
         CPacketReader cPacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_RECVSOCIALFRIENDREWARD aNS_RECVSOCIALFRIENDREWARD = cPacketReader.Read<PacketDef.ANS_RECVSOCIALFRIENDREWARD>();
-        CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (aNS_RECVSOCIALFRIENDREWARD.Header.Rtn < 0)
         {
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(aNS_RECVSOCIALFRIENDREWARD.Header.Rtn));
@@ -1243,7 +1243,7 @@ public class CRecvParser
     {
         CPacketReader cPacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_EVENTCLEAR sYN_EVENTCLEAR = cPacketReader.Read<PacketDef.SYN_EVENTCLEAR>();
-        CRightTopWIndow activeWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+        CRightTopWIndow activeWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
         {
             activeWindow.RemoveEventIndun();
@@ -1260,7 +1260,7 @@ public class CRecvParser
     {
         CPacketReader cPacketReader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_EVENTLIST sYN_EVENTLIST = cPacketReader.Read<PacketDef.SYN_EVENTLIST>();
-        CRightTopWIndow activeWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHT_TOP);
+        CRightTopWIndow activeWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
         if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
         {
             activeWindow.RemoveEventIndun();

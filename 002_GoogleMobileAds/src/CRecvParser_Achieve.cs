@@ -173,7 +173,7 @@ public class CRecvParser_Achieve
 	    Global.AchieveMgr.UpdateUI();
         Global.AchieveMgr.UpdateRecvStanbyProcessAlarm();
         Global.AchieveMgr.SetAchieveInfo(AnsAchieveList.InitTime);
-        CAchieveWindow window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+        CAchieveWindow window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (null != window && window.IsActive())
         {
             window.SetDailyAchieveInitTime(AnsAchieveList.InitTime);
@@ -260,7 +260,7 @@ public class CRecvParser_Achieve
         Global.AchieveMgr.ClearDailyAchieve();
         Global.AchieveMgr.UpdateUI();
         Global.AchieveMgr.SetAchieveInfo(SynAchieveInit.InitTime);
-        CAchieveWindow window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+        CAchieveWindow window = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (null != window && window.IsActive())
         {
             window.SetDailyAchieveInitTime(SynAchieveInit.InitTime);

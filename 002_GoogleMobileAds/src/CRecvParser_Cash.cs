@@ -308,7 +308,7 @@ public class CRecvParser_Cash
                     PaymentLogList[i] = pr.Read<PacketDataDef.PAYMENTLOG>();
                 }
             }
-            CGameOptionWindow Window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAME_OPTION);
+            CGameOptionWindow Window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
             if (null != Window && Window.IsActive())
             {
                 Window.AddPaymentLog(PaymentLogList, AnsPaymentLogList.PageSize);
@@ -328,7 +328,7 @@ public class CRecvParser_Cash
         CPacketReader pr = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_WITHDRAWPAYMENT AnsWithdrawPayment = pr.Read<PacketDef.ANS_WITHDRAWPAYMENT>();
         
-        CGameOptionWindow Window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAME_OPTION);
+        CGameOptionWindow Window = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         
         if (AnsWithdrawPayment.Header.Rtn < 0)
         {
@@ -416,7 +416,7 @@ public class CRecvParser_Cash
         CPacketReader pr = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.ANS_RECVCOUPON AnsRecvCoupon = pr.Read<PacketDef.ANS_RECVCOUPON>();
 
-        CEventWindow Window = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EVENT);
+        CEventWindow Window = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
 
         if (null != Window && Window.IsActive() && Window.m_CouponWin.IsActive())
         {

@@ -23,7 +23,7 @@ public class CRecvParser_Character
 		Tcp.CPacketReader packetReader = new Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 		PacketDef.ANS_INSERTCHARACTER packet = packetReader.Read<PacketDef.ANS_INSERTCHARACTER>();
 
-		CCreateWindow createWindow = Global.WindowMgr.GetActiveWindow<CCreateWindow>(EWINDOW_ID.CREATE);
+		CCreateWindow createWindow = Global.WindowMgr.GetActiveWindow<CCreateWindow>(EWINDOW_ID.CreateWindow);
 		if(createWindow != null)
 			createWindow.SetNetLock(false);
 
@@ -36,7 +36,7 @@ public class CRecvParser_Character
 		}
 
 		// 캐릭터 생성 성공!
-		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CREATE);
+		Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CreateWindow);
 		// On success the create window closes and the list is requested again, which selects the
 		// new character.
 		Global.NetworkMgr.ReqCharacterList(1);
@@ -72,7 +72,7 @@ public class CRecvParser_Character
             return true;
 		}
 
-		CSelectWindow selectWindow = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+		CSelectWindow selectWindow = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
 		if(selectWindow != null && selectWindow.IsActive() == true)
 		{
 			selectWindow.DeleteCharacter();
@@ -297,7 +297,7 @@ public class CRecvParser_Character
             Global.SelectMgr.SetCharacters(characters, characterItems, characterWings);
             Global.SelectMgr.CreateModel(selectIndex);
 
-            CSelectWindow selectWindow = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+            CSelectWindow selectWindow = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
             if (selectWindow != null)
             {
                 selectWindow.SetCharacters(characters);
@@ -306,11 +306,11 @@ public class CRecvParser_Character
         // 캐릭터 생성창 열기.
         if ( 0 == packet.CharacterNum)
 		{
-            CCreateWindow createWindow = Global.WindowMgr.GetDynamicWindow<CCreateWindow>(EWINDOW_ID.CREATE);
+            CCreateWindow createWindow = Global.WindowMgr.GetDynamicWindow<CCreateWindow>(EWINDOW_ID.CreateWindow);
             return true;
 		}
 
-		CSelectWindow window = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+		CSelectWindow window = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
 		if(window != null)
 		{
 			if (window.IsActive() == false)
@@ -334,7 +334,7 @@ public class CRecvParser_Character
 		Tcp.CPacketReader packetReader = new Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 		PacketDef.ANS_CHARACTERINFO packet = packetReader.Read<PacketDef.ANS_CHARACTERINFO>();
 
-		CSelectWindow selectWindow = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SELECT);
+		CSelectWindow selectWindow = Global.WindowMgr.GetActiveWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
 		if (selectWindow != null)
 		{
 			selectWindow.m_StartBtn.SetEnabled(true);
@@ -470,7 +470,7 @@ public class CRecvParser_Character
 				}
 			}
 
-			CRevivalWindow revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+			CRevivalWindow revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 			if(revivalWindow && revivalWindow.IsActive())
 			{
 				revivalWindow.SetActiveWindow(false);
@@ -601,7 +601,7 @@ public class CRecvParser_Character
             {
                 if (Global.HERO.AutoManager.QuestMapMove == false && Global.HERO.ObjectState.IsAutoMove == false)
                 {
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow);
                 }
             }
         }
@@ -867,7 +867,7 @@ public class CRecvParser_Character
 				Global.HERO.Unit.PathFinderUpdatePause(true);
 			}
 
-			CMapWindow temp = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+			CMapWindow temp = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 			if(temp != null && temp.IsActive() == true)
 			{
 				temp.Close();				
@@ -952,7 +952,7 @@ public class CRecvParser_Character
         Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.MPATTACK, packet.MpAttack);
         Global.HERO.ObjectStatusEx.SetStatus(ESTATUS_TYPE.TRUEDAMAGE, packet.TrueDamage);
 
-        CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+        CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 		if (statusWindow != null && statusWindow.IsActive())
 		{
 			statusWindow.SetStatus();
@@ -978,13 +978,13 @@ public class CRecvParser_Character
         Global.HERO.ObjectStatus.ItemScore = packet.ItemScore;
         Global.HERO.ObjectStatus.WingScore = packet.WingScore;
 
-        CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+        CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (stateWindow != null)
         {
             stateWindow.UpdateGearScore();
         }
 
-        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (heroMenuWindow != null && heroMenuWindow.IsActive() == true)
         {
             heroMenuWindow.UpdateGearScore();
@@ -1015,19 +1015,19 @@ public class CRecvParser_Character
         Global.HERO.ObjectState.SetCharacterOption(heroOption);
         Global.ViewCharacter.SetCharacterOption(heroOption);
 
-        CPetWindow petWindow = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PET);
+        CPetWindow petWindow = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (petWindow != null && petWindow.IsActive() == true)
         {
             petWindow.SetOption();
         }
 
-        CEquipmentWindow equipment = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EQUIPMENT);
+        CEquipmentWindow equipment = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
         if (equipment != null && equipment.IsActive() == true)
         {
             equipment.UpdateVisibleCharacterOption();
         }
 
-		CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+		CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if(heroMenuWindow != null)
 		{
 			switch(changedOption)
@@ -1247,9 +1247,9 @@ public class CRecvParser_Character
             // is rebuilt so any preview reverts.
             Global.ItemMgr.SetLockItem(246, false);
 
-			if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HEROMENU) == true)
+			if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HeroMenuWindow) == true)
             {
-				CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+				CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (heroMenuWindow != null )
                 {
                     heroMenuWindow.SetModel();
@@ -1345,9 +1345,9 @@ public class CRecvParser_Character
                     Global.HERO.EquipItems(true);
                 }
 
-                if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HEROMENU) == true)
+                if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.HeroMenuWindow) == true)
                 {
-                    CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                    CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                     if (heroMenuWindow != null)
                     {
                         heroMenuWindow.SetModel();
@@ -1357,19 +1357,19 @@ public class CRecvParser_Character
                 }
             }
 
-            CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+            CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (stateWindow != null && stateWindow.IsActive() == true)
             {
                 stateWindow.SetHeroFace();
             }
 
-            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
             if (statusWindow != null && statusWindow.IsActive() == true)
             {
                 statusWindow.SetStatus();
             }
 
-            CEquipmentWindow equipmentWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EQUIPMENT);
+            CEquipmentWindow equipmentWindow = Global.WindowMgr.GetActiveWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
             if (equipmentWindow != null && equipmentWindow.IsActive() == true)
             {
                 equipmentWindow.SetHeroName();
@@ -1563,7 +1563,7 @@ public class CRecvParser_Character
         {
             baseObj.SetMoveSpeed(packet.Speed);
 
-            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 			if (statusWindow != null && statusWindow.IsActive())
 			{
 				statusWindow.SetStatus();
@@ -1585,7 +1585,7 @@ public class CRecvParser_Character
         {
             baseObj.SetAttackSpeed(packet.Speed);
 
-            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+            CHeroStatusWindow statusWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 			if (statusWindow != null && statusWindow.IsActive())
 			{
 				statusWindow.SetStatus();
@@ -1682,7 +1682,7 @@ public class CRecvParser_Character
             long getExp = packet.Exp + packet.BonusExp;
 			Global.HERO.ObjectInfo.m_Exp = (ulong)packet.CurExp;
 
-			CHeroStatusWindow staturWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+			CHeroStatusWindow staturWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
 			if(staturWindow != null && staturWindow.IsActive())
 				staturWindow.SetStatus();
 
@@ -1719,23 +1719,23 @@ public class CRecvParser_Character
 					IGlobal.SoundAction.PlaySFX(9012u, true);
 				}
 
-				CHeroStatusWindow staturWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HEROSTATUS);
+				CHeroStatusWindow staturWindow = Global.WindowMgr.GetActiveWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
                 if (staturWindow && staturWindow.IsActive())
                     staturWindow.SetStatus();
 
-                CTerritoryWindow pTerrWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TERRITORY);
+                CTerritoryWindow pTerrWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
                 if (pTerrWindow != null && pTerrWindow.IsActive() == true)
                 {
                     pTerrWindow.UpdateLevelUp();
                 }
 
-				CLeftQuestWindow leftQuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+				CLeftQuestWindow leftQuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 				if(null != leftQuestWin && leftQuestWin.IsActive())
 				{
 					leftQuestWin.UpdateLeftQuest();
 				}
 
-				CHeroStateWindow heroStateWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+				CHeroStateWindow heroStateWin = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                 if (null != heroStateWin && heroStateWin.IsActive())
                 {
                     heroStateWin.UpdateExpBooster();
@@ -1743,7 +1743,7 @@ public class CRecvParser_Character
 
 				Global.ContentsMgr.CheckContentsLimit(true);
 
-				CHeroMenuWindow heroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+				CHeroMenuWindow heroMenuWin = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (null != heroMenuWin && heroMenuWin.IsActive())
                 {
                     heroMenuWin.UpdateContentsLimit();
@@ -1751,7 +1751,7 @@ public class CRecvParser_Character
 
 				if (Global.GameMgr.m_GuideData != null)
 				{
-					CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+					CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 					guideWindow.CheckEndGuideLevel();
 				}
 
@@ -1845,7 +1845,7 @@ public class CRecvParser_Character
             boxData.Count = reCoveryPoint;
             boxData.RefogeLev = 0;
 
-            CWindow actWin = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HEROMENU);
+            CWindow actWin = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
             Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(468u),
                 actWin,
                 boxData);
@@ -1923,7 +1923,7 @@ public class CRecvParser_Character
 
 		if (13 == packet.Type) // 공적
 		{
-			CAchieveWindow achieveWindow = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.ACHIEVE);
+			CAchieveWindow achieveWindow = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
 			if(null != achieveWindow && achieveWindow.IsActive())
 			{
 				achieveWindow.UpdateWindow();
@@ -1976,7 +1976,7 @@ public class CRecvParser_Character
 			Global.InDungeonMgr.SaveInfo(false);
 			if ( Global.InDungeonMgr.Pvp.IsPvp == false && Global.InDungeonMgr.GuildWar.IsGuildWar == false && Global.InDungeonMgr.SiegeWar.IsSiegeWar == false )
 			{
-				CDungeonWindow dungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+				CDungeonWindow dungeonWindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if ( null != dungeonWindow )
 					dungeonWindow.ShowExitDungeon();
 			}
@@ -1993,7 +1993,7 @@ public class CRecvParser_Character
         Global.HERO.ObjectStatus.m_HP = packet.CurHp;
         Global.HERO.ObjectStatus.m_MP = packet.CurMp;
 
-		CRevivalWindow revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.REVIVAL);
+		CRevivalWindow revivalWindow = Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
         if (revivalWindow != null && revivalWindow.IsActive() == true)
         {
             revivalWindow.SetActiveWindow(false);
@@ -2013,7 +2013,7 @@ public class CRecvParser_Character
 
             if (Global.InDungeonMgr.Pvp.IsPvp == true || Global.InDungeonMgr.GuildWar.IsGuildWar == true || Global.InDungeonMgr.SiegeWar.IsSiegeWar == true)
             {
-                CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+                CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
                 if (mapWindow != null)
                 {
                     mapWindow.OnBtnOpenMap();
@@ -2145,7 +2145,7 @@ public class CRecvParser_Character
 			}
 		}		
 
-		CTransformWindow transWindow = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TRANSFORM);
+		CTransformWindow transWindow = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
 		if (null != transWindow && transWindow.IsActive())
 		{
 			transWindow.UIReset();
@@ -2172,7 +2172,7 @@ public class CRecvParser_Character
 		// state.
 		Global.HERO.ObjectState.PVPState = (EOBJECT_PVPSTATE)packet.PvpState;
 
-		CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+		CHeroStateWindow stateWindow = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
 		if (stateWindow != null)
 		{
 			stateWindow.UpdatePkMode();
@@ -2254,7 +2254,7 @@ public class CRecvParser_Character
 		Tcp.CPacketReader packetReader = new Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 		PacketDef.ANS_VIEWCHARACTERINFO packet = packetReader.Read<PacketDef.ANS_VIEWCHARACTERINFO>();
 
-        CGameOptionWindow gameOptionWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GAMEOPTION);
+        CGameOptionWindow gameOptionWindow = Global.WindowMgr.GetActiveWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
 		if (0 > packet.Header.Rtn)
 		{
             // A failure that reports no character (bCharacter == 0) during the withdraw check goes
@@ -2284,7 +2284,7 @@ public class CRecvParser_Character
             return true;
 		}
 
-		CCharacterInfoWindow window = Global.WindowMgr.GetDynamicWindow<CCharacterInfoWindow>(EWINDOW_ID.CHARACTERINFO);
+		CCharacterInfoWindow window = Global.WindowMgr.GetDynamicWindow<CCharacterInfoWindow>(EWINDOW_ID.CharacterInfoWindow);
 		if (null == window)
 			return true;
 
@@ -2332,7 +2332,7 @@ public class CRecvParser_Character
 			Global.FriendMgr.InsertFriend(info);
 		}
 
-		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != window && window.IsActive())
         {
             window.LoadList();
@@ -2350,7 +2350,7 @@ public class CRecvParser_Character
 
 		Global.FriendMgr.SynFriendInfo(packet);
 
-		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
 		if (null != window && window.IsActive())
 		{
 			window.LoadList();
@@ -2393,7 +2393,7 @@ public class CRecvParser_Character
 
 		Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(687u), packet.FriendInfo.szName));
 
-        CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+        CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (null != window && window.IsActive())
         {
             window.LoadList();
@@ -2417,7 +2417,7 @@ public class CRecvParser_Character
 
 		Global.FriendMgr.DeleteFriend(packet.FriendIdx);
 
-		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MESSENGER);
+		CMessengerWindow window = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
 		if (null != window && window.IsActive())
 		{
 			window.LoadList();
@@ -2459,7 +2459,7 @@ public class CRecvParser_Character
             return true;
         }
 
-        CRankWindow rankWin = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANK);
+        CRankWindow rankWin = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (rankWin != null)
         {
             rankWin.CurPage = packet.Page;
@@ -2517,7 +2517,7 @@ public class CRecvParser_Character
             return true;
         }
 
-        CRankWindow rankWin = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RANK);
+        CRankWindow rankWin = Global.WindowMgr.GetActiveWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (rankWin != null)
         {
             rankWin.CurPage = packet.Page;

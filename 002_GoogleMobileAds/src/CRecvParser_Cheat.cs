@@ -239,7 +239,7 @@ public class CRecvParser_Cheat
 		// only when that window is active.
 		Global.TerritoryMgr.Start( AnsData.Id , AnsData.DurationTime ); 
 		
-		CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow< CTerritoryWindow >( EWINDOW_ID.TERRITORY );
+		CTerritoryWindow Window = Global.WindowMgr.GetActiveWindow< CTerritoryWindow >( EWINDOW_ID.TerritoryWindow );
 		if(Window != null)
 		{
 			Window.UpdateCollection( AnsData.Id );

@@ -53,7 +53,7 @@ public class CRecvParser_Guild
         Global.HERO.ObjectIdentity.m_GuildId = Packet.GuildIdx;
         Global.HERO.SetGulidName( Packet.szGuildName );
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.SetGuildWin();
@@ -102,13 +102,13 @@ public class CRecvParser_Guild
 
         // The guild window is refreshed even when inactive, so it shows the no-guild layout the
         // next time it opens.
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.SetGuildWin();
         }
 
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.CQUEST_INFO);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftWindow && LeftWindow.IsActive() == true)
         {
             LeftWindow.UpdateLeftQuest();
@@ -169,7 +169,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.RemoveGuildMember(Packet.CharacterIdx);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.MyInfoWin.IsActive())
         {
             Window.MyInfoWin.DeleteGuildMember(Packet.CharacterIdx);
@@ -268,7 +268,7 @@ public class CRecvParser_Guild
                             }
                             
                             // 공성입찰 윈도우가 열려 있을경우 다시 신청 할 수 있게 수정
-                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>((EWINDOW_ID)EWINDOW_ID.BIDDING);
+                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>((EWINDOW_ID)EWINDOW_ID.BiddingWindow);
                             // An open bidding window is closed so that it reopens with the new
                             // siege state and bidding can be submitted again.
                             if (BiddingWindow != null)
@@ -283,7 +283,7 @@ public class CRecvParser_Guild
             }
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.SetGuildWin();
@@ -326,7 +326,7 @@ public class CRecvParser_Guild
 
         // Result records are read only when the matching sub-window is open. Nothing is read after
         // them, so leaving them unread is harmless.
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             switch ((EGUILD_SEARCHTYPE)Packet.SearchType)
@@ -399,7 +399,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.FindWin.IsActive() == true)
@@ -462,7 +462,7 @@ public class CRecvParser_Guild
             // the previous level of the same skill.
             Global.GuildMgr.SynGuildSKill(Packet.SkillInfo, Packet.CurSkillId);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive() && Window.GuildSKilllWin.IsActive())
             {
                 Window.GuildSKilllWin.UpdateGuildSkillInfo();
@@ -516,7 +516,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.MENU);
+        CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != Window)
         {
             // The menu window is activated first so that OnShowStore can bring up the NPC store
@@ -532,7 +532,7 @@ public class CRecvParser_Guild
             {
                 PacketDataDef.GUILDSHOPITEM_INFO Info = Reader.Read<PacketDataDef.GUILDSHOPITEM_INFO>();
 
-                CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPCSTORE);
+                CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 
                 if (null != StoreWindow && StoreWindow.IsActive())
                 {
@@ -556,7 +556,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_SETGUILDRECRUIT Packet = Reader.Read<PacketDef.SYN_SETGUILDRECRUIT>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.IsActive())
         {
             if(Window.MangeWin.IsActive())
@@ -586,7 +586,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             // The page header is recorded even when the window is hidden. Rows are read only while
@@ -625,7 +625,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetGuildRecruitInfo(Packet.GuildRecruitInfo);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MangeWin.IsActive() == true)
@@ -660,7 +660,7 @@ public class CRecvParser_Guild
         Global.GuildMgr.SetGuildId( Packet.GuildIdx);
         Global.GuildMgr.SetGuildName(Packet.szGuildName);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.FindWin.IsActive() == true)
@@ -697,7 +697,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.RankWin.UpdateGuildJoinState(Packet.GuildIdx, 1);
@@ -719,7 +719,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.AddGUildMember(Packet.MemberInfo);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.IsActive())
         {
             if(Window.MyInfoWin.IsActive() == true)
@@ -806,7 +806,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_SET_GUILDRECRUITMSG Packet = Reader.Read<PacketDef.SYN_SET_GUILDRECRUITMSG>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MangeWin.IsActive())
@@ -836,7 +836,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.MangeWin.AddRequestUserInfo(Packet.Page, Packet.PageSize, Packet.WaitNum);
@@ -874,7 +874,7 @@ public class CRecvParser_Guild
         Global.GuildMgr.SetContribInfo(Packet);
 
         // Unlike most handlers here, this uses GetDynamicWindow and checks IsActive explicitly.
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Window && Window.IsActive() == true && Window.EventWin.IsActive() == true)
         {
@@ -909,7 +909,7 @@ public class CRecvParser_Guild
         // ContribType records which donation was made, so the panel can mark it as done.
         Global.GuildMgr.SetContirbInfo(Packet.ContribType);
 
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive() == true && Window.EventWin.IsActive() == true)
         {
             if (Window.EventWin.m_ContribWin.IsActive() == true)
@@ -965,7 +965,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.AddContribPoint(Packet.CharacterIdx, Packet.AddContrib);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -987,7 +987,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.AddExp(Packet.AddExp);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1009,7 +1009,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.SetRanking(Packet.Ranking);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1057,7 +1057,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.ChangeGuildMaster(Packet.OldMasterIdx, Packet.NewMasterIdx);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1118,7 +1118,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.ChangeGuildMemberPosition(Packet.CharacterIdx, Packet.Position);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1147,7 +1147,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.MangeWin.IsActive())
         {
             Window.MangeWin.RemoveRequestList(Packet.CharacterIdx);
@@ -1181,7 +1181,7 @@ public class CRecvParser_Guild
 
         Global.ChatMgr.ClearGuildChat();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.SetGuildWin();
@@ -1252,7 +1252,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetNotice(Packet.szNotice);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1281,7 +1281,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Global.GuildMgr.GuildId == 0)
@@ -1365,7 +1365,7 @@ public class CRecvParser_Guild
             return true;
         }
 
-        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILD_BOSS);        
+        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);        
         if( null != Window && Window.IsActive() && 0 < Packet.BossNum )
         {
             for(int i = 0; i < Packet.BossNum; i++)
@@ -1399,7 +1399,7 @@ public class CRecvParser_Guild
 
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)Packet.PointType, Packet.PointBalance);
 
-        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILD_BOSS);
+        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         if (null != Window && Window.IsActive())
         {            
             Window.SetActiveWindow(false);
@@ -1418,7 +1418,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.ChangeMemberState(Packet.CharacterIdx, Packet.Lev, Packet.GearScore, Packet.bLogIn);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1439,7 +1439,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_JOINWAITGUILD Packet = Reader.Read<PacketDef.SYN_JOINWAITGUILD>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         // 대기 추가
         if (Packet.bIsAdd == 1)
@@ -1553,7 +1553,7 @@ public class CRecvParser_Guild
             }
 
             // The reward box is parented to the menu window, which may be inactive or null.
-            CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.MENU);
+            CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
             Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(466), Window, MsgItemDataMake.Get()); 
         }
         

@@ -39,7 +39,7 @@ public class CRecvParser_InDun
 			// leftover timer keeps showing.
 			Global.InDungeonMgr.SetMatching(false, 0.0f, 0);
 
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON_READY);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow);
 			
 			// A rejected request also ends any PvP request, so the PvP flag and the matched
 			// dungeon id are reset here as well.
@@ -74,7 +74,7 @@ public class CRecvParser_InDun
             ServerInfo = packetReader.Read<PacketDataDef.SERVER_INFO>();
 
             Global.InDungeonMgr.SetMatching(false, 0.0f, 0);
-			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DUNGEON_READY);
+			Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonReadyWindow);
 
 			SIndunDEF? indundef	= IGlobal.DataMgr.GetIndunDef(Data.FieldId);
             // Nothing is entered from the character-select scene, and an unknown field id also
@@ -133,7 +133,7 @@ public class CRecvParser_InDun
                         {
 							// An open bidding window is closed once the siege war server is known,
 							// because bidding no longer applies.
-							CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BIDDING);
+							CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
 							if(Win != null)
 								Win.OnClose();
                         }
@@ -322,7 +322,7 @@ public class CRecvParser_InDun
 			}
 			
 			// 준비 창이 Active관련
-			CDungeonReadyWindow Win = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>(EWINDOW_ID.DUNGEON_READY);
+			CDungeonReadyWindow Win = Global.WindowMgr.GetDynamicWindow<CDungeonReadyWindow>(EWINDOW_ID.DungeonReadyWindow);
 			
 			if (Win != null)
 			{
@@ -362,7 +362,7 @@ public class CRecvParser_InDun
 			return true;
 		}
 	
-		CDungeonReadyWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DUNGEON_READY);
+		CDungeonReadyWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DungeonReadyWindow);
 		if(Win != null)
 		{
 			// ReadyUserNum is the running total from the server, not an increment.
@@ -517,7 +517,7 @@ public class CRecvParser_InDun
 						}
 
                         {
-							CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BIDDING);
+							CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
 							if(Win != null)
 								Win.OnClose();
 						}
@@ -530,7 +530,7 @@ public class CRecvParser_InDun
 		}
 
         // 이벤트 UI갱신
-        CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (GuildWindow != null)
         {
             if (GuildWindow.IsActive() && GuildWindow.EventWin.IsActive())
@@ -571,7 +571,7 @@ public class CRecvParser_InDun
 				// running cutscene and bring back the timer and exit UI hidden by it.
 				if(IndunData.Value.Type == (int)EINDUN_TYPE.MISSION)
 				{
-                    CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                    CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                     if (Win != null)
                     {
 						Win.ShowRound(Data.Round);
@@ -585,11 +585,11 @@ public class CRecvParser_InDun
 
 						// These windows are fetched as dynamic windows and used without a null
 						// check, so they are expected to exist whenever a cutscene was playing.
-						CTimerWindow timewindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TIMER);
+						CTimerWindow timewindow = Global.WindowMgr.GetDynamicWindow<CTimerWindow>(EWINDOW_ID.TimerWindow);
 						if (!timewindow.IsActive())
 							timewindow.SetActiveWindow(true);
 					
-                        CDungeonWindow dungeonwindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+                        CDungeonWindow dungeonwindow = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				        dungeonwindow.ShowExitDungeon();
                     }					
 				}
@@ -768,7 +768,7 @@ public class CRecvParser_InDun
 		// 리워드 카운트 올림,
 		++Global.InDungeonMgr.RewardCount;
 		// 리워드 아이템 추가
-		CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DUNGEON);
+		CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 		if(Win != null)
 		{
 			Win.SetRewardIcon((EINDUN_REWARDTYPE)Data.Type, Data.ItemId, Data.Amount, (int)Data.Lev);
@@ -815,7 +815,7 @@ public class CRecvParser_InDun
 		// The manager is told that the list is complete before any open enter window is refreshed.
 		Global.InDungeonMgr.AnsIndunList();
 		
-		CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+		CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 		if(Win != null)
 		{
 			if(Win.IsActive())
@@ -859,7 +859,7 @@ public class CRecvParser_InDun
 			return true;
 		}
 
-        CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+        CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Win != null)
         {
             if (Win.IsActive())
@@ -885,7 +885,7 @@ public class CRecvParser_InDun
 			return true;
 		}
 
-        CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+        CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Win != null)
         {
             if (Win.IsActive())
@@ -937,7 +937,7 @@ public class CRecvParser_InDun
 				}
 			}
 
-			CWindow InDunMissionWin = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.DUNGEON_ENTER);
+			CWindow InDunMissionWin = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.DungeonEnterWindow);
 			Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(465), InDunMissionWin, _msgitembox.Get());
 		}
 
@@ -945,7 +945,7 @@ public class CRecvParser_InDun
 		// than adding a delta.
 		Global.HERO.Money.SetCurrency((EPOINT_TYPE)Data.PointType, Data.PointBalance);
 
-		CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+		CDungeonEnterWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
 		if(Win != null)
 		{
 			if(Win.IsActive())
@@ -1047,7 +1047,7 @@ public class CRecvParser_InDun
         // 던전 조회창 타이틀바 버튼 갱신
 		Global.InDungeonMgr.UpdateDungeonRankingSyn(Data.IndunEventInfo.IndunId, true);
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			// Only dungeon events carry clear counts. The other event kinds pass 0 and 0.
@@ -1067,7 +1067,7 @@ public class CRecvParser_InDun
 
 		Global.InDungeonMgr.AddEventDungeon(Data.ArenaEventInfo.IndunId, Data.ArenaEventInfo.State, Data.ArenaEventInfo.LeftTime);
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			RightTopWindow.AddEventIndun(Data.ArenaEventInfo.IndunId, Data.ArenaEventInfo.State, Data.ArenaEventInfo.LeftTime, 0, 0);
@@ -1100,7 +1100,7 @@ public class CRecvParser_InDun
 
 		Global.InDungeonMgr.AddEventDungeon(Data.PvpEventInfo.IndunId, Data.PvpEventInfo.State, Data.PvpEventInfo.LeftTime);
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			RightTopWindow.AddEventIndun(Data.PvpEventInfo.IndunId, Data.PvpEventInfo.State, Data.PvpEventInfo.LeftTime, 0, 0);
@@ -1119,7 +1119,7 @@ public class CRecvParser_InDun
 
 		Global.InDungeonMgr.AddEventDungeon(Data.GuildWarEventInfo.IndunId, Data.GuildWarEventInfo.State, Data.GuildWarEventInfo.LeftTime);
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			RightTopWindow.AddEventIndun(Data.GuildWarEventInfo.IndunId, Data.GuildWarEventInfo.State, Data.GuildWarEventInfo.LeftTime, 0, 0);
@@ -1150,14 +1150,14 @@ public class CRecvParser_InDun
 		}
 		
 		// 수성전 하우징 시리얼상인
-		CNpcStoreWindow HousingWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.HOUSING_STORE);
+		CNpcStoreWindow HousingWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 		if(null != HousingWindow)
 		{
 			if( HousingWindow.IsActive() )
 				HousingWindow.UpdateGridCellData();
 		}
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			RightTopWindow.AddEventIndun(Data.SiegeWarEventInfo.IndunId, Data.SiegeWarEventInfo.State, Data.SiegeWarEventInfo.LeftTime, 0, 0);
@@ -1176,7 +1176,7 @@ public class CRecvParser_InDun
 
 		Global.InDungeonMgr.AddEventDungeon(Data.PvpEventInfo.IndunId, Data.PvpEventInfo.State, Data.PvpEventInfo.LeftTime);
 
-		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+		CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if(null != RightTopWindow)
 		{
 			RightTopWindow.AddEventIndun(Data.PvpEventInfo.IndunId, Data.PvpEventInfo.State, Data.PvpEventInfo.LeftTime, 0, 0);
@@ -1201,7 +1201,7 @@ public class CRecvParser_InDun
         if (Data.Header.Rtn < 0)
             return true;
 
-        CBossRankingWindow Win = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BOSS_RANKING);
+        CBossRankingWindow Win = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
         if (Win == null)
             return true;
 
@@ -1339,7 +1339,7 @@ public class CRecvParser_InDun
             return true;
         }
 
-        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ARENA);
+        CArenaWindow Win = Global.WindowMgr.GetActiveWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         // The arena window is locked while the follow-up match request runs.
         if (Win != null)
             Win.UILock = true;
@@ -1468,7 +1468,7 @@ public class CRecvParser_InDun
                     if (FieldData != null)
                         szText = string.Format(IGlobal.DataMgr.GetInterFaceText(433), szText, IGlobal.DataMgr.GetNameText(FieldData.Value.NameId));
 
-                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
                     // Accepting opens the challenge tab of the hero menu with this dungeon
                     // selected. The enter window is looked up only after the hero menu has been
                     // activated.
@@ -1476,13 +1476,13 @@ public class CRecvParser_InDun
                         {
                             if (bResult)
                             {
-                                CHeroMenuWindow mWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                                CHeroMenuWindow mWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                                 if (null != mWin)
                                 {
                                     mWin.SetActiveWindow(true);
                                     mWin.OnShowChallenge();
 
-                                    CDungeonEnterWindow eWin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                                    CDungeonEnterWindow eWin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                                     if (null != eWin)
                                     {
                                         eWin.SetChallenge_NormalTab();
@@ -1524,7 +1524,7 @@ public class CRecvParser_InDun
         // is not touched.
         Global.InDungeonMgr.GuildWar.IsGuildWarRequest = true;
 
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if(null!=GuildWindow)
 		{
 			if(GuildWindow.IsActive() && GuildWindow.EventWin.IsActive())
@@ -1553,7 +1553,7 @@ public class CRecvParser_InDun
 		Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(595));
         Global.InDungeonMgr.GuildWar.IsGuildWarRequest = false;
     
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if(null!=GuildWindow)
 		{
 			if(GuildWindow.IsActive() && GuildWindow.EventWin.IsActive())
@@ -1584,7 +1584,7 @@ public class CRecvParser_InDun
             Global.InDungeonMgr.GuildWar.IsGuildWarRequest = true;
 		}
     
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if(null!=GuildWindow)
 		{
 			if(GuildWindow.IsActive() && GuildWindow.EventWin.IsActive())
@@ -1604,7 +1604,7 @@ public class CRecvParser_InDun
 		// 수신 데이터
 		PacketDef.ANS_SIEGEWAREVENTMATCHING Data = packetReader.Read<PacketDef.ANS_SIEGEWAREVENTMATCHING>();
 
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		
 		if(Data.Header.Rtn < 0)
 		{
@@ -1666,7 +1666,7 @@ public class CRecvParser_InDun
 			Global.InDungeonMgr.SiegeWar.AddSiegeWarMatchingInfo(Data.IndunId, Data.Price, Data.Price);
 		}
 
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if(null != GuildWindow)
 		{
 			if(GuildWindow.IsActive())
@@ -1694,7 +1694,7 @@ public class CRecvParser_InDun
 			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn));
 			Global.InDungeonMgr.SiegeWar.AddSiegeWarMatchingInfo(Data.IndunId, 0, Data.Price);
             
-			CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BIDDING);
+			CBiddingWindow Win = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
 			if(null != Win)
 				Win.OnClose();
 
@@ -1724,7 +1724,7 @@ public class CRecvParser_InDun
 		// 수신 데이터
 		PacketDef.ANS_UPDATESIEGEWAREVENTTAX Data = packetReader.Read<PacketDef.ANS_UPDATESIEGEWAREVENTTAX>();
 
-		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SIEGE);
+		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SiegeWindow);
 		
 		// On failure the window's pending-tax flag is cleared, so the user can try again.
 		if(Data.Header.Rtn < 0)
@@ -1758,7 +1758,7 @@ public class CRecvParser_InDun
 		}
 
 		// 총 세금 토탈 갱신
-		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SIEGE);
+		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SiegeWindow);
 		if(null != Win)
 		{
 			if(Win.IsActive())
@@ -1780,14 +1780,14 @@ public class CRecvParser_InDun
 		Global.InDungeonMgr.SiegeWar.AddTaxRate(Data.IndunId, Data.TaxRate);
 
 		// 수성전 하우징 시리얼상인
-		CNpcStoreWindow HousingWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.HOUSING_STORE);
+		CNpcStoreWindow HousingWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 		if(null != HousingWindow)
 		{
 			if( HousingWindow.IsActive() )
 				HousingWindow.UpdateGridCellData();
 		}
 		// 수성전 세금 관리 창 
-		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SIEGE);
+		CSiegeWindow Win = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SiegeWindow);
 		if(null != Win)
 		{
 			if( Win.IsActive() )
@@ -1940,18 +1940,18 @@ public class CRecvParser_InDun
                     if (FieldData != null)
                         szText = string.Format(IGlobal.DataMgr.GetInterFaceText(433), szText, IGlobal.DataMgr.GetNameText(FieldData.Value.NameId));
 
-                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RIGHTTOP);
+                    CRightTopWIndow RightTopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
                     Global.WindowMgr.CreateMsgBox(szText, EMSG_BOX_STYLE.YESNO, RightTopWindow, delegate(bool bResult)
                     {
                         if (bResult)
                         {
-                            CHeroMenuWindow mWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                            CHeroMenuWindow mWin = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                             if (null != mWin)
                             {
                                 mWin.SetActiveWindow(true);
                                 mWin.OnShowChallenge();
 
-                                CDungeonEnterWindow eWin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                                CDungeonEnterWindow eWin = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                                 if (null != eWin)
                                 {
                                     eWin.SetChallenge_NormalTab();
@@ -1980,9 +1980,9 @@ public class CRecvParser_InDun
 		// 수신 데이터
 		PacketDef.SYN_INDUNSCORE Data = packetReader.Read<PacketDef.SYN_INDUNSCORE>();
         // The minimap is hidden while score updates arrive, so the score windows are not covered.
-        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.MINIMAP))
+        if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.MapWindow))
         {
-            Global.WindowMgr.HideWindow(EWINDOW_ID.MINIMAP);
+            Global.WindowMgr.HideWindow(EWINDOW_ID.MapWindow);
         }
 
 		SIndunDEF? IndunData = IGlobal.DataMgr.GetIndunDef(Data.FieldId);
@@ -1991,7 +1991,7 @@ public class CRecvParser_InDun
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
 				case EINDUN_TYPE.PVP:
-					CSkirmishStateWindow Win = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+					CSkirmishStateWindow Win = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
 					if(null!=Win)
 						if(!Win.IsActive())
 							Win.SetActiveWindow(true);
@@ -2008,7 +2008,7 @@ public class CRecvParser_InDun
 				break;
 
                 case EINDUN_TYPE.BATTLE:
-                    CBattleWindow BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+                    CBattleWindow BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
                     if (null != BattleWindow)
                         if (!BattleWindow.IsActive())
                             BattleWindow.SetActiveWindow(true);
@@ -2025,9 +2025,9 @@ public class CRecvParser_InDun
 				case EINDUN_TYPE.GUILDWAR:
 					// The guild war state window is created on demand when it is not already
 					// active, so scores are never lost.
-					CGuildWarStateWindow GuildWin = Global.WindowMgr.GetActiveWindow<CGuildWarStateWindow>(EWINDOW_ID.GUILDWAR_STATE);
+					CGuildWarStateWindow GuildWin = Global.WindowMgr.GetActiveWindow<CGuildWarStateWindow>(EWINDOW_ID.GuildWarStateWindow);
 					if(GuildWin==null)
-						GuildWin = Global.WindowMgr.GetDynamicWindow<CGuildWarStateWindow>(EWINDOW_ID.GUILDWAR_STATE);
+						GuildWin = Global.WindowMgr.GetDynamicWindow<CGuildWarStateWindow>(EWINDOW_ID.GuildWarStateWindow);
 					
 					for(int Idx=0; Idx<Data.InfoNum; ++Idx)
 					{
@@ -2061,7 +2061,7 @@ public class CRecvParser_InDun
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
 				case EINDUN_TYPE.PVP: // 승전보
-					CSkirmishWindow _skirmish_pvp = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISHWINDOW);
+					CSkirmishWindow _skirmish_pvp = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					// Every member record is added before one UI update at the end.
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
 					{
@@ -2077,7 +2077,7 @@ public class CRecvParser_InDun
 				break;
 
                 case EINDUN_TYPE.BATTLE:
-                    CBattleWindow Win = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BATTLE);
+                    CBattleWindow Win = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
                     if (null != Win)
                         if (!Win.IsActive())
                             Win.SetActiveWindow(true);
@@ -2104,7 +2104,7 @@ public class CRecvParser_InDun
 					break;
 
 				case EINDUN_TYPE.GUILDWAR: // 승전보
-					CSkirmishWindow _skirmish_guildwar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISHWINDOW);
+					CSkirmishWindow _skirmish_guildwar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
 					{
                         PacketDataDef.GUILDWARINDUNMEMBERSCORE_INFO _info = packetReader.Read<PacketDataDef.GUILDWARINDUNMEMBERSCORE_INFO>();
@@ -2118,7 +2118,7 @@ public class CRecvParser_InDun
 				break;
 				
 				case EINDUN_TYPE.SIEGEWAR: // 승전보
-					CSkirmishWindow _skirmish_siegewar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SKIRMISHWINDOW);
+					CSkirmishWindow _skirmish_siegewar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
 					{
                         PacketDataDef.SIEGEWARINDUNMEMBERSCORE_INFO _info = packetReader.Read<PacketDataDef.SIEGEWARINDUNMEMBERSCORE_INFO>();

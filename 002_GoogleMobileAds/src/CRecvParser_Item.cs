@@ -180,7 +180,7 @@ public class CRecvParser_Item
             // request failed, so the UI leaves its waiting state.
             Global.ItemMgr.SetLockItem(USE_ITEM_SLOT_INDEX, false);
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(ansUseitem.Header.Rtn));
-            CItemInfoWindow wnd = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ITEM_INFO);
+            CItemInfoWindow wnd = Global.WindowMgr.GetActiveWindow<CItemInfoWindow>(EWINDOW_ID.ItemInfoWindow);
             if (wnd != null)
                 wnd.CToolTip.ResetTimer(true);
             if (CMsgBoxPoint.m_PointEvent != null)
@@ -309,7 +309,7 @@ public class CRecvParser_Item
         {
             // All three flags are false because the pet window presents the result itself.
             Global.ItemMgr.Net_GetBoxItem(itemInfoArray, (PacketDataDef.POINT_INFO[])pointInfoArray, bootyInfoArray, false, false, false);
-            CPetWindow wnd = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PET);
+            CPetWindow wnd = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
             if (wnd != null && wnd.IsActive())
                 wnd.SummonResult(itemInfoArray);
         }
@@ -374,7 +374,7 @@ public class CRecvParser_Item
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.ANS_ENHANCEITEM ansEnhanceitem = Packet.Read<PacketDef.ANS_ENHANCEITEM>();
         Global.NetworkMgr.NetUnLock(ENET_LOCK.ITEM);
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         CEnhancedWindow cEnhancedWindow = null;
         if (wnd != null)
             cEnhancedWindow = wnd.Enhanced;
@@ -518,7 +518,7 @@ public class CRecvParser_Item
         // The waiting overlay and the reforge button are reset before the result is checked, so
         // they clear on both success and error.
         Global.WindowMgr.WaitingWindow.Stop(0.0f);
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (wnd != null && wnd.IsActive())
             wnd.Reforge.ResetBtn();
         if ((int)ansReforgeitem.Header.Rtn < 0)
@@ -548,7 +548,7 @@ public class CRecvParser_Item
         Global.ItemMgr.UIReset();
         if (wnd != null && wnd.IsActive())
             wnd.Reforge.UpdateResult(ansReforgeitem.ItemExpRate);
-        CPetWindow wnd1 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PET);
+        CPetWindow wnd1 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (wnd1 != null && wnd1.IsActive() && wnd1.m_Reforge != null)
             wnd1.m_Reforge.UpdateResult();
         return true;
@@ -560,7 +560,7 @@ public class CRecvParser_Item
         PacketDef.ANS_CRAFTITEM ansCraftitem = Packet.Read<PacketDef.ANS_CRAFTITEM>();
         Global.NetworkMgr.NetUnLock(ENET_LOCK.ITEM);
         Global.WindowMgr.WaitingWindow.Stop(0.0f);
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if ((int)ansCraftitem.Header.Rtn < 0)
         {
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(ansCraftitem.Header.Rtn));
@@ -645,7 +645,7 @@ public class CRecvParser_Item
         if (citem != null)
             citem.SetPolishing(ansPolishingitem.ItemInfo);
         Global.ItemMgr.UIReset();
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (wnd != null)
             wnd.Polishing.UpdateResult();
         return true;
@@ -713,7 +713,7 @@ public class CRecvParser_Item
             Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(468U), (CWindow)null, msgItemBoxDataMake.Get());
         }
         Global.ItemMgr.UIReset();
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (wnd != null)
         {
             CExtractWindow extract = wnd.Extract;
@@ -752,7 +752,7 @@ public class CRecvParser_Item
         // No point array is passed, because the single point balance was already applied from the
         // header.
         Global.ItemMgr.Net_GetBoxItem(packetInfo1, (PacketDataDef.POINT_INFO[])null, packetInfo2, true, true, false);
-        CMakingWindow wnd = Global.WindowMgr.GetActiveWindow<CMakingWindow>(EWINDOW_ID.MAKING);
+        CMakingWindow wnd = Global.WindowMgr.GetActiveWindow<CMakingWindow>(EWINDOW_ID.MakingWindow);
         if (null != wnd && wnd.IsActive())
             wnd.UpdateResult();
         return true;
@@ -800,10 +800,10 @@ public class CRecvParser_Item
             }
         }
         Global.ItemMgr.UIReset();
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (wnd != null && wnd.IsActive())
             wnd.Decompose.UpdateResult();
-        CPetWindow wnd1 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PET);
+        CPetWindow wnd1 = Global.WindowMgr.GetActiveWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (wnd1 != null && wnd1.IsActive() && wnd1.m_Decompose != null)
             wnd1.m_Decompose.UpdateResult();
         return true;
@@ -838,7 +838,7 @@ public class CRecvParser_Item
             else
                 Global.ItemMgr.CreatItem(itemInfo);
         }
-        CAlchemyWindow wnd = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.ALCHEMY);
+        CAlchemyWindow wnd = Global.WindowMgr.GetActiveWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (null != wnd && wnd.IsActive())
             wnd.UpdateResult();
         return true;
@@ -849,7 +849,7 @@ public class CRecvParser_Item
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.ANS_DESCENTITEM ansDescentitem = Packet.Read<PacketDef.ANS_DESCENTITEM>();
         Global.NetworkMgr.NetUnLock(ENET_LOCK.ITEM);
-        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ITEM_WORKSHOP);
+        CItemWorkshopWindow wnd = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         CDescentWindow cDescentWindow = null;
         if (wnd != null)
             cDescentWindow = wnd.Descent;
@@ -1029,10 +1029,10 @@ public class CRecvParser_Item
             // stale listing is replaced.
             if (ansBuyguildshopitem.Header.Rtn == -1403)
             {
-                CHeroMenuWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+                CHeroMenuWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (wnd != null && wnd.IsActive() && wnd.WinType == EHEROMENUWIN_TYPE.GUILD)
                 {
-                    CNpcStoreWindow wnd2 = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.STORE);
+                    CNpcStoreWindow wnd2 = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
                     if (wnd2 != null)
                     {
                         wnd2.GridClear();
@@ -1243,12 +1243,12 @@ public class CRecvParser_Item
             // other code gets only the per-item notices added above.
             if (synAdditem.Log == (ushort)17 || synAdditem.Log == (ushort)16 || synAdditem.Log == (ushort)29)
             {
-                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HERO_MENU);
+                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
                 Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(468U), activeWindow, instance.Get());
             }
             else if (synAdditem.Log == (ushort)28)
             {
-                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HERO_MENU);
+                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
                 Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(733U), activeWindow, instance.Get());
             }
             Global.ItemMgr.UIReset();
@@ -1284,7 +1284,7 @@ public class CRecvParser_Item
             return true;
         }
         bool bLevelUp = false;
-        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (wnd != null)
         {
             float exp1 = 0.0F;
@@ -1353,10 +1353,10 @@ public class CRecvParser_Item
             return true;
         }
         Global.HERO.Wing.Equip((EWING_STATE)ansEquipWing.State, true, true);
-        CHeroMenuWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (wnd.IsActive())
             wnd.UpdateEquipment(true);
-        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow wingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (wingWindow != null)
             wingWindow.UpdateUIEquip();
         return true;
@@ -1378,7 +1378,7 @@ public class CRecvParser_Item
             // The preview is cleared so the window shows the costume that is actually equipped.
             Global.HERO.Wing.m_PreviewCostumeID = 0;
         }
-        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (wnd != null)
             wnd.UpdateCostume();
         return true;
@@ -1422,7 +1422,7 @@ public class CRecvParser_Item
             return true;
         }
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)wingCostume.PointType, wingCostume.PointBalance, 0.0f);
-        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+        CWingWindow wnd = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         for (int index = 0; index < (int)wingCostume.BootyNum; ++index)
         {
             PacketDataDef.BOOTY_INFO bootyInfo = Packet.Read<PacketDataDef.BOOTY_INFO>();
@@ -1465,11 +1465,11 @@ public class CRecvParser_Item
                 msgItemBoxData.Id = synUpdatebooty.BootyInfo.BootyId;
                 msgItemBoxData.Count = (long)num;
                 msgItemBoxData.RefogeLev = (byte)0;
-                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HERO_MENU);
+                CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
                 Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(468U), activeWindow, msgItemBoxData);
             }
         }
-        CTerritoryWindow activeWindow1 = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow activeWindow1 = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != activeWindow1 && activeWindow1.IsActive())
         {
             activeWindow1.UpdateUIDirector();
@@ -1514,7 +1514,7 @@ public class CRecvParser_Item
         // territory.
         if (flag)
             Global.NoticeMgr.AddNotic(43U, IGlobal.DataMgr.GetInterFaceText(292U));
-        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (wnd != null)
         {
             wnd.InitTerritoryLIst();
@@ -1530,7 +1530,7 @@ public class CRecvParser_Item
         PacketDef.SYN_INITTERRITORYLIST synInitterritorylist = Packet.Read<PacketDef.SYN_INITTERRITORYLIST>();
         Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4409U));
         Global.TerritoryMgr.InitCount();
-        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (wnd != null && wnd.IsActive())
         {
             wnd.InitTerritoryLIst();
@@ -1554,7 +1554,7 @@ public class CRecvParser_Item
         // The territory count is updated before the window check, so the manager changes even when
         // no collection window is open.
         Global.TerritoryMgr.TerritoryCount(ansTerritory.Type);
-        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (territoryWindow == null)
         {
             Debug.LogWarning((object)"Con == null");
@@ -1689,7 +1689,7 @@ public class CRecvParser_Item
             }
             Global.BootyMgr.AddBooty(bootyInfo);
         }
-        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != territoryWindow && territoryWindow.IsActive())
         {
             territoryWindow.UpdateCollection(ansTerritoryreward.Type);
@@ -1711,7 +1711,7 @@ public class CRecvParser_Item
         // The territory is ended after the notices are queued, and then the upgrade badge and
         // content notices are rechecked.
         Global.TerritoryMgr.End(syntcyNoticeterritory.Type);
-        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (null != territoryWindow && territoryWindow.IsActive())
             territoryWindow.UpdateCollection(syntcyNoticeterritory.Type);
         Global.TerritoryMgr.CheckUpgradeNew(false);
@@ -1752,7 +1752,7 @@ public class CRecvParser_Item
                     cItem.SetItemCount((uint)itemInfo.Amount);
             }
         }
-        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow territoryWindow = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         for (int index = 0; index < (int)ansUpgradeterritory.BootyNum; ++index)
         {
             PacketDataDef.BOOTY_INFO bootyInfo = Packet.Read<PacketDataDef.BOOTY_INFO>();
@@ -1797,7 +1797,7 @@ public class CRecvParser_Item
             booty.SetAmount((short)ansSellBooty.Amount);
         }
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)ansSellBooty.PointType, ansSellBooty.PointBalance, 0.0f);
-        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.COLLECTION);
+        CTerritoryWindow wnd = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (wnd == null)
         {
             Debug.LogError((object)"TerritoryWin == null");
@@ -1829,7 +1829,7 @@ public class CRecvParser_Item
         // A count of 0 is passed because this box announces a level-up, not a quantity.
         data.Count = 0L;
         data.RefogeLev = (byte)0;
-        CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HERO_MENU);
+        CWindow activeWindow = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
         Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(848U), activeWindow, data);
         return true;
     }
@@ -1879,7 +1879,7 @@ public class CRecvParser_Item
             Global.NoticeMgr.AddPopUpNotice(interFaceText);
             Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.MAIL, ENoticeAlarmSubType.GIFT_RECEIVED, interFaceText, (object)0, 0f, true, true);
             Global.PostMgr.NewPost = true;
-            CMailBoxWindow wnd = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX);
+            CMailBoxWindow wnd = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
             // The mail list is rebuilt from page 0 only while the mailbox is open. Otherwise the
             // NewPost flag marks it for later.
             if (null != wnd && wnd.IsActive())

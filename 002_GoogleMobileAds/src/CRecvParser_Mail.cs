@@ -106,7 +106,7 @@ public class CRecvParser_Mail
             return true;
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MAILBOX );
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MailBoxWIndow );
         if( null == MailBoxWindow )
         {
             return true;
@@ -181,7 +181,7 @@ public class CRecvParser_Mail
             return true;
         }
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MAILBOX );
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MailBoxWIndow );
         if( MailBoxWindow != null )
         {
             MailBoxWindow.AnsGetPostItem( Packet.PostIdx );
@@ -244,7 +244,7 @@ public class CRecvParser_Mail
 
         // Local state is reset only when the mailbox window exists; otherwise the success is
         // ignored.
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MAILBOX );
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>( EWINDOW_ID.MailBoxWIndow );
         if( null == MailBoxWindow )
         {
             return true;
@@ -291,7 +291,7 @@ public class CRecvParser_Mail
 
         Global.PostMgr.NewPost = true;
 
-        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MAILBOX );
+        CMailBoxWindow MailBoxWindow = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow );
         // While the mailbox is visible, the list is reset and page 0 is requested again so the new
         // post shows up.
         if(( null != MailBoxWindow ) &&

@@ -97,11 +97,11 @@ public class CRecvParser_Npc
 			// 대화창 보여주기
 			// 몇몇 UI창은 강제로 닫아준다
 			// 맵
-			CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+			CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 			if(mapWindow != null && mapWindow.IsActiveMiniMap() == true)
 				mapWindow.Close();
 			
-			CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+			CHeroMenuWindow heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 			if(heroMenuWindow != null && heroMenuWindow.IsActive() == true)
 			{
 				heroMenuWindow.SetActiveWindow(false);
@@ -109,7 +109,7 @@ public class CRecvParser_Npc
 			
 			if(Global.GameMgr.m_GuideData != null)
 			{
-				Global.WindowMgr.HideWindow(EWINDOW_ID.GUIDE);
+				Global.WindowMgr.HideWindow(EWINDOW_ID.GuideWindow);
 			}
 			
             // An NPC whose only function is PORTAL skips the dialogue window and sends the hero
@@ -178,7 +178,7 @@ public class CRecvParser_Npc
 					}					
 				}                
 				
-                CNpcWindow NpcBoard = Global.WindowMgr.GetDynamicWindow<CNpcWindow>(EWINDOW_ID.NPC);
+                CNpcWindow NpcBoard = Global.WindowMgr.GetDynamicWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
                 if (NpcBoard != null)
                 {
 					NpcBoard.SetNpc(Npc, funcList);
@@ -218,7 +218,7 @@ public class CRecvParser_Npc
 
         // Friendship values are only applied if the NPC window is open. Otherwise the update is
         // silently discarded.
-        CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+        CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
         if (null != NpcBoard)
         {
             if (NpcBoard.IsActive())
@@ -248,7 +248,7 @@ public class CRecvParser_Npc
 		// shown.
 		if (ansNpcFriendshipGift.Header.Rtn < 0)
         {
-            CNpcWindow Window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+            CNpcWindow Window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
             if (Window != null)
             {
                 Window.ResetTimer(true);
@@ -280,7 +280,7 @@ public class CRecvParser_Npc
 			}break;
 		}
 		
-		CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+		CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 		if (null != NpcBoard)
 		{
 			if (NpcBoard.IsActive()) 
@@ -309,7 +309,7 @@ public class CRecvParser_Npc
 
 		if (ansNpcFriendShipReward.Header.Rtn < 0)
         {
-            CNpcWindow Window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+            CNpcWindow Window = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
             if (Window != null)
             {
                 Window.ResetTimer(true);
@@ -403,7 +403,7 @@ public class CRecvParser_Npc
 
             // The NPC window is refreshed only when at least one booty was received. A reward made
             // only of points leaves the window untouched.
-            CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+            CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
             if(null != NpcBoard)
             {
                 if (NpcBoard.IsActive())
@@ -437,10 +437,10 @@ public class CRecvParser_Npc
 
             
         // Hides the NPC dialogue window before the store opens inside the hero menu.
-        Global.WindowMgr.HideWindow(EWINDOW_ID.NPC);        
+        Global.WindowMgr.HideWindow(EWINDOW_ID.NpcWindow);        
 
         #region 캐릭터 창 열기
-        CHeroMenuWindow heroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+        CHeroMenuWindow heroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (heroMenu != null)
         {
             if (heroMenu.IsActive() == false)
@@ -451,7 +451,7 @@ public class CRecvParser_Npc
             heroMenu.OnShowStore(ENPCSTORE_TYPE.ASTRA);
 
             #region 상점 정보 갱신
-            CNpcStoreWindow store = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.ASTRA_STORE);
+            CNpcStoreWindow store = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
             if (store != null)
             {
                 if (store.IsActive() == true)

@@ -44,7 +44,7 @@ public class CRecvParser_Party
             Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.INVITE_REQUEST, ENoticeAlarmSubType.INVITE__PARTY_CHAT, Msg, TinyPartyInfo, 0, true, true);
         }
         #region Window 갱신
-        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.ChatWindow);
         if (chatWindow != null)
         {
             chatWindow.CellUpdate();
@@ -78,7 +78,7 @@ public class CRecvParser_Party
         }
 
         #region Window 갱신
-        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.ChatWindow);
         if (chatWindow != null)
         {
             chatWindow.CellUpdate();
@@ -143,7 +143,7 @@ public class CRecvParser_Party
 			Global.ObjectMgr.ResetCharacterName();
 		}
 		#region Window 갱신
-		CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.CHAT);
+		CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.ChatWindow);
 		if (chatWindow != null)
 		{
 			chatWindow.CellUpdate();
@@ -209,7 +209,7 @@ public class CRecvParser_Party
         }
 
         #region Window 갱신
-        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.CHAT);
+        CChatWindow chatWindow = Global.WindowMgr.GetActiveWindow <CChatWindow>(EWINDOW_ID.ChatWindow);
         if (chatWindow != null)
         {
             chatWindow.CellUpdate();

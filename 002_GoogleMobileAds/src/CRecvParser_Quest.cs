@@ -46,7 +46,7 @@ public class CRecvParser_Quest
 			{
 				if(Global.QuestMgr.GetQuestCount() > 0)
 				{
-					CGuideWindow GuideBoard = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+					CGuideWindow GuideBoard = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 					// GetDynamicWindow's result is used here without a null check.
 					GuideBoard.CheckEndGuideLevel();
 				}
@@ -95,7 +95,7 @@ public class CRecvParser_Quest
         Global.QuestMgr.AnsAddQuest(ansAddQuest);		
 
 		// After a quest is accepted, any quest list open in the NPC window is cleared.
-		CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NPC);
+		CNpcWindow NpcBoard = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
 		if(NpcBoard != null)
 		{
 			if(NpcBoard.IsActive() == true)
@@ -104,7 +104,7 @@ public class CRecvParser_Quest
 		
 		if(Global.GameMgr.m_GuideData != null)
 		{
-			CGuideWindow GuideBoard = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GUIDE);
+			CGuideWindow GuideBoard = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
 			GuideBoard.UpdateState();
 			GuideBoard.CheckStartGuide(ansAddQuest.QuestInfo.QuestId);
 		}

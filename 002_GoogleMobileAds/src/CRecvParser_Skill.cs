@@ -94,7 +94,7 @@ public class CRecvParser_Skill
 			Global.HERO.Money.SetCurrency( (EPOINT_TYPE)PointInfo.Type, PointInfo.Balance, 0);
 		}
 		
-        CSkilllearnWindow kSkillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILLLEARN);
+        CSkilllearnWindow kSkillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 		if (kSkillWindow != null)
 		{
 			kSkillWindow.ResetSkillLean();
@@ -158,7 +158,7 @@ public class CRecvParser_Skill
 			Global.HERO.Money.SetCurrency( (EPOINT_TYPE)PointInfo.Type, PointInfo.Balance, 0);
 		}
 			     
-        CSkilllearnWindow kSkillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SKILLLEARN);
+        CSkilllearnWindow kSkillWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
 		if (kSkillWindow != null)
 		{
 			kSkillWindow.UpdateSkillLearnList();			
@@ -222,7 +222,7 @@ public class CRecvParser_Skill
 
 			if( Caster.GetObjectType() == EOBJECT_TYPE.HERO )
 			{
-				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+				CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				// While the hero menu or minimap is open, the method returns here, so the dramatic
 				// window and the ground effect are both skipped.
 				if (null != HeroMenuWindow && HeroMenuWindow.IsActive() == true)
@@ -230,13 +230,13 @@ public class CRecvParser_Skill
 					return (true);
 				}
 
-				CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+				CMapWindow mapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 				if( null != mapWindow && mapWindow.IsActiveMiniMap() == true )
 				{
 					return (true);
 				}
 				
-				CAstraDramaticWindow DramaticWindow = Global.WindowMgr.GetDynamicWindow<CAstraDramaticWindow>(EWINDOW_ID.ASTRADRAMATIC);
+				CAstraDramaticWindow DramaticWindow = Global.WindowMgr.GetDynamicWindow<CAstraDramaticWindow>(EWINDOW_ID.AstraDramaticWindow);
 				if( null != DramaticWindow )
 				{
 					if( DramaticWindow.IsActive() == false )

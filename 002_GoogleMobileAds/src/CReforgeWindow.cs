@@ -105,7 +105,7 @@ public class CReforgeWindow : CWindow
     public void UpdateResult(float Rate)
     {
         this.m_ResultRate = Rate;
-        CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.EWT_REFORGE);
+        CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         // The result is shown after a 1.3 second work effect; ShowResult then reads the stored
         // rate.
         dynamicWindow.ShowWorkEffect(base.gameObject, new Action(this.ShowResult), 1.3f);
@@ -113,7 +113,7 @@ public class CReforgeWindow : CWindow
 
     private void ShowResult()
     {
-        CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.EWT_REFORGE);
+        CDirectorWindow dynamicWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (dynamicWindow != null)
         {
             Vector3 endPos = new Vector3(40f, -30f, 0f);
@@ -142,7 +142,7 @@ public class CReforgeWindow : CWindow
     public void OnCancel()
     {
         this.Clear();
-        CInventoryWindow activeWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.EWI_INVENTORY);
+        CInventoryWindow activeWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if ((activeWindow != null) && activeWindow.IsActive())
         {
             activeWindow.SetShowEquip(true);
@@ -480,7 +480,7 @@ public class CReforgeWindow : CWindow
                     }
                 }
                 this.SetInfo();
-                CInventoryWindow activeWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.EWI_INVENTORY);
+                CInventoryWindow activeWindow = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
                 if ((activeWindow != null) && activeWindow.IsActive())
                 {
                     activeWindow.SetShowEquip(false);

@@ -33,7 +33,7 @@ public class CRestExpManager
 
     public bool IsWindowActive()
     {
-        CRestExpWindow RestExpWindow = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RESTEXP_HELP);
+        CRestExpWindow RestExpWindow = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
 
         if (null == RestExpWindow)
             return false;
@@ -43,7 +43,7 @@ public class CRestExpManager
 
     public void ShowRestExpUI(ERESTEXP_UI_STATE eUIType, long ResetExp, ushort ResetExpRate)
     {
-        CRestExpWindow RestExpWindow = Global.WindowMgr.GetDynamicWindow<CRestExpWindow>(EWINDOW_ID.RESTEXP_HELP);
+        CRestExpWindow RestExpWindow = Global.WindowMgr.GetDynamicWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
 
         if (RestExpWindow != null)
         {
@@ -58,7 +58,7 @@ public class CRestExpManager
 
     public void HideRestExpUI()
     {
-        CRestExpWindow RestExpWindow = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RESTEXP_HELP);
+        CRestExpWindow RestExpWindow = Global.WindowMgr.GetActiveWindow<CRestExpWindow>(EWINDOW_ID.RestExpWindow);
         if (null != RestExpWindow)
             RestExpWindow.OnClickAnsOKBtn();
 

@@ -48,7 +48,7 @@ public class CRestExpWindow : CWindow
             return false;
         }
         isEndBackBtn = true;
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.eWINDOW_RESTEXP);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RestExpWindow);
         return true;
     }
 
@@ -71,7 +71,7 @@ public class CRestExpWindow : CWindow
 
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.eWINDOW_RESTEXP, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.RestExpWindow, this);
         }
         else
         {
@@ -323,7 +323,7 @@ public class CRestExpWindow : CWindow
             m_EndCallBack();
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.eWINDOW_RESTEXP);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RestExpWindow);
 
         Global.NoticePopupMgr.ShowFirstPopup();
     }

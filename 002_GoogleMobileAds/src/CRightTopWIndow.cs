@@ -156,7 +156,7 @@ public class CRightTopWIndow : CWindow
         // holding the matched dungeon.
         if (Global.InDungeonMgr.IsMatching == false) return;
 
-        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != cHeroMenuWindow)
         {
             cHeroMenuWindow.SetActiveWindow(true);
@@ -172,7 +172,7 @@ public class CRightTopWIndow : CWindow
                         {
                             cHeroMenuWindow.OnShowDungeon();
 
-                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                             if (null != cDungeonEnterWindow)
                             {
                                 // Type is stored as Int16 in the definition, so the enum is cast
@@ -206,7 +206,7 @@ public class CRightTopWIndow : CWindow
                         {
                             cHeroMenuWindow.OnShowChallenge();
 
-                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                             if (null != cDungeonEnterWindow)
                             {
                                 // Challenge dungeons priced by time go to the timed tab; all
@@ -258,7 +258,7 @@ public class CRightTopWIndow : CWindow
                         // window can then show the info, and the icon is still created; only the
                         // matching-state request needs a guild.
                         Global.InDungeonMgr.SiegeWar.SiegeWarIndunId = IndunData.Value.Id;
-                        CSiegeWindow Window = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SIEGE);
+                        CSiegeWindow Window = Global.WindowMgr.GetActiveWindow<CSiegeWindow>(EWINDOW_ID.SiegeWindow);
                         if (Window != null) Window.SetSiegeInfo(Global.InDungeonMgr.SiegeWar.SiegeWarIndunId);
 
                         if (Global.HERO.ObjectIdentity.m_GuildId == 0) break;
@@ -327,13 +327,13 @@ public class CRightTopWIndow : CWindow
                                             return;
                                         }
 
-                                        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+                                        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                                         if (null != cHeroMenuWindow)
                                         {
                                             cHeroMenuWindow.SetActiveWindow(true);
                                             cHeroMenuWindow.OnShowChallenge();
 
-                                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+                                            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
                                             if (cDungeonEnterWindow != null)
                                             {
                                                 cDungeonEnterWindow.SetChallenge_NormalTab();
@@ -596,13 +596,13 @@ public class CRightTopWIndow : CWindow
             return;
         }
 
-        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != cHeroMenuWindow)
         {
             cHeroMenuWindow.SetActiveWindow(true);
             cHeroMenuWindow.OnShowGuild();
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD_WINDOW);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             // The guild tab can only be set once the guild window is active after OnShowGuild.
             if (Window != null && Window.IsActive() == true)
             {
@@ -619,7 +619,7 @@ public class CRightTopWIndow : CWindow
             return;
         }
 
-        CSiegeWindow Window = Global.WindowMgr.GetDynamicWindow<CSiegeWindow>(EWINDOW_ID.SIEGE);
+        CSiegeWindow Window = Global.WindowMgr.GetDynamicWindow<CSiegeWindow>(EWINDOW_ID.SiegeWindow);
         if (Window != null) Window.SetSiegeInfo(Global.InDungeonMgr.SiegeWar.SiegeWarIndunId);
     }
 
@@ -668,13 +668,13 @@ public class CRightTopWIndow : CWindow
             return;
         }
 
-        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != cHeroMenuWindow)
         {
             cHeroMenuWindow.SetActiveWindow(true);
             cHeroMenuWindow.OnShowChallenge();
 
-            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (cDungeonEnterWindow != null)
             {
                 cDungeonEnterWindow.SetChallenge_NormalTab();
@@ -726,13 +726,13 @@ public class CRightTopWIndow : CWindow
             return;
         }
 
-        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != cHeroMenuWindow)
         {
             cHeroMenuWindow.SetActiveWindow(true);
             cHeroMenuWindow.OnShowChallenge();
 
-            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DUNGEON_ENTER);
+            CDungeonEnterWindow cDungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if (cDungeonEnterWindow != null)
             {
                 cDungeonEnterWindow.SetChallenge_NormalTab();
@@ -743,11 +743,11 @@ public class CRightTopWIndow : CWindow
 
     void BossIndun(CEventIndun Data)
     {
-        CBossRankingWindow BossRankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BOSS_RANKING);
+        CBossRankingWindow BossRankingWindow = Global.WindowMgr.GetActiveWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 
         if (BossRankingWindow == null)
         {
-            BossRankingWindow = Global.WindowMgr.GetDynamicWindow<CBossRankingWindow>(EWINDOW_ID.BOSS_RANKING);
+            BossRankingWindow = Global.WindowMgr.GetDynamicWindow<CBossRankingWindow>(EWINDOW_ID.BossRankingWindow);
 
             if (BossRankingWindow == null) return;
 
@@ -887,13 +887,13 @@ public class CRightTopWIndow : CWindow
     }    
     public void OnHome()
     {
-        CMapWindow cMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MAP);
+        CMapWindow cMapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 
         // The hero menu is not opened while the minimap is active.
         if (null != cMapWindow && true == cMapWindow.IsActiveMiniMap()) return;
         
         // 영웅창 오픈
-        Global.WindowMgr.ShowWindow(EWINDOW_ID.HEROMENU_WINDOW);
+        Global.WindowMgr.ShowWindow(EWINDOW_ID.HeroMenuWindow);
     }
     
     public void OnEventBtn()
@@ -918,10 +918,10 @@ public class CRightTopWIndow : CWindow
     /// </summary>
     CHeroMenuWindow ShowHeroWin()
     {
-        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow cHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null == cHeroMenuWindow)
         {
-            cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+            cHeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         }
 
         if (null == cHeroMenuWindow) return null;
@@ -954,7 +954,7 @@ public class CRightTopWIndow : CWindow
 
     public void OnShowNotice()
     {
-        CWebNoticeWindow cWebNoticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WEB_NOTICE);
+        CWebNoticeWindow cWebNoticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (null != cWebNoticeWindow)
         {
             cWebNoticeWindow.Init(EWEB_TYPE.NOTICE, IGlobal.DataMgr.GetInterFaceText(790), Global.GameMgr.URL);
@@ -965,7 +965,7 @@ public class CRightTopWIndow : CWindow
         // The system menu is unavailable in dungeons, matching its hidden button there.
         if (Global.InDungeonMgr.IsInDun) return;
 
-        CSystemMenuWindow cSystemMenuWindow = Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.SYSTEM_MENU);
+        CSystemMenuWindow cSystemMenuWindow = Global.WindowMgr.GetDynamicWindow<CSystemMenuWindow>(EWINDOW_ID.SystemMenuWindow);
         if (null != cSystemMenuWindow && false == cSystemMenuWindow.IsActive())
         {
             cSystemMenuWindow.SetActiveWindow(true);

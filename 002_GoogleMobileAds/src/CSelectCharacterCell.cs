@@ -70,7 +70,7 @@ public class CSelectCharacterCell : UIReuseScrollViewCell
         if (Selectidx != -1)
         {
             Global.SelectMgr.CreateModel(Selectidx);
-            CSelectWindow win = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SELECT_WINDOW);
+            CSelectWindow win = Global.WindowMgr.GetDynamicWindow<CSelectWindow>(EWINDOW_ID.SelectWindow);
             if (win != null)
             {
                 PacketDataDef.CHARACTERLIST_INFO? characterInfo = Global.SelectMgr.GetCharacterInfo(m_CellData.CharacterIdx);

@@ -128,7 +128,7 @@ public class CSelectLoginWindow : CWindow
 
         // The lock is released before the window is destroyed, on success and on failure alike.
         m_bLcok = false;
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SELECTLOGIN_WINDOW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SelectLoginWindow);
     }
 
     public void OnSelectLoginCloseBtnClick()
@@ -138,7 +138,7 @@ public class CSelectLoginWindow : CWindow
             Global.WindowMgr.LoginWindow.SetLoginBtnLock(false);
         }
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SELECTLOGIN_WINDOW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SelectLoginWindow);
     }
 
     public void OnGoogleBtn()

@@ -596,7 +596,7 @@ public class CSelectManager
                         ulong selectCharIdx = m_SelectCharacterIdx;
 
                         Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
-                        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_SELECT);
+                        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SelectWindow);
                         DeleteModel();
 
                         Global.InDungeonMgr.InDunFieldId = IndunId;

@@ -126,7 +126,7 @@ public class CSelectWindow : CWindow
 
         Global.SelectMgr.DeleteModel();
         Global.SceneMgr.LoadLevel_Scene(m_NextFieldID, false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SELECT_WINDOW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SelectWindow);
     }
 
     //==========================================================================

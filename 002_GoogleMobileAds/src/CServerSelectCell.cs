@@ -63,7 +63,7 @@ public class CServerSelectCell : UIReuseScrollViewCell
         if (null == m_Data)
             return;
 
-        CServerSelectWindow win = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.SERVER_SELECT_WINDOW);
+        CServerSelectWindow win = Global.WindowMgr.GetActiveWindow<CServerSelectWindow>(EWINDOW_ID.ServerSelectWindow);
         if (win != null)
         {
             win.BtnCheck(m_ServerSelectSprite, m_Data.ServerGroupList);

@@ -392,7 +392,7 @@ public class CServerSelectWindow : CWindow
     {
         Global.NetworkMgr.Disconnect();
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SERVERSELECT_WINDOW);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ServerSelectWindow);
 
         if (Global.WindowMgr.LoginWindow != null)
         {

@@ -99,7 +99,7 @@ public class CSiegeWar
     public void EndLoadSession()
     {
         m_IsSiegeWar = false;
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkirmishWindow);
     }
 
     public void WaitState()
@@ -110,7 +110,7 @@ public class CSiegeWar
         Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_MINIMAP_FULLVIEW);
 
         // Open Map
-        CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.WINDOW_ID_MINIMAP);
+        CMapWindow MapWindow = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (MapWindow != null)
             MapWindow.OnBtnOpenMap();
     }
@@ -123,7 +123,7 @@ public class CSiegeWar
         Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_MINIMAP_FULLVIEW);
 
         // Show Start
-        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             if( !Window.IsActive() )
@@ -139,7 +139,7 @@ public class CSiegeWar
         Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_MINIMAP_FULLVIEW);
 
         // Hide Start
-        CSkirmishWindow Window = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             Window.HideStart();
@@ -150,10 +150,10 @@ public class CSiegeWar
     {
         Global.HERO.AutoManager.StopAutoHunting();
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WINDOW_ID_INDUN_ENTER);
-        Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ID_MAP);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.MapWindow);
 
-        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.WINDOW_ID_COUNTDOWN);
+        CSkirmishWindow Window = Global.WindowMgr.GetDynamicWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
         if (Window != null)
         {
             if( !Window.IsActive() )

@@ -276,13 +276,13 @@ public class CSiegeWindow : CWindow
             return;
         }
 
-        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+        CHeroMenuWindow HeroMenu = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
         if (null != HeroMenu)
         {
             HeroMenu.SetActiveWindow(true);
             HeroMenu.OnShowGuild();
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD_WINDOW);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
             if (null != Window && Window.IsActive())
             {

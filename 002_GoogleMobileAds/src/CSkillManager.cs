@@ -202,7 +202,7 @@ public class CSkillManager
 	public void UpdateSkillNoticeAlarm( bool bShowNoticePopup=false )
 	{
 		// No alarm is raised while the skill learn window is open.
-		CSkilllearnWindow SkilllearnWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>( EWINDOW_ID.SKILLLEARN );
+		CSkilllearnWindow SkilllearnWindow = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>( EWINDOW_ID.SkilllearnWindow );
 		if( SkilllearnWindow != null )
 		{
 			if( SkilllearnWindow.IsActive() == true )

@@ -73,7 +73,7 @@ public class CSkirmishStateWindow : CWindow
             CloseWIndow();
         else
         {
-            CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+            CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
             if (LeftParty != null)
                 LeftParty.MoveWindow(false);
 
@@ -92,7 +92,7 @@ public class CSkirmishStateWindow : CWindow
     {
         if (bState)
         {
-            CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LEFT_PARTY);
+            CLeftPartyWindow LeftParty = Global.WindowMgr.GetActiveWindow<CLeftPartyWindow>(EWINDOW_ID.LeftPartyWindow);
             if (LeftParty != null)
                 LeftParty.MoveWindow(false);
 

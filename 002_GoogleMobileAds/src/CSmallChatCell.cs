@@ -59,7 +59,7 @@ public class CSmallChatCell : UIReuseScrollViewCell {
 
     void OnDrag(Vector2 delta)
     {
-        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ECHATWINDOW);
+        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             ChatWin.SetScroll();

@@ -74,7 +74,7 @@ public class CStoreCell : UIReuseScrollViewCell {
         m_iPriceId      = ShopInfo.Value.PriceId;
         m_iPrice        = ShopInfo.Value.Price;
 
-        CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.ENPCSTORE);
+        CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 		// Tax is added only when the price is plain money. TaxRate is a percentage; for example,
 		// price 1000 with rate 5 becomes 1000 + floor(1000 * 0.05) = 1050.
 		if (Win != null && Win.IsTex && Win.TaxRate != 0 && m_iPriceType == (ushort)EPOINT_TYPE.POINT_TYPE_MONEY && m_iPriceId == (ushort)EPOINT_TYPE.POINT_TYPE_MONEY)
@@ -249,7 +249,7 @@ public class CStoreCell : UIReuseScrollViewCell {
 		if (m_ItemDef == null)
 			return;
 		
-        CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.ENPCSTORE);
+        CNpcStoreWindow Win = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 
 
         // Items whose Amount is 1 are capped by the number of free inventory slots; any other

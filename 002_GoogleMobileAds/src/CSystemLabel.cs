@@ -9,7 +9,7 @@ public class CSystemLabel : MonoBehaviour {
     public GameObject m_SystemLabel;
     public void CenterAddMesgOff()
     {
-		CSystemMsgWindow Win = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.ESYSTEMMSGWINDOW);
+		CSystemMsgWindow Win = Global.WindowMgr.GetActiveWindow<CSystemMsgWindow>(EWINDOW_ID.SystemMsgWindow);
         if(Win != null)
         {
             Win.RemoveList(m_SystemLabel);

@@ -22,7 +22,7 @@ public class CSystemMenuWindow : CWindow
         // Closing destroys this dynamic window, so state on it does not carry over to the next
         // opening.
         if (!bActive)
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SYSTEM_MENU);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SystemMenuWindow);
         else
         {
             // Quick battle mode is disabled while guide data is present.
@@ -121,21 +121,21 @@ public class CSystemMenuWindow : CWindow
         if (s_bQuickBattleMode)
         {
             Global.WindowMgr.HideWindow(EWINDOW_ID.LEFT_REMAINDER_SELECTABLE);
-            Global.WindowMgr.HideWindow(EWINDOW_ID.LEFT_PARTY);
-            Global.WindowMgr.HideWindow(EWINDOW_ID.LEFT_QUEST);
+            Global.WindowMgr.HideWindow(EWINDOW_ID.LeftPartyWindow);
+            Global.WindowMgr.HideWindow(EWINDOW_ID.LeftQuestWindow);
         }
         else
         {
             Global.WindowMgr.ShowWindow(EWINDOW_ID.LEFT_REMAINDER_SELECTABLE, false);
-            Global.WindowMgr.ShowWindow(EWINDOW_ID.LEFT_PARTY, false);
-            Global.WindowMgr.ShowWindow(EWINDOW_ID.LEFT_QUEST, false);
+            Global.WindowMgr.ShowWindow(EWINDOW_ID.LeftPartyWindow, false);
+            Global.WindowMgr.ShowWindow(EWINDOW_ID.LeftQuestWindow, false);
         }
 
-        CHeroStateWindow State = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HERO_STATE);
+        CHeroStateWindow State = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (State != null)
             State.SetQuickBattleMode(s_bQuickBattleMode);
         
-        Global.WindowMgr.HideWindow(EWINDOW_ID.SYSTEM_MENU);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.SystemMenuWindow);
     }
 
     public void OnCamera()
@@ -149,12 +149,12 @@ public class CSystemMenuWindow : CWindow
     {
         // Flag set before hiding the menu on exit from the back window path.
         Global.GameMgr.IsOpenBackWindow = true;
-        Global.WindowMgr.HideWindow(EWINDOW_ID.SYSTEM_MENU);
+        Global.WindowMgr.HideWindow(EWINDOW_ID.SystemMenuWindow);
     }
 
     public void OnGameOption()
     {
-        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HERO_MENU);
+        CHeroMenuWindow HeroMenuWindow = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (HeroMenuWindow != null)
         {
             if(!HeroMenuWindow.IsActive())
@@ -167,14 +167,14 @@ public class CSystemMenuWindow : CWindow
     void CheckGuideWindow()
     {
         if (Global.GameMgr.m_GuideData != null)
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GUIDE_TX, false);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, false);
     }
 
     void CloseGuideWindow()
     {
         if (Global.GameMgr.m_GuideData != null)
         {
-            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GUIDE_TX);
+            CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             if (guideWindow != null)
                 guideWindow.Close();
         }

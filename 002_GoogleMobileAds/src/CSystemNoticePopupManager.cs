@@ -76,7 +76,7 @@ public class CSystemNoticePopupManager
 			PacketDataDef.SYN_ACHIEVE_INFO? AchieveInfo = Global.AchieveMgr.RecvStanbyProcessbyCategory(10,0);
 			if(AchieveInfo.HasValue == true)
 			{
-				CEventAchieveWindow kAchieveWindow = Global.WindowMgr.GetDynamicWindow<CEventAchieveWindow>(EWINDOW_ID.DYNAMIC_EVENT_ACHIEVE_WINDOW);
+				CEventAchieveWindow kAchieveWindow = Global.WindowMgr.GetDynamicWindow<CEventAchieveWindow>(EWINDOW_ID.EventAchieveWindow);
 
 				if (null != kAchieveWindow)
 				{
@@ -108,7 +108,7 @@ public class CSystemNoticePopupManager
 			PacketDataDef.SYN_ACHIEVE_INFO? AchieveInfo = Global.AchieveMgr.RecvStanbyProcessbyCategory(10,0);
 			if(AchieveInfo.HasValue == true)
 			{
-				CEventAchieveWindow kAchieveWindow = Global.WindowMgr.GetDynamicWindow<CEventAchieveWindow>(EWINDOW_ID.DYNAMIC_EVENT_ACHIEVE_WINDOW);
+				CEventAchieveWindow kAchieveWindow = Global.WindowMgr.GetDynamicWindow<CEventAchieveWindow>(EWINDOW_ID.EventAchieveWindow);
 
 				if (null != kAchieveWindow)
 				{
@@ -142,10 +142,10 @@ public class CSystemNoticePopupManager
 
 		// Any of these windows being open defers the queue; the entry stays queued until the next
 		// call.
-		if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DYNAMIC_EVENT_ACHIEVE_WINDOW) == true ||
+		if (Global.WindowMgr.IsActiveWindow(EWINDOW_ID.EventAchieveWindow) == true ||
 			Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DYNAMIC_EVENT_OFFERWALL) == true ||
 			Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DYNAMIC_AD_POSTBOX) == true ||
-			Global.WindowMgr.IsActiveWindow(EWINDOW_ID.DYNAMIC_NPC_WINDOW) == true)
+			Global.WindowMgr.IsActiveWindow(EWINDOW_ID.NpcWindow) == true)
 			return;
 
 		CMsgSystemNoticeBox kMsgSystemNoticeBox = Global.WindowMgr.PopUp_Root.m_PopUpUI.GetComponentInChildren<CMsgSystemNoticeBox>();

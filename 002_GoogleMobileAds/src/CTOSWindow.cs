@@ -70,7 +70,7 @@ public class CTOSWindow : CWindow
             // closes on the last toggle change.
             StopAllCoroutines();
             Global.GameMgr.SetNightPush();
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_TOS);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TOSWindow);
         }
     }
 
@@ -88,7 +88,7 @@ public class CTOSWindow : CWindow
             if (m_LeftToggle.value == true && m_RightToggle.value == true)
             {
                 Global.GameMgr.SetNightPush();
-                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EWINDOW_ID_TOS);
+                Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TOSWindow);
             }
         }
         else

@@ -617,7 +617,7 @@ public class CTargetWindow : CWindow
         m_TargetCharacterIdx = m_Target.ObjectIdentity.m_Idx;
         m_TargetUserName = m_Target.ObjectIdentity.m_Name;
 
-        CPopUpMenuWindow window = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.EWINDOW_ID_POPUP_MENU);
+        CPopUpMenuWindow window = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
         System.Collections.ArrayList list = new System.Collections.ArrayList();
 
@@ -696,7 +696,7 @@ public class CTargetWindow : CWindow
 
     public void SetWhisper()
     {
-        CChatWindow window = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.EWINDOW_ID_CHAT);
+        CChatWindow window = Global.WindowMgr.GetDynamicWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 
         // 귓말창으로 이동
         if (null != window)
@@ -706,7 +706,7 @@ public class CTargetWindow : CWindow
                 window.SetActiveWindow(true);
             }
 
-            CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EWINDOW_ID_HERO_MENU);
+            CHeroMenuWindow HeroMenu = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (null != HeroMenu && HeroMenu.IsActive() == true)
             {
                 HeroMenu.OnClose();

@@ -85,7 +85,7 @@ public class CTerritorySlotCell : UIReuseScrollViewCell
         if ( Global.NetworkMgr.IsNetLock(ENET_LOCK.TERRITORY) )
             return;
         
-        CTerritoryWindow win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.ETERRITORY);
+        CTerritoryWindow win = Global.WindowMgr.GetActiveWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         // The number box returns the chosen count; a count of zero sends no sell request.
         Global.WindowMgr.CreateNumberBox(m_Data.m_Booty.Id,win, (ushort totalCount, long totalPrice) => {
             if(totalCount != 0)
@@ -99,9 +99,9 @@ public class CTerritorySlotCell : UIReuseScrollViewCell
     {
 		// The hero menu is created if it is not already open, so the making screen can always be
 		// shown.
-		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EHEROMANU);
+		CHeroMenuWindow win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (null == win)
-			win = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.EHEROMANU);
+			win = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != win)
             win.OnShowMake();
     }

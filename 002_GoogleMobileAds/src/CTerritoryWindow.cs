@@ -90,7 +90,7 @@ public class CTerritoryWindow : CWindow
                 // 서버 응닷이 없을 시 처리 (타임 아웃)
                 Global.WindowMgr.WaitingWindow.Stop();
 
-                var heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU_WINDOW);
+                var heroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (heroMenuWindow != null)
                 {
                     heroMenuWindow.OnBack();

@@ -23,7 +23,7 @@ public class CTextBoxWindow : CWindow
 		base.OnActive( bActive );
 		if( bActive == true )
 		{
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.WINDOW_CTEXTBOXWINDOW, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.TextBox, this );
 		}
 	}
 
@@ -42,7 +42,7 @@ public class CTextBoxWindow : CWindow
 	{
 		// The display stack entry is popped before the object is destroyed, so the stack never
 		// keeps a destroyed window.
-		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_CTEXTBOXWINDOW );
+		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.TextBox );
 		NGUITools.Destroy( gameObject );
 	}
 }

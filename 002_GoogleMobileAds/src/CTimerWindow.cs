@@ -55,7 +55,7 @@ public class	CTimerWindow : CWindow
 		m_bTimer		= true;
 		m_CallBack		= null;
 		StopCoroutine( "Coroutine_Time" );
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WINDOW_CTIMERWINDOW );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.TimerWindow );
 	}
 	
 	/// <summary>
@@ -137,7 +137,7 @@ public class	CTimerWindow : CWindow
 		
 		if( m_bClose == true )
 		{
-			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WINDOW_CTIMERWINDOW );
+			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.TimerWindow );
 		}
 		yield break;
 	}

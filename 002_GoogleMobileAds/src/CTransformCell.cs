@@ -219,7 +219,7 @@ public class CTransformCell : UIReuseScrollViewCell
 
     public void OnUpgradeBtn0()
     {
-        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EHEROMANU);
+        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(Win != null)
         {
             Win.OnShowCashShopbyCategory(ECASHSHOP_TYPE.CASHSHOP_TYPE_CASH_1, ECASHSHOP_CATEGORY_TYPE.CASHSHOP_CATEGORY_TYPE_1);
@@ -263,14 +263,14 @@ public class CTransformCell : UIReuseScrollViewCell
             return;
         }
 
-        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.EHEROMANU);
+        CHeroMenuWindow Win = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if(Win != null)
         {
             Win.OnShowChallenge();
 
             // The dungeon enter window is looked up after OnShowChallenge, which is expected to
             // open it.
-            CDungeonEnterWindow _Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.EDUNENTER);
+            CDungeonEnterWindow _Win = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
             if(_Win != null && def != null)
             {
                 _Win.SelectDungeon(def);
@@ -349,7 +349,7 @@ public class CTransformCell : UIReuseScrollViewCell
             }
         }
 
-        CTransformWindow Win = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.ETRANSFORM);
+        CTransformWindow Win = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (Win != null)
         {
             // Opening the text panel pushes a display stack entry; OnTextClose pops it, so each
@@ -368,7 +368,7 @@ public class CTransformCell : UIReuseScrollViewCell
     public void OnTextClose()
     {
         CloseUI();
-        CTransformWindow Win = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.ETRANSFORM);
+        CTransformWindow Win = Global.WindowMgr.GetActiveWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (Win != null)
         {
             Win.RemoveDisplayStack();

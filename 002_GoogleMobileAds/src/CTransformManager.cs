@@ -228,7 +228,7 @@ public class CTransformManager
 					Global.SkillMgr.AddHeroSkillLearnList(Skills[i].SkillId, 0);
 			}
 
-			CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_BOTTOM);
+			CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 			if(Window != null)
 				Window.SetTransform(m_TransformDef, m_TransformExDef, Time);
 		}
@@ -295,7 +295,7 @@ public class CTransformManager
 				Global.SkillMgr.DeleteHeroSkillLearnList(Skills[i].SkillId);
 		}
 
-		CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.EWINDOW_BOTTOM);
+		CBottomWindow Window = Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow);
 		if(Window != null)
 			Window.SetTransform(null, null, 0);
 	}

@@ -72,7 +72,7 @@ public class CTransformWindow : CWindow
 			return;
 		}
 
-		Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.WINDOW_CTRANSFORMWINDOW, this );
+		Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.TransformWindow, this );
 	}
 	
 	public void RemoveDisplayStack()
@@ -82,7 +82,7 @@ public class CTransformWindow : CWindow
 			return;
 		}
 		
-		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_CTRANSFORMWINDOW );
+		Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.TransformWindow );
 	}
 
 	public override void OnActive( bool bActive ) 
@@ -96,7 +96,7 @@ public class CTransformWindow : CWindow
 		{
 			if( isOpenPopup == true )
 			{
-				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_CINFOPOPUPWINDOW );
+				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.TransformWindow );
 			}
 		}
 	}

@@ -41,7 +41,7 @@ public class CWebNoticeWindow : CWindow
 				if (!isPopupOpen)
 				{
 					isPopupOpen = true;
-					Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WINDOW_WEBNOTICE, this);
+					Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WebNoticeWindow, this);
 				}
 				m_URL = url;
 				m_Back.SetActive(true);
@@ -83,7 +83,7 @@ public class CWebNoticeWindow : CWindow
 			if (isPopupOpen)
 			{
 				isPopupOpen = false;
-				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_CINFOPOPUPWINDOW );
+				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WebNoticeWindow );
 			}
 		}
 	}
@@ -110,7 +110,7 @@ public class CWebNoticeWindow : CWindow
 				{
 					GameObject.Destroy(m_WebView.gameObject);
 				}
-				Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WINDOW_WEBNOTICE );
+				Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WebNoticeWindow );
 			}
 			else if (m_Type != EWEB_TYPE.WEB_CASHSHOPINFO)
 			{
@@ -148,13 +148,13 @@ public class CWebNoticeWindow : CWindow
 			if (isPopupOpen)
 			{
 				isPopupOpen = false;
-				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_WEBNOTICE );
+				Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WebNoticeWindow );
 			}
 			if (m_WebView != null)
 			{
 				GameObject.Destroy(m_WebView.gameObject);
 			}
-			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WINDOW_WEBNOTICE );
+			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.WebNoticeWindow );
 		}
 	}
 

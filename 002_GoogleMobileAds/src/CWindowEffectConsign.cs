@@ -25,12 +25,12 @@ public class	CWindowEffectConsign : CWindow
 		if( bActive == false )
 		{
 			Global.WindowMgr.DecPopupCount( this );
-			Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WINDOW_WINDOW_EFFECT_CONSIGN );
+			Global.WindowMgr.PopDisplayStack( false, EWINDOW_ID.WindowEffectConsign );
 		}
 		else
 		{
 			m_WindowPanel.depth = Global.WindowMgr.IncPopupCount( this );
-			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.WINDOW_WINDOW_EFFECT_CONSIGN, this );
+			Global.WindowMgr.AddDisplayPopup( EWINDOW_ID.WindowEffectConsign, this );
 		}
 	}
 

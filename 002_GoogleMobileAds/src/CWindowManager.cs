@@ -218,12 +218,12 @@ public class CWindowManager : IMark
                 {
                     // The map's back handler runs only while the minimap is enabled. Otherwise the
                     // entry is popped with no UI change.
-                    case EWINDOW_ID.Map:
+                    case EWINDOW_ID.MapWindow:
                         {
                             m_DisplayStack.Pop();
                             if (null != Global.MiniMap && Global.MiniMap.MinimapMode != EMinimpMode.DISABLE)
                             {
-                                CMapWindow Window = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.Map);
+                                CMapWindow Window = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
                                 if (null != Window)
                                     Window.AndroidBackBtn();
                             }
@@ -231,7 +231,7 @@ public class CWindowManager : IMark
                         break;
                     case EWINDOW_ID.BaseMenu:
                     case EWINDOW_ID.DialogBlock:
-                    case EWINDOW_ID.Chat:
+                    case EWINDOW_ID.ChatWindow:
                         {
                             m_DisplayStack.Pop();
                             if (isAndroidBackBtn)
@@ -274,7 +274,7 @@ public class CWindowManager : IMark
                                 m_DisplayStack.Pop();
                         }
                         break;
-                    case EWINDOW_ID.DungeonReady:
+                    case EWINDOW_ID.DungeonReadyWindow:
                     case EWINDOW_ID.ShowCase:
                         {
                             // Unlike the cases above, the entry is popped whether or not the back
@@ -301,7 +301,7 @@ public class CWindowManager : IMark
                 switch (pdStack.Win.WinID)
                 {
                     case EWINDOW_ID.BaseInterface:
-                    case EWINDOW_ID.Notice:
+                    case EWINDOW_ID.NoticeWindow:
                     case EWINDOW_ID.ProfileInfoKFM:
                     case EWINDOW_ID.ServerRenewal:
                         m_DisplayStack.Pop();
@@ -419,12 +419,12 @@ public class CWindowManager : IMark
             {
                 switch (popup.WinID)
                 {
-                    case EWINDOW_ID.Chat:
+                    case EWINDOW_ID.ChatWindow:
                     case EWINDOW_ID.BaseMenu:
                     case EWINDOW_ID.DialogBlock:
                     case EWINDOW_ID.Calculator:
                     case EWINDOW_ID.BaseInterface:
-                    case EWINDOW_ID.Notice:
+                    case EWINDOW_ID.NoticeWindow:
                     case EWINDOW_ID.MarketItemList:
                     case EWINDOW_ID.MarketItemRegi:
                     case EWINDOW_ID.ChannelMove:
@@ -685,7 +685,7 @@ public class CWindowManager : IMark
             switch (ewinID)
             {
                 // The web notice is closed through its web view rather than just deactivated.
-                case (EWINDOW_ID.WebNotice):
+                case (EWINDOW_ID.WebNoticeWindow):
                     {
                         CWebNoticeWindow noticeWindow = GetActiveWindow<CWebNoticeWindow>(ewinID);
                         if (null != noticeWindow && noticeWindow.IsActive())
@@ -715,7 +715,7 @@ public class CWindowManager : IMark
         if (Global.GameMgr.m_DebugWindow)
         {
 
-            CWindow Debug = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.Debug);
+            CWindow Debug = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
             if (null != Debug)
                 Debug.gameObject.SetActive(true);
         }
@@ -762,7 +762,7 @@ public class CWindowManager : IMark
 
         if (Global.GameMgr.m_DebugWindow)
         {
-            CWindow Debug = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.Debug);
+            CWindow Debug = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
             if (null != Debug)
                 Debug.gameObject.SetActive(true);
         }
@@ -785,7 +785,7 @@ public class CWindowManager : IMark
 
     public void ShowBaseWindow()
     {
-        ShowWindow(EWINDOW_ID.Map);
+        ShowWindow(EWINDOW_ID.MapWindow);
 
         ShowWindow(EWINDOW_ID.DialogBlock);
         ShowWindow(EWINDOW_ID.BaseMenu);
@@ -793,20 +793,20 @@ public class CWindowManager : IMark
         // Quest and Guide are shown only when quick battle mode is off.
         if(false == CSystemMenuWindow.s_bQuickBattleMode)
         {
-            ShowWindow(EWINDOW_ID.Quest);
-            ShowWindow(EWINDOW_ID.Guide);
+            ShowWindow(EWINDOW_ID.QuestWindow);
+            ShowWindow(EWINDOW_ID.GuideWindow);
         }
-        ShowWindow(EWINDOW_ID.Chat);
+        ShowWindow(EWINDOW_ID.ChatWindow);
         // With bCreate false the buff bar is shown only if it already exists.
         ShowWindow(EWINDOW_ID.BuffBar, false);
         //현재 피버바 x
         GetDynamicWindow<CWindow>(EWINDOW_ID.FeverBar, false);
 
-        GetDynamicWindow<CWindow>(EWINDOW_ID.Notice, false);
+        GetDynamicWindow<CWindow>(EWINDOW_ID.NoticeWindow, false);
 
         if (Global.NoticeMgr.IsShowNoticeAlarms())
         {
-            ShowWindow(EWINDOW_ID.Notice);
+            ShowWindow(EWINDOW_ID.NoticeWindow);
             Global.NoticeMgr.UpdateNoticeAlarm();
         }
         Global.NoticePopupMgr.ShowFirstPopup();
@@ -816,7 +816,7 @@ public class CWindowManager : IMark
         //매칭하다가 켜지면
         if(Global.InDungeonMgr.IsMatching)
         {
-            CDungeonReadyWindow Window = GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DungeonReady);
+            CDungeonReadyWindow Window = GetActiveWindow<CDungeonReadyWindow>(EWINDOW_ID.DungeonReadyWindow);
             if (null != Window)
                 Window.SetActiveWindow(true);
         }
@@ -826,17 +826,17 @@ public class CWindowManager : IMark
 
     public void HideBaseWindow()
     {
-        HideWindow(EWINDOW_ID.Map);
+        HideWindow(EWINDOW_ID.MapWindow);
         HideWindow(EWINDOW_ID.DialogBlock);
         HideWindow(EWINDOW_ID.BaseMenu);
         HideWindow(EWINDOW_ID.BaseInterface);
-        HideWindow(EWINDOW_ID.Quest);
-        HideWindow(EWINDOW_ID.Guide);
+        HideWindow(EWINDOW_ID.QuestWindow);
+        HideWindow(EWINDOW_ID.GuideWindow);
         HideWindow(EWINDOW_ID.BuffBar);
         HideWindow(EWINDOW_ID.FeverBar);
-        HideWindow(EWINDOW_ID.Notice);
-        HideWindow(EWINDOW_ID.Chat);
-        HideWindow(EWINDOW_ID.Tutorial);
+        HideWindow(EWINDOW_ID.NoticeWindow);
+        HideWindow(EWINDOW_ID.ChatWindow);
+        HideWindow(EWINDOW_ID.GuideWindow);
 
         if (null != Global.MiniMap && Global.MiniMap.gameObject.activeSelf)
             Global.MiniMap.gameObject.SetActive(false);
@@ -845,17 +845,17 @@ public class CWindowManager : IMark
 
     public void DestroyBaseWindow()
     {
-        DestroyDynamicWindow(EWINDOW_ID.Map);
+        DestroyDynamicWindow(EWINDOW_ID.MapWindow);
         DestroyDynamicWindow(EWINDOW_ID.DialogBlock);
         DestroyDynamicWindow(EWINDOW_ID.BaseMenu);
         DestroyDynamicWindow(EWINDOW_ID.BaseInterface);
-        DestroyDynamicWindow(EWINDOW_ID.Quest);
-        DestroyDynamicWindow(EWINDOW_ID.Guide);
+        DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
         DestroyDynamicWindow(EWINDOW_ID.BuffBar);
         DestroyDynamicWindow(EWINDOW_ID.FeverBar);
-        DestroyDynamicWindow(EWINDOW_ID.Notice);
-        DestroyDynamicWindow(EWINDOW_ID.Chat);
-        DestroyDynamicWindow(EWINDOW_ID.Tutorial);
+        DestroyDynamicWindow(EWINDOW_ID.NoticeWindow);
+        DestroyDynamicWindow(EWINDOW_ID.ChatWindow);
+        DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 
         if (null != Global.MiniMap && Global.MiniMap.gameObject.activeSelf)
             Global.MiniMap.gameObject.SetActive(false);
@@ -896,14 +896,14 @@ public class CWindowManager : IMark
             }
         }
 
-        CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.Map);
+        CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         if (null != map && map != caller && map.IsActive())
         {
             map.Close();
         }
 
 
-        CChatWindow chatWin = GetActiveWindow<CChatWindow>(EWINDOW_ID.Chat);
+        CChatWindow chatWin = GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         // Chat is closed even when it is the caller, because the caller check does not apply to
         // it.
         if (null != chatWin)
@@ -911,7 +911,7 @@ public class CWindowManager : IMark
             chatWin.Close();
         }
 
-        CWebNoticeWindow noticeWin = GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNotice);
+        CWebNoticeWindow noticeWin = GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (null != noticeWin)
         {
             noticeWin.CloseWebView(true);
@@ -987,27 +987,27 @@ public class CWindowManager : IMark
             bool bExit = true;
             for (int j = 0; j < caller.Length; j++)
             {
-                if (caller[j] == EWINDOW_ID.Map)
+                if (caller[j] == EWINDOW_ID.MapWindow)
                 {
                     bExit = false;
                     break;
                 }
 
             }
-            CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.Map);
+            CMapWindow map = GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
             if (null != map && bExit && map.IsActive())
             {
                 map.Close();
             }
         }
 
-        CChatWindow chatWin = GetActiveWindow<CChatWindow>(EWINDOW_ID.Chat);
+        CChatWindow chatWin = GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != chatWin)
         {
             chatWin.Close();
         }
 
-        CWebNoticeWindow noticeWin = GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNotice);
+        CWebNoticeWindow noticeWin = GetActiveWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (null != noticeWin)
         {
             noticeWin.CloseWebView(true);
@@ -1737,7 +1737,7 @@ public class CWindowManager : IMark
 
             if (null == Win_Root.m_LoadingWindow)
             {
-                Win_Root.m_LoadingWindow = IGlobal.ResMgr.LoadWindow(EWINDOW_ID.Loading, Win_Root.m_MainUIRoot) as GameObject;
+                Win_Root.m_LoadingWindow = IGlobal.ResMgr.LoadWindow(EWINDOW_ID.LoadingWindow, Win_Root.m_MainUIRoot) as GameObject;
             }
 
             CLoadingWindow Window = Win_Root.m_LoadingWindow.GetComponent<CLoadingWindow>();

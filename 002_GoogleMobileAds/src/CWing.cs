@@ -146,7 +146,7 @@ public class CWing {
         // Only a player character refreshes the open inventory window.
         if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.PC)
         {
-            CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.INVENTORY);
+            CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (activeWindow != null && activeWindow.IsActive())
             {
                 activeWindow.UpdateEquipment(true);

@@ -39,7 +39,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 		if (false == m_Data.m_WingData.HasValue)
 			return;
 
-		m_WingWin = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WING);
+		m_WingWin = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
 		if (null == m_WingWin)
 		{
 			Debug.LogError("wingWindow == null");

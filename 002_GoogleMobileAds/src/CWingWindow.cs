@@ -129,7 +129,7 @@ public class CWingWindow : CWindow
     {
         if (m_bChangeData)
         {
-            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (Window != null)
                 Window.UpdateModelViewEquipmentREF();
         }
@@ -787,7 +787,7 @@ public class CWingWindow : CWindow
 		// or the effect is null, they stay set until OnDestroy.
 		Global.EffectMgr.CreateEffect(56, delegate(CEffect eff)
 		{
-			CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+			CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 				
 			if (Window != null)
 			{
@@ -874,7 +874,7 @@ public class CWingWindow : CWindow
                 m_bChangeData = true;
             }
 
-            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (Window != null)
             {
                 Window.UpdateEquipmentPreviewWing(true);
@@ -882,7 +882,7 @@ public class CWingWindow : CWindow
         }
         else
         {
-            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+            CHeroMenuWindow Window = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (Window != null)
             {
                 Window.UpdateEquipment(true);

@@ -134,7 +134,7 @@ public class CDungeonWindow : CWindow
                 {
                     HideResult(false);
                     ShowExitDungeon();
-                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                 }
             });
         }
@@ -151,7 +151,7 @@ public class CDungeonWindow : CWindow
         if (!isPopupOpen)
         {
             isPopupOpen = true;
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
         }
     }
 
@@ -195,7 +195,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
     }
 
@@ -239,7 +239,7 @@ public class CDungeonWindow : CWindow
         if (isPopupOpen == false)
         {
             isPopupOpen = false;
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WID_DUNGEON, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.DungeonWindow, this);
         }
     
         // Both result coroutines are stopped first, so a repeated result restarts the timer and
@@ -933,7 +933,7 @@ public class CDungeonWindow : CWindow
                         if (isPopupOpen == false)
                         {
                             isPopupOpen = true;
-                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                         }
                         Global.InDungeonMgr.IndunLogout();
                     }
@@ -949,7 +949,7 @@ public class CDungeonWindow : CWindow
                         if (isPopupOpen == false)
                         {
                             isPopupOpen = true;
-                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                         }
                         Global.InDungeonMgr.IndunLogout();
                     }
@@ -962,7 +962,7 @@ public class CDungeonWindow : CWindow
                 if (isPopupOpen == false)
                 {
                     isPopupOpen = true;
-                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                 }
 
                 HideResult();
@@ -992,7 +992,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
 
     }
@@ -1019,7 +1019,7 @@ public class CDungeonWindow : CWindow
                     {
                         isPopupOpen = true;
                         // This path pops with WID_NONE rather than the dungeon id.
-                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_NONE);
+                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NONE);
                     }
                     Global.InDungeonMgr.IndunLogout();
                 }
@@ -1029,7 +1029,7 @@ public class CDungeonWindow : CWindow
 
     public void OnGuildSummon()
     {
-        CGuildBossWindow w1 = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.WID_GUILD_BOSS_DMG_RENEW);
+        CGuildBossWindow w1 = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         if (null != w1)
         {
             w1.SetActiveWindow(true);
@@ -1053,7 +1053,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
     }
     

@@ -264,7 +264,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
 			// No popup on the viewer's own row.
 			if (m_Data.MemberInfo.Value.szName != Global.HERO.ObjectIdentity.m_Name && m_MenuBtn != null)
 			{
-				CPopUpMenuWindow Win = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.POPUP_MENU);
+				CPopUpMenuWindow Win = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 				if (Win != null)
 				{
 					Vector2 size = new Vector2();
@@ -277,7 +277,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
 		}
 
 		//길드원 누르면 정보창에 이름에 대한 획득을 보여준다.
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if (GuildWindow != null && GuildWindow.IsActive() == true && GuildWindow.MyInfoWin.IsActive())
 		{
 			GuildWindow.MyInfoWin.SetClickCellInfo(m_Data.MemberInfo.Value.Idx, m_Data.MemberInfo.Value.Position, m_Data.MemberInfo.Value.szName);
@@ -323,7 +323,7 @@ public class GuildMemberCell : UIReuseScrollViewCell
 
 	private void CellClickInfo(EGUILD_CELLCLICK_TYPE eType)
 	{
-		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+		CGuildWindow GuildWindow = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 		if (GuildWindow != null && GuildWindow.IsActive() == true && GuildWindow.MyInfoWin.IsActive())
 		{
 			GuildWindow.MyInfoWin.CellClick(eType);
