@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GlobalValue
+public partial class GlobalValue
 {
     public static readonly string g_CommonDataBundleName = "cdatafile.unity3d";
     public static readonly string g_CommonMaterialEffectName = "commonmaterialeffect.unity3d";

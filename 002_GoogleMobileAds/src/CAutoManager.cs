@@ -294,7 +294,7 @@ public class CAutoManager : MonoBehaviour
             if (false == Global.ItemMgr.IsEquipWeapon(Global.HERO))
             {
                 // 시스템 팝업 [장착한 무기가 없기 때문에 자동 사냥 및 퀵슬롯 스킬 발동을 종료 합니다.]
-                Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetInterFaceText(276));
+                Global.NoticeMgr.AddPopUpNotice( IGlobal.DataMgr.GetInterFaceText(276));
                 StopAutoHunting();
                 yield break;
             }
@@ -618,7 +618,7 @@ public class CAutoManager : MonoBehaviour
             }
             else
             {
-                SSkillDEF? SkillDef = Global.DataMgr.GetSkillDef(m_UserSelectSkillId);
+                SSkillDEF? SkillDef = IGlobal.DataMgr.GetSkillDef(m_UserSelectSkillId);
                 if (SkillDef != null)
                 {
                     // A failed manual skill is cleared only when the cause is a lack of MP; for
@@ -1151,7 +1151,7 @@ public class CAutoManager : MonoBehaviour
                 break;
 
             case EQUEST_STATE.ICANDO:
-                SQuestProcess? QPInfo = Global.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
+                SQuestProcess? QPInfo = IGlobal.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
                 if (QPInfo != null)
                 {
                     // Quests that only open a UI do not need a move, so hunting is not stopped for
@@ -1192,13 +1192,13 @@ public class CAutoManager : MonoBehaviour
                 {
                     if (Quest.Value.OrderNpcId == 0)
                     {
-                        Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));
+                        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(609));
                         return;
                     }
 
                     if (Quest.Value.OrderNpcFieldId == 0)
                     {
-                        Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));
+                        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(609));
                         return;
                     }
 
@@ -1230,11 +1230,11 @@ public class CAutoManager : MonoBehaviour
                         // 던젼 나가기
                         if (Global.HERO != null && Global.HERO.ObjectState.IsStun)
                         {
-                            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(197));        // 정상적인 행동이 아닙니다.
+                            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(197));        // 정상적인 행동이 아닙니다.
                         }
                         else
                         {
-                            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(165),           // 던전을 종료 하시겠습니까?
+                            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(165),           // 던전을 종료 하시겠습니까?
                                 EMSG_BOX_STYLE.EMSG_BOX_STYLE_OK_CANCLE,
                                 Global.WindowMgr.GetMsgBoxDefWindow(),
                                 delegate (bool bResult)
@@ -1314,16 +1314,16 @@ public class CAutoManager : MonoBehaviour
     private void AutoQuestActive()
     {
         // m_QuestDef must already be set here; a null value throws.
-        SQuestProcess? QProcess = Global.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
+        SQuestProcess? QProcess = IGlobal.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
         if (QProcess == null)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(609));
             return;
         }
 
         if (QProcess.Value.SubjectType == (ushort)EQUEST_SUBJECTTYPE.OPENUI_GIVE)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(610));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(610));
             return;
         }
 
@@ -1337,14 +1337,14 @@ public class CAutoManager : MonoBehaviour
         // 이동
         if (QProcess.Value.FieldId == 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(609));
             return;
         }
 
         // A zero in either coordinate counts as a missing position.
         if (QProcess.Value.PosX == 0 || QProcess.Value.PosY == 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(609));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(609));
             return;
         }
 
@@ -1453,7 +1453,7 @@ public class CAutoManager : MonoBehaviour
     /// <param name="QProcess"></param>
     private void MoveQuestField(SQuestProcess? QProcess)
     {
-        SFieldDEF? FieldDef = Global.DataMgr.GetFieldDef(QProcess.Value.FieldId);
+        SFieldDEF? FieldDef = IGlobal.DataMgr.GetFieldDef(QProcess.Value.FieldId);
         if (FieldDef == null)
         {
             return;
@@ -1462,7 +1462,7 @@ public class CAutoManager : MonoBehaviour
         // 필드가 던젼인경우
         if (FieldDef.Value.Type == (ushort)EFIELD_TYPE.INDUN)
         {
-            SIndunDEF ? IndunDef = Global.DataMgr.GetIndunDef(FieldDef.Value.Id);
+            SIndunDEF ? IndunDef = IGlobal.DataMgr.GetIndunDef(FieldDef.Value.Id);
             if (IndunDef == null)
             {
                 return;
@@ -1484,7 +1484,7 @@ public class CAutoManager : MonoBehaviour
                 // 파티가 구축되었는지 확인
                 if (Global.InDungeonMgr.IsMatching)
                 {
-                    Global.NoticeMgr.AddPopUpNotice( Global.DataMgr.GetErrorText( (short)EResult_Def.RESULT_MATCH_REQUEST_PARTY ));
+                    Global.NoticeMgr.AddPopUpNotice( IGlobal.DataMgr.GetErrorText( (short)EResult_Def.RESULT_MATCH_REQUEST_PARTY ));
                 }
                 else
                 {
@@ -1562,7 +1562,7 @@ public class CAutoManager : MonoBehaviour
             return;
         }
 
-        SQuestProcess? QProcess = Global.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
+        SQuestProcess? QProcess = IGlobal.DataMgr.GetQuestProcess(m_QuestDef.Value.ProcessId);
         if (QProcess == null)
         {
             return;
@@ -1665,7 +1665,7 @@ public class CAutoManager : MonoBehaviour
 
         Vector3 vPos = m_BaseObject.Unit.UnitTransform.position;
 
-        Dictionary<ushort, List<SRegenDataDEF>>.Enumerator Iter = Global.DataMgr.GetRegenDataDef().dic.GetEnumerator();
+        Dictionary<ushort, List<SRegenDataDEF>>.Enumerator Iter = IGlobal.DataMgr.GetRegenDataDef().dic.GetEnumerator();
         while (Iter.MoveNext())
         {
             for (int Idx = 0; Idx < Iter.Current.Value.Count; Idx++)
@@ -1710,7 +1710,7 @@ public class CAutoManager : MonoBehaviour
         // Any pending wait from an earlier call is cancelled, so only the latest NPC move runs.
         StopCoroutine("Co_MoveToNpc");
 
-        SNpcDEF? NpcDef = Global.DataMgr.GetNpcDef((ushort)DefID);
+        SNpcDEF? NpcDef = IGlobal.DataMgr.GetNpcDef((ushort)DefID);
         if (NpcDef == null)
         {
             return;
@@ -2238,7 +2238,7 @@ public class CAutoManager : MonoBehaviour
                     // 사용 가능한 MP인 경우
                     if (QuickSlotSkill.m_Skill.m_SkillDef.Value.Mp <= Global.HERO.ObjectStatus.m_MP)
                     {
-                        SSkillDEF? SSkillDef = Global.DataMgr.GetSkillDef(QuickSlotSkill.m_Skill.m_SkillId);
+                        SSkillDEF? SSkillDef = IGlobal.DataMgr.GetSkillDef(QuickSlotSkill.m_Skill.m_SkillId);
                         if (SSkillDef != null)
                         {
                             if( SSkillDef.Value.Range > 0 )

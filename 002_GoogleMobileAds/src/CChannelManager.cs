@@ -241,7 +241,7 @@ public class CChannelManager
 			// dungeon the channel list is not refreshed, and the top-right window is updated
 			// directly instead.
 			m_bReq 						= true;
-			CRightTopWIndow TopWindow	= Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(Global.EWINDOW_ID.RightTopWindow);
+			CRightTopWIndow TopWindow	= Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 			if( TopWindow != null )
 			{
 				TopWindow.ChannelUpdate();
@@ -313,7 +313,7 @@ public class CChannelManager
 		}
 		// This is cleared even when Info is null, so the pending-check state never stays set.
 		m_bCheckChannel = false;
-		CRightTopWIndow TopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(Global.EWINDOW_ID.RightTopWindow);
+		CRightTopWIndow TopWindow = Global.WindowMgr.GetActiveWindow<CRightTopWIndow>(EWINDOW_ID.RightTopWindow);
 		if( TopWindow != null )
 		{
 			TopWindow.ChannelUpdate();

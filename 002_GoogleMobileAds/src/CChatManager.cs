@@ -50,7 +50,7 @@ public class CChatManager
 		m_PartyChatList.Clear();
 		m_WhisperChatList.Clear();	
 		m_RaceChatList.Clear();
-        CChatWindow Window  = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.ChatWindow);
+        CChatWindow Window  = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (Window != null)
         {
             Window.SmallGridClear();
@@ -76,148 +76,148 @@ public class CChatManager
 		{
 		case ESYSTEMNOTICE_TYPE.SYSTEMMESSAGE:
 		{
-			szMsg			= Global.DataMgr.GetInterFaceText((uint)Data.ObjectId);
+			szMsg			= IGlobal.DataMgr.GetInterFaceText((uint)Data.ObjectId);
 		}break;
 		case ESYSTEMNOTICE_TYPE.SCOREBONUS:
 		{
-			System.Nullable<SFieldDEF> sFieldDef = Global.DataMgr.GetFieldDef(Data.ObjectId);
+			System.Nullable<SFieldDEF> sFieldDef = IGlobal.DataMgr.GetFieldDef(Data.ObjectId);
 			if(sFieldDef != null)
 			{
-				string fieldNameText	= Global.DataMgr.GetNameText(sFieldDef.Value.NameId);
-				szMsg 					= string.Format(Global.DataMgr.GetInterFaceText(30009), Data.szName, fieldNameText, Data.Value);
+				string fieldNameText	= IGlobal.DataMgr.GetNameText(sFieldDef.Value.NameId);
+				szMsg 					= string.Format(IGlobal.DataMgr.GetInterFaceText(30009), Data.szName, fieldNameText, Data.Value);
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.MONSTERHUNTDROP:
 		{
-			System.Nullable<SItemDEF> sItemDef		= Global.DataMgr.GetItemDef(Data.ObjectId);
+			System.Nullable<SItemDEF> sItemDef		= IGlobal.DataMgr.GetItemDef(Data.ObjectId);
 			if( sItemDef != null )
 			{
 				if( sItemDef.Value.EnhanceId > 0 )
 				{
                     // The second text id is an offset from 6620 by Data.Value. For example, a
                     // Value of 3 reads text 6623.
-                    szMsg               = string.Format(Global.DataMgr.GetInterFaceText(30008), Data.szName, Global.DataMgr.GetInterFaceText((uint)(6620 + Data.Value)), Global.DataMgr.GetNameText(sItemDef.Value.NameId));
+                    szMsg               = string.Format(IGlobal.DataMgr.GetInterFaceText(30008), Data.szName, IGlobal.DataMgr.GetInterFaceText((uint)(6620 + Data.Value)), IGlobal.DataMgr.GetNameText(sItemDef.Value.NameId));
 				}
 				else
 				{
-					szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30020), Data.szName, Global.DataMgr.GetNameText(sItemDef.Value.NameId));
+					szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30020), Data.szName, IGlobal.DataMgr.GetNameText(sItemDef.Value.NameId));
 				}
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.ITEMBONUS:
 		{
-			System.Nullable<SItemDEF> sItemDef		= Global.DataMgr.GetItemDef(Data.ObjectId);
+			System.Nullable<SItemDEF> sItemDef		= IGlobal.DataMgr.GetItemDef(Data.ObjectId);
 			if(sItemDef != null )
 			{
-				szMsg 				= string.Format(Global.DataMgr.GetInterFaceText(30003), Data.szName, Global.DataMgr.GetNameText(sItemDef.Value.NameId), Data.Value);
+				szMsg 				= string.Format(IGlobal.DataMgr.GetInterFaceText(30003), Data.szName, IGlobal.DataMgr.GetNameText(sItemDef.Value.NameId), Data.Value);
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.BOXITEMBREAK:          
 		{        
-			System.Nullable<SItemDEF> sItemDef		= Global.DataMgr.GetItemDef(Data.ObjectId);
+			System.Nullable<SItemDEF> sItemDef		= IGlobal.DataMgr.GetItemDef(Data.ObjectId);
 			if(sItemDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30004), Data.szName, Global.DataMgr.GetNameText(sItemDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30004), Data.szName, IGlobal.DataMgr.GetNameText(sItemDef.Value.NameId));
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.COLLECTBONUS:
 		{
 			uint collectionNameText	= GlobalUtill.ConvertToCollectionNameID((ETERRITORY_TYPE)Data.ObjectId); 
-			szMsg					= string.Format(Global.DataMgr.GetInterFaceText(30006), Data.szName, Global.DataMgr.GetInterFaceText(collectionNameText), Data.Value);
+			szMsg					= string.Format(IGlobal.DataMgr.GetInterFaceText(30006), Data.szName, IGlobal.DataMgr.GetInterFaceText(collectionNameText), Data.Value);
 		}break;
 		case ESYSTEMNOTICE_TYPE.LEVELUP:
 		{
-			szMsg					= string.Format(Global.DataMgr.GetInterFaceText(30007), Data.szName, Data.Value);
+			szMsg					= string.Format(IGlobal.DataMgr.GetInterFaceText(30007), Data.szName, Data.Value);
 		}break;
 		case ESYSTEMNOTICE_TYPE.GETBOOTY:
 		{		
-			System.Nullable<SBootyDEF> sBootyDef	= Global.DataMgr.GetBootyDef(Data.ObjectId);
+			System.Nullable<SBootyDEF> sBootyDef	= IGlobal.DataMgr.GetBootyDef(Data.ObjectId);
 			if(sBootyDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30005), Data.szName, Global.DataMgr.GetNameText(sBootyDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30005), Data.szName, IGlobal.DataMgr.GetNameText(sBootyDef.Value.NameId));
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.KILLSPREE:
 		{
-			System.Nullable<SMonsterDEF> sMonsterDef= Global.DataMgr.GetMonsterDef(Data.ObjectId);
+			System.Nullable<SMonsterDEF> sMonsterDef= IGlobal.DataMgr.GetMonsterDef(Data.ObjectId);
 			if(sMonsterDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30002), Data.szName, Global.DataMgr.GetNameText(sMonsterDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30002), Data.szName, IGlobal.DataMgr.GetNameText(sMonsterDef.Value.NameId));
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.COMBATBONUS:
 		{
-			System.Nullable<SMonsterDEF> sMonsterDef= Global.DataMgr.GetMonsterDef(Data.ObjectId);
+			System.Nullable<SMonsterDEF> sMonsterDef= IGlobal.DataMgr.GetMonsterDef(Data.ObjectId);
 			// Here Data.Value carries a field id rather than an amount.
-			System.Nullable<SFieldDEF> sFieldDef    = Global.DataMgr.GetFieldDef(Data.Value);
+			System.Nullable<SFieldDEF> sFieldDef    = IGlobal.DataMgr.GetFieldDef(Data.Value);
 			if(sMonsterDef != null && sFieldDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30010), Global.DataMgr.GetNameText(sMonsterDef.Value.NameId), Global.DataMgr.GetNameText(sFieldDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30010), IGlobal.DataMgr.GetNameText(sMonsterDef.Value.NameId), IGlobal.DataMgr.GetNameText(sFieldDef.Value.NameId));
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.NPCQUESTEND:
 		{
-			System.Nullable<SNpcDEF> sNpcDef        = Global.DataMgr.GetNpcDef(Data.ObjectId);
-			System.Nullable<SFieldDEF> sFieldDef    = Global.DataMgr.GetFieldDef(Data.Value);
+			System.Nullable<SNpcDEF> sNpcDef        = IGlobal.DataMgr.GetNpcDef(Data.ObjectId);
+			System.Nullable<SFieldDEF> sFieldDef    = IGlobal.DataMgr.GetFieldDef(Data.Value);
 			if(sNpcDef != null && sFieldDef != null)
 			{
 				if(sNpcDef.Value.JobNameId > 0)
 				{
-					szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30021), Global.DataMgr.GetNameText(sNpcDef.Value.JobNameId), Global.DataMgr.GetNameText(sNpcDef.Value.NameId), Global.DataMgr.GetNameText(sFieldDef.Value.NameId));
+					szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30021), IGlobal.DataMgr.GetNameText(sNpcDef.Value.JobNameId), IGlobal.DataMgr.GetNameText(sNpcDef.Value.NameId), IGlobal.DataMgr.GetNameText(sFieldDef.Value.NameId));
 				}
 				else
 				{
-					szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30022), Global.DataMgr.GetNameText(sNpcDef.Value.NameId), Global.DataMgr.GetNameText(sFieldDef.Value.NameId));
+					szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30022), IGlobal.DataMgr.GetNameText(sNpcDef.Value.NameId), IGlobal.DataMgr.GetNameText(sFieldDef.Value.NameId));
 				}
 			}
 		}break;
 
 		case ESYSTEMNOTICE_TYPE.DEAD_MON:
 		{
-			System.Nullable<SMonsterDEF> nMonsterDef= Global.DataMgr.GetMonsterDef(Data.ObjectId);
+			System.Nullable<SMonsterDEF> nMonsterDef= IGlobal.DataMgr.GetMonsterDef(Data.ObjectId);
 			if(nMonsterDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30013), Global.DataMgr.GetNameText(nMonsterDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30013), IGlobal.DataMgr.GetNameText(nMonsterDef.Value.NameId));
 			}
 		}break;
 		
 		case ESYSTEMNOTICE_TYPE.QUESTEND:
 		{
-			System.Nullable<SNpcDEF> sNpcDef = Global.DataMgr.GetNpcDef(Data.ObjectId);
+			System.Nullable<SNpcDEF> sNpcDef = IGlobal.DataMgr.GetNpcDef(Data.ObjectId);
 			if(sNpcDef != null)
 			{
 				if(sNpcDef.Value.JobNameId > 0)
 				{
-					szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30023), Global.DataMgr.GetNameText(sNpcDef.Value.JobNameId), Global.DataMgr.GetNameText(sNpcDef.Value.NameId));
+					szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30023), IGlobal.DataMgr.GetNameText(sNpcDef.Value.JobNameId), IGlobal.DataMgr.GetNameText(sNpcDef.Value.NameId));
 				}
 				else
 				{
-					szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30024), Global.DataMgr.GetNameText(sNpcDef.Value.NameId));
+					szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30024), IGlobal.DataMgr.GetNameText(sNpcDef.Value.NameId));
 				}
 			}
 		}break;
 
 		case ESYSTEMNOTICE_TYPE.DROP:
 		{
-			System.Nullable<SFieldDEF> sFieldDef	= Global.DataMgr.GetFieldDef(Data.ObjectId);
+			System.Nullable<SFieldDEF> sFieldDef	= IGlobal.DataMgr.GetFieldDef(Data.ObjectId);
 			if(sFieldDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30014), Data.szName, Global.DataMgr.GetNameText(sFieldDef.Value.NameId), Data.Value);
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30014), Data.szName, IGlobal.DataMgr.GetNameText(sFieldDef.Value.NameId), Data.Value);
 			}
 		}break;
 		case ESYSTEMNOTICE_TYPE.GIVE_OP:  //운영툴에서 보상 받을 시
 		{		
 			// Besides going to chat, this message is also shown as a popup.
-			szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30018));
+			szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30018));
 			Global.NoticeMgr.AddPopUpNotice(szMsg);
 		}break;
 
 		case ESYSTEMNOTICE_TYPE.BOSS_APPEARACNE:
 		{
-			System.Nullable<SMonsterDEF> sMonsterDef= Global.DataMgr.GetMonsterDef(Data.ObjectId);
+			System.Nullable<SMonsterDEF> sMonsterDef= IGlobal.DataMgr.GetMonsterDef(Data.ObjectId);
 			if(sMonsterDef != null)
 			{
-				szMsg				= string.Format(Global.DataMgr.GetInterFaceText(30019), Global.DataMgr.GetNameText(sMonsterDef.Value.NameId));
+				szMsg				= string.Format(IGlobal.DataMgr.GetInterFaceText(30019), IGlobal.DataMgr.GetNameText(sMonsterDef.Value.NameId));
 
 				Global.NoticeMgr.AddPopUpNotice(szMsg);
 			}
@@ -251,30 +251,30 @@ public class CChatManager
                         {
                             // The label number is the opponent's object id plus 1000. For example,
                             // an id of 5 is shown through text 447 as 1005.
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30011), Data.szName, sName, Data.szTargetName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30011), Data.szName, sName, Data.szTargetName);
                         }
                         else if(Global.PartyMgr.IsParty && Global.PartyMgr.IsPartyMember(Data.szName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30011), Data.szName, sName, Data.szTargetName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30011), Data.szName, sName, Data.szTargetName);
                         }
                         else if(Global.HERO != null && Global.HERO.ObjectIdentity.m_Name.Equals(Data.szTargetName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
                             // Only two arguments are passed here. The format text decides which of
                             // them it uses.
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30011), sName, Data.szTargetName);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30011), sName, Data.szTargetName);
                         }
                         else if(Global.PartyMgr.IsParty && Global.PartyMgr.IsPartyMember(Data.szTargetName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30011), sName, Data.szTargetName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30011), sName, Data.szTargetName);
                         }
                     }
                     else
                     {
-                        szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30011), Data.szName, Data.szTargetName);
+                        szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30011), Data.szName, Data.szTargetName);
                     }
                 }
 
@@ -290,28 +290,28 @@ public class CChatManager
                     {
                         if(Global.HERO != null && Global.HERO.ObjectIdentity.m_Name.Equals(Data.szName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30012), Data.szName, sName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30012), Data.szName, sName);
                         }
                         else if(Global.PartyMgr.IsParty && Global.PartyMgr.IsPartyMember(Data.szName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30012), Data.szName, sName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.TargetObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30012), Data.szName, sName);
                         }
                         else if(Global.HERO != null && Global.HERO.ObjectIdentity.m_Name.Equals(Data.szTargetName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30012), sName, Data.szTargetName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30012), sName, Data.szTargetName);
                         }
                         else if(Global.PartyMgr.IsParty && Global.PartyMgr.IsPartyMember(Data.szTargetName))
                         {
-                            string sName    = string.Format(Global.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
-                            szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30012), sName, Data.szTargetName);
+                            string sName    = string.Format(IGlobal.DataMgr.GetInterFaceText(447), Data.ObjectId + 1000);
+                            szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30012), sName, Data.szTargetName);
                         }
                     }
                     else
                     {
-                        szMsg			= string.Format(Global.DataMgr.GetInterFaceText(30012), Data.szName, Data.szTargetName);
+                        szMsg			= string.Format(IGlobal.DataMgr.GetInterFaceText(30012), Data.szName, Data.szTargetName);
                     }
                 }
             }
@@ -349,7 +349,7 @@ public class CChatManager
 					}
 				}
 		
-				szMsg.AppendFormat(Global.DataMgr.GetInterFaceText(30015), AttackerName.ToString(), DefenderName.ToString());
+				szMsg.AppendFormat(IGlobal.DataMgr.GetInterFaceText(30015), AttackerName.ToString(), DefenderName.ToString());
 			}break;
 			case ESYSTEMNOTICE_TYPE.RAISEGUILD_START:
 			{
@@ -361,11 +361,11 @@ public class CChatManager
 					
 				if(Info[0].bFlag == (byte)0)
 				{
-					szMsg.AppendFormat(Global.DataMgr.GetInterFaceText(30016), Info[0].szName);
+					szMsg.AppendFormat(IGlobal.DataMgr.GetInterFaceText(30016), Info[0].szName);
 				}
 				else
 				{
-					szMsg.AppendFormat(Global.DataMgr.GetInterFaceText(30017), Info[0].szName);
+					szMsg.AppendFormat(IGlobal.DataMgr.GetInterFaceText(30017), Info[0].szName);
 				}
 			}break;
 		}
@@ -454,7 +454,7 @@ public class CChatManager
 		
 		// The lists are updated even when the chat window is not open. Only the display and the
 		// whisper alert need the window.
-		CChatWindow	chatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(Global.EWINDOW_ID.ChatWindow);
+		CChatWindow	chatWindow = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
 		if(null != chatWindow)
 		{
             // Text is pushed to the window only on fields with id 1000 or higher. It still goes
@@ -468,7 +468,7 @@ public class CChatManager
                 && chatWindow.TabType			!= EChatTab.ECHAT_TAB_WHISPER
                 && !Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.CATEGORY_1, ENoticeAlarmSubType.SUBTYPE_7_0, Data.SendInfo.szName))
 			{
-                string szSender = string.Format(Global.DataMgr.GetInterFaceText(880), Data.SendInfo.szName);
+                string szSender = string.Format(IGlobal.DataMgr.GetInterFaceText(880), Data.SendInfo.szName);
 				Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.CATEGORY_1, ENoticeAlarmSubType.SUBTYPE_7_0, szSender, Data.SendInfo.szName);
 			}
 		}

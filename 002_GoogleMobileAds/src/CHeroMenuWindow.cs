@@ -643,14 +643,14 @@ public class CHeroMenuWindow : CWindow
     long GetMaxPoint(EPOINT_TYPE Type)
     {
         long MaxPoint = 0;
-        SPointDEF? def = Global.DataMgr.GetPointDef(Type);
+        SPointDEF? def = IGlobal.DataMgr.GetPointDef(Type);
         if (def != null && Global.HERO != null)
         {
             MaxPoint = def.Value.MaxPoint;
 
             if (MaxPoint <= 0)
             {
-                SMaxPoint? Point = Global.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
+                SMaxPoint? Point = IGlobal.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
                 if (Point != null)
                     MaxPoint = Point.Value.MaxPoint;
             }
@@ -806,7 +806,7 @@ public class CHeroMenuWindow : CWindow
         }
         else if(Tween == m_AncientCoin)
         {
-            CGameToolTip.Show(Global.DataMgr.GetInterFaceText(1160), true);
+            CGameToolTip.Show(IGlobal.DataMgr.GetInterFaceText(1160), true);
         }
         else if (Tween == m_GuildPoint)
         {
@@ -833,8 +833,8 @@ public class CHeroMenuWindow : CWindow
             // shown and the player stays there.
             if(m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 return;
             }
 
@@ -971,7 +971,7 @@ public class CHeroMenuWindow : CWindow
                 {
                     // With a pending built-in skill change, the player confirms first. The main
                     // view is shown whether the answer is yes or no.
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(1050),
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(1050),
                         EMSG_BOX_STYLE.OK_CANCEL, this, delegate(bool bResult)
                     {
                         if (bResult)
@@ -1012,7 +1012,7 @@ public class CHeroMenuWindow : CWindow
         UpdatePointAll();
         CheckContentsLimit();
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(801);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(801);
     }
 
     //----------------------------------------------------------------
@@ -1071,8 +1071,8 @@ public class CHeroMenuWindow : CWindow
         {
             if (Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
             }
             else
             {
@@ -1280,7 +1280,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(911);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(911);
     }
 
     //----------------------------------------------------------------
@@ -1306,7 +1306,7 @@ public class CHeroMenuWindow : CWindow
             Debug.LogError("SkilllearnWindow == null");
             return;
         }
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(912);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(912);
     }
 
     //----------------------------------------------------------------
@@ -1332,7 +1332,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetEnhanced();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(202);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(202);
     }
 
     //----------------------------------------------------------------
@@ -1356,7 +1356,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetReforge();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(300);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(300);
     }
 
     //----------------------------------------------------------------
@@ -1380,7 +1380,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetCraft();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(400);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(400);
     }
 
     //----------------------------------------------------------------
@@ -1404,7 +1404,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetPolishing();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(330);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(330);
     }
 
     //----------------------------------------------------------------
@@ -1428,7 +1428,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetDecompose();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(929);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(929);
     }
 
     //----------------------------------------------------------------
@@ -1452,7 +1452,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetDescent();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(932);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(932);
     }
 
     //----------------------------------------------------------------
@@ -1471,7 +1471,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(919);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(919);
     }
 
     //----------------------------------------------------------------
@@ -1490,7 +1490,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(935);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(935);
     }
 
     //----------------------------------------------------------------
@@ -1512,7 +1512,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(842);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(842);
     }
     //----------------------------------------------------------------
     public void OnShowGuild()
@@ -1542,7 +1542,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(923);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(923);
         GlobalUtill.GameObjectActive(m_GuildNewSprite, false);
         GlobalUtill.GameObjectActive(m_CommunityNewSprite, false);
 
@@ -1569,7 +1569,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetCraftCostume();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(938);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(938);
     }
 
     //----------------------------------------------------------------
@@ -1593,7 +1593,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetExtract();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(937);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(937);
     }
 
     //----------------------------------------------------------------
@@ -1603,8 +1603,8 @@ public class CHeroMenuWindow : CWindow
         {
             if (Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 return;
             }
         }
@@ -1630,7 +1630,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(917);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(917);
     }
 
     //----------------------------------------------------------------
@@ -1649,7 +1649,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(918);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(918);
     }
 
 
@@ -1661,19 +1661,19 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.Pvp.IsPvpRequest)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.IsMatching)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1686,10 +1686,10 @@ public class CHeroMenuWindow : CWindow
             // message box. At 0 or below, a plain message is shown instead.
             if (LifeTime > 0)
             {
-                Global.WindowMgr.CreateMsgBoxTime(Global.DataMgr.GetInterFaceText(747), LifeTime, this, null);
+                Global.WindowMgr.CreateMsgBoxTime(IGlobal.DataMgr.GetInterFaceText(747), LifeTime, this, null);
             }
             else
-                Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(748), EMSG_BOX_STYLE.OK, this);
+                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(748), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1708,7 +1708,7 @@ public class CHeroMenuWindow : CWindow
 
         m_ArenaPoint.gameObject.SetActive(true);
         SetPointInitTime(EPOINT_TYPE.ARENA);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(908);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(908);
     }
 
     //----------------------------------------------------------------
@@ -1719,13 +1719,13 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.Pvp.IsPvpRequest)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1734,14 +1734,14 @@ public class CHeroMenuWindow : CWindow
         // opens.
         if (Global.InDungeonMgr.IsMatching)
         {
-            SIndunDEF? indundef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
+            SIndunDEF? indundef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if(indundef != null)
             {
                 if (indundef.Value.Type != (uint)global::EDUNGEON_TYPE.INFINITE
                     && indundef.Value.Type != (uint)global::EDUNGEON_TYPE.TEAMPLEY
                     && indundef.Value.Type != (uint)global::EDUNGEON_TYPE.PVP)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(417), EMSG_BOX_STYLE.OK, this);
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(417), EMSG_BOX_STYLE.OK, this);
                     return;
                 }
             }
@@ -1767,7 +1767,7 @@ public class CHeroMenuWindow : CWindow
         Window.SetDungeonMode();
 
         SetPointInitTime(EPOINT_TYPE.ACTION);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(924);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(924);
     }
 
     //----------------------------------------------------------------
@@ -1804,7 +1804,7 @@ public class CHeroMenuWindow : CWindow
         {
             case ENPCSTORE_TYPE.ENPCSTORE_TYPE_NPC:
                 m_Type = EHEROMENUWIN_TYPE.NPCSTORE;
-                m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+                m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
                 m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
                 break;
 
@@ -1812,7 +1812,7 @@ public class CHeroMenuWindow : CWindow
                 m_Type = EHEROMENUWIN_TYPE.CRONSTORE;
                 // 개시자 상점 들어갈시 길드포인트 보이기.
                 m_GuildPoint.gameObject.SetActive(true);
-                m_TitleLabel.text = Global.DataMgr.GetInterFaceText(941);
+                m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(941);
                 break;
         }
     }
@@ -1846,7 +1846,7 @@ public class CHeroMenuWindow : CWindow
         }
         warehouseWin.NpcId = NpcId;
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(939);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(939);
     }
 
     //----------------------------------------------------------------
@@ -1869,7 +1869,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(915);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(915);
     }
 
     //----------------------------------------------------------------
@@ -1880,7 +1880,7 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1889,14 +1889,14 @@ public class CHeroMenuWindow : CWindow
         // open.
         if (Global.InDungeonMgr.IsMatching)
         {
-            SIndunDEF? indundef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
+            SIndunDEF? indundef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (indundef != null)
             {
                 if (indundef.Value.Type == (uint)global::EDUNGEON_TYPE.INFINITE
                     || indundef.Value.Type == (uint)global::EDUNGEON_TYPE.TEAMPLEY
                     || indundef.Value.Type == (uint)global::EDUNGEON_TYPE.PVP)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
                     return;
                 }
             }
@@ -1921,7 +1921,7 @@ public class CHeroMenuWindow : CWindow
         Window.SetChallenge_NormalTab();
 
         SetPointInitTime(EPOINT_TYPE.ETOS);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(909);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(909);
     }
 
     //----------------------------------------------------------------
@@ -1942,7 +1942,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -1973,8 +1973,8 @@ public class CHeroMenuWindow : CWindow
             {
                 if (Global.AttendanceMgr.IsRecv())
                 {
-                    Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                    Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                    Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                    Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 }
                 else
                     Close();
@@ -1996,7 +1996,7 @@ public class CHeroMenuWindow : CWindow
             {
                 if (SkillLearnWin.m_SkillBuiltIn.activeSelf)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(1050),
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(1050),
                         EMSG_BOX_STYLE.OK_CANCEL, this, delegate(bool bResult)
                     {
                         if (bResult)
@@ -2062,7 +2062,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(913);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(913);
     }
 
     //----------------------------------------------------------------
@@ -2085,7 +2085,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(420);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(420);
     }
 
     //----------------------------------------------------------------
@@ -2108,7 +2108,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(914);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(914);
     }
 
     //----------------------------------------------------------------
@@ -2130,7 +2130,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(925);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(925);
         m_CollectionNewSprite.SetActive(false);
 
         Global.TerritoryMgr.NewTerritory = false;
@@ -2157,7 +2157,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(927);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(927);
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
     }
 
@@ -2189,7 +2189,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(928);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(928);
     }
 
 
@@ -2210,7 +2210,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         Window.LoadEventData(EEVENT_WIN_TYPE.EVENT_ALL);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(920);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(920);
     }
 
     //----------------------------------------------------------------
@@ -2235,7 +2235,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         Window.LoadEventData(eType);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(920);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(920);
     }
 
     //----------------------------------------------------------------
@@ -2243,8 +2243,8 @@ public class CHeroMenuWindow : CWindow
     {
         if (m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
             return;
         }
 
@@ -2261,7 +2261,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -2282,7 +2282,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -2301,7 +2301,7 @@ public class CHeroMenuWindow : CWindow
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(3026);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(3026);
     }
 
     //----------------------------------------------------------------
@@ -2328,7 +2328,7 @@ public class CHeroMenuWindow : CWindow
             UpdatePoint(EPOINT_TYPE.MILEAGE);
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
     }
 
     //----------------------------------------------------------------
@@ -2341,7 +2341,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         m_MileagePoint.gameObject.SetActive(true);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
 
         // This reuses an open shop window if there is one, and creates it otherwise. If neither
         // works, OnBack pops the entry pushed just above.
@@ -2369,7 +2369,7 @@ public class CHeroMenuWindow : CWindow
             UpdatePoint(EPOINT_TYPE.MILEAGE);
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
     }
 
 
@@ -2450,7 +2450,7 @@ public class CHeroMenuWindow : CWindow
         }
         else
         {
-            UnityEngine.Object TempObj = Global.ResMgr.Resources_Load(ERESOURCE_PATH.RESOURCE_UI, "FX_Light_MainBtn");
+            UnityEngine.Object TempObj = IGlobal.ResMgr.Resources_Load(ERESOURCE_PATH.RESOURCE_UI, "FX_Light_MainBtn");
             if (TempObj != null)
             {
                 GameObject TempGameObj = UnityEngine.Object.Instantiate(TempObj) as GameObject;
@@ -2530,7 +2530,7 @@ public class CHeroMenuWindow : CWindow
             return;
 
         CCurrency Currency = Global.HERO.Money.GetCurrencyData(Type);
-        SPointDEF? def = Global.DataMgr.GetPointDef(Type);
+        SPointDEF? def = IGlobal.DataMgr.GetPointDef(Type);
 
         if (Currency == null)
             return;
@@ -2544,7 +2544,7 @@ public class CHeroMenuWindow : CWindow
         long MaxPoint = GetMaxPoint(Type);
         if (MaxPoint <= Currency.m_Point)
         {
-            SMaxPoint? Point = Global.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
+            SMaxPoint? Point = IGlobal.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
             if (Point != null)
                 MaxPoint = Point.Value.MaxPoint;
         }

@@ -14,7 +14,7 @@ public class CLanguageSelectWindow : CWindow
     {
         m_Grid.InitData(null);
         // Title is read from patch text so it shows before full game texts are loaded.
-        m_Label.text = Global.DataMgr.GetPatchText(30000u);
+        m_Label.text = IGlobal.DataMgr.GetPatchText(30000u);
     }
 
     public override void OnActive(bool bActive)
@@ -84,14 +84,14 @@ public class CLanguageSelectWindow : CWindow
         Global.GameMgr.m_Option.Language = (int)Type;
         Global.GameMgr.m_Option.SaveLanguage();
         GlobalLocal.SetSelectLanguage( Global.GameMgr.m_Option.Language );
-        Global.DataMgr.LoadPatchTextList(GlobalLocal.SelectLanguage);
+        IGlobal.DataMgr.LoadPatchTextList(GlobalLocal.SelectLanguage);
 
         var SceneMgr = Global.SceneMgr;
         // Field IDs of 1000 and above reload all dynamic texts and return to login; below that,
         // the caller is told through the callback with true.
         if (SceneMgr.CurrentFieldID >= 1000)
         {
-            Global.DataMgr.LoadAssetDynamicText_All();
+            IGlobal.DataMgr.LoadAssetDynamicText_All();
             
             Global.GameMgr.BackToLogin(true);
         }

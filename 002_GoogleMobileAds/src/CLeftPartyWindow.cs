@@ -71,7 +71,7 @@ public class CLeftPartyWindow : CWindow
         }
 
         m_Grid.UpdateAllCellData();
-        m_BtnLabel.text = Global.DataMgr.GetInterFaceText(186u);
+        m_BtnLabel.text = IGlobal.DataMgr.GetInterFaceText(186u);
     }
 
     public void SetPvp()
@@ -100,7 +100,7 @@ public class CLeftPartyWindow : CWindow
         }
 
         m_Grid.UpdateAllCellData();
-        m_BtnLabel.text = Global.DataMgr.GetInterFaceText(332u);
+        m_BtnLabel.text = IGlobal.DataMgr.GetInterFaceText(332u);
     }
 
     public void UIReset(bool IsPvp = false)
@@ -204,7 +204,7 @@ public class CLeftPartyWindow : CWindow
         PacketDataDef.PARTYMEMBER_INFO? Info = Global.PartyMgr.GetParty(Global.HERO.ObjectIdentity.m_Idx);
         if (Info != null)
         {
-            string Text = Global.DataMgr.GetInterFaceText(676u);
+            string Text = IGlobal.DataMgr.GetInterFaceText(676u);
             Global.WindowMgr.CreateMsgBox(Text, EMSG_BOX_STYLE.YESNO, this, (bool bResult) =>
             {
                 if (bResult)

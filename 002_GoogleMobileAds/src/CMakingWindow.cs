@@ -130,7 +130,7 @@ public class CMakingWindow : CWindow
 	}
 	void				AddMakeItem()
 	{
-		CHeroMenuWindow kHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(CWindow.EWINDOW_ID.HeroMenuWindow);
+		CHeroMenuWindow kHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 		if (m_Tab == SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT)
 		{
 			if (kHeroMenuWindow != null)
@@ -715,7 +715,7 @@ public class CMakingWindow : CWindow
 				}
 			}
 
-			CDirectorWindow kDirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(CWindow.EWINDOW_ID.DirectorWindow);
+			CDirectorWindow kDirectorWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 			if (null != kDirectorWindow)
 			{
 				// The make request is sent only from the effect's callback, 2.5 seconds later. It

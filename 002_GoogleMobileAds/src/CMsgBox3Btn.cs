@@ -109,7 +109,7 @@ public class CMsgBox3Btn : CWindow
     {
         // Both icon and count are hidden first. They reappear only when the point type has a
         // definition and the balance is positive, so zero or negative hides them.
-        SPointDEF? pointDEF = Global.DataMgr.GetPointDef(LeftPointType);
+        SPointDEF? pointDEF = IGlobal.DataMgr.GetPointDef(LeftPointType);
         m_PointSprite.gameObject.SetActive(false);
         m_PointCountLabel.gameObject.SetActive(false);
 
@@ -117,7 +117,7 @@ public class CMsgBox3Btn : CWindow
         {
             m_PointSprite.gameObject.SetActive(true);
             m_PointCountLabel.gameObject.SetActive(true);
-            Global.DataMgr.SetAtlasSprite2D(pointDEF.Value.IconId, m_PointSprite);
+            IGlobal.DataMgr.SetAtlasSprite2D(pointDEF.Value.IconId, m_PointSprite);
             m_PointCountLabel.text = string.Format("{0}", LeftBalance);        
         }
     }

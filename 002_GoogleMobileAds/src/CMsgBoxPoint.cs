@@ -82,7 +82,7 @@ public class CMsgBoxPoint : CWindow
         m_ValueLabel.text   = string.Format("{0:n0}", Value);
         m_Value             = Value;
         m_PointType         = Type;
-        Global.DataMgr.SetPointSprite2D(Type, m_PointSprite);
+        IGlobal.DataMgr.SetPointSprite2D(Type, m_PointSprite);
 
         // Example: a cost of 500 with 300 held disables OK visually. The button still receives
         // clicks and routes into the shortage path.
@@ -103,7 +103,7 @@ public class CMsgBoxPoint : CWindow
         m_ValueLabel.text   = string.Format("{0:n0}", Value);
         m_Value             = Value;
 
-        SItemDEF? itemDEF = Global.DataMgr.GetItemDef(ItemDefId);
+        SItemDEF? itemDEF = IGlobal.DataMgr.GetItemDef(ItemDefId);
 
         // An unknown item id closes the box at once, reporting false to the callback.
         if (itemDEF == null)
@@ -112,7 +112,7 @@ public class CMsgBoxPoint : CWindow
             return;
         }
 
-        Global.DataMgr.SetAtlasSprite2D(itemDEF.Value.IconId, m_PointSprite, true);
+        IGlobal.DataMgr.SetAtlasSprite2D(itemDEF.Value.IconId, m_PointSprite, true);
 
         if (Global.ItemMgr.GetItemCount_Inven(ItemDefId) < m_Value)
         {
@@ -131,7 +131,7 @@ public class CMsgBoxPoint : CWindow
         m_ValueLabel.text = string.Format("{0:n0}", Value);
         m_Value = Value;
 
-        SBootyDEF? bootyDEF = Global.DataMgr.GetBootyDef(BootyId);
+        SBootyDEF? bootyDEF = IGlobal.DataMgr.GetBootyDef(BootyId);
 
         // An unknown booty id closes the box the same way.
         if (bootyDEF == null)
@@ -140,7 +140,7 @@ public class CMsgBoxPoint : CWindow
             return;
         }
 
-        Global.DataMgr.SetAtlasSprite2D(bootyDEF.Value.IconId, m_PointSprite, true);
+        IGlobal.DataMgr.SetAtlasSprite2D(bootyDEF.Value.IconId, m_PointSprite, true);
 
         if (Global.BootyMgr.GetBootyCount(BootyId) < m_Value)
         {
@@ -158,7 +158,7 @@ public class CMsgBoxPoint : CWindow
         m_BoxEvent = BoxEvent;
         m_ValueLabel.text = string.Format("{0:n0}", Value);
         m_Value = Value;
-        Global.DataMgr.SetAtlasSprite2D(AtlasId, m_PointSprite, true);
+        IGlobal.DataMgr.SetAtlasSprite2D(AtlasId, m_PointSprite, true);
     }
 
     // 아틀라스 이미지 & 하나의 값을 가지는 팝업 출력
@@ -173,7 +173,7 @@ public class CMsgBoxPoint : CWindow
         // check applies.
         m_Value = 0;
 
-        Global.DataMgr.SetAtlasSprite2D(AtlasId, m_PointSprite, true);
+        IGlobal.DataMgr.SetAtlasSprite2D(AtlasId, m_PointSprite, true);
     }
 
     // 닫기

@@ -41,7 +41,7 @@ public class CRecvParser_Guild
         // text table, and no state changes.
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -73,7 +73,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_QUITGUILD Packet = Reader.Read<PacketDef.ANS_QUITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -84,11 +84,11 @@ public class CRecvParser_Guild
         // voluntary-leave wording.
         if(Packet.bReject == 1)
         {
-            Notice = string.Format(Global.DataMgr.GetInterFaceText(4142), Global.GuildMgr.GuildName); 
+            Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4142), Global.GuildMgr.GuildName); 
         }
         else
         {
-            Notice = string.Format(Global.DataMgr.GetInterFaceText(4145), Global.GuildMgr.GuildName);
+            Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4145), Global.GuildMgr.GuildName);
         }
         Global.NoticeMgr.AddPopUpNotice(Notice);
 
@@ -117,7 +117,7 @@ public class CRecvParser_Guild
         // 혈맹 보스에 있으면 강제 나가기
         if (Global.InDungeonMgr.IsInDun)
         {
-            SIndunDEF? Def = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
+            SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
                 if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
@@ -154,13 +154,13 @@ public class CRecvParser_Guild
             // separate entries in the interface text table.
             if (Packet.bReject == 1)
             {
-                Notice = string.Format(Global.DataMgr.GetInterFaceText(4136), MemberName);
-                ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4236), MemberName);
+                Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4136), MemberName);
+                ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4236), MemberName);
             }
             else
             {
-                Notice = string.Format(Global.DataMgr.GetInterFaceText(4127), MemberName);
-                ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4227), MemberName);
+                Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4127), MemberName);
+                ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4227), MemberName);
             }
             Global.NoticeMgr.AddPopUpNotice(Notice);
 
@@ -193,7 +193,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDINFO Packet = Reader.Read<PacketDef.ANS_GUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -239,7 +239,7 @@ public class CRecvParser_Guild
                 // Each war record is matched to its instance-dungeon definition by FieldId.
                 // Records with no definition, or with a type other than guild war or siege war,
                 // are read but otherwise ignored.
-                SIndunDEF? Def = Global.DataMgr.GetIndunDef(Info[i].FieldId);
+                SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Info[i].FieldId);
 
                 if (Def != null)
                 {
@@ -254,7 +254,7 @@ public class CRecvParser_Guild
                                 // snapshots show only one alarm. Siege war uses the same alarm
                                 // slot.
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
-                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, Global.DataMgr.GetInterFaceText(599), null, 0.0f, true, true);
+                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, IGlobal.DataMgr.GetInterFaceText(599), null, 0.0f, true, true);
                             }
 
                             Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Info[i].FieldId, Info[i].Token, Info[i].ServerInfo);
@@ -264,7 +264,7 @@ public class CRecvParser_Guild
                             if(Global.InDungeonMgr.SiegeWar.IsSiegeWar == false)
                             {
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
-                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, Global.DataMgr.GetInterFaceText(781), null, 0.0f, true, true);
+                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, IGlobal.DataMgr.GetInterFaceText(781), null, 0.0f, true, true);
                             }
                             
                             // 공성입찰 윈도우가 열려 있을경우 다시 신청 할 수 있게 수정
@@ -320,7 +320,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDLIST Packet = Reader.Read<PacketDef.ANS_GUILDLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -395,7 +395,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILDINFO Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -439,7 +439,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_INSERTGUILDSKILL Packet = Reader.Read<PacketDef.ANS_INSERTGUILDSKILL>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -468,14 +468,14 @@ public class CRecvParser_Guild
                 Window.GuildSKilllWin.UpdateGuildSkillInfo();
             }
 
-            SSkillDEF? SkillDef = Global.DataMgr.GetSkillDef(Packet.SkillInfo.SkillId);
+            SSkillDEF? SkillDef = IGlobal.DataMgr.GetSkillDef(Packet.SkillInfo.SkillId);
             if (SkillDef != null)
             {
                 string MemberName = Global.GuildMgr.GetGuildMemberName(Packet.CharacterIdx);
 
                 if (string.IsNullOrEmpty(MemberName) == false)
                 {
-                    string Notice = string.Format(Global.DataMgr.GetInterFaceText(4161), MemberName, Global.DataMgr.GetNameText(SkillDef.Value.NameId));
+                    string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4161), MemberName, IGlobal.DataMgr.GetNameText(SkillDef.Value.NameId));
 
                     if (string.IsNullOrEmpty(Notice) == false)
                     {
@@ -487,7 +487,7 @@ public class CRecvParser_Guild
                         }
                     }
 
-                    Notice = string.Format(Global.DataMgr.GetInterFaceText(4162), MemberName, Global.DataMgr.GetNameText(SkillDef.Value.NameId));
+                    Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4162), MemberName, IGlobal.DataMgr.GetNameText(SkillDef.Value.NameId));
                     if (string.IsNullOrEmpty(Notice) == false)
                     {
                         Global.ChatMgr.AnsChattingMsg(null, Notice, ECHAT_TYPE.GUILD, 0, 0, 0);
@@ -512,7 +512,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -582,7 +582,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDHISTORYLIST Packet = Reader.Read<PacketDef.ANS_GUILDHISTORYLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -619,7 +619,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -649,7 +649,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINGUILD Packet = Reader.Read<PacketDef.ANS_JOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -675,7 +675,7 @@ public class CRecvParser_Guild
 
         // The guild daily quests are reset because the membership changed.
         Global.QuestMgr.ClearDailyQuest((int)SDATA.EDAILY_QUEST_TYPE.GUILD);
-        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
+        Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
 
         return true;
     }
@@ -693,7 +693,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILD Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -736,8 +736,8 @@ public class CRecvParser_Guild
             }
         }
 
-        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4126), Packet.MemberInfo.szName));
-        Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4226), Packet.MemberInfo.szName), ECHAT_TYPE.GUILD, 0, 0, 0);
+        Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4126), Packet.MemberInfo.szName));
+        Global.ChatMgr.AnsChattingMsg(null, string.Format(IGlobal.DataMgr.GetInterFaceText(4226), Packet.MemberInfo.szName), ECHAT_TYPE.GUILD, 0, 0, 0);
 
         return true;
     }
@@ -751,7 +751,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.REQ_INVITEGUILD Packet = Reader.Read<PacketDef.REQ_INVITEGUILD>();
 
-        string Notice = string.Format(Global.DataMgr.GetInterFaceText(4124), Packet.szGuildName);
+        string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4124), Packet.szGuildName);
         Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.INVITE, Notice, Packet, 0.0f, true, true); 
 
         return true;
@@ -768,7 +768,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -778,7 +778,7 @@ public class CRecvParser_Guild
         }
         else
         {
-            Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(673), Packet.szName));
+            Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(673), Packet.szName));
         }
 
         return true;
@@ -794,7 +794,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -832,7 +832,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDWAITLIST Packet = Reader.Read<PacketDef.ANS_GUILDWAITLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -867,7 +867,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDCONTRIBSTATE Packet = Reader.Read<PacketDef.ANS_GUILDCONTRIBSTATE>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -900,7 +900,7 @@ public class CRecvParser_Guild
         Global.WindowMgr.WaitingWindow.Stop();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -922,7 +922,7 @@ public class CRecvParser_Guild
 
         // The rewards are looked up from client data using the hero's level and the donation type,
         // not taken from the packet.
-        Global.DataMgr.GetGuildContribRewardList(Global.HERO.ObjectInfo.m_Lev, Packet.ContribType, ref Rewardlist);
+        IGlobal.DataMgr.GetGuildContribRewardList(Global.HERO.ObjectInfo.m_Lev, Packet.ContribType, ref Rewardlist);
 
         if (Rewardlist.Count > 0)
         {
@@ -948,7 +948,7 @@ public class CRecvParser_Guild
 
             // The box is only created when at least one reward entry exists. The guild window,
             // which may be null, is passed as the parent.
-            Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(467), Window, MsgItemDataMake.Get());
+            Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(467), Window, MsgItemDataMake.Get());
         }
 
         return true;
@@ -1035,11 +1035,11 @@ public class CRecvParser_Guild
         string BeforeMemberName = Global.GuildMgr.GetGuildMemberName(Packet.OldMasterIdx);
         if (string.IsNullOrEmpty(MemberName) == false && string.IsNullOrEmpty(BeforeMemberName) == false)
         {
-            string Notice = string.Format(Global.DataMgr.GetInterFaceText(4159), BeforeMemberName , MemberName);
+            string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4159), BeforeMemberName , MemberName);
 
             Global.NoticeMgr.AddPopUpNotice(Notice);
 
-            string ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4259), BeforeMemberName, MemberName);
+            string ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4259), BeforeMemberName, MemberName);
 
             Global.ChatMgr.AnsChattingMsg(null, ChatNotice, ECHAT_TYPE.GUILD, 0, 0, 0);
         }
@@ -1087,25 +1087,25 @@ public class CRecvParser_Guild
             switch ((EGUILDMEMBER_POSITION)Packet.Position)
             {
                 case EGUILDMEMBER_POSITION.MEMBER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4350);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4350);
                     break;
                 case EGUILDMEMBER_POSITION.ELITE:
-                    stPosition = Global.DataMgr.GetInterFaceText(4351);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4351);
                     break;
                 case EGUILDMEMBER_POSITION.SUBMASTER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4352);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4352);
                     break;
                 case EGUILDMEMBER_POSITION.PRIVATE_LEADER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4353);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4353);
                     break;
                 case EGUILDMEMBER_POSITION.LEADER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4354);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4354);
                     break;
             }
 
-            Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4131), MemberName, stPosition));
+            Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4131), MemberName, stPosition));
 
-            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4231), MemberName, stPosition), ECHAT_TYPE.GUILD, 0, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, string.Format(IGlobal.DataMgr.GetInterFaceText(4231), MemberName, stPosition), ECHAT_TYPE.GUILD, 0, 0, 0);
         }
 
 
@@ -1143,7 +1143,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1168,11 +1168,11 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        string Notice = Global.DataMgr.GetInterFaceText(4154);
+        string Notice = IGlobal.DataMgr.GetInterFaceText(4154);
         Global.NoticeMgr.AddPopUpNotice(Notice);
 
         Global.GuildMgr.Init();
@@ -1208,7 +1208,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1277,7 +1277,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_CANCELJOINGUILD Packet = Reader.Read<PacketDef.ANS_CANCELJOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1345,7 +1345,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_GUILDERROR Packet = Reader.Read<PacketDef.SYN_GUILDERROR>();
 
-        Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Rtn));
+        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Rtn));
 
         return true;
     }
@@ -1361,7 +1361,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1393,7 +1393,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1444,7 +1444,7 @@ public class CRecvParser_Guild
         // 대기 추가
         if (Packet.bIsAdd == 1)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4157));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4157));
             // NewWait drives the contents notice. The "new" marker stays off while the manage tab
             // is already showing the list.
             Global.GuildMgr.NewWait = true;
@@ -1483,13 +1483,13 @@ public class CRecvParser_Guild
         // The same text goes to both the pop-up and the notify chat channel.
         if (Packet.bIsRecall > 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4069));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.NOTIFY, 0, 0, 0);
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4069));
+            Global.ChatMgr.AnsChattingMsg(null, IGlobal.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.NOTIFY, 0, 0, 0);
         }
         else
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4073));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.NOTIFY, 0, 0, 0);
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4073));
+            Global.ChatMgr.AnsChattingMsg(null, IGlobal.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.NOTIFY, 0, 0, 0);
         }
         
         return true;
@@ -1504,7 +1504,7 @@ public class CRecvParser_Guild
         // the monster is present on the client.
         if (Global.InDungeonMgr.IsInDun)
         {
-            SIndunDEF? Def = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
+            SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
                 if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
@@ -1513,7 +1513,7 @@ public class CRecvParser_Guild
                     if (Monster != null)
                     {
                         Monster.SetAttachEffect((int)EEFFECT_STATE.SPAWN);
-                        Global.SoundAction.PlaySFX((int)ESOUND_ID.GUILD_BOSS_SPAWN, false);
+                        IGlobal.SoundAction.PlaySFX((int)ESOUND_ID.GUILD_BOSS_SPAWN, false);
                     }
                 }
             }
@@ -1554,7 +1554,7 @@ public class CRecvParser_Guild
 
             // The reward box is parented to the menu window, which may be inactive or null.
             CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
-            Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(466), Window, MsgItemDataMake.Get()); 
+            Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(466), Window, MsgItemDataMake.Get()); 
         }
         
 

@@ -15,7 +15,7 @@ public enum EDYNAMIC_POOL
 	MAX,
 }
 
-public static partial class GlobalValue
+public partial class GlobalValue
 {
     public static readonly string SZ_DynamicPoolManager = "_DynamicPoolManager";
 }
@@ -434,7 +434,7 @@ public class DynamicPoolManager : MonoBehaviour {
         }
 
         BaseTr = transform;
-        GlobalValue.g_DynamicPoolManager = this;
+        Global.DynamicPoolMgr = this;
         // The pools and their objects outlive scene loads.
         DontDestroyOnLoad(gameObject);
     }
