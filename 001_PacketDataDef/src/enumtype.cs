@@ -361,44 +361,6 @@ public enum EINFLUENCE_UI_UPDATE {
 	NO_UDATE = 0,
 	HERO_STATE_WIN = 1,
 };
-/// <summary>
-/// Numbered by position, as with EHEROMENUWIN_TYPE. Append new modes at the end.
-/// </summary>
-public enum EINVENTORY_MODE {
-	None,
-	Use,
-	Buy,
-	Sell,
-	Enhanced,
-	Reforge,
-	Craft,
-	Polishing,
-	Decompose,
-	Alchemy,
-	Descent,
-	CraftCostume,
-	Extract,
-	Warehouse,
-};
-public enum EINVENTORY_SORT {
-    None,
-    ItemTypeOrder,
-    ItemTypeSelect,
-};
-public enum EINVENTORY_TAB {
-    ETAB_0,
-    ETAB_1,
-    ETAB_2,
-    ETAB_3,
-    ETAB_4,
-    ETAB_5,
-    ETAB_6,
-    ETAB_7,
-    /// <summary>
-    /// Resolves to 8, the tab count.
-    /// </summary>
-    MAX
-}
 public enum EITEMABILITY_TYPE {
 	/// <summary>
 	/// BEGIN and MAXHP are both 0. END resolves to 36, the number of ability types, so it can size

@@ -124,4 +124,55 @@ public class CObjectState
 			return false;
 		}
 	}
+
+    /// <summary>
+    /// 액션타입 4일때 state를 벗어나면 다시 취소 가능하게함.
+    /// </summary>
+    public bool CanCancel = true;
+
+    /// <summary>
+    /// 사망상태
+    /// </summary>
+    public bool m_bDead = false;
+    /// <summary>
+    /// 스킬들을 쓸수 있는지
+    /// </summary>
+    public bool IsSkillEnable = true;
+
+    /// <summary>
+    /// 이동요청 성공여부
+    /// </summary>
+    public bool IsRequestMove = false;
+    /// <summary>
+    /// 패시브 타입 스킬 사용중인지 아닌지
+    /// </summary>
+    public bool Passive = false;
+
+
+
+    /// <summary>
+    /// 스킬 사용후 멈추기까지 시간
+    /// </summary>
+    public uint PauseMsec = 0;
+
+    /// <summary> 
+    /// 마지막 스킬 캔슬 시간
+    /// </summary>
+    public uint LastSkillCancelTick = 0;
+    /// <summary> 
+    /// 마지막 사용 일반 공격 버튼 타입
+    /// </summary>
+    public int LastAttackButtomIdx = 0;
+    /// <summary> 
+    /// 착지 상태 인지 아닌지
+    /// </summary>
+    public bool LandState = false;
+    public bool LegGravity = false;
+    public ulong IdleTime = 0;
+
+    /// <summary>
+    /// Stun상태 설정 (isStun - 바쁨(리스트중 사용 가능한 스킬이 없다. 스킬 사용을 요청함.), isStunTimer - 스턴에 걸려 있다.)
+    /// </summary>
+    public bool isStun = false;
+    public bool isStunTimer = false;
 }

@@ -129,13 +129,6 @@ public enum EMOVE_STATE
     Dash,
 }
 
-public enum EMsgItemBoxEffectType
-{
-    NONE,
-    ITEM_INFO,
-    ITEM_ICON,
-}
-
 public enum ENET_LOCK : uint
 {
     /// <summary>

@@ -7,8 +7,6 @@ using System.Collections.Generic;
 /// 던젼 UI
 /// </summary>
 
-public delegate void MsgBoxEvent(bool b);
-
 /// <summary>
 /// Dungeon overlay. It covers the entry countdown, round banners, the clear result with grade and
 /// base rewards, the paid bonus-reward pick and the exit panels. Input is blocked by
