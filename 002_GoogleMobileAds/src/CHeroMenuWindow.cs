@@ -177,7 +177,7 @@ public class CHeroMenuWindow : CWindow
             Global.MiniMap.EnableCamera(false);
 
             //최초에는 Sub창들을 닫아준다.
-            EWINDOW_ID[] hideSystemWindows = new EWINDOW_ID[] { EWINDOW_ID.HeroMenuWindow, EWINDOW_ID.WingWindow, EWINDOW_ID.Dungeon, EWINDOW_ID.AlchemyWindow };
+            EWINDOW_ID[] hideSystemWindows = new EWINDOW_ID[] { EWINDOW_ID.HeroMenuWindow, EWINDOW_ID.WingWindow, EWINDOW_ID.DungeonWindow, EWINDOW_ID.AlchemyWindow };
             // The array also names this window; the manager is relied on to handle hiding it while
             // it is being activated.
             Global.WindowMgr.HideSystemWindowbyArray(hideSystemWindows);
@@ -203,7 +203,7 @@ public class CHeroMenuWindow : CWindow
             // at the hero menu.
             m_BeforeType.Clear();
             m_bShowStore = false;
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Inventory);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.InventoryWindow);
             Clear();
 
             m_Type = EHEROMENUWIN_TYPE.HEROMENU;
@@ -212,7 +212,7 @@ public class CHeroMenuWindow : CWindow
             // on.
             if (Global.InDungeonMgr.IsInDun)
             {
-                CDungeonWindow dungeonWin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.Dungeon);
+                CDungeonWindow dungeonWin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                 if (null != dungeonWin)
                 {
                     dungeonWin.SetActiveWindow(true);
@@ -395,7 +395,7 @@ public class CHeroMenuWindow : CWindow
 
                 if (needChange)
                 {
-                    CWingWindow WingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.Wing);
+                    CWingWindow WingWindow = Global.WindowMgr.GetActiveWindow<CWingWindow>(EWINDOW_ID.WingWindow);
                     if (null != WingWindow)
                     {
                         if (WingWindow.IsActive())
@@ -643,14 +643,14 @@ public class CHeroMenuWindow : CWindow
     long GetMaxPoint(EPOINT_TYPE Type)
     {
         long MaxPoint = 0;
-        SPointDEF? def = Global.DataMgr.GetPointDef(Type);
+        SPointDEF? def = IGlobal.DataMgr.GetPointDef(Type);
         if (def != null && Global.HERO != null)
         {
             MaxPoint = def.Value.MaxPoint;
 
             if (MaxPoint <= 0)
             {
-                SMaxPoint? Point = Global.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
+                SMaxPoint? Point = IGlobal.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
                 if (Point != null)
                     MaxPoint = Point.Value.MaxPoint;
             }
@@ -806,7 +806,7 @@ public class CHeroMenuWindow : CWindow
         }
         else if(Tween == m_AncientCoin)
         {
-            CGameToolTip.Show(Global.DataMgr.GetInterFaceText(1160), true);
+            CGameToolTip.Show(IGlobal.DataMgr.GetInterFaceText(1160), true);
         }
         else if (Tween == m_GuildPoint)
         {
@@ -833,8 +833,8 @@ public class CHeroMenuWindow : CWindow
             // shown and the player stays there.
             if(m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 return;
             }
 
@@ -880,36 +880,36 @@ public class CHeroMenuWindow : CWindow
         GlobalUtill.GameObjectActive(m_MainBack, false);
         GlobalUtill.GameObjectActive(m_MainMenuBts, true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin != null && inventoryWin.IsActive())
             inventoryWin.SetActiveWindow(false);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Wing);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Territory);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TransformWin);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBox);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Skilllearn);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Astra);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Achieve);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Quest);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Rank);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollect);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Making);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Alchemy);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnter);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatus);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStore);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkShop);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TerritoryWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.TransformWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MailBoxWIndow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SkilllearnWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AstraWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AchieveWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.RankWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollectWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MakingWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.AlchemyWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.HeroStatusWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.NpcStoreWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ItemWorkshopWindow);
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Mission);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Equipment);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Guild);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOption);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Messenger);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Arena);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.CashShop);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Event);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Warehouse);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Collection);
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.Pet);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EquipmentWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuildWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GameOptionWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MessengerWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ArenaWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.ShopWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EventWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WarehouseWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.MonsterCollectWindow);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.PetWindow);
 
         // All three view cameras are turned off; each screen switches on only the one it uses.
         ViewCamera1.SetActive(false);
@@ -962,7 +962,7 @@ public class CHeroMenuWindow : CWindow
     //스킬배우기 UI체크 창.
     private void ShowSkillToMain()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive())
@@ -971,7 +971,7 @@ public class CHeroMenuWindow : CWindow
                 {
                     // With a pending built-in skill change, the player confirms first. The main
                     // view is shown whether the answer is yes or no.
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(1050),
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(1050),
                         EMSG_BOX_STYLE.OK_CANCEL, this, delegate(bool bResult)
                     {
                         if (bResult)
@@ -1012,7 +1012,7 @@ public class CHeroMenuWindow : CWindow
         UpdatePointAll();
         CheckContentsLimit();
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(801);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(801);
     }
 
     //----------------------------------------------------------------
@@ -1034,7 +1034,7 @@ public class CHeroMenuWindow : CWindow
 
                 // When a guide is in progress, its window comes back when the hub closes.
                 if (Global.GameMgr.m_GuideData != null)
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
 
                 return false;
             }
@@ -1043,11 +1043,11 @@ public class CHeroMenuWindow : CWindow
             {
                 //개별 상점.
                 case EHEROMENUWIN_TYPE.NPCSTORE:
-                    BackCallBack(EWINDOW_ID.NpcStore, beforetype);
+                    BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.WAREHOUSE:
-                    BackCallBack(EWINDOW_ID.Warehouse, beforetype);
+                    BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                     break;
 
                 default:
@@ -1062,7 +1062,7 @@ public class CHeroMenuWindow : CWindow
             SetActiveWindow(false);
 
             if (Global.GameMgr.m_GuideData != null)
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
 
             return false;
         }
@@ -1071,8 +1071,8 @@ public class CHeroMenuWindow : CWindow
         {
             if (Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
             }
             else
             {
@@ -1095,16 +1095,16 @@ public class CHeroMenuWindow : CWindow
                 case EHEROMENUWIN_TYPE.POLISHING:
                 case EHEROMENUWIN_TYPE.DECOMPOSE:
                 case EHEROMENUWIN_TYPE.DESCENT:
-                    BackCallBack(EWINDOW_ID.ItemWorkShop, beforetype);
+                    BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.ARENA:
-                    BackCallBack(EWINDOW_ID.Arena, beforetype);
+                    BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.ENTERDUNGEON:
-                    BackCallBack(EWINDOW_ID.DungeonEnter, beforetype);
+                    BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
                 case EHEROMENUWIN_TYPE.TERRITORY:
-                    BackCallBack(EWINDOW_ID.Territory, beforetype);
+                    BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
                 default:
@@ -1134,7 +1134,7 @@ public class CHeroMenuWindow : CWindow
                 SetActiveWindow(false);
 
                 if (Global.GameMgr.m_GuideData != null)
-                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                    Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             }
             else
             {
@@ -1143,11 +1143,11 @@ public class CHeroMenuWindow : CWindow
                     //개별 상점.
                     case EHEROMENUWIN_TYPE.NPCSTORE:
                     case EHEROMENUWIN_TYPE.CRONSTORE:
-                        BackCallBack(EWINDOW_ID.NpcStore, beforetype);
+                        BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                         break;
 
                     case EHEROMENUWIN_TYPE.WAREHOUSE:
-                        BackCallBack(EWINDOW_ID.Warehouse, beforetype);
+                        BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                         break;
 
                     default:
@@ -1162,7 +1162,7 @@ public class CHeroMenuWindow : CWindow
             SetActiveWindow(false);
 
             if (Global.GameMgr.m_GuideData != null)
-                Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+                Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
         }
         //그 외 의 경우.
         else
@@ -1189,19 +1189,19 @@ public class CHeroMenuWindow : CWindow
                 case EHEROMENUWIN_TYPE.POLISHING:
                 case EHEROMENUWIN_TYPE.DECOMPOSE:
                 case EHEROMENUWIN_TYPE.DESCENT:
-                    BackCallBack(EWINDOW_ID.ItemWorkShop, beforetype);
+                    BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.ARENA:
-                    BackCallBack(EWINDOW_ID.Arena, beforetype);
+                    BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.ENTERDUNGEON:
-                    BackCallBack(EWINDOW_ID.DungeonEnter, beforetype);
+                    BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
 
                 case EHEROMENUWIN_TYPE.TERRITORY:
-                    BackCallBack(EWINDOW_ID.Territory, beforetype);
+                    BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
                 default:
@@ -1254,14 +1254,14 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
         ShowModel(m_LeftTop2.transform, m_RightBottom2.transform, ModelUpateEquip);
 
-        CEquipmentWindow equipmentWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.Equipment);
+        CEquipmentWindow equipmentWin = Global.WindowMgr.GetDynamicWindow<CEquipmentWindow>(EWINDOW_ID.EquipmentWindow);
         if (equipmentWin == null)
         {
             Debug.LogError("EquipmentWindow == null");
             return;
         }
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1272,7 +1272,7 @@ public class CHeroMenuWindow : CWindow
         // window stops the bag setup here.
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
 
-        CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatus);
+        CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
         if (heroStatusWin == null)
         {
             Debug.LogError("HeroStatusWindow == null");
@@ -1280,7 +1280,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(911);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(911);
     }
 
     //----------------------------------------------------------------
@@ -1300,13 +1300,13 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.SKILLLEARN;
         m_SkillPoint.gameObject.SetActive(true);
 
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (SkillLearnWin == null)
         {
             Debug.LogError("SkilllearnWindow == null");
             return;
         }
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(912);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(912);
     }
 
     //----------------------------------------------------------------
@@ -1323,7 +1323,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.ENHANCED;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1332,7 +1332,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetEnhanced();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(202);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(202);
     }
 
     //----------------------------------------------------------------
@@ -1347,7 +1347,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.REFORGE;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1356,7 +1356,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetReforge();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(300);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(300);
     }
 
     //----------------------------------------------------------------
@@ -1371,7 +1371,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.CRAFT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1380,7 +1380,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetCraft();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(400);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(400);
     }
 
     //----------------------------------------------------------------
@@ -1395,7 +1395,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.POLISHING;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1404,7 +1404,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetPolishing();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(330);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(330);
     }
 
     //----------------------------------------------------------------
@@ -1419,7 +1419,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.DECOMPOSE;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1428,7 +1428,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetDecompose();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(929);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(929);
     }
 
     //----------------------------------------------------------------
@@ -1443,7 +1443,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.DESCENT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1452,7 +1452,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetDescent();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(932);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(932);
     }
 
     //----------------------------------------------------------------
@@ -1464,14 +1464,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.QUEST;
         SetMainBack(true);
 
-        CQuestWindow Window = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.Quest);
+        CQuestWindow Window = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
         if (Window == null)
         {
             Debug.LogError("QuestWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(919);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(919);
     }
 
     //----------------------------------------------------------------
@@ -1483,14 +1483,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.RANK;
         SetMainBack(true);
 
-        CRankWindow Window = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.Rank);
+        CRankWindow Window = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
         if (Window == null)
         {
             Debug.LogError("QuestWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(935);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(935);
     }
 
     //----------------------------------------------------------------
@@ -1505,14 +1505,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.RANK;
         SetMainBack(true);
 
-        CMonsterCollectWindow Window = Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollect);
+        CMonsterCollectWindow Window = Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
         if (Window == null)
         {
             Debug.LogError("MonsterCollectWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(842);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(842);
     }
     //----------------------------------------------------------------
     public void OnShowGuild()
@@ -1535,14 +1535,14 @@ public class CHeroMenuWindow : CWindow
             m_GuildPoint.gameObject.SetActive(false);
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.Guild);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(923);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(923);
         GlobalUtill.GameObjectActive(m_GuildNewSprite, false);
         GlobalUtill.GameObjectActive(m_CommunityNewSprite, false);
 
@@ -1560,7 +1560,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.COSTUME_CRAFT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1569,7 +1569,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetCraftCostume();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(938);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(938);
     }
 
     //----------------------------------------------------------------
@@ -1584,7 +1584,7 @@ public class CHeroMenuWindow : CWindow
         PushBeforStack(m_Type);
         m_Type = EHEROMENUWIN_TYPE.EXTRACT;
 
-        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkShop);
+        CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
             return;
 
@@ -1593,7 +1593,7 @@ public class CHeroMenuWindow : CWindow
 
         itemWorkshopWin.OnSetExtract();
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(937);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(937);
     }
 
     //----------------------------------------------------------------
@@ -1603,15 +1603,15 @@ public class CHeroMenuWindow : CWindow
         {
             if (Global.AttendanceMgr.IsRecv())
             {
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 return;
             }
         }
 
         // Re-entering an open mailbox would push a duplicate entry onto the back stack, so it
         // returns early.
-        CMailBoxWindow mailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow mailWin = Global.WindowMgr.GetActiveWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (null != mailWin && mailWin.IsActive())
         {
             return;
@@ -1623,14 +1623,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.POST;
         SetMainBack(true);
 
-        CMailBoxWindow Window = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBox);
+        CMailBoxWindow Window = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
         if (Window == null)
         {
             Debug.LogError("MailBoxWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(917);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(917);
     }
 
     //----------------------------------------------------------------
@@ -1642,14 +1642,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ACHIEVE;
         SetMainBack(true);
 
-        CAchieveWindow Window = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.Achieve);
+        CAchieveWindow Window = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
         if (Window == null)
         {
             Debug.LogError("AchieveWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(918);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(918);
     }
 
 
@@ -1661,19 +1661,19 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.Pvp.IsPvpRequest)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.IsMatching)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1686,10 +1686,10 @@ public class CHeroMenuWindow : CWindow
             // message box. At 0 or below, a plain message is shown instead.
             if (LifeTime > 0)
             {
-                Global.WindowMgr.CreateMsgBoxTime(Global.DataMgr.GetInterFaceText(747), LifeTime, this, null);
+                Global.WindowMgr.CreateMsgBoxTime(IGlobal.DataMgr.GetInterFaceText(747), LifeTime, this, null);
             }
             else
-                Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(748), EMSG_BOX_STYLE.OK, this);
+                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(748), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1699,7 +1699,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ARENA;
         SetMainBack(true);
 
-        CArenaWindow Window = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.Arena);
+        CArenaWindow Window = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
         if (Window == null)
         {
             Debug.LogError("ArenaWindow == null");
@@ -1708,7 +1708,7 @@ public class CHeroMenuWindow : CWindow
 
         m_ArenaPoint.gameObject.SetActive(true);
         SetPointInitTime(EPOINT_TYPE.ARENA);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(908);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(908);
     }
 
     //----------------------------------------------------------------
@@ -1719,13 +1719,13 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
         if (Global.InDungeonMgr.Pvp.IsPvpRequest)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(434), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1734,14 +1734,14 @@ public class CHeroMenuWindow : CWindow
         // opens.
         if (Global.InDungeonMgr.IsMatching)
         {
-            SIndunDEF? indundef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
+            SIndunDEF? indundef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if(indundef != null)
             {
                 if (indundef.Value.Type != (uint)global::EDUNGEON_TYPE.INFINITE
                     && indundef.Value.Type != (uint)global::EDUNGEON_TYPE.TEAMPLEY
                     && indundef.Value.Type != (uint)global::EDUNGEON_TYPE.PVP)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(417), EMSG_BOX_STYLE.OK, this);
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(417), EMSG_BOX_STYLE.OK, this);
                     return;
                 }
             }
@@ -1758,7 +1758,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
         SetMainBack(true);
 
-        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Window == null)
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1767,7 +1767,7 @@ public class CHeroMenuWindow : CWindow
         Window.SetDungeonMode();
 
         SetPointInitTime(EPOINT_TYPE.ACTION);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(924);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(924);
     }
 
     //----------------------------------------------------------------
@@ -1783,7 +1783,7 @@ public class CHeroMenuWindow : CWindow
         //ui를 맞추기 위해서.
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1791,7 +1791,7 @@ public class CHeroMenuWindow : CWindow
         }
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
 
-        CNpcStoreWindow npcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStore);
+        CNpcStoreWindow npcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
         if (npcStoreWin == null)
         {
             Debug.LogError("NpcStoreWindow == null");
@@ -1804,7 +1804,7 @@ public class CHeroMenuWindow : CWindow
         {
             case ENPCSTORE_TYPE.ENPCSTORE_TYPE_NPC:
                 m_Type = EHEROMENUWIN_TYPE.NPCSTORE;
-                m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+                m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
                 m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
                 break;
 
@@ -1812,7 +1812,7 @@ public class CHeroMenuWindow : CWindow
                 m_Type = EHEROMENUWIN_TYPE.CRONSTORE;
                 // 개시자 상점 들어갈시 길드포인트 보이기.
                 m_GuildPoint.gameObject.SetActive(true);
-                m_TitleLabel.text = Global.DataMgr.GetInterFaceText(941);
+                m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(941);
                 break;
         }
     }
@@ -1829,7 +1829,7 @@ public class CHeroMenuWindow : CWindow
         //ui를 맞추기 위해서.
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if(inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -1838,7 +1838,7 @@ public class CHeroMenuWindow : CWindow
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_WAREHOUSE);
 
 
-        CWarehouseWindow warehouseWin = Global.WindowMgr.GetDynamicWindow<CWarehouseWindow>(EWINDOW_ID.Warehouse);
+        CWarehouseWindow warehouseWin = Global.WindowMgr.GetDynamicWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
         if(warehouseWin == null)
         {
             Debug.LogError("WarehouseWindow == null");
@@ -1846,7 +1846,7 @@ public class CHeroMenuWindow : CWindow
         }
         warehouseWin.NpcId = NpcId;
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(939);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(939);
     }
 
     //----------------------------------------------------------------
@@ -1862,14 +1862,14 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CTransformWindow Window = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWin);
+        CTransformWindow Window = Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow);
         if (Window == null)
         {
             Debug.LogError("TransformWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(915);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(915);
     }
 
     //----------------------------------------------------------------
@@ -1880,7 +1880,7 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.InDungeonMgr.IsInDun)
         {
-            Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
+            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(419), EMSG_BOX_STYLE.OK, this);
             return;
         }
 
@@ -1889,14 +1889,14 @@ public class CHeroMenuWindow : CWindow
         // open.
         if (Global.InDungeonMgr.IsMatching)
         {
-            SIndunDEF? indundef = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
+            SIndunDEF? indundef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (indundef != null)
             {
                 if (indundef.Value.Type == (uint)global::EDUNGEON_TYPE.INFINITE
                     || indundef.Value.Type == (uint)global::EDUNGEON_TYPE.TEAMPLEY
                     || indundef.Value.Type == (uint)global::EDUNGEON_TYPE.PVP)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.OK, this);
                     return;
                 }
             }
@@ -1911,7 +1911,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
         SetMainBack(true);
 
-        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnter);
+        CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
         if (Window == null)
         {
             Debug.LogError("DungeonEnterWindow == null");
@@ -1921,7 +1921,7 @@ public class CHeroMenuWindow : CWindow
         Window.SetChallenge_NormalTab();
 
         SetPointInitTime(EPOINT_TYPE.ETOS);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(909);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(909);
     }
 
     //----------------------------------------------------------------
@@ -1935,14 +1935,14 @@ public class CHeroMenuWindow : CWindow
 
         Global.WindowMgr.WindowSelct = EWINDOW_SELECT.AccountGPS;
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -1966,15 +1966,15 @@ public class CHeroMenuWindow : CWindow
     {
         // While an attendance reward is pending on an open event window, closing is refused with
         // two notices.
-        CEventWindow attendWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow attendWin = Global.WindowMgr.GetActiveWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (null != attendWin)
         {
             if (attendWin.IsActive())
             {
                 if (Global.AttendanceMgr.IsRecv())
                 {
-                    Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-                    Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+                    Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+                    Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
                 }
                 else
                     Close();
@@ -1989,14 +1989,14 @@ public class CHeroMenuWindow : CWindow
     //스킬배우기 UI체크 창.
     private void SkillToClose()
     {
-        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.Skilllearn);
+        CSkilllearnWindow SkillLearnWin = Global.WindowMgr.GetActiveWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow);
         if (null != SkillLearnWin)
         {
             if (SkillLearnWin.IsActive())
             {
                 if (SkillLearnWin.m_SkillBuiltIn.activeSelf)
                 {
-                    Global.WindowMgr.CreateMsgBox(Global.DataMgr.GetInterFaceText(1050),
+                    Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(1050),
                         EMSG_BOX_STYLE.OK_CANCEL, this, delegate(bool bResult)
                     {
                         if (bResult)
@@ -2030,10 +2030,10 @@ public class CHeroMenuWindow : CWindow
 
         if (Global.GameMgr.m_GuideData != null)
         {
-            Global.WindowMgr.ActiveWindow(EWINDOW_ID.Guide, true);
+            Global.WindowMgr.ActiveWindow(EWINDOW_ID.GuideWindow, true);
             // A guide window is assumed to exist whenever guide data is present; its state is
             // refreshed after it is shown.
-            CGuideWindow guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.Guide);
+            CGuideWindow guide = Global.WindowMgr.GetDynamicWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
             guide.UpdateState();
         }
     }
@@ -2055,14 +2055,14 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CWingWindow Window = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.Wing);
+        CWingWindow Window = Global.WindowMgr.GetDynamicWindow<CWingWindow>(EWINDOW_ID.WingWindow);
         if (Window == null)
         {
             Debug.LogError("CWingWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(913);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(913);
     }
 
     //----------------------------------------------------------------
@@ -2078,14 +2078,14 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(true);
 
-        CAstraWindow Window = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.Astra);
+        CAstraWindow Window = Global.WindowMgr.GetDynamicWindow<CAstraWindow>(EWINDOW_ID.AstraWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(420);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(420);
     }
 
     //----------------------------------------------------------------
@@ -2101,14 +2101,14 @@ public class CHeroMenuWindow : CWindow
 
         SetMainBack(false);
 
-        CPetWindow Window = Global.WindowMgr.GetDynamicWindow<CPetWindow>(EWINDOW_ID.Pet);
+        CPetWindow Window = Global.WindowMgr.GetDynamicWindow<CPetWindow>(EWINDOW_ID.PetWindow);
         if (Window == null)
         {
             Debug.LogError("AstraWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(914);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(914);
     }
 
     //----------------------------------------------------------------
@@ -2123,14 +2123,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.TERRITORY;
         SetMainBack(true);
 
-        CTerritoryWindow Window = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.Territory);
+        CTerritoryWindow Window = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
         if (Window == null)
         {
             Debug.LogError("TerritoryWin == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(925);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(925);
         m_CollectionNewSprite.SetActive(false);
 
         Global.TerritoryMgr.NewTerritory = false;
@@ -2150,14 +2150,14 @@ public class CHeroMenuWindow : CWindow
 
         ViewCamera1.SetActive(true);
 
-        CMakingWindow Window = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.Making);
+        CMakingWindow Window = Global.WindowMgr.GetDynamicWindow<CMakingWindow>(EWINDOW_ID.MakingWindow);
         if (Window == null)
         {
             Debug.LogError("AlchemyWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(927);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(927);
         m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
     }
 
@@ -2173,7 +2173,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.ALCHEMY;
         SetMainBack(true);
 
-        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.Inventory);
+        CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (inventoryWin == null)
         {
             Debug.LogError("InventoryWindow == null");
@@ -2182,14 +2182,14 @@ public class CHeroMenuWindow : CWindow
 
         inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_DUNGEON);
 
-        CAlchemyWindow Window = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.Alchemy);
+        CAlchemyWindow Window = Global.WindowMgr.GetDynamicWindow<CAlchemyWindow>(EWINDOW_ID.AlchemyWindow);
         if (Window == null)
         {
             Debug.LogError("AlchemyWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(928);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(928);
     }
 
 
@@ -2202,7 +2202,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.EVENT;
         SetMainBack(true);
 
-        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (Window == null)
         {
             Debug.LogError("EventWin == null");
@@ -2210,7 +2210,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         Window.LoadEventData(EEVENT_WIN_TYPE.EVENT_ALL);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(920);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(920);
     }
 
     //----------------------------------------------------------------
@@ -2227,7 +2227,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.EVENT;
         SetMainBack(true);
 
-        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.Event);
+        CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
         if (Window == null)
         {
             Debug.LogError("EventWin == null");
@@ -2235,7 +2235,7 @@ public class CHeroMenuWindow : CWindow
         }
 
         Window.LoadEventData(eType);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(920);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(920);
     }
 
     //----------------------------------------------------------------
@@ -2243,8 +2243,8 @@ public class CHeroMenuWindow : CWindow
     {
         if (m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8800));
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(8801));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
             return;
         }
 
@@ -2254,14 +2254,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.GAMEOPTION;
         SetMainBack(true);
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -2275,14 +2275,14 @@ public class CHeroMenuWindow : CWindow
 
         Global.WindowMgr.WindowSelct = select;
 
-        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOption);
+        CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
         if (Window == null)
         {
             Debug.LogError("GameOptionWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(958);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(958);
     }
 
     //----------------------------------------------------------------
@@ -2294,14 +2294,14 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.MESSENGER;
         SetMainBack(true);
 
-        CMessengerWindow Window = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.Messenger);
+        CMessengerWindow Window = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
         if (Window == null)
         {
             Debug.LogError("MeessengerWindow == null");
             return;
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(3026);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(3026);
     }
 
     //----------------------------------------------------------------
@@ -2313,7 +2313,7 @@ public class CHeroMenuWindow : CWindow
         m_Type = EHEROMENUWIN_TYPE.CASHSHOP;
         SetMainBack(true);
 
-        CShopWindow Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.CashShop);
+        CShopWindow Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (Window == null)
         {
             Debug.LogError("CashShopWindow == null");
@@ -2328,7 +2328,7 @@ public class CHeroMenuWindow : CWindow
             UpdatePoint(EPOINT_TYPE.MILEAGE);
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
     }
 
     //----------------------------------------------------------------
@@ -2341,14 +2341,14 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         m_MileagePoint.gameObject.SetActive(true);
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
 
         // This reuses an open shop window if there is one, and creates it otherwise. If neither
         // works, OnBack pops the entry pushed just above.
-        CShopWindow Window = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.CashShop);
+        CShopWindow Window = Global.WindowMgr.GetActiveWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
         if (null == Window)
         {
-            Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.CashShop);
+            Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
             if (null == Window)
             {
                 OnBack();
@@ -2369,7 +2369,7 @@ public class CHeroMenuWindow : CWindow
             UpdatePoint(EPOINT_TYPE.MILEAGE);
         }
 
-        m_TitleLabel.text = Global.DataMgr.GetInterFaceText(926);
+        m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
     }
 
 
@@ -2450,7 +2450,7 @@ public class CHeroMenuWindow : CWindow
         }
         else
         {
-            UnityEngine.Object TempObj = Global.ResMgr.Resources_Load(ERESOURCE_PATH.RESOURCE_UI, "FX_Light_MainBtn");
+            UnityEngine.Object TempObj = IGlobal.ResMgr.Resources_Load(ERESOURCE_PATH.RESOURCE_UI, "FX_Light_MainBtn");
             if (TempObj != null)
             {
                 GameObject TempGameObj = UnityEngine.Object.Instantiate(TempObj) as GameObject;
@@ -2530,7 +2530,7 @@ public class CHeroMenuWindow : CWindow
             return;
 
         CCurrency Currency = Global.HERO.Money.GetCurrencyData(Type);
-        SPointDEF? def = Global.DataMgr.GetPointDef(Type);
+        SPointDEF? def = IGlobal.DataMgr.GetPointDef(Type);
 
         if (Currency == null)
             return;
@@ -2544,7 +2544,7 @@ public class CHeroMenuWindow : CWindow
         long MaxPoint = GetMaxPoint(Type);
         if (MaxPoint <= Currency.m_Point)
         {
-            SMaxPoint? Point = Global.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
+            SMaxPoint? Point = IGlobal.DataMgr.GetMaxPointTable((ushort)Type, Global.HERO.ObjectInfo.m_Lev);
             if (Point != null)
                 MaxPoint = Point.Value.MaxPoint;
         }

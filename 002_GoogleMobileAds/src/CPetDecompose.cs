@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Shared;
 
 /// <summary>
 /// Panel that collects up to m_IconPos.Length items for breakdown and keeps m_Grid as the summed
@@ -421,7 +420,7 @@ public class CPetDecompose : MonoBehaviour
 	{
 		m_PetWindow.SelectPetItem = null;
 		
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		Window.ShowWorkEffect( gameObject, ShowResult, 1.3f );
 	}
 	
