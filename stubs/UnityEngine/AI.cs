@@ -1,0 +1,107 @@
+// Stand-in for UnityEngine.AI: NavMesh.CalculateTriangulation gives the triangles that the loaded field provides
+// (EngineHost.SetNavMesh), none when it has none; path queries walk nothing (no navigation world here).
+using System;
+
+namespace UnityEngine.AI
+{
+    public struct NavMeshTriangulation
+    {
+        public Vector3[] vertices;
+        public int[] indices;
+        public int[] areas;
+        public int[] layers;
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+
+    public sealed class NavMeshPath
+    {
+        public Vector3[] corners { get; internal set; } = new Vector3[0];
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+        public void ClearCorners() { corners = new Vector3[0]; }
+        public int GetCornersNonAlloc(Vector3[] results) { int n = Math.Min(results.Length, corners.Length); Array.Copy(corners, results, n); return n; }
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+        static Vector3[] s_vertices = new Vector3[0];
+        static int[] s_indices = new int[0];
+
+        /// <summary>Set by the start for the loaded field (EngineHost.SetNavMesh).</summary>
+        internal static void Set(Vector3[] vertices, int[] indices)
+        {
+            s_vertices = vertices ?? new Vector3[0];
+            s_indices = indices ?? new int[0];
+        }
+
+        public static NavMeshTriangulation CalculateTriangulation()
+            => new NavMeshTriangulation { vertices = (Vector3[])s_vertices.Clone(), indices = (int[])s_indices.Clone(), areas = new int[s_indices.Length / 3], layers = new int[s_indices.Length / 3] };
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask) { hit = new NavMeshHit { position = sourcePosition }; return false; }
+        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask) { hit = new NavMeshHit { position = targetPosition }; return false; }
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path) { path.ClearCorners(); return false; }
+        public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask) { hit = new NavMeshHit { position = sourcePosition }; return false; }
+        public static int GetAreaFromName(string areaName) => -1;
+        public static void RemoveAllNavMeshData() => Set(null, null);
+    }
+
+    /// <summary>An agent that moves straight to its destination at its speed (no navigation world here).</summary>
+    public class NavMeshAgent : Behaviour
+    {
+        Vector3 m_dest;
+        bool m_hasPath;
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120f;
+        public float acceleration { get; set; } = 8f;
+        public float stoppingDistance { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public float baseOffset { get; set; }
+        public bool updatePosition { get; set; } = true;
+        public bool updateRotation { get; set; } = true;
+        public bool autoBraking { get; set; } = true;
+        public bool isStopped { get; set; }
+        public int areaMask { get; set; } = -1;
+        public int avoidancePriority { get; set; } = 50;
+        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
+        public bool isOnNavMesh => true;
+        public bool hasPath => m_hasPath;
+        public bool pathPending => false;
+        public Vector3 velocity { get; set; }
+        public Vector3 destination { get { return m_dest; } set { SetDestination(value); } }
+        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
+        public float remainingDistance => m_hasPath ? Vector3.Distance(transform.position, m_dest) : 0f;
+        public NavMeshPath path { get; set; } = new NavMeshPath();
+        public bool SetDestination(Vector3 target) { m_dest = target; m_hasPath = true; isStopped = false; return true; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_hasPath = false; return true; }
+        public void ResetPath() { m_hasPath = false; }
+        public void Stop() { isStopped = true; }
+        public void Resume() { isStopped = false; }
+        public void Move(Vector3 offset) { transform.position += offset; }
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) => false;
+        void Update()
+        {
+            if (!m_hasPath || isStopped || !updatePosition) return;
+            transform.position = Vector3.MoveTowards(transform.position, m_dest, speed * Time.deltaTime);
+            if (Vector3.Distance(transform.position, m_dest) <= Math.Max(stoppingDistance, 1e-3f)) m_hasPath = false;
+        }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public bool carving { get; set; }
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public float radius { get; set; } = 0.5f;
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy, AndroidJNI...): no Android
+// device exists. Calls do nothing; a call returning a Java object answers a plain empty object, arrays are empty and
+// other values are their defaults.
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        internal readonly string m_className;
+        public AndroidJavaObject(string className, params object[] args) { m_className = className; }
+        internal static T Nothing<T>()
+        {
+            Type t = typeof(T);
+            if (t == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("null");
+            if (t == typeof(AndroidJavaClass)) return (T)(object)new AndroidJavaClass("null");
+            if (t.IsArray) return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
+            return default(T);
+        }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => Nothing<T>();
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => Nothing<T>();
+        public T Get<T>(string fieldName) => Nothing<T>();
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) => Nothing<T>();
+        public void SetStatic<T>(string fieldName, T val) { }
+        public IntPtr GetRawObject() => IntPtr.Zero;
+        public IntPtr GetRawClass() => IntPtr.Zero;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly string javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
+        public virtual AndroidJavaObject Invoke(string methodName, AndroidJavaObject[] javaArgs) => null;
+    }
+
+    public delegate void AndroidJavaRunnable();
+
+    public sealed class AndroidJavaException : Exception
+    {
+        public AndroidJavaException(string message) : base(message) { }
+        public AndroidJavaException(string message, string javaStackTrace) : base(message) { }
+    }
+
+    public static class AndroidJNI
+    {
+        public static int AttachCurrentThread() => 0;
+        public static int DetachCurrentThread() => 0;
+        public static IntPtr FindClass(string name) => IntPtr.Zero;
+        public static void ExceptionClear() { }
+    }
+    public static class AndroidJNIHelper
+    {
+        public static bool debug { get; set; }
+    }
+
+    /// <summary>The iOS and device plug-in side of Unity: nothing exists.</summary>
+    public static class iPhoneSettings
+    {
+        public static string name => "StandIn";
+        public static string model => "StandIn";
+    }
+}
