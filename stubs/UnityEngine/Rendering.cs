@@ -133,6 +133,8 @@ namespace UnityEngine
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; }
         public bool useLightProbes { get; set; }
+        public Rendering.LightProbeUsage lightProbeUsage { get; set; }
+        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
         public Transform probeAnchor { get; set; }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { }
         public void GetPropertyBlock(MaterialPropertyBlock dest) { }
@@ -155,6 +157,8 @@ namespace UnityEngine
         public ParticleSystemRenderMode renderMode { get; set; }
         public Mesh mesh { get; set; }
         public float lengthScale { get; set; }
+        public float velocityScale { get; set; }
+        public float cameraVelocityScale { get; set; }
         public float maxParticleSize { get; set; }
     }
     public class LineRenderer : Renderer
@@ -538,6 +542,10 @@ namespace UnityEngine
         public float[,] GetHeights(int xBase, int yBase, int width, int height) => new float[height, width];
         public void SetHeights(int xBase, int yBase, float[,] heights) { }
         public Vector3 GetInterpolatedNormal(float x, float y) => Vector3.up;
+        public float wavingGrassStrength { get; set; }
+        public float wavingGrassSpeed { get; set; }
+        public float wavingGrassAmount { get; set; }
+        public Color wavingGrassTint { get; set; }
     }
     /// <summary>No terrain exists: height 0 everywhere.</summary>
     public class Terrain : Behaviour
@@ -550,6 +558,8 @@ namespace UnityEngine
         public float treeDistance { get; set; }
         public float heightmapPixelError { get; set; }
         public bool drawTreesAndFoliage { get; set; }
+        public float detailObjectDensity { get; set; } = 1f;
+        public bool collectDetailPatches { get; set; } = true;
         public float SampleHeight(Vector3 worldPosition) => 0f;
         public Vector3 GetPosition() => transform != null ? transform.position : Vector3.zero;
         public void Flush() { }
@@ -660,6 +670,10 @@ namespace UnityEngine
             public MinMaxCurve startLifetime { get; set; } = 5f;
             public MinMaxCurve startSpeed { get; set; } = 5f;
             public MinMaxCurve startSize { get; set; } = 1f;
+            public float startSizeMultiplier { get; set; } = 1f;
+            public float startLifetimeMultiplier { get; set; } = 1f;
+            public float startSpeedMultiplier { get; set; } = 1f;
+            public float startDelayMultiplier { get; set; } = 1f;
             public MinMaxCurve startRotation { get; set; }
             public MinMaxGradient startColor { get; set; } = Color.white;
             public MinMaxCurve gravityModifier { get; set; }
@@ -782,6 +796,8 @@ namespace UnityEngine.Rendering
 {
     public enum GraphicsDeviceType { OpenGL2 = 0, Direct3D9 = 1, Direct3D11 = 2, PlayStation3 = 3, Null = 4, Xbox360 = 6, OpenGLES2 = 8, OpenGLES3 = 11, PlayStationVita = 12, PlayStation4 = 13, XboxOne = 14, PlayStationMobile = 15, Metal = 16, OpenGLCore = 17, Direct3D12 = 18, N3DS = 19, Vulkan = 21 }
     public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum LightProbeUsage { Off = 0, BlendProbes = 1, UseProxyVolume = 2 }
+    public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
     public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
     public enum BlendMode { Zero = 0, One = 1, DstColor = 2, SrcColor = 3, OneMinusDstColor = 4, SrcAlpha = 5, OneMinusSrcColor = 6, DstAlpha = 7, OneMinusDstAlpha = 8, SrcAlphaSaturate = 9, OneMinusSrcAlpha = 10 }
     public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
