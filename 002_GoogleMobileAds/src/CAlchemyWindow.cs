@@ -1,4 +1,3 @@
-using ProtocolBuffer;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -592,7 +591,7 @@ public class CAlchemyWindow : CWindow
         else if (ResultDef.Value.Amount > Alchemy.Value.Amount)
         {
             ushort Pos;
-            if (!Global.ItemMgr.EmptySlot_Inven((PROTOCOL.GITEM_ID)ResultDef.Value.Id, (uint)Alchemy.Value.Amount, out Pos))
+            if (!Global.ItemMgr.EmptySlot_Inven((ushort)ResultDef.Value.Id, (uint)Alchemy.Value.Amount, out Pos))
             {
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(System.Math.Abs((short)-1603)));
                 return false;
@@ -624,7 +623,7 @@ public class CAlchemyWindow : CWindow
     {
         // After a result the list is rebuilt, so the affordable ordering reflects the updated
         // inventory.
-        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTORWINDOW);
+        CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         if (null != Window)
         {
             Window.ShowSuccessEffect(this.gameObject, null, 1f);
@@ -665,7 +664,7 @@ public class CAlchemyWindow : CWindow
         {
             Global.ItemMgr.HideToolTip();
 
-            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTORWINDOW);
+            CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
             if (null != Window)
             {
                 Window.ShowWorkEffectFX2(m_ResultDef.Value.IconId, this.gameObject, () =>

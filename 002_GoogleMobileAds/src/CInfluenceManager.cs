@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Packet;
 using PacketDataDef;
 
 /*==============================================================================
@@ -133,7 +132,7 @@ public class CInfluenceManager
 
                 UpdateInfluenceUI(ApplyObject, Info.m_InfluenceDEF, true);
 
-                CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                 if (Window != null)
                 {
                     // Only the player's own hero drives notices and the status window; other
@@ -169,7 +168,7 @@ public class CInfluenceManager
 
                 if (ApplyObject.GetObjectType() == EOBJECT_TYPE.MY_HERO)
                 {
-                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                     if (Window != null)
                     {
                         // Converted to seconds here because the window takes seconds.
@@ -208,7 +207,7 @@ public class CInfluenceManager
 
         if (ApplyObject.GetObjectType() == EOBJECT_TYPE.MY_HERO)
         {
-            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (Window != null)
             {
                 Window.DelInfluence(Idx);
@@ -236,7 +235,7 @@ public class CInfluenceManager
             // A full clear resets the hero's influence UI regardless of UI type.
             UpdateInfluenceUI_All(false);
 
-            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+            CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
             if (Window != null)
             {
                 Window.DelInfluence();
@@ -298,7 +297,7 @@ public class CInfluenceManager
         {
             case EINFLUENCE_UI_UPDATE.SPEED:
                 {
-                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+                    CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                     if (Window != null)
                     {
                         Window.UpdateInfluenceUI(bSet);
@@ -314,7 +313,7 @@ public class CInfluenceManager
 
     public void UpdateInfluenceUI_All(bool bSet)
     {
-        CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HEROSTATE);
+        CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
         if (Window != null)
         {
             Window.UpdateInfluenceUI(bSet);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Cell in the language list; one tap asks for confirmation before switching the client language.
@@ -22,7 +21,7 @@ public class CLanguageSelectCell : UIReuseScrollViewCell
 
     public void OnButtonClick()
     {
-        CLanguageSelectWindow Win = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.EWI_LANGUAGE_SELECT_WINDOW);
+        CLanguageSelectWindow Win = Global.WindowMgr.GetDynamicWindow<CLanguageSelectWindow>(EWINDOW_ID.LanguageSelectWindow);
         if (Win != null)
         {
             string Msg = null;

@@ -1,6 +1,5 @@
 using System.Text;
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Map list cell: lists a monster or NPC and toggles location tracking for it.
@@ -59,7 +58,7 @@ public class CMapInfoCell : UIReuseScrollViewCell
     }
     public void BtnClick()
     {
-        CMapWindow Script = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.EWI_MAP_WINDOW);
+        CMapWindow Script = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
         // Tapping the already selected cell stops tracking and clears the selection; any other
         // cell starts tracking and turns gray.
         if (Script.SelectMapInfoCell == this)

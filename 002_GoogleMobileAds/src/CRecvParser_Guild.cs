@@ -41,7 +41,7 @@ public class CRecvParser_Guild
         // text table, and no state changes.
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -53,7 +53,7 @@ public class CRecvParser_Guild
         Global.HERO.ObjectIdentity.m_GuildId = Packet.GuildIdx;
         Global.HERO.SetGulidName( Packet.szGuildName );
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.SetGuildWin();
@@ -73,7 +73,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_QUITGUILD Packet = Reader.Read<PacketDef.ANS_QUITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -84,11 +84,11 @@ public class CRecvParser_Guild
         // voluntary-leave wording.
         if(Packet.bReject == 1)
         {
-            Notice = string.Format(Global.DataMgr.GetInterFaceText(4142), Global.GuildMgr.GuildName); 
+            Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4142), Global.GuildMgr.GuildName); 
         }
         else
         {
-            Notice = string.Format(Global.DataMgr.GetInterFaceText(4145), Global.GuildMgr.GuildName);
+            Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4145), Global.GuildMgr.GuildName);
         }
         Global.NoticeMgr.AddPopUpNotice(Notice);
 
@@ -102,13 +102,13 @@ public class CRecvParser_Guild
 
         // The guild window is refreshed even when inactive, so it shows the no-guild layout the
         // next time it opens.
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.SetGuildWin();
         }
 
-        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.CQUEST_INFO);
+        CLeftQuestWindow LeftWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
         if (null != LeftWindow && LeftWindow.IsActive() == true)
         {
             LeftWindow.UpdateLeftQuest();
@@ -117,7 +117,7 @@ public class CRecvParser_Guild
         // 혈맹 보스에 있으면 강제 나가기
         if (Global.InDungeonMgr.IsInDun)
         {
-            SIndunDEF? Def = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
+            SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
                 if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
@@ -154,13 +154,13 @@ public class CRecvParser_Guild
             // separate entries in the interface text table.
             if (Packet.bReject == 1)
             {
-                Notice = string.Format(Global.DataMgr.GetInterFaceText(4136), MemberName);
-                ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4236), MemberName);
+                Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4136), MemberName);
+                ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4236), MemberName);
             }
             else
             {
-                Notice = string.Format(Global.DataMgr.GetInterFaceText(4127), MemberName);
-                ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4227), MemberName);
+                Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4127), MemberName);
+                ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4227), MemberName);
             }
             Global.NoticeMgr.AddPopUpNotice(Notice);
 
@@ -169,7 +169,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.RemoveGuildMember(Packet.CharacterIdx);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.MyInfoWin.IsActive())
         {
             Window.MyInfoWin.DeleteGuildMember(Packet.CharacterIdx);
@@ -193,7 +193,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDINFO Packet = Reader.Read<PacketDef.ANS_GUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -239,7 +239,7 @@ public class CRecvParser_Guild
                 // Each war record is matched to its instance-dungeon definition by FieldId.
                 // Records with no definition, or with a type other than guild war or siege war,
                 // are read but otherwise ignored.
-                SIndunDEF? Def = Global.DataMgr.GetIndunDef(Info[i].FieldId);
+                SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Info[i].FieldId);
 
                 if (Def != null)
                 {
@@ -254,7 +254,7 @@ public class CRecvParser_Guild
                                 // snapshots show only one alarm. Siege war uses the same alarm
                                 // slot.
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
-                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, Global.DataMgr.GetInterFaceText(599), null, 0.0f, true, true);
+                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, IGlobal.DataMgr.GetInterFaceText(599), null, 0.0f, true, true);
                             }
 
                             Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Info[i].FieldId, Info[i].Token, Info[i].ServerInfo);
@@ -264,11 +264,11 @@ public class CRecvParser_Guild
                             if(Global.InDungeonMgr.SiegeWar.IsSiegeWar == false)
                             {
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
-                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, Global.DataMgr.GetInterFaceText(781), null, 0.0f, true, true);
+                                Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, IGlobal.DataMgr.GetInterFaceText(781), null, 0.0f, true, true);
                             }
                             
                             // 공성입찰 윈도우가 열려 있을경우 다시 신청 할 수 있게 수정
-                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>((EWINDOW_ID)EWINDOW_ID.BIDDING);
+                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>((EWINDOW_ID)EWINDOW_ID.BiddingWindow);
                             // An open bidding window is closed so that it reopens with the new
                             // siege state and bidding can be submitted again.
                             if (BiddingWindow != null)
@@ -283,7 +283,7 @@ public class CRecvParser_Guild
             }
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.SetGuildWin();
@@ -320,13 +320,13 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDLIST Packet = Reader.Read<PacketDef.ANS_GUILDLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
         // Result records are read only when the matching sub-window is open. Nothing is read after
         // them, so leaving them unread is harmless.
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             switch ((EGUILD_SEARCHTYPE)Packet.SearchType)
@@ -395,11 +395,11 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILDINFO Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.FindWin.IsActive() == true)
@@ -439,7 +439,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_INSERTGUILDSKILL Packet = Reader.Read<PacketDef.ANS_INSERTGUILDSKILL>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -462,20 +462,20 @@ public class CRecvParser_Guild
             // the previous level of the same skill.
             Global.GuildMgr.SynGuildSKill(Packet.SkillInfo, Packet.CurSkillId);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive() && Window.GuildSKilllWin.IsActive())
             {
                 Window.GuildSKilllWin.UpdateGuildSkillInfo();
             }
 
-            SSkillDEF? SkillDef = Global.DataMgr.GetSkillDef(Packet.SkillInfo.SkillId);
+            SSkillDEF? SkillDef = IGlobal.DataMgr.GetSkillDef(Packet.SkillInfo.SkillId);
             if (SkillDef != null)
             {
                 string MemberName = Global.GuildMgr.GetGuildMemberName(Packet.CharacterIdx);
 
                 if (string.IsNullOrEmpty(MemberName) == false)
                 {
-                    string Notice = string.Format(Global.DataMgr.GetInterFaceText(4161), MemberName, Global.DataMgr.GetNameText(SkillDef.Value.NameId));
+                    string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4161), MemberName, IGlobal.DataMgr.GetNameText(SkillDef.Value.NameId));
 
                     if (string.IsNullOrEmpty(Notice) == false)
                     {
@@ -487,7 +487,7 @@ public class CRecvParser_Guild
                         }
                     }
 
-                    Notice = string.Format(Global.DataMgr.GetInterFaceText(4162), MemberName, Global.DataMgr.GetNameText(SkillDef.Value.NameId));
+                    Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4162), MemberName, IGlobal.DataMgr.GetNameText(SkillDef.Value.NameId));
                     if (string.IsNullOrEmpty(Notice) == false)
                     {
                         Global.ChatMgr.AnsChattingMsg(null, Notice, ECHAT_TYPE.GUILD, 0, 0, 0);
@@ -512,11 +512,11 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.MENU);
+        CHeroMenuWindow Window = Global.WindowMgr.GetDynamicWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
         if (null != Window)
         {
             // The menu window is activated first so that OnShowStore can bring up the NPC store
@@ -532,7 +532,7 @@ public class CRecvParser_Guild
             {
                 PacketDataDef.GUILDSHOPITEM_INFO Info = Reader.Read<PacketDataDef.GUILDSHOPITEM_INFO>();
 
-                CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NPCSTORE);
+                CNpcStoreWindow StoreWindow = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
 
                 if (null != StoreWindow && StoreWindow.IsActive())
                 {
@@ -556,7 +556,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_SETGUILDRECRUIT Packet = Reader.Read<PacketDef.SYN_SETGUILDRECRUIT>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.IsActive())
         {
             if(Window.MangeWin.IsActive())
@@ -582,11 +582,11 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDHISTORYLIST Packet = Reader.Read<PacketDef.ANS_GUILDHISTORYLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             // The page header is recorded even when the window is hidden. Rows are read only while
@@ -619,13 +619,13 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
         Global.GuildMgr.SetGuildRecruitInfo(Packet.GuildRecruitInfo);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MangeWin.IsActive() == true)
@@ -649,7 +649,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINGUILD Packet = Reader.Read<PacketDef.ANS_JOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -660,7 +660,7 @@ public class CRecvParser_Guild
         Global.GuildMgr.SetGuildId( Packet.GuildIdx);
         Global.GuildMgr.SetGuildName(Packet.szGuildName);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.FindWin.IsActive() == true)
@@ -675,7 +675,7 @@ public class CRecvParser_Guild
 
         // The guild daily quests are reset because the membership changed.
         Global.QuestMgr.ClearDailyQuest((int)SDATA.EDAILY_QUEST_TYPE.GUILD);
-        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
+        Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
 
         return true;
     }
@@ -693,11 +693,11 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILD Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             Window.RankWin.UpdateGuildJoinState(Packet.GuildIdx, 1);
@@ -719,7 +719,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.AddGUildMember(Packet.MemberInfo);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.IsActive())
         {
             if(Window.MyInfoWin.IsActive() == true)
@@ -736,8 +736,8 @@ public class CRecvParser_Guild
             }
         }
 
-        Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4126), Packet.MemberInfo.szName));
-        Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4226), Packet.MemberInfo.szName), ECHAT_TYPE.GUILD, 0, 0, 0);
+        Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4126), Packet.MemberInfo.szName));
+        Global.ChatMgr.AnsChattingMsg(null, string.Format(IGlobal.DataMgr.GetInterFaceText(4226), Packet.MemberInfo.szName), ECHAT_TYPE.GUILD, 0, 0, 0);
 
         return true;
     }
@@ -751,7 +751,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.REQ_INVITEGUILD Packet = Reader.Read<PacketDef.REQ_INVITEGUILD>();
 
-        string Notice = string.Format(Global.DataMgr.GetInterFaceText(4124), Packet.szGuildName);
+        string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4124), Packet.szGuildName);
         Global.NoticeMgr.AddNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.INVITE, Notice, Packet, 0.0f, true, true); 
 
         return true;
@@ -768,7 +768,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -778,7 +778,7 @@ public class CRecvParser_Guild
         }
         else
         {
-            Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(673), Packet.szName));
+            Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(673), Packet.szName));
         }
 
         return true;
@@ -794,7 +794,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -806,7 +806,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_SET_GUILDRECRUITMSG Packet = Reader.Read<PacketDef.SYN_SET_GUILDRECRUITMSG>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MangeWin.IsActive())
@@ -832,11 +832,11 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDWAITLIST Packet = Reader.Read<PacketDef.ANS_GUILDWAITLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.MangeWin.AddRequestUserInfo(Packet.Page, Packet.PageSize, Packet.WaitNum);
@@ -867,14 +867,14 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDCONTRIBSTATE Packet = Reader.Read<PacketDef.ANS_GUILDCONTRIBSTATE>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
         Global.GuildMgr.SetContribInfo(Packet);
 
         // Unlike most handlers here, this uses GetDynamicWindow and checks IsActive explicitly.
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         if (null != Window && Window.IsActive() == true && Window.EventWin.IsActive() == true)
         {
@@ -900,7 +900,7 @@ public class CRecvParser_Guild
         Global.WindowMgr.WaitingWindow.Stop();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -909,7 +909,7 @@ public class CRecvParser_Guild
         // ContribType records which donation was made, so the panel can mark it as done.
         Global.GuildMgr.SetContirbInfo(Packet.ContribType);
 
-        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive() == true && Window.EventWin.IsActive() == true)
         {
             if (Window.EventWin.m_ContribWin.IsActive() == true)
@@ -922,7 +922,7 @@ public class CRecvParser_Guild
 
         // The rewards are looked up from client data using the hero's level and the donation type,
         // not taken from the packet.
-        Global.DataMgr.GetGuildContribRewardList(Global.HERO.ObjectInfo.m_Lev, Packet.ContribType, ref Rewardlist);
+        IGlobal.DataMgr.GetGuildContribRewardList(Global.HERO.ObjectInfo.m_Lev, Packet.ContribType, ref Rewardlist);
 
         if (Rewardlist.Count > 0)
         {
@@ -948,7 +948,7 @@ public class CRecvParser_Guild
 
             // The box is only created when at least one reward entry exists. The guild window,
             // which may be null, is passed as the parent.
-            Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(467), Window, MsgItemDataMake.Get());
+            Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(467), Window, MsgItemDataMake.Get());
         }
 
         return true;
@@ -965,7 +965,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.AddContribPoint(Packet.CharacterIdx, Packet.AddContrib);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -987,7 +987,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.AddExp(Packet.AddExp);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1009,7 +1009,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.SetRanking(Packet.Ranking);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1035,11 +1035,11 @@ public class CRecvParser_Guild
         string BeforeMemberName = Global.GuildMgr.GetGuildMemberName(Packet.OldMasterIdx);
         if (string.IsNullOrEmpty(MemberName) == false && string.IsNullOrEmpty(BeforeMemberName) == false)
         {
-            string Notice = string.Format(Global.DataMgr.GetInterFaceText(4159), BeforeMemberName , MemberName);
+            string Notice = string.Format(IGlobal.DataMgr.GetInterFaceText(4159), BeforeMemberName , MemberName);
 
             Global.NoticeMgr.AddPopUpNotice(Notice);
 
-            string ChatNotice = string.Format(Global.DataMgr.GetInterFaceText(4259), BeforeMemberName, MemberName);
+            string ChatNotice = string.Format(IGlobal.DataMgr.GetInterFaceText(4259), BeforeMemberName, MemberName);
 
             Global.ChatMgr.AnsChattingMsg(null, ChatNotice, ECHAT_TYPE.GUILD, 0, 0, 0);
         }
@@ -1057,7 +1057,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.ChangeGuildMaster(Packet.OldMasterIdx, Packet.NewMasterIdx);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1087,25 +1087,25 @@ public class CRecvParser_Guild
             switch ((EGUILDMEMBER_POSITION)Packet.Position)
             {
                 case EGUILDMEMBER_POSITION.MEMBER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4350);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4350);
                     break;
                 case EGUILDMEMBER_POSITION.ELITE:
-                    stPosition = Global.DataMgr.GetInterFaceText(4351);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4351);
                     break;
                 case EGUILDMEMBER_POSITION.SUBMASTER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4352);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4352);
                     break;
                 case EGUILDMEMBER_POSITION.PRIVATE_LEADER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4353);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4353);
                     break;
                 case EGUILDMEMBER_POSITION.LEADER:
-                    stPosition = Global.DataMgr.GetInterFaceText(4354);
+                    stPosition = IGlobal.DataMgr.GetInterFaceText(4354);
                     break;
             }
 
-            Global.NoticeMgr.AddPopUpNotice(string.Format(Global.DataMgr.GetInterFaceText(4131), MemberName, stPosition));
+            Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4131), MemberName, stPosition));
 
-            Global.ChatMgr.AnsChattingMsg(null, string.Format(Global.DataMgr.GetInterFaceText(4231), MemberName, stPosition), ECHAT_TYPE.GUILD, 0, 0, 0);
+            Global.ChatMgr.AnsChattingMsg(null, string.Format(IGlobal.DataMgr.GetInterFaceText(4231), MemberName, stPosition), ECHAT_TYPE.GUILD, 0, 0, 0);
         }
 
 
@@ -1118,7 +1118,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.ChangeGuildMemberPosition(Packet.CharacterIdx, Packet.Position);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1143,11 +1143,11 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if(null != Window && Window.MangeWin.IsActive())
         {
             Window.MangeWin.RemoveRequestList(Packet.CharacterIdx);
@@ -1168,11 +1168,11 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        string Notice = Global.DataMgr.GetInterFaceText(4154);
+        string Notice = IGlobal.DataMgr.GetInterFaceText(4154);
         Global.NoticeMgr.AddPopUpNotice(Notice);
 
         Global.GuildMgr.Init();
@@ -1181,7 +1181,7 @@ public class CRecvParser_Guild
 
         Global.ChatMgr.ClearGuildChat();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window)
         {
             Window.SetGuildWin();
@@ -1208,7 +1208,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
@@ -1252,7 +1252,7 @@ public class CRecvParser_Guild
 
         Global.GuildMgr.SetNotice(Packet.szNotice);
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Window.MyInfoWin.IsActive())
@@ -1277,11 +1277,11 @@ public class CRecvParser_Guild
         PacketDef.ANS_CANCELJOINGUILD Packet = Reader.Read<PacketDef.ANS_CANCELJOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
         if (null != Window && Window.IsActive())
         {
             if (Global.GuildMgr.GuildId == 0)
@@ -1345,7 +1345,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_GUILDERROR Packet = Reader.Read<PacketDef.SYN_GUILDERROR>();
 
-        Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Rtn));
+        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Rtn));
 
         return true;
     }
@@ -1361,11 +1361,11 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
-        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILD_BOSS);        
+        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);        
         if( null != Window && Window.IsActive() && 0 < Packet.BossNum )
         {
             for(int i = 0; i < Packet.BossNum; i++)
@@ -1393,13 +1393,13 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
             return true;
         }
 
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)Packet.PointType, Packet.PointBalance);
 
-        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GUILD_BOSS);
+        CGuildBossWindow Window = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         if (null != Window && Window.IsActive())
         {            
             Window.SetActiveWindow(false);
@@ -1418,7 +1418,7 @@ public class CRecvParser_Guild
         {
             Global.GuildMgr.ChangeMemberState(Packet.CharacterIdx, Packet.Lev, Packet.GearScore, Packet.bLogIn);
 
-            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+            CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
             if (null != Window && Window.IsActive())
             {
                 if (Window.MyInfoWin.IsActive())
@@ -1439,12 +1439,12 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_JOINWAITGUILD Packet = Reader.Read<PacketDef.SYN_JOINWAITGUILD>();
 
-        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GUILD);
+        CGuildWindow Window = Global.WindowMgr.GetActiveWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
 
         // 대기 추가
         if (Packet.bIsAdd == 1)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4157));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4157));
             // NewWait drives the contents notice. The "new" marker stays off while the manage tab
             // is already showing the list.
             Global.GuildMgr.NewWait = true;
@@ -1483,13 +1483,13 @@ public class CRecvParser_Guild
         // The same text goes to both the pop-up and the notify chat channel.
         if (Packet.bIsRecall > 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4069));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.NOTIFY, 0, 0, 0);
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4069));
+            Global.ChatMgr.AnsChattingMsg(null, IGlobal.DataMgr.GetInterFaceText(4069), ECHAT_TYPE.NOTIFY, 0, 0, 0);
         }
         else
         {
-            Global.NoticeMgr.AddPopUpNotice(Global.DataMgr.GetInterFaceText(4073));
-            Global.ChatMgr.AnsChattingMsg(null, Global.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.NOTIFY, 0, 0, 0);
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(4073));
+            Global.ChatMgr.AnsChattingMsg(null, IGlobal.DataMgr.GetInterFaceText(4073), ECHAT_TYPE.NOTIFY, 0, 0, 0);
         }
         
         return true;
@@ -1504,7 +1504,7 @@ public class CRecvParser_Guild
         // the monster is present on the client.
         if (Global.InDungeonMgr.IsInDun)
         {
-            SIndunDEF? Def = Global.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
+            SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
                 if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
@@ -1513,7 +1513,7 @@ public class CRecvParser_Guild
                     if (Monster != null)
                     {
                         Monster.SetAttachEffect((int)EEFFECT_STATE.SPAWN);
-                        Global.SoundAction.PlaySFX((int)ESOUND_ID.GUILD_BOSS_SPAWN, false);
+                        IGlobal.SoundAction.PlaySFX((int)ESOUND_ID.GUILD_BOSS_SPAWN, false);
                     }
                 }
             }
@@ -1553,8 +1553,8 @@ public class CRecvParser_Guild
             }
 
             // The reward box is parented to the menu window, which may be inactive or null.
-            CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.MENU);
-            Global.WindowMgr.CreateMsgItemBox(Global.DataMgr.GetInterFaceText(466), Window, MsgItemDataMake.Get()); 
+            CWindow Window = Global.WindowMgr.GetActiveWindow<CWindow>(EWINDOW_ID.HeroMenuWindow);
+            Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(466), Window, MsgItemDataMake.Get()); 
         }
         
 

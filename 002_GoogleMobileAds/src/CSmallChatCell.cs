@@ -1,5 +1,4 @@
 using UnityEngine;
-using PacketStructDef;
 
 /// <summary>
 /// Reused list cell for one chat line; colour and markup handling are reset on every update because
@@ -60,7 +59,7 @@ public class CSmallChatCell : UIReuseScrollViewCell {
 
     void OnDrag(Vector2 delta)
     {
-        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ECHATWINDOW);
+        CChatWindow ChatWin = Global.WindowMgr.GetActiveWindow<CChatWindow>(EWINDOW_ID.ChatWindow);
         if (null != ChatWin)
         {
             ChatWin.SetScroll();
