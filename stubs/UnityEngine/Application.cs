@@ -346,7 +346,7 @@ namespace UnityEngine
                     string val = kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
                     b.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(val)).Append('\n');
                 }
-                File.WriteAllText(FilePath, b.ToString(), Encoding.UTF8);
+                File.WriteAllText(FilePath, b.ToString(), new UTF8Encoding(false));
             }
             catch (Exception e) { Debug.LogWarning("PlayerPrefs: cannot write " + FilePath + ": " + e.Message); }
         }

@@ -40,7 +40,7 @@ namespace UnityEngine
                 if (g.m_destroyed || (!includeInactive && !g.activeInHierarchy)) continue;
                 if (type.IsInstanceOfType(g)) { r.Add(g); continue; }
                 foreach (Component c in g.m_components)
-                    if (!c.m_destroyed && type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.m_enabled)) r.Add(c);
+                    if (!c.m_destroyed && type.IsInstanceOfType(c)) r.Add(c);
             }
             return r;
         }
@@ -195,7 +195,7 @@ namespace UnityEngine
             {
                 while (!c.m_done)
                 {
-                    if (c.m_stack.Count == 0) { c.m_done = true; break; }
+                    if (c.m_stack.Count == 0) { c.m_done = true; ResumeWaiters(c); break; }
                     IEnumerator top = c.m_stack.Peek();
                     bool moved;
                     try { moved = top.MoveNext(); }
@@ -212,6 +212,13 @@ namespace UnityEngine
                 }
             }
             finally { c.m_running = false; }
+        }
+
+        /// <summary>A coroutine that yielded this one goes on in the same frame, as in Unity.</summary>
+        static void ResumeWaiters(Coroutine done)
+        {
+            foreach (Coroutine w in s_coroutines.ToArray())
+                if (!w.m_done && ReferenceEquals(w.m_wait, done) && !w.m_running && w.m_owner != null && !w.m_owner.m_destroyed) Step(w);
         }
 
         static bool Ready(Coroutine c, bool endOfFrame)

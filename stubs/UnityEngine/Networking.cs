@@ -270,8 +270,8 @@ namespace UnityEngine.Networking
                 return true;
             }
         }
-        public bool isNetworkError => isDone && m_t.error != null && m_t.status == 0 || (isDone && m_t.status == 404 && Transfer.LocalPath(url) != null);
-        public bool isHttpError => isDone && m_t.status >= 400;
+        public bool isHttpError => isDone && m_t.status >= 400 && Transfer.LocalPath(url) == null;
+        public bool isNetworkError => isDone && (m_t.error ?? downloadHandler?.m_error) != null && !isHttpError;
         public bool isModifiable => m_t == null;
         public string error => isDone ? (m_t.error ?? downloadHandler?.m_error) : null;
         public long responseCode => isDone ? m_t.status : -1;
