@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AI: NavMesh.CalculateTriangulation gives the triangles that the loaded field provides
-// (EngineHost.SetNavMesh), none when it has none; path queries walk nothing (no navigation world here).
+// (Assets/Scenes/SCENE.navmesh.json, read on each scene load: {"vertices": [[x,y,z], ...], "indices": [i, ...]}, or
+// EngineHost.SetNavMesh), none when it has none; path queries walk nothing (no navigation world here).
 using System;
 
 namespace UnityEngine.AI
@@ -43,6 +44,30 @@ namespace UnityEngine.AI
         {
             s_vertices = vertices ?? new Vector3[0];
             s_indices = indices ?? new int[0];
+        }
+
+        /// <summary>Reads the scene's triangles from Assets/Scenes/NAME.navmesh.json; none without that file.</summary>
+        internal static void LoadFor(string sceneName)
+        {
+            Set(null, null);
+            string f = System.IO.Path.Combine(Application.dataPath, "Scenes", sceneName + ".navmesh.json");
+            if (!System.IO.File.Exists(f)) return;
+            try
+            {
+                using (var d = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(f)))
+                {
+                    var v = new System.Collections.Generic.List<float>();
+                    foreach (var e in d.RootElement.GetProperty("vertices").EnumerateArray())
+                        if (e.ValueKind == System.Text.Json.JsonValueKind.Array) foreach (var x in e.EnumerateArray()) v.Add((float)x.GetDouble());
+                        else v.Add((float)e.GetDouble());
+                    Vector3[] verts = new Vector3[v.Count / 3];
+                    for (int i = 0; i < verts.Length; i++) verts[i] = new Vector3(v[i * 3], v[i * 3 + 1], v[i * 3 + 2]);
+                    var idx = new System.Collections.Generic.List<int>();
+                    foreach (var e in d.RootElement.GetProperty("indices").EnumerateArray()) idx.Add(e.GetInt32());
+                    Set(verts, idx.ToArray());
+                }
+            }
+            catch (Exception e) { Debug.LogWarning("NavMesh: cannot read " + f + ": " + e.Message); }
         }
 
         public static NavMeshTriangulation CalculateTriangulation()

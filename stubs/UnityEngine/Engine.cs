@@ -360,6 +360,7 @@ namespace UnityEngine
                 if (l.mode == SceneManagement.LoadSceneMode.Single)
                     foreach (GameObject r in Roots()) if (!r.m_dontDestroy) DestroyNow(r);
                 SceneManagement.Scene s = SceneManagement.SceneManager.SetLoaded(l.name, l.index, l.mode);
+                if (l.mode == SceneManagement.LoadSceneMode.Single) AI.NavMesh.LoadFor(l.name);
                 Time.s_levelLoadTime = Time.time;
                 l.op.Finish();
                 SceneManagement.SceneManager.RaiseLoaded(old, s, l.mode);
