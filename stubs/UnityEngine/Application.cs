@@ -32,7 +32,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
-        public static event Func<bool> wantsToQuit;
 
         internal static string s_dataPath = Path.GetFullPath("Assets");
         internal static string s_streamingAssetsPath = Path.Combine(Path.GetFullPath("Assets"), "StreamingAssets");

@@ -30,9 +30,20 @@ namespace UnityEngine
         /// Update, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then due Destroys.</summary>
         public static void Frame()
         {
+            if (PaceFrames)
+            {
+                long wait = s_lastFrame + TimeSpan.TicksPerSecond / 30 - DateTime.UtcNow.Ticks;
+                if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromTicks(wait));
+                s_lastFrame = DateTime.UtcNow.Ticks;
+            }
             Networking.OpWatch.Poll();
             Engine.Frame();
         }
+        static long s_lastFrame;
+
+        /// <summary>When true, Frame() waits so that frames are at least 1/30 s of real time apart (so that game
+        /// time keeps pace with sockets and requests); when false (the default) frames run as fast as they can.</summary>
+        public static bool PaceFrames { get; set; }
 
         public static void RunFrames(int n)
         {

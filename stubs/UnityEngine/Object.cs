@@ -20,8 +20,6 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { if (m_id == 0) m_id = s_nextId++; return m_id; }
 
-        internal bool IsAlive => !m_destroyed;
-
         static bool CompareBaseObjects(Object a, Object b)
         {
             bool an = ReferenceEquals(a, null) || a.m_destroyed;
@@ -89,7 +87,14 @@ namespace UnityEngine
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
+        /// <summary>An array of the asked type (so `as Renderer[]` works, as in Unity).</summary>
+        public static Object[] FindObjectsOfType(Type type) => Typed(type, Engine.FindObjects(type, false));
+        internal static Object[] Typed(Type type, List<Object> l)
+        {
+            Object[] r = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, l.Count) : new Object[l.Count];
+            for (int i = 0; i < r.Length; i++) r[i] = l[i];
+            return r;
+        }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<Object> l = Engine.FindObjects(typeof(T), false);
@@ -97,7 +102,7 @@ namespace UnityEngine
             for (int i = 0; i < r.Length; i++) r[i] = (T)l[i];
             return r;
         }
-        public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindObjects(type, true).ToArray();
+        public static Object[] FindObjectsOfTypeAll(Type type) => Typed(type, Engine.FindObjects(type, true));
     }
 
     /// <summary>Stand-in for ScriptableObject: a plain data object.</summary>

@@ -11,6 +11,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 
+#pragma warning disable SYSLIB0050 // IsNotSerialized / IsSerializable: Unity's own serialization marks
+
 namespace UnityEngine
 {
     internal static class Cloner
@@ -121,7 +123,7 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Inst))
                 {
-                    if (f.IsStatic || f.IsLiteral) continue;
+                    if (f.IsStatic || f.IsLiteral || f.IsInitOnly) continue;
                     bool copy = engineType || IsSerializedField(f) || (set != null && set.Contains(f.Name));
                     if (!copy || typeof(Delegate).IsAssignableFrom(f.FieldType) && !engineType) continue;
                     try { f.SetValue(dst, CopyValue(f.GetValue(src), map, engineType)); }
