@@ -7,20 +7,15 @@ public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] Material material;
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
-	[SerializeField] float mPixelSize = 1f;
 	[SerializeField] UIAtlas mReplacement;
 
 	public Material spriteMaterial { get { return (mReplacement != null) ? mReplacement.spriteMaterial : material; } set { material = value; } }
-
-	public bool premultipliedAlpha { get { return false; } }
 
 	public List<UISpriteData> spriteList
 	{
 		get { return (mReplacement != null) ? mReplacement.spriteList : mSprites; }
 		set { if (mReplacement != null) mReplacement.spriteList = value; else mSprites = value; }
 	}
-
-	public float pixelSize { get { return (mReplacement != null) ? mReplacement.pixelSize : mPixelSize; } set { mPixelSize = value; } }
 
 	public UIAtlas replacement { get { return mReplacement; } set { mReplacement = (value == this) ? null : value; } }
 

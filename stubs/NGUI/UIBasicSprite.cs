@@ -22,13 +22,6 @@ public abstract class UIBasicSprite : UIWidget
 		Radial360,
 	}
 
-	public enum AdvancedType
-	{
-		Invisible,
-		Sliced,
-		Tiled,
-	}
-
 	public enum Flip
 	{
 		Nothing,
@@ -42,12 +35,6 @@ public abstract class UIBasicSprite : UIWidget
 	[SerializeField] protected float mFillAmount = 1.0f;
 	[SerializeField] protected bool mInvert = false;
 	[SerializeField] protected Flip mFlip = Flip.Nothing;
-
-	public AdvancedType centerType = AdvancedType.Sliced;
-	public AdvancedType leftType = AdvancedType.Sliced;
-	public AdvancedType rightType = AdvancedType.Sliced;
-	public AdvancedType bottomType = AdvancedType.Sliced;
-	public AdvancedType topType = AdvancedType.Sliced;
 
 	public virtual Type type
 	{
@@ -95,7 +82,4 @@ public abstract class UIBasicSprite : UIWidget
 			return (br.x != 0f || br.y != 0f || br.z != 0f || br.w != 0f);
 		}
 	}
-
-	public virtual bool premultipliedAlpha { get { return false; } }
-	public virtual float pixelSize { get { return 1f; } }
 }

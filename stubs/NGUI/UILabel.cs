@@ -20,21 +20,6 @@ public class UILabel : UIWidget
 		ResizeHeight,
 	}
 
-	public enum Crispness
-	{
-		Never,
-		OnDesktop,
-		Always,
-	}
-
-	public enum Modifier
-	{
-		None,
-		ToUppercase,
-		ToLowercase,
-		Custom = 255,
-	}
-
 	[SerializeField] Font mTrueTypeFont;
 	[SerializeField] UIFont mFont;
 	[SerializeField] string mText = "";
@@ -52,12 +37,6 @@ public class UILabel : UIWidget
 	[SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
 	[SerializeField] int mSpacingX = 0;
 	[SerializeField] int mSpacingY = 0;
-	[SerializeField] bool mUseFloatSpacing = false;
-	[SerializeField] float mFloatSpacingX = 0;
-	[SerializeField] float mFloatSpacingY = 0;
-	[SerializeField] Modifier mModifier = Modifier.None;
-
-	public Crispness keepCrispWhenShrunk = Crispness.OnDesktop;
 
 	[System.NonSerialized] Color mDefaultColor;
 	[System.NonSerialized] bool mDefaultColorSet = false;
@@ -108,8 +87,6 @@ public class UILabel : UIWidget
 		set { mFontSize = Mathf.Clamp(value, 0, 256); }
 	}
 
-	public int defaultFontSize { get { return mFontSize; } }
-
 	public FontStyle fontStyle
 	{
 		get { return mFontStyle; }
@@ -126,12 +103,6 @@ public class UILabel : UIWidget
 	{
 		get { return mEncoding; }
 		set { mEncoding = value; }
-	}
-
-	public Modifier modifier
-	{
-		get { return mModifier; }
-		set { mModifier = value; }
 	}
 
 	public bool applyGradient
@@ -164,34 +135,10 @@ public class UILabel : UIWidget
 		set { mSpacingY = value; }
 	}
 
-	public bool useFloatSpacing
-	{
-		get { return mUseFloatSpacing; }
-		set { mUseFloatSpacing = value; }
-	}
-
-	public float floatSpacingX
-	{
-		get { return mFloatSpacingX; }
-		set { mFloatSpacingX = value; }
-	}
-
-	public float floatSpacingY
-	{
-		get { return mFloatSpacingY; }
-		set { mFloatSpacingY = value; }
-	}
-
 	public int maxLineCount
 	{
 		get { return mMaxLineCount; }
 		set { mMaxLineCount = Mathf.Max(value, 0); }
-	}
-
-	public bool multiLine
-	{
-		get { return mMaxLineCount != 1; }
-		set { mMaxLineCount = value ? 0 : 1; }
 	}
 
 	public Effect effectStyle
@@ -283,8 +230,6 @@ public class UILabel : UIWidget
 	{
 		ProcessText();
 	}
-
-	public void AssumeNaturalSize () { ProcessText(); }
 
 	/// <summary>
 	/// The URL of a [url=...] tag in the text. Nothing is drawn, so no glyph positions are known:

@@ -81,14 +81,6 @@ public class UIPanel : UIRect
 		mClipRange = new Vector4(x + width * 0.5f, y + height * 0.5f, width, height);
 	}
 
-	public Vector2 GetViewSize ()
-	{
-		if (mClipping != UIDrawCall.Clipping.None) return new Vector2(mClipRange.z, mClipRange.w);
-		return new Vector2(Screen.width, Screen.height);
-	}
-
-	public void Refresh () { }
-
 	void OnEnable () { list.Add(this); }
 	void OnDisable () { list.Remove(this); }
 }

@@ -14,12 +14,7 @@ public class UIProgressBar : UIWidgetContainer
 		TopToBottom,
 	}
 
-	public delegate void OnDragFinished ();
-
 	public static UIProgressBar current;
-
-	public OnDragFinished onDragFinished;
-	public Transform thumb;
 
 	[SerializeField] protected UIWidget mBG;
 	[SerializeField] protected UIWidget mFG;
@@ -28,8 +23,6 @@ public class UIProgressBar : UIWidgetContainer
 
 	public int numberOfSteps = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-
-	public Transform cachedTransform { get { return transform; } }
 
 	public UIWidget foregroundWidget
 	{

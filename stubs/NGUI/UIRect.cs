@@ -12,7 +12,6 @@ public abstract class UIRect : MonoBehaviour
 		public float relative = 0f;
 		public int absolute = 0;
 		[NonSerialized] public UIRect rect;
-		[NonSerialized] public Camera targetCam;
 
 		public AnchorPoint () { }
 		public AnchorPoint (float relative) { this.relative = relative; }
@@ -36,31 +35,10 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
 
-	[NonSerialized] public float finalAlpha = 1f;
-
 	public GameObject cachedGameObject { get { return gameObject; } }
 	public Transform cachedTransform { get { return transform; } }
 
 	public abstract float alpha { get; set; }
-
-	public bool isAnchored
-	{
-		get
-		{
-			return (leftAnchor.target || rightAnchor.target || topAnchor.target || bottomAnchor.target);
-		}
-	}
-
-	public UIRect parent
-	{
-		get
-		{
-			Transform t = transform.parent;
-			return (t != null) ? t.GetComponentInParent<UIRect>() : null;
-		}
-	}
-
-	public virtual void Invalidate (bool includeChildren) { }
 
 	/// <summary>Anchors are kept as values only; there is no layout pass to run.</summary>
 	public void UpdateAnchors () { }
@@ -69,13 +47,4 @@ public abstract class UIRect : MonoBehaviour
 	{
 		leftAnchor.rect = this; rightAnchor.rect = this; bottomAnchor.rect = this; topAnchor.rect = this;
 	}
-
-	public void ResetAndUpdateAnchors () { ResetAnchors(); UpdateAnchors(); }
-
-	public void SetAnchor (Transform t)
-	{
-		leftAnchor.target = t; rightAnchor.target = t; topAnchor.target = t; bottomAnchor.target = t;
-	}
-
-	public virtual void ParentHasChanged () { }
 }

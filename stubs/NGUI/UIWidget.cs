@@ -18,15 +18,7 @@ public class UIWidget : UIRect
 		BottomRight,
 	}
 
-	public enum AspectRatioSource
-	{
-		Free,
-		BasedOnWidth,
-		BasedOnHeight,
-	}
-
 	public delegate void OnDimensionsChanged ();
-	public delegate void OnPostFillCallback (UIWidget widget, int bufferOffset);
 
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -35,15 +27,8 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mDepth = 0;
 
 	public OnDimensionsChanged onChange;
-	public OnPostFillCallback onPostFill;
-
-	public bool autoResizeBoxCollider = false;
-	public bool hideIfOffScreen = false;
-	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
-	public float aspectRatio = 1f;
 
 	[NonSerialized] public UIPanel panel;
-	[NonSerialized] public bool isVisible = true;
 
 	public virtual int width
 	{
@@ -116,15 +101,11 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public Pivot rawPivot { get { return mPivot; } set { mPivot = value; } }
-
 	public int depth
 	{
 		get { return mDepth; }
 		set { mDepth = value; }
 	}
-
-	public int raycastDepth { get { return mDepth; } }
 
 	public Vector2 localSize
 	{
@@ -170,15 +151,6 @@ public class UIWidget : UIRect
 			Transform t = transform;
 			for (int i = 0; i < 4; ++i) c[i] = t.TransformPoint(c[i]);
 			return c;
-		}
-	}
-
-	public virtual Vector4 drawingDimensions
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			return new Vector4(c[0].x, c[0].y, c[2].x, c[2].y);
 		}
 	}
 
@@ -235,11 +207,5 @@ public class UIWidget : UIRect
 	/// <summary>Nothing is drawn: there is no geometry to rebuild.</summary>
 	public virtual void MarkAsChanged () { }
 
-	public void ResizeCollider () { }
-
 	public virtual void MakePixelPerfect () { }
-
-	public virtual void CheckLayer () { }
-
-	public bool isValid { get { return true; } }
 }
