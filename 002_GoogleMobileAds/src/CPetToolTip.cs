@@ -12,6 +12,8 @@ public class CPetToolTip : MonoBehaviour
         Decompose,
     }
 
+    public enum EPivotType { EQUIPED, OTHER, }
+
     public GameObject   m_IconPos;
     public UILabel      m_NameLabel;
     public UILabel      m_LevelLabel;

@@ -1,0 +1,4 @@
+public enum EBOOTY_SUBTYPE
+{
+	EBOOTY_SUBTYPE_MONSTER,
+}

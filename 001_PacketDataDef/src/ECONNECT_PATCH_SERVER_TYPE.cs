@@ -1,0 +1,19 @@
+public enum ECONNECT_PATCH_SERVER_TYPE
+{
+	Korea_Test,
+	KoreaELVELIA1,
+	KoreaENPIPhone_Test,
+	KoreaENPIPhone1,
+	KoreaENPIPhone2,
+	Western_Test,
+	Western1,
+	WesternIPhone_Test,
+	WesternIPhone1,
+	WesternIPhone2,
+	Japan_Test,
+	Japan1,
+	JapanIPhone_Test,
+	JapanIPhone1,
+	JapanIPhone2,
+	OLD,
+}

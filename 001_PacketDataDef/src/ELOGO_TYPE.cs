@@ -1,0 +1,8 @@
+public enum ELOGO_TYPE
+{
+	Non,
+	RalreVo,
+	Sniper,
+	GoogleLogo,
+	CompanyOnly,
+}

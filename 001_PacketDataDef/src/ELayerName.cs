@@ -1,0 +1,16 @@
+public enum ELayerName
+{
+	Hero,
+	Monster,
+	Npc,
+	Unit,
+	Terrain,
+	NPCModel,
+	MonsterModel,
+	DefaultModel,
+	ELN_DropBox,
+	ELN_QuestPlace,
+	POINTER_HERO,
+	POINTER_CHARACTER,
+	RegenGroup,
+}

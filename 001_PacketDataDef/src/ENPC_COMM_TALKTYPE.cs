@@ -1,0 +1,7 @@
+public enum ENPC_COMM_TALKTYPE
+{
+	NONE,
+	JOKE,
+	LISTEN,
+	SALUTATION,
+}

@@ -1,0 +1,7 @@
+public enum ESpriteType
+{
+	Sprite,
+	Sprite_2D,
+	NGUI,
+	NGUI_2D,
+}

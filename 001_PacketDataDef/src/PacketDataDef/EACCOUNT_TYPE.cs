@@ -1,0 +1,24 @@
+namespace PacketDataDef
+{
+    public enum EACCOUNT_TYPE
+    {
+        ACCOUNT_NONE,
+        NONE,
+        E_ACCT_NONE,
+        ACCOUNT_GUEST,
+        ACCOUNT_GOOGLE,
+        ACCOUNT_FACEBOOK,
+        ACCOUNT_GPS,
+        ENUM_AT_GOOGLEOAUTH,
+        ENUM_AT_FACEBOOK,
+        ENUM_AT_GAMECENTERFORIOS,
+        ENUM_AT_GUEST,
+        Google,
+        FaceBook,
+        GameCenter,
+        Guest,
+        FACEBOOK,
+        EACCOUNT_TYPE_FACEBOOK,
+        EACCOUNT_TYPE_GAME,
+    }
+}

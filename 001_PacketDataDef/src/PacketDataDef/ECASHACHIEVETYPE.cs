@@ -1,0 +1,6 @@
+namespace PacketDataDef
+{
+    public enum ECASHACHIEVETYPE
+    {
+    }
+}

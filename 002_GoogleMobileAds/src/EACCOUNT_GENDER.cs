@@ -1,0 +1,6 @@
+public enum EACCOUNT_GENDER
+{
+	FEMALE,
+	DEFAULT,
+	MALE,
+}

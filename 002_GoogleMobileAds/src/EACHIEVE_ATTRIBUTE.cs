@@ -1,0 +1,4 @@
+public enum EACHIEVE_ATTRIBUTE
+{
+	CASH,
+}

@@ -1,0 +1,8 @@
+public enum EACHIEVE_HERO_TYPE
+{
+	GROWTH,
+	COMBAT,
+	EQUIP,
+	COMMUNITY,
+	EVENT,
+}

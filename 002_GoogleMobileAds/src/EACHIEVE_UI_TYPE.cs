@@ -1,0 +1,5 @@
+public enum EACHIEVE_UI_TYPE
+{
+	DAILY,
+	HERO,
+}

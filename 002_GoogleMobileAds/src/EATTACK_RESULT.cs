@@ -1,0 +1,9 @@
+public enum EATTACK_RESULT
+{
+	RANGE,
+	CRITICAL,
+	MISS,
+	BLOCK,
+	GUARD,
+	PIERCE,
+}

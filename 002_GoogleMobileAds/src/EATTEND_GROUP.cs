@@ -1,0 +1,4 @@
+public enum EATTEND_GROUP
+{
+	EATTEND_WEEK,
+}

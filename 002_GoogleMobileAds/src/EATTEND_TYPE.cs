@@ -1,0 +1,7 @@
+public enum EATTEND_TYPE
+{
+	TYPE_1,
+	TYPE_2,
+	EVENT_ATTEND,
+	WEEK_ATTEND,
+}

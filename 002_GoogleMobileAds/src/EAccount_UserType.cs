@@ -1,0 +1,4 @@
+public enum EAccount_UserType
+{
+	ACCOUNT_USERTYPE_GM,
+}

@@ -1,0 +1,5 @@
+public enum EApplicationState
+{
+	EAPPSTATE_BACKGROUND,
+	EAPPSTATE_FOREGROUND,
+}

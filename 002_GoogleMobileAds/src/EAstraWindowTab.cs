@@ -1,0 +1,6 @@
+public enum EAstraWindowTab
+{
+	EASTRA_WINDOWTAB_0,
+	EASTRA_WINDOWTAB_1,
+	EASTRA_WINDOWTAB_2,
+}

@@ -1,0 +1,4 @@
+public enum EBOSSCLICK_TYPE
+{
+	NOT,
+}

@@ -1,0 +1,4 @@
+public enum ECASH_PRODUCT_ATTRIB
+{
+	ATTRIB_TIME,
+}

@@ -1,0 +1,4 @@
+public enum ECHAPTER_TYPE
+{
+	ECHAPTER_TYPE_4,
+}

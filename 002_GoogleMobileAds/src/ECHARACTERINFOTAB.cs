@@ -1,0 +1,6 @@
+public enum ECHARACTERINFOTAB
+{
+	NONE,
+	NORMAL,
+	COSTUME,
+}

@@ -1,0 +1,4 @@
+public enum ECHARACTER_ACHIEVE_CATEGORY
+{
+	EVENT,
+}

@@ -1,0 +1,5 @@
+public enum ECHARACTER_NAME
+{
+	KENTAURR,
+	KENTAURR_WARRIOR,
+}

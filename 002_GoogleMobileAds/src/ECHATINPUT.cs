@@ -1,0 +1,8 @@
+public enum ECHATINPUT
+{
+	WORLD,
+	GUILD,
+	PARTY,
+	TEAM,
+	WISPER,
+}

@@ -1,0 +1,9 @@
+public enum ECharacterInfo_Costume
+{
+	HAIR,
+	FACE,
+	WEAPON,
+	WING,
+	TAIL,
+	CLOACK,
+}

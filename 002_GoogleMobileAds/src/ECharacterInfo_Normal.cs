@@ -1,0 +1,16 @@
+public enum ECharacterInfo_Normal
+{
+	SHOLDER,
+	EARRING,
+	TOP,
+	BOTTOM,
+	HAT,
+	LGLOVE,
+	RING,
+	BOOTS,
+	NECK,
+	BELT,
+	LBEGUILE,
+	RBEGUILE,
+	CHARM,
+}

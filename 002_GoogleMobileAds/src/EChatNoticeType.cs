@@ -1,0 +1,5 @@
+public enum EChatNoticeType
+{
+	PREMIUMACHIEVE,
+	NORMALACHIEVE,
+}

@@ -1,0 +1,15 @@
+public enum EChatTab
+{
+	ALL,
+	WORLD,
+	GUILD,
+	PARTY,
+	WHISPER,
+	NOTICE,
+	TEAM,
+	ECHAT_TAB_WHISPER,
+	TOTAL,
+	All_TYPE,
+	CHAT_TOTAL_WHISPER,
+	whisper,
+}

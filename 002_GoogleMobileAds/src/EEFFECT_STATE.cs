@@ -1,0 +1,4 @@
+public enum EEFFECT_STATE
+{
+	SPAWN,
+}

@@ -1,0 +1,4 @@
+public enum EERRORCODE
+{
+	EERR_ITEM_MAKE_SUB,
+}

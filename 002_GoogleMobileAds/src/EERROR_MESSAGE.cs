@@ -1,0 +1,4 @@
+public enum EERROR_MESSAGE
+{
+	EEM_INVEN_NO_SPACE,
+}

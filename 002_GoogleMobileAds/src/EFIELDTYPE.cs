@@ -1,0 +1,4 @@
+public enum EFIELDTYPE
+{
+	EFIELDTYPE_CITY,
+}

@@ -1,0 +1,4 @@
+public enum EGENDER_TYPE
+{
+	GENDER_MALE,
+}

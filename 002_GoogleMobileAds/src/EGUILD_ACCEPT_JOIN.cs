@@ -1,0 +1,4 @@
+public enum EGUILD_ACCEPT_JOIN
+{
+	ON,
+}

@@ -1,0 +1,4 @@
+public enum EGUILD_JOINWAIT_TYPE
+{
+	SET,
+}

@@ -1,0 +1,4 @@
+public enum EGUILD_LIST_REQ
+{
+	GUILD_FIND,
+}

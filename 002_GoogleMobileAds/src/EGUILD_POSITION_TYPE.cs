@@ -1,0 +1,4 @@
+public enum EGUILD_POSITION_TYPE
+{
+	GUILD_MASTER,
+}

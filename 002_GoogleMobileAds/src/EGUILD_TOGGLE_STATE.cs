@@ -1,0 +1,4 @@
+public enum EGUILD_TOGGLE_STATE
+{
+	EVENT,
+}

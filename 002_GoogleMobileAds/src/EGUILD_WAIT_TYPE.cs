@@ -1,0 +1,4 @@
+public enum EGUILD_WAIT_TYPE
+{
+	REFUSAL,
+}

@@ -1,0 +1,4 @@
+public enum EGUILD_WINDOW_TYPE
+{
+	GUILDRANKWAR,
+}

@@ -1,0 +1,4 @@
+public enum EGameNotieType
+{
+	GAMENOTICETYPE_QUEST1,
+}

@@ -1,0 +1,5 @@
+public enum EHERO_VAR_CNT
+{
+	EHERO_VAR_CNT_INVEN,
+	EHERO_VAR_CNT_BAG,
+}

@@ -1,0 +1,4 @@
+public enum EICON_ID
+{
+	PartyShip,
+}

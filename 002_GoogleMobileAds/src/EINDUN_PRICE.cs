@@ -1,0 +1,4 @@
+public enum EINDUN_PRICE
+{
+	TIME,
+}

@@ -1,0 +1,4 @@
+public enum EINDUN_TYPE_2
+{
+	EINDUN_TYPE_2_BOSSRAID,
+}

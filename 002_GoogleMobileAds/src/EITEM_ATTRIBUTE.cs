@@ -1,0 +1,4 @@
+public enum EITEM_ATTRIBUTE
+{
+	EIA_NOT_EQUIP,
+}

@@ -1,0 +1,4 @@
+public enum EITEM_SPECIAL_TYPE
+{
+	TICKET,
+}

@@ -1,0 +1,4 @@
+public enum EIndunAttrib
+{
+	MG_ONE_TIME,
+}

@@ -1,0 +1,4 @@
+public enum EInfluenceType
+{
+	EIT_DASH,
+}

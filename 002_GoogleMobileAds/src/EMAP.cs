@@ -1,0 +1,6 @@
+public enum EMAP
+{
+	EMAP_LOGIN,
+	EMAP_SELECT,
+	EMAP_INDUN,
+}

@@ -1,0 +1,5 @@
+public enum EMAP_WIN_STATE
+{
+	EWS_CHANGE_WORLD,
+	EWS_CHANGE_CUR,
+}

@@ -1,0 +1,5 @@
+public enum EMONSTER_ATTRIB
+{
+	EMONSTER_ATTRIB_MERCY,
+	NAMED,
+}

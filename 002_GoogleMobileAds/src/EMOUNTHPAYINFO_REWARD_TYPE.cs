@@ -1,0 +1,5 @@
+public enum EMOUNTHPAYINFO_REWARD_TYPE
+{
+	CASHITEM,
+	REWARD,
+}

@@ -1,0 +1,7 @@
+public enum EMSGBOXPOINT_TYPE
+{
+	POINT,
+	ITEM,
+	BOOTY,
+	OTHER,
+}

@@ -1,0 +1,5 @@
+public enum EMSG_ID
+{
+	ACHIEVE_INFINITE,
+	ACHIEVE_SINGLE,
+}

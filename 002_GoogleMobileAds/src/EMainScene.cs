@@ -1,0 +1,4 @@
+public enum EMainScene
+{
+	MAINSCENE_SELECT,
+}

@@ -1,0 +1,4 @@
+public enum ENETWORK_SUCCESS
+{
+	FAIL__NPC_GREETING_FIRST,
+}

@@ -1,0 +1,4 @@
+public enum ENPCCOMMAND_TYPE
+{
+	ACHIEVEMENT,
+}

@@ -1,0 +1,4 @@
+public enum ENPC_FUNC
+{
+	PORTAL,
+}

@@ -1,0 +1,8 @@
+public enum ENPC_FUNCTION
+{
+	NONE,
+	SHOP,
+	DIALOGUE,
+	FRIENDSHIP,
+	WARE_HOUSE,
+}

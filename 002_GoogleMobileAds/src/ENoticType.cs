@@ -1,0 +1,5 @@
+public enum ENoticType
+{
+	TYPE_QUEST,
+	TYPE_DEFAULT,
+}

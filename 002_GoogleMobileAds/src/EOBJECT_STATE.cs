@@ -1,0 +1,6 @@
+public enum EOBJECT_STATE
+{
+	EOBJECT_STATE_DIE,
+	ST_DIE,
+	Die,
+}

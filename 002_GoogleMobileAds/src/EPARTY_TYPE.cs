@@ -1,0 +1,6 @@
+public enum EPARTY_TYPE
+{
+	PARTY_RAID,
+	PARTY_TOE,
+	PARTY_DOMINION,
+}

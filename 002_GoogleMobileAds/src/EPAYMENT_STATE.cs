@@ -1,0 +1,6 @@
+public enum EPAYMENT_STATE
+{
+	READY,
+	FINISH,
+	WITHDRAW,
+}

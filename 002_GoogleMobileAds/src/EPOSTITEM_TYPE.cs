@@ -1,0 +1,8 @@
+public enum EPOSTITEM_TYPE
+{
+	ITEM,
+	POINT,
+	BOOTY,
+	EXP,
+	CHAREXP,
+}

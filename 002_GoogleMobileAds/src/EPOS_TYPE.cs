@@ -1,0 +1,4 @@
+public enum EPOS_TYPE
+{
+	EPOS_SUPPORT,
+}

@@ -1,0 +1,4 @@
+public enum EPVP_MODE
+{
+	Friendly,
+}

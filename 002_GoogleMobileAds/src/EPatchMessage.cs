@@ -1,0 +1,5 @@
+public enum EPatchMessage
+{
+	EPatchMessage_Loading,
+	EPatchMessage_Start,
+}

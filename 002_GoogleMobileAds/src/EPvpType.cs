@@ -1,0 +1,4 @@
+public enum EPvpType
+{
+	PT_NONE,
+}

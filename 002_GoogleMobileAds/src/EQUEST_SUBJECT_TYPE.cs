@@ -1,0 +1,5 @@
+public enum EQUEST_SUBJECT_TYPE
+{
+	GOTO,
+	TIME,
+}

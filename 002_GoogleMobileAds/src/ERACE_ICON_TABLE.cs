@@ -1,0 +1,4 @@
+public enum ERACE_ICON_TABLE
+{
+	ERI_MONSTER,
+}

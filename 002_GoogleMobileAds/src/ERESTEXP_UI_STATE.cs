@@ -1,0 +1,8 @@
+public enum ERESTEXP_UI_STATE
+{
+	NONE,
+	REQ,
+	ANS,
+	ERESTEXP_UI_TYPE_NORMAL,
+	REST_END,
+}

@@ -1,0 +1,6 @@
+public enum EREVIVALSTATE
+{
+	CURSE,
+	ITEM,
+	NORMAL,
+}

@@ -1,0 +1,5 @@
+public enum EREVIVAL_TYPE_UI
+{
+	REVIVAL_DOUBLE,
+	REVIVAL_SINGLE,
+}

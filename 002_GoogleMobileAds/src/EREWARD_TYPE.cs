@@ -1,0 +1,4 @@
+public enum EREWARD_TYPE
+{
+	TERRITORY,
+}

@@ -1,0 +1,5 @@
+public enum ERROR_CODE
+{
+	NEED_MORE_WEAPON,
+	NEED_MORE_MP,
+}

@@ -1,0 +1,4 @@
+public enum EResult_Def
+{
+	RESULT_MATCH_REQUEST_PARTY,
+}

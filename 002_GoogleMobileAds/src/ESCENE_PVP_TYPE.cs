@@ -1,0 +1,4 @@
+public enum ESCENE_PVP_TYPE
+{
+	FREE,
+}

@@ -1,0 +1,6 @@
+public enum ESKILLACTION_SOUND_ATTRIB
+{
+	ApplyAttackSpeed,
+	SOUND_RETURNEVENT,
+	CALLEVENT,
+}

@@ -1,0 +1,5 @@
+public enum ESKILL_ATTRIB
+{
+	TARGETRANGE,
+	INSTALATTACK,
+}

@@ -1,0 +1,4 @@
+public enum ESKILL_SCOPE
+{
+	SINGLE,
+}

@@ -1,0 +1,4 @@
+public enum ESOUND_ID
+{
+	GUILD_BOSS_SPAWN,
+}

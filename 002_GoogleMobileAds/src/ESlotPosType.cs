@@ -1,0 +1,5 @@
+public enum ESlotPosType
+{
+	QUICKSLOT1_POS,
+	QUICKSLOT2_POS,
+}

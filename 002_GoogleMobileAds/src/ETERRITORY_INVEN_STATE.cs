@@ -1,0 +1,5 @@
+public enum ETERRITORY_INVEN_STATE
+{
+	Close,
+	Open,
+}

@@ -1,0 +1,6 @@
+public enum ETERRITORY_STATE
+{
+	READY,
+	COOL,
+	COMPLETE,
+}

@@ -1,0 +1,4 @@
+public enum ETERRITORY_TYPE
+{
+	MAX,
+}

@@ -1,0 +1,4 @@
+public enum ETransformSkill_Type
+{
+	eTransformSkill_Type_Active,
+}

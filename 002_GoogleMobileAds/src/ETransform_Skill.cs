@@ -1,0 +1,6 @@
+public enum ETransform_Skill
+{
+	TransformSkill_One,
+	TransformSkill_Two,
+	TransformSkill_Max,
+}

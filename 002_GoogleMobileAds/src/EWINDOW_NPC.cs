@@ -1,0 +1,4 @@
+public enum EWINDOW_NPC
+{
+	NPC_WINDOW,
+}

@@ -1,0 +1,5 @@
+public enum EWING_BUTTON_STATE
+{
+	OFF,
+	ON,
+}
