@@ -1,0 +1,8 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SArenaEventDef
+{
+	public ushort	Id;
+	public ushort	RewardId;
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SCashShopDef
+{
+	public ushort	Id;
+	public ushort	Category;
+	public uint	ToolTipId;
+}

@@ -1,0 +1,7 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SItemReforgeExp
+{
+	public ushort	Id;
+}

@@ -1,0 +1,6 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SLinkSystemDef
+{
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SNpcFriendshipReward
+{
+	public ushort	RewardId;
+	public byte	Type;
+	public ushort	ItemId;
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Runtime.InteropServices;
+[Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
+public struct  SWingAbility
+{
+	public ushort	Grade;
+	public ushort	Exp;
+	public ushort	AbilityId;
+}
