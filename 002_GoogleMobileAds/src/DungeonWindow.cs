@@ -7,8 +7,6 @@ using System.Collections.Generic;
 /// 던젼 UI
 /// </summary>
 
-public delegate void MsgBoxEvent(bool b);
-
 /// <summary>
 /// Dungeon overlay. It covers the entry countdown, round banners, the clear result with grade and
 /// base rewards, the paid bonus-reward pick and the exit panels. Input is blocked by
@@ -134,7 +132,7 @@ public class CDungeonWindow : CWindow
                 {
                     HideResult(false);
                     ShowExitDungeon();
-                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                 }
             });
         }
@@ -151,7 +149,7 @@ public class CDungeonWindow : CWindow
         if (!isPopupOpen)
         {
             isPopupOpen = true;
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
         }
     }
 
@@ -195,7 +193,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
     }
 
@@ -239,7 +237,7 @@ public class CDungeonWindow : CWindow
         if (isPopupOpen == false)
         {
             isPopupOpen = false;
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.WID_DUNGEON, this);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.DungeonWindow, this);
         }
     
         // Both result coroutines are stopped first, so a repeated result restarts the timer and
@@ -933,7 +931,7 @@ public class CDungeonWindow : CWindow
                         if (isPopupOpen == false)
                         {
                             isPopupOpen = true;
-                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                         }
                         Global.InDungeonMgr.IndunLogout();
                     }
@@ -949,7 +947,7 @@ public class CDungeonWindow : CWindow
                         if (isPopupOpen == false)
                         {
                             isPopupOpen = true;
-                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                         }
                         Global.InDungeonMgr.IndunLogout();
                     }
@@ -962,7 +960,7 @@ public class CDungeonWindow : CWindow
                 if (isPopupOpen == false)
                 {
                     isPopupOpen = true;
-                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_DUNGEON);
+                    Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.DungeonWindow);
                 }
 
                 HideResult();
@@ -992,7 +990,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
 
     }
@@ -1019,7 +1017,7 @@ public class CDungeonWindow : CWindow
                     {
                         isPopupOpen = true;
                         // This path pops with WID_NONE rather than the dungeon id.
-                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.WID_NONE);
+                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NONE);
                     }
                     Global.InDungeonMgr.IndunLogout();
                 }
@@ -1029,7 +1027,7 @@ public class CDungeonWindow : CWindow
 
     public void OnGuildSummon()
     {
-        CGuildBossWindow w1 = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.WID_GUILD_BOSS_DMG_RENEW);
+        CGuildBossWindow w1 = Global.WindowMgr.GetDynamicWindow<CGuildBossWindow>(EWINDOW_ID.GuildBossWindow);
         if (null != w1)
         {
             w1.SetActiveWindow(true);
@@ -1053,7 +1051,7 @@ public class CDungeonWindow : CWindow
 
         if (bDestroy)
         {
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.WID_DUNGEON);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonWindow);
         }
     }
     
