@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_ALCHEMYITEM
+	{
+		public USERPACKET_HEADER Header;
+		public PacketDataDef.POINT_INFO PointInfo;
+		public ushort ItemNum;
+	}
+}

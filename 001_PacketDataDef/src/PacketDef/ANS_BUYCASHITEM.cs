@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_BUYCASHITEM
+	{
+		public USERPACKET_HEADER Header;
+		public ushort ItemNum;
+		public ushort PointNum;
+		public ushort BootyNum;
+		public int InitTime;
+	}
+}

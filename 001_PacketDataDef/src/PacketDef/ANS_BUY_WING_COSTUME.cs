@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_BUY_WING_COSTUME
+	{
+		public USERPACKET_HEADER Header;
+		public int PointType;
+		public int PointBalance;
+		public ushort BootyNum;
+	}
+}

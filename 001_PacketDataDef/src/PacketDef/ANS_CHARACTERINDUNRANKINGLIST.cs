@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CHARACTERINDUNRANKINGLIST
+	{
+		public USERPACKET_HEADER Header;
+		public int Page;
+		public int PageSize;
+		public int Rank;
+		public ushort RankingNum;
+		public int RankingType;
+	}
+}

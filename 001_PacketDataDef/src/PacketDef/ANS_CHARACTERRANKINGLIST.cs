@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CHARACTERRANKINGLIST
+	{
+		public USERPACKET_HEADER Header;
+		public int Page;
+		public int PageSize;
+		public int Rank;
+		public ushort RankingNum;
+	}
+}

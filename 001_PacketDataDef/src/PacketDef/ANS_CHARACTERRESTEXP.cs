@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CHARACTERRESTEXP
+	{
+		public USERPACKET_HEADER Header;
+		public int Exp;
+		public int PointBalance;
+		public int PointType;
+		public ushort ItemNum;
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CHARACTERUSESKILL
+	{
+		public USERPACKET_HEADER Header;
+		public int SkillId;
+		public int Id;
+		public ushort TargetNum;
+		public int PosX;
+		public int PosY;
+		public int CellIdx;
+	}
+}

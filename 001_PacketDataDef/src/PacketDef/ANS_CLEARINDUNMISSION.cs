@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CLEARINDUNMISSION
+	{
+		public USERPACKET_HEADER Header;
+		public ushort RewardNum;
+		public int PointType;
+		public int PointBalance;
+		public int IndunId;
+		public int RegenId;
+		public int Progress;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_ENTERMAP
+	{
+		public USERPACKET_HEADER Header;
+		public int PosX;
+		public int PosY;
+		public int DirX;
+		public int DirY;
+	}
+}

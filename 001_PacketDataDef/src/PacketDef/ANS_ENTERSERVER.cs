@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_ENTERSERVER
+	{
+		public USERPACKET_HEADER Header;
+		public ushort WaitCount;
+		public PacketDataDef.SERVER_INFO ServerInfo;
+	}
+}

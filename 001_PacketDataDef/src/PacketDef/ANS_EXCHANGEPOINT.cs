@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_EXCHANGEPOINT
+	{
+		public USERPACKET_HEADER Header;
+		public int Type;
+		public int Balance;
+		public int ExchangeType;
+		public int ExchangeBalance;
+	}
+}

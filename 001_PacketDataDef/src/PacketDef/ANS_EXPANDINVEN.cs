@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_EXPANDINVEN
+	{
+		public USERPACKET_HEADER Header;
+		public int PointType;
+		public int PointBalance;
+		public byte bInven;
+		public int InvenMaxSize;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_GUILDINFO
+	{
+		public USERPACKET_HEADER Header;
+		public PacketDataDef.MYGUILDINFO GuildInfo;
+		public int Position;
+		public ushort MemberNum;
+		public ushort SkillNum;
+		public ushort WarNum;
+	}
+}

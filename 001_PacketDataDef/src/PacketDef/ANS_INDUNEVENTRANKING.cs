@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_INDUNEVENTRANKING
+	{
+		public USERPACKET_HEADER Header;
+		public int Rank;
+		public int Score;
+		public int IndunId;
+		public ushort RankInfoNum;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_INDUNREWARD
+	{
+		public USERPACKET_HEADER Header;
+		public int Type;
+		public int ItemId;
+		public int Amount;
+		public int Lev;
+	}
+}

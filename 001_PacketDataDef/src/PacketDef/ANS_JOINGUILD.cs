@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_JOINGUILD
+	{
+		public USERPACKET_HEADER Header;
+		public ulong GuildIdx;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szGuildName;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_LEARNSKILL
+	{
+		public USERPACKET_HEADER Header;
+		public int CurSkillId;
+		public int NextSkillId;
+		public ushort PointNum;
+		public int QuickSlotId;
+	}
+}

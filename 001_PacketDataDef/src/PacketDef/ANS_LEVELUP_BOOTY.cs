@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_LEVELUP_BOOTY
+	{
+		public USERPACKET_HEADER Header;
+		public int PointType;
+		public int PointBalance;
+		public PacketDataDef.BOOTY_INFO BootyInfo;
+	}
+}

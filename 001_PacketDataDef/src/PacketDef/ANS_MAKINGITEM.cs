@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_MAKINGITEM
+	{
+		public USERPACKET_HEADER Header;
+		public PacketDataDef.POINT_INFO PointInfo;
+		public ushort ItemNum;
+		public ushort BootyNum;
+	}
+}

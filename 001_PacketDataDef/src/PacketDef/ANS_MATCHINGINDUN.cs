@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_MATCHINGINDUN
+	{
+		public USERPACKET_HEADER Header;
+		public ushort ServerNum;
+		public int FieldId;
+		public int Token;
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_MOVEITEM
+	{
+		public USERPACKET_HEADER Header;
+		public byte bDeposit;
+		public int Item;
+		public ushort ItemNum;
+	}
+}

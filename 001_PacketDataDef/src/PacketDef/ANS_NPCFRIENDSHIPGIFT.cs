@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_NPCFRIENDSHIPGIFT
+	{
+		public USERPACKET_HEADER Header;
+		public int GiftType;
+		public PacketDef.NPCFRIENDSHIP_INFO FriendshipInfo;
+		public int NpcId;
+	}
+}

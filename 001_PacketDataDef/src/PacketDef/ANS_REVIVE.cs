@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_REVIVE
+	{
+		public USERPACKET_HEADER Header;
+		public int CurHp;
+		public int CurMp;
+		public int FieldId;
+		public int PosX;
+		public int PosY;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_REWARDACHIEVE
+	{
+		public USERPACKET_HEADER Header;
+		public int AchieveId;
+		public int ProcessId;
+		public ushort ItemNum;
+		public ushort PointNum;
+		public ushort BootyNum;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_SELL_BOOTY
+	{
+		public USERPACKET_HEADER Header;
+		public int Amount;
+		public int BootyId;
+		public int PointType;
+		public int PointBalance;
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_SERVERINFO
+	{
+		public USERPACKET_HEADER Header;
+		public byte bInsert;
+		public int KeyId;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 513)]
+		public string szKey;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 37)]
+		public string szToken;
+		public ushort ServerNum;
+		public ushort CharacterNum;
+	}
+}

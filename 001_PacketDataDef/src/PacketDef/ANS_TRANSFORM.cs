@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_TRANSFORM
+	{
+		public USERPACKET_HEADER Header;
+		public int TransformId;
+		public int TransformLev;
+		public int TransformTime;
+		public int CurTp;
+		public int MaxTp;
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_UPDATECHARACTERSTATUS
+	{
+		public USERPACKET_HEADER Header;
+		public PacketDataDef.ITEM_INFO ItemInfo;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szName;
+		public int Country;
+		public int Race;
+		public int Hair;
+		public int Gender;
+	}
+}

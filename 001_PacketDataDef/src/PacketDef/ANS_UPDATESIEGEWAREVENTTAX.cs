@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_UPDATESIEGEWAREVENTTAX
+	{
+		public USERPACKET_HEADER Header;
+		public int IndunId;
+		public int TaxRate;
+		public int TotalTax;
+		public int TaxRateReserved;
+	}
+}

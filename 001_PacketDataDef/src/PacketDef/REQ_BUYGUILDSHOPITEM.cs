@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_BUYGUILDSHOPITEM
+	{
+		public PACKET_HEADER Header;
+		public int ItemId;
+		public int Pos;
+		public int Amount;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_BUYITEM
+	{
+		public PACKET_HEADER Header;
+		public int NpcId;
+		public int ItemId;
+		public int Pos;
+		public int Amount;
+		public int FuncId;
+	}
+}

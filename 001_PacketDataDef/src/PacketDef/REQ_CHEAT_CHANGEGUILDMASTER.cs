@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_CHEAT_CHANGEGUILDMASTER
+	{
+		public PACKET_HEADER Header;
+		public ulong GuildIdx;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szMasterName;
+	}
+}

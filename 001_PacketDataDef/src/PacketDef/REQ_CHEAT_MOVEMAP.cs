@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_CHEAT_MOVEMAP
+	{
+		public PACKET_HEADER Header;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szName;
+		public int FieldId;
+		public byte bRandomPos;
+	}
+}

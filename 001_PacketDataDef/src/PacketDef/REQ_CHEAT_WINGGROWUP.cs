@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_CHEAT_WINGGROWUP
+	{
+		public PACKET_HEADER Header;
+		public int RecursiveCnt;
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_CRAFTITEM
+	{
+		public PACKET_HEADER Header;
+		public int InvenPos;
+		public int MatInvenPos;
+		public int OptionPos;
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_MOVEITEM
+	{
+		public PACKET_HEADER Header;
+		public int NpcId;
+		public int Item;
+		public byte bDeposit;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_PICKITEM
+	{
+		public PACKET_HEADER Header;
+		public int Clear;
+		public int Id;
+		public int Add;
+		public int RemoveAt;
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_TERRITORYLIST
+	{
+		public PACKET_HEADER Header;
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_USEBOXITEM
+	{
+		public PACKET_HEADER Header;
+		public int InvenPos;
+		public int Amount;
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_CHARACTERGEARSCORE
+	{
+		public USERPACKET_HEADER Header;
+		public int Id;
+		public int LevScore;
+		public int SkillScore;
+		public int AstraScore;
+		public int ItemScore;
+		public int WingScore;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_GUILDMEMBERINFO
+	{
+		public USERPACKET_HEADER Header;
+		public ulong GuildIdx;
+		public ulong CharacterIdx;
+		public int Lev;
+		public int GearScore;
+		public byte bLogIn;
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_INDUNCLEAR
+	{
+		public USERPACKET_HEADER Header;
+		public ushort RewardNum;
+		public int FieldId;
+		public byte bClear;
+		public ushort InfoNum;
+		public int Round;
+		public int Timeout;
+		public int ClearTime;
+		public int ClearGrade;
+		public int Score;
+		public byte bReward;
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_MONSTERHP
+	{
+		public USERPACKET_HEADER Header;
+		public int Id;
+		public int CurHp;
+		public int MaxHp;
+	}
+}

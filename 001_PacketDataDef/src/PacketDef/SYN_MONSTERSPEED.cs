@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_MONSTERSPEED
+	{
+		public USERPACKET_HEADER Header;
+		public int Id;
+		public int Speed;
+	}
+}

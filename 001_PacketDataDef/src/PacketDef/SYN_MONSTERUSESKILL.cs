@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_MONSTERUSESKILL
+	{
+		public USERPACKET_HEADER Header;
+		public ushort TargetNum;
+		public int Id;
+		public int PosX;
+		public int PosY;
+		public int CellIdx;
+		public int SkillId;
+	}
+}

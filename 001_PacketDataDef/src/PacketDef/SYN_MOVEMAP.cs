@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_MOVEMAP
+	{
+		public USERPACKET_HEADER Header;
+		public int Id;
+		public byte bMoving;
+		public int PosX;
+		public int PosY;
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_PARTYMEMBERINFO
+	{
+		public USERPACKET_HEADER Header;
+		public ulong CharacterIdx;
+		public int Lev;
+		public byte bConnect;
+		public int GearScore;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_SYSTEMNOTICE
+	{
+		public USERPACKET_HEADER Header;
+		public int Type;
+		public int ObjectId;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szName;
+		public ulong Idx;
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct SYN_UPDATECHARACTERSTATUS
+	{
+		public USERPACKET_HEADER Header;
+		public int Id;
+		public int Race;
+		public int Hair;
+		public int Gender;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+		public string szName;
+		public ulong Idx;
+		public int Country;
+	}
+}
