@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_ADD_WING
 	{
 		public USERPACKET_HEADER Header;
-		public int WingGrade;
-		public int WingExp;
+		public ushort WingGrade;
+		public ushort WingExp;
 		public int State;
-		public int CostumeId;
+		public ushort CostumeId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_ARENAEVENTRANKING
 	{
 		public USERPACKET_HEADER Header;
-		public int Page;
+		public ushort Page;
 		public ushort RankInfoNum;
 	}
 }

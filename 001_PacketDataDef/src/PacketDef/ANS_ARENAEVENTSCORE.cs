@@ -8,11 +8,11 @@ namespace PacketDef
 	public struct ANS_ARENAEVENTSCORE
 	{
 		public USERPACKET_HEADER Header;
-		public int Rank;
-		public int RankRate;
-		public int Score;
-		public int Win;
-		public int Total;
+		public uint Rank;
+		public uint RankRate;
+		public uint Score;
+		public uint Win;
+		public uint Total;
 		public ushort RankInfoNum;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_ATTENDREWARD
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int Attend;
+		public ushort Id;
+		public uint Attend;
 	}
 }

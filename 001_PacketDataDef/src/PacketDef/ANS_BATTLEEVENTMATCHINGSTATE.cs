@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_BATTLEEVENTMATCHINGSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 	}
 }

@@ -11,6 +11,6 @@ namespace PacketDef
 		public ushort ItemNum;
 		public ushort PointNum;
 		public ushort BootyNum;
-		public int InitTime;
+		public uint InitTime;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort CashItemNum;
-		public int Category;
+		public ushort Category;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_CHANGE_WING_COSTUME
 	{
 		public USERPACKET_HEADER Header;
-		public int CostumeId;
+		public ushort CostumeId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CHARACTEREVENT
 	{
 		public USERPACKET_HEADER Header;
-		public int EventId;
+		public ushort EventId;
 		public int InitTime;
 	}
 }

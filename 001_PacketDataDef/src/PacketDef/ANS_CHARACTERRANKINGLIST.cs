@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_CHARACTERRANKINGLIST
 	{
 		public USERPACKET_HEADER Header;
-		public int Page;
-		public int PageSize;
-		public int Rank;
+		public ushort Page;
+		public ushort PageSize;
+		public uint Rank;
 		public ushort RankingNum;
 	}
 }

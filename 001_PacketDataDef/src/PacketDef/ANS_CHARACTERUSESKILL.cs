@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_CHARACTERUSESKILL
 	{
 		public USERPACKET_HEADER Header;
-		public int SkillId;
-		public int Id;
+		public ushort SkillId;
+		public uint Id;
 		public ushort TargetNum;
 		public int PosX;
 		public int PosY;

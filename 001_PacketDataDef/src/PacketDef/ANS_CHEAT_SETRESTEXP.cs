@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int RestExp;
-		public int RestExpRate;
+		public ushort RestExpRate;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CHEAT_TERRITORYREDUCETIME
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public ushort Id;
 		public int DurationTime;
 	}
 }

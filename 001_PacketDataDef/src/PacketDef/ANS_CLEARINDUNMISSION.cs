@@ -11,8 +11,9 @@ namespace PacketDef
 		public ushort RewardNum;
 		public int PointType;
 		public int PointBalance;
-		public int IndunId;
-		public int RegenId;
-		public int Progress;
+		public ushort IndunId;
+		public ushort RegenId;
+		public uint Value;
+		public uint Progress;
 	}
 }

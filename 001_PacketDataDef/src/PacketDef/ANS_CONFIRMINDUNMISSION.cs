@@ -8,8 +8,9 @@ namespace PacketDef
 	public struct ANS_CONFIRMINDUNMISSION
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
-		public int RegenId;
-		public int Progress;
+		public ushort IndunId;
+		public ushort RegenId;
+		public uint Value;
+		public uint Progress;
 	}
 }

@@ -11,6 +11,6 @@ namespace PacketDef
 		public int PointType;
 		public int PointBalance;
 		public byte bInven;
-		public int InvenMaxSize;
+		public ushort InvenMaxSize;
 	}
 }

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_GROWINGUP_WING
 	{
 		public USERPACKET_HEADER Header;
-		public int WingGrade;
-		public int WingExp;
+		public ushort WingGrade;
+		public ushort WingExp;
 		public ushort ItemNum;
 		public ushort PointNum;
 	}

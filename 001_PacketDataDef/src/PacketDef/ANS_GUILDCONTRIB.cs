@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public int PointType;
 		public int PointBalance;
-		public int ContribType;
+		public ushort ContribType;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.MYGUILDINFO GuildInfo;
-		public int Position;
+		public ushort Position;
 		public ushort MemberNum;
 		public ushort SkillNum;
 		public ushort WarNum;

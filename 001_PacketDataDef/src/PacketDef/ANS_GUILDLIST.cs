@@ -8,10 +8,11 @@ namespace PacketDef
 	public struct ANS_GUILDLIST
 	{
 		public USERPACKET_HEADER Header;
-		public int SearchType;
+		public byte SearchType;
 		public int Page;
 		public int PageSize;
 		public ushort GuildNum;
-		public int SearchKeyword;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+		public string SearchKeyword;
 	}
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_INDUNEVENTRANKING
 	{
 		public USERPACKET_HEADER Header;
-		public int Rank;
-		public int Score;
-		public int IndunId;
+		public uint Rank;
+		public uint Score;
+		public ushort IndunId;
 		public ushort RankInfoNum;
 	}
 }

@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Type;
-		public int ItemId;
-		public int Amount;
+		public ushort ItemId;
+		public uint Amount;
 		public int Lev;
 	}
 }

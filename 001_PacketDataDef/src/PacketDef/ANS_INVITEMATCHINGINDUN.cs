@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ulong UserIdx;
-		public int FieldId;
+		public ushort FieldId;
 		public int Timeout;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szCharacterName;

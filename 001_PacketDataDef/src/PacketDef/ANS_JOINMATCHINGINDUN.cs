@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort UserNum;
-		public int FieldId;
+		public ushort FieldId;
 	}
 }

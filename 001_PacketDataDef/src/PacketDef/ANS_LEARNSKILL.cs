@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_LEARNSKILL
 	{
 		public USERPACKET_HEADER Header;
-		public int CurSkillId;
-		public int NextSkillId;
+		public ushort CurSkillId;
+		public ushort NextSkillId;
 		public ushort PointNum;
 		public int QuickSlotId;
 	}

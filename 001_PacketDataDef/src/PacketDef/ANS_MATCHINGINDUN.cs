@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort ServerNum;
-		public int FieldId;
+		public ushort FieldId;
 		public int Token;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_MOVEMAP
 	{
 		public USERPACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 		public int PosX;
 		public int PosY;
 	}

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDef.NPCFRIENDSHIP_INFO FriendshipInfo;
-		public int NpcId;
+		public uint NpcId;
 	}
 }

@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public int GiftType;
 		public PacketDef.NPCFRIENDSHIP_INFO FriendshipInfo;
-		public int NpcId;
+		public uint NpcId;
 	}
 }

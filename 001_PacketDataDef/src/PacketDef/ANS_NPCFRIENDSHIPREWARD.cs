@@ -11,6 +11,6 @@ namespace PacketDef
 		public ushort PointNum;
 		public ushort BootyNum;
 		public int Friendship;
-		public int NpcId;
+		public uint NpcId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_PAYMENTPAYLOAD
 	{
 		public USERPACKET_HEADER Header;
-		public int ProductId;
+		public ushort ProductId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
 		public string szPayload;
 	}

@@ -11,7 +11,7 @@ namespace PacketDef
 		public ushort ItemNum;
 		public ushort PointNum;
 		public ushort BootyNum;
-		public int InitTime;
-		public int ProductId;
+		public uint InitTime;
+		public ushort ProductId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_PVPEVENTMATCHINGSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_QUESTPROCESS
 	{
 		public USERPACKET_HEADER Header;
-		public int QuestId;
+		public ushort QuestId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_REGISTERTRANSFORM
 	{
 		public USERPACKET_HEADER Header;
-		public int TransformId;
+		public ushort TransformId;
 	}
 }

@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public int CurHp;
 		public int CurMp;
-		public int FieldId;
+		public ushort FieldId;
 		public int PosX;
 		public int PosY;
 	}

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_REWARDACHIEVE
 	{
 		public USERPACKET_HEADER Header;
-		public int AchieveId;
-		public int ProcessId;
+		public ushort AchieveId;
+		public ushort ProcessId;
 		public ushort ItemNum;
 		public ushort PointNum;
 		public ushort BootyNum;

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Amount;
-		public int BootyId;
+		public ushort BootyId;
 		public int PointType;
 		public int PointBalance;
 	}

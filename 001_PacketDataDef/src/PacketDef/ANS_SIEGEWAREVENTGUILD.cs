@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort MemberNum;
-		public int IndunId;
+		public ushort IndunId;
 		public ulong GuildIdx;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szGuildName;

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_SIEGEWAREVENTMATCHING
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 		public int Price;
 	}
 }

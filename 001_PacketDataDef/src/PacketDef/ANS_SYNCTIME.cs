@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_SYNCTIME
 	{
 		public USERPACKET_HEADER Header;
-		public int SystemTime;
+		public uint SystemTime;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_TERRITORY
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public int DurationTime;
 		public int PriceType;
 	}

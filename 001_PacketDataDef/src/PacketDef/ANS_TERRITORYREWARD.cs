@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_TERRITORYREWARD
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public ushort ItemNum;
 		public ushort PointNum;
 		public ushort BootyNum;

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_TRANSFORM
 	{
 		public USERPACKET_HEADER Header;
-		public int TransformId;
+		public ushort TransformId;
 		public int TransformLev;
-		public int TransformTime;
+		public uint TransformTime;
 		public int CurTp;
 		public int MaxTp;
 	}

@@ -11,9 +11,9 @@ namespace PacketDef
 		public PacketDataDef.ITEM_INFO ItemInfo;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int Country;
-		public int Race;
-		public int Hair;
-		public int Gender;
+		public byte Country;
+		public ushort Race;
+		public ushort Hair;
+		public byte Gender;
 	}
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_UPDATESIEGEWAREVENTTAX
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
-		public int TaxRate;
+		public ushort IndunId;
+		public ushort TaxRate;
 		public int TotalTax;
-		public int TaxRateReserved;
+		public ushort TaxRateReserved;
 	}
 }

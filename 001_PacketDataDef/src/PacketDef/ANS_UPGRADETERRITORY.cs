@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_UPGRADETERRITORY
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
-		public int Grade;
+		public ushort Type;
+		public ushort Grade;
 		public ushort PointNum;
 		public ushort ItemNum;
 		public ushort BootyNum;

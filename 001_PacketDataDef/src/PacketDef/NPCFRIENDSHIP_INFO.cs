@@ -11,6 +11,6 @@ namespace PacketDef
 	public struct NPCFRIENDSHIP_INFO
 	{
 		public int Friendship;
-		public int Count;
+		public ushort Count;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_BUYITEM
 	{
 		public PACKET_HEADER Header;
-		public int NpcId;
+		public uint NpcId;
 		public int ItemId;
 		public int Pos;
 		public int Amount;

@@ -11,6 +11,6 @@ namespace PacketDef
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public int PointType;
-		public int Balance;
+		public long Balance;
 	}
 }

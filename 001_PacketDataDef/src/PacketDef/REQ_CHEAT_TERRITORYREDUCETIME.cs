@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CHEAT_TERRITORYREDUCETIME
 	{
 		public PACKET_HEADER Header;
-		public int LeftSec;
+		public uint LeftSec;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int IndunId;
-		public int TotalTax;
+		public long TotalTax;
 		public ushort DistribInfoNum;
 	}
 }

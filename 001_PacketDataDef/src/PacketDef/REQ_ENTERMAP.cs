@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_ENTERMAP
 	{
 		public PACKET_HEADER Header;
-		public int Token;
+		public uint Token;
 		public int FieldId;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int Type;
-		public int Point;
+		public long Point;
 	}
 }

@@ -9,5 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int GachaId;
+		public ushort Count;
 	}
 }

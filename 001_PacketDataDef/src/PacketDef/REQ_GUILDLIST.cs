@@ -9,7 +9,8 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int Page;
-		public int SearchKeyword;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+		public string SearchKeyword;
 		public int SearchType;
 	}
 }

@@ -8,10 +8,10 @@ namespace PacketDef
 	public struct REQ_MOVECHARACTER
 	{
 		public PACKET_HEADER Header;
-		public int PosX;
-		public int PosY;
-		public int DestPosX;
-		public int DestPosY;
+		public float PosX;
+		public float PosY;
+		public float DestPosX;
+		public float DestPosY;
 		public int CellIdx;
 		public int DestCellIdx;
 	}

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct REQ_MOVEITEM
 	{
 		public PACKET_HEADER Header;
-		public int NpcId;
-		public int Item;
+		public uint NpcId;
+		public ulong Item;
 		public byte bDeposit;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_MOVEMAP
 	{
 		public PACKET_HEADER Header;
-		public int NpcId;
+		public uint NpcId;
 		public int PortalId;
 	}
 }

@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int FieldId;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 		public int Npc;
 	}
 }

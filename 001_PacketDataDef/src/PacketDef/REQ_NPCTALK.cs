@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_NPCTALK
 	{
 		public PACKET_HEADER Header;
-		public int NpcId;
+		public uint NpcId;
 	}
 }

@@ -9,8 +9,9 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int Clear;
-		public int Id;
+		public uint Id;
 		public int Add;
+		public ushort Count;
 		public int RemoveAt;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_READYMATCHINGINDUN
 	{
 		public PACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 		public ushort UserNum;
 		public byte bParty;
 		public int Timeout;

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_SYNCTIME
 	{
 		public PACKET_HEADER Header;
-		public int SystemTime;
+		public uint SystemTime;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public long Exp;
+		public int Exp;
 		public int BonusExp;
 		public int CurExp;
 	}

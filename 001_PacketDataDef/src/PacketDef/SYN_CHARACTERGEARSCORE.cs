@@ -9,10 +9,10 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int LevScore;
-		public int SkillScore;
-		public int AstraScore;
-		public int ItemScore;
-		public int WingScore;
+		public uint LevScore;
+		public uint SkillScore;
+		public uint AstraScore;
+		public uint ItemScore;
+		public uint WingScore;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int Lev;
+		public ushort Lev;
 		public int Exp;
 		public int MaxExp;
 	}

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int Restrict;
+		public uint Restrict;
 	}
 }

@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int WingGrade;
+		public ushort WingGrade;
 		public int State;
-		public int WingCostumeId;
+		public ushort WingCostumeId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_ERASESERVEREVENT
 	{
 		public USERPACKET_HEADER Header;
-		public ulong EventIdx;
+		public uint EventIdx;
 	}
 }

@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ulong CharacterIdx;
-		public int Lev;
-		public int GearScore;
+		public ushort Lev;
+		public uint GearScore;
 		public byte bConnect;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_GUILDBOSSRECALLEFFECT
 	{
 		public USERPACKET_HEADER Header;
-		public int MonsterId;
+		public ushort MonsterId;
 	}
 }

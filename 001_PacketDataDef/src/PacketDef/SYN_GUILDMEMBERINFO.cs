@@ -10,8 +10,8 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ulong GuildIdx;
 		public ulong CharacterIdx;
-		public int Lev;
-		public int GearScore;
+		public ushort Lev;
+		public uint GearScore;
 		public byte bLogIn;
 	}
 }

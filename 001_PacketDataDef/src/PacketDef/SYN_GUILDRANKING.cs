@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_GUILDRANKING
 	{
 		public USERPACKET_HEADER Header;
-		public int Ranking;
+		public uint Ranking;
 	}
 }

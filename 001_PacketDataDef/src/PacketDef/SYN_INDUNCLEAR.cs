@@ -9,10 +9,10 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort RewardNum;
-		public int FieldId;
+		public ushort FieldId;
 		public byte bClear;
 		public ushort InfoNum;
-		public int Round;
+		public ushort Round;
 		public int Timeout;
 		public int ClearTime;
 		public int ClearGrade;

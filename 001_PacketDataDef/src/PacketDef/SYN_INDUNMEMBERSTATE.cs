@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_INDUNMEMBERSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 		public ushort MemberStateNum;
 	}
 }

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct SYN_INDUNSCENE
 	{
 		public USERPACKET_HEADER Header;
-		public int FieldId;
-		public int CutSceneId;
-		public int Round;
+		public ushort FieldId;
+		public ushort CutSceneId;
+		public ushort Round;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_MATCHINGINDUN
 	{
 		public USERPACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 	}
 }

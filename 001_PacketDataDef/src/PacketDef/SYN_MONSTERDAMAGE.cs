@@ -8,10 +8,10 @@ namespace PacketDef
 	public struct SYN_MONSTERDAMAGE
 	{
 		public USERPACKET_HEADER Header;
-		public int Rtn;
+		public byte Rtn;
 		public int TargetId;
 		public int Damage;
-		public int SkillId;
+		public ushort SkillId;
 		public int Id;
 		public int Type;
 		public int TargetState;

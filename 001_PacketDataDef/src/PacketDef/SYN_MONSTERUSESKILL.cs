@@ -13,6 +13,6 @@ namespace PacketDef
 		public int PosX;
 		public int PosY;
 		public int CellIdx;
-		public int SkillId;
+		public ushort SkillId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_NOTICETERRITORY
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 	}
 }

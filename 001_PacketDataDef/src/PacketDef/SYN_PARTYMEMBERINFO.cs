@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ulong CharacterIdx;
-		public int Lev;
+		public ushort Lev;
 		public byte bConnect;
-		public int GearScore;
+		public uint GearScore;
 	}
 }

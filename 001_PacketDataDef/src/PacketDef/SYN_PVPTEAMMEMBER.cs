@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_PVPTEAMMEMBER
 	{
 		public USERPACKET_HEADER Header;
-		public int TeamId;
+		public ushort TeamId;
 		public ushort MemberInfoNum;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_SETGUILDRECRUIT
 	{
 		public USERPACKET_HEADER Header;
-		public int JoinState;
-		public int LimitLev;
+		public byte JoinState;
+		public ushort LimitLev;
 	}
 }

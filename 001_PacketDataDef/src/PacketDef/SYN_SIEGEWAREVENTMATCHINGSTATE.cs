@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_SIEGEWAREVENTMATCHINGSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 		public int Price;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_SKILLCOOLTIME
 	{
 		public USERPACKET_HEADER Header;
-		public int CoolTime;
+		public uint CoolTime;
 	}
 }

@@ -12,6 +12,7 @@ namespace PacketDef
 		public int ObjectId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
+		public int Value;
 		public ulong Idx;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int TransformId;
+		public ushort TransformId;
 		public int TransformLev;
 	}
 }

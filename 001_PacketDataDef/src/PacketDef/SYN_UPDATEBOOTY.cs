@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.BOOTY_INFO BootyInfo;
-		public bool Log;
+		public int Log;
 	}
 }

@@ -9,12 +9,12 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int Id;
-		public int Race;
-		public int Hair;
-		public int Gender;
+		public ushort Race;
+		public ushort Hair;
+		public byte Gender;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public ulong Idx;
-		public int Country;
+		public byte Country;
 	}
 }

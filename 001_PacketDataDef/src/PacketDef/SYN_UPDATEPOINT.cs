@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct SYN_UPDATEPOINT
 	{
 		public USERPACKET_HEADER Header;
-		public long Balance;
-		public int Type;
+		public int Balance;
+		public ushort Type;
 		public int Log;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_UPDATESIEGEWAREVENTTAX
 	{
 		public USERPACKET_HEADER Header;
-		public int IndunId;
-		public int TaxRate;
+		public ushort IndunId;
+		public ushort TaxRate;
 	}
 }
