@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_CHANGEUSERSITE
 	{
 		public USERPACKET_HEADER Header;
-		public int SId;
+		public ushort SId;
 	}
 }

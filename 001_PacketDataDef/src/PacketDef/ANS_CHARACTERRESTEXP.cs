@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CHARACTERRESTEXP
 	{
 		public USERPACKET_HEADER Header;
-		public int Exp;
+		public uint Exp;
 		public int PointBalance;
 		public int PointType;
 		public ushort ItemNum;

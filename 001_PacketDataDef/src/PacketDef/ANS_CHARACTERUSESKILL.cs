@@ -11,8 +11,8 @@ namespace PacketDef
 		public ushort SkillId;
 		public uint Id;
 		public ushort TargetNum;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 		public int CellIdx;
 	}
 }

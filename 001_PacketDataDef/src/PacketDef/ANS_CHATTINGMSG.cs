@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_CHATTINGMSG
 	{
 		public USERPACKET_HEADER Header;
-		public int MsgLen;
+		public ushort MsgLen;
 		public PacketDataDef.CHATCHARACTER_INFO CharacterInfo;
-		public int Type;
+		public ushort Type;
 	}
 }

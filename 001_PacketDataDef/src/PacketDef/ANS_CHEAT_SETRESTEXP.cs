@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CHEAT_SETRESTEXP
 	{
 		public USERPACKET_HEADER Header;
-		public int RestExp;
+		public long RestExp;
 		public ushort RestExpRate;
 	}
 }

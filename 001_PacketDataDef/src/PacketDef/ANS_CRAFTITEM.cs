@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PointType;
-		public int Point;
+		public long Point;
 		public PacketDataDef.ITEM_INFO ItemInfo;
 		public ushort MatItemNum;
 	}

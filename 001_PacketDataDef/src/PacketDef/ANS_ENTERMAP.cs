@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_ENTERMAP
 	{
 		public USERPACKET_HEADER Header;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 		public int DirX;
 		public int DirY;
 	}

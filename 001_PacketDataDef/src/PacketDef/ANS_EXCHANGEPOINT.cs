@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_EXCHANGEPOINT
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
-		public int Balance;
+		public ushort Type;
+		public long Balance;
 		public int ExchangeType;
 		public int ExchangeBalance;
 	}

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_EXTRACTINGITEM
 	{
 		public USERPACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 		public ushort MatItemNum;
 	}
 }

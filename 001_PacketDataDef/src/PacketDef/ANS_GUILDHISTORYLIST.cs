@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_GUILDHISTORYLIST
 	{
 		public USERPACKET_HEADER Header;
-		public int Page;
-		public int PageSize;
+		public ushort Page;
+		public ushort PageSize;
 		public ushort HistoryNum;
 	}
 }

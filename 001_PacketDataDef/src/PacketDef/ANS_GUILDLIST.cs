@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public byte SearchType;
-		public int Page;
-		public int PageSize;
+		public ushort Page;
+		public ushort PageSize;
 		public ushort GuildNum;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
 		public string SearchKeyword;

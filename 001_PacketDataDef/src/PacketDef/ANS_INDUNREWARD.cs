@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_INDUNREWARD
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public ushort ItemId;
 		public uint Amount;
-		public int Lev;
+		public ushort Lev;
 	}
 }

@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort ServerNum;
 		public ushort FieldId;
-		public int Token;
+		public uint Token;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_MOVECHARACTER
 	{
 		public USERPACKET_HEADER Header;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 	}
 }

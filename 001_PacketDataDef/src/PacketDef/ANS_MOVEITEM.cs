@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public byte bDeposit;
-		public int Item;
+		public ulong Item;
 		public ushort ItemNum;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort FieldId;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 	}
 }

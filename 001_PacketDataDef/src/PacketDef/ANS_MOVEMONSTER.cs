@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_MOVEMONSTER
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int PosX;
-		public int PosY;
+		public uint Id;
+		public float PosX;
+		public float PosY;
 	}
 }

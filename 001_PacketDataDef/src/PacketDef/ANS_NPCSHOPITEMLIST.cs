@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort ShopItemNum;
-		public int NpcId;
+		public uint NpcId;
 		public int FuncId;
 	}
 }

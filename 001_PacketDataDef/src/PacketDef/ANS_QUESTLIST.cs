@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort QuestNum;
-		public int PageSize;
+		public ushort PageSize;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_RECVSOCIALFRIENDREWARD
 	{
 		public USERPACKET_HEADER Header;
-		public int SId;
+		public ushort SId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 101)]
 		public string szUId;
 	}

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PointType;
-		public int Point;
+		public long Point;
 		public ushort ItemNum;
 		public PacketDataDef.ITEM_INFO ItemInfo;
 		public int ItemExpRate;

@@ -11,7 +11,7 @@ namespace PacketDef
 		public int CurHp;
 		public int CurMp;
 		public ushort FieldId;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_SELL_BOOTY
 	{
 		public USERPACKET_HEADER Header;
-		public int Amount;
+		public uint Amount;
 		public ushort BootyId;
 		public int PointType;
 		public int PointBalance;

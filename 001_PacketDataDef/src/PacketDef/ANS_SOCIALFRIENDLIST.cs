@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort MaxFriendNum;
 		public ushort FriendInfoNum;
-		public int PageSize;
-		public int Page;
+		public ushort PageSize;
+		public ushort Page;
 	}
 }

@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort IndunId;
 		public ushort TaxRate;
-		public int TotalTax;
+		public long TotalTax;
 		public ushort TaxRateReserved;
 	}
 }

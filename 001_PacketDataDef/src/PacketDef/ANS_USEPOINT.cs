@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_USEPOINT
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
-		public int Balance;
+		public ushort Type;
+		public long Balance;
 	}
 }

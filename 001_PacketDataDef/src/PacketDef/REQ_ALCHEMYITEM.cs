@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_ALCHEMYITEM
 	{
 		public PACKET_HEADER Header;
-		public int ItemId;
+		public ushort ItemId;
 		public ushort Count;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_ARENAEVENTMATCHING
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 	}
 }

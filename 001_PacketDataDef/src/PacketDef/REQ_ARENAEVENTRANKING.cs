@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_ARENAEVENTRANKING
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
-		public int Page;
+		public ushort IndunId;
+		public ushort Page;
 	}
 }

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct REQ_BUYGUILDSHOPITEM
 	{
 		public PACKET_HEADER Header;
-		public int ItemId;
+		public ushort ItemId;
 		public int Pos;
-		public int Amount;
+		public uint Amount;
 	}
 }

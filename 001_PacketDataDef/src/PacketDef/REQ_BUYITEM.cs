@@ -9,9 +9,9 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public uint NpcId;
-		public int ItemId;
+		public ushort ItemId;
 		public int Pos;
-		public int Amount;
+		public uint Amount;
 		public int FuncId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_BUY_WING_COSTUME
 	{
 		public PACKET_HEADER Header;
-		public int CostumeId;
+		public ushort CostumeId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CANCELGUILDWAREVENTMATCHING
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CASHITEMEVENTLIST
 	{
 		public PACKET_HEADER Header;
-		public int Category;
+		public ushort Category;
 	}
 }

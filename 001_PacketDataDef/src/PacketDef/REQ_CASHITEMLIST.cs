@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct REQ_CASHITEMLIST
 	{
 		public PACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort Store;
-		public int Category;
+		public ushort Category;
 	}
 }

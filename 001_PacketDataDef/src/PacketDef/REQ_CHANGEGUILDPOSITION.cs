@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ulong CharacterIdx;
-		public int Position;
+		public ushort Position;
 	}
 }

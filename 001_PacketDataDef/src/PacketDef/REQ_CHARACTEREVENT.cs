@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CHARACTEREVENT
 	{
 		public PACKET_HEADER Header;
-		public int EventId;
+		public ushort EventId;
 	}
 }

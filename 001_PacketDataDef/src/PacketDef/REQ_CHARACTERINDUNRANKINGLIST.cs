@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct REQ_CHARACTERINDUNRANKINGLIST
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
-		public int Page;
+		public ushort IndunId;
+		public ushort Page;
 		public int RankingType;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public int RankingType;
-		public int Page;
+		public ushort Page;
 	}
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct REQ_CHARACTERUSESKILL
 	{
 		public PACKET_HEADER Header;
-		public int SkillId;
-		public int PosX;
-		public int PosY;
+		public ushort SkillId;
+		public float PosX;
+		public float PosY;
 		public int CellIdx;
 		public ushort TargetNum;
 	}

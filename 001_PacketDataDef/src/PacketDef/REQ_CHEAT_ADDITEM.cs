@@ -10,8 +10,8 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int ItemId;
-		public int Amount;
-		public int Lev;
+		public ushort ItemId;
+		public uint Amount;
+		public ushort Lev;
 	}
 }

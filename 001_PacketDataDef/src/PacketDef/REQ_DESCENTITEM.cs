@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_DESCENTITEM
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 		public int MatInvenPos;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_DISTRIBSIEGEWAREVENTTAX
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 		public long TotalTax;
 		public ushort DistribInfoNum;
 	}

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_EQUIPITEM
 	{
 		public PACKET_HEADER Header;
-		public int EquipPos;
-		public int InvenPos;
+		public ushort EquipPos;
+		public ushort InvenPos;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_EXCHANGEPOINT
 	{
 		public PACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public long Point;
 	}
 }

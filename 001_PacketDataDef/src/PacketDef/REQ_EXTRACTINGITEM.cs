@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_EXTRACTINGITEM
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_GUILDCONTRIB
 	{
 		public PACKET_HEADER Header;
-		public int ContribType;
+		public ushort ContribType;
 	}
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct REQ_GUILDLIST
 	{
 		public PACKET_HEADER Header;
-		public int Page;
+		public ushort Page;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
 		public string SearchKeyword;
-		public int SearchType;
+		public byte SearchType;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_GUILDWAITLIST
 	{
 		public PACKET_HEADER Header;
-		public int Page;
+		public ushort Page;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_INDUNREWARD
 	{
 		public PACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_INITSKILL
 	{
 		public PACKET_HEADER Header;
-		public int SkillId;
+		public ushort SkillId;
 	}
 }

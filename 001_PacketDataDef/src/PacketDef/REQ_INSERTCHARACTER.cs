@@ -10,11 +10,11 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int Race;
+		public ushort Race;
 		public int Class;
-		public int Gender;
-		public int Country;
-		public int Hair;
+		public byte Gender;
+		public byte Country;
+		public ushort Hair;
 		public int Face;
 	}
 }

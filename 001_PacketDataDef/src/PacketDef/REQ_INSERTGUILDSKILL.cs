@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_INSERTGUILDSKILL
 	{
 		public PACKET_HEADER Header;
-		public int SkillId;
-		public int CurSkillId;
+		public ushort SkillId;
+		public ushort CurSkillId;
 	}
 }

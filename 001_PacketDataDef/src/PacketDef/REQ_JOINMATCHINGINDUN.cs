@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ulong UserIdx;
-		public int FieldId;
+		public ushort FieldId;
 	}
 }

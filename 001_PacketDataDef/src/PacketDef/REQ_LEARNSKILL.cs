@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_LEARNSKILL
 	{
 		public PACKET_HEADER Header;
-		public int CurSkillId;
-		public int NextSkillId;
+		public ushort CurSkillId;
+		public ushort NextSkillId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_LEVELUP_BOOTY
 	{
 		public PACKET_HEADER Header;
-		public int BootyId;
+		public ushort BootyId;
 		public int PriceType;
 	}
 }

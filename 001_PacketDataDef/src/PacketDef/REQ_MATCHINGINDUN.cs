@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_MATCHINGINDUN
 	{
 		public PACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 		public byte bParty;
 		public byte bCreate;
 	}

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_MOVEWORLDMAP
 	{
 		public PACKET_HEADER Header;
-		public int FieldId;
+		public ushort FieldId;
 		public float PosX;
 		public float PosY;
 		public int Npc;

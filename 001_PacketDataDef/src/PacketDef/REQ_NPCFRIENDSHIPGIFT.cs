@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public uint NpcId;
-		public int Type;
-		public int ItemId;
+		public ushort Type;
+		public ushort ItemId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_PAYMENTPAYLOAD
 	{
 		public PACKET_HEADER Header;
-		public int ProductId;
+		public ushort ProductId;
 		public ushort Store;
 	}
 }

@@ -8,10 +8,6 @@ namespace PacketDef
 	public struct REQ_PICKITEM
 	{
 		public PACKET_HEADER Header;
-		public int Clear;
 		public uint Id;
-		public int Add;
-		public ushort Count;
-		public int RemoveAt;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_QUESTPROCESS
 	{
 		public PACKET_HEADER Header;
-		public int QuestId;
+		public ushort QuestId;
 	}
 }

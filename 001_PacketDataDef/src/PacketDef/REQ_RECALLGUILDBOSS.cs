@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_RECALLGUILDBOSS
 	{
 		public PACKET_HEADER Header;
-		public int MonsterId;
+		public ushort MonsterId;
 	}
 }

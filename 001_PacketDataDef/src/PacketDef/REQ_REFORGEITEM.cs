@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_REFORGEITEM
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 		public ushort ItemPosNum;
 	}
 }

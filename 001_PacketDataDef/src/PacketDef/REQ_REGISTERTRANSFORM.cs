@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_REGISTERTRANSFORM
 	{
 		public PACKET_HEADER Header;
-		public int TransformId;
+		public ushort TransformId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_REMOVEITEM
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_REWARDACHIEVE
 	{
 		public PACKET_HEADER Header;
-		public int ProcessId;
-		public int AchieveId;
+		public ushort ProcessId;
+		public ushort AchieveId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_SELECTARENACHARACTER
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
+		public ushort IndunId;
 		public ulong SelectCharacterIdx;
 	}
 }

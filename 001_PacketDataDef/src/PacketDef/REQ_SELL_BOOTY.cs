@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_SELL_BOOTY
 	{
 		public PACKET_HEADER Header;
-		public int BootyId;
-		public int Amount;
+		public ushort BootyId;
+		public uint Amount;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_SETGUILDRECRUIT
 	{
 		public PACKET_HEADER Header;
-		public int JoinState;
-		public int LimitLev;
+		public byte JoinState;
+		public ushort LimitLev;
 	}
 }

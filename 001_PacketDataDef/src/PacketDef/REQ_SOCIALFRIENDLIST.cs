@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_SOCIALFRIENDLIST
 	{
 		public PACKET_HEADER Header;
-		public int Page;
-		public int PageSize;
+		public ushort Page;
+		public ushort PageSize;
 	}
 }

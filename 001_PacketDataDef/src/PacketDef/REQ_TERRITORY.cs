@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_TERRITORY
 	{
 		public PACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_TERRITORYREWARD
 	{
 		public PACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public byte bComplete;
 	}
 }

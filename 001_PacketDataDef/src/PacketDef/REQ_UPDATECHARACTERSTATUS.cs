@@ -8,12 +8,12 @@ namespace PacketDef
 	public struct REQ_UPDATECHARACTERSTATUS
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int Race;
-		public int Hair;
-		public int Gender;
-		public int Country;
+		public ushort Race;
+		public ushort Hair;
+		public byte Gender;
+		public byte Country;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_UPDATEITEMLIFETIME
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
+		public ushort InvenPos;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_UPDATESIEGEWAREVENTTAX
 	{
 		public PACKET_HEADER Header;
-		public int IndunId;
-		public int TaxRate;
+		public ushort IndunId;
+		public ushort TaxRate;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_UPGRADETERRITORY
 	{
 		public PACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 	}
 }

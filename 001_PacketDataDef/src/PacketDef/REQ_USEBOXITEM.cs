@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_USEBOXITEM
 	{
 		public PACKET_HEADER Header;
-		public int InvenPos;
-		public int Amount;
+		public ushort InvenPos;
+		public uint Amount;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_USEPOINT
 	{
 		public PACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 	}
 }

@@ -9,11 +9,11 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public byte Rtn;
-		public int TargetId;
+		public uint TargetId;
 		public int Damage;
 		public ushort SkillId;
-		public int Id;
-		public int Type;
+		public uint Id;
+		public ushort Type;
 		public int TargetState;
 	}
 }

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct SYN_CHARACTEREXP
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int Exp;
+		public uint Id;
+		public uint Exp;
 		public int BonusExp;
 		public int CurExp;
 	}

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_CHARACTERGEARSCORE
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public uint LevScore;
 		public uint SkillScore;
 		public uint AstraScore;

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_CHARACTERINFLUENCEFAIL
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 	}
 }

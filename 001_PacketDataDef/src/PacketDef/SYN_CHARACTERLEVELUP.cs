@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct SYN_CHARACTERLEVELUP
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort Lev;
-		public int Exp;
+		public uint Exp;
 		public int MaxExp;
 	}
 }

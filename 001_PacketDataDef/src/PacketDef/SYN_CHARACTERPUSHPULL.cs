@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct SYN_CHARACTERPUSHPULL
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int PosX;
-		public int PosY;
+		public uint Id;
+		public float PosX;
+		public float PosY;
 		public int InfluenceType;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_CHARACTERRESTRIC
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public uint Restrict;
 	}
 }

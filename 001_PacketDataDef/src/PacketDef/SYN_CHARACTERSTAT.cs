@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_CHARACTERSTAT
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public int PhyAttack;
 		public int PhyDefense;
 		public int MagAttack;

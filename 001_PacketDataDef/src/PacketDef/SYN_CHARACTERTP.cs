@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_CHARACTERTP
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public int CurTp;
 		public int MaxTp;
 	}

@@ -8,10 +8,10 @@ namespace PacketDef
 	public struct SYN_DROPITEMLIST
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort ItemNum;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 		public int LifeTime;
 	}
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct SYN_EQUIPITEM
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public int EquipItemId;
 		public int EquipItemEnhanced;
-		public int EquipPos;
+		public ushort EquipPos;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_EQUIP_WING
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort WingGrade;
 		public int State;
 		public ushort WingCostumeId;

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_GUILDERROR
 	{
 		public USERPACKET_HEADER Header;
-		public int Rtn;
+		public byte Rtn;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_GUILDIN
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ulong GuildIdx;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szGuildName;

@@ -16,7 +16,7 @@ namespace PacketDef
 		public int Timeout;
 		public int ClearTime;
 		public int ClearGrade;
-		public int Score;
+		public uint Score;
 		public byte bReward;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort FieldId;
-		public int Token;
+		public uint Token;
 	}
 }

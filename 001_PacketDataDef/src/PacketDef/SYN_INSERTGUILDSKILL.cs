@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.GUILDSKILL_INFO SkillInfo;
-		public int CurSkillId;
+		public ushort CurSkillId;
 		public ulong CharacterIdx;
 	}
 }

@@ -9,9 +9,9 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort TargetNum;
-		public int Id;
-		public int PosX;
-		public int PosY;
+		public uint Id;
+		public float PosX;
+		public float PosY;
 		public int CellIdx;
 		public ushort SkillId;
 	}

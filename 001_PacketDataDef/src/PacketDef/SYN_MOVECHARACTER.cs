@@ -8,11 +8,11 @@ namespace PacketDef
 	public struct SYN_MOVECHARACTER
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int PosX;
-		public int PosY;
-		public int DestPosX;
-		public int DestPosY;
+		public uint Id;
+		public float PosX;
+		public float PosY;
+		public float DestPosX;
+		public float DestPosY;
 		public int DestCellIdx;
 		public int CellIdx;
 	}

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct SYN_MOVEMAP
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public byte bMoving;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 	}
 }

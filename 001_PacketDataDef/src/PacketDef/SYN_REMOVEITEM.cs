@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_REMOVEITEM
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
-		public int InvenPos;
+		public uint Id;
+		public ushort InvenPos;
 	}
 }

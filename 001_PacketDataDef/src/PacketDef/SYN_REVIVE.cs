@@ -8,10 +8,10 @@ namespace PacketDef
 	public struct SYN_REVIVE
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public int CurHp;
 		public int CurMp;
-		public int PosX;
-		public int PosY;
+		public float PosX;
+		public float PosY;
 	}
 }

@@ -8,12 +8,7 @@ namespace PacketDef
 	public struct SYN_SYSTEMGUILDNOTICE
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
-		public int ChatType;
-		public int ChatMsg;
-		public int LinkType;
-		public int LinkId;
-		public PacketDataDef.CHATCHARACTER_INFO SendInfo;
+		public ushort Type;
 		public ushort GuildNum;
 	}
 }

@@ -8,11 +8,11 @@ namespace PacketDef
 	public struct SYN_SYSTEMNOTICE
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		public int ObjectId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int Value;
+		public uint Value;
 		public ulong Idx;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_SYSTEMNOTICEEX
 	{
 		public USERPACKET_HEADER Header;
-		public int Type;
+		public ushort Type;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public int TargetObjectId;

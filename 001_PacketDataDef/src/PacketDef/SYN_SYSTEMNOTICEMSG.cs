@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct SYN_SYSTEMNOTICEMSG
 	{
 		public USERPACKET_HEADER Header;
-		public int MsgLen;
+		public ushort MsgLen;
 	}
 }

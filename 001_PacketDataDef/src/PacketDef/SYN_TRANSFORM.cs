@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_TRANSFORM
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort TransformId;
 		public int TransformLev;
 	}

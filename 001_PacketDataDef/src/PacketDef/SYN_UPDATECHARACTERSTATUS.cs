@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_UPDATECHARACTERSTATUS
 	{
 		public USERPACKET_HEADER Header;
-		public int Id;
+		public uint Id;
 		public ushort Race;
 		public ushort Hair;
 		public byte Gender;

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_UPDATEPOINT
 	{
 		public USERPACKET_HEADER Header;
-		public int Balance;
+		public long Balance;
 		public ushort Type;
 		public int Log;
 	}

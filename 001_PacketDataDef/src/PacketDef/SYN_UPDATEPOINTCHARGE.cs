@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct SYN_UPDATEPOINTCHARGE
 	{
 		public USERPACKET_HEADER Header;
-		public int Balance;
-		public int Type;
+		public long Balance;
+		public ushort Type;
 		public int InitTime;
 	}
 }
