@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public uint Exp;
-		public int PointBalance;
+		public long PointBalance;
 		public int PointType;
 		public ushort ItemNum;
 	}

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PriceType;
-		public int PriceBalance;
+		public long PriceBalance;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort Id;
-		public int DurationTime;
+		public float DurationTime;
 	}
 }

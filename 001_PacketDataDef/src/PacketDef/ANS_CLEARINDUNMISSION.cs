@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort RewardNum;
 		public int PointType;
-		public int PointBalance;
+		public long PointBalance;
 		public ushort IndunId;
 		public ushort RegenId;
 		public uint Value;

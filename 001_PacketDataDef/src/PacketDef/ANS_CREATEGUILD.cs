@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PointType;
-		public int PointBalance;
+		public long PointBalance;
 		public ulong GuildIdx;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szGuildName;

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_DISTRIBSIEGEWAREVENTTAX
 	{
 		public USERPACKET_HEADER Header;
-		public int TatalTax;
+		public long TatalTax;
 	}
 }

@@ -11,6 +11,6 @@ namespace PacketDef
 		public ushort Type;
 		public long Balance;
 		public int ExchangeType;
-		public int ExchangeBalance;
+		public long ExchangeBalance;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PointType;
-		public int PointBalance;
+		public long PointBalance;
 	}
 }

@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ulong UserIdx;
 		public ushort FieldId;
-		public int Timeout;
+		public float Timeout;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szCharacterName;
 	}

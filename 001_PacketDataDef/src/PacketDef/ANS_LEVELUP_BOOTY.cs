@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int PointType;
-		public int PointBalance;
+		public long PointBalance;
 		public PacketDataDef.BOOTY_INFO BootyInfo;
 	}
 }

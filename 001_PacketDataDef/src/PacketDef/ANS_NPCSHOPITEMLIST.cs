@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort ShopItemNum;
 		public uint NpcId;
-		public int FuncId;
+		public ushort FuncId;
 	}
 }

@@ -12,6 +12,6 @@ namespace PacketDef
 		public long Point;
 		public ushort ItemNum;
 		public PacketDataDef.ITEM_INFO ItemInfo;
-		public int ItemExpRate;
+		public float ItemExpRate;
 	}
 }

@@ -11,6 +11,6 @@ namespace PacketDef
 		public uint Amount;
 		public ushort BootyId;
 		public int PointType;
-		public int PointBalance;
+		public long PointBalance;
 	}
 }

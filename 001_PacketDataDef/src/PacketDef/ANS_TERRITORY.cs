@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort Type;
-		public int DurationTime;
+		public float DurationTime;
 		public int PriceType;
 	}
 }

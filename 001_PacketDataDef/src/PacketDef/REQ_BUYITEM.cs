@@ -12,6 +12,6 @@ namespace PacketDef
 		public ushort ItemId;
 		public int Pos;
 		public uint Amount;
-		public int FuncId;
+		public ushort FuncId;
 	}
 }

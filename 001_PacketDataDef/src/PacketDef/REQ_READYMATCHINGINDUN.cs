@@ -11,6 +11,6 @@ namespace PacketDef
 		public ushort FieldId;
 		public ushort UserNum;
 		public byte bParty;
-		public int Timeout;
+		public float Timeout;
 	}
 }

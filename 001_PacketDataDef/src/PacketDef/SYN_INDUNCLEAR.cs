@@ -13,7 +13,7 @@ namespace PacketDef
 		public byte bClear;
 		public ushort InfoNum;
 		public ushort Round;
-		public int Timeout;
+		public float Timeout;
 		public int ClearTime;
 		public int ClearGrade;
 		public uint Score;

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public int State;
-		public int Timeout;
+		public float Timeout;
 	}
 }

@@ -14,6 +14,6 @@ namespace PacketDef
 		public int TargetObjectId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szTargetName;
-		public int ObjectId;
+		public ushort ObjectId;
 	}
 }
