@@ -3,6 +3,10 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by ITEM_INFO records, as many as ItemNum, then POINT_INFO records, as many as
+	/// PointNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_BUYGUILDSHOPITEM

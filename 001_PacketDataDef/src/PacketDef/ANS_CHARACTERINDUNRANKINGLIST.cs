@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by CHARACTERINDUNCLEARRANKING records, as many as RankingNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_CHARACTERINDUNRANKINGLIST
@@ -11,7 +14,7 @@ namespace PacketDef
 		public ushort Page;
 		public ushort PageSize;
 		public uint Rank;
-		public ushort RankingNum;
 		public int RankingType;
+		public ushort RankingNum;
 	}
 }

@@ -3,13 +3,16 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by MsgLen UTF-16 characters of text, no terminator.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_CHATTINGMSG
 	{
 		public USERPACKET_HEADER Header;
-		public ushort MsgLen;
 		public PacketDataDef.CHATCHARACTER_INFO CharacterInfo;
 		public ushort Type;
+		public ushort MsgLen;
 	}
 }

@@ -3,12 +3,15 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by ITEM_INFO records, as many as ItemNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_DESCENTITEM
 	{
 		public USERPACKET_HEADER Header;
-		public ushort ItemNum;
 		public PacketDataDef.ITEM_INFO ItemInfo;
+		public ushort ItemNum;
 	}
 }

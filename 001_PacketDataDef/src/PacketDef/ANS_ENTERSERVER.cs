@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_ENTERSERVER
 	{
 		public USERPACKET_HEADER Header;
-		public ushort WaitCount;
 		public PacketDataDef.SERVER_INFO ServerInfo;
+		public ushort WaitCount;
 	}
 }

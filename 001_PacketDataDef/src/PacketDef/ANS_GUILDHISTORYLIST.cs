@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by GUILD_HISTORY records, as many as HistoryNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_GUILDHISTORYLIST

@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by GUILDLIST records, as many as GuildNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_GUILDLIST
@@ -11,8 +14,8 @@ namespace PacketDef
 		public byte SearchType;
 		public ushort Page;
 		public ushort PageSize;
-		public ushort GuildNum;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
 		public string SearchKeyword;
+		public ushort GuildNum;
 	}
 }

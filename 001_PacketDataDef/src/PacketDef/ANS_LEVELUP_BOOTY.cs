@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_LEVELUP_BOOTY
 	{
 		public USERPACKET_HEADER Header;
+		public PacketDataDef.BOOTY_INFO BootyInfo;
 		public int PointType;
 		public long PointBalance;
-		public PacketDataDef.BOOTY_INFO BootyInfo;
 	}
 }

@@ -8,8 +8,8 @@ namespace PacketDef
 	public struct ANS_NPCFRIENDSHIPGIFT
 	{
 		public USERPACKET_HEADER Header;
-		public int GiftType;
 		public PacketDef.NPCFRIENDSHIP_INFO FriendshipInfo;
+		public int GiftType;
 		public uint NpcId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_NPCTALK
 	{
 		public USERPACKET_HEADER Header;
-		public uint NpcId;
 		public PacketDef.NPCFRIENDSHIP_INFO FriendshipInfo;
+		public uint NpcId;
 	}
 }

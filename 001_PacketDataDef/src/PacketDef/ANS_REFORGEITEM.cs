@@ -3,15 +3,18 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by ITEM_INFO records, as many as ItemNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_REFORGEITEM
 	{
 		public USERPACKET_HEADER Header;
+		public PacketDataDef.ITEM_INFO ItemInfo;
 		public int PointType;
 		public long Point;
-		public ushort ItemNum;
-		public PacketDataDef.ITEM_INFO ItemInfo;
 		public float ItemExpRate;
+		public ushort ItemNum;
 	}
 }

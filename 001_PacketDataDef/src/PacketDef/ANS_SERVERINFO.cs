@@ -3,6 +3,10 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by SERVERGROUP_INFO records, as many as ServerNum, then USER_CHARACTERINFO records,
+	/// as many as CharacterNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct ANS_SERVERINFO

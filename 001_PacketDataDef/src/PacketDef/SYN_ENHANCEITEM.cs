@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_ENHANCEITEM
 	{
 		public USERPACKET_HEADER Header;
-		public uint Id;
 		public PacketDataDef.ITEM_INFO ItemInfo;
+		public uint Id;
 	}
 }

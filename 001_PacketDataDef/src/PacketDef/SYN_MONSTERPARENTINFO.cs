@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_MONSTERPARENTINFO
 	{
 		public USERPACKET_HEADER Header;
-		public uint Id;
 		public PacketDataDef.PARENT_INFO ParentInfo;
+		public uint Id;
 	}
 }

@@ -3,16 +3,19 @@ using System.Runtime.InteropServices;
 
 namespace PacketDef
 {
+	/// <summary>
+	/// Followed by TARGET_INFO records, as many as TargetNum.
+	/// </summary>
 	[Serializable]
 	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
 	public struct SYN_MONSTERUSESKILL
 	{
 		public USERPACKET_HEADER Header;
-		public ushort TargetNum;
 		public uint Id;
 		public float PosX;
 		public float PosY;
 		public int CellIdx;
 		public ushort SkillId;
+		public ushort TargetNum;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_SERVERSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public byte Rtn;
 		public PacketDataDef.SERVER_INFO ServerInfo;
+		public byte Rtn;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_UPDATECHARACTERINFLUENCE
 	{
 		public USERPACKET_HEADER Header;
-		public uint Id;
 		public PacketDataDef.INFLUENCE_INFO InfluenceInfo;
+		public uint Id;
 	}
 }
