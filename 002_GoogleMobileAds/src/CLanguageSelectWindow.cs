@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using IG;
 //언어 설정 윈도우
 public class CLanguageSelectWindow : CWindow
 {
@@ -15,7 +14,7 @@ public class CLanguageSelectWindow : CWindow
     {
         m_Grid.InitData(null);
         // Title is read from patch text so it shows before full game texts are loaded.
-        m_Label.text = Global.DataMgr.GetPatchText(30000u);
+        m_Label.text = IGlobal.DataMgr.GetPatchText(30000u);
     }
 
     public override void OnActive(bool bActive)
@@ -25,7 +24,7 @@ public class CLanguageSelectWindow : CWindow
         if (bActive)
         {
             AddData();
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.LANGUAGE, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.LanguageSelectWindow, null);
         }
     }
 
@@ -61,12 +60,12 @@ public class CLanguageSelectWindow : CWindow
 
     public void OnCloseBtn()
     {
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LanguageSelectWindow);
 
         if (m_CallBack != null)
             m_CallBack(false);
 
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LanguageSelectWindow);
     }
 
     public void SetCallBack(Action<bool> CallBack)
@@ -80,19 +79,19 @@ public class CLanguageSelectWindow : CWindow
     /// </summary>
     public void SetLanguage(ELANGUAGE_TYPE Type)
     {
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.LanguageSelectWindow);
 
         Global.GameMgr.m_Option.Language = (int)Type;
         Global.GameMgr.m_Option.SaveLanguage();
         GlobalLocal.SetSelectLanguage( Global.GameMgr.m_Option.Language );
-        Global.DataMgr.LoadPatchTextList(GlobalLocal.SelectLanguage);
+        IGlobal.DataMgr.LoadPatchTextList(GlobalLocal.SelectLanguage);
 
         var SceneMgr = Global.SceneMgr;
         // Field IDs of 1000 and above reload all dynamic texts and return to login; below that,
         // the caller is told through the callback with true.
         if (SceneMgr.CurrentFieldID >= 1000)
         {
-            Global.DataMgr.LoadAssetDynamicText_All();
+            IGlobal.DataMgr.LoadAssetDynamicText_All();
             
             Global.GameMgr.BackToLogin(true);
         }
@@ -103,6 +102,6 @@ public class CLanguageSelectWindow : CWindow
         }
 
         // Destroyed last so the callback and reload run while the window still exists.
-        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LANGUAGE);
+        Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.LanguageSelectWindow);
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using IG;
 
 /// <summary>
 /// Slide-out party list; also reused for PvP team members, where the quit button does not leave the
@@ -72,7 +71,7 @@ public class CLeftPartyWindow : CWindow
         }
 
         m_Grid.UpdateAllCellData();
-        m_BtnLabel.text = Global.DataMgr.GetInterFaceText(186u);
+        m_BtnLabel.text = IGlobal.DataMgr.GetInterFaceText(186u);
     }
 
     public void SetPvp()
@@ -101,7 +100,7 @@ public class CLeftPartyWindow : CWindow
         }
 
         m_Grid.UpdateAllCellData();
-        m_BtnLabel.text = Global.DataMgr.GetInterFaceText(332u);
+        m_BtnLabel.text = IGlobal.DataMgr.GetInterFaceText(332u);
     }
 
     public void UIReset(bool IsPvp = false)
@@ -126,11 +125,11 @@ public class CLeftPartyWindow : CWindow
         {
             // Opening this panel first slides the quest and skirmish panels closed, since they
             // share the same side of the screen.
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 
@@ -144,11 +143,11 @@ public class CLeftPartyWindow : CWindow
     {
         if (bState)
         {
-            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LEFT_QUEST);
+            CLeftQuestWindow QuestWindow = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
             if (QuestWindow != null)
                 QuestWindow.MoveWindow(false);
 
-            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SKIRMISH_STATE);
+            CSkirmishStateWindow SkirmishWindow = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
             if (SkirmishWindow != null)
                 SkirmishWindow.MoveWindow(false);
 
@@ -205,7 +204,7 @@ public class CLeftPartyWindow : CWindow
         PacketDataDef.PARTYMEMBER_INFO? Info = Global.PartyMgr.GetParty(Global.HERO.ObjectIdentity.m_Idx);
         if (Info != null)
         {
-            string Text = Global.DataMgr.GetInterFaceText(676u);
+            string Text = IGlobal.DataMgr.GetInterFaceText(676u);
             Global.WindowMgr.CreateMsgBox(Text, EMSG_BOX_STYLE.YESNO, this, (bool bResult) =>
             {
                 if (bResult)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Shared;
 
 /// <summary>
 /// Reforge panel: one target item plus material items that feed it experience. m_Exp is the
@@ -584,7 +583,7 @@ public class CPetReforge : MonoBehaviour
 
 	public void UpdateResult()
 	{
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		Window.ShowWorkEffect( gameObject, ShowResult, 1.3f );
 	}
 	
@@ -594,7 +593,7 @@ public class CPetReforge : MonoBehaviour
 	/// </summary>
 	private void ShowResult()
 	{
-		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DIRECTOR);
+		CDirectorWindow Window = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
 		if( null == Window )
 			return;
 
