@@ -12,7 +12,7 @@ namespace PacketDef
 		public ushort ObjectId;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public uint Value;
+		public ushort Value;
 		public ulong Idx;
 	}
 }
