@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using NetWork;
+using Tcp = NetWork.Tcp;
 
 #region Packet_Character_Recv
 public class CRecvParser_Character
