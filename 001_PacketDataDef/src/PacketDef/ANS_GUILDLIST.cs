@@ -14,7 +14,7 @@ namespace PacketDef
 		public byte SearchType;
 		public ushort Page;
 		public ushort PageSize;
-		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string SearchKeyword;
 		public ushort GuildNum;
 	}

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ushort Page;
-		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string SearchKeyword;
 		public byte SearchType;
 	}
