@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDataDef
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4)]
+    public struct BATTLEINDUNSCORE_INFO
+    {
+        public ushort MemberCnt;
+    }
+}

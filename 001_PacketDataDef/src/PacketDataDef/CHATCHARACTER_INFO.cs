@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDataDef
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4)]
+    public struct CHATCHARACTER_INFO
+    {
+        public ulong UserIdx;
+        public ulong Idx;
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+        public string szName;
+        public ushort Race;
+        public ushort Class;
+        public byte Gender;
+        public ushort Lev;
+        public byte UserType;
+    }
+}

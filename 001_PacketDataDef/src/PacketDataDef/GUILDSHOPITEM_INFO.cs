@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDataDef
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4)]
+    public struct GUILDSHOPITEM_INFO
+    {
+        public ushort Pos;
+        public ushort ItemId;
+        public ushort Lev;
+        public ushort PriceType;
+        public ushort PriceId;
+        public long Price;
+    }
+}

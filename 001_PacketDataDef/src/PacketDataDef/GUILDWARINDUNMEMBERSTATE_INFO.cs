@@ -1,0 +1,13 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDataDef
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4)]
+    public struct GUILDWARINDUNMEMBERSTATE_INFO
+    {
+        public ulong Idx;
+        public uint Score;
+    }
+}

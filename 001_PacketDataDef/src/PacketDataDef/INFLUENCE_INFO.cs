@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDataDef
+{
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 4)]
+    public struct INFLUENCE_INFO
+    {
+        public ushort Pos;
+        public ushort InfluenceId;
+        public uint LeftTime;
+        public float Value;
+    }
+}
