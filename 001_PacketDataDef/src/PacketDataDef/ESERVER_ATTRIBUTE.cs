@@ -1,12 +1,12 @@
 namespace PacketDataDef
 {
     /// <summary>
-    /// Lock bits of a server group's Attrib, tested with &amp;; they take bits that ESERVER_ATTRIB leaves free.
+    /// Bit flags of a server group's Attrib; they take bits above those of ESERVER_ATTRIB, which
+    /// the same field carries.
     /// </summary>
-    [System.Flags]
     public enum ESERVER_ATTRIBUTE
     {
-        LOCK = 4,
-        BILL_LOCK = 8,
-    }
+        LOCK = 4096,
+        BILL_LOCK = 8192,
+    };
 }
