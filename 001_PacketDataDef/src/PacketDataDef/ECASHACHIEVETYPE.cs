@@ -1,10 +1,5 @@
 namespace PacketDataDef
 {
-<<<<<<< HEAD
-    public enum ECASHACHIEVETYPE
-    {
-    }
-=======
     /// <summary>
     /// Achievement attribute values of the cash-shop growth achievements, compared with an
     /// achievement's Attrib.
@@ -13,5 +8,4 @@ namespace PacketDataDef
     {
         CASH_ACHIEVETYPE_GROWTH_1 = 1,
     };
->>>>>>> wt-7
 }

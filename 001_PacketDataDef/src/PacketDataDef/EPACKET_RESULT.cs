@@ -1,10 +1,5 @@
 namespace PacketDataDef
 {
-<<<<<<< HEAD
-    public enum EPACKET_RESULT
-    {
-    }
-=======
     /// <summary>
     /// Result codes of an answer's Rtn; they are negative, and their absolute value is the error
     /// text id.
@@ -13,5 +8,4 @@ namespace PacketDataDef
     {
         RESULT_INDUNLOBBY_REWARD_PRICE_MISMATCH = -1,
     };
->>>>>>> wt-7
 }
