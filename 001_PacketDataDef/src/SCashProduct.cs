@@ -8,7 +8,7 @@ public struct  SCashProduct
 	/// </summary>
 	public enum ATTRIB : uint
 	{
-		E_CASHPRODUCT_ATTRIB_DELETEITEM = 0x00000004,	// 기간이 끝나면 아이템 삭제
+		E_CASHPRODUCT_ATTRIB_DELETEITEM = 0x00000004,
 	}
 	public ushort	Id;
 	public ushort	Type;
