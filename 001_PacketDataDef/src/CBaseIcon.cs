@@ -105,7 +105,7 @@ public abstract class CBaseIcon : MonoBehaviour
 	/// <summary>
 	/// Adds the sound component once and reuses it on later calls.
 	/// </summary>
-	public void SetSound( uint Id, UIABPlaySound.Trigger Trigger )
+	public void SetSound( uint Id = 9003, UIABPlaySound.Trigger Trigger = UIABPlaySound.Trigger.OnClick )
 	{
 		if( m_Sound == null )
 		{

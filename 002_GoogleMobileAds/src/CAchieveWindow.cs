@@ -393,7 +393,7 @@ public class CAchieveWindow : CWindow
     {
         this.m_eHeroAchieveToggleType = eType;
 
-        List<SAchieveDEF> vecRef = IGlobal.DataMgr.GetAchieveDataByCarecory((UInt32)eType);
+        List<SAchieveDEF> vecRef = IGlobal.DataMgr.GetAchieveDataByCarecory((UInt32)eType, 0);
 
         ReSetHeroToggle();
         m_HeroToggle[(int)eType].value = true;

@@ -1987,7 +1987,7 @@ public class CAutoManager : MonoBehaviour
     /// <summary>
     /// 필드 이동(일반 이동)
     /// </summary>
-    public void MoveToField(ushort MoveFieldID, Action<bool> CallBack)
+    public void MoveToField(ushort MoveFieldID, Action<bool> CallBack = null)
     {
         ushort CurrentField = Global.SceneMgr.CurrentFieldID;
         // Nothing happens for the current field, and the callback is not called, so callers check

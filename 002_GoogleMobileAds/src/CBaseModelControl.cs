@@ -327,7 +327,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 		m_ChangelocalScale = m_DefultlocalScale;
 		if (m_PushPullEffect != null)
 		{
-			m_PushPullEffect.EffectEnd(bClearAll: false);
+			m_PushPullEffect.EffectEnd(bCallBack: false);
 			m_PushPullEffect = null;
 		}
 		m_eMoveState = EMOVE_STATE.Def;
@@ -338,7 +338,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 			{
 				for (int i = 0; i < componentsInChildren.Length; i++)
 				{
-					componentsInChildren[i].EffectEnd(bClearAll: false);
+					componentsInChildren[i].EffectEnd(bCallBack: false);
 				}
 			}
 		}
@@ -797,7 +797,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 						{
 							if (BaseObject == null)
 							{
-								eff.EffectEnd(bClearAll: true);
+								eff.EffectEnd(bCallBack: true);
 							}
 							else
 							{

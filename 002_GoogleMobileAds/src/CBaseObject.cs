@@ -305,7 +305,7 @@ public abstract class CBaseObject
     }
 
 
-    public void SetNameEnable(bool bEnable, bool bUpdate)
+    public void SetNameEnable(bool bEnable, bool bUpdate = false)
     {
         m_ObjectIdentity.m_SetNameEnable = bEnable;
 

@@ -227,7 +227,7 @@ public class CBootyManager  {
         
         // Only positive gains are announced; the return value keeps the sign.
         if(nChangeExp > 0 && bShowNoice)
-            Global.NoticeMgr.AddMsgNotice_BootyCollect(Info.BootyId, (ushort)nChangeExp);
+            Global.NoticeMgr.AddMsgNotice_BootyCollect(Info.BootyId, (ushort)nChangeExp, true);
 
         return nChangeExp;
     }

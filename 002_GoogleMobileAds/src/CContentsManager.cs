@@ -269,7 +269,7 @@ public class CContentsManager
             return;                
 
         // The content type is passed to the popup as a ushort, so it must fit in that range.
-        Global.NoticePopupMgr.AddSystemNoticePopup(IGlobal.DataMgr.GetNameText(iTextId), ESYSTEMNOTICE_UI_TYPE.GARDE_MARK, (ushort)eContentsType, iAtlasId);
+        Global.NoticePopupMgr.AddSystemNoticePopup(IGlobal.DataMgr.GetNameText(iTextId), ESYSTEMNOTICE_UI_TYPE.GARDE_MARK, (ushort)eContentsType, iAtlasId, 0);
     }
 
     public void UpdateUI()

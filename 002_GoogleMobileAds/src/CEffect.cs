@@ -220,7 +220,7 @@ public class CEffect : MonoBehaviour
         }
     }
 
-    public void EffectEnd(bool bCallBack)
+    public void EffectEnd(bool bCallBack = false)
     {
         if (m_CallBack != null && bCallBack)
         {

@@ -470,7 +470,7 @@ public class CGameManager : MonoBehaviour
                 {
                     if (WebWindow.WebType != EWEB_TYPE.NOTICE)
                         bWeb = true;
-                    WebWindow.CloseWebView();
+                    WebWindow.CloseWebView(false);
                     WebWindow.SetActiveWindow(false);
                 }
 
@@ -557,7 +557,7 @@ public class CGameManager : MonoBehaviour
 
             m_Option.SaveDataUseGCM(true, false);
             m_Option.SaveDataAccountType(EACCOUNT_TYPE.EACCOUNT_TYPE_GAME, false);
-            m_Option.SaveDataUseGCMRegID();
+            m_Option.SaveDataUseGCMRegID(string.Empty);
         }
         return szUserId;
     }
@@ -747,7 +747,7 @@ public class CGameManager : MonoBehaviour
         ClearHeroModel(Log);
         // The hero model is removed before the other objects and all windows, and managers are
         // reset after the UI is torn down.
-        Global.ObjectMgr.DeleteModelAll();
+        Global.ObjectMgr.DeleteModelAll(false);
         Global.ObjectMgr.RemoveAllObjects();
         Global.ObjectMgr.RemoveCharacterMonsterAll();
         Global.PartyMgr.ClearParty();
@@ -761,7 +761,7 @@ public class CGameManager : MonoBehaviour
         CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (guideWindow != null) Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 
-        Global.WindowMgr.HideWindowAll();
+        Global.WindowMgr.HideWindowAll(null);
         Global.WindowMgr.DestroyBaseWindow();
 
         //외부 멤버 초기화

@@ -204,7 +204,7 @@ public class CGuildSkillWindow : CWindow
                 if (false == m_LearnSkillIcon[count].gameObject.activeSelf)
                     m_LearnSkillIcon[count].gameObject.SetActive(true);
 
-                m_LearnSkillIcon[count].SetBackground();
+                m_LearnSkillIcon[count].SetBackground(true);
                 m_LearnSkillIcon[count].SetSprite(skill.Value.IconId);
                 m_LearnSkillIcon[count].m_TempData = skill;
 
@@ -212,7 +212,7 @@ public class CGuildSkillWindow : CWindow
                 // colour.
                 if (iter.Current.Value.Lev > Global.GuildMgr.GuildInfo.Value.Lev)
                 {
-                    m_LearnSkillIcon[count].SetDisabledColor();
+                    m_LearnSkillIcon[count].SetDisabledColor(true);
                 }
                 else
                 {

@@ -287,7 +287,7 @@ public class CHero : CCharacter
     {
         if (Wing != null)
         {
-            Wing.SetEquip(true);
+            Wing.SetEquip(true, true);
         }
     }
     public override void Update()

@@ -323,7 +323,7 @@ public class CHeroMenuWindow : CWindow
     }
 
     //----------------------------------------------------------------
-    public void UpdateShowModel(bool bShow)
+    public void UpdateShowModel(bool bShow = true)
     {
         if (IsActive())
         {
@@ -361,7 +361,7 @@ public class CHeroMenuWindow : CWindow
     }
 
     //----------------------------------------------------------------
-    public void UpdateEquipment(bool WingAsync)
+    public void UpdateEquipment(bool WingAsync = true)
     {
         // With the model hidden there is nothing to dress. The next ShowModel with UpdateEquip
         // does this work.

@@ -910,7 +910,7 @@ public class CInventoryWindow : CWindow, IMark
                         Window.SetActiveWindow(true);
                     }
 
-                    Window.OnShowWarehouse();
+                    Window.OnShowWarehouse(0);
                 }
             }
             else

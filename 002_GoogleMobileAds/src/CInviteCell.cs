@@ -31,7 +31,7 @@ public class CInviteCell : UIReuseScrollViewCell
         {
             // Clears the invite flag, removes the entry, then rebuilds the list, in that order.
             _Window.SetCommunityInvite(m_Data.m_Name, false);
-            _Window.DeleteInvite(m_Data);
+            _Window.DeleteInvite(m_Data, false);
             _Window.UIReset();
         }
     }

@@ -790,7 +790,7 @@ public class CItemManager
 	/// </summary>
 	/// <param name="BaseObject"></param>
 	/// <param name="ItemDef"></param>
-	public void EquipItem(CBaseObject BaseObject, byte Enhance, SItemDEF? ItemDef, bool bAsync, bool bVisible, bool ItemRemove, bool AddLoadModelCnt)
+	public void EquipItem(CBaseObject BaseObject, byte Enhance, SItemDEF? ItemDef, bool bAsync, bool bVisible, bool ItemRemove = true, bool AddLoadModelCnt = false)
 	{
 		if (null == BaseObject)
 		{
@@ -1177,7 +1177,7 @@ public class CItemManager
 		return SlotCount;
 	}
 
-	public bool ItemUse(ushort SlotPos, ushort Count, bool bNotic)
+	public bool ItemUse(ushort SlotPos, ushort Count, bool bNotic = true)
 	{
 		CItem Item = FindItem(SlotPos);
 		if (null == Item)
@@ -2663,7 +2663,7 @@ public class CItemManager
 		return true;
 	}
 
-	public void Net_GetBoxItem(PacketDataDef.ITEM_INFO[] ItemInfo, PacketDataDef.POINT_INFO[] PointInfo, PacketDataDef.BOOTY_INFO[] BootyInfo, bool bShowMagBox, bool bShowNotic, bool bBoxEff)
+	public void Net_GetBoxItem(PacketDataDef.ITEM_INFO[] ItemInfo, PacketDataDef.POINT_INFO[] PointInfo, PacketDataDef.BOOTY_INFO[] BootyInfo, bool bShowMagBox = true, bool bShowNotic = true, bool bBoxEff = true)
 	{
 		string ShowMagBoxText;
 		CMsgItemBoxDataMake ItemBoxData = new CMsgItemBoxDataMake();

@@ -1963,7 +1963,7 @@ public class CItemToolTip : CWindow
 
           if (null != Alchemy)
           {
-            Alchemy.SetItem(m_Item);
+            Alchemy.SetItem(m_Item, true);
           }
         }
         break;

@@ -101,7 +101,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 			m_Icon.SetSize(64, 64);
 		}
 
-		m_Icon.SetItem(ItemDef, 0 );
+		m_Icon.SetItem(ItemDef, 0u );
 
 		// The item highlight shows only while the quest is in progress.
 		if( EQUEST_STATE.EQUEST_STATE_PROCEEDING == m_State )

@@ -47,7 +47,7 @@ public class CMakeSlotCell : UIReuseScrollViewCell
                         SItemDEF? Def = IGlobal.DataMgr.GetItemDef(m_Data.m_ItemId);
                         if (Def != null)
                         {
-							m_Icon.SetItem(Def, 0 );
+							m_Icon.SetItem(Def, 0u );
                             bNull = true;
                         }
                         break;

@@ -551,7 +551,7 @@ public class CMapWindow : CWindow
 	/// again, and then the whole window falls back to minimap mode. clearData also drops the stored
 	/// lists, which resets the indices LoadMapData assigns.
 	/// </summary>
-	public void Close( bool clearData )
+	public void Close( bool clearData = false )
 	{
 		CloseBox ();
 

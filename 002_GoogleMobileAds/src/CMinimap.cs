@@ -1096,7 +1096,7 @@ public class CMinimap : MonoBehaviour
     #endregion //Location Tracking
 
     #region MapSprCircle
-    public void MapSprCircle(bool bActive, int Size)
+    public void MapSprCircle(bool bActive, int Size = 0)
     {
         GlobalUtill.GameObjectActive(m_MapSprCircle.gameObject, bActive);
 

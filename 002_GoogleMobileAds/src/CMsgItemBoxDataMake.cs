@@ -13,7 +13,7 @@ public class CMsgItemBoxDataMake
 	{
 	}
 	
-	public void Insert(EMSGITEMBOX_TYPE Type, ushort Id, long Count, byte RefogeLev)
+	public void Insert(EMSGITEMBOX_TYPE Type, ushort Id, long Count, byte RefogeLev = 0)
 	{
 		if( null == m_Data )
 			m_Data = new List<SMsgItemBoxData>(3);

@@ -197,7 +197,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
         return (m_NetLock & (uint)Type) > 0 ? true : false;
     }
 
-    public void ClearNetLock( bool bSendLock )
+    public void ClearNetLock( bool bSendLock = false )
     {
         m_NetLock = 0;
         m_NetSendLock = bSendLock;

@@ -10,7 +10,7 @@ public class CNoticeManager
     {
     }
 
-    public void AddNoticeAlarm(ENoticeAlarmType Type, ENoticeAlarmSubType SubType, string NoticeStr, object Data, float DeleteTime = 0.0f, bool bUIUpdate=true, bool bUIOpen=true)
+    public void AddNoticeAlarm(ENoticeAlarmType Type, ENoticeAlarmSubType SubType, string NoticeStr, object Data = null, float DeleteTime = 0.0f, bool bUIUpdate=true, bool bUIOpen=true)
     {
         SNoticeAlarm AlarmData;
 

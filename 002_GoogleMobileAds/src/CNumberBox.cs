@@ -137,7 +137,7 @@ public class CNumberBox : CWindow
                 m_ItemDef = IGlobal.DataMgr.GetItemDef(Id);
                 if( m_ItemDef != null )
                 {
-                    m_Icon.SetItem(m_ItemDef, 0);
+                    m_Icon.SetItem(m_ItemDef, 0u);
                     m_Icon.gameObject.SetActive(true);
 
                     m_ItemName.text = IGlobal.DataMgr.GetNameText(m_ItemDef.Value.NameId);
@@ -246,7 +246,7 @@ public class CNumberBox : CWindow
 
         if (m_ItemDef != null )
         {
-            m_Icon.SetItem(m_ItemDef, 0);
+            m_Icon.SetItem(m_ItemDef, 0u);
             m_Icon.gameObject.SetActive(true);
             m_ItemName.text = IGlobal.DataMgr.GetNameText(m_ItemDef.Value.NameId);
         }
@@ -272,7 +272,7 @@ public class CNumberBox : CWindow
 
         if (m_ItemDef != null)
         {
-            m_Icon.SetItem(m_ItemDef, 0);
+            m_Icon.SetItem(m_ItemDef, 0u);
             m_Icon.gameObject.SetActive(true);
 
             m_ItemName.text = IGlobal.DataMgr.GetNameText(m_ItemDef.Value.NameId);
@@ -329,7 +329,7 @@ public class CNumberBox : CWindow
 
         if (m_ItemDef != null)
         {
-            m_Icon.SetItem(m_ItemDef, 0);
+            m_Icon.SetItem(m_ItemDef, 0u);
             m_Icon.gameObject.SetActive(true);
 
             m_ItemName.text = IGlobal.DataMgr.GetNameText(m_ItemDef.Value.NameId);
@@ -384,7 +384,7 @@ public class CNumberBox : CWindow
 
         if (m_ItemDef != null)
         {
-            m_Icon.SetItem(m_ItemDef, 0);
+            m_Icon.SetItem(m_ItemDef, 0u);
             m_Icon.gameObject.SetActive(true);
 
             m_ItemName.text = IGlobal.DataMgr.GetNameText(m_ItemDef.Value.NameId);

@@ -1063,7 +1063,7 @@ public class CObjectManager : MonoBehaviour
                 if (WingInfo != null)
                 {
                     Character.CreateWing();
-                    Character.Wing.Init(WingInfo[0].Grade, WingInfo[0].Exp, (EWING_STATE)WingInfo[0].State, WingInfo[0].CostumeId, true);
+                    Character.Wing.Init(WingInfo[0].Grade, WingInfo[0].Exp, (EWING_STATE)WingInfo[0].State, WingInfo[0].CostumeId, true, Character.Unit.LoadModelComplete);
                 }
                 // In an arena, the first opponent to appear becomes the hero's target if the hero
                 // has none.

@@ -192,7 +192,7 @@ public class CPartyManager
 
     }
 
-    public void SetPartyIcon(CBaseObject BaseObject, bool bActive)
+    public void SetPartyIcon(CBaseObject BaseObject, bool bActive = true)
     {
         if (BaseObject == null)
             return;

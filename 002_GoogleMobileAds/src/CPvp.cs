@@ -314,7 +314,7 @@ public class CPvp
             Global.MiniMap.UpdateCharacter();
     }
 
-    public void SetPvpTeamIcon(CBaseObject BaseObject, bool bActive)
+    public void SetPvpTeamIcon(CBaseObject BaseObject, bool bActive = true)
     {
         if (BaseObject == null)
             return;

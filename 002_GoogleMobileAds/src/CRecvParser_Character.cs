@@ -1544,7 +1544,7 @@ public class CRecvParser_Character
             }
             else
             {
-                baseObj.Unit.PushPull(pos);
+                baseObj.Unit.PushPull(pos, true);
             }            
         }
         
@@ -1638,7 +1638,7 @@ public class CRecvParser_Character
                 {
                     if (character.ObjectState.IsStun)
                     {
-                        character.UpdateAniAccordingToRestrictStun();
+                        character.UpdateAniAccordingToRestrictStun(true);
                     }
                 }
 

@@ -333,7 +333,7 @@ public class CSelectManager
         }
 
         // The preview is drawn at double size and turned to face Vector3.back.
-        m_Character.Unit.SetScale(new Vector3(2.0f, 2.0f, 2.0f));
+        m_Character.Unit.SetScale(new Vector3(2.0f, 2.0f, 2.0f), false);
         m_Character.Unit.LookAt(Vector3.back);
 
         if (LoadModelCnt != 0)

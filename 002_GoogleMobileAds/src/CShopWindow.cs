@@ -34,7 +34,7 @@ public class CShopWindow : CWindow
             InitBtn();
             // 기본 코인샵으로 
             Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
-            Global.NetworkMgr.ReqCashItemEventList();
+            Global.NetworkMgr.ReqCashItemEventList(0xFFFF);
         }
     }
 

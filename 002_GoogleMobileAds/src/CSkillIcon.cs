@@ -186,7 +186,7 @@ public class CSkillIcon : CIconEx2D
         }
     }
 	
-	public void SetLock( bool bLock, bool bClick )
+	public void SetLock( bool bLock = true, bool bClick = false )
 	{                	
         if (m_Lock != null)
         {                        

@@ -954,7 +954,7 @@ public class CSkillManager
 	}
 
 	//-------------------------------------------------------------------------------------------------------
-	public bool TargetSearch_Type( CBaseObject Caster, EOBJECT_TYPE ObjType, bool bUserTargetIDX )
+	public bool TargetSearch_Type( CBaseObject Caster, EOBJECT_TYPE ObjType, bool bUserTargetIDX = false )
 	{
 		int LayerMask = 0;			
 

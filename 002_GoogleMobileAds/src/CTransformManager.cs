@@ -91,7 +91,7 @@ public class CTransformManager
 	/// SetTransform must be called first; m_TransformExDef is read with .Value and throws if no
 	/// extra definition was found.
 	/// </summary>
-	public void Transform(bool bEffect, uint Time)
+	public void Transform(bool bEffect, uint Time = 0)
 	{
 		STransformDEF? TransformDef = m_TransformDef;
 		if(TransformDef == null)

@@ -615,7 +615,7 @@ public class CViewCharacter
 		}
 	}
 
-	public void AddWing(EWING_STATE State, ushort Grade, ushort CostumeID, bool Async)
+	public void AddWing(EWING_STATE State, ushort Grade, ushort CostumeID, bool Async = true)
 	{
 		CViewModel.AddWing(m_ModelCharacter, State, Grade, CostumeID, Async);
 	}

@@ -383,7 +383,7 @@ public class CViewModel
         Global.ItemMgr.EquipItem(Character, Enhanced, ItemDef, Async, Visible, true, false);
     }
 
-    public static void AddWing(CCharacter Character, EWING_STATE State, ushort Grade, ushort CostumeID, bool Async)
+    public static void AddWing(CCharacter Character, EWING_STATE State, ushort Grade, ushort CostumeID, bool Async = true)
     {
         // An existing wing always takes the new grade first, whatever the state.
         if (Character.Wing != null)

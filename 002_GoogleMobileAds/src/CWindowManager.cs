@@ -1031,7 +1031,7 @@ public class CWindowManager : IMark
     //------------------------------------------------------------------
     // create
     //------------------------------------------------------------------
-    public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event = null, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_Icon2D_Prefab;
 
@@ -1045,14 +1045,14 @@ public class CWindowManager : IMark
         return MakeIcon(prefab, parent, Event, methodName);
     }
 
-    public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_ItemIcon2D_Prefab;
         
         return MakeIcon(prefab, parent, Event, methodName);
     }
 
-    public GameObject CreateBuffIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateBuffIcon2D(GameObject parent, MonoBehaviour Event, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_BuffIcon2D_Prefab;
 
@@ -1148,7 +1148,7 @@ public class CWindowManager : IMark
         return null;
     }
 
-    public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent)
+    public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent = null, MsgBoxEvent BoxEvent = null)
     {
         GameObject pObj = m_PopUpRoot.m_MsgBox_Prefab;
         if (null != pObj)
@@ -1729,7 +1729,7 @@ public class CWindowManager : IMark
     /// true creates the loading window if needed and activates it. false deactivates and destroys
     /// it, then returns null. A missing CLoadingWindow component also gives null.
     /// </summary>
-    public CLoadingWindow OpenLoadingWindow(bool Active)
+    public CLoadingWindow OpenLoadingWindow(bool Active = true)
     {
 
         if (Active)

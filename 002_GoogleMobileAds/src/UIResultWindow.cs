@@ -56,7 +56,7 @@ public class CDecomposeResultCell : UIReuseScrollViewCell
                     SItemDEF? Def = IGlobal.DataMgr.GetItemDef(m_Data.m_RewardId);
                     if (Def != null)
                     {
-                        m_Icon.SetItem(Def, 0);
+                        m_Icon.SetItem(Def, 0u);
                         m_ItemNameLabel.text = IGlobal.DataMgr.GetNameText(Def.Value.NameId);
 
                         if (m_Data.m_MinAmount == m_Data.m_MaxAmount)

@@ -64,7 +64,7 @@ public class CMsgCashShopCell : UIReuseScrollViewCell
 
                 if ( ItemDef != null )
                 {
-                    m_Icon.SetItem( ItemDef, 0 );
+                    m_Icon.SetItem( ItemDef, 0u );
                 }
             }
             break;
