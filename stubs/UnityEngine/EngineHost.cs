@@ -87,6 +87,17 @@ namespace UnityEngine
         /// <summary>The triangles NavMesh.CalculateTriangulation answers for the loaded field.</summary>
         public static void SetNavMesh(Vector3[] vertices, int[] indices) => AI.NavMesh.Set(vertices, indices);
 
+        /// <summary>Puts a copy of a prefab file (NAME.prefab.json) into the scene under its own name, as a scene's object
+        /// would be (Awake/OnEnable run now, Start on the next frame); null when the file has none.</summary>
+        public static GameObject Spawn(string prefabFile)
+        {
+            GameObject asset = AssetFiles.Load(prefabFile, typeof(GameObject)) as GameObject;
+            if (asset == null) return null;
+            GameObject go = Object.Instantiate(asset);
+            go.name = asset.name;
+            return go;
+        }
+
         /// <summary>Builds a prefab asset from JSON text (the NAME.prefab.json form) without a file.</summary>
         public static GameObject LoadPrefabJson(string json) => PrefabLoader.Build(json, "(text)");
     }

@@ -189,13 +189,13 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>A plain object: every instance field but delegates (a copy's callbacks are rebuilt by its owner).</summary>
+        /// <summary>A plain object: every instance field but delegates and [NonSerialized] ones (caches are rebuilt by the copy).</summary>
         static void CopyPlain(object src, object dst, Dictionary<object, object> map, bool shallowPlain)
         {
             for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Inst))
                 {
-                    if (f.IsStatic || f.IsLiteral || f.IsNotSerialized && !f.IsPublic) continue;
+                    if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, shallowPlain));
                 }
