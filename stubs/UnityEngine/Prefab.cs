@@ -264,7 +264,8 @@ namespace UnityEngine
             if (e.TryGetProperty("active", out JsonElement act) && (act.ValueKind == JsonValueKind.False)) go.m_activeSelf = false;
             string tag = Str(e, "tag", null);
             if (tag != null) go.tag = tag;
-            if (e.TryGetProperty("layer", out JsonElement layer) && layer.ValueKind == JsonValueKind.Number) go.layer = layer.GetInt32();
+            if (e.TryGetProperty("layer", out JsonElement layer))
+                go.layer = layer.ValueKind == JsonValueKind.Number ? layer.GetInt32() : Math.Max(0, LayerMask.NameToLayer(layer.GetString()));
             if (parent != null) { go.m_transform.m_parent = parent; parent.m_children.Add(go.m_transform); }
             if (e.TryGetProperty("components", out JsonElement comps) && comps.ValueKind == JsonValueKind.Array)
                 foreach (JsonElement c in comps.EnumerateArray())
