@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	/// <summary>
+	/// Followed by CHARACTERINDUNCLEARRANKING records, as many as RankingNum.
+	/// </summary>
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_CHARACTERINDUNRANKINGLIST
+	{
+		public USERPACKET_HEADER Header;
+		public ushort Page;
+		public ushort PageSize;
+		public uint Rank;
+		public int RankingType;
+		public ushort RankingNum;
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	/// <summary>
+	/// Followed by ITEM_INFO records, as many as MatItemNum.
+	/// </summary>
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_EXTRACTINGITEM
+	{
+		public USERPACKET_HEADER Header;
+		public ushort InvenPos;
+		public ushort MatItemNum;
+	}
+}
