@@ -37,6 +37,7 @@ namespace UnityEngine
         internal static string s_streamingAssetsPath = Path.Combine(Path.GetFullPath("Assets"), "StreamingAssets");
         internal static string s_persistentDataPath = Path.GetFullPath("persistent");
         internal static bool s_quitRequested;
+        internal static int s_mainThread;
 
         public static string dataPath => s_dataPath;
         public static string streamingAssetsPath => s_streamingAssetsPath;
@@ -80,7 +81,13 @@ namespace UnityEngine
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            try { logMessageReceived?.Invoke(condition, stackTrace, type); logMessageReceivedThreaded?.Invoke(condition, stackTrace, type); }
+            // As in Unity: logMessageReceived only for messages of the main thread (the one running frames).
+            try
+            {
+                if (s_mainThread == 0 || s_mainThread == System.Threading.Thread.CurrentThread.ManagedThreadId)
+                    logMessageReceived?.Invoke(condition, stackTrace, type);
+                logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+            }
             catch (Exception) { }
         }
     }

@@ -21,6 +21,7 @@ namespace UnityEngine
             Application.s_persistentDataPath = p;
             Resources.s_root = Path.Combine(a, "Resources");
             PlayerPrefs.Reset();
+            Application.s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
         }
 
         /// <summary>Names the first scene (what SceneManager.GetActiveScene().name answers before any load).</summary>
@@ -36,6 +37,7 @@ namespace UnityEngine
                 if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromTicks(wait));
                 s_lastFrame = DateTime.UtcNow.Ticks;
             }
+            Application.s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Networking.OpWatch.Poll();
             Engine.Frame();
         }
