@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AI: NavMesh.CalculateTriangulation gives the triangles that the loaded field provides
-// (Assets/Scenes/SCENE.navmesh.json, read on each scene load: {"vertices": [[x,y,z], ...], "indices": [i, ...]}, or
-// EngineHost.SetNavMesh), none when it has none; path queries walk nothing (no navigation world here).
+// (read on each scene load from Assets/Scenes/SCENE.navmesh.json, or SCENE.navmesh.json / navmesh.json in the scene's
+// loaded bundle folder: {"vertices": [[x,y,z], ...], "indices": [i, ...]}; or EngineHost.SetNavMesh), none when
+// it has none; path queries walk nothing (no navigation world here).
 using System;
 
 namespace UnityEngine.AI
@@ -51,7 +52,16 @@ namespace UnityEngine.AI
         {
             Set(null, null);
             string f = System.IO.Path.Combine(Application.dataPath, "Scenes", sceneName + ".navmesh.json");
-            if (!System.IO.File.Exists(f)) return;
+            if (!System.IO.File.Exists(f))
+            {
+                // or inside the scene's loaded bundle folder (SCENE or SCENE.unity3d): SCENE.navmesh.json / navmesh.json
+                f = null;
+                foreach (AssetBundle b in AssetBundle.GetAllLoadedAssetBundles())
+                    if (string.Equals(System.IO.Path.GetFileNameWithoutExtension(b.m_dir), sceneName, StringComparison.OrdinalIgnoreCase))
+                        foreach (string n in new[] { sceneName + ".navmesh.json", "navmesh.json" })
+                            if (f == null && System.IO.File.Exists(System.IO.Path.Combine(b.m_dir, n))) f = System.IO.Path.Combine(b.m_dir, n);
+                if (f == null) return;
+            }
             try
             {
                 using (var d = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(f)))
