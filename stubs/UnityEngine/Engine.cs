@@ -133,7 +133,8 @@ namespace UnityEngine
 
         internal static void Message(MonoBehaviour mb, string name)
         {
-            if (Methods(mb.GetType(), name).Length == 0) return;
+            // engine messages go to a method without parameters only (an Update(float) is not Unity's Update)
+            if (!Array.Exists(Methods(mb.GetType(), name), m => m.GetParameters().Length == 0)) return;
             object r = CallByName(mb, name, null, false, out bool _);
             if (r is IEnumerator e && !mb.m_destroyed) StartCoroutine(mb, e, null);
         }
