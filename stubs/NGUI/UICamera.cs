@@ -8,18 +8,26 @@ public class UICamera : MonoBehaviour
 {
 	public static List<UICamera> list = new List<UICamera>();
 
-	public static Camera currentCamera = null;
+	static Camera mCurrentCamera;
+
+	/// <summary>The camera of the event being delivered; the first UICamera's camera when none was set.</summary>
+	public static Camera currentCamera
+	{
+		get
+		{
+			if (mCurrentCamera == null && list.Count > 0) return list[0].cachedCamera;
+			return mCurrentCamera;
+		}
+		set { mCurrentCamera = value; }
+	}
+
 	public static UICamera current = null;
 	public static Vector2 lastEventPosition = Vector2.zero;
 	public static Vector3 lastWorldPosition = Vector3.zero;
-	public static int currentTouchID = -100;
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
 
 	public LayerMask eventReceiverMask = -1;
-	public bool useMouse = true;
-	public bool useTouch = true;
-	public bool useKeyboard = true;
 
 	/// <summary>True while an event is being delivered to an interface object.</summary>
 	public static bool isOverUI { get { return hoveredObject != null; } }
@@ -32,11 +40,7 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) return;
 		GameObject previous = hoveredObject;
 		hoveredObject = go;
-		if (currentCamera == null && list.Count > 0)
-		{
-			current = list[0];
-			currentCamera = current.cachedCamera;
-		}
+		if (current == null && list.Count > 0) current = list[0];
 		if (obj == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
 		else go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 		hoveredObject = previous;
