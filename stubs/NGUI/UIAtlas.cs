@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIAtlas: a named list of sprites (UISpriteData). An atlas that has no entry
-// for a name answers with a blank sprite of that name, because the atlas art is a placeholder.
+// Stand-in for NGUI's UIAtlas: a named list of sprites (UISpriteData), looked up by name. Nothing
+// is drawn; the atlas art is a placeholder.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,10 +28,7 @@ public class UIAtlas : MonoBehaviour
 			UISpriteData s = mSprites[i];
 			if (s != null && s.name == name) return s;
 		}
-		UISpriteData blank = new UISpriteData();
-		blank.name = name;
-		mSprites.Add(blank);
-		return blank;
+		return null;
 	}
 
 	public void MarkAsChanged () { }

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's UIWidget: keeps its width, height, depth, colour, alpha and pivot. Nothing
 // is drawn; bounds are computed from the size, pivot and the transform.
-using System;
 using UnityEngine;
 
 public class UIWidget : UIRect
@@ -27,8 +26,6 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mDepth = 0;
 
 	public OnDimensionsChanged onChange;
-
-	[NonSerialized] public UIPanel panel;
 
 	public virtual int width
 	{
