@@ -1,11 +1,14 @@
+/// <summary>
+/// The create window indexes its gender buttons by the raw value.
+/// </summary>
 public enum ECHARACTER_GENDER
 {
-	NONE,
-	SEX_NONE,
-	MALE,
-	FEMALE,
-	ECG_MALE,
-	ECG_FAMALE,
-	ECHARACTER_GENDER_MALE,
-	ECHARACTER_GENDER_FEMALE,
+	MALE = 0,
+	ECG_MALE = MALE,
+	ECHARACTER_GENDER_MALE = MALE,
+	FEMALE = 1,
+	ECG_FAMALE = FEMALE,
+	ECHARACTER_GENDER_FEMALE = FEMALE,
+	SEX_NONE = 2,
+	NONE = SEX_NONE,
 }

@@ -1,14 +1,17 @@
+/// <summary>
+/// The create window indexes its race buttons and texts by value - 1.
+/// </summary>
 public enum ECHARACTER_RACE
 {
-	ECHARACTER_RACE_BEAST,
+	KENTAURR = 1,
+	AIDIA = 2,
+	HYBORIAN = 3,
+	ECHARACTER_RACE_BEAST = 4,
 	ECHARACTER_RACE_ELF,
 	ECHARACTER_RACE_HUMAN,
 	LIGHT,
 	DARK,
 	ALTERNA,
-	KENTAURR,
-	AIDIA,
-	HYBORIAN,
 	ECHARACTER_RACE_AEGIS,
 	ECHARACTER_RACE_CHER,
 	ECHARACTER_RACE_SYLPH,

@@ -1,9 +1,12 @@
+/// <summary>
+/// 0 is a plain hit; the results sit in the low six bits of the damage packet's Rtn.
+/// </summary>
 public enum EATTACK_RESULT
 {
+	MISS = 1,
+	BLOCK,
 	RANGE,
 	CRITICAL,
-	MISS,
-	BLOCK,
 	GUARD,
 	PIERCE,
 }

@@ -1,4 +1,5 @@
+[System.Flags]
 public enum ECASHPRODUCTATTRIB
 {
-	ECPSP_LIMITEDEVENT,
+	ECPSP_LIMITEDEVENT = 1 << 0,
 }

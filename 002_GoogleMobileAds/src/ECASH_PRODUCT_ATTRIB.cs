@@ -1,4 +1,5 @@
+[System.Flags]
 public enum ECASH_PRODUCT_ATTRIB
 {
-	ATTRIB_TIME,
+	ATTRIB_TIME = 1 << 0,
 }

@@ -1,5 +1,9 @@
+/// <summary>
+/// Types run from ECONTENTS_ACHIEVE (1) to ECONTENTS_MAX; the hero menu drives button i - 1 from type i.
+/// </summary>
 public enum ECONTENTS_LIMIT_TYPE
 {
+	ECONTENTS_ACHIEVE = 1,
 	SMELTING,
 	REFORGE,
 	CRAFT,
@@ -20,7 +24,6 @@ public enum ECONTENTS_LIMIT_TYPE
 	OWNERSHIP,
 	CREATIV,
 	ALCHEMY,
-	ECONTENTS_ACHIEVE,
 	ECONTENTS_TERRITORY,
 	ECONTENTS_PVP_ONE,
 	ECONTENTS_FRIENEDSHIP_CHALLNEGE,

@@ -5,11 +5,11 @@ public enum EChatTab
 	GUILD,
 	PARTY,
 	WHISPER,
+	whisper = WHISPER,
 	NOTICE,
 	TEAM,
 	ECHAT_TAB_WHISPER,
 	TOTAL,
 	All_TYPE,
 	CHAT_TOTAL_WHISPER,
-	whisper,
 }

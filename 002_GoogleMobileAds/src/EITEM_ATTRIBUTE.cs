@@ -1,4 +1,5 @@
+[System.Flags]
 public enum EITEM_ATTRIBUTE
 {
-	EIA_NOT_EQUIP,
+	EIA_NOT_EQUIP = 1 << 0,
 }

@@ -1,4 +1,5 @@
+[System.Flags]
 public enum EIndunAttrib
 {
-	MG_ONE_TIME,
+	MG_ONE_TIME = 1 << 0,
 }

@@ -1,11 +1,11 @@
 public enum EMODEL_TYPE
 {
 	Character,
+	EMT_CHARACTER = Character,
+	CHARACTER = Character,
 	Monster,
+	EMT_MONSTER = Monster,
+	MONSTER = Monster,
 	Npc,
-	EMT_CHARACTER,
-	EMT_MONSTER,
-	EMT_NPC,
-	MONSTER,
-	CHARACTER,
+	EMT_NPC = Npc,
 }

@@ -1,5 +1,6 @@
+[System.Flags]
 public enum EMONSTER_ATTRIB
 {
-	EMONSTER_ATTRIB_MERCY,
-	NAMED,
+	EMONSTER_ATTRIB_MERCY = 1 << 0,
+	NAMED = 1 << 1,
 }

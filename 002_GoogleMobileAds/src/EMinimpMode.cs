@@ -1,7 +1,7 @@
 public enum EMinimpMode
 {
 	EMM_NONE,
-	None,
+	None = EMM_NONE,
 	EMM_WORLD_MINIMAP,
 	EMM_CHANGE_CUR_MAP,
 	EMM_CHANGE_WORLD_MAP,

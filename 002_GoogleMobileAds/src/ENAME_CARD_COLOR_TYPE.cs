@@ -1,9 +1,12 @@
+/// <summary>
+/// Each NORMAL is followed by its critical colour; the skill manager adds 1 to a NORMAL.
+/// </summary>
 public enum ENAME_CARD_COLOR_TYPE
 {
 	HP,
 	MP,
-	MONDAMAGE_CRITI,
+	DAMAGE_NORMAL,
 	DAMAGE_CRITICAL,
 	MONDAMAGE_NORMAL,
-	DAMAGE_NORMAL,
+	MONDAMAGE_CRITI,
 }

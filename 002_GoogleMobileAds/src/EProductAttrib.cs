@@ -1,4 +1,5 @@
+[System.Flags]
 public enum EProductAttrib
 {
-	PET,
+	PET = 1 << 0,
 }

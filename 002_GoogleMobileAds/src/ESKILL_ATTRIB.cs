@@ -1,5 +1,6 @@
+[System.Flags]
 public enum ESKILL_ATTRIB
 {
-	TARGETRANGE,
-	INSTALATTACK,
+	TARGETRANGE = 1 << 0,
+	INSTALATTACK = 1 << 1,
 }

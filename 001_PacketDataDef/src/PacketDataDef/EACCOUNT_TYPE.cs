@@ -3,8 +3,8 @@ namespace PacketDataDef
     public enum EACCOUNT_TYPE
     {
         ACCOUNT_NONE,
-        NONE,
-        E_ACCT_NONE,
+        NONE = ACCOUNT_NONE,
+        E_ACCT_NONE = ACCOUNT_NONE,
         ACCOUNT_GUEST,
         ACCOUNT_GOOGLE,
         ACCOUNT_FACEBOOK,
@@ -15,10 +15,10 @@ namespace PacketDataDef
         ENUM_AT_GUEST,
         Google,
         FaceBook,
+        FACEBOOK = FaceBook,
+        EACCOUNT_TYPE_FACEBOOK = FaceBook,
         GameCenter,
         Guest,
-        FACEBOOK,
-        EACCOUNT_TYPE_FACEBOOK,
         EACCOUNT_TYPE_GAME,
     }
 }
