@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 
-using ZNet.Data;
 using System.Text;
 
 #pragma warning disable 108, 114
@@ -246,7 +245,7 @@ public class CArenaWindow : CWindow
             {
                 this.SetActiveWindow(true);
                 
-                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HEROMENU);
+                CHeroMenuWindow HeroWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
                 if (HeroWindow != null)
                 {
                     HeroWindow.OnShowMain();

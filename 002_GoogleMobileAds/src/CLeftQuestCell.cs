@@ -1,5 +1,4 @@
 using UnityEngine;
-using DBDataStructEnum;
 
 /// <summary>
 /// Quest tracker cell: shows quest state, optional use item icon, and starts auto quest or item use
@@ -199,7 +198,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 		if( null == Data )
 			return;
 
-		CLeftQuestWindow QuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.EWI_LEFT_QUEST_WINDOW);
+		CLeftQuestWindow QuestWin = Global.WindowMgr.GetActiveWindow<CLeftQuestWindow>(EWINDOW_ID.LeftQuestWindow);
 		if( QuestWin == null)
 			return;
 
