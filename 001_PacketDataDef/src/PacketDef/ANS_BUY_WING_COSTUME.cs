@@ -11,7 +11,7 @@ namespace PacketDef
 	public struct ANS_BUY_WING_COSTUME
 	{
 		public USERPACKET_HEADER Header;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 		public ushort BootyNum;
 	}

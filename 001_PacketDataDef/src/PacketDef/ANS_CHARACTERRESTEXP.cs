@@ -13,7 +13,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public uint Exp;
 		public long PointBalance;
-		public int PointType;
+		public ushort PointType;
 		public ushort ItemNum;
 	}
 }

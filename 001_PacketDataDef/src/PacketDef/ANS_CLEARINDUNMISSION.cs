@@ -11,7 +11,7 @@ namespace PacketDef
 	public struct ANS_CLEARINDUNMISSION
 	{
 		public USERPACKET_HEADER Header;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 		public ushort IndunId;
 		public ushort RegenId;

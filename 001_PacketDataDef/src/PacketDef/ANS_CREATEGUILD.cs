@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CREATEGUILD
 	{
 		public USERPACKET_HEADER Header;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 		public ulong GuildIdx;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_EXPANDINVEN
 	{
 		public USERPACKET_HEADER Header;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 		public byte bInven;
 		public ushort InvenMaxSize;

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.BOOTY_INFO BootyInfo;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 	}
 }

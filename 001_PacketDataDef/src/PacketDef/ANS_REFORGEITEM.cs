@@ -12,7 +12,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.ITEM_INFO ItemInfo;
-		public int PointType;
+		public ushort PointType;
 		public long Point;
 		public float ItemExpRate;
 		public ushort ItemNum;

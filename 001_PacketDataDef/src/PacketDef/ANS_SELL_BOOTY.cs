@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public uint Amount;
 		public ushort BootyId;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 	}
 }

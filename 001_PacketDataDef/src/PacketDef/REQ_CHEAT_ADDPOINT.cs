@@ -10,7 +10,7 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int PointType;
+		public ushort PointType;
 		public long Balance;
 	}
 }

@@ -14,7 +14,7 @@ namespace PacketDef
 		public uint Id;
 		public float PosX;
 		public float PosY;
-		public int LifeTime;
+		public uint LifeTime;
 		public ushort ItemNum;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_SERVERSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public PacketDataDef.SERVER_INFO ServerInfo;
+		public PacketDataDef.SERVERGROUP_INFO ServerInfo;
 		public byte Rtn;
 	}
 }
