@@ -9,5 +9,6 @@ namespace PacketDataDef
     {
         public uint Id;
         public ushort Race;
+        public byte bInsert;
     }
 }
