@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	/// <summary>
+	/// Followed by ARENAEVENTRANK_INFO records, as many as RankInfoNum.
+	/// </summary>
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_ARENAEVENTSCORE
+	{
+		public USERPACKET_HEADER Header;
+		public uint Rank;
+		public uint RankRate;
+		public uint Score;
+		public uint Win;
+		public uint Total;
+		public ushort RankInfoNum;
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	/// <summary>
+	/// Followed by ITEM_INFO records, as many as ItemNum, then POINT_INFO records, as many as
+	/// PointNum.
+	/// </summary>
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct ANS_GROWINGUP_WING
+	{
+		public USERPACKET_HEADER Header;
+		public ushort WingGrade;
+		public ushort WingExp;
+		public ushort ItemNum;
+		public ushort PointNum;
+	}
+}

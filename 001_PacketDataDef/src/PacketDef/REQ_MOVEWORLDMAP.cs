@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace PacketDef
+{
+	[Serializable]
+	[StructLayout(LayoutKind.Sequential, Pack = 4, CharSet = CharSet.Unicode)]
+	public struct REQ_MOVEWORLDMAP
+	{
+		public PACKET_HEADER Header;
+		public ushort FieldId;
+		public float PosX;
+		public float PosY;
+		public int Npc;
+	}
+}
