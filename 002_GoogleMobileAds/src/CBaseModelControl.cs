@@ -193,13 +193,13 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 				case EOBJECT_TYPE.eOBJECT_TYPE_CHARACTER:
 				case EOBJECT_TYPE.eOBJECT_TYPE_AIPLAYER:
-					if (m_AniContorl != null && m_AniContorl.IsMove(bAllMove: true) && !m_BaseObject.ObjectState.IsDie)
+					if (m_AniContorl != null && m_AniContorl.IsMove(Player: true) && !m_BaseObject.ObjectState.IsDie)
 					{
 						m_AniContorl.CrossFade(m_AniContorl[EAnimationType.Idle], WrapMode.Loop);
 					}
 					break;
 				default:
-					if (m_AniContorl != null && m_AniContorl.IsMove(bAllMove: false) && !m_BaseObject.ObjectState.IsDie)
+					if (m_AniContorl != null && m_AniContorl.IsMove(Player: false) && !m_BaseObject.ObjectState.IsDie)
 					{
 						m_AniContorl.CrossFade(m_AniContorl[EAnimationType.Idle], WrapMode.Loop);
 					}
@@ -791,7 +791,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					// Loading is asynchronous. If the object was cleared before the callback runs,
 					// the effect is ended at once instead of being kept.
-					Global.EffectMgr.CreateEffect(57u, m_Transform, shared: true, delegate(CEffect eff)
+					Global.EffectMgr.CreateEffect(57u, m_Transform, true, delegate(CEffect eff)
 					{
 						if (!(eff == null))
 						{
@@ -1029,7 +1029,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				// inside a set.
 				if (string.IsNullOrEmpty(modelBundleName))
 				{
-					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, bHair: true);
+					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, Extension: true);
 					IGlobal.AssetBundleMgr.StopCacheAsync(modelFileName, m_AssetModelLoadList[i].callbackAsyncLoadEnd);
 				}
 				else
@@ -1046,7 +1046,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject.Wing != null)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 				}
@@ -1060,7 +1060,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject.Wing != null)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 				}
@@ -1083,7 +1083,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				string modelBundleName = IGlobal.DataMgr.GetModelBundleName(modelId, Gender);
 				if (string.IsNullOrEmpty(modelBundleName))
 				{
-					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, bHair: true);
+					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, Extension: true);
 					IGlobal.AssetBundleMgr.StopCacheAsync(modelFileName, m_AssetModelLoadList[0].callbackAsyncLoadEnd);
 				}
 				else
@@ -1157,7 +1157,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 					{
 						if (BaseObject.Wing != null)
 						{
-							BaseObject.Wing.SetActive(value: true);
+							BaseObject.Wing.SetActive(active: true);
 						}
 						SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					}
@@ -1172,7 +1172,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 						{
 							if (BaseObject.Wing != null)
 							{
-								BaseObject.Wing.SetActive(value: true);
+								BaseObject.Wing.SetActive(active: true);
 							}
 							SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 						}
@@ -1187,7 +1187,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject != null && BaseObject.Wing != null && !BaseObject.ObjectState.IsTransform)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					SetShadow(Active: true);
@@ -1198,7 +1198,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 					LoadModelCnt = 0;
 					if (BaseObject != null && BaseObject.Wing != null && !BaseObject.ObjectState.IsTransform)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					SetShadow(Active: true);

@@ -431,7 +431,7 @@ public class CEnhancedWindow : CWindow
             {
                 if (!window.IsActive())
                 {
-                    window.SetActiveWindow(true, false);
+                    window.SetActiveWindow(true);
                 }
                 window.OnShowCashShopbyCategory(ECASHSHOP_TYPE.ECST_EVENT, ECASHSHOP_CATEGORY_TYPE.ECSCT_ENHANCED_STONE);
             }

@@ -183,7 +183,7 @@ public class CExtractWindow : CWindow
 
     public void UpdateResult()
     {
-        CDirectorWindow kWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>();
+        CDirectorWindow kWindow = Global.WindowMgr.GetDynamicWindow<CDirectorWindow>(EWINDOW_ID.DirectorWindow);
         Vector3 kOffset = new Vector3(40, -30, 0);
 
         kWindow.ShowSlotSuccessEffect(this.gameObject, m_IconPos[0].transform, kOffset,

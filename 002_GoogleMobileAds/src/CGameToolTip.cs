@@ -265,7 +265,7 @@ public class CGameToolTip : CWindow
 		{
 			if (!dynamicWindow.IsActive())
 			{
-				dynamicWindow.SetActiveWindow(active: true);
+				dynamicWindow.SetActiveWindow(bActive: true);
 			}
 			dynamicWindow.SetTip(text, bInputClose);
 			return dynamicWindow;
@@ -280,7 +280,7 @@ public class CGameToolTip : CWindow
 		{
 			if (!dynamicWindow.IsActive())
 			{
-				dynamicWindow.SetActiveWindow(active: true);
+				dynamicWindow.SetActiveWindow(bActive: true);
 			}
 			dynamicWindow.SetTip(text, CloseTime, bInputClose);
 			return dynamicWindow;
@@ -295,7 +295,7 @@ public class CGameToolTip : CWindow
 		{
 			if (!dynamicWindow.IsActive())
 			{
-				dynamicWindow.SetActiveWindow(active: true);
+				dynamicWindow.SetActiveWindow(bActive: true);
 			}
 			dynamicWindow.SetTip(text, AtlasID, bInputClose);
 			return dynamicWindow;
@@ -310,7 +310,7 @@ public class CGameToolTip : CWindow
 		{
 			if (!dynamicWindow.IsActive())
 			{
-				dynamicWindow.SetActiveWindow(active: true);
+				dynamicWindow.SetActiveWindow(bActive: true);
 			}
 			dynamicWindow.SetTip(text, AtlasID, CloseTime);
 			return dynamicWindow;

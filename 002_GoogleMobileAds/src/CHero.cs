@@ -339,7 +339,7 @@ public class CHero : CCharacter
 
         if (ObjectState.IsMapchange == true) { return false; }
 
-        if (Unit.IsMoveState(false) == true) { return false; }
+        if (Unit.IsMoveState() == true) { return false; }
 
         // IsSkillDelay may store m_SkillId again here, so a skill queued during the delay stays
         // queued.
@@ -369,7 +369,7 @@ public class CHero : CCharacter
             return false;
         }
 
-        if (Unit.IsMoveState(false) == true) { return false; }
+        if (Unit.IsMoveState() == true) { return false; }
 
         if (IsSkillDelay(SkillId) == true) { return false; }
 

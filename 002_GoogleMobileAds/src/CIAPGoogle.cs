@@ -54,7 +54,7 @@ public class CIAPGoogle
 				case 0:
 					// Waits for the server's answer; AnsPaymentPurchaseProduct takes over from
 					// here.
-					Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+					Global.WindowMgr.WaitingWindow.Play(true, true, false);
 					// An empty order id is sent as string.Empty rather than null.
 					if (string.IsNullOrEmpty(sPurchase.OrderId))
 					{
@@ -125,7 +125,7 @@ public class CIAPGoogle
 			Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetErrorText(Math.Abs((short)errorCode)), EMSG_BOX_STYLE.EMBS_OK, null);
 			return;
 		}
-		Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+		Global.WindowMgr.WaitingWindow.Play(true, true, false);
 		m_Google.RequestlAPConsume(delegate(string json)
 		{
 			SPurchase sPurchase=new SPurchase(json);

@@ -110,7 +110,7 @@ public class CIAPOne
                         m_Payloader.Remove(payload);
                         m_Payloader.Save();
 
-                        Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                        Global.WindowMgr.WaitingWindow.Play(true, true, false);
                         Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                         Global.WindowMgr.CreateMsgBox(msg, EMSG_BOX_STYLE.EMBS_OK, null);
                         return;
@@ -122,7 +122,7 @@ public class CIAPOne
                     m_Payloader.Remove(payload);
                     m_Payloader.Save();
 
-                    Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                    Global.WindowMgr.WaitingWindow.Play(true, true, false);
                     Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                     Global.WindowMgr.CreateMsgBox("error result is null", EMSG_BOX_STYLE.EMBS_OK, null);
                     return;
@@ -134,7 +134,7 @@ public class CIAPOne
                 m_Payloader.Remove(payload);
                 m_Payloader.Save();
 
-                Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                Global.WindowMgr.WaitingWindow.Play(true, true, false);
                 Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                 Global.WindowMgr.CreateMsgBox("error JSON Parser", EMSG_BOX_STYLE.EMBS_OK, null);
                 return;
@@ -147,7 +147,7 @@ public class CIAPOne
             m_Payloader.Add(payload, txId, receipt);
             m_Payloader.Save();
             
-            Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+            Global.WindowMgr.WaitingWindow.Play(true, true, false);
             // The txid is sent in both the product and order id slots.
             Global.NetworkMgr.ReqPaymentPurchaseProduct(txId, receipt, txId, payload);
         });
@@ -201,7 +201,7 @@ public class CIAPOne
                 return;
             }
 
-            Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+            Global.WindowMgr.WaitingWindow.Play(true, true, false);
             Global.NetworkMgr.ReqPaymentPurchaseProduct(
                                     payloadData.Value.txId, 
                                     payloadData.Value.receipt, 

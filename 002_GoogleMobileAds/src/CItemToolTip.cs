@@ -191,7 +191,7 @@ public class CItemToolTip : CWindow
     // A definition-only tooltip never shows action buttons.
     ClearButton();
   }
-  public void SetItemToolTip(CItem Item, SItemOwner? ItemOwner, EITEM_TOOL_TIP_TYPE Type, bool bCompare)
+  public void SetItemToolTip(CItem Item, SItemOwner? ItemOwner, EITEM_TOOL_TIP_TYPE Type, bool bCompare = false)
   {
     // The linked inventory icon is deselected only when a different item is shown. Re-showing the
     // same item keeps its highlight on.

@@ -102,10 +102,10 @@ public class CMounthPayInfo : MonoBehaviour
 			// The first argument selects the reward set per tier; it matches m_eVipType + 1 used
 			// by the reward buttons, which assumes GOLD_VIP and PREMIUM_VIP have the values 0 and
 			// 1. Other tier values leave the reward list as it was.
-			IGlobal.DataMgr.GetCharacterEventRewardListByAttrib(1u, 2u, out m_CharacterEventRwdList);
+			IGlobal.DataMgr.GetCharacterEventRewardListByAttrib(1u, ref m_CharacterEventRwdList);
 			break;
 		case EVIP_TYPE.PREMIUM_VIP:
-			IGlobal.DataMgr.GetCharacterEventRewardListByAttrib(2u, 2u, out m_CharacterEventRwdList);
+			IGlobal.DataMgr.GetCharacterEventRewardListByAttrib(2u, ref m_CharacterEventRwdList);
 			break;
 		}
 		m_ShopItemInfo = ShopInfo;
@@ -184,7 +184,7 @@ public class CMounthPayInfo : MonoBehaviour
 		List<SCharacterEventReward> characterEventRewardListByAttrib = null;
 		// Rewards are fetched fresh here rather than reusing the lists cached at load, so the
 		// buttons and the purchase box are built from separate lookups.
-		IGlobal.DataMgr.GetCharacterEventRewardListByAttrib((uint)(m_eVipType + 1), 2u, out characterEventRewardListByAttrib);
+		IGlobal.DataMgr.GetCharacterEventRewardListByAttrib((uint)(m_eVipType + 1), ref characterEventRewardListByAttrib);
 		int num = 0;
 		if (cashProductItemList != null)
 		{
@@ -242,7 +242,7 @@ public class CMounthPayInfo : MonoBehaviour
 	{
 		List<SCashProductitemList> cashProductItemList = IGlobal.DataMgr.GetCashProductItemList(m_ShopItemInfo.ProductId);
 		List<SCharacterEventReward> characterEventRewardListByAttrib = null;
-		IGlobal.DataMgr.GetCharacterEventRewardListByAttrib((uint)(m_eVipType + 1), 2u, out characterEventRewardListByAttrib);
+		IGlobal.DataMgr.GetCharacterEventRewardListByAttrib((uint)(m_eVipType + 1), ref characterEventRewardListByAttrib);
 		int num = 0;
 		if (cashProductItemList != null)
 		{
@@ -490,7 +490,7 @@ public class CMounthPayInfo : MonoBehaviour
 		// ReqProductId is set before the box opens and reset to zero on cancel, so only a
 		// confirmed purchase leaves it pointing at this product.
 		Global.CashShopMgr.ReqProductId = m_ShopItemInfo.ProductId;
-		Global.WindowMgr.CreateMsgCashShopBox(m_Win, ECASHSHOP_CATEGORY_TYPE.VIP, (EPROPERTY_TYPE)m_ShopItemInfo.PriceType, m_ShopItemInfo.PriceId, m_ShopItemInfo.Price, IGlobal.DataMgr.GetInterFaceText(8599u), IGlobal.DataMgr.GetNameText(m_ProductDef.Value.NameId), list2, isGachaShow: false, null, delegate(bool bResult)
+		Global.WindowMgr.CreateMsgCashShopBox(m_Win, ECASHSHOP_CATEGORY_TYPE.VIP, (EPROPERTY_TYPE)m_ShopItemInfo.PriceType, m_ShopItemInfo.PriceId, m_ShopItemInfo.Price, IGlobal.DataMgr.GetInterFaceText(8599u), IGlobal.DataMgr.GetNameText(m_ProductDef.Value.NameId), list2, bForcedNoWithraw: false, null, delegate(bool bResult)
 		{
 			if (bResult)
 			{

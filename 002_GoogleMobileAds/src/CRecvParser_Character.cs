@@ -814,7 +814,7 @@ public class CRecvParser_Character
                     playerCharacter.Unit.PathFinderUpdatePause(false);
                 }
                 
-                playerCharacter.MoveToPositionEx(pos, dest, packet.CellIdx, packet.DestCellIdx);
+                playerCharacter.MoveToPositionEx(pos, dest, packet.CellIdx, packet.DestCellIdx, null);
             }
         }
 
