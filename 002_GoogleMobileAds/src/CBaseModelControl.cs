@@ -1455,7 +1455,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 		}
 	}
 
-	public virtual void SetVisibleMeshRenderer(bool visible, bool UnloadVisible)
+	public virtual void SetVisibleMeshRenderer(bool visible, bool UnloadVisible = false)
 	{
 		Debug.Log("override me");
 	}

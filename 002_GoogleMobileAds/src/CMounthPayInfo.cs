@@ -498,13 +498,13 @@ public class CMounthPayInfo : MonoBehaviour
 				// other type buys with in-game currency through the server.
 				if (m_ShopItemInfo.PriceType == 10)
 				{
-					Global.WindowMgr.WaitingWindow.Play(NextProgress: true, hasNextButton: true, isB: false, null);
+					Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
 					Global.IAPManager.ReqPaymentPayload(m_ShopItemInfo.szCode, m_ShopItemInfo.ProductId, m_ShopItemInfo.Price);
 					Global.IgawMgr.SetPrice(m_fPrice);
 				}
 				else
 				{
-					Global.WindowMgr.WaitingWindow.Play(NextProgress: true, hasNextButton: true, isB: false, null);
+					Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
 					Global.NetworkMgr.ReqBuyCashItem(m_ShopItemInfo.ProductId);
 				}
 			}

@@ -283,7 +283,7 @@ public class CViewModel
 		Model.m_AniContorl.Play(CurAniID, WrapMode.Once);
 		
 		if(EndCallBack != null){
-			Model.m_AniContorl.SetAniEndEvent((uint)CurAniID, EndCallBack);
+			Model.m_AniContorl.SetAniEndEvent((uint)CurAniID, EndCallBack, null);
 		}
 	}
 	#endregion
