@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using IniParser.Model;
 using IniParser.Parser;
@@ -257,7 +258,7 @@ public class CGameConfig {
             }
             if (iniData["lastinfo"] != null)
             {
-                Dictionary<string, KeyData>.Enumerator enumerator = iniData["lastinfo"].KeyData.GetEnumerator();
+                Dictionary<string, KeyData>.Enumerator enumerator = iniData["lastinfo"].ToDictionary(k => k.KeyName).GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     // Each key is a server id and each value is a character index. A non-numeric
@@ -425,7 +426,7 @@ public class CGameConfig {
             }
             if (iniData["PurchaseGuiding"] != null)
             {
-                Dictionary<string, KeyData>.Enumerator enumerator = iniData["PurchaseGuiding"].KeyData.GetEnumerator();
+                Dictionary<string, KeyData>.Enumerator enumerator = iniData["PurchaseGuiding"].ToDictionary(k => k.KeyName).GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     // Entries without a key name are skipped. A missing value is treated as never.
@@ -463,7 +464,7 @@ public class CGameConfig {
             }
             if (iniData["cashshopevent"] != null)
             {
-                Dictionary<string, KeyData>.Enumerator enumerator2 = iniData["cashshopevent"].KeyData.GetEnumerator();
+                Dictionary<string, KeyData>.Enumerator enumerator2 = iniData["cashshopevent"].ToDictionary(k => k.KeyName).GetEnumerator();
                 while (enumerator2.MoveNext())
                 {
                     if (enumerator2.Current.Value.KeyName != null)
@@ -497,7 +498,7 @@ public class CGameConfig {
             // spelling.
             if (iniData["QyestSystemNoticePopup"] != null)
             {
-                Dictionary<string, KeyData>.Enumerator enumerator3 = iniData["QyestSystemNoticePopup"].KeyData.GetEnumerator();
+                Dictionary<string, KeyData>.Enumerator enumerator3 = iniData["QyestSystemNoticePopup"].ToDictionary(k => k.KeyName).GetEnumerator();
                 while (enumerator3.MoveNext())
                 {
                     if (enumerator3.Current.Value.KeyName != null)

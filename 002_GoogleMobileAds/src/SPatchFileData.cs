@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using IniParser;
 using IniParser.Model;
@@ -69,7 +70,7 @@ public struct SPatchFileData
         }
 
         // Keys are "ip:port"; only entries whose value is 0 are kept as connect servers.
-        var EnumerativeConnectorCollector = kData["Connect Server"].KeyData.GetEnumerator();
+        var EnumerativeConnectorCollector = kData["Connect Server"].ToDictionary(k => k.KeyName).GetEnumerator();
         while (EnumerativeConnectorCollector.MoveNext())
         {
             if (int.Parse(EnumerativeConnectorCollector.Current.Value.Value) == 0)
@@ -91,7 +92,7 @@ public struct SPatchFileData
             m_DicPatchFile.Clear();
         }
 
-        var EnumerativeFileTable = kData["Patch List"].KeyData.GetEnumerator();
+        var EnumerativeFileTable = kData["Patch List"].ToDictionary(k => k.KeyName).GetEnumerator();
         while (EnumerativeFileTable.MoveNext())
         {
             SPatchData kPatchData;
