@@ -828,7 +828,7 @@ public class CBottomWindow : CWindow
                 return;
             }
 
-            SNPCDEF? npcdef = IGlobal.DataMgr.GetNpcDef(m_PotionNpcId);
+            SNpcDEF? npcdef = IGlobal.DataMgr.GetNpcDef(m_PotionNpcId);
 
             if (npcdef == null)
             {

@@ -732,7 +732,7 @@ public class CMapWindow : CWindow
             Global.MiniMap.StartUpdateMousePos();
             Global.MiniMap.SetSelectObject(ObjectType, ObjectId);
 
-            SRegenDataDEFAry RegenDataDefAry = IGlobal.DataMgr.GetRegenDataDef();
+            Util.MultiDictionary<ushort, SRegenDataDEF> RegenDataDefAry = IGlobal.DataMgr.GetRegenDataDef();
             foreach (KeyValuePair<ushort, List<SRegenDataDEF>> iter in RegenDataDefAry.dic)
             {
                 for (int i = 0; i < iter.Value.Count; i++)
