@@ -1,9 +1,6 @@
 using UnityEngine;
-using SA.IOSNative.StoreKit;
 using SA.Common.Models;
-using SA.IOSNative.Gestures.ForceTouch;
 
-using SA.Android.GMS.Auth;
 
 public class CGameCenterforiOS : AccountObject<CGameCenterforiOS>, IAccountObject
 {

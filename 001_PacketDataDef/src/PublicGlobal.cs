@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Xml.Serialization;
 using UnityEngine;
 using System.Security.Cryptography;
 using System.IO;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using System.Security.Policy;
 using UnityEngine;
 
 /// <summary>

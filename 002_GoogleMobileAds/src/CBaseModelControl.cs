@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Navigation;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 public abstract class CBaseModelControl : MonoBehaviour
 {

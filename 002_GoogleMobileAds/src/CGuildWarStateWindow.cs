@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Linq;
 
 /// <summary>
 /// Slide-out scoreboard for a guild battle: row 0 always shows the hero's guild, row 1 the opposing

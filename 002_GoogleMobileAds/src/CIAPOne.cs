@@ -1,6 +1,5 @@
 using System;
 using Util;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>

@@ -1,19 +1,12 @@
 using NetWork.Tcp;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using PacketDataDef;
 using PacketDef;
-using System.Reflection;
-using Facebook.Unity;
 
 #region " CNetwork "
 

@@ -1,5 +1,4 @@
 #if UNITY_ANDROID && !UNITY_EDITOR || UNITY_IPHONE && !UNITY_EDITOR
-using TnkAd;
 #endif
 
 public class CTnkAdManager

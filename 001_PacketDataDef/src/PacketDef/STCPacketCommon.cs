@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using PacketDef;
 
