@@ -98,13 +98,13 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
             case EPROPERTY_TYPE.ITEM:
                SItemDEF? itemdef = IGlobal.DataMgr.GetItemDef(list[i].ItemId);
                if (itemdef.HasValue)
-                  m_AchieveRwdIcons[i].SetItem(itemdef, (int)list[i].Amount);
+                  m_AchieveRwdIcons[i].SetItem(itemdef, (uint)list[i].Amount);
                break;
             case EPROPERTY_TYPE.BOOTY:
                SBootyDEF? bootydef = IGlobal.DataMgr.GetBootyDef(list[i].ItemId);
                if (bootydef.HasValue)
                {
-                  m_AchieveRwdIcons[i].SetBooty(bootydef , (int)list[i].Amount);
+                  m_AchieveRwdIcons[i].SetBooty(bootydef , (uint)list[i].Amount);
                }
                break;
          }

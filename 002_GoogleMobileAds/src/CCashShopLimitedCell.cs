@@ -85,7 +85,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
         switch( (EPROPERTY_TYPE)m_Data.m_ShopItem.PriceType )
         {
             case EPROPERTY_TYPE.BOOTY :
-                SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef( (uint)m_Data.m_ShopItem.PriceId );
+                SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef( (ushort)m_Data.m_ShopItem.PriceId );
 
                 if( Booty != null )
                 {
@@ -93,7 +93,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
                 }
                 break;
             case EPROPERTY_TYPE.ITEM :
-                SItemDEF? Item = IGlobal.DataMgr.GetItemDef( (uint)m_Data.m_ShopItem.PriceId );
+                SItemDEF? Item = IGlobal.DataMgr.GetItemDef( (ushort)m_Data.m_ShopItem.PriceId );
 
                 if( Item != null )
                 {

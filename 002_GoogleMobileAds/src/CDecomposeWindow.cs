@@ -506,7 +506,7 @@ public class CDecomposeWindow : CWindow
 			ushort iIndex;
 			if (REWARD_TYPE_ITEM == Result.m_RewardType)
 			{
-				if(false == Global.ItemMgr.EmptySlot_Inven((uint)Result.m_RewardId, (uint)Result.m_MaxAmount, out iIndex))
+				if(false == Global.ItemMgr.EmptySlot_Inven((ushort)Result.m_RewardId, (uint)Result.m_MaxAmount, out iIndex))
 				{
 					++NeedEmpty;
 				}

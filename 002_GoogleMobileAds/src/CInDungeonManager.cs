@@ -231,7 +231,7 @@ public class CInDungeonManager
 	{
 		Global.GameMgr.ClearHeroModel("Indun  AnsLoginInDun");
 		Global.WindowMgr.OpenLoadingWindow();
-		Global.NetworkMgr.ReqCharacterList((uint)ECHARACTER_LIST_REQUEST_TYPE.CHARACTER_LIST_REQUEST_TYPE_NONE);
+		Global.NetworkMgr.ReqCharacterList((byte)ECHARACTER_LIST_REQUEST_TYPE.CHARACTER_LIST_REQUEST_TYPE_NONE);
 		
 		m_IsInDun = true;
 		
@@ -300,7 +300,7 @@ public class CInDungeonManager
 	{
 		Global.GameMgr.ClearHeroModel("Indun AnsLoginSession");
 		Global.WindowMgr.OpenLoadingWindow();
-		Global.NetworkMgr.ReqCharacterList((uint)ECHARACTER_LIST_REQUEST_TYPE.CHARACTER_LIST_REQUEST_TYPE_NONE);
+		Global.NetworkMgr.ReqCharacterList((byte)ECHARACTER_LIST_REQUEST_TYPE.CHARACTER_LIST_REQUEST_TYPE_NONE);
 		
 		m_IsInDun = false;
 		

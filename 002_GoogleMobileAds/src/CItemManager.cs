@@ -2708,7 +2708,7 @@ public class CItemManager
 						Global.NoticeMgr.AddMsgNotice_Item(NewItem.ItemDef, (ushort)Amount, NewItem.m_SlotPos, (i == ItemInfo.Length - 1) ? true : false);
 					}
 
-					ItemBoxData.Insert(EMSGITEMBOX_TYPE.EMSGITEMBOX_TYPE_ITEM, (uint)ItemInfo[i].ItemId, Amount, NewItem.GetReforgeLev());
+					ItemBoxData.Insert(EMSGITEMBOX_TYPE.EMSGITEMBOX_TYPE_ITEM, (ushort)ItemInfo[i].ItemId, Amount, NewItem.GetReforgeLev());
 				}
 				else if (0 > Amount)
 				{
@@ -2831,7 +2831,7 @@ public class CItemManager
 						Global.NoticeMgr.AddMsgNotice_Item(NewItem.ItemDef, (ushort)Amount, NewItem.m_SlotPos, (i == ItemInfo.Length - 1) ? true : false);
 					}
 
-					ItemBoxData.Insert(EMSGITEMBOX_TYPE.EMSGITEMBOX_TYPE_ITEM, (uint)ItemInfo[i].ItemId, Amount, NewItem.GetReforgeLev());
+					ItemBoxData.Insert(EMSGITEMBOX_TYPE.EMSGITEMBOX_TYPE_ITEM, (ushort)ItemInfo[i].ItemId, Amount, NewItem.GetReforgeLev());
 				}
 			}
 

@@ -239,7 +239,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
 		}
 
 		QuestWin.AllSelectSpriteOff();
-		QuestWin.SelectSpriteOn((int)Data.Value.Id);
+		QuestWin.SelectSpriteOn((ushort)Data.Value.Id);
 
 	}
 }

@@ -52,7 +52,7 @@ public class CRankCell : UIReuseScrollViewCell
         IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.Class, m_ClassMark);
         if (GlobalLocal.UseSelectCountry)
         {
-            SCountryDef? oCountryDef = IGlobal.DataMgr.GetCountryDef((int)m_Data.Country);
+            SCountryDef? oCountryDef = IGlobal.DataMgr.GetCountryDef((byte)m_Data.Country);
             if (null != oCountryDef)
             {
                 IGlobal.DataMgr.SetAtlasSprite2D(oCountryDef.Value.AtlasId, m_CountrySprite);

@@ -41,7 +41,7 @@ public class CRecvParser_Guild
         // text table, and no state changes.
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -73,7 +73,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_QUITGUILD Packet = Reader.Read<PacketDef.ANS_QUITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -193,7 +193,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDINFO Packet = Reader.Read<PacketDef.ANS_GUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -320,7 +320,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDLIST Packet = Reader.Read<PacketDef.ANS_GUILDLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -395,7 +395,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILDINFO Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -439,7 +439,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_INSERTGUILDSKILL Packet = Reader.Read<PacketDef.ANS_INSERTGUILDSKILL>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -512,7 +512,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -582,7 +582,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDHISTORYLIST Packet = Reader.Read<PacketDef.ANS_GUILDHISTORYLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -619,7 +619,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -649,7 +649,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINGUILD Packet = Reader.Read<PacketDef.ANS_JOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -693,7 +693,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILD Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -768,7 +768,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -794,7 +794,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -832,7 +832,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDWAITLIST Packet = Reader.Read<PacketDef.ANS_GUILDWAITLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -867,7 +867,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDCONTRIBSTATE Packet = Reader.Read<PacketDef.ANS_GUILDCONTRIBSTATE>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -900,7 +900,7 @@ public class CRecvParser_Guild
         Global.WindowMgr.WaitingWindow.Stop();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1143,7 +1143,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1168,7 +1168,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1208,7 +1208,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1277,7 +1277,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_CANCELJOINGUILD Packet = Reader.Read<PacketDef.ANS_CANCELJOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1345,7 +1345,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_GUILDERROR Packet = Reader.Read<PacketDef.SYN_GUILDERROR>();
 
-        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Rtn));
+        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Rtn));
 
         return true;
     }
@@ -1361,7 +1361,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1373,7 +1373,7 @@ public class CRecvParser_Guild
                 PacketDataDef.GUILDBOSSMEMBER Info = Reader.Read<PacketDataDef.GUILDBOSSMEMBER>();
                 if( 0 < Info.Reward )
                 {
-                    Window.UpdateGuildBoss((uint)Info.MonsterId);
+                    Window.UpdateGuildBoss((ushort)Info.MonsterId);
                 }
             }
 
@@ -1393,7 +1393,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 

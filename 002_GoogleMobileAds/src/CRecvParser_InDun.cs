@@ -341,7 +341,7 @@ public class CRecvParser_InDun
 				Win.SetShowInfo(Data.bParty, uiNameId);
 				// The window needs the party size for its ready counter and the server timeout for
 				// auto-close.
-				Win.SetReadyMaxCount((int)Data.UserNum);  
+				Win.SetReadyMaxCount((ushort)Data.UserNum);  
 				Win.SetCloseTime(Data.Timeout);
 			
 			}
@@ -366,7 +366,7 @@ public class CRecvParser_InDun
 		if(Win != null)
 		{
 			// ReadyUserNum is the running total from the server, not an increment.
-			Win.SetReadyUpdateCount((int)Data.ReadyUserNum);
+			Win.SetReadyUpdateCount((ushort)Data.ReadyUserNum);
 		}
 		
 		return true;
@@ -722,7 +722,7 @@ public class CRecvParser_InDun
 		}
 
 		// 싱글(MG) 던전 클리어에 따른 처리
-		Global.InDungeonMgr.EndState(Data.Round, (Data.bClear > 0 ) ? true : false, Data.Timeout, RewardInfo, (float)Data.ClearTime, (int)Data.ClearGrade, (int)Data.Score, Data.bReward, PvpTeam, GuildTeam, SiegewarTeam, BattleMember);
+		Global.InDungeonMgr.EndState(Data.Round, (Data.bClear > 0 ) ? true : false, Data.Timeout, RewardInfo, (float)Data.ClearTime, (byte)Data.ClearGrade, (uint)Data.Score, Data.bReward, PvpTeam, GuildTeam, SiegewarTeam, BattleMember);
 
 		// 클리어카운트 갱신
 		if(Data.bClear > 0 && indunDef != null)
@@ -771,7 +771,7 @@ public class CRecvParser_InDun
 		CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 		if(Win != null)
 		{
-			Win.SetRewardIcon((EINDUN_REWARDTYPE)Data.Type, Data.ItemId, Data.Amount, (int)Data.Lev);
+			Win.SetRewardIcon((EINDUN_REWARDTYPE)Data.Type, Data.ItemId, Data.Amount, (byte)Data.Lev);
 		}
 		// 사운드 출력
 		IGlobal.SoundAction.PlaySFX(9003);

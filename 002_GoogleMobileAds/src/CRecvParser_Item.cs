@@ -63,7 +63,7 @@ public class CRecvParser_Item
         if ((int)ansEquipitem.Header.Rtn == 0)
         {
             Global.ItemMgr.SwapItem(equipPos, invenPos);
-            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)ansEquipitem.InvenItemId);
+            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)ansEquipitem.InvenItemId);
             if (itemDef.HasValue)
                 Global.ItemMgr.UnEquipItem(Global.HERO, itemDef, true, true);
 
@@ -71,16 +71,16 @@ public class CRecvParser_Item
         else if ((int)ansEquipitem.Header.Rtn > 1)
         {
             Global.ItemMgr.SwapItem(equipPos, invenPos);
-            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)ansEquipitem.EquipItemId);
+            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)ansEquipitem.EquipItemId);
             if (itemDef.HasValue)
-                Global.ItemMgr.EquipItem(Global.HERO, (int)ansEquipitem.EquipItemEnhanced, itemDef, true, true, true, false);
+                Global.ItemMgr.EquipItem(Global.HERO, (byte)ansEquipitem.EquipItemEnhanced, itemDef, true, true, true, false);
         }
         else
         {
             Global.ItemMgr.SwapItem(equipPos, invenPos);
-            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)ansEquipitem.EquipItemId);
+            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)ansEquipitem.EquipItemId);
             if (itemDef.HasValue)
-                Global.ItemMgr.EquipItem(Global.HERO, (int)ansEquipitem.EquipItemEnhanced, itemDef, true, true, true, false);
+                Global.ItemMgr.EquipItem(Global.HERO, (byte)ansEquipitem.EquipItemEnhanced, itemDef, true, true, true, false);
         }
         Global.ItemMgr.UIReset(true);
         return true;
@@ -94,16 +94,16 @@ public class CRecvParser_Item
         // for the hero to avoid applying them twice.
         if (Global.HERO.GetId() == (int)synEquipitem.Id)
             return true;
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (int)synEquipitem.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (uint)synEquipitem.Id);
         if (@object == null || @object.Unit == null)
             return true;
         // An item id of 0 means the slot was emptied, so the equipment at EquipPos is removed
         // instead.
         if ((int)synEquipitem.EquipItemId > 0)
         {
-            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)synEquipitem.EquipItemId);
+            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)synEquipitem.EquipItemId);
             if (itemDef.HasValue)
-                Global.ItemMgr.EquipItem(@object, (int)synEquipitem.EquipItemEnhanced, itemDef, true, true, true, true);
+                Global.ItemMgr.EquipItem(@object, (byte)synEquipitem.EquipItemEnhanced, itemDef, true, true, true, true);
         }
         else
             @object.ItemRemoveEquip((EITEM_EQUIP)synEquipitem.EquipPos, true, true);
@@ -151,7 +151,7 @@ public class CRecvParser_Item
             for (int valueA = 0; valueA < (int)ansMoveitem.ItemNum; ++valueA)
             {
                 PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-                CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                 if (cItem != null)
                 {
                     // An amount of 0 means the slot was emptied on the server, so the local item
@@ -187,7 +187,7 @@ public class CRecvParser_Item
                 CMsgBoxPoint.m_PointEvent.UpatePoint(false);
             return true;
         }
-        CItem cItem = Global.ItemMgr.FindItem((int)ansUseitem.ItemInfo.Pos);
+        CItem cItem = Global.ItemMgr.FindItem((ushort)ansUseitem.ItemInfo.Pos);
         if (cItem != null)
         {
             // No pop-up is shown for items bound to the two lower quick slots. Those are used
@@ -300,7 +300,7 @@ public class CRecvParser_Item
         // stored without the usual popups, and the pet window shows the result instead.
         if (ansGachaitem.GachaId != 0)
         {
-            SItemGacha? itemGacha = IGlobal.DataMgr.GetItemGacha((int)ansGachaitem.GachaId);
+            SItemGacha? itemGacha = IGlobal.DataMgr.GetItemGacha((ushort)ansGachaitem.GachaId);
             if (itemGacha.HasValue && (int)itemGacha.Value.GroupId == 1)
                 bIsCostumeGacha = true;
         }
@@ -332,7 +332,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansRemoveitem.InvenPosNum; ++index)
         {
             ushort valueA = Packet.Read<ushort>();
-            CItem cItem = Global.ItemMgr.FindItem((int)valueA);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)valueA);
             if (cItem != null)
             {
                 SItemDEF? itemDef = cItem.ItemDef;
@@ -345,7 +345,7 @@ public class CRecvParser_Item
                         Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(531U), (object)IGlobal.DataMgr.GetNameText(itemDef.Value.NameId)));
                 }
                 cItem.SetLock(false, true);
-                Global.ItemMgr.DeletItem(cItem.m_IDX, (int)valueA);
+                Global.ItemMgr.DeletItem(cItem.m_IDX, (ushort)valueA);
                 // Positions 0 to 31 are equip slots that map directly to EITEM_EQUIP. Removing an
                 // item there must also strip it from the hero's model.
                 if ((int)valueA >= 0 && (int)valueA < 32)
@@ -360,7 +360,7 @@ public class CRecvParser_Item
     {
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_REMOVEITEM synRemoveitem = Packet.Read<PacketDef.SYN_REMOVEITEM>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (int)synRemoveitem.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (uint)synRemoveitem.Id);
         // Only equip positions 0 to 31 matter for other characters. Bag removals are not visible,
         // so they are ignored.
         if (@object == null || (int)synRemoveitem.InvenPos < 0 || (int)synRemoveitem.InvenPos >= 32)
@@ -393,7 +393,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansEnhanceitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)itemInfo.Amount != 0)
@@ -475,13 +475,13 @@ public class CRecvParser_Item
     {
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_ENHANCEITEM synEnhanceitem = Packet.Read<PacketDef.SYN_ENHANCEITEM>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (int)synEnhanceitem.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (uint)synEnhanceitem.Id);
         if (@object == null)
             return true;
-        SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)synEnhanceitem.ItemInfo.ItemId);
+        SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)synEnhanceitem.ItemInfo.ItemId);
         if (!itemDef.HasValue)
             return true;
-        SItemLimit? itemLimit = IGlobal.DataMgr.GetItemLimit((int)itemDef.Value.LimitId);
+        SItemLimit? itemLimit = IGlobal.DataMgr.GetItemLimit((ushort)itemDef.Value.LimitId);
         if (!itemLimit.HasValue)
             return true;
         // This mirrors the hero's enhance path for other characters. It refreshes the look only
@@ -531,7 +531,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansReforgeitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)itemInfo.Amount != 0)
@@ -542,7 +542,7 @@ public class CRecvParser_Item
             else
                 Global.ItemMgr.CreatItem(itemInfo);
         }
-        CItem citem = Global.ItemMgr.FindItem((int)ansReforgeitem.ItemInfo.Pos);
+        CItem citem = Global.ItemMgr.FindItem((ushort)ansReforgeitem.ItemInfo.Pos);
         if (citem != null)
             citem.SetReforge(ansReforgeitem.ItemInfo.Lev, ansReforgeitem.ItemInfo.Exp);
         Global.ItemMgr.UIReset();
@@ -576,12 +576,12 @@ public class CRecvParser_Item
             return true;
         }
         Global.HERO.Money.SetCurrency((EPOINT_TYPE)ansCraftitem.PointType, ansCraftitem.Point, 0.0f);
-        CItem citem = Global.ItemMgr.FindItem((int)ansCraftitem.ItemInfo.Pos);
+        CItem citem = Global.ItemMgr.FindItem((ushort)ansCraftitem.ItemInfo.Pos);
         citem.SetOptionItem(ansCraftitem.ItemInfo);
         for (int index = 0; index < (int)ansCraftitem.MatItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)itemInfo.Amount != 0)
@@ -629,7 +629,7 @@ public class CRecvParser_Item
                 for (ushort index = 0; (int)index < (int)ansPolishingitem.PriceNum; ++index)
                 {
                     PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-                    CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                    CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                     // An item record is applied only if the slot still holds the same item id.
                     if (cItem != null && (int)cItem.m_ItemDefID == (int)itemInfo.ItemId)
                     {
@@ -641,7 +641,7 @@ public class CRecvParser_Item
                 }
                 break;
         }
-        CItem citem = Global.ItemMgr.FindItem((int)ansPolishingitem.ItemInfo.Pos);
+        CItem citem = Global.ItemMgr.FindItem((ushort)ansPolishingitem.ItemInfo.Pos);
         if (citem != null)
             citem.SetPolishing(ansPolishingitem.ItemInfo);
         Global.ItemMgr.UIReset();
@@ -661,11 +661,11 @@ public class CRecvParser_Item
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(ansExtractingitem.Header.Rtn));
             return true;
         }
-        CItem cItem1 = Global.ItemMgr.FindItem((int)ansExtractingitem.InvenPos);
+        CItem cItem1 = Global.ItemMgr.FindItem((ushort)ansExtractingitem.InvenPos);
         if (cItem1 != null)
         {
             cItem1.SetLock(false, true);
-            Global.ItemMgr.DeletItem(cItem1.m_IDX, (int)ansExtractingitem.InvenPos);
+            Global.ItemMgr.DeletItem(cItem1.m_IDX, (ushort)ansExtractingitem.InvenPos);
         }
         // The reward box is built only when materials came back. An empty reply still deletes the
         // source item.
@@ -677,7 +677,7 @@ public class CRecvParser_Item
                 PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
                 short num = 0;
                 byte reforgeLev = 0;
-                CItem cItem2 = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                CItem cItem2 = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                 if (cItem2 != null)
                 {
                     // The reforge level is read before any delete, so the popup can still show it.
@@ -707,7 +707,7 @@ public class CRecvParser_Item
                 }
                 // Entries are inserted only for known item definitions with a positive gain, so
                 // the box can be empty.
-                if (IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId).HasValue && (int)num > 0)
+                if (IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId).HasValue && (int)num > 0)
                     msgItemBoxDataMake.Insert(EMSGITEMBOX_TYPE.ITEM, itemInfo.ItemId, num, reforgeLev);
             }
             Global.WindowMgr.CreateMsgItemBox(IGlobal.DataMgr.GetInterFaceText(468U), (CWindow)null, msgItemBoxDataMake.Get());
@@ -773,11 +773,11 @@ public class CRecvParser_Item
             for (int index = 0; index < (int)ansDecomposeitem.InvenPosNum; ++index)
             {
                 ushort valueA = Packet.Read<ushort>();
-                CItem cItem = Global.ItemMgr.FindItem((int)valueA);
+                CItem cItem = Global.ItemMgr.FindItem((ushort)valueA);
                 if (cItem != null)
                 {
                     cItem.SetLock(false, true);
-                    Global.ItemMgr.DeletItem(cItem.m_IDX, (int)valueA);
+                    Global.ItemMgr.DeletItem(cItem.m_IDX, (ushort)valueA);
                 }
             }
         }
@@ -786,7 +786,7 @@ public class CRecvParser_Item
             for (int index = 0; index < (int)ansDecomposeitem.ItemNum; ++index)
             {
                 PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-                CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                 if (cItem != null)
                 {
                     cItem.SetLock(false, true);
@@ -823,7 +823,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansAlchemyitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 cItem.SetLock(false, true);
@@ -861,7 +861,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansDescentitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)itemInfo.Amount != 0)
@@ -871,7 +871,7 @@ public class CRecvParser_Item
             }
         }
         Global.ItemMgr.UIReset();
-        CItem citem = Global.ItemMgr.FindItem((int)ansDescentitem.ItemInfo.Pos);
+        CItem citem = Global.ItemMgr.FindItem((ushort)ansDescentitem.ItemInfo.Pos);
         if (citem != null)
         {
             if ((int)citem.GetEnhanced() != (int)ansDescentitem.ItemInfo.Enhanced)
@@ -922,7 +922,7 @@ public class CRecvParser_Item
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(updateitemlifetime.Header.Rtn));
             return true;
         }
-        CItem cItem = Global.ItemMgr.FindItem((int)updateitemlifetime.ItemInfo.Pos);
+        CItem cItem = Global.ItemMgr.FindItem((ushort)updateitemlifetime.ItemInfo.Pos);
         if (cItem != null)
             cItem.SetLifeTime(updateitemlifetime.ItemInfo.LifeTime);
         Global.ItemMgr.UIReset();
@@ -937,7 +937,7 @@ public class CRecvParser_Item
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_UPDATEITEMLIFETIME synUpdateitemlifetime = Packet.Read<PacketDef.SYN_UPDATEITEMLIFETIME>();
         Global.NetworkMgr.NetUnLock(ENET_LOCK.ITEM);
-        CItem cItem = Global.ItemMgr.FindItem((int)synUpdateitemlifetime.Pos);
+        CItem cItem = Global.ItemMgr.FindItem((ushort)synUpdateitemlifetime.Pos);
         if (cItem != null)
             cItem.SetLifeTime(synUpdateitemlifetime.LifeTime);
         Global.ItemMgr.UIReset();
@@ -948,7 +948,7 @@ public class CRecvParser_Item
     {
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_UPDATEITEMDURABILITY syndurability = Packet.Read<PacketDef.SYN_UPDATEITEMDURABILITY>();
-        CItem cItem = Global.ItemMgr.FindItem((int)syndurability.Pos);
+        CItem cItem = Global.ItemMgr.FindItem((ushort)syndurability.Pos);
         if (cItem != null)
             cItem.SetDurability(syndurability.Durability);
         Global.ItemMgr.UIReset();
@@ -974,7 +974,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansBuyitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             int valueA = 0;
             if (cItem != null)
             {
@@ -997,7 +997,7 @@ public class CRecvParser_Item
             }
             if (valueA > 0)
             {
-                SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId);
+                SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId);
                 if (itemDef.HasValue)
                 {
                     valueB1 = itemDef.Value.NameId;
@@ -1054,7 +1054,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansBuyguildshopitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             int valueA = 0;
             if (cItem != null)
             {
@@ -1076,7 +1076,7 @@ public class CRecvParser_Item
             }
             if (valueA > 0)
             {
-                SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId);
+                SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId);
                 if (itemDef.HasValue)
                 {
                     valueB1 = itemDef.Value.NameId;
@@ -1110,7 +1110,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansSellitem.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
                 Global.ItemMgr.DeletItem(itemInfo.Idx, itemInfo.Pos);
         }
@@ -1122,7 +1122,7 @@ public class CRecvParser_Item
     {
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_DROPITEMLIST syndropitemlist = Packet.Read<PacketDef.SYN_DROPITEMLIST>();
-        CMonster monster = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, (int)syndropitemlist.Id) as CMonster;
+        CMonster monster = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_MONSTER, (uint)syndropitemlist.Id) as CMonster;
         // Every dropped entry uses the same ground position. PosY maps to world z, and y is fixed
         // at 0.
         for (int index = 0; index < (int)syndropitemlist.ItemNum; ++index)
@@ -1151,7 +1151,7 @@ public class CRecvParser_Item
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
             short amount = 0;
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)cItem.m_ItemDefID == (int)itemInfo.ItemId)
@@ -1168,7 +1168,7 @@ public class CRecvParser_Item
                 amount = itemInfo.Amount;
                 Global.ItemMgr.CreatItem(itemInfo);
             }
-            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId);
+            SItemDEF? itemDef = IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId);
             if (itemDef.HasValue)
             {
                 // The last flag is true only for the final record, so the notice manager can treat
@@ -1211,7 +1211,7 @@ public class CRecvParser_Item
                 short amount = 0;
                 byte reforgeLev = 0;
                 
-                CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                 if (cItem != null)
                 {
                     reforgeLev = cItem.GetReforgeLev();
@@ -1233,9 +1233,9 @@ public class CRecvParser_Item
                         reforgeLev = cItem.GetReforgeLev();
                 }
 
-                if (IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId).HasValue)
+                if (IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId).HasValue)
                 {
-                    Global.NoticeMgr.AddMsgNotice_Item(IGlobal.DataMgr.GetItemDef((int)itemInfo.ItemId), (ushort)amount, itemInfo.Pos, index == (int)synAdditem.ItemNum - 1);
+                    Global.NoticeMgr.AddMsgNotice_Item(IGlobal.DataMgr.GetItemDef((ushort)itemInfo.ItemId), (ushort)amount, itemInfo.Pos, index == (int)synAdditem.ItemNum - 1);
                     instance.Insert(EMSGITEMBOX_TYPE.ITEM, itemInfo.ItemId, amount, reforgeLev);
                 }
             }
@@ -1315,7 +1315,7 @@ public class CRecvParser_Item
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
             // Only the last record's item id reaches UpdateUIGrowingUp.
             itemId = itemInfo.ItemId;
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null && (int)cItem.m_ItemDefID == (int)itemInfo.ItemId)
             {
                 if ((int)itemInfo.Amount != 0)
@@ -1388,7 +1388,7 @@ public class CRecvParser_Item
     {
         CPacketReader Packet = new CPacketReader(PacketBuff.Buff, (int)PacketBuff.BuffSize);
         PacketDef.SYN_EQUIP_WING synEquipWing = Packet.Read<PacketDef.SYN_EQUIP_WING>();
-        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (int)synEquipWing.Id);
+        CBaseObject @object = Global.ObjectMgr.GetObject(EOBJECT_TYPE.OBJECT_CHARACTER, (uint)synEquipWing.Id);
         if (@object == null || @object.Unit == null)
         {
             Debug.LogWarning((object)"Search Not Found");
@@ -1633,7 +1633,7 @@ public class CRecvParser_Item
         for (int index = 0; index < (int)ansTerritoryreward.ItemNum; ++index)
         {
             PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-            CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+            CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
             if (cItem != null)
             {
                 if ((int)cItem.m_ItemDefID == (int)itemInfo.ItemId)
@@ -1745,7 +1745,7 @@ public class CRecvParser_Item
             for (int index = 0; index < (int)ansUpgradeterritory.ItemNum; ++index)
             {
                 PacketDataDef.ITEM_INFO itemInfo = Packet.Read<PacketDataDef.ITEM_INFO>();
-                CItem cItem = Global.ItemMgr.FindItem((int)itemInfo.Pos);
+                CItem cItem = Global.ItemMgr.FindItem((ushort)itemInfo.Pos);
                 // Upgrade costs only adjust counts of matching items. A zero amount is stored
                 // as-is rather than deleting the slot.
                 if (cItem != null && (int)cItem.m_ItemDefID == (int)itemInfo.ItemId)

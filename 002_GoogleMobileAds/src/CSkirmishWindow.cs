@@ -197,7 +197,7 @@ public class CSkirmishWindow : CWindow
                     case EINDUN_REWARDTYPE.EINDRW_BOOTY:
                         {
                             // For a booty reward ItemId is narrowed to sbyte for the lookup.
-                            SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef((sbyte)Info[i].ItemId);
+                            SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef((ushort)Info[i].ItemId);
                             if (Booty.HasValue)
                             {
                                 m_Icon[i].SetBooty(Booty, 0);

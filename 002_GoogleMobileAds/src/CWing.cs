@@ -243,7 +243,7 @@ public class CWing {
             Global.ItemMgr.UnEquipWing(this.m_ParentBaseObject);
             if (this.m_CostumeID > 0 && !this.IsEquipLoadingLock)
             {
-                CBooty booty = Global.BootyMgr.GetBooty((uint)this.m_CostumeID);
+                CBooty booty = Global.BootyMgr.GetBooty((ushort)this.m_CostumeID);
                 if (booty != null)
                 {
                     this.IsEquipLoadingLock = true;
@@ -269,7 +269,7 @@ public class CWing {
         }
         else
         {
-            System.Nullable<SBootyDEF> bootyDef = IGlobal.DataMgr.GetBootyDef((uint)CosId);
+            System.Nullable<SBootyDEF> bootyDef = IGlobal.DataMgr.GetBootyDef((ushort)CosId);
             // An unknown costume id stays stored in m_CostumeID, but nothing is equipped and the
             // UI reset is skipped.
             if (!bootyDef.HasValue)
