@@ -40,9 +40,9 @@ public class CFriendListCell : UIReuseScrollViewCell
 
         m_CharNameLabel.text = m_Data.m_CharName;
         if (m_Data.m_Gender == (byte)EGENDER_TYPE.GENDER_MALE)
-            IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.m_Race, m_RaceSprite);
+            IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.m_Race, m_RaceSprite);
         else
-            IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.m_Race, m_RaceSprite);
+            IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.m_Race, m_RaceSprite);
 
         //차단목록
         if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.EFRIEND_LIST_TYPE_BLOCK)
@@ -99,9 +99,9 @@ public class CFriendListCell : UIReuseScrollViewCell
                     break;
             }
             if (m_Data.m_Gender == (byte)EGENDER_TYPE.GENDER_MALE)
-                IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.m_Race, m_RaceSprite);
+                IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.m_Race, m_RaceSprite);
             else
-                IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.m_Race, m_RaceSprite);
+                IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.m_Race, m_RaceSprite);
         }
     }
 

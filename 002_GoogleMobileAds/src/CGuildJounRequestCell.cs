@@ -26,12 +26,12 @@ public class CGuildJounRequestCell : UIReuseScrollViewCell
         if (m_Data.m_Gender == 0)
         {
             // 남자
-            IGlobal.DataMgr.SetAtlasSprite(300+ m_Data.m_Race, m_RaceType);
+            IGlobal.DataMgr.SetAtlasSprite(300u+ m_Data.m_Race, m_RaceType);
         }
         else
         {
             // 여자 
-            IGlobal.DataMgr.SetAtlasSprite(400+m_Data.m_Race, m_RaceType);
+            IGlobal.DataMgr.SetAtlasSprite(400u+m_Data.m_Race, m_RaceType);
         }
 
         switch ((ECHARACTER_CLASS)m_Data.m_Class)

@@ -175,7 +175,7 @@ public class CGuildSkillWindow : CWindow
                 {
                     ulong fcooltemp = fCoolTime;
                     float ftemp = (long)fcooltemp - Global.GuildMgr.GuildSkillList[i].CoolTime;
-                    m_EquipSkillIcon[i].SetCoolTime((float)fCoolTime, ftemp);
+                    m_EquipSkillIcon[i].SetCoolTime((float)fCoolTime, ftemp, true);
                 }
 
 

@@ -13,14 +13,14 @@ public class CInviteCell : UIReuseScrollViewCell
         m_Data = CellData as CInviteCellData;
         m_NameLabel.text = m_Data.m_Name;
         // Class icons start at 100, so class 1 maps to icon 100.
-        IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.m_Class, m_ClassMark);
+        IGlobal.DataMgr.SetAtlasSprite(99u + m_Data.m_Class, m_ClassMark);
         if (m_Data.m_Gender == 0)
         {
-            IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.m_Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.m_Race, m_RaceMark);
         }
         else
         {
-            IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.m_Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.m_Race, m_RaceMark);
         }
     }
 

@@ -50,7 +50,7 @@ public class CLeftPartyCell : UIReuseScrollViewCell
         m_UserGearscore.text = string.Format("{0}: {1}", IGlobal.DataMgr.GetInterFaceText(4036), m_Data.m_PartyData.GearScore);
 
         // Class icons sit in the atlas at 99 plus the class value, so class 2 uses sprite 101.
-        IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.m_PartyData.Class, m_Class);
+        IGlobal.DataMgr.SetAtlasSprite(99u + m_Data.m_PartyData.Class, m_Class);
 
         // The flag is cleared whenever countries are off or the country has no definition, so a
         // reused cell never keeps the previous member's flag.

@@ -353,7 +353,7 @@ public class CMounthPayInfo : MonoBehaviour
 
 	private void SetVIP()
 	{
-		CItem cItem = Global.ItemMgr.FindItem(31u);
+		CItem cItem = Global.ItemMgr.FindItem(31);
 		if (cItem != null)
 		{
 			m_Btn.isEnabled = false;

@@ -203,7 +203,7 @@ public class CPartyManager
                 return;
 
             // Only list members get the icon. Passing false for a non-member does nothing.
-            BaseObject.Unit.NameCard.SetIcon(EICON_ID.PartyShip, bActive, new UnityEngine.Vector2(45, 45));
+            BaseObject.Unit.NameCard.SetIcon((uint)EICON_ID.PartyShip, bActive, new UnityEngine.Vector2(45, 45));
         }
     }
 }

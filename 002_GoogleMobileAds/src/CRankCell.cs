@@ -42,14 +42,14 @@ public class CRankCell : UIReuseScrollViewCell
         // 400+race.
         if (m_Data.Gender == 0)
         {
-            IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.Race, m_RaceMark);
         }
         else
         {
-            IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.Race, m_RaceMark);
         }
 
-        IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.Class, m_ClassMark);
+        IGlobal.DataMgr.SetAtlasSprite(99u + m_Data.Class, m_ClassMark);
         if (GlobalLocal.UseSelectCountry)
         {
             SCountryDef? oCountryDef = IGlobal.DataMgr.GetCountryDef((byte)m_Data.Country);

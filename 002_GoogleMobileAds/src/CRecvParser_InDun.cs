@@ -100,7 +100,7 @@ public class CRecvParser_InDun
                             // The message box times out after 60 seconds. The closure captures the
                             // local copies of Data and ServerInfo, so answering later still uses
                             // this packet's token and server.
-                            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(599), 60.0f, EMSG_BOX_STYLE.YESNO, delegate(bool b) 
+                            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(599), 60.0f, EMSG_BOX_STYLE.YESNO, null, delegate(bool b) 
                         	{
                         		if(b)
                         		{
@@ -121,7 +121,7 @@ public class CRecvParser_InDun
                         }
                         else
                         {
-                            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(781), 60.0f, EMSG_BOX_STYLE.YESNO, delegate(bool b) 
+                            Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(781), 60.0f, EMSG_BOX_STYLE.YESNO, null, delegate(bool b) 
                         	{
                         		if(b)
                         		{

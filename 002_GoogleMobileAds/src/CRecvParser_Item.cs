@@ -1406,7 +1406,7 @@ public class CRecvParser_Item
         else
         {
             @object.CreateWing();
-            @object.Wing.Init(synEquipWing.WingGrade, 0U, (EWING_STATE)synEquipWing.State, synEquipWing.WingCostumeId, true, true);
+            @object.Wing.Init(synEquipWing.WingGrade, 0, (EWING_STATE)synEquipWing.State, synEquipWing.WingCostumeId, true, true);
         }
         return true;
     }

@@ -353,7 +353,7 @@ public class CSkilllearnWindow : CWindow
 
         if (kLearnList.Value.m_SkillDef.Value.CoolTime != 0)
         {
-            float acceleRate = Global.HERO.ObjectStatusEx.GetStatus((sbyte)ESTATUS_TYPE.DELAY_RATE);
+            float acceleRate = Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.DELAY_RATE);
 
             uint coolTerm = kLearnList.Value.m_SkillDef.Value.CoolTime;
             if(acceleRate > 0)
@@ -423,7 +423,7 @@ public class CSkilllearnWindow : CWindow
                 {
                     m_NextSkillExplain.text += "\n";
 
-                    float acceleRate = Global.HERO.ObjectStatusEx.GetStatus((sbyte)ESTATUS_TYPE.DELAY_RATE);
+                    float acceleRate = Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.DELAY_RATE);
 
                     uint coolTerm = kLearnList.Value.m_SkillDef.Value.CoolTime;
                     if(acceleRate > 0)

@@ -42,14 +42,14 @@ public class CSkirmishRankCell : UIReuseScrollViewCell
         m_LevlLabel.text = string.Format("Lv.{0}", m_Data.Lev);
         if (m_Data.Gender == 0)
         {
-            IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.Race, m_RaceMark);
         }
         else
         {
-            IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.Race, m_RaceMark);
         }
 
-        IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.Class, m_ClassMark);
+        IGlobal.DataMgr.SetAtlasSprite(99u + m_Data.Class, m_ClassMark);
         m_FightingLabel.text = string.Format(IGlobal.DataMgr.GetInterFaceText(580), m_Data.Kill, m_Data.Death);
 
         // The hero's own row is tinted green, and every other row is set back to white because

@@ -546,7 +546,7 @@ public class CTargetWindow : CWindow
 
     public void SetArenaFace(CBaseObjectInfo Targe)
     {
-        IGlobal.DataMgr.SetAtlasSprite(199 + Targe.m_Race, m_ArenaFace);
+        IGlobal.DataMgr.SetAtlasSprite(199u + Targe.m_Race, m_ArenaFace);
     }
 
     public void SetArenaLevel(ushort Level)

@@ -463,14 +463,14 @@ public class CTerritoryWindow : CWindow
                 var point = IGlobal.DataMgr.GetPointDef((EPOINT_TYPE)TerritoryClientData.Value.PriceId);
                 if (point != null)
                 {
-                    m_CreateCostIcon.SetPoint(point, TerritoryClientData.Value.Price);
+                    m_CreateCostIcon.SetPoint(point, (uint)TerritoryClientData.Value.Price);
                 }
                 break;
             case EPROPERTY_TYPE.BOJTY:
                 var booty = IGlobal.DataMgr.GetBootyDef(TerritoryClientData.Value.PriceId);
                 if (booty != null)
                 {
-                    m_CreateCostIcon.SetBooty(booty, TerritoryClientData.Value.Price);
+                    m_CreateCostIcon.SetBooty(booty, (uint)TerritoryClientData.Value.Price);
                 }
                 break;
             default:

@@ -778,7 +778,7 @@ public class CWindowManager : IMark
         if (null == GetActiveWindow<CWindow>(EWINDOW_ID.DialogBlock))
             GetDynamicWindow<CWindow>(EWINDOW_ID.DialogBlock, false);
 
-        Global.ViewCharacter.CreateHeroModel(Global.HERO.ObjectInfo.m_Gender, Global.HERO.ObjectInfo.m_Race, Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
+        Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender, (ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race, (ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
         Global.ViewCharacter.HideModel();
 
     }
@@ -1166,7 +1166,7 @@ public class CWindowManager : IMark
         return null;
     }
 
-    public CMsgBox CreateMsgBox(string BoxText, float CloseTime, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent)
+    public CMsgBox CreateMsgBox(string BoxText, float CloseTime, EMSG_BOX_STYLE BoxStyle, CWindow Parent = null, MsgBoxEvent BoxEvent = null)
     {
         GameObject pObj = m_PopUpRoot.m_MsgBox_Prefab;
         if (null != pObj)

@@ -607,10 +607,10 @@ public class CWingWindow : CWindow
 
                     // Interface text 3500 + i holds a display scale factor for ability i, and 3600
                     // + i holds its format string.
-                    float vstratio = System.Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText(3500 + i));
+                    float vstratio = System.Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500 + i)));
 
                     CWingAbilityCellData WingAbilityCellData = new CWingAbilityCellData();
-                    WingAbilityCellData.m_szAbility = string.Format(IGlobal.DataMgr.GetInterFaceText(3600 + i), (AbilityValue * vstratio), (NextAbilityValue * vstratio));
+                    WingAbilityCellData.m_szAbility = string.Format(IGlobal.DataMgr.GetInterFaceText((uint)(3600 + i)), (AbilityValue * vstratio), (NextAbilityValue * vstratio));
                     WingAbilityCellData.m_AbilityType = (EITEMABILITY_TYPE)i;
 
                     // On the first build nothing is highlighted. Later builds highlight rows whose
