@@ -274,7 +274,7 @@ public class CAniControl : MonoBehaviour
                     {                                               
                         if (m_Model.BaseObject != null)
                         {
-                            switch (m_Model.BaseObject.ObjectInfo.m_Class)
+                            switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
                                 case ECHARACTER_CLASS.Fighter: return ECommonAnimationID.Idle11;
                                 case ECHARACTER_CLASS.Wizard: return ECommonAnimationID.Idle12;
@@ -291,7 +291,7 @@ public class CAniControl : MonoBehaviour
                     {                       
                         if (m_Model.BaseObject != null)
                         {
-                            switch (m_Model.BaseObject.ObjectInfo.m_Class)
+                            switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
                                 case ECHARACTER_CLASS.Fighter:
                                     {
@@ -330,7 +330,7 @@ public class CAniControl : MonoBehaviour
                         
                         if (m_Model.BaseObject != null)
                         {                            
-                            switch (m_Model.BaseObject.ObjectInfo.m_Class)
+                            switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
                                 case ECHARACTER_CLASS.Fighter: return ECommonAnimationID.Die11;
                                 case ECHARACTER_CLASS.Wizard: return ECommonAnimationID.Die12;
@@ -348,7 +348,7 @@ public class CAniControl : MonoBehaviour
                     {                       
                         if (m_Model.BaseObject != null)
                         {                            
-                            switch (m_Model.BaseObject.ObjectInfo.m_Class)
+                            switch ((ECHARACTER_CLASS)m_Model.BaseObject.ObjectInfo.m_Class)
                             {
                                 case ECHARACTER_CLASS.Fighter: return ECommonAnimationID.Hit11;
                                 case ECHARACTER_CLASS.Wizard: return ECommonAnimationID.Hit12;

@@ -54,8 +54,8 @@ public class CAstraCell : UIReuseScrollViewCell
 		}
 		this.m_Bty = Global.BootyMgr.GetBooty(this.m_Data.m_BootyDef.Value.Id);
 		// A booty with zero or negative amount counts as unowned, giving level 0 and experience 0.
-		this.m_CurExp = ((this.m_Bty == null || this.m_Bty.GetAmount() <= 0) ? 0 : ((short)this.m_Bty.GetExp()));
-		this.m_CurLev = ((this.m_Bty == null || this.m_Bty.GetAmount() <= 0) ? 0 : this.m_Bty.GetLevel());
+		this.m_CurExp = ((this.m_Bty == null || this.m_Bty.GetAmount() <= 0) ? (short)0 : ((short)this.m_Bty.GetExp()));
+		this.m_CurLev = ((this.m_Bty == null || this.m_Bty.GetAmount() <= 0) ? (byte)0 : this.m_Bty.GetLevel());
 		this.m_BootyExp = IGlobal.DataMgr.GetBootyExpTable(this.m_Data.m_BootyDef.Value.ExpTableId, this.m_CurLev);
 		SBootyExp? bootyExp = this.m_BootyExp;
 		// Without an experience table row for this level the grade text is left untouched.

@@ -260,7 +260,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 					CSkillActionNode skillActionNode3 = m_BaseObject.m_SkillAction.SkillActionRun.GetSkillActionNode(m_BaseObject.m_SkillAction.UseSkillActionID);
 					if (skillActionNode3 != null)
 					{
-						byte? actionType = skillActionNode3.m_SkillAct?.ActionType;
+						ushort? actionType = skillActionNode3.m_SkillAct?.ActionType;
 						if (actionType == 3)
 						{
 							skillActionNode3.Hit();
@@ -862,7 +862,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				CSkillActionNode skillActionNode = m_BaseObject.m_SkillAction.SkillActionRun.GetSkillActionNode(m_BaseObject.m_SkillAction.UseSkillActionID);
 				if (skillActionNode != null)
 				{
-					byte? actionType = skillActionNode.m_SkillAct?.ActionType;
+					ushort? actionType = skillActionNode.m_SkillAct?.ActionType;
 					if (actionType == 3)
 					{
 						skillActionNode.NextAction();

@@ -276,7 +276,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
         for( int i = 0; i < ProductItemList.Count; i++ )
         {
             SMsgCashShopBoxData Data = new SMsgCashShopBoxData();
-            Data.Id = (uint)ProductItemList[ i ].Id;
+            Data.Id = (ushort)ProductItemList[ i ].Id;
             Data.Type = (EPROPERTY_TYPE)ProductItemList[ i ].Type;
             Data.Count = ProductItemList[ i ].Amount;
             Data.szAddMsg = string.Empty;

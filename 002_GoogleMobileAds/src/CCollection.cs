@@ -87,8 +87,8 @@ public class CCollection : MonoBehaviour
 		{
 			m_Btn.normalSprite = File.Value.SpriteName;
 			IGlobal.DataMgr.SetAtlasSprite(File.Value.Id, m_Back);
-			m_Back.width = TerritoryDef.Value.SizeX;
-			m_Back.height = TerritoryDef.Value.SizeY;
+			m_Back.width = (int)TerritoryDef.Value.SizeX;
+			m_Back.height = (int)TerritoryDef.Value.SizeY;
 		}		
 	}
 

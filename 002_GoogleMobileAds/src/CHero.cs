@@ -1221,7 +1221,7 @@ public class CHero : CCharacter
 
         RandPos = new Vector2();
         
-        if (Circle.Intersection(RandPos, Navigation.CPathFinder._MOVEMENT_THRESHOLD, out RandPos) == true)
+        if (Circle.Intersection(RandPos, Navigation.CPathFinder._MOVEMENT_THRESHOLD, ref RandPos) == true)
         {
             FollowTargetPos[0] = RandPos[0];
             FollowTargetPos[2] = RandPos[1];

@@ -191,9 +191,9 @@ public class CInventoryWindow : CWindow, IMark
         m_SelectOrder_SubType.Add(EINVENTORY_TAB.TAB4, eQuest);
 
         // 퀘스트 아이템
-        EITEM_SUBTYPE[] eVehicle = new EITEM_SUBTYPE[1];
-        eVehicle[0]              = EITEM_SUBTYPE.QUEST;
-        m_SelectOrder_SubType.Add(EINVENTORY_TAB.TAB5, eVehicle);
+        EITEM_SUBTYPE[] eQuestItem = new EITEM_SUBTYPE[1];
+        eQuestItem[0]            = EITEM_SUBTYPE.QUEST;
+        m_SelectOrder_SubType.Add(EINVENTORY_TAB.TAB5, eQuestItem);
 
         // 탈것
         m_SelectOrder_SubType.Add(EINVENTORY_TAB.TAB6, null);

@@ -875,7 +875,7 @@ public class CMakingWindow : CWindow
 
 				m_ItemInfo[kLimit.Value.Equip].Def = kItem;
 				// Tried-on items are shown with no enhancement and no parts.
-				m_ItemInfo[kLimit.Value.Equip].Enhance = (ushort)0;
+				m_ItemInfo[kLimit.Value.Equip].Enhance = (byte)0;
 				m_ItemInfo[kLimit.Value.Equip].EnhanceEff = null;
 				m_ItemInfo[kLimit.Value.Equip].PartsInfo = null;
 
@@ -898,7 +898,7 @@ public class CMakingWindow : CWindow
 				m_ItemInfo[kLimit.Value.Equip] = new CEquipItemInfo.CItemInfo();
 			
 			m_ItemInfo[kLimit.Value.Equip].Def = kItem;
-			m_ItemInfo[kLimit.Value.Equip].Enhance = (ushort)0;
+			m_ItemInfo[kLimit.Value.Equip].Enhance = (byte)0;
 			m_ItemInfo[kLimit.Value.Equip].EnhanceEff = null;
 			m_ItemInfo[kLimit.Value.Equip].PartsInfo = null;
 			if (kLimit.Value.Equip == (byte)EITEM_EQUIP.EITEM_EQUIP_HAT)

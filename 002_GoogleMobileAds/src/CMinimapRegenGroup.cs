@@ -84,7 +84,7 @@ public class CMinimapRegenGroup : MonoBehaviour
 		    CanMoveArea.SetRadius(Radius - (adjustLength -OriginLength));
 		}
 		
-		if( CanMoveArea.Intersection( CheckPos , Navigation.CPathFinder._MOVEMENT_THRESHOLD , out CheckPos ) )
+		if( CanMoveArea.Intersection( CheckPos , Navigation.CPathFinder._MOVEMENT_THRESHOLD , ref CheckPos ) )
 		{			
 			MovePos[0]						= CheckPos[0];
 			MovePos[2]						= CheckPos[1];

@@ -235,8 +235,8 @@ public class CNetworkManager : NetWork.Tcp.CSocket
         Packet.szPwd = GetPwd(Id);
         Packet.OsType = 0;
      
-        GlobalLocal.S1(ref Packet.Signature, ref Packet.szSignatureHash);
-        GlobalLocal.S2(ref Packet.szAppHash);
+        GlobalLocal.S1(out Packet.Signature, out Packet.szSignatureHash);
+        GlobalLocal.S2(out Packet.szAppHash);
 
         byte[] Data = CPacket.PacketToBytes(Packet);
 

@@ -1302,7 +1302,7 @@ public class CRecvParser
                     }
                     else
                     {
-                        Global.InDungeonMgr.Arena.ArenaId = 0u;
+                        Global.InDungeonMgr.Arena.ArenaId = 0;
                         Global.InDungeonMgr.Arena.IsActiveArena = false;
                         Global.InDungeonMgr.Arena.ArenaLifeTime = aRENAEVENT_INFO.LeftTime;
                     }

@@ -359,7 +359,7 @@ public class CSkillManager
 
 		LearnList = new List<SSkillLearnList>();
 		List<UInt16> GroupList = null;
-		IGlobal.DataMgr.FindSkillLearnGroupOfClass( Global.HERO.m_CharacterDef.Value.Class, ref GroupList );
+		IGlobal.DataMgr.FindSkillLearnGroupOfClass( Global.HERO.m_CharacterDef.Value.Class, out GroupList );
 		if( GroupList == null)
 		{
 			return;
@@ -1369,7 +1369,7 @@ public class CSkillManager
 				{
 					// The server's Y maps to the world Z axis, and height is left at 0.
 					Vector3 vMove = new Vector3( Data.PosX, 0, Data.PosY );
-					Caster.MoveToPosition( vMove, Data.CellIdx );
+					Caster.MoveToPosition( vMove, Data.CellIdx, null );
 				}
 			}
 			
@@ -1411,7 +1411,7 @@ public class CSkillManager
 				if( Caster.Unit != null )
 				{
 					Vector3 vMove = new Vector3( Data.PosX, 0, Data.PosY );
-					Caster.MoveToPosition( vMove, Data.CellIdx );
+					Caster.MoveToPosition( vMove, Data.CellIdx, null );
 				}
 			}
 			

@@ -575,13 +575,13 @@ public class CTerritoryWindow : CWindow
         // 60x30 stays 60x30.
         if (TerritoryClientData.Value.SizeX <= 50 && TerritoryClientData.Value.SizeY <= 50)
         {
-            m_ObjSprite.width = TerritoryClientData.Value.SizeX * 2;
-            m_ObjSprite.height = TerritoryClientData.Value.SizeY * 2;
+            m_ObjSprite.width = (int)(TerritoryClientData.Value.SizeX * 2);
+            m_ObjSprite.height = (int)(TerritoryClientData.Value.SizeY * 2);
         }
         else
         {
-            m_ObjSprite.width = TerritoryClientData.Value.SizeX;
-            m_ObjSprite.height = TerritoryClientData.Value.SizeY;
+            m_ObjSprite.width = (int)TerritoryClientData.Value.SizeX;
+            m_ObjSprite.height = (int)TerritoryClientData.Value.SizeY;
         }
     }
     #endregion

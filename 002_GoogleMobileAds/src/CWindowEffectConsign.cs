@@ -80,7 +80,7 @@ public class	CWindowEffectConsign : CWindow
 		m_EndCallBack		= EndCallBack;
 		
 		// Any result other than success shows the text for failure.
-		uint uiStringIndex	= ( ( GreateSuccess == ( byte )EQUESTWEAPON_CONSTRUCTION.QUESTWEAPON_CONSTRUCTION_SUCCESS ) ? 7105 : 7106 );
+		uint uiStringIndex	= ( ( GreateSuccess == ( byte )EQUESTWEAPON_CONSTRUCTION.QUESTWEAPON_CONSTRUCTION_SUCCESS ) ? 7105u : 7106u );
 		m_LabelTitle.text	= IGlobal.DataMgr.GetInterFaceText( uiStringIndex );
 		m_LabelName.text	= IGlobal.DataMgr.GetNameText( uiNameIndex );
 		m_LabelCount.text	= string.Format( "x{0}", GetAmount );

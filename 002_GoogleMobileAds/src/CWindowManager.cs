@@ -1575,7 +1575,7 @@ public class CWindowManager : IMark
         }
         else
         {
-            m_MsgItemBox.AddData(Data);
+            m_MsgItemBox.AddData(Data, false);
         }
 
         return m_MsgItemBox;
