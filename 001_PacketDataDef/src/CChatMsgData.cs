@@ -5,7 +5,7 @@ public class CChatMsgData : IReuseCellData
 {
     public int Index { get { return 0; } set { } }
     
-    public SChatData    m_ChatData  = null;
+    public SChatData    m_ChatData;
 	public string		m_CellText;
 
 	public bool			m_bSelectCell	= false;

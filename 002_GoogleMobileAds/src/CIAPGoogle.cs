@@ -76,7 +76,7 @@ public class CIAPGoogle
 				// and the user is offered the restore screen.
 				case 7:
 					Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
-					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate(bool bResult)
+					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate(bool bResult)
 					{
 						if (bResult)
 						{
@@ -92,7 +92,7 @@ public class CIAPGoogle
 				{
 					string text=string.Format(IGlobal.DataMgr.GetInterFaceText(12063u), sPurchase.Response);
 					Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
-					Global.WindowMgr.CreateMsgBox(text, EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate(bool bResult)
+					Global.WindowMgr.CreateMsgBox(text, EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate(bool bResult)
 					{
 						if (bResult)
 						{

@@ -51,7 +51,7 @@ public class CIAPOne
             if (m_Payloader.IsProductId(productId))
             {
                 Global.WindowMgr.WaitingWindow.Stop();
-                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate (bool bResult)
+                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate (bool bResult)
                 {
                     if (bResult)
                     {

@@ -105,7 +105,7 @@ public class CMinimapRegenGroup : MonoBehaviour
 		
 		// In recall mode the target comes from the regen entry matching the selected object; if
 		// none matches, Position stays at Vector3.zero.
-		if( Global.MiniMap.SelectObjectType == EOBJECT_TYPE.OBJECT_TYPE_RECALL )
+		if( (EOBJECT_TYPE)Global.MiniMap.SelectObjectType == EOBJECT_TYPE.OBJECT_TYPE_RECALL )
 		{
 
 			foreach( var RegenList in IGlobal.DataMgr.GetRegenDataDef( ).dic )

@@ -46,7 +46,7 @@ public class CTerritorySlotCell : UIReuseScrollViewCell
         // The icon is created once per cell and kept when the cell is recycled.
         if (m_Icon == null) 
         {
-            CBaseIcon icon = Global.WindowMgr.CreateIcon2D(m_ItemIconBG, this, "OnBtnClickIcon");
+            CBaseIcon icon = Global.WindowMgr.CreateIcon2D(m_ItemIconBG, this, "OnBtnClickIcon").GetComponent<CBaseIcon>();
             m_Icon = icon.GetComponent<CIcon2D>();
         }
         
