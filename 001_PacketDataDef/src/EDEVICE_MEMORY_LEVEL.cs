@@ -7,4 +7,12 @@ public enum EDEVICE_MEMORY_LEVEL : int
 	Low,
 	Normal,
 	High,
+	LEVEL_1,
+	LEVEL_2,
+	LEVEL_3,
+	MID,
+	Middle,
+	LevelLow,
+	LevelMid,
+	LevelHigh,
 }

@@ -366,5 +366,15 @@ public enum EERROR_CODE
 	/// <summary>
 	/// This is the last member, so one added after it takes -3598 once a comma is placed here.
 	/// </summary>
-	CANTRECV_EVENTREWARD														/// 이벤트 보상 받을 수 없음
+	CANTRECV_EVENTREWARD														/// 이벤트 보상 받을 수 없음,
+	FAIL_QSKILLCOOLTIME,
+	GP_OK,
+	GP_BAD_RESPONSE,
+	SUCCESS,
+	NONE,
+	NETWORK_USER_CASH_CHECK_OVER,
+	IAP_PAYLOAD_VERIFY_FAIL,
+	IAP_INVALID_RECEIPT_DATA,
+	IAP_ALREADY_INSPECTION_SUCCESS,
+	GP_PAYMENT_DUPLICATE,
 };

@@ -8,5 +8,11 @@ public enum EGAMEOPTION_TAB_KIND
 	Account,			/// 계정
 	Input,				/// 입력
 	Restore,			/// 보상
-	PaymentLog,			/// 결재기록
+	PaymentLog,			/// 결재기록,
+	OPTION_TAB_KIND,
+	ACCOUNT_TAB_KIND,
+	RESTORE_TAB_KIND,
+	OPTION2_TAB_KIND,
+	INPUT_TAB_KIND,
+	PAYMENTLOG_TAB_KIND,
 }

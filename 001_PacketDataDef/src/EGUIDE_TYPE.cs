@@ -29,5 +29,11 @@ public enum EGUIDE_TYPE
 	/// <summary>
 	/// Members after the explicit 7 count upward from it, which puts this one at 20.
 	/// </summary>
-	EGUIDE_TYPE_DESCENT,				///20 방어구 강림 버튼이벤트
+	EGUIDE_TYPE_DESCENT,				///20 방어구 강림 버튼이벤트,
+	BASIC,
+	ENHANCE,
+	QUESTNAVI,
+	TRANS,
+	LINK,
+	QUEST,
 }

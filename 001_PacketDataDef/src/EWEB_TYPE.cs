@@ -11,4 +11,14 @@ public enum EWEB_TYPE
     //URL 아래 타입은 인게임에서만 보여준다.
     URL,
     Patch,
+    WEB_CASHSHOPINFO,
+    WEB_EMBLEMNOTICE,
+    WEB_LOGIN,
+    WEB_ROULETTE,
+    WEB_TYPE_NO_JOIN,
+    NONE,
+    PATCH_X,
+    GAME,
+    ETYPE_GAMEBUG,
+    GAME_CASH,
 }

@@ -48,6 +48,12 @@ public enum EWINOW_ACTIVE_ANIMATION_TYPE
     ScaleHV_FadeIn,
     ScaleHorizontal_FadeIn,
     ScaleVertical_FadeIn,
+    EWAT_HORIZENTAL,
+    EWAT_HORIZENTAL_DELUTE,
+    EWAT_VERTICAL,
+    EWAT_HORIZENTAL_FADEIN,
+    EWAT_DELUTE_FADEIN,
+    EWAT_VERTICAL_FADEIN,
 }
 
 // 타이머 UI 타입 갯수
@@ -55,6 +61,10 @@ public enum ETIMERWIN_TYPE
 {
     Normal,
     Top,
+    TIMEOUT,
+    TYPE_TIMER,
+    TYPE_BIGTIMER,
+    TYPE_SIMPLE,
 }
 
 /// <summary>
@@ -112,6 +122,18 @@ public enum EVIP_TYPE
     UNIQUE,
     LEGEND,
     NONE,
+    GOLD_VIP,
+    PREMIUM_VIP,
+    VIP,
+    PLATINUM,
+    DIAMOND,
+    GOLD,
+    SILVER,
+    VT_GENERAL,
+    BRONZE,
+    EVT_GOLD,
+    EVIP_TYPE_PERMANENT,
+    EVIP_TYPE_DATE,
 }
 
 public enum ETRANSFORMBOX_RESULTTYPE

@@ -11,6 +11,10 @@ public enum EWING_TAB_KIND
 {
     Wing,
     Costume,
+    WING_COMPOSE,
+    WING_COSTUME,
+    EWING_TAB_WING,
+    EWING_TAB_WING_SUIT,
 }
 
 public enum EWING_STATE
@@ -19,7 +23,18 @@ public enum EWING_STATE
 	/// OFF is 0, so a wing is hidden by default.
 	/// </summary>
 	EWING_STATE_VISIBLE_OFF,
-	EWING_STATE_VISIBLE_ON
+	EWING_STATE_VISIBLE_ON,
+	EQUIP,
+	NONE,
+	EWING_EQUIP,
+	EWING_SLEEP,
+	NORMAL,
+	VISIBLE,
+	HIDE,
+	EQUIPED,
+	ON,
+	UPGRADE,
+	EWING_STATE_CHANGE,
 }
 
 public enum EWING_COSTUME_GETTTYPE

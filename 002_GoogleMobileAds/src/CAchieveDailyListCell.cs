@@ -422,7 +422,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                         {
                         // OnShowDungeon must make the enter window active first, because the tab
                         // is set only if the window is found active.
-                        case EINDUN_TYPE.NORMAL:
+                        case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                               menuwindow.OnShowDungeon();
 
                            CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
@@ -458,13 +458,13 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                               guildWindow.Tab01();
                            }
                               break;
-                        case EINDUN_TYPE.ARENA:
+                        case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                            menuwindow.OnShowArena();
                               break;
                         case EINDUN_TYPE.TIME:
                         case EINDUN_TYPE.TOWER:
                         case EINDUN_TYPE.DIMENSION:
-                        case EINDUN_TYPE.WAVE:
+                        case EINDUN_TYPE.EINDUN_TYPE_WAVE:
                         case EINDUN_TYPE.INVADE:
                            menuwindow.OnShowChallenge();
                                                     
@@ -504,7 +504,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                      {
                         switch ((EINDUN_TYPE)indunData.Value.Type)
                         {
-                        case EINDUN_TYPE.NORMAL:
+                        case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                               // Unlike the cases above, this path never checks menuwindow for
                               // null.
                               menuwindow.OnShowDungeon();
@@ -545,13 +545,13 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                                  guildWindow.Tab01();
                               }
                               break;
-                        case EINDUN_TYPE.ARENA:
+                        case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                               menuwindow.OnShowArena();
                               break;
                         case EINDUN_TYPE.TIME:
                         case EINDUN_TYPE.TOWER:
                         case EINDUN_TYPE.DIMENSION:
-                        case EINDUN_TYPE.WAVE:
+                        case EINDUN_TYPE.EINDUN_TYPE_WAVE:
                         case EINDUN_TYPE.INVADE:
                            menuwindow.OnShowChallenge();
 

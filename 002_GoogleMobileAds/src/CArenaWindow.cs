@@ -523,7 +523,7 @@ public class CArenaWindow : CWindow
         else
         {
             OnBtnMatchingClose();
-            HeroMenuWindow.PushBeforStack(EHEROMENUWIN_TYPE.ARENA);
+            HeroMenuWindow.PushBeforStack(EHEROMENUWIN_TYPE.Arena);
         }
     }
 

@@ -212,7 +212,7 @@ public class CBottomWindow : CWindow
             CItem PetItem = Global.ItemMgr.FindItem((byte)EPOS_TYPE.EPOS_SUPPORT);
             if (PetItem != null)
             {
-                if(PetItem.ItemDef.Value.Type == (byte)EITEM_TYPE.EIT_PET)
+                if(PetItem.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_PET)
                 {
                     // The revive button is shown only while the pet item reports a positive life
                     // time.
@@ -1135,7 +1135,7 @@ public class CBottomWindow : CWindow
             return;
         }
 
-        if (PetItem.ItemDef.Value.Type != (byte)EITEM_TYPE.EIT_PET)
+        if (PetItem.ItemDef.Value.Type != (byte)EITEM_TYPE.ITEM_TYPE_PET)
         {
             return;
         }

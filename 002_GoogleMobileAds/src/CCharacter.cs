@@ -228,14 +228,14 @@ public class CCharacter : CBaseObject
 	{
 		// Walks from slot 31 down to NormalHat, so costume slots are handled before normal slots;
 		// the hat slots are skipped while the NormalHat option flag is set.
-		for(int i=31;i>=(int)EITEM_EQUIP.NormalHat;i--)	
+		for(int i=31;i>=(int)EITEM_EQUIP.ITEM_EQUIP_HEAD;i--)	
 		{
 			EITEM_EQUIP type = (EITEM_EQUIP)i;
 			
 			//머리 탈임시로 DELETE
 			switch(type)
 			{
-			case EITEM_EQUIP.NormalHat:
+			case EITEM_EQUIP.ITEM_EQUIP_HEAD:
 			case EITEM_EQUIP.ExpHat:
 				if(ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.NormalHat)) continue;
 				break;
@@ -471,12 +471,12 @@ public class CCharacter : CBaseObject
 		
 		switch(Pos)
 		{
-			case EITEM_EQUIP.NormalBody:	visiblePos = EITEM_EQUIP.ExpBody;		break;
-            case EITEM_EQUIP.NormalFootwear:	visiblePos = EITEM_EQUIP.ExpFootwear;		break;
-			case EITEM_EQUIP.NormalWeapon:	visiblePos = EITEM_EQUIP.ExpWeapon;		break;
-			case EITEM_EQUIP.NormalGlove:	visiblePos = EITEM_EQUIP.ExpBracelet;		break;
-			case EITEM_EQUIP.NormalHat:	visiblePos = EITEM_EQUIP.ExpHat;		break;
-            case EITEM_EQUIP.NormalShield:	visiblePos = EITEM_EQUIP.ExpShield;		break;
+			case EITEM_EQUIP.ITEM_EQUIP_BODY:	visiblePos = EITEM_EQUIP.ExpBody;		break;
+            case EITEM_EQUIP.ITEM_EQUIP_FOOT:	visiblePos = EITEM_EQUIP.ExpFootwear;		break;
+			case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:	visiblePos = EITEM_EQUIP.ExpWeapon;		break;
+			case EITEM_EQUIP.ITEM_EQUIP_HAND:	visiblePos = EITEM_EQUIP.ExpBracelet;		break;
+			case EITEM_EQUIP.ITEM_EQUIP_HEAD:	visiblePos = EITEM_EQUIP.ExpHat;		break;
+            case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:	visiblePos = EITEM_EQUIP.ExpShield;		break;
 			default:						return true;
 		}
 		
@@ -518,7 +518,7 @@ public class CCharacter : CBaseObject
 		
 		switch(Pos)
 		{
-		case EITEM_EQUIP.NormalWeapon:
+		case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
 			{
 				// Putting on a costume weapon keeps the normal weapon's model; taking it off only
 				// clears the enhancement effect on ExpWeapon.
@@ -550,12 +550,12 @@ public class CCharacter : CBaseObject
 				
 				return;
 			}
-            case EITEM_EQUIP.ExpBody: basePos = EITEM_EQUIP.NormalBody; break;
-            case EITEM_EQUIP.ExpWeapon: basePos = EITEM_EQUIP.NormalWeapon; break;
-            case EITEM_EQUIP.ExpHat: basePos = EITEM_EQUIP.NormalHat; break;
-            case EITEM_EQUIP.ExpFootwear: basePos = EITEM_EQUIP.NormalFootwear; break;
-            case EITEM_EQUIP.ExpBracelet: basePos = EITEM_EQUIP.NormalGlove; break;
-            case EITEM_EQUIP.ExpShield: basePos = EITEM_EQUIP.NormalShield; break;
+            case EITEM_EQUIP.ExpBody: basePos = EITEM_EQUIP.ITEM_EQUIP_BODY; break;
+            case EITEM_EQUIP.ExpWeapon: basePos = EITEM_EQUIP.ITEM_EQUIP_RWEAPON; break;
+            case EITEM_EQUIP.ExpHat: basePos = EITEM_EQUIP.ITEM_EQUIP_HEAD; break;
+            case EITEM_EQUIP.ExpFootwear: basePos = EITEM_EQUIP.ITEM_EQUIP_FOOT; break;
+            case EITEM_EQUIP.ExpBracelet: basePos = EITEM_EQUIP.ITEM_EQUIP_HAND; break;
+            case EITEM_EQUIP.ExpShield: basePos = EITEM_EQUIP.ITEM_EQUIP_LWEAPON; break;
             default: return;
 		}
 		
@@ -572,7 +572,7 @@ public class CCharacter : CBaseObject
 			
 			if(m_UnitControl != null && EquipItemInfo.IsEquipment(basePos) == true)
 			{
-				if(basePos == EITEM_EQUIP.NormalHat && ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.NormalHat) == true)
+				if(basePos == EITEM_EQUIP.ITEM_EQUIP_HEAD && ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.NormalHat) == true)
 				{
 					return;					
 				}
@@ -627,9 +627,9 @@ public class CCharacter : CBaseObject
 		{
 			// The costume weapon always takes the normal weapon's enhancement, so the two never
 			// differ.
-			if(m_EquipItemInfo[EITEM_EQUIP.NormalWeapon]!=null)
+			if(m_EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON]!=null)
 			{
-				Enhance = m_EquipItemInfo[EITEM_EQUIP.NormalWeapon].Enhance;				
+				Enhance = m_EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON].Enhance;				
 			}
 		}
 		
@@ -1046,8 +1046,8 @@ public class CCharacter : CBaseObject
 				
 				switch(Type)
 				{
-					case EITEM_EQUIP.NormalWeapon:
-					case EITEM_EQUIP.NormalShield:
+					case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+					case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
 					case EITEM_EQUIP.ExpWeapon:
 					case EITEM_EQUIP.ExpShield:							
 					eGender = ECHARACTER_GENDER.SEX_NONE;
@@ -1167,7 +1167,7 @@ public class CCharacter : CBaseObject
 				//머리 파츠 의상에 장착이 안되어 있으면 얼굴 파츠의 아이템을 얻음
 				if(tempPartsInfo == null)
 				{
-					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.NormalHat);
+					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_HEAD);
 				}
 				
 				if(Unit != null)
@@ -1182,7 +1182,7 @@ public class CCharacter : CBaseObject
 				
 				if(tempPartsInfo == null)
 				{
-					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.NormalGlove);
+					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_HAND);
 				}
 			}
 			break;
@@ -1191,7 +1191,7 @@ public class CCharacter : CBaseObject
 				tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ExpBody);
 				if(tempPartsInfo == null)
 				{
-					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.NormalBody);
+					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_BODY);
 				}
 				
 				//등
@@ -1206,7 +1206,7 @@ public class CCharacter : CBaseObject
 				tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ExpFootwear);
 				if(tempPartsInfo == null)
 				{
-					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.NormalFootwear);
+					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_FOOT);
 				}
 			}
 			break;
@@ -1215,7 +1215,7 @@ public class CCharacter : CBaseObject
 				tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ExpWeapon);
 				if(tempPartsInfo == null)
 				{
-					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.NormalWeapon);
+					tempPartsInfo = GetPartsInfo(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
 				}
 			}	
 			break;

@@ -191,7 +191,7 @@ public class CDungeonEnterWindow : CWindow
                         {
                             SetHardTab();
                         }
-                        else if (Def.Value.Type == (int)EINDUN_TYPE.IN_CHAOS)
+                        else if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_CHAOS)
                         {
                             SetChaosTab();
                         }
@@ -249,7 +249,7 @@ public class CDungeonEnterWindow : CWindow
         Cnt = hasInfo == true ? Cnt + 1 : Cnt;
         LabelTab = hasInfo == true ? (LabelTab == 0 ? (ushort)2 : LabelTab) : LabelTab;
 
-        hasInfo = InitDataDungeon(EINDUN_TYPE.IN_CHAOS, EINDUN_SUBTYPE.IN_CLASS_NONE, m_ChaosBtn);
+        hasInfo = InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_CHAOS, EINDUN_SUBTYPE.IN_CLASS_NONE, m_ChaosBtn);
         GlobalUtill.GameObjectActive(m_ChaosTabBtn, hasInfo);
         GlobalUtill.GameObjectActive(m_ChaosHelp, hasInfo);
         Cnt = hasInfo == true ? Cnt + 1 : Cnt;
@@ -682,7 +682,7 @@ public class CDungeonEnterWindow : CWindow
             m_OneEnterButton.SetActive(TempBool);
 
 
-            if(m_Def.Value.Type == (int)EINDUN_TYPE.IN_PVP || m_Def.Value.Type == (int)EINDUN_TYPE.IN_BATTLE)
+            if(m_Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_PVP || m_Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
             {
                 m_OneEnterLabel.text = IGlobal.DataMgr.GetInterFaceText(440);
             }
@@ -902,7 +902,7 @@ public class CDungeonEnterWindow : CWindow
                             m_MissionRewardIcon[i].Data = indunReward[i];
                             switch ((EINDUN_REWARDTYPE)indunReward[i].Type)
                             {
-                                case EINDUN_REWARDTYPE.EIR_ITEM:
+                                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                                     {
                                         System.Nullable<SItemDEF> ItemDef = IGlobal.DataMgr.GetItemDef(indunReward[i].ItemId);
                                         if (ItemDef.HasValue == true)
@@ -913,7 +913,7 @@ public class CDungeonEnterWindow : CWindow
                                     }
                                     break;
 
-                                case EINDUN_REWARDTYPE.EIR_BOOTY:
+                                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                                     {
                                         System.Nullable<SBootyDEF> BootyDef = IGlobal.DataMgr.GetBootyDef(indunReward[i].ItemId);
                                         if (BootyDef.HasValue == true)
@@ -924,7 +924,7 @@ public class CDungeonEnterWindow : CWindow
                                     }
                                     break;
 
-                                case EINDUN_REWARDTYPE.EIR_POINT:
+                                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                                     {
                                         System.Nullable<SPointDEF> PointDef = IGlobal.DataMgr.GetPointDef((EPOINT_TYPE)indunReward[i].ItemId);
                                         if (PointDef.HasValue == true)
@@ -962,7 +962,7 @@ public class CDungeonEnterWindow : CWindow
         SIndunReward tempData = ((SIndunReward)Icon.Data);
         switch ((EINDUN_REWARDTYPE)tempData.Type)
         {
-            case EINDUN_REWARDTYPE.EIR_ITEM:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                 {
                     System.Nullable<SItemDEF> ItemDef = IGlobal.DataMgr.GetItemDef(tempData.ItemId);
                     if (ItemDef.HasValue == true)
@@ -972,7 +972,7 @@ public class CDungeonEnterWindow : CWindow
                 }
                 break;
 
-            case EINDUN_REWARDTYPE.EIR_BOOTY:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                 {
                     System.Nullable<SBootyDEF> BootyDef = IGlobal.DataMgr.GetBootyDef(tempData.ItemId);
                     if (BootyDef.HasValue == true)
@@ -982,7 +982,7 @@ public class CDungeonEnterWindow : CWindow
                 }
                 break;
 
-            case EINDUN_REWARDTYPE.EIR_POINT:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                 {
                     CCurrencyManager.ShowToolTip((EPOINT_TYPE)tempData.ItemId);
                 }
@@ -1177,7 +1177,7 @@ public class CDungeonEnterWindow : CWindow
 
             switch ((EINDUN_REWARDTYPE)DataList[i].Type)
             {
-                case EINDUN_REWARDTYPE.EIR_ITEM:
+                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                     {
                         System.Nullable<SItemDEF> ItemDef = IGlobal.DataMgr.GetItemDef(DataList[i].ItemId);
                         if (ItemDef.HasValue == true)
@@ -1187,7 +1187,7 @@ public class CDungeonEnterWindow : CWindow
                     }
                     break;
 
-                case EINDUN_REWARDTYPE.EIR_BOOTY:
+                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                     {
                         System.Nullable<SBootyDEF> BootyDef = IGlobal.DataMgr.GetBootyDef(DataList[i].ItemId);
                         if (BootyDef.HasValue == true)
@@ -1197,7 +1197,7 @@ public class CDungeonEnterWindow : CWindow
                     }
                     break;
 
-                case EINDUN_REWARDTYPE.EIR_POINT:
+                case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                     {
                         m_ClearRewardIcon[i].SetPointSprite((EPOINT_TYPE)DataList[i].ItemId);
                     }
@@ -1238,7 +1238,7 @@ public class CDungeonEnterWindow : CWindow
         SIndunClearCountReward TempData = ((SIndunClearCountReward)Icon.Data);
         switch ((EINDUN_REWARDTYPE)TempData.Type)
         {
-            case EINDUN_REWARDTYPE.EIR_ITEM:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                 {
                     System.Nullable<SItemDEF> ItemDef = IGlobal.DataMgr.GetItemDef(TempData.ItemId);
                     if (ItemDef.HasValue == true)
@@ -1248,7 +1248,7 @@ public class CDungeonEnterWindow : CWindow
                 }
                 break;
 
-            case EINDUN_REWARDTYPE.EIR_BOOTY:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                 {
                     System.Nullable<SBootyDEF> BootyDef = IGlobal.DataMgr.GetBootyDef(TempData.ItemId);
                     if (BootyDef.HasValue == true)
@@ -1258,7 +1258,7 @@ public class CDungeonEnterWindow : CWindow
                 }
                 break;
 
-            case EINDUN_REWARDTYPE.EIR_POINT:
+            case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                 {
                     CCurrencyManager.ShowToolTip((EPOINT_TYPE)TempData.ItemId , (long)TempData.Amount );
                 }
@@ -1539,10 +1539,10 @@ public class CDungeonEnterWindow : CWindow
                         {
                             switch ((EINDUN_TYPE)m_Def.Value.Type)
                             {
-                                case EINDUN_TYPE.IN_PVP: 
+                                case EINDUN_TYPE.EINDUN_TYPE_PVP: 
                                     Global.NetworkMgr.ReqPvpEventMatching(m_Def.Value.Id);
                                     break;
-                                case EINDUN_TYPE.IN_BATTLE: 
+                                case EINDUN_TYPE.EINDUN_TYPE_BATTLE: 
                                     Global.NetworkMgr.ReqBattleEventMatching(m_Def.Value.Id); 
                                     break;
                                 default:
@@ -1556,10 +1556,10 @@ public class CDungeonEnterWindow : CWindow
 
             switch ((EINDUN_TYPE)m_Def.Value.Type)
             {
-                case EINDUN_TYPE.IN_PVP:
+                case EINDUN_TYPE.EINDUN_TYPE_PVP:
                     Global.NetworkMgr.ReqPvpEventMatching(m_Def.Value.Id);
                     break;
-                case EINDUN_TYPE.IN_BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     Global.NetworkMgr.ReqBattleEventMatching(m_Def.Value.Id);
                     break;
                 default:
@@ -1702,10 +1702,10 @@ public class CDungeonEnterWindow : CWindow
                 // is the id of the dungeon being matched.
                 switch ((EINDUN_TYPE)m_Def.Value.Type)
                 {
-                    case EINDUN_TYPE.IN_PVP:
+                    case EINDUN_TYPE.EINDUN_TYPE_PVP:
                         Global.NetworkMgr.ReqCancelPvpEventMatching(Global.InDungeonMgr.m_MatchingInDunId);
                         break;
-                    case EINDUN_TYPE.IN_BATTLE:
+                    case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                         Global.NetworkMgr.ReqCancelBattleEventMatching(Global.InDungeonMgr.m_MatchingInDunId);
                         break;
                     default:

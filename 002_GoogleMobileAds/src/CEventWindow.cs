@@ -97,7 +97,7 @@ public class CEventWindow : CWindow
             case EEVENT_WIN_TYPE.WEEK_ATTEND:
                 TextIdx = 3904;
                 break;
-            case EEVENT_WIN_TYPE.COUPON:
+            case EEVENT_WIN_TYPE.EEVENT_TYPE_COUPON:
                 TextIdx = 3906;
                 break;
         }
@@ -141,7 +141,7 @@ public class CEventWindow : CWindow
                 m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(3904);
                 m_WeekAttendWin.SetActiveWindow(true);
                 break;
-            case EEVENT_WIN_TYPE.COUPON:
+            case EEVENT_WIN_TYPE.EEVENT_TYPE_COUPON:
                 m_TitleLabel.gameObject.SetActive(true);
                 m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(3906);
                 m_CouponWin.SetActiveWindow(true);

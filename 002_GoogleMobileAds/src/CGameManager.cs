@@ -468,7 +468,7 @@ public class CGameManager : MonoBehaviour
                 // shown again if the player cancels.
                 if (WebWindow != null && WebWindow.IsActive())
                 {
-                    if (WebWindow.WebType != EWEB_TYPE.NOTICE)
+                    if (WebWindow.WebType != EWEB_TYPE.Notice)
                         bWeb = true;
                     WebWindow.CloseWebView();
                     WebWindow.SetActiveWindow(false);

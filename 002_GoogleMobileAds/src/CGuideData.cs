@@ -11,7 +11,7 @@ public class CGuideData
 {
     private string m_FileName = "";
     public int GuideID = 0;
-    public EGUIDE_STEP GuideStep = EGUIDE_STEP.EGS_NONE;
+    public EGUIDE_STEP GuideStep = EGUIDE_STEP.None;
     public int GuideDefComplteID = 0;
     public CGuideData(string FileName)
     {
@@ -62,7 +62,7 @@ public class CGuideData
         else
         {
             GuideID = 0;
-            GuideStep = EGUIDE_STEP.EGS_NONE;
+            GuideStep = EGUIDE_STEP.None;
             GuideDefComplteID  = 0;
         }
     }
@@ -123,7 +123,7 @@ public class CGuideData
     public void Reset()
     {
         GuideID = 0;
-        GuideStep = EGUIDE_STEP.EGS_NONE;
+        GuideStep = EGUIDE_STEP.None;
         GuideDefComplteID = 0;
         SaveData();
     }
@@ -139,7 +139,7 @@ public class CGuideData
     {
         // Finishing a tutorial clears the current id and step so none is left active.
         GuideID = 0;
-        GuideStep = EGUIDE_STEP.EGS_NONE;
+        GuideStep = EGUIDE_STEP.None;
         GuideDefComplteID = CompleteID;
         SaveData();
     }

@@ -165,7 +165,7 @@ public class CGuideWindow : CWindow
 
 		// Only the quest flow (no feature step, or a step in the QUEST range) resets the quest
 		// arrow state. QUEST_HIDE pauses it until the window is shown again.
-		if (m_CurStep == EGUIDE_STEP.NONE || (m_CurStep >= EGUIDE_STEP.QUEST && m_CurStep <= EGUIDE_STEP.QUEST_END))
+		if (m_CurStep == EGUIDE_STEP.None || (m_CurStep >= EGUIDE_STEP.QUEST && m_CurStep <= EGUIDE_STEP.QUEST_END))
 		{
 			if (bActive)
 				m_CurQuestStep = EGUIDE_STEP.QUEST_SELECT;
@@ -200,7 +200,7 @@ public class CGuideWindow : CWindow
 	{
 		m_CurMainQuest = null;
 		m_CurWillRecvMainQuest = null;
-		m_CurQuestStep = EGUIDE_STEP.NONE;
+		m_CurQuestStep = EGUIDE_STEP.None;
 		StopDectectQuestProcess();
 		StopCoroutine("Co_StepWaiting");
 		StopCoroutine("Co_WaitingAttend");
@@ -287,23 +287,23 @@ public class CGuideWindow : CWindow
 		switch ((EGUIDE_TYPE)m_NextGuideDef.Value.Type)
 		{
 		case EGUIDE_TYPE.BASIC: m_CurStep = EGUIDE_STEP.BASIC_START; break;
-		case EGUIDE_TYPE.EQUIP: m_CurStep = EGUIDE_STEP.EQUIP_START; break;
-		case EGUIDE_TYPE.QUICKSLOT: m_CurStep = EGUIDE_STEP.QUICKSLOT_START; break;
-		case EGUIDE_TYPE.SKILL: m_CurStep = EGUIDE_STEP.SKILL_START; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP: m_CurStep = EGUIDE_STEP.EQUIP_START; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT: m_CurStep = EGUIDE_STEP.QuickSlot_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_LEARN_SKILL: m_CurStep = EGUIDE_STEP.LearnSkill_Start; break;
 		case EGUIDE_TYPE.ENHANCE: m_CurStep = EGUIDE_STEP.ENHANCE_START; break;
-		case EGUIDE_TYPE.DECOMPOSE: m_CurStep = EGUIDE_STEP.DECOMPOSE_START; break;
-		case EGUIDE_TYPE.WING: m_CurStep = EGUIDE_STEP.WING_START; break;
-		case EGUIDE_TYPE.TERRITORY: m_CurStep = EGUIDE_STEP.TERRITORY_START; break;
-		case EGUIDE_TYPE.DUNGEON: m_CurStep = EGUIDE_STEP.DUNGEON_START; break;
-		case EGUIDE_TYPE.ASTRA: m_CurStep = EGUIDE_STEP.ASTRA_START; break;
-		case EGUIDE_TYPE.EVENTDUNGEON: m_CurStep = EGUIDE_STEP.EVENTDUNGEON_START; break;
-		case EGUIDE_TYPE.CRAFT: m_CurStep = EGUIDE_STEP.CRAFT_START; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE: m_CurStep = EGUIDE_STEP.Item_Decompose_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_WING: m_CurStep = EGUIDE_STEP.Wing_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_TERRITORY: m_CurStep = EGUIDE_STEP.Territory_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_DUNGEON: m_CurStep = EGUIDE_STEP.Dungeon_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_ASTRA: m_CurStep = EGUIDE_STEP.Astra_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_EVENT_DUNGEON: m_CurStep = EGUIDE_STEP.Event_Dungeon_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT: m_CurStep = EGUIDE_STEP.Item_Craft_Start; break;
 		case EGUIDE_TYPE.QUESTNAVI: m_CurStep = EGUIDE_STEP.QUESTNAVI_START; break;
 		case EGUIDE_TYPE.TRANS: m_CurStep = EGUIDE_STEP.TRANS_START; break;
 		case EGUIDE_TYPE.LINK: m_CurStep = EGUIDE_STEP.LINK_START; break;
-		case EGUIDE_TYPE.MONSTERCOLLECT: m_CurStep = EGUIDE_STEP.MONSTERCOLLECT_START; break;
-		case EGUIDE_TYPE.PET: m_CurStep = EGUIDE_STEP.PET_START; break;
-		case EGUIDE_TYPE.DESCENT: m_CurStep = EGUIDE_STEP.DESCENT_START; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_MONSTER_COLLECT: m_CurStep = EGUIDE_STEP.Monster_Collect_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_PET: m_CurStep = EGUIDE_STEP.Pet_Start; break;
+		case EGUIDE_TYPE.EGUIDE_TYPE_DESCENT: m_CurStep = EGUIDE_STEP.DESCENT_START; break;
 		}
 	}
 
@@ -317,7 +317,7 @@ public class CGuideWindow : CWindow
 		bool save = true;
 		if (Global.GameMgr.m_GuideData.GuideDefComplteID == 0)
 		{
-			if (Global.GameMgr.m_GuideData.GuideStep != EGUIDE_STEP.NONE && Global.GameMgr.m_GuideData.GuideID != 0)
+			if (Global.GameMgr.m_GuideData.GuideStep != EGUIDE_STEP.None && Global.GameMgr.m_GuideData.GuideID != 0)
 			{
 				save = false;
 				RecoveryGuideDef();
@@ -411,7 +411,7 @@ public class CGuideWindow : CWindow
 				}
 			}
 		}
-		else if (Global.GameMgr.m_GuideData.GuideStep != EGUIDE_STEP.NONE && Global.GameMgr.m_GuideData.GuideID != 0)
+		else if (Global.GameMgr.m_GuideData.GuideStep != EGUIDE_STEP.None && Global.GameMgr.m_GuideData.GuideID != 0)
 		{
 			save = false;
 			RecoveryGuideDef();
@@ -439,20 +439,20 @@ public class CGuideWindow : CWindow
 		case EGUIDE_STEP.BASIC_START:
 		case EGUIDE_STEP.QUESTNAVI_START:
 		case EGUIDE_STEP.EQUIP_START:
-		case EGUIDE_STEP.QUICKSLOT_START:
-		case EGUIDE_STEP.SKILL_START:
+		case EGUIDE_STEP.QuickSlot_Start:
+		case EGUIDE_STEP.LearnSkill_Start:
 		case EGUIDE_STEP.ENHANCE_START:
-		case EGUIDE_STEP.DECOMPOSE_START:
-		case EGUIDE_STEP.WING_START:
-		case EGUIDE_STEP.TERRITORY_START:
-		case EGUIDE_STEP.DUNGEON_START:
-		case EGUIDE_STEP.EVENTDUNGEON_START:
-		case EGUIDE_STEP.ASTRA_START:
-		case EGUIDE_STEP.CRAFT_START:
+		case EGUIDE_STEP.Item_Decompose_Start:
+		case EGUIDE_STEP.Wing_Start:
+		case EGUIDE_STEP.Territory_Start:
+		case EGUIDE_STEP.Dungeon_Start:
+		case EGUIDE_STEP.Event_Dungeon_Start:
+		case EGUIDE_STEP.Astra_Start:
+		case EGUIDE_STEP.Item_Craft_Start:
 		case EGUIDE_STEP.TRANS_START:
 		case EGUIDE_STEP.LINK_START:
-		case EGUIDE_STEP.MONSTERCOLLECT_START:
-		case EGUIDE_STEP.PET_START:
+		case EGUIDE_STEP.Monster_Collect_Start:
+		case EGUIDE_STEP.Pet_Start:
 		case EGUIDE_STEP.DESCENT_START:
 			// A resumed guide restarts immediately only if the current main quest is its start
 			// quest. Otherwise quest polling runs until CheckStartGuide fires.
@@ -561,7 +561,7 @@ public class CGuideWindow : CWindow
 		CItem material = Global.ItemMgr.Find_Inven_DefID(m_NextGuideDef.Value.ItemId);
 		if (material != null)
 		{
-			CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+			CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 			if (weaponInfo != null)
 			{
 				CItem weapon = Global.ItemMgr.Find_Equip_DefID(weaponInfo.Def.Value.Id);
@@ -575,7 +575,7 @@ public class CGuideWindow : CWindow
 			}
 			else
 			{
-				CItem weapon = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.WEAPON);
+				CItem weapon = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
 				if (weapon != null)
 				{
 					SItemEnhance? nextEnhance = IGlobal.DataMgr.GetItemEnhance(weapon.ItemDef.Value.EnhanceId, (byte)(weapon.GetEnhanced() + 1));
@@ -625,38 +625,38 @@ public class CGuideWindow : CWindow
 			SetActiveGuideBtn(true);
 			SetPosArrow(EARROW_TYPE.GUIDE_OPEN_BTN);
 			break;
-		case EGUIDE_TYPE.EQUIP:
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP:
 			StartGuideProssess(Save, CheackStartGuide_Item(), EGUIDE_STEP.EQUIP_START);
 			break;
-		case EGUIDE_TYPE.QUICKSLOT:
-			StartGuideProssess(Save, CheackStartGuide_Item(), EGUIDE_STEP.QUICKSLOT_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT:
+			StartGuideProssess(Save, CheackStartGuide_Item(), EGUIDE_STEP.QuickSlot_Start);
 			break;
-		case EGUIDE_TYPE.SKILL:
-			StartGuideProssess(Save, CheackStartGuide_Skill(), EGUIDE_STEP.SKILL_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_LEARN_SKILL:
+			StartGuideProssess(Save, CheackStartGuide_Skill(), EGUIDE_STEP.LearnSkill_Start);
 			break;
 		case EGUIDE_TYPE.ENHANCE:
 			StartGuideProssess(Save, CheackStartGuid_Enhance(), EGUIDE_STEP.ENHANCE_START);
 			break;
-		case EGUIDE_TYPE.DECOMPOSE:
-			StartGuideProssess(Save, CheackStartGuide_Item(), EGUIDE_STEP.DECOMPOSE_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE:
+			StartGuideProssess(Save, CheackStartGuide_Item(), EGUIDE_STEP.Item_Decompose_Start);
 			break;
-		case EGUIDE_TYPE.WING:
-			StartGuideProssess(Save, true, EGUIDE_STEP.WING_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_WING:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Wing_Start);
 			break;
-		case EGUIDE_TYPE.TERRITORY:
-			StartGuideProssess(Save, true, EGUIDE_STEP.TERRITORY_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_TERRITORY:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Territory_Start);
 			break;
-		case EGUIDE_TYPE.DUNGEON:
-			StartGuideProssess(Save, true, EGUIDE_STEP.DUNGEON_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_DUNGEON:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Dungeon_Start);
 			break;
-		case EGUIDE_TYPE.ASTRA:
-			StartGuideProssess(Save, true, EGUIDE_STEP.ASTRA_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_ASTRA:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Astra_Start);
 			break;
-		case EGUIDE_TYPE.EVENTDUNGEON:
-			StartGuideProssess(Save, true, EGUIDE_STEP.EVENTDUNGEON_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_EVENT_DUNGEON:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Event_Dungeon_Start);
 			break;
-		case EGUIDE_TYPE.CRAFT:
-			StartGuideProssess(Save, true, EGUIDE_STEP.CRAFT_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Item_Craft_Start);
 			break;
 		case EGUIDE_TYPE.QUESTNAVI:
 			StartGuideProssess(Save, true, EGUIDE_STEP.QUESTNAVI_START);
@@ -667,13 +667,13 @@ public class CGuideWindow : CWindow
 		case EGUIDE_TYPE.LINK:
 			StartGuideProssess(Save, true, EGUIDE_STEP.LINK_START);
 			break;
-		case EGUIDE_TYPE.MONSTERCOLLECT:
-			StartGuideProssess(Save, true, EGUIDE_STEP.MONSTERCOLLECT_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_MONSTER_COLLECT:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Monster_Collect_Start);
 			break;
-		case EGUIDE_TYPE.PET:
-			StartGuideProssess(Save, true, EGUIDE_STEP.PET_START);
+		case EGUIDE_TYPE.EGUIDE_TYPE_PET:
+			StartGuideProssess(Save, true, EGUIDE_STEP.Pet_Start);
 			break;
-		case EGUIDE_TYPE.DESCENT:
+		case EGUIDE_TYPE.EGUIDE_TYPE_DESCENT:
 			StartGuideProssess(Save, true, EGUIDE_STEP.DESCENT_START);
 			break;
 		}
@@ -838,9 +838,9 @@ public class CGuideWindow : CWindow
 			{
 			case ENPC_WIN_TYPE.QUEST_ACCEPT:
 			case ENPC_WIN_TYPE.QUEST_COMPLETE:
-				if (m_CurQuestStep != EGUIDE_STEP.QUEST_NPC_TALK)
+				if (m_CurQuestStep != EGUIDE_STEP.Quest_NpcTalk)
 				{
-					m_CurQuestStep = EGUIDE_STEP.QUEST_NPC_TALK;
+					m_CurQuestStep = EGUIDE_STEP.Quest_NpcTalk;
 					SetActiveBlockArea(false);
 					SetPosArrow(EARROW_TYPE.NPC);
 				}
@@ -978,7 +978,7 @@ public class CGuideWindow : CWindow
 					}
 					break;
 				case EGUIDE_STEP.QUEST_SELECT:
-				case EGUIDE_STEP.QUEST_NPC_TALK:
+				case EGUIDE_STEP.Quest_NpcTalk:
 					if (m_CurQuestStep != EGUIDE_STEP.QUEST_PROGRESS)
 					{
 						m_CurQuestStep = EGUIDE_STEP.QUEST_PROGRESS;
@@ -998,7 +998,7 @@ public class CGuideWindow : CWindow
 			switch (m_CurQuestStep)
 			{
 			case EGUIDE_STEP.QUEST_SELECT:
-			case EGUIDE_STEP.QUEST_NPC_TALK:
+			case EGUIDE_STEP.Quest_NpcTalk:
 				if (m_CurWillRecvMainQuest.HasValue)
 				{
 					if (!IsQuestStart(m_CurWillRecvMainQuest.Value.Id))
@@ -1169,7 +1169,7 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private void NextGuide()
 	{
-		m_CurStep = EGUIDE_STEP.NONE;
+		m_CurStep = EGUIDE_STEP.None;
 		ushort nextGuideId = (ushort)(m_NextGuideDef.Value.Id + 1);
 		m_NextGuideDef = IGlobal.DataMgr.GetGuideDef(nextGuideId);
 		m_IsGuide = false;
@@ -1298,14 +1298,14 @@ public class CGuideWindow : CWindow
 					CItem item = null;
 					if (m_CurStep == EGUIDE_STEP.ENHANCE_INVENTORY)
 					{
-						CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+						CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 						if (weaponInfo != null)
 						{
 							item = Global.ItemMgr.Find_Equip_DefID(weaponInfo.Def.Value.Id);
 						}
 						else
 						{
-							item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.WEAPON);
+							item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
 							if (item == null)
 							{
 								Debug.LogWarning("Item == null");
@@ -1341,19 +1341,19 @@ public class CGuideWindow : CWindow
 		// never sees null.
 		switch ((EGUIDE_TYPE)m_NextGuideDef.Value.Type)
 		{
-		case EGUIDE_TYPE.EQUIP:
-		case EGUIDE_TYPE.QUICKSLOT:
-		case EGUIDE_TYPE.DECOMPOSE:
-		case EGUIDE_TYPE.CRAFT:
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_EQUIP:
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_QUICKSLOT:
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_DECOMPOSE:
+		case EGUIDE_TYPE.EGUIDE_TYPE_ITEM_CRAFT:
 			if (!m_NextGuideDef.HasValue)
 				return 0;
 			return m_NextGuideDef.Value.ItemId;
 		case EGUIDE_TYPE.ENHANCE:
 			{
-				CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.WEAPON];
+				CEquipItemInfo.CItemInfo weaponInfo = Global.HERO.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
 				if (weaponInfo != null)
 					return weaponInfo.Def.Value.Id;
-				CItem weapon = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.WEAPON);
+				CItem weapon = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
 				if (weapon == null)
 					return 0;
 				return weapon.m_ItemDefID;
@@ -1376,25 +1376,25 @@ public class CGuideWindow : CWindow
 
 		if (m_CurStep >= EGUIDE_STEP.EQUIP_START && m_CurStep <= EGUIDE_STEP.EQUIP_END)
 			Step_Equipment();
-		else if (m_CurStep >= EGUIDE_STEP.QUICKSLOT_START && m_CurStep <= EGUIDE_STEP.QUICKSLOT_END)
+		else if (m_CurStep >= EGUIDE_STEP.QuickSlot_Start && m_CurStep <= EGUIDE_STEP.QUICKSLOT_END)
 			Step_QuickSlot();
-		else if (m_CurStep >= EGUIDE_STEP.SKILL_START && m_CurStep <= EGUIDE_STEP.SKILL_END)
+		else if (m_CurStep >= EGUIDE_STEP.LearnSkill_Start && m_CurStep <= EGUIDE_STEP.SKILL_END)
 			Step_LearnSkill();
 		else if (m_CurStep >= EGUIDE_STEP.ENHANCE_START && m_CurStep <= EGUIDE_STEP.ENHANCE_END)
 			Step_Enhanced();
-		else if (m_CurStep >= EGUIDE_STEP.DECOMPOSE_START && m_CurStep <= EGUIDE_STEP.DECOMPOSE_END)
+		else if (m_CurStep >= EGUIDE_STEP.Item_Decompose_Start && m_CurStep <= EGUIDE_STEP.DECOMPOSE_END)
 			Step_Decompose();
-		else if (m_CurStep >= EGUIDE_STEP.WING_START && m_CurStep <= EGUIDE_STEP.WING_END)
+		else if (m_CurStep >= EGUIDE_STEP.Wing_Start && m_CurStep <= EGUIDE_STEP.WING_END)
 			Step_Wing();
-		else if (m_CurStep >= EGUIDE_STEP.TERRITORY_START && m_CurStep <= EGUIDE_STEP.TERRITORY_END)
+		else if (m_CurStep >= EGUIDE_STEP.Territory_Start && m_CurStep <= EGUIDE_STEP.TERRITORY_END)
 			Step_Territory();
-		else if (m_CurStep >= EGUIDE_STEP.DUNGEON_START && m_CurStep <= EGUIDE_STEP.DUNGEON_END)
+		else if (m_CurStep >= EGUIDE_STEP.Dungeon_Start && m_CurStep <= EGUIDE_STEP.DUNGEON_END)
 			Step_Dungeon();
-		else if (m_CurStep >= EGUIDE_STEP.EVENTDUNGEON_START && m_CurStep <= EGUIDE_STEP.EVENTDUNGEON_END)
+		else if (m_CurStep >= EGUIDE_STEP.Event_Dungeon_Start && m_CurStep <= EGUIDE_STEP.EVENTDUNGEON_END)
 			Step_EventDungeon();
-		else if (m_CurStep >= EGUIDE_STEP.ASTRA_START && m_CurStep <= EGUIDE_STEP.ASTRA_END)
+		else if (m_CurStep >= EGUIDE_STEP.Astra_Start && m_CurStep <= EGUIDE_STEP.ASTRA_END)
 			Step_Astra();
-		else if (m_CurStep >= EGUIDE_STEP.CRAFT_START && m_CurStep <= EGUIDE_STEP.CRAFT_END)
+		else if (m_CurStep >= EGUIDE_STEP.Item_Craft_Start && m_CurStep <= EGUIDE_STEP.CRAFT_END)
 			Step_Craft();
 		else if (m_CurStep >= EGUIDE_STEP.QUESTNAVI_START && m_CurStep <= EGUIDE_STEP.QUESTNAVI_END)
 			Step_QuestNavigation();
@@ -1402,9 +1402,9 @@ public class CGuideWindow : CWindow
 			Step_TransButton();
 		else if (m_CurStep >= EGUIDE_STEP.LINK_START && m_CurStep <= EGUIDE_STEP.LINK_END)
 			Step_LinkButton();
-		else if (m_CurStep >= EGUIDE_STEP.MONSTERCOLLECT_START && m_CurStep <= EGUIDE_STEP.MONSTERCOLLECT_END)
+		else if (m_CurStep >= EGUIDE_STEP.Monster_Collect_Start && m_CurStep <= EGUIDE_STEP.MONSTERCOLLECT_END)
 			Step_Monster_Collect();
-		else if (m_CurStep >= EGUIDE_STEP.PET_START && m_CurStep <= EGUIDE_STEP.PET_END)
+		else if (m_CurStep >= EGUIDE_STEP.Pet_Start && m_CurStep <= EGUIDE_STEP.PET_END)
 			Step_Pet();
 		else if (m_CurStep >= EGUIDE_STEP.DESCENT_START && m_CurStep <= EGUIDE_STEP.DESCENT_END)
 			Step_Descent();
@@ -1785,7 +1785,7 @@ public class CGuideWindow : CWindow
 				SetPosArrowAndCopyGameObjectFromPopup(setGo, setWidget, true);
 			}
 			break;
-		case EGUIDE_STEP.SKILL_CLOSE:
+		case EGUIDE_STEP.LearnSkill_UI_Skill_Close:
 			{
 				m_PopupBlockArea.DestroyCopyGameObject();
 				CHeroMenuWindow menuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);

@@ -132,15 +132,15 @@ public class CGuildEventCell : UIReuseScrollViewCell
 
         switch ((EGUILD_EVENTTYPE)m_Data.m_EventType)
         {
-            case EGUILD_EVENTTYPE.CONTRIB:
+            case EGUILD_EVENTTYPE.EGUILD_EVENTTYPE_CONTRIB:
                 m_Data.m_Win.OpenContribWin();
                 break;
 
-            case EGUILD_EVENTTYPE.BOSS:
+            case EGUILD_EVENTTYPE.EGUILD_EVENTTYPE_GUILDBOSS:
                 m_Data.m_Win.OpenGuildBossWin();
                 break;
 
-            case EGUILD_EVENTTYPE.GUILDWAR:
+            case EGUILD_EVENTTYPE.EGUILD_EVENTTYPE_GUILDWAR:
                 m_Data.m_Win.OpenGuildWar((ushort)m_Data.m_EventData.Value.TempId);
                 break;
 

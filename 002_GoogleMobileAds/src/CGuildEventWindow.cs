@@ -154,7 +154,7 @@ public class CGuildEventWindow : CWindow
 		
 		if (Def.HasValue)
 		{
-			if (Def.Value.Type == (int)EINDUN_TYPE.EIT_GUILD_WAR)
+			if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_GUILDWAR)
 			{		
 				// Whether a request or a cancel is offered depends on whether a request already
 				// exists.
@@ -275,7 +275,7 @@ public class CGuildEventWindow : CWindow
 		
 		if (Def.HasValue)
 		{
-			if (Def.Value.Type == (int)EINDUN_TYPE.EIT_SIEGE_WAR)
+			if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR)
 			{
 				if (!Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON))
 				{

@@ -43,7 +43,7 @@ public class CGuildHistoryCell : UIReuseScrollViewCell
                 break;
             
             // 길드 레벨업
-            case EGUILD_HISTORY.LEVEL_UP:
+            case EGUILD_HISTORY.EGUILD_HISTORY_LEVELUP:
                 m_HistoryLabel.text = string.Format(
                         IGlobal.DataMgr.GetInterFaceText(4152),
                         m_Data.m_Value);

@@ -62,7 +62,7 @@ public class CGuildWindow : CWindow
 		// Resetting every slot to NONE keeps a stale tab function from surviving a close and
 		// reopen with a different guild state.
 		for (int i = 0; i < m_BtnFunc.Length; ++i)
-			m_BtnFunc[i] = EGUILDBTN_FUNC.NONE;
+			m_BtnFunc[i] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
 	}
 
 	private void ClearChild()
@@ -135,10 +135,10 @@ public class CGuildWindow : CWindow
 		m_BtnFunc[0] = EGUILDBTN_FUNC.CREATE_GUILD;
 		m_BtnFunc[1] = EGUILDBTN_FUNC.RANKING;
 		m_BtnFunc[2] = EGUILDBTN_FUNC.GUILD_SERACH;
-		m_BtnFunc[3] = EGUILDBTN_FUNC.NONE;
-		m_BtnFunc[4] = EGUILDBTN_FUNC.NONE;
-		m_BtnFunc[5] = EGUILDBTN_FUNC.NONE;
-		m_BtnFunc[6] = EGUILDBTN_FUNC.NONE;
+		m_BtnFunc[3] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
+		m_BtnFunc[4] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
+		m_BtnFunc[5] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
+		m_BtnFunc[6] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
 
 		//길드 생성
 		m_ToggleLabel[0].text = IGlobal.DataMgr.GetInterFaceText((uint)4007);
@@ -174,17 +174,17 @@ public class CGuildWindow : CWindow
 			//내 연합 
 			m_BtnFunc[0] = EGUILDBTN_FUNC.INFORMATION;
 			//연합 이벤트 
-			m_BtnFunc[1] = EGUILDBTN_FUNC.EVENT;
+			m_BtnFunc[1] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_EVENT;
 			//길드 스킬
 			m_BtnFunc[2] = EGUILDBTN_FUNC.GUILD_SKILL;
 
 			//상점
 			m_BtnFunc[3] = EGUILDBTN_FUNC.GUILD_SHOP_REAL;
 			//연합 기록
-			m_BtnFunc[4] = EGUILDBTN_FUNC.HISTORY;
+			m_BtnFunc[4] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_HISTORY;
 			//연합 순위
 			m_BtnFunc[5] = EGUILDBTN_FUNC.RANKING;
-			m_BtnFunc[6] = EGUILDBTN_FUNC.NONE;
+			m_BtnFunc[6] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_NONE;
 
 			//내 연합 
 			m_ToggleLabel[0].text = IGlobal.DataMgr.GetInterFaceText((uint)4000);
@@ -207,18 +207,18 @@ public class CGuildWindow : CWindow
 			//내 연합 
 			m_BtnFunc[0] = EGUILDBTN_FUNC.INFORMATION;
 			//연합 이벤트 
-			m_BtnFunc[1] = EGUILDBTN_FUNC.EVENT;
+			m_BtnFunc[1] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_EVENT;
 			//길드 스킬
 			m_BtnFunc[2] = EGUILDBTN_FUNC.GUILD_SKILL;
 
 			//상점
 			m_BtnFunc[3] = EGUILDBTN_FUNC.GUILD_SHOP_REAL;
 			//연합 기록
-			m_BtnFunc[4] = EGUILDBTN_FUNC.HISTORY;
+			m_BtnFunc[4] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_HISTORY;
 			//연합 순위
 			m_BtnFunc[5] = EGUILDBTN_FUNC.RANKING;
 			//연합 관리
-			m_BtnFunc[6] = EGUILDBTN_FUNC.MANAGEMENT;
+			m_BtnFunc[6] = EGUILDBTN_FUNC.EGUILDBTN_FUNC_MANAGEMENT;
 
 			//내 연합 
 			m_ToggleLabel[0].text = IGlobal.DataMgr.GetInterFaceText((uint)4000);
@@ -365,7 +365,7 @@ public class CGuildWindow : CWindow
                             SIndunDEF? cur = iter.Current.Value;
                             if (cur != null)
                             {                                 
-                                if (cur.Value.Type == (byte)EINDUN_TYPE.GUILD_WAR)
+                                if (cur.Value.Type == (byte)EINDUN_TYPE.EINDUN_TYPE_GUILDWAR)
                                 {
                                     Global.NetworkMgr.ReqCancelGuildWarEventMatching(cur.Value.Id);                                    
                                 }
@@ -433,11 +433,11 @@ public class CGuildWindow : CWindow
 		case EGUILDBTN_FUNC.RANKING:		RankWin.SetActiveWindow(true);			break;
 		case EGUILDBTN_FUNC.GUILD_SERACH:	FindWin.SetActiveWindow(true);			break;
 		// GUILD_SHOP and REQUEST_LIST open nothing; the shop tab is GUILD_SHOP_REAL.
-		case EGUILDBTN_FUNC.GUILD_SHOP:		break;
+		case EGUILDBTN_FUNC.EGUILDBTN_FUNC_GUILDSHOP:		break;
 		case EGUILDBTN_FUNC.INFORMATION:	MyInfoWin.SetActiveWindow(true);		break;
-		case EGUILDBTN_FUNC.MANAGEMENT:		MangeWin.SetActiveWindow(true);			break;
-		case EGUILDBTN_FUNC.EVENT:			EventWin.SetActiveWindow(true);			break;
-		case EGUILDBTN_FUNC.HISTORY:		HistoryWin.SetActiveWindow(true);		break;
+		case EGUILDBTN_FUNC.EGUILDBTN_FUNC_MANAGEMENT:		MangeWin.SetActiveWindow(true);			break;
+		case EGUILDBTN_FUNC.EGUILDBTN_FUNC_EVENT:			EventWin.SetActiveWindow(true);			break;
+		case EGUILDBTN_FUNC.EGUILDBTN_FUNC_HISTORY:		HistoryWin.SetActiveWindow(true);		break;
 		case EGUILDBTN_FUNC.GUILD_SKILL:	GuildSKilllWin.SetActiveWindow(true);	break;
 		case EGUILDBTN_FUNC.REQUEST_LIST:	break;
 		case EGUILDBTN_FUNC.GUILD_SHOP_REAL:

@@ -209,10 +209,10 @@ public class CHero : CCharacter
         // Walks the slots from EIE_Foot down to EIE_Weapon and counts one model for each item with
         // a non-zero ModelId. Where the slot's character-option flag is set, or the slot has no
         // model, the item at index i - EIE_Weapon is counted instead.
-        for (int i = (int)EITEM_EQUIP.EIE_Foot; i >= (int)EITEM_EQUIP.EIE_Weapon; i--)
+        for (int i = (int)EITEM_EQUIP.ITEM_EQUIP_FOOT; i >= (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON; i--)
         {
             // With the ARMOR option set, the EIE_Weapon slot adds nothing to the count.
-            if (i == (int)EITEM_EQUIP.EIE_Weapon && Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ARMOR)) { continue; }
+            if (i == (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON && Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ARMOR)) { continue; }
 
             CItem Item = Global.ItemMgr.FindItem((ushort)i);
 
@@ -222,7 +222,7 @@ public class CHero : CCharacter
                 ECHARACTER_OPTION CharacterOption = GlobalUtill.ConvertToCharacterOption((EITEM_EQUIP)i);
                 if (Global.HERO.ObjectState.IsCharacterOptionFlag(CharacterOption))
                 {
-                    ushort EquipSlotId = (ushort)(i - (int)EITEM_EQUIP.EIE_Weapon);
+                    ushort EquipSlotId = (ushort)(i - (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
 
                     Item = Global.ItemMgr.FindItem(EquipSlotId);
 
@@ -241,7 +241,7 @@ public class CHero : CCharacter
             }
             else
             {
-                ushort EquipSlotId = (ushort)(i - (int)EITEM_EQUIP.EIE_Weapon);
+                ushort EquipSlotId = (ushort)(i - (int)EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
 
                 Item = Global.ItemMgr.FindItem(EquipSlotId);
 
@@ -267,12 +267,12 @@ public class CHero : CCharacter
             switch ((EITEM_EQUIP)i)
             {
                 case EITEM_EQUIP.EIE_Equip: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ARMOR)) { continue; } break;
-                case EITEM_EQUIP.EIE_Weapon: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ARMOR)
+                case EITEM_EQUIP.ITEM_EQUIP_RWEAPON: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ARMOR)
                                             || Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_ONE_HAND_WEAPON)) { continue; } break;
-                case EITEM_EQUIP.EIE_LeftHand: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_TWO_HAND_WEAPON)) { continue; } break;
-                case EITEM_EQUIP.EIE_LeftRing: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_NECKLACE)) { continue; } break;
-                case EITEM_EQUIP.EIE_Glove: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_EARRING)) { continue; } break;
-                case EITEM_EQUIP.EIE_Foot: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_BELT)) { continue; } break;
+                case EITEM_EQUIP.ITEM_EQUIP_LWEAPON: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_TWO_HAND_WEAPON)) { continue; } break;
+                case EITEM_EQUIP.ITEM_EQUIP_RING: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_NECKLACE)) { continue; } break;
+                case EITEM_EQUIP.ITEM_EQUIP_HAND: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_EARRING)) { continue; } break;
+                case EITEM_EQUIP.ITEM_EQUIP_FOOT: if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECHARACTER_OPTION_BELT)) { continue; } break;
             }
 
             CItem Item = Global.ItemMgr.FindItem((ushort)i);

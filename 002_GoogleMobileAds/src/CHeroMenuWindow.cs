@@ -340,7 +340,7 @@ public class CHeroMenuWindow : CWindow
                     ShowModel(m_LeftTop1.transform, m_RightBottom1.transform, true);
                 }
 
-                if (m_Type == EHEROMENUWIN_TYPE.BAG || m_Type == EHEROMENUWIN_TYPE.WING)
+                if (m_Type == EHEROMENUWIN_TYPE.Bag || m_Type == EHEROMENUWIN_TYPE.Wing)
                 {
                     ShowModel(m_LeftTop2.transform, m_RightBottom2.transform, true);
                 }
@@ -353,7 +353,7 @@ public class CHeroMenuWindow : CWindow
     {
         if (bUpdateViewModel)
         {
-            if (m_Type == EHEROMENUWIN_TYPE.BAG || m_Type == EHEROMENUWIN_TYPE.HEROMENU || m_Type == EHEROMENUWIN_TYPE.WING)
+            if (m_Type == EHEROMENUWIN_TYPE.Bag || m_Type == EHEROMENUWIN_TYPE.HEROMENU || m_Type == EHEROMENUWIN_TYPE.Wing)
             {
                 UpdateEquipment(bWingAsync);
             }
@@ -464,61 +464,61 @@ public class CHeroMenuWindow : CWindow
                 // and the plain helmet is used only when there is no costume helmet.
                 if(Global.HERO.ObjectState.IsCharacterOptionFlag(global::ECHARACTER_OPTION.COSTUME_HELMET))
                 {
-                    if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET] != null)
+                    if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD] != null)
                     {
-                        Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET]);
+                        Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD]);
                         // A model that is already loaded (PartsInfo set) is removed and reloaded,
                         // so it is not attached twice.
-                        if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET].PartsInfo != null)
+                        if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD].PartsInfo != null)
                         {
-                            Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.EQUIP_HELMET);
-                            Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET);
+                            Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
+                            Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
                         }
                         else
-                            Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET);
+                            Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                 }
-                else if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET_COSTUME] != null)
+                else if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD] != null)
                 {
-                    Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET_COSTUME]);
-                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET_COSTUME].PartsInfo != null)
+                    Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD]);
+                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD].PartsInfo != null)
                     {
-                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.EQUIP_HELMET_COSTUME);
-                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET_COSTUME);
+                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
+                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                     }
                     else
-                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET_COSTUME);
+                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                 }
-                else if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET] != null)
+                else if(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD] != null)
                 {
-                    Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET]);
-                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET].PartsInfo != null)
+                    Global.ViewCharacter.ItemEquip(Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD]);
+                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD].PartsInfo != null)
                     {
-                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.EQUIP_HELMET);
-                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET);
+                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
+                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                     else
-                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.EQUIP_HELMET);
+                        Global.HERO.ItemEquipLoadModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
                 }
             }
             else
             {
                 // Unloading removes both helmet slots, whichever was showing.
-                if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET_COSTUME] != null)
+                if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD] != null)
                 {
-                    Global.ViewCharacter.RemoveEquipmentModel(global::EITEM_EQUIP.EQUIP_HELMET_COSTUME);
-                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET_COSTUME].PartsInfo != null)
+                    Global.ViewCharacter.RemoveEquipmentModel(global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
+                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD].PartsInfo != null)
                     {
-                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.EQUIP_HELMET_COSTUME);
+                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD);
                     }
                 }
 
-                if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET] != null)
+                if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD] != null)
                 {
-                    Global.ViewCharacter.RemoveEquipmentModel(global::EITEM_EQUIP.EQUIP_HELMET);
-                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.EQUIP_HELMET].PartsInfo != null)
+                    Global.ViewCharacter.RemoveEquipmentModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
+                    if (Global.HERO.EquipItemInfo.ItemInfo[(int)global::EITEM_EQUIP.ITEM_EQUIP_HEAD].PartsInfo != null)
                     {
-                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.EQUIP_HELMET);
+                        Global.HERO.ItemRemoveEquipModel(global::EITEM_EQUIP.ITEM_EQUIP_HEAD);
                     }
                 }
             }
@@ -537,24 +537,24 @@ public class CHeroMenuWindow : CWindow
         switch(ChangeChaOptionNoFlag)
         {
             case ECHARACTER_OPTION.COSTUME_HELMET :
-                costumeEquipIndex = EITEM_EQUIP.EQUIP_HELMET_COSTUME;
-                originalItemKind = EITEM_EQUIP.EQUIP_HELMET;
+                costumeEquipIndex = EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD;
+                originalItemKind = EITEM_EQUIP.ITEM_EQUIP_HEAD;
                 break;
             case ECHARACTER_OPTION.COSTUME_THIGH :
                 costumeEquipIndex = EITEM_EQUIP.EQUIP_THIGH_COSTUME;
                 originalItemKind = EITEM_EQUIP.EQUIP_THIGH;
                 break;
             case ECHARACTER_OPTION.COSTUME_BOOTS :
-                costumeEquipIndex = EITEM_EQUIP.EQUIP_BOOTS_COSTUME;
-                originalItemKind = EITEM_EQUIP.EQUIP_BOOTS;
+                costumeEquipIndex = EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT;
+                originalItemKind = EITEM_EQUIP.ITEM_EQUIP_FOOT;
                 break;
             case ECHARACTER_OPTION.COSTUME_SHIELD :
-                costumeEquipIndex = EITEM_EQUIP.EQUIP_SHIELD_COSTUME;
-                originalItemKind = EITEM_EQUIP.EQUIP_SHIELD;
+                costumeEquipIndex = EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON;
+                originalItemKind = EITEM_EQUIP.ITEM_EQUIP_LWEAPON;
                 break;
             case ECHARACTER_OPTION.COSTUME_GAUNTLET :
-                costumeEquipIndex = EITEM_EQUIP.EQUIP_GAUNTLET_COSTUME;
-                originalItemKind = EITEM_EQUIP.EQUIP_GAUNTLET;
+                costumeEquipIndex = EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND;
+                originalItemKind = EITEM_EQUIP.ITEM_EQUIP_HAND;
                 break;
             default:
                 Debug.LogWarning("Out of Range");
@@ -831,7 +831,7 @@ public class CHeroMenuWindow : CWindow
         {
             // While on the event screen with an attendance reward to receive, the two notices are
             // shown and the player stays there.
-            if(m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
+            if(m_Type == EHEROMENUWIN_TYPE.Event && Global.AttendanceMgr.IsRecv())
             {
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
@@ -1042,11 +1042,11 @@ public class CHeroMenuWindow : CWindow
             switch (m_Type)
             {
                 //개별 상점.
-                case EHEROMENUWIN_TYPE.NPCSTORE:
+                case EHEROMENUWIN_TYPE.Store:
                     BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                     break;
 
-                case EHEROMENUWIN_TYPE.WAREHOUSE:
+                case EHEROMENUWIN_TYPE.Warehouse:
                     BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                     break;
 
@@ -1067,7 +1067,7 @@ public class CHeroMenuWindow : CWindow
             return false;
         }
 
-        if (m_Type == EHEROMENUWIN_TYPE.EVENT)
+        if (m_Type == EHEROMENUWIN_TYPE.Event)
         {
             if (Global.AttendanceMgr.IsRecv())
             {
@@ -1091,19 +1091,19 @@ public class CHeroMenuWindow : CWindow
             switch (m_Type)
             {
                 case EHEROMENUWIN_TYPE.SMELTING:
-                case EHEROMENUWIN_TYPE.CRAFT:
-                case EHEROMENUWIN_TYPE.POLISHING:
-                case EHEROMENUWIN_TYPE.DECOMPOSE:
-                case EHEROMENUWIN_TYPE.DESCENT:
+                case EHEROMENUWIN_TYPE.Craft:
+                case EHEROMENUWIN_TYPE.Polishing:
+                case EHEROMENUWIN_TYPE.Decompose:
+                case EHEROMENUWIN_TYPE.Descent:
                     BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
-                case EHEROMENUWIN_TYPE.ARENA:
+                case EHEROMENUWIN_TYPE.Arena:
                     BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
-                case EHEROMENUWIN_TYPE.ENTERDUNGEON:
+                case EHEROMENUWIN_TYPE.Dungeon:
                     BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
-                case EHEROMENUWIN_TYPE.TERRITORY:
+                case EHEROMENUWIN_TYPE.Territory:
                     BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
@@ -1141,12 +1141,12 @@ public class CHeroMenuWindow : CWindow
                 switch (m_Type)
                 {
                     //개별 상점.
-                    case EHEROMENUWIN_TYPE.NPCSTORE:
-                    case EHEROMENUWIN_TYPE.CRONSTORE:
+                    case EHEROMENUWIN_TYPE.Store:
+                    case EHEROMENUWIN_TYPE.Store:
                         BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                         break;
 
-                    case EHEROMENUWIN_TYPE.WAREHOUSE:
+                    case EHEROMENUWIN_TYPE.Warehouse:
                         BackCallBack(EWINDOW_ID.WarehouseWindow, beforetype);
                         break;
 
@@ -1184,23 +1184,23 @@ public class CHeroMenuWindow : CWindow
             switch (m_Type)
             {
                 case EHEROMENUWIN_TYPE.SMELTING:
-                case EHEROMENUWIN_TYPE.REFORGE:
-                case EHEROMENUWIN_TYPE.CRAFT:
-                case EHEROMENUWIN_TYPE.POLISHING:
-                case EHEROMENUWIN_TYPE.DECOMPOSE:
-                case EHEROMENUWIN_TYPE.DESCENT:
+                case EHEROMENUWIN_TYPE.Reforge:
+                case EHEROMENUWIN_TYPE.Craft:
+                case EHEROMENUWIN_TYPE.Polishing:
+                case EHEROMENUWIN_TYPE.Decompose:
+                case EHEROMENUWIN_TYPE.Descent:
                     BackCallBack(EWINDOW_ID.ItemWorkshopWindow, beforetype);
                     break;
 
-                case EHEROMENUWIN_TYPE.ARENA:
+                case EHEROMENUWIN_TYPE.Arena:
                     BackCallBack(EWINDOW_ID.ArenaWindow, beforetype);
                     break;
 
-                case EHEROMENUWIN_TYPE.ENTERDUNGEON:
+                case EHEROMENUWIN_TYPE.Dungeon:
                     BackCallBack(EWINDOW_ID.DungeonEnterWindow, beforetype);
                     break;
 
-                case EHEROMENUWIN_TYPE.TERRITORY:
+                case EHEROMENUWIN_TYPE.Territory:
                     BackCallBack(EWINDOW_ID.TerritoryWindow, beforetype);
                     break;
 
@@ -1249,7 +1249,7 @@ public class CHeroMenuWindow : CWindow
 
         // The back-stack push must come after Clear and before m_Type changes.
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.BAG;
+        m_Type = EHEROMENUWIN_TYPE.Bag;
         ViewCamera2.SetActive(true);
         SetMainBack(true);
         ShowModel(m_LeftTop2.transform, m_RightBottom2.transform, ModelUpateEquip);
@@ -1270,7 +1270,7 @@ public class CHeroMenuWindow : CWindow
 
         // The inventory is opened only after the equipment window exists; a missing equipment
         // window stops the bag setup here.
-        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
+        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.NO_USE);
 
         CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
         if (heroStatusWin == null)
@@ -1321,7 +1321,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ENHANCED;
+        m_Type = EHEROMENUWIN_TYPE.Enhanced;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1345,7 +1345,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.REFORGE;
+        m_Type = EHEROMENUWIN_TYPE.Reforge;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1369,7 +1369,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.CRAFT;
+        m_Type = EHEROMENUWIN_TYPE.Craft;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1393,7 +1393,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.POLISHING;
+        m_Type = EHEROMENUWIN_TYPE.Polishing;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1417,7 +1417,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.DECOMPOSE;
+        m_Type = EHEROMENUWIN_TYPE.Decompose;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1441,7 +1441,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.DESCENT;
+        m_Type = EHEROMENUWIN_TYPE.Descent;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1461,7 +1461,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.QUEST;
+        m_Type = EHEROMENUWIN_TYPE.Quest;
         SetMainBack(true);
 
         CQuestWindow Window = Global.WindowMgr.GetDynamicWindow<CQuestWindow>(EWINDOW_ID.QuestWindow);
@@ -1480,7 +1480,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.RANK;
+        m_Type = EHEROMENUWIN_TYPE.Rank;
         SetMainBack(true);
 
         CRankWindow Window = Global.WindowMgr.GetDynamicWindow<CRankWindow>(EWINDOW_ID.RankWindow);
@@ -1502,7 +1502,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.RANK;
+        m_Type = EHEROMENUWIN_TYPE.Rank;
         SetMainBack(true);
 
         CMonsterCollectWindow Window = Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow);
@@ -1523,7 +1523,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.GUILD;
+        m_Type = EHEROMENUWIN_TYPE.Guild;
         SetMainBack(true);
 
         if (Global.GuildMgr.GuildId == 0)
@@ -1558,7 +1558,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.COSTUME_CRAFT;
+        m_Type = EHEROMENUWIN_TYPE.CraftCosume;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1582,7 +1582,7 @@ public class CHeroMenuWindow : CWindow
         SetMainBack(true);
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.EXTRACT;
+        m_Type = EHEROMENUWIN_TYPE.Extract;
 
         CItemWorkshopWindow itemWorkshopWin = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (itemWorkshopWin == null)
@@ -1599,7 +1599,7 @@ public class CHeroMenuWindow : CWindow
     //----------------------------------------------------------------
     public void OnShowPost()
     {
-        if (m_Type == EHEROMENUWIN_TYPE.EVENT)
+        if (m_Type == EHEROMENUWIN_TYPE.Event)
         {
             if (Global.AttendanceMgr.IsRecv())
             {
@@ -1620,7 +1620,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.POST;
+        m_Type = EHEROMENUWIN_TYPE.Post;
         SetMainBack(true);
 
         CMailBoxWindow Window = Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
@@ -1639,7 +1639,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ACHIEVE;
+        m_Type = EHEROMENUWIN_TYPE.Achieve;
         SetMainBack(true);
 
         CAchieveWindow Window = Global.WindowMgr.GetDynamicWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
@@ -1696,7 +1696,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ARENA;
+        m_Type = EHEROMENUWIN_TYPE.Arena;
         SetMainBack(true);
 
         CArenaWindow Window = Global.WindowMgr.GetDynamicWindow<CArenaWindow>(EWINDOW_ID.ArenaWindow);
@@ -1755,7 +1755,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
+        m_Type = EHEROMENUWIN_TYPE.Dungeon;
         SetMainBack(true);
 
         CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
@@ -1789,7 +1789,7 @@ public class CHeroMenuWindow : CWindow
             Debug.LogError("InventoryWindow == null");
             return;
         }
-        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_NORMAL);
+        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.NO_USE);
 
         CNpcStoreWindow npcStoreWin = Global.WindowMgr.GetDynamicWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
         if (npcStoreWin == null)
@@ -1803,13 +1803,13 @@ public class CHeroMenuWindow : CWindow
         switch (eType)
         {
             case ENPCSTORE_TYPE.ENPCSTORE_TYPE_NPC:
-                m_Type = EHEROMENUWIN_TYPE.NPCSTORE;
+                m_Type = EHEROMENUWIN_TYPE.Store;
                 m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(926);
                 m_IanPoint.gameObject.SetActive(GlobalLocal.UseIanPoint);
                 break;
 
             case ENPCSTORE_TYPE.ENPCSTORE_TYPE_CRON:
-                m_Type = EHEROMENUWIN_TYPE.CRONSTORE;
+                m_Type = EHEROMENUWIN_TYPE.Store;
                 // 개시자 상점 들어갈시 길드포인트 보이기.
                 m_GuildPoint.gameObject.SetActive(true);
                 m_TitleLabel.text = IGlobal.DataMgr.GetInterFaceText(941);
@@ -1823,7 +1823,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.WAREHOUSE;
+        m_Type = EHEROMENUWIN_TYPE.Warehouse;
 
         m_bShowStore = true;
         //ui를 맞추기 위해서.
@@ -1835,7 +1835,7 @@ public class CHeroMenuWindow : CWindow
             Debug.LogError("InventoryWindow == null");
             return;
         }
-        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.INVEN_WAREHOUSE);
+        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.WAREHOUSE);
 
 
         CWarehouseWindow warehouseWin = Global.WindowMgr.GetDynamicWindow<CWarehouseWindow>(EWINDOW_ID.WarehouseWindow);
@@ -1908,7 +1908,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ENTERDUNGEON;
+        m_Type = EHEROMENUWIN_TYPE.Dungeon;
         SetMainBack(true);
 
         CDungeonEnterWindow Window = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
@@ -1930,7 +1930,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.GAMEOPTION;
+        m_Type = EHEROMENUWIN_TYPE.Option;
         SetMainBack(true);
 
         Global.WindowMgr.WindowSelct = EWINDOW_SELECT.AccountGPS;
@@ -2047,7 +2047,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.WING;
+        m_Type = EHEROMENUWIN_TYPE.Wing;
 
         ShowModel(m_LeftTop2.transform, m_RightBottom2.transform, true);
 
@@ -2074,7 +2074,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ASTRA;
+        m_Type = EHEROMENUWIN_TYPE.Astra;
 
         SetMainBack(true);
 
@@ -2097,7 +2097,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.PET;
+        m_Type = EHEROMENUWIN_TYPE.Pet;
 
         SetMainBack(false);
 
@@ -2120,7 +2120,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.TERRITORY;
+        m_Type = EHEROMENUWIN_TYPE.Territory;
         SetMainBack(true);
 
         CTerritoryWindow Window = Global.WindowMgr.GetDynamicWindow<CTerritoryWindow>(EWINDOW_ID.TerritoryWindow);
@@ -2145,7 +2145,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.MAKE;
+        m_Type = EHEROMENUWIN_TYPE.Make;
         SetMainBack(true);
 
         ViewCamera1.SetActive(true);
@@ -2170,7 +2170,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.ALCHEMY;
+        m_Type = EHEROMENUWIN_TYPE.Alchemy;
         SetMainBack(true);
 
         CInventoryWindow inventoryWin = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
@@ -2199,7 +2199,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.EVENT;
+        m_Type = EHEROMENUWIN_TYPE.Event;
         SetMainBack(true);
 
         CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
@@ -2218,13 +2218,13 @@ public class CHeroMenuWindow : CWindow
     {
         // Already on the event screen: returning early avoids pushing EVENT onto its own back
         // stack.
-        if (m_Type == EHEROMENUWIN_TYPE.EVENT)
+        if (m_Type == EHEROMENUWIN_TYPE.Event)
             return;
 
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.EVENT;
+        m_Type = EHEROMENUWIN_TYPE.Event;
         SetMainBack(true);
 
         CEventWindow Window = Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow);
@@ -2241,7 +2241,7 @@ public class CHeroMenuWindow : CWindow
     //----------------------------------------------------------------
     public void OnShowGameOption()
     {
-        if (m_Type == EHEROMENUWIN_TYPE.EVENT && Global.AttendanceMgr.IsRecv())
+        if (m_Type == EHEROMENUWIN_TYPE.Event && Global.AttendanceMgr.IsRecv())
         {
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8800));
             Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetInterFaceText(8801));
@@ -2251,7 +2251,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.GAMEOPTION;
+        m_Type = EHEROMENUWIN_TYPE.Option;
         SetMainBack(true);
 
         CGameOptionWindow Window = Global.WindowMgr.GetDynamicWindow<CGameOptionWindow>(EWINDOW_ID.GameOptionWindow);
@@ -2270,7 +2270,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.GAMEOPTION;
+        m_Type = EHEROMENUWIN_TYPE.Option;
         SetMainBack(true);
 
         Global.WindowMgr.WindowSelct = select;
@@ -2291,7 +2291,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.MESSENGER;
+        m_Type = EHEROMENUWIN_TYPE.Messenger;
         SetMainBack(true);
 
         CMessengerWindow Window = Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
@@ -2310,7 +2310,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.CASHSHOP;
+        m_Type = EHEROMENUWIN_TYPE.CashSHop;
         SetMainBack(true);
 
         CShopWindow Window = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
@@ -2337,7 +2337,7 @@ public class CHeroMenuWindow : CWindow
         Clear();
 
         PushBeforStack(m_Type);
-        m_Type = EHEROMENUWIN_TYPE.CASHSHOP;
+        m_Type = EHEROMENUWIN_TYPE.CashSHop;
         SetMainBack(true);
 
         m_MileagePoint.gameObject.SetActive(true);

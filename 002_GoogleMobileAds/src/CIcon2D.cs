@@ -197,10 +197,10 @@ public class CIcon2D : CBaseIcon
 		EICON_SPRITE_ID	GradeSprite = 0;
 		switch( Grade )
 		{		
-		case EITEM_GRADE.GRADE_NORMAL:				GradeSprite = EICON_SPRITE_ID.GRAD_NORMAL;		break;
-		case EITEM_GRADE.GRADE_RARE:				GradeSprite = EICON_SPRITE_ID.GRAD_RARE;		break;
+		case EITEM_GRADE.ITEM_GRADE_NORMAL:				GradeSprite = EICON_SPRITE_ID.GRAD_NORMAL;		break;
+		case EITEM_GRADE.ITEM_GRADE_RARE:				GradeSprite = EICON_SPRITE_ID.GRAD_RARE;		break;
 		case EITEM_GRADE.GRADE_EPIC:				GradeSprite = EICON_SPRITE_ID.GRAD_EPIC;		break;
-		case EITEM_GRADE.GRADE_LEGEND:				GradeSprite = EICON_SPRITE_ID.GRAD_LEGEND;		break;
+		case EITEM_GRADE.ITEM_GRADE_LEGEND:				GradeSprite = EICON_SPRITE_ID.GRAD_LEGEND;		break;
 		}		
 
 		// An unmatched grade leaves the previous back grade sprite as it was; only Reset hides it.

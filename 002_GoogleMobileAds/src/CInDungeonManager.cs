@@ -240,22 +240,22 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				Arena.AnsLoginInDun();
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				Pvp.AnsLoginInDun();
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				Battle.AnsLoginInDun();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 				GuildWar.AnsLoginInDun();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 				GuildDungeon.AnsLoginInDun();
 				break;
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 				SiegeWar.AnsLoginInDun();
 				break;
 			}
@@ -273,22 +273,22 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				Arena.EndLoadArena();
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				Pvp.EndLoadPvp();
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				Battle.EndLoadBattle();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 				GuildWar.EndLoadGuildPvp();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 				GuildDungeon.EndLoadGuildDungeon();
 				break;
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 				SiegeWar.EndLoadSiegeWar();
 				break;
 			}
@@ -309,22 +309,22 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				Arena.AnsLoginSession();
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				Pvp.AnsLoginSession();
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				Battle.AnsLoginSession();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 				GuildWar.AnsLoginSession();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 				GuildDungeon.AnsLoginSession();
 				break;
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 				SiegeWar.AnsLoginSession();
 				break;
 			}
@@ -343,40 +343,40 @@ public class CInDungeonManager
 			{
 				switch( (EINDUN_TYPE)Def.Value.Type )
 				{
-				case EINDUN_TYPE.DUNGEON_PVP:
+				case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				{
 					Pvp.EndLoadSession();
 					break;
 				}
-				case EINDUN_TYPE.DUNGEON_BATTLE:
+				case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				{
 					Battle.EndLoadSession();
 					break;
 				}
-				case EINDUN_TYPE.DUNGEON_GUILD:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 				{
 					GuildDungeon.EndLoadSession();
 					break;
 				}
-				case EINDUN_TYPE.DUNGEON_GUILDPVP:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 				{
 					GuildWar.EndLoadSession();
 					break;
 				}
-				case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 				{
 					SiegeWar.EndLoadSession();
 					break;
 				}
-				case EINDUN_TYPE.DUNGEON_ARENA:
+				case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				{
 					Arena.EndLoadSession();
 					break;
 				}
 				
-				case EINDUN_TYPE.DUNGEON_NORMAL:
-				case EINDUN_TYPE.DUNGEON_ELITE:
-				case EINDUN_TYPE.DUNGEON_CHAOS:
+				case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
+				case EINDUN_TYPE.EINDUN_TYPE_ELITE:
+				case EINDUN_TYPE.EINDUN_TYPE_CHAOS:
 				{
 					// A hero at level 40 or below who died in a normal, elite or chaos dungeon
 					// sees the growth info window instead. The break leaves the switch early, so
@@ -408,11 +408,11 @@ public class CInDungeonManager
 					{
 						// The tab follows the dungeon type. Chaos and normal have their own tabs,
 						// and elite falls through to the hard tab.
-						if( Def.Value.Type == (ushort)EINDUN_TYPE.DUNGEON_CHAOS )
+						if( Def.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_CHAOS )
 						{
 							ewin.SetChaosTab();
 						}
-						else if( Def.Value.Type == (ushort)EINDUN_TYPE.DUNGEON_NORMAL )
+						else if( Def.Value.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_NORMAL )
 						{
 							ewin.SetNormalTab();
 						}
@@ -425,7 +425,7 @@ public class CInDungeonManager
 				}
 				break;
 				
-				case EINDUN_TYPE.DUNGEON_CHALLENGE:
+				case EINDUN_TYPE.EINDUN_TYPE_CHALLENGE:
 				case EINDUN_TYPE.DUNGEON_CHALLENGE_ROOKIE:
 				case EINDUN_TYPE.DUNGEON_CHALLENGE_INTERMEDIATE:
 				case EINDUN_TYPE.DUNGEON_CHALLENGE_ADVANCED:
@@ -515,22 +515,22 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				Arena.WaitState();
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				Pvp.WaitState();
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				Battle.WaitState();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 				GuildWar.WaitState();
 				break;
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 				SiegeWar.WaitState();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 				GuildDungeon.WaitState();
 				break;
 			}
@@ -560,7 +560,7 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 				CDungeonWindow win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if ( win != null )
 				{
@@ -569,7 +569,7 @@ public class CInDungeonManager
 				}
 				Arena.BeginState();
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				{
 					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 					if (pwin != null)
@@ -579,7 +579,7 @@ public class CInDungeonManager
 				}
 				Pvp.BeginState();
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				{
 					CDungeonWindow pwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 					if (pwin != null)
@@ -589,7 +589,7 @@ public class CInDungeonManager
 				}
 				Battle.BeginState();
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 			{
 				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (gwin != null)
@@ -599,7 +599,7 @@ public class CInDungeonManager
 				GuildWar.BeginState();
 				break;
 			}
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 			{
 				CDungeonWindow gwin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (gwin != null)
@@ -608,7 +608,7 @@ public class CInDungeonManager
 				}
 				break;
 			}
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 			{
 				CDungeonWindow swin = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				if (swin != null)
@@ -641,38 +641,38 @@ public class CInDungeonManager
 		{
 			switch( (EINDUN_TYPE)Def.Value.Type )
 			{
-			case EINDUN_TYPE.DUNGEON_ARENA:
+			case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 			{
 				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				win.HideDungeonInfo(false);
 			}
 				Arena.RunState(RunTime);
 				break;
-			case EINDUN_TYPE.DUNGEON_PVP:
+			case EINDUN_TYPE.EINDUN_TYPE_PVP:
 			{
 				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 			}
 				Pvp.RunState(RunTime);
 				break;
-			case EINDUN_TYPE.DUNGEON_BATTLE:
+			case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 				Battle.RunState(RunTime);
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILDPVP:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 			{
 				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 				GuildWar.RunState(RunTime);
 			}
 				break;
-			case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+			case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 			{
 				CTimerWindow timeWin = Global.WindowMgr.GetDynamicWindow<CTimerWindow>( EWINDOW_ID.TimerWindow );
 				timeWin.SetTime( ETIMERWIN_TYPE.TYPE_TIMER, RunTime, IGlobal.DataMgr.GetInterFaceText( 179 ), true );
 				SiegeWar.RunState(RunTime);
 			}
 				break;
-			case EINDUN_TYPE.DUNGEON_GUILD:
+			case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 			{
 				CDungeonWindow win = Global.WindowMgr.GetDynamicWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
 				win.ShowExitDungeon();
@@ -719,28 +719,28 @@ public class CInDungeonManager
 		// here, and it does so after the reconnect data has already been reset.
 		switch( (EINDUN_TYPE)Def.Value.Type )
 		{
-		case EINDUN_TYPE.DUNGEON_ARENA:
+		case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 			Global.WindowMgr.HideSystemWindow();
 			Arena.EndState(bResult, TimeOut, Info, Score);
 			break;
-		case EINDUN_TYPE.DUNGEON_PVP:
+		case EINDUN_TYPE.EINDUN_TYPE_PVP:
 			Global.WindowMgr.HideSystemWindow();
 			// PvP counts a clear grade of 0 or 1 as a win. Guild war and siege war further down
 			// count only a grade above 1 as a win, and battle needs both bResult and a non-zero
 			// grade. Each mode reads the grade differently, so the tests are not interchangeable.
 			Pvp.EndState(Def, (ClearGrade <= 1) ? true : false, TimeOut, Info, TeamInfo);
 			break;
-		case EINDUN_TYPE.DUNGEON_BATTLE:
+		case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 			Global.WindowMgr.HideSystemWindow();
 			Battle.EndState(Def, bResult && (ClearGrade != 0) ? true : false, TimeOut, Info, BattleInfo);
 			break;
-		case EINDUN_TYPE.DUNGEON_GUILDPVP:
+		case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 			{
 				Global.WindowMgr.HideSystemWindow();
 				GuildWar.EndState((ClearGrade > 1) ? true : false, TimeOut, Info, GuildInfo);
 			}
 			break;
-		case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+		case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 			{
 				Global.WindowMgr.HideSystemWindow();
 				SiegeWar.EndState((ClearGrade > 1) ? true : false, TimeOut, Info, SiegewarGuildInfo);
@@ -758,7 +758,7 @@ public class CInDungeonManager
 				dwin.ShowResult((short)Round, bResult, TimeOut, Info, ClearTime, ClearGrade, RewardBox);
 			}
 			break;
-		case EINDUN_TYPE.DUNGEON_GUILD:
+		case EINDUN_TYPE.EINDUN_TYPE_GUILD:
 			Global.WindowMgr.HideSystemWindow();
 			Global.WindowMgr.HideWindow(EWINDOW_ID.WINDOW_ARENA_TIMER);
 			break;
@@ -789,25 +789,25 @@ public class CInDungeonManager
 
 		switch( (EINDUN_TYPE)def.Value.Type )
 		{
-		case EINDUN_TYPE.DUNGEON_ARENA:
+		case EINDUN_TYPE.EINDUN_TYPE_ARENA:
 			Arena.DestroyState();
 			Global.ChannelMgr.InDunToSession();
 			break;
-		case EINDUN_TYPE.DUNGEON_PVP:
+		case EINDUN_TYPE.EINDUN_TYPE_PVP:
 			Pvp.DestroyState();
 			Global.ChannelMgr.InDunToSession();
 			break;
-		case EINDUN_TYPE.DUNGEON_BATTLE:
+		case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
 			Battle.DestroyState();
 			Global.ChannelMgr.InDunToSession();
 			break;
-		case EINDUN_TYPE.DUNGEON_GUILDPVP:
+		case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 			{
 				GuildWar.DestroyState();
 				Global.ChannelMgr.InDunToSession();
 			}
 			break;
-		case EINDUN_TYPE.DUNGEON_SIEGEWAR:
+		case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 			{
 				SiegeWar.DestroyState();
 				Global.ChannelMgr.InDunToSession();
@@ -1228,7 +1228,7 @@ public class CInDungeonManager
 	{
 		bool Result = false;
 
-		Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_CHALLENGE );
+		Result = IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_CHALLENGE );
 
 		if( !Result )
 			Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_CHALLENGE_INTERMEDIATE );
@@ -1237,7 +1237,7 @@ public class CInDungeonManager
 			Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_CHALLENGE_ADVANCED );
 
 		if (!Result)
-			Result = IsDungeonTypeEnter(EINDUN_TYPE.DUNGEON_PVP);
+			Result = IsDungeonTypeEnter(EINDUN_TYPE.EINDUN_TYPE_PVP);
 
 		return Result;
 	}
@@ -1247,28 +1247,28 @@ public class CInDungeonManager
 	{
 		bool Result = false;
 		if( !Result )
-			Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_NORMAL );
+			Result = IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_NORMAL );
 		if( !Result )
-			Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_ELITE );
+			Result = IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_ELITE );
 		if( !Result )
-			Result = IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_CHAOS );
+			Result = IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_CHAOS );
 
 		return Result;
 	}
 
 	public bool IsEnterNormal()
 	{
-		return IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_NORMAL );
+		return IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_NORMAL );
 	}
 	
 	public bool IsEnterElite()
 	{
-		return IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_ELITE );
+		return IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_ELITE );
 	}
 	
 	public bool IsEnterChaos()
 	{
-		return IsDungeonTypeEnter( EINDUN_TYPE.DUNGEON_CHAOS );
+		return IsDungeonTypeEnter( EINDUN_TYPE.EINDUN_TYPE_CHAOS );
 	}
 
 	private bool IsDungeonTypeEnter( EINDUN_TYPE Type )

@@ -8,6 +8,7 @@ public enum EINVENTORY_MODE
 {
     NO_USE, USE, BUY, SELL, ENHANCED, REFORGE, CRAFT, POLISHING, DECOMPOSE, ALCHEMY,
     DESCENT, CRAFT_COSTUME, EXTRACT, WAREHOUSE, MAX,
+    INVEN_DUNGEON,
 };
 
 public class CInventoryWindow : CWindow, IMark
@@ -33,7 +34,7 @@ public class CInventoryWindow : CWindow, IMark
     private Dictionary<EINVENTORY_TAB, EITEM_TYPE[]> m_SelectOrder_Type = new Dictionary<EINVENTORY_TAB, EITEM_TYPE[]>();
     private Dictionary<EINVENTORY_TAB, EITEM_SUBTYPE[]> m_SelectOrder_SubType = new Dictionary<EINVENTORY_TAB, EITEM_SUBTYPE[]>();
 
-    private EITEM_ATTRIB        m_ItemAttrib        = EITEM_ATTRIB.NONE;
+    private EITEM_ATTRIB        m_ItemAttrib        = EITEM_ATTRIB.ITEM_ATTRIB_NONE;
     private Dictionary<EINVENTORY_TAB, EITEM_ATTRIB> m_SelectOrder_Attrib = new Dictionary<EINVENTORY_TAB, EITEM_ATTRIB>();
 	
 	private bool				m_bAddEquip			= false;
@@ -132,9 +133,9 @@ public class CInventoryWindow : CWindow, IMark
         m_SelectOrder_Type.Add(EINVENTORY_TAB.TAB1, null);
 
         EITEM_TYPE[] eEquip = new EITEM_TYPE[3];
-        eEquip[0]           = EITEM_TYPE.WEAPON;
-        eEquip[1]           = EITEM_TYPE.ARMOR;
-        eEquip[2]           = EITEM_TYPE.ACCESSORY;
+        eEquip[0]           = EITEM_TYPE.ITEM_TYPE_WEAPON;
+        eEquip[1]           = EITEM_TYPE.ITEM_TYPE_ARMOR;
+        eEquip[2]           = EITEM_TYPE.ITEM_TYPE_ACCESSORY;
         m_SelectOrder_Type.Add(EINVENTORY_TAB.TAB2, eEquip);
 
         // 소모품
@@ -155,8 +156,8 @@ public class CInventoryWindow : CWindow, IMark
         // 의상
         EITEM_TYPE[] eCostume = new EITEM_TYPE[3];
         eCostume[0]           = EITEM_TYPE.COSTUME_WEAPON;
-        eCostume[1]           = EITEM_TYPE.COSTUME;
-        eCostume[2]           = EITEM_TYPE.PET;
+        eCostume[1]           = EITEM_TYPE.ITEM_TYPE_COSTUME;
+        eCostume[2]           = EITEM_TYPE.ITEM_TYPE_PET;
         m_SelectOrder_Type.Add(EINVENTORY_TAB.TAB7, eCostume);
 
 
@@ -169,12 +170,12 @@ public class CInventoryWindow : CWindow, IMark
         // 무기, 방어구, 악세
         EITEM_SUBTYPE[] eAll = new EITEM_SUBTYPE[12];
         eAll[0]              = EITEM_SUBTYPE.WEAPON;          // 무기
-        eAll[1]              = EITEM_SUBTYPE.ARMOR;           // 갑옷
-        eAll[2]              = EITEM_SUBTYPE.BOOTS;           // 신발
-        eAll[3]              = EITEM_SUBTYPE.HELMET;          // 투구
-        eAll[4]              = EITEM_SUBTYPE.GLOVE;           // 장갑
-        eAll[5]              = EITEM_SUBTYPE.ACCESSORY_RING;    // 반지
-        eAll[6]              = EITEM_SUBTYPE.ACCESSORY_NECKLACE;  // 목걸이
+        eAll[1]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ARMOR_ARMOR;           // 갑옷
+        eAll[2]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ARMOR_BOOTS;           // 신발
+        eAll[3]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ARMOR_HELM;          // 투구
+        eAll[4]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ARMOR_GLOVE;           // 장갑
+        eAll[5]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ACCESSORY_RING;    // 반지
+        eAll[6]              = EITEM_SUBTYPE.ITEM_SUBTYPE_ACCESSORY_NECKLACE;  // 목걸이
         eAll[7]              = EITEM_SUBTYPE.MONSTER_CARD;
 
         eAll[8]              = EITEM_SUBTYPE.MATERIAL_METAL;
@@ -209,14 +210,14 @@ public class CInventoryWindow : CWindow, IMark
     {
         m_SelectOrder_Attrib.Clear();
 
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB0, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB1, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB2, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB3, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB4, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB5, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB6, EITEM_ATTRIB.NONE);
-        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB7, EITEM_ATTRIB.NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB0, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB1, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB2, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB3, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB4, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB5, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB6, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
+        m_SelectOrder_Attrib.Add(EINVENTORY_TAB.TAB7, EITEM_ATTRIB.ITEM_ATTRIB_NONE);
     }
 
     /// <summary>
@@ -233,7 +234,7 @@ public class CInventoryWindow : CWindow, IMark
         SInventoryExceptItemType Data;
         Data            = new SInventoryExceptItemType();
         Data.m_eTab     = EINVENTORY_TAB.TAB2;
-        Data.m_eItemType    = EITEM_TYPE.ACCESSORY;
+        Data.m_eItemType    = EITEM_TYPE.ITEM_TYPE_ACCESSORY;
         Data.m_eItemSubType = EITEM_SUBTYPE.TALISMAN;
         m_SelectMode_ExceptItemType[EINVENTORY_MODE.DESCENT].Add(Data);
     }
@@ -287,14 +288,14 @@ public class CInventoryWindow : CWindow, IMark
         m_ItemSortOrder.Add((ushort)EITEM_TYPE.SKILL,        0); // 제일 앞에
         m_ItemSortOrder.Add((ushort)EITEM_TYPE.EXPENDABLES,  1);
         m_ItemSortOrder.Add((ushort)EITEM_TYPE.VEHICLE,      2);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.MATERIAL,     3);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.COSTUME,      4);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_MATERIAL,     3);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_COSTUME,      4);
         m_ItemSortOrder.Add((ushort)EITEM_TYPE.COSTUME_WEAPON,5);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.QUEST,        6);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_QUEST,        6);
 
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.WEAPON,       7);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ARMOR,        8);
-        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ACCESSORY,    9);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_WEAPON,       7);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_ARMOR,        8);
+        m_ItemSortOrder.Add((ushort)EITEM_TYPE.ITEM_TYPE_ACCESSORY,    9);
     }
 
     private byte        GetItemSortOrder(ushort Type)
@@ -507,7 +508,7 @@ public class CInventoryWindow : CWindow, IMark
                             }
                         }
 
-                        if (EITEM_ATTRIB.NONE != ItemAttrib)
+                        if (EITEM_ATTRIB.ITEM_ATTRIB_NONE != ItemAttrib)
                         {
                             IsItemOk = false;
                             // This is a bit test: the item passes if it shares any flag bit with
@@ -1215,17 +1216,17 @@ public class CInventoryWindow : CWindow, IMark
         // action tooltip.
         if( 0 == (m_SelectItemIcon.m_Item.ItemDef.Value.Attrib & (uint)EITEM_ATTRIB.ACCOUNT ))
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
         }
         else
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
         }
     }
 
     private void IconClickBuyMode()
     {
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
     }
 
     private void IconClickSellMode()
@@ -1235,7 +1236,7 @@ public class CInventoryWindow : CWindow, IMark
         if (null == m_SelectItemIcon.m_Item)
             return;
 
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
 
         // Locked items only show a tooltip and are never offered for sale.
         if (false == m_SelectItemIcon.m_Item.IsLock())
@@ -1324,17 +1325,17 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
+            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ITEM_TYPE_MATERIAL)
             {
                 if (m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.MATERIAL_METAL_ENHANCE)
                 {
-                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
                     Window.Enhanced.SetRateItem(m_SelectItemIcon.m_Item);
                     return;
                 }
             }
             
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
             Window.Enhanced.SetItem(m_SelectItemIcon.m_Item);
         }
     }
@@ -1344,7 +1345,7 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (Window.Reforge.IsSetReforgeItem())
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
             if (null != m_SelectItemIcon.m_Item)
             {
                 // Material that already has reforge progress asks for confirmation, unless
@@ -1377,7 +1378,7 @@ public class CInventoryWindow : CWindow, IMark
         }
         else
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
         }
     }
 
@@ -1386,7 +1387,7 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
+            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ITEM_TYPE_MATERIAL)
             {
                 if (m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.MATERIAL)
                 {
@@ -1396,13 +1397,13 @@ public class CInventoryWindow : CWindow, IMark
                     }
                     else
                     {
-                        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+                        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
                     }
                     return;
                 }
             }
 
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
         }
     }
 
@@ -1411,7 +1412,7 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
             Window.Polishing.SetItem(m_SelectItemIcon.m_Item);
         }
     }
@@ -1421,14 +1422,14 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
             Window.Decompose.SetItem(m_SelectItemIcon.m_Item);
         }
     }
 
     private void IconClickAlchemyMode()
     {
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
     }
 
     private void IconClickDescentMode()
@@ -1450,7 +1451,7 @@ public class CInventoryWindow : CWindow, IMark
                 }
                 else
                 {
-                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_SELL_ACTION);
+                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.SELL);
                 }
             }
         }
@@ -1461,7 +1462,7 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.MATERIAL)
+            if (m_SelectItemIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ITEM_TYPE_MATERIAL)
             {
                 if (m_SelectItemIcon.m_Item.ItemDef.Value.SubType == (int)EITEM_SUBTYPE.QUEST)
                 {
@@ -1471,13 +1472,13 @@ public class CInventoryWindow : CWindow, IMark
                     }
                     else
                     {
-                        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+                        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
                     }
                     return;
                 }
             }
 
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
         }
     }
 
@@ -1486,14 +1487,14 @@ public class CInventoryWindow : CWindow, IMark
         CItemWorkshopWindow Window = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
         if (null != Window)
         {
-            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_USE_ACTION);
+            Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.USE);
             Window.Extract.SetItem(m_SelectItemIcon.m_Item);
         }
     }
 
     private void IconClickWarehouseMode()
     {
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.INVEN_NPC_SELL);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.SELL);
     }
 
     public void        SetMode(EINVENTORY_MODE Mode)
@@ -1788,7 +1789,7 @@ public class CInventoryWindow : CWindow, IMark
                 else
                 {
                     // 가방에 있는 아이템
-                    CItem item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.WEAPON);
+                    CItem item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
                     if (item == null)
                     {
                         Debug.LogWarning("item == null");
@@ -1841,7 +1842,7 @@ public class CInventoryWindow : CWindow, IMark
                 else
                 {
                     // 가방에 있는 아이템
-                    CItem item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.WEAPON);
+                    CItem item = Global.ItemMgr.Find_Inven_ItemEquipType(EITEM_TYPE.ITEM_TYPE_WEAPON);
                     if (item == null)
                     {
                         Debug.LogWarning("item == null");

@@ -277,7 +277,7 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_LeftTip.SetActiveWindow(true);
-                    m_LeftTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW, false);
+                    m_LeftTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW, false);
                 }
                 break;
             case EType.Center:
@@ -293,7 +293,7 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_CenterTip.SetActiveWindow(true);
-                    m_CenterTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW, false);
+                    m_CenterTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW, false);
                 }
                 break;
             case EType.Right:
@@ -309,7 +309,7 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_RightTip.SetActiveWindow(true);
-                    m_RightTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW, false);
+                    m_RightTip.SetItemToolTip(Def, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW, false);
                 }
                 break;
         }
@@ -346,7 +346,7 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_LeftTip.SetActiveWindow(true);
-                    m_LeftTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW);
+                    m_LeftTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW);
                 }
                 break;
             case EType.Center:
@@ -362,10 +362,10 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_CenterTip.SetActiveWindow(true);                    
-                    m_CenterTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW);                    
+                    m_CenterTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW);                    
                     // Only the centre slot records its type, because CenterToolTipType describes
                     // the centre tip alone.
-                    m_CenterToolTipType = EITEM_TOOL_TIP_TYPE.ITEM_VIEW;
+                    m_CenterToolTipType = EITEM_TOOL_TIP_TYPE.VIEW;
                 }
                 break;
             case EType.Right:
@@ -381,7 +381,7 @@ public class CItemInfoWindow : CWindow
                     }
 
                     m_RightTip.SetActiveWindow(true);                    
-                    m_RightTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.ITEM_VIEW);
+                    m_RightTip.SetItemToolTip(Item, ItemOwner, EITEM_TOOL_TIP_TYPE.VIEW);
                 }
                 break;
         }
@@ -442,12 +442,12 @@ public class CItemInfoWindow : CWindow
                 }
                 break;
             case EITEM_TOOL_TIP_TYPE.ITEM_STROOM_COMPARE:
-            case EITEM_TOOL_TIP_TYPE.ITEM_VIEW:
+            case EITEM_TOOL_TIP_TYPE.VIEW:
             case EITEM_TOOL_TIP_TYPE.ITEM_EFFECT_OPTION:
             case EITEM_TOOL_TIP_TYPE.ITEM_ENHANCE_INFO:
             case EITEM_TOOL_TIP_TYPE.ITEM_PURCHASE:
             case EITEM_TOOL_TIP_TYPE.ITEM_PREORDER:
-            case EITEM_TOOL_TIP_TYPE.ITEM_VIEWER:
+            case EITEM_TOOL_TIP_TYPE.VIEW:
             case EITEM_TOOL_TIP_TYPE.ITEM_CRAFT:
             case EITEM_TOOL_TIP_TYPE.ITEM_POLISHING:
             case EITEM_TOOL_TIP_TYPE.ITEM_DECOMPOSE:

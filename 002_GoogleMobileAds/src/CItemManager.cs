@@ -1193,7 +1193,7 @@ public class CItemManager
 		bool bSet = false;
 		switch ((EITEM_TYPE)Item.ItemDef.Value.Type)
 		{
-			case EITEM_TYPE.ITEM_TYPE_ITEM_ARMOR:
+			case EITEM_TYPE.ITEM_TYPE_ARMOR:
 			case EITEM_TYPE.ITEM_TYPE_ITEM_EQUIP:
 			case EITEM_TYPE.ITEM_TYPE_ITEM_WING:
 			case EITEM_TYPE.ITEM_TYPE_COSTUME:
@@ -1270,7 +1270,7 @@ public class CItemManager
 					bSet = UseItem(Item, 1);		//  그밖에 아이템은 1개만 사용
 				}
 				break;
-			case EITEM_TYPE.ITEM_TYPE_ITEM_BOX:
+			case EITEM_TYPE.ITEM_TYPE_BOX:
 				// Checks free bag slots against the box contents before sending, so the request is
 				// not rejected for lack of space.
 				if (Global.ItemMgr.TryItemBoxUseCount(Item) > Global.ItemMgr.EmptySlotCount_Inven())
@@ -1320,7 +1320,7 @@ public class CItemManager
 
 	public bool UseBoxItem(CItem Item, ushort Amount)
 	{
-		if ((ushort)EITEM_TYPE.ITEM_TYPE_ITEM_BOX != Item.ItemDef.Value.Type)
+		if ((ushort)EITEM_TYPE.ITEM_TYPE_BOX != Item.ItemDef.Value.Type)
 		{
 			return false;
 		}
@@ -1769,7 +1769,7 @@ public class CItemManager
 	{
 		if (ItemDef.HasValue)
 		{
-			if (EITEM_SUBTYPE.item_invalid == SubType)
+			if (EITEM_SUBTYPE.ITEM_SUBTYPE_UNKNOWN == SubType)
 			{
 				if (ItemDef.Value.Type == (ushort)Type)
 				{
@@ -1811,7 +1811,7 @@ public class CItemManager
 
 		if (0 < Weapon)
 		{
-			for (ushort i = System.Convert.ToUInt16(EITEM_EQUIP.item_equip_nomal1_weapon); i <= System.Convert.ToUInt16(EITEM_EQUIP.item_equip_normal2_weapon); i++)
+			for (ushort i = System.Convert.ToUInt16(EITEM_EQUIP.ITEM_EQUIP_RWEAPON); i <= System.Convert.ToUInt16(EITEM_EQUIP.ITEM_EQUIP_LWEAPON); i++)
 			{
 				EITEM_EQUIP Equip = (EITEM_EQUIP)i;
 				if (null != BaseObject.EquipItemInfo[Equip])
@@ -1821,7 +1821,7 @@ public class CItemManager
 					if (Weapon >= 8)
 					{
 						//  무기류 검사
-						if (CItemManager.CompItemType(BaseObject.EquipItemInfo[Equip].Def, EITEM_TYPE.ITEM_TYPE_ITEM_EQUIP, EITEM_SUBTYPE.item_invalid))
+						if (CItemManager.CompItemType(BaseObject.EquipItemInfo[Equip].Def, EITEM_TYPE.ITEM_TYPE_ITEM_EQUIP, EITEM_SUBTYPE.ITEM_SUBTYPE_UNKNOWN))
 						{
 							return true;
 						}
@@ -1884,7 +1884,7 @@ public class CItemManager
 			return false;
 		}
 
-		for (ushort i = Convert.ToUInt16(EITEM_EQUIP.item_equip_nomal1_weapon); i <= Convert.ToUInt16(EITEM_EQUIP.item_equip_normal2_weapon); i++)
+		for (ushort i = Convert.ToUInt16(EITEM_EQUIP.ITEM_EQUIP_RWEAPON); i <= Convert.ToUInt16(EITEM_EQUIP.ITEM_EQUIP_LWEAPON); i++)
 		{
 			EITEM_EQUIP Equip = (EITEM_EQUIP)i;
 			if (null != BaseObject.EquipItemInfo[Equip])
@@ -1909,7 +1909,7 @@ public class CItemManager
 			return false;
 		}
 
-		for (ushort i = (ushort)EITEM_EQUIP.item_equip_costume1_weapon; i <= (ushort)EITEM_EQUIP.item_equip_costume2_weapon; i++)
+		for (ushort i = (ushort)EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON; i <= (ushort)EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON; i++)
 		{
 			EITEM_EQUIP Equip = (EITEM_EQUIP)i;
 			if (null != BaseObject.EquipItemInfo[Equip])
@@ -1940,7 +1940,7 @@ public class CItemManager
 
 		switch ((EITEM_TYPE)Def.Value.Type)
 		{
-			case EITEM_TYPE.ITEM_TYPE_ITEM_ARMOR:
+			case EITEM_TYPE.ITEM_TYPE_ARMOR:
 				return true;
 			case EITEM_TYPE.ITEM_TYPE_ITEM_EQUIP:
 				return true;
@@ -2018,7 +2018,7 @@ public class CItemManager
 		SItemDEF ItemDef = Def.Value;
 		switch ((EITEM_TYPE)ItemDef.Type)
 		{
-			case EITEM_TYPE.ITEM_TYPE_ITEM_BOX:
+			case EITEM_TYPE.ITEM_TYPE_BOX:
 				{
 					return true;
 				}
@@ -2038,23 +2038,23 @@ public class CItemManager
 	{
 		switch (Type)
 		{
-			case EITEM_EQUIP.item_equip_nomal1_head:
-			case EITEM_EQUIP.item_equip_costume1_head:
+			case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
 				return ECHAR_PARTS.hair;
-			case EITEM_EQUIP.item_equip_nomal1_armor:
-			case EITEM_EQUIP.item_equip_costume1_armor:
+			case EITEM_EQUIP.ITEM_EQUIP_BODY:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY:
 				return ECHAR_PARTS.body;
-			case EITEM_EQUIP.item_equip_nomal1_weapon:
-			case EITEM_EQUIP.item_equip_costume1_weapon:
+			case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON:
 				return ECHAR_PARTS.R_Weapon_Dummy;
-			case EITEM_EQUIP.item_equip_normal2_weapon:
-			case EITEM_EQUIP.item_equip_costume2_weapon:
+			case EITEM_EQUIP.ITEM_EQUIP_LWEAPON:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_LWEAPON:
 				return ECHAR_PARTS.L_Weapon_Dummy;
-			case EITEM_EQUIP.item_equip_normal2_boots:
-			case EITEM_EQUIP.item_equip_costume2_boots:
+			case EITEM_EQUIP.ITEM_EQUIP_FOOT:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT:
 				return ECHAR_PARTS.foot;
-			case EITEM_EQUIP.item_equip_normal2_gloves:
-			case EITEM_EQUIP.item_equip_costume2_gloves:
+			case EITEM_EQUIP.ITEM_EQUIP_HAND:
+			case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND:
 				return ECHAR_PARTS.hand;
 			default:
 				break;
@@ -2388,10 +2388,10 @@ public class CItemManager
 			case EITEM_GRADE.EITEM_GRADE_MAGIC:
 				NameKey = 481;
 				break;
-			case EITEM_GRADE.EITEM_GRADE_RARE:
+			case EITEM_GRADE.ITEM_GRADE_RARE:
 				NameKey = 482;
 				break;
-			case EITEM_GRADE.EITEM_GRADE_UNIQUE:
+			case EITEM_GRADE.ITEM_GRADE_UNIQUE:
 				NameKey = 483;
 				break;
 			default:

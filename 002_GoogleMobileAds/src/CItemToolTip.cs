@@ -230,10 +230,10 @@ public class CItemToolTip : CWindow
       // 장비
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
-      case (byte)EITEM_TYPE.WEAPON:
+      case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
       case (byte)EITEM_TYPE.ARTIFACT:
       // 코스튬
-      case (byte)EITEM_TYPE.COSTUME:
+      case (byte)EITEM_TYPE.ITEM_TYPE_COSTUME:
         {
           m_Tap.gameObject.SetActive(true);
           ResetTab(Item.ItemDef);
@@ -275,10 +275,10 @@ public class CItemToolTip : CWindow
       // 장비
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
-      case (byte)EITEM_TYPE.WEAPON:
+      case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
       case (byte)EITEM_TYPE.ARTIFACT:
       // 코스튬
-      case (byte)EITEM_TYPE.COSTUME:
+      case (byte)EITEM_TYPE.ITEM_TYPE_COSTUME:
         {
           m_Tap.gameObject.SetActive(true);
           SetBaseAbility(Def);
@@ -357,8 +357,8 @@ public class CItemToolTip : CWindow
     {
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
-      case (byte)EITEM_TYPE.WEAPON:
-      case (byte)EITEM_TYPE.COSTUME:
+      case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
+      case (byte)EITEM_TYPE.ITEM_TYPE_COSTUME:
         {
           // Grade is shown only for these four types. ARTIFACT and all other types get an empty
           // grade.
@@ -1125,7 +1125,7 @@ public class CItemToolTip : CWindow
         break;
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
-      case (byte)EITEM_TYPE.WEAPON:
+      case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
         {
           m_TipButtons[0].gameObject.SetActive(true);
           m_TipButtons[0].SetText(IGlobal.DataMgr.GetInterFaceText((uint)EINTERFACE_TEXT.USE_ITEM_EQUIP));
@@ -1282,7 +1282,7 @@ public class CItemToolTip : CWindow
       case (byte)EITEM_TYPE.EVENT:
         {
           // 이름 변경권
-          if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.NAME_CHANGE)
+          if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1293,7 +1293,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.RENAME;
           }
           // 종족 변경권
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.RACE_CHANGE)
+          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1304,7 +1304,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.RACE_CHANGE;
           }
           // 진영 변경권
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.COUNTRY_CHANGE)
+          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1315,7 +1315,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.COUNTRY_CHANGE;
           }
           // 던전 입장 초기화
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.RESET_INDUN)
+          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_INITINDUN)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1404,7 +1404,7 @@ public class CItemToolTip : CWindow
               bButton = true;
               break;
             // 웨폰이지만 아티 무기일경우..
-            case (byte)EITEM_TYPE.WEAPON:
+            case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
               if (m_Item.ItemDef.Value.SubType == (uint)EITEM_SUBTYPE.ARTI)
               {
                 bButton = false;
@@ -1437,7 +1437,7 @@ public class CItemToolTip : CWindow
         m_TipButtons[2].SetText(IGlobal.DataMgr.GetInterFaceText((UInt32)EINTERFACE_TEXT.BUY_ITEM));
         m_TipButtons[2].m_TempData = EBUTTON_FUNC.WAREHOUSE;
         break;
-      case EITEM_TOOL_TIP_TYPE.COS_SELL:
+      case EITEM_TOOL_TIP_TYPE.SELL:
         m_Buttons.gameObject.SetActive(true);
 
         m_TipButtons[2].gameObject.SetActive(true);
@@ -1648,7 +1648,7 @@ public class CItemToolTip : CWindow
           CInventoryWindow Inven = Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
           if (Inven != null && Inven.IsActive())
           {
-            Inven.SetTab(EINVENTORY_TAB.COST);
+            Inven.SetTab(EINVENTORY_TAB.TAB7);
           }
         }
         break;
@@ -1817,7 +1817,7 @@ public class CItemToolTip : CWindow
 
              if (m_Item.ItemDef.HasValue)
              {
-               if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.NAME_CHANGE && !Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM))
+               if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME && !Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM))
                {
                  var szMsg = string.Format(IGlobal.DataMgr.GetInterFaceText(494), Name);
                  Global.WindowMgr.CreateMsgBox(szMsg, EMSG_BOX_STYLE.BUTTON_2, null, (bool br) =>
@@ -1853,7 +1853,7 @@ public class CItemToolTip : CWindow
 
           if(m_Item.ItemDef.HasValue)
           {
-            if(m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.RACE_CHANGE)
+            if(m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
             {
               CRaceChangeWindow RaceChange = Global.WindowMgr.GetDynamicWindow<CRaceChangeWindow>(EWINDOW_ID.RaceChangeWindow);
               if(RaceChange != null)
@@ -1880,7 +1880,7 @@ public class CItemToolTip : CWindow
 
           if (m_Item.ItemDef.HasValue)
           {
-            if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.COUNTRY_CHANGE)
+            if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
             {    
               CCountrySelectWindow CountrySelect = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.CountrySelectWindow);
 

@@ -92,35 +92,35 @@ public class CItemWorkshopWindow : CWindow
 	{
 		m_Tab = Tab;
 		
-		if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_ENHANCED )
+		if( m_Tab == EITEMWORKSHOP_TAB.ENHANCED )
 		{
 			SetEnhanced();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.CRAFT )
 		{
 			SetCraft();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE )
+		else if( m_Tab == EITEMWORKSHOP_TAB.REFORGE )
 		{
 			SetReforge();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING )
+		else if( m_Tab == EITEMWORKSHOP_TAB.POLISHING )
 		{
 			SetPolishing();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE )
+		else if( m_Tab == EITEMWORKSHOP_TAB.DECOMPOSE )
 		{
 			SetDecompose();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.DESCENT )
 		{
 			SetDescent();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFTCOSTUME )
+		else if( m_Tab == EITEMWORKSHOP_TAB.CRAFTCOSTUME )
 		{
 			SetCraftCostume();
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.EXTRACT )
 		{
 			SetExtract();
 		}
@@ -136,31 +136,31 @@ public class CItemWorkshopWindow : CWindow
 		m_DecomposeWindow.Initialization ();
 
 
-		if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_ENHANCED )
+		if( m_Tab == EITEMWORKSHOP_TAB.ENHANCED )
 		{
 			m_EnhancedWindow.SetItem( Item );
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE )
+		else if( m_Tab == EITEMWORKSHOP_TAB.REFORGE )
 		{
 			m_ReforgeWindow.SetItem( Item );
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING )
+		else if( m_Tab == EITEMWORKSHOP_TAB.POLISHING )
 		{
 			m_PolishingWindow.SetItem( Item );
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE )
+		else if( m_Tab == EITEMWORKSHOP_TAB.DECOMPOSE )
 		{
 			m_DecomposeWindow.SetItem(Item);
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.DESCENT )
 		{
 			m_DescentWindow.SetItem(Item);
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.EXTRACT )
 		{
 			m_ExtractWindow.SetItem( Item );
 		}
-		else if( m_Tab == EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT )
+		else if( m_Tab == EITEMWORKSHOP_TAB.CRAFT )
 		{
 			// Craft mode does not take the item as its subject. The item is passed on for its
 			// tooltip action instead.
@@ -235,7 +235,7 @@ public class CItemWorkshopWindow : CWindow
 		
 		// m_Tab is set again after Clear because SetItem and SetHelpImage read it. Callers may
 		// reach this method directly rather than through SetMode.
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_ENHANCED;
+		m_Tab = EITEMWORKSHOP_TAB.ENHANCED;
 		
 		// GetDynamicWindow may return null. In that case the sub-panel still opens, but without an
 		// inventory to pick from.
@@ -246,11 +246,11 @@ public class CItemWorkshopWindow : CWindow
 		{
 			// The inventory mode must be set before the tab and locks, because it decides which
 			// items the shown tab lists.
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_ENHANCED );
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP );
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.ENHANCED );
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB2 );
 			// The tab-lock list differs per mode. The equip tab is locked and also selected, which
 			// pins the view to equipment.
-			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER, EINVENTORY_TAB.EINVENTORY_TAB_ETC, EINVENTORY_TAB.EINVENTORY_TAB_EQUIP};
+			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.TAB0, EINVENTORY_TAB.TAB3, EINVENTORY_TAB.TAB2};
 			pIChildWindow.SetTabLock( akTab, true );
 		}
 		
@@ -263,7 +263,7 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear();
 		
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE;
+		m_Tab = EITEMWORKSHOP_TAB.REFORGE;
 		
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
@@ -272,9 +272,9 @@ public class CItemWorkshopWindow : CWindow
 		{
 			// Only reforge asks the inventory to include equipped items.
 			pIChildWindow.SetShowEquip( true );
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_REFORGE );
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP );
-			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.EINVENTORY_TAB_ETC, EINVENTORY_TAB.EINVENTORY_TAB_EQUIP
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.REFORGE );
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB2 );
+			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.TAB3, EINVENTORY_TAB.TAB2
 			};
 			pIChildWindow.SetTabLock( akTab, true );
 		}
@@ -288,16 +288,16 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear ();
 
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT;
+		m_Tab = EITEMWORKSHOP_TAB.CRAFT;
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow> (EWINDOW_ID.InventoryWindow);
 		if (pIChildWindow != null) {
 			// Craft opens on the materials tab, not the equipment tab.
-			pIChildWindow.SetActiveWindow (true, EINVENTORY_MODE.EINVENTORY_MODE_CREFT_REVERSE_MAT);
-			pIChildWindow.SetTab (EINVENTORY_TAB.EINVENTORY_TAB_MATTERIAL);
+			pIChildWindow.SetActiveWindow (true, EINVENTORY_MODE.CRAFT);
+			pIChildWindow.SetTab (EINVENTORY_TAB.TAB4);
 			EINVENTORY_TAB[] akTab = {
-				EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER,
-				EINVENTORY_TAB.EINVENTORY_TAB_MATTERIAL
+				EINVENTORY_TAB.TAB0,
+				EINVENTORY_TAB.TAB4
 			};
 			pIChildWindow.SetTabLock (akTab, true);
 		}
@@ -312,17 +312,17 @@ public class CItemWorkshopWindow : CWindow
     {
         Clear();
 
-        m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING;
+        m_Tab = EITEMWORKSHOP_TAB.POLISHING;
 
         CInventoryWindow pIChildWindow =
             Global.WindowMgr.GetDynamicWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (pIChildWindow != null)
         {
-            pIChildWindow.SetActiveWindow(true, EINVENTORY_MODE.EINVENTORY_MODE_POLISH);
-            pIChildWindow.SetTab(EINVENTORY_TAB.EINVENTORY_TAB_EQUIP);
-            EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER,
-                                         EINVENTORY_TAB.EINVENTORY_TAB_EQUIP,
-                                         EINVENTORY_TAB.EINVENTORY_TAB_POTION
+            pIChildWindow.SetActiveWindow(true, EINVENTORY_MODE.POLISHING);
+            pIChildWindow.SetTab(EINVENTORY_TAB.TAB2);
+            EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.TAB0,
+                                         EINVENTORY_TAB.TAB2,
+                                         EINVENTORY_TAB.TAB3
                                      };
             pIChildWindow.SetTabLock(akTab, true);
         }
@@ -336,17 +336,17 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear();
 		
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE;
+		m_Tab = EITEMWORKSHOP_TAB.DECOMPOSE;
 		
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_DECOMPOSE );
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP );
-			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER, EINVENTORY_TAB.EINVENTORY_TAB_ETC, 
-			                          EINVENTORY_TAB.EINVENTORY_TAB_EQUIP, EINVENTORY_TAB.EINVENTORY_TAB_POTION};
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.DECOMPOSE );
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB2 );
+			EINVENTORY_TAB[] akTab = {EINVENTORY_TAB.TAB0, EINVENTORY_TAB.TAB3, 
+			                          EINVENTORY_TAB.TAB2, EINVENTORY_TAB.TAB3};
 			pIChildWindow.SetTabLock( akTab, true );
 		}
 		
@@ -359,16 +359,16 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear();
 		
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT;
+		m_Tab = EITEMWORKSHOP_TAB.DESCENT;
 		
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 		
 		if( pIChildWindow != null )
 		{
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_DESCENT );
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP );
-			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER, EINVENTORY_TAB.EINVENTORY_TAB_EQUIP
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.DESCENT );
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB2 );
+			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.TAB0, EINVENTORY_TAB.TAB2
 									 };
 			pIChildWindow.SetTabLock( akTab, true );
 		}
@@ -382,17 +382,17 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear();
 
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFTCOSTUME;
+		m_Tab = EITEMWORKSHOP_TAB.CRAFTCOSTUME;
 
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 
 		if( pIChildWindow != null )
 		{
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_CREFT_COSTUME_MAT );
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.CRAFT_COSTUME );
 			// Costume crafting opens on the emblem tab.
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EMBELEM );
-			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER, EINVENTORY_TAB.EINVENTORY_TAB_EMBELEM
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB1 );
+			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.TAB0, EINVENTORY_TAB.TAB1
 			};
 			pIChildWindow.SetTabLock( akTab, true );
 		}
@@ -406,21 +406,21 @@ public class CItemWorkshopWindow : CWindow
 	{
 		Clear();
 
-		m_Tab = EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT;
+		m_Tab = EITEMWORKSHOP_TAB.EXTRACT;
 
 		CInventoryWindow pIChildWindow =
 			Global.WindowMgr.GetDynamicWindow<CInventoryWindow>( EWINDOW_ID.InventoryWindow );
 
 		if( pIChildWindow != null )
 		{
-			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EINVENTORY_MODE_EXTRACT );
+			pIChildWindow.SetActiveWindow( true, EINVENTORY_MODE.EXTRACT );
 
 			// The sort filter is applied before SetTab so that the equip tab opens already
 			// filtered to extractable items.
-			pIChildWindow.SetSortItemAttrib( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP, EITEM_ATTRIB.EITEM_ATTRIB_CAN_EXTRACT );
+			pIChildWindow.SetSortItemAttrib( EINVENTORY_TAB.TAB2, EITEM_ATTRIB.EITEM_ATTRIB_CAN_EXTRACT );
 
-			pIChildWindow.SetTab( EINVENTORY_TAB.EINVENTORY_TAB_EQUIP );
-			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.EINVENTORY_TAB_CHARACTER, EINVENTORY_TAB.EINVENTORY_TAB_EQUIP 
+			pIChildWindow.SetTab( EINVENTORY_TAB.TAB2 );
+			EINVENTORY_TAB[] akTab = { EINVENTORY_TAB.TAB0, EINVENTORY_TAB.TAB2 
 									 };
 			pIChildWindow.SetTabLock( akTab, true );
 		}
@@ -433,42 +433,42 @@ public class CItemWorkshopWindow : CWindow
 	//------------------------------------------------------------------------
 	public void OnSetEnhanced()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_ENHANCED);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.ENHANCED);
 	}
 	//------------------------------------------------------------------------
 	public void OnSetReforge()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.REFORGE);
 	}
 	//------------------------------------------------------------------------
 	public void OnSetCraft()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.CRAFT);
 	}
 	//------------------------------------------------------------------------
     public void OnSetPolishing()
     {
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.POLISHING);
     }
 
 	public void OnSetDecompose()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.DECOMPOSE);
 	}
 
 	public void OnSetDescent()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.DESCENT);
 	}
 
 	public void OnSetCraftCostume()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFTCOSTUME);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.CRAFTCOSTUME);
 	}
 
 	public void OnSetExtract()
 	{
-        ShowItemWorkshop(EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT);
+        ShowItemWorkshop(EITEMWORKSHOP_TAB.EXTRACT);
 	}
 
 	//------------------------------------------------------------------------
@@ -526,14 +526,14 @@ public class CItemWorkshopWindow : CWindow
     {
         switch (m_Tab)
         {
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_ENHANCED:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFT:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_POLISHING:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DECOMPOSE:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_DESCENT:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_REFORGE:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_CRAFTCOSTUME:
-            case EITEMWORKSHOP_TAB.EITEMWORKSHOP_TAB_EXTRACT:
+            case EITEMWORKSHOP_TAB.ENHANCED:
+            case EITEMWORKSHOP_TAB.CRAFT:
+            case EITEMWORKSHOP_TAB.POLISHING:
+            case EITEMWORKSHOP_TAB.DECOMPOSE:
+            case EITEMWORKSHOP_TAB.DESCENT:
+            case EITEMWORKSHOP_TAB.REFORGE:
+            case EITEMWORKSHOP_TAB.CRAFTCOSTUME:
+            case EITEMWORKSHOP_TAB.EXTRACT:
                 // The image index is the tab value minus one. This assumes the tab enum numbers
                 // the modes from 1 in the same order as m_HelpImageType. If there are fewer images
                 // than tabs, the panel stays closed.

@@ -881,7 +881,7 @@ public class CMakingWindow : CWindow
 
 				// Trying on a hat forces the helmet to be shown, so the new hat is visible on the
 				// preview.
-				if (kLimit.Value.Equip == (byte)EITEM_EQUIP.EITEM_EQUIP_HAT)
+				if (kLimit.Value.Equip == (byte)EITEM_EQUIP.ITEM_EQUIP_HEAD)
 				{
 					m_bHelmet = true;
 					m_VisibleHeadToggle.value = m_bHelmet;
@@ -901,7 +901,7 @@ public class CMakingWindow : CWindow
 			m_ItemInfo[kLimit.Value.Equip].Enhance = (ushort)0;
 			m_ItemInfo[kLimit.Value.Equip].EnhanceEff = null;
 			m_ItemInfo[kLimit.Value.Equip].PartsInfo = null;
-			if (kLimit.Value.Equip == (byte)EITEM_EQUIP.EITEM_EQUIP_HAT)
+			if (kLimit.Value.Equip == (byte)EITEM_EQUIP.ITEM_EQUIP_HEAD)
 			{
 				m_bHelmet = true;
 				m_VisibleHeadToggle.value = m_bHelmet;
@@ -931,7 +931,7 @@ public class CMakingWindow : CWindow
 		}
 
 		Global.ViewCharacter.RemoveEquipmentAll();
-		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.EITEM_EQUIP_END);
+		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.ITEM_EQUIP_END);
 
 		m_EquipBtn.gameObject.SetActive(true);
 		m_EquipBtn.SetText(7003);
@@ -945,7 +945,7 @@ public class CMakingWindow : CWindow
 		m_bHelmet = !m_bHelmet;
 
 		Global.ViewCharacter.RemoveEquipmentAll();
-		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.EITEM_EQUIP_START);
+		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.ITEM_EQUIP_BEGIN);
 		m_VisibleHeadToggle.value = m_bHelmet;
 	}
 

@@ -598,7 +598,7 @@ public class CNoticeManager
                 }
                 break;
 
-				case EINDUN_TYPE.WORLDBOSS:
+				case EINDUN_TYPE.EINDUN_TYPE_BOSS:
 				{
 					HeroMenuWindow.OnShowChallenge();
 					CDungeonEnterWindow DungeonEnterWindow = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);

@@ -348,10 +348,10 @@ public class CNoticeWindow : CWindow
 		{
 			switch( (EITEM_TYPE)NoticItemInfo.Def.Value.Type )
 			{
-			case EITEM_TYPE.ITEM_TYPE_EQUIP_WEAPON:
-			case EITEM_TYPE.ITEM_TYPE_EQUIP_ARMOR:
-			case EITEM_TYPE.ITEM_TYPE_EQUIP_ACCESSORY:
-			case EITEM_TYPE.ITEM_TYPE_EQUIP_COSTUME:
+			case EITEM_TYPE.ITEM_TYPE_WEAPON:
+			case EITEM_TYPE.ITEM_TYPE_ARMOR:
+			case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
+			case EITEM_TYPE.ITEM_TYPE_COSTUME:
 				{
 					EITEM_EQUIP Equip = TryEqupItem( NoticItemInfo.Def );
 					if( Equip != EITEM_EQUIP.ITEM_EQUIP_MAX )
@@ -610,10 +610,10 @@ public class CNoticeWindow : CWindow
             {
 				switch( (EITEM_TYPE)EquipItem.ItemDef.Value.Type )
 				{
-				case EITEM_TYPE.ITEM_TYPE_EQUIP_WEAPON:
-				case EITEM_TYPE.ITEM_TYPE_EQUIP_ARMOR:
-				case EITEM_TYPE.ITEM_TYPE_EQUIP_ACCESSORY:
-				case EITEM_TYPE.ITEM_TYPE_EQUIP_COSTUME:
+				case EITEM_TYPE.ITEM_TYPE_WEAPON:
+				case EITEM_TYPE.ITEM_TYPE_ARMOR:
+				case EITEM_TYPE.ITEM_TYPE_ACCESSORY:
+				case EITEM_TYPE.ITEM_TYPE_COSTUME:
 				case EITEM_TYPE.ITEM_TYPE_TRINKET:
 					{
 						Global.ItemMgr.UseEquip( EquipItem );

@@ -200,7 +200,7 @@ public class CNpcStoreWindow : CWindow, IMark
         CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (window != null)
         {
-            window.SetMode(EINVENTORY_MODE.STORE_BUY);
+            window.SetMode(EINVENTORY_MODE.BUY);
         }
 
         m_Scroll.SetActive(true);
@@ -214,7 +214,7 @@ public class CNpcStoreWindow : CWindow, IMark
         CInventoryWindow window = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
         if (window != null )
         {
-            window.SetMode(EINVENTORY_MODE.STORE_SELL);
+            window.SetMode(EINVENTORY_MODE.SELL);
         }
 
         m_Icons.SetActive(true);

@@ -731,9 +731,9 @@ public class CPatch : MonoBehaviour
 
         switch (Global.GameMgr.m_Option.DevieMemoryLevel)
         {
-            case EDEVICE_MEMORY_LEVEL.LOW: m_DownloadCount = 3; break;
+            case EDEVICE_MEMORY_LEVEL.Low: m_DownloadCount = 3; break;
             case EDEVICE_MEMORY_LEVEL.MID: m_DownloadCount = 5; break;
-            case EDEVICE_MEMORY_LEVEL.HIGH: m_DownloadCount = 7; break;
+            case EDEVICE_MEMORY_LEVEL.High: m_DownloadCount = 7; break;
         }
 
         StartCoroutine("Co_Download");

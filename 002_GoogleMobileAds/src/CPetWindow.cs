@@ -334,7 +334,7 @@ public class CPetWindow : CWindow
 		CPetCellData petCell = GetCell(30);
 
 		CItem findItem = Global.ItemMgr.FindItem(30);
-		if (findItem != null && findItem.ItemDef.Value.Type == (byte)EITEM_TYPE.PET)
+		if (findItem != null && findItem.ItemDef.Value.Type == (byte)EITEM_TYPE.ITEM_TYPE_PET)
 		{
 			if (petCell != null)
 			{
@@ -1276,7 +1276,7 @@ public class CPetWindow : CWindow
 			{
 				continue;
 			}
-			if (Def.Value.Type != (byte)EITEM_TYPE.PET)
+			if (Def.Value.Type != (byte)EITEM_TYPE.ITEM_TYPE_PET)
 			{
 				continue;
 			}

@@ -527,7 +527,7 @@ public class CRaceChangeWindow : CWindow
         }
         else if (Global.HERO.EquipItemInfo.ItemInfo[0] != null)
         {
-            Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.EIE_CAP);
+            Global.ViewCharacter.RemoveEquipmentModel(EITEM_EQUIP.ITEM_EQUIP_HEAD);
         }
     }
 }

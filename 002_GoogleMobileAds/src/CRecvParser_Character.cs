@@ -268,12 +268,12 @@ public class CRecvParser_Character
                     =>
                     {
                         int s1Index = 0;
-                        if (s1.Pos >= (int)EITEM_EQUIP.COSTUMEARMOR &&
+                        if (s1.Pos >= (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY &&
                             s1.Pos <= (int)EITEM_EQUIP.TALIS_SHIELD)
                             s1Index = 1;
 
                         int s2Index = 0;
-                        if (s2.Pos >= (int)EITEM_EQUIP.COSTUMEARMOR &&
+                        if (s2.Pos >= (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY &&
                             s2.Pos <= (int)EITEM_EQUIP.TALIS_SHIELD)
                             s2Index = 1;
 
@@ -689,7 +689,7 @@ public class CRecvParser_Character
                 SItemLimit? s1Item = IGlobal.DataMgr.GetItemLimitFromDef(s1.ItemId);
                 if (s1Item != null)
                 {
-                    if (s1Item.Value.Equip >= (int)EITEM_EQUIP.COSTUMEARMOR &&
+                    if (s1Item.Value.Equip >= (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY &&
                         s1Item.Value.Equip <= (int)EITEM_EQUIP.TALIS_SHIELD)
                         s1Index = 1;
                 }
@@ -698,7 +698,7 @@ public class CRecvParser_Character
                 SItemLimit? s2Item = IGlobal.DataMgr.GetItemLimitFromDef(s2.ItemId);
                 if (s2Item != null)
                 {
-                    if (s2Item.Value.Equip >= (int)EITEM_EQUIP.COSTUMEARMOR &&
+                    if (s2Item.Value.Equip >= (int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY &&
                         s2Item.Value.Equip <= (int)EITEM_EQUIP.TALIS_SHIELD)
                         s2Index = 1;
                 }
@@ -1093,61 +1093,61 @@ public class CRecvParser_Character
                 {
                     if (character.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.COSTUME_ARMOR))
                     {
-                        if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.COSTUMEARMOR))
+                        if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY))
                         {
-                            character.ItemRemoveEquipModel(EITEM_EQUIP.COSTUMEARMOR);
+                            character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
                         }
 
                         // A model with parts already loaded is removed before reloading, so a
                         // stale mesh does not stay attached.
-                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ARMOR] != null)
+                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_BODY] != null)
                         {
-                            if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ARMOR].PartsInfo != null)
+                            if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_BODY].PartsInfo != null)
                             {
-                                character.ItemRemoveEquipModel(EITEM_EQUIP.ARMOR);
-                                character.ItemEquipLoadModel(EITEM_EQUIP.ARMOR);
+                                character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
+                                character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
                             }
                             else
                             {
-                                character.ItemEquipLoadModel(EITEM_EQUIP.ARMOR);
+                                character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
                             }
                         }
                     }
-                    else if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.COSTUMEARMOR] != null)
+                    else if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY] != null)
                     {
-                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.COSTUMEARMOR].PartsInfo != null)
+                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY].PartsInfo != null)
                         {
-                            character.ItemRemoveEquipModel(EITEM_EQUIP.COSTUMEARMOR);
-                            character.ItemEquipLoadModel(EITEM_EQUIP.COSTUMEARMOR);
+                            character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
+                            character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
                         }
                         else
                         {
-                            character.ItemEquipLoadModel(EITEM_EQUIP.COSTUMEARMOR);
+                            character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
                         }
                     }
-                    else if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ARMOR] != null)
+                    else if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_BODY] != null)
                     {
-                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ARMOR].PartsInfo != null)
+                        if (character.EquipItemInfo.ItemInfo[(int)EITEM_EQUIP.ITEM_EQUIP_BODY].PartsInfo != null)
                         {
-                            character.ItemRemoveEquipModel(EITEM_EQUIP.ARMOR);
-                            character.ItemEquipLoadModel(EITEM_EQUIP.ARMOR);
+                            character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
+                            character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
                         }
                         else
                         {
-                            character.ItemEquipLoadModel(EITEM_EQUIP.ARMOR);
+                            character.ItemEquipLoadModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
                         }
                     }
                 }
                 else
                 {
-                    if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.COSTUMEARMOR))
+                    if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY))
                     {
-                        character.ItemRemoveEquipModel(EITEM_EQUIP.COSTUMEARMOR);
+                        character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY);
                     }
 
-                    if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.ARMOR))
+                    if (character.EquipItemInfo.IsLoadModel(EITEM_EQUIP.ITEM_EQUIP_BODY))
                     {
-                        character.ItemRemoveEquipModel(EITEM_EQUIP.ARMOR);
+                        character.ItemRemoveEquipModel(EITEM_EQUIP.ITEM_EQUIP_BODY);
                     }
                 }
             }
@@ -1163,24 +1163,24 @@ public class CRecvParser_Character
                         if (character.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.COSTUME_HELMET))
                             return true;
 
-                        costumeEquip = EITEM_EQUIP.COSTUMEARMOR;
-                        equip = EITEM_EQUIP.ARMOR;
+                        costumeEquip = EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY;
+                        equip = EITEM_EQUIP.ITEM_EQUIP_BODY;
                         break;
                     case ECHARACTER_OPTION.COSTUME_GLOVES:
-                        costumeEquip = EITEM_EQUIP.COSTUMEGLOVES;
-                        equip = EITEM_EQUIP.GLOVES;
+                        costumeEquip = EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND;
+                        equip = EITEM_EQUIP.ITEM_EQUIP_HAND;
                         break;
                     case ECHARACTER_OPTION.TALIS_WEAPON:
                         costumeEquip = EITEM_EQUIP.TALIS_WEAPON;
-                        equip = EITEM_EQUIP.WEAPON;
+                        equip = EITEM_EQUIP.ITEM_EQUIP_RWEAPON;
                         break;
                     case ECHARACTER_OPTION.TALIS_SHIELD:
                         costumeEquip = EITEM_EQUIP.TALIS_SHIELD;
-                        equip = EITEM_EQUIP.SHIELD;
+                        equip = EITEM_EQUIP.ITEM_EQUIP_LWEAPON;
                         break;
                     case ECHARACTER_OPTION.COSTUME_SHOES:
-                        costumeEquip = EITEM_EQUIP.COSTUMESHOES;
-                        equip = EITEM_EQUIP.SHOES;
+                        costumeEquip = EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT;
+                        equip = EITEM_EQUIP.ITEM_EQUIP_FOOT;
                         break;
                     default:
                         Debug.LogWarning("Out of Range");

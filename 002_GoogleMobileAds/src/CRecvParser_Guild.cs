@@ -120,7 +120,7 @@ public class CRecvParser_Guild
             SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
-                if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
+                if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
                 {
                     Global.InDungeonMgr.IndunLogout();
                 }
@@ -245,7 +245,7 @@ public class CRecvParser_Guild
                 {
                     switch ((EINDUN_TYPE)Def.Value.Type)
                     {
-                        case EINDUN_TYPE.GUILD_WAR:
+                        case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
                             // The war alarm is only replaced while no war is in progress, so an
                             // active war does not show the announcement again.
                             if(Global.InDungeonMgr.GuildWar.IsGuildWar == false)
@@ -260,7 +260,7 @@ public class CRecvParser_Guild
                             Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Info[i].FieldId, Info[i].Token, Info[i].ServerInfo);
                             break;
 
-                        case EINDUN_TYPE.SIEGE_WAR:
+                        case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
                             if(Global.InDungeonMgr.SiegeWar.IsSiegeWar == false)
                             {
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
@@ -1092,7 +1092,7 @@ public class CRecvParser_Guild
                 case EGUILDMEMBER_POSITION.ELITE:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4351);
                     break;
-                case EGUILDMEMBER_POSITION.SUBMASTER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4352);
                     break;
                 case EGUILDMEMBER_POSITION.PRIVATE_LEADER:
@@ -1507,7 +1507,7 @@ public class CRecvParser_Guild
             SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
-                if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
+                if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
                 {
                     CMonster Monster = Global.ObjectMgr.GetObjectByMonsterId(Packet.MonsterId);
                     if (Monster != null)
@@ -1546,7 +1546,7 @@ public class CRecvParser_Guild
                     case EINDUN_REWARDTYPE.MONEY:
                         MsgItemDataMake.Insert(EMSGITEMBOX_TYPE.CURRENCY, Info.ItemId, Info.Amount);
                         break;
-                    case EINDUN_REWARDTYPE.ITEM:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                         MsgItemDataMake.Insert(EMSGITEMBOX_TYPE.ITEM, Info.ItemId, Info.Amount);
                         break;
                 }

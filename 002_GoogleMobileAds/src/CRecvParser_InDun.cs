@@ -84,7 +84,7 @@ public class CRecvParser_InDun
                 // 길드 던전
                 switch((EINDUN_TYPE)indundef.Value.Type)
                 {
-                    case EINDUN_TYPE.GUILDWAR:
+                    case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
                         // The guild war entry is recorded before any prompt, so the info list
                         // holds the server even if the player declines.
                         Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Data.FieldId, Data.Token, ServerInfo);
@@ -110,7 +110,7 @@ public class CRecvParser_InDun
                         }
                     break;
 
-                    case EINDUN_TYPE.SIEGEWAR:
+                    case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
                         // Siege war follows the same rule as guild war: record first, then notify
                         // or prompt depending on IsInDun.
                         Global.InDungeonMgr.SiegeWar.AddSiegeWarInfoList(Data.FieldId, Data.Token, ServerInfo);
@@ -194,7 +194,7 @@ public class CRecvParser_InDun
 		{
 			bool Appear = false;
 
-			if(IndunData.Value.Type == (int)EINDUN_TYPE.IT_DUNGEON || IndunData.Value.Type == (int)EINDUN_TYPE.IT_DUNGEON_CHALLENGE)
+			if(IndunData.Value.Type == (int)EINDUN_TYPE.IT_DUNGEON || IndunData.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_CHALLENGE)
 			{
 				// Regular dungeons accept only levels from LevMin to LevMin+10 inclusive. For
 				// example, with LevMin 30, levels 30 to 40 see the alarm and level 41 does not.
@@ -225,7 +225,7 @@ public class CRecvParser_InDun
 	
 			// A mission dungeon appears only if it has an entry limit and the hero's enter count
 			// is still below it. An EnterLimit of 0 never shows the alarm.
-			if(IndunData.Value.Type == (int)EINDUN_TYPE.MISSION)
+			if(IndunData.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_MISSION)
 			{
 				if(IndunData.Value.LevMin > Global.HERO.ObjectInfo.m_Lev)
 					return true;
@@ -484,7 +484,7 @@ public class CRecvParser_InDun
 		{
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
-				case EINDUN_TYPE.GUILDWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 					PacketDataDef.SERVER_INFO ServerInfo = new PacketDataDef.SERVER_INFO();
 					if(Data.Token > 0)
 					{
@@ -502,7 +502,7 @@ public class CRecvParser_InDun
 					Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Data.FieldId, Data.Token, ServerInfo);
 				break;
 				
-				case EINDUN_TYPE.SIEGEWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 					PacketDataDef.SERVER_INFO ServerInfo_Siegewar = new PacketDataDef.SERVER_INFO();
 					if(Data.Token > 0)
 					{
@@ -557,7 +557,7 @@ public class CRecvParser_InDun
 		{
 			if(IndunData != null)
 			{
-				if(IndunData.Value.Type != (int)EINDUN_TYPE.MISSION)
+				if(IndunData.Value.Type != (int)EINDUN_TYPE.EINDUN_TYPE_MISSION)
 				{
 					Global.CutSceneManager.ShowIndunCutScene(Data.CutSceneId);
 				}
@@ -569,7 +569,7 @@ public class CRecvParser_InDun
 			{
 				// Without a cutscene, mission dungeons show the round number. Other types close a
 				// running cutscene and bring back the timer and exit UI hidden by it.
-				if(IndunData.Value.Type == (int)EINDUN_TYPE.MISSION)
+				if(IndunData.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_MISSION)
 				{
                     CDungeonWindow Win = Global.WindowMgr.GetActiveWindow<CDungeonWindow>(EWINDOW_ID.DungeonWindow);
                     if (Win != null)
@@ -621,7 +621,7 @@ public class CRecvParser_InDun
 			// rewards are still read and passed to EndState.
 			if(Data.bClear > 0 && indundata != null)
 			{
-				if(indundata.Value.Type == (int)EINDUN_TYPE.IT_MISSION)
+				if(indundata.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_MISSION)
 				{
 					_msgitembox = new CMsgItemBoxDataMake();
 				}
@@ -634,20 +634,20 @@ public class CRecvParser_InDun
                 RewardInfo[Idx] = packetReader.Read<PacketDataDef.INDUNREWARD_INFO>();
 				if(Data.bClear > 0 && indundata != null)
 				{
-					if(indundata.Value.Type == (int)EINDUN_TYPE.IT_MISSION)
+					if(indundata.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_MISSION)
 					{
 						// Reward types outside these four are stored but not added to the box.
 						switch( (EINDUN_REWARDTYPE)RewardInfo[Idx].Type )
 						{
-							case EINDUN_REWARDTYPE.ITEM:
+							case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 								_msgitembox.Insert( EMSGITEMBOX_TYPE.ITEM, RewardInfo[Idx].ItemId, RewardInfo[Idx].Amount, RewardInfo[Idx].Lev );
 							break;
 							
-							case EINDUN_REWARDTYPE.POINT:
+							case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 								_msgitembox.Insert( EMSGITEMBOX_TYPE.POINT, RewardInfo[Idx].ItemId, RewardInfo[Idx].Amount, 0 );
 							break;
 
-							case EINDUN_REWARDTYPE.EXP:
+							case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
 								_msgitembox.Insert( EMSGITEMBOX_TYPE.EXP, RewardInfo[Idx].ItemId, RewardInfo[Idx].Amount, 0 );
 							break;
 
@@ -675,7 +675,7 @@ public class CRecvParser_InDun
 		{
 			switch((EINDUN_TYPE)indunDef.Value.Type)
 			{
-				case EINDUN_TYPE.PVP: 
+				case EINDUN_TYPE.EINDUN_TYPE_PVP: 
 					if(Data.InfoNum > 0)
 					{
 						PvpTeam = new PacketDataDef.PVPINDUNTEAM_INFO[Data.InfoNum];
@@ -686,7 +686,7 @@ public class CRecvParser_InDun
 					}
 				break;
 
-                case EINDUN_TYPE.BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     if (Data.InfoNum > 0)
                     {
                         BattleMember = new PacketDataDef.BATTLEINDUNMEMBER_INFO[Data.InfoNum];
@@ -697,7 +697,7 @@ public class CRecvParser_InDun
                     }
                     break;
 
-				case EINDUN_TYPE.GUILDWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 					if(Data.InfoNum > 0)
 					{
 						GuildTeam = new PacketDataDef.GUILDWARINDUNGUILD_INFO[Data.InfoNum];
@@ -708,7 +708,7 @@ public class CRecvParser_InDun
 					}
 				break;
 			
-				case EINDUN_TYPE.SIEGEWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 					if(Data.InfoNum > 0)
 					{
 						SiegewarTeam = new PacketDataDef.SIEGEWARINDUNGUILD_INFO[Data.InfoNum];
@@ -919,15 +919,15 @@ public class CRecvParser_InDun
                 PacketDataDef.INDUNREWARD_INFO RewardInfo = packetReader.Read<PacketDataDef.INDUNREWARD_INFO>();
 				switch( (EINDUN_REWARDTYPE)RewardInfo.Type )
 				{
-					case EINDUN_REWARDTYPE.ITEM:
+					case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
 						_msgitembox.Insert( EMSGITEMBOX_TYPE.ITEM, RewardInfo.ItemId, RewardInfo.Amount, RewardInfo.Lev );
 					break;
 					
-					case EINDUN_REWARDTYPE.POINT:
+					case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
 						_msgitembox.Insert( EMSGITEMBOX_TYPE.POINT, RewardInfo.ItemId, RewardInfo.Amount, 0 );
 					break;
 
-					case EINDUN_REWARDTYPE.EXP:
+					case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP:
 						_msgitembox.Insert( EMSGITEMBOX_TYPE.EXP, RewardInfo.ItemId, RewardInfo.Amount, 0 );
 					break;
 
@@ -1990,7 +1990,7 @@ public class CRecvParser_InDun
 		{
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
-				case EINDUN_TYPE.PVP:
+				case EINDUN_TYPE.EINDUN_TYPE_PVP:
 					CSkirmishStateWindow Win = Global.WindowMgr.GetActiveWindow<CSkirmishStateWindow>(EWINDOW_ID.SkirmishStateWindow);
 					if(null!=Win)
 						if(!Win.IsActive())
@@ -2007,7 +2007,7 @@ public class CRecvParser_InDun
 					}
 				break;
 
-                case EINDUN_TYPE.BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     CBattleWindow BattleWindow = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
                     if (null != BattleWindow)
                         if (!BattleWindow.IsActive())
@@ -2022,7 +2022,7 @@ public class CRecvParser_InDun
 					}
 					break;
 
-				case EINDUN_TYPE.GUILDWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 					// The guild war state window is created on demand when it is not already
 					// active, so scores are never lost.
 					CGuildWarStateWindow GuildWin = Global.WindowMgr.GetActiveWindow<CGuildWarStateWindow>(EWINDOW_ID.GuildWarStateWindow);
@@ -2060,7 +2060,7 @@ public class CRecvParser_InDun
 		{
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
-				case EINDUN_TYPE.PVP: // 승전보
+				case EINDUN_TYPE.EINDUN_TYPE_PVP: // 승전보
 					CSkirmishWindow _skirmish_pvp = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					// Every member record is added before one UI update at the end.
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
@@ -2076,7 +2076,7 @@ public class CRecvParser_InDun
 					
 				break;
 
-                case EINDUN_TYPE.BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     CBattleWindow Win = Global.WindowMgr.GetActiveWindow<CBattleWindow>(EWINDOW_ID.BattleWindow);
                     if (null != Win)
                         if (!Win.IsActive())
@@ -2103,7 +2103,7 @@ public class CRecvParser_InDun
 					}
 					break;
 
-				case EINDUN_TYPE.GUILDWAR: // 승전보
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR: // 승전보
 					CSkirmishWindow _skirmish_guildwar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
 					{
@@ -2117,7 +2117,7 @@ public class CRecvParser_InDun
 						_skirmish_guildwar.UpdateUI();
 				break;
 				
-				case EINDUN_TYPE.SIEGEWAR: // 승전보
+				case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR: // 승전보
 					CSkirmishWindow _skirmish_siegewar = Global.WindowMgr.GetActiveWindow<CSkirmishWindow>(EWINDOW_ID.SkirmishWindow);
 					for(int Idx=0; Idx<Data.MemberInfoNum; ++Idx)
 					{
@@ -2150,10 +2150,10 @@ public class CRecvParser_InDun
 			switch((EINDUN_TYPE)IndunData.Value.Type)
 			{
 				// PvP member state records are not read.
-				case EINDUN_TYPE.PVP:
+				case EINDUN_TYPE.EINDUN_TYPE_PVP:
 				break;
 				
-				case EINDUN_TYPE.GUILDWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
 					for(int Idx=0; Idx<Data.MemberStateNum; ++Idx)
 					{
                         PacketDataDef.GUILDWARINDUNMEMBERSTATE_INFO _info = packetReader.Read<PacketDataDef.GUILDWARINDUNMEMBERSTATE_INFO>();
@@ -2187,7 +2187,7 @@ public class CRecvParser_InDun
 			SIndunDEF _infoDef	= (SIndunDEF)IndunData;
 			switch((EINDUN_TYPE)_infoDef.Type)
 			{
-				case EINDUN_TYPE.SIEGEWAR:
+				case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
 					for(int Idx=0; Idx<Data.ObjectNum; ++Idx)
 					{
                         PacketDataDef.INDUNOBJECT_INFO _info = packetReader.Read<PacketDataDef.INDUNOBJECT_INFO>();
@@ -2219,7 +2219,7 @@ public class CRecvParser_InDun
             SIndunDEF _infoDef = (SIndunDEF)IndunData;
             switch ((EINDUN_TYPE)_infoDef.Type)
             {
-                case EINDUN_TYPE.BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     for (int Idx = 0; Idx < Data.RegenNum; ++Idx)
                     {
                         PacketDataDef.INDUNREGEN_INFO _info = packetReader.Read<PacketDataDef.INDUNREGEN_INFO>();

@@ -1030,7 +1030,7 @@ public class CRecvParser_Item
             if (ansBuyguildshopitem.Header.Rtn == -1403)
             {
                 CHeroMenuWindow wnd = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
-                if (wnd != null && wnd.IsActive() && wnd.WinType == EHEROMENUWIN_TYPE.GUILD)
+                if (wnd != null && wnd.IsActive() && wnd.WinType == EHEROMENUWIN_TYPE.Guild)
                 {
                     CNpcStoreWindow wnd2 = Global.WindowMgr.GetActiveWindow<CNpcStoreWindow>(EWINDOW_ID.NpcStoreWindow);
                     if (wnd2 != null)

@@ -259,7 +259,7 @@ public class CReforgeWindow : CWindow
 
     public override void OnIconClick(CBaseIcon Icon)
     {
-        Global.ItemMgr.ShowToolTip(this.m_Item, EITEM_TOOL_TIP_TYPE.EITTT_REFORGE, false, 0);
+        Global.ItemMgr.ShowToolTip(this.m_Item, EITEM_TOOL_TIP_TYPE.REFORGE, false, 0);
     }
 
     public void OnReforge()

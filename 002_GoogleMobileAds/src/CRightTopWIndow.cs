@@ -167,7 +167,7 @@ public class CRightTopWIndow : CWindow
                 switch ((EINDUN_TYPE)IndunData.Value.Type)
                 {
                     case EINDUN_TYPE.TIME:
-                    case EINDUN_TYPE.NORMAL:
+                    case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
                     case EINDUN_TYPE.HARD:
                         {
                             cHeroMenuWindow.OnShowDungeon();
@@ -181,7 +181,7 @@ public class CRightTopWIndow : CWindow
                                 {
                                     cDungeonEnterWindow.SetChaosTab();
                                 }
-                                else if (IndunData.Value.Type == (Int16)EINDUN_TYPE.NORMAL)
+                                else if (IndunData.Value.Type == (Int16)EINDUN_TYPE.EINDUN_TYPE_NORMAL)
                                 {
                                     cDungeonEnterWindow.SetNormalTab();
                                 }
@@ -193,14 +193,14 @@ public class CRightTopWIndow : CWindow
                             }
                         }
                         break;
-                    case EINDUN_TYPE.PVP:
-                    case EINDUN_TYPE.GUILD:
-                    case EINDUN_TYPE.SIEGE:
-                    case EINDUN_TYPE.BATTLE:
+                    case EINDUN_TYPE.EINDUN_TYPE_PVP:
+                    case EINDUN_TYPE.EINDUN_TYPE_GUILD:
+                    case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
+                    case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     case EINDUN_TYPE.DIMENSION:
-                    case EINDUN_TYPE.ARENA:
+                    case EINDUN_TYPE.EINDUN_TYPE_ARENA:
                     case EINDUN_TYPE.TOTEM:
-                    case EINDUN_TYPE.BOSS:
+                    case EINDUN_TYPE.EINDUN_TYPE_BOSS:
                     case EINDUN_TYPE.FAIRY:
                     case EINDUN_TYPE.GHOST:
                         {
@@ -242,7 +242,7 @@ public class CRightTopWIndow : CWindow
                     {
                         return;
                     }
-                case EINDUN_TYPE.GUILD:
+                case EINDUN_TYPE.EINDUN_TYPE_GUILD:
                     {
                         // Without a guild, a guild war event shows no icon at all. Inside a
                         // dungeon, the icon is still added but no matching-state request is sent.
@@ -252,7 +252,7 @@ public class CRightTopWIndow : CWindow
                         Global.NetworkMgr.ReqGuildWarEventMatchingState(IndunData.Value.Id);
                     }
                     break;
-                case EINDUN_TYPE.SIEGE:
+                case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
                     {
                         // The siege indun id is stored even for players without a guild. The siege
                         // window can then show the info, and the icon is still created; only the
@@ -267,7 +267,7 @@ public class CRightTopWIndow : CWindow
 
                     }
                     break;
-                case EINDUN_TYPE.PVP:
+                case EINDUN_TYPE.EINDUN_TYPE_PVP:
                     {
                         // State 0 means the event is closed. The icon is still added greyed out,
                         // but no matching state is requested.
@@ -278,7 +278,7 @@ public class CRightTopWIndow : CWindow
                         Global.NetworkMgr.ReqPvpEventMatchingState(IndunData.Value.Id);
                     }
                     break;
-                case EINDUN_TYPE.BATTLE:
+                case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                     {
                         if (State == 0) break;
                         if (Global.InDungeonMgr.IsInDun == true) break;
@@ -287,7 +287,7 @@ public class CRightTopWIndow : CWindow
                         Global.NetworkMgr.ReqBattleEventMatchingState(IndunData.Value.Id);
                     }
                     break;
-                case EINDUN_TYPE.BOSS:
+                case EINDUN_TYPE.EINDUN_TYPE_BOSS:
                     {
                         // A closed boss event re-arms the one-time boss prompt for its next
                         // opening.
@@ -408,27 +408,27 @@ public class CRightTopWIndow : CWindow
 
                 switch ((EINDUN_TYPE)IndunData.Value.Type)
                 {
-                    case EINDUN_TYPE.BOSS:
+                    case EINDUN_TYPE.EINDUN_TYPE_BOSS:
                         {
                             Event.Icon.SetBackSprite(160);
                         }
                         break;
-                    case EINDUN_TYPE.GUILD:
+                    case EINDUN_TYPE.EINDUN_TYPE_GUILD:
                         {
                             Event.Icon.SetBackSprite(162);
                         }
                         break;
-                    case EINDUN_TYPE.SIEGE:
+                    case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
                         {
                             Event.Icon.SetBackSprite(164);
                         }
                         break;
-                    case EINDUN_TYPE.BATTLE:
+                    case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                         {
                             Event.Icon.SetBackSprite(165);
                         }
                         break;
-                    case EINDUN_TYPE.PVP:
+                    case EINDUN_TYPE.EINDUN_TYPE_PVP:
                         {
                             // Only PVP sub-types 410 and 411 get a background. Other sub-types
                             // keep whatever sprite the icon already had.
@@ -483,7 +483,7 @@ public class CRightTopWIndow : CWindow
 
             SIndunDEF? IndunData = IGlobal.DataMgr.GetIndunDef(Event.IndunId);
 
-            if (IndunData.HasValue == true && (EINDUN_TYPE)IndunData.Value.Type == EINDUN_TYPE.SIEGE) continue;
+            if (IndunData.HasValue == true && (EINDUN_TYPE)IndunData.Value.Type == EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR) continue;
 
             if (Event.State == 1)
             {
@@ -531,11 +531,11 @@ public class CRightTopWIndow : CWindow
         SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef((UInt16)Icon.Data);
         if (Def.HasValue)
         {
-            if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.BOSS)
+            if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.EINDUN_TYPE_BOSS)
             {
                 BossIndun(Data);
             }
-            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.SIEGE)
+            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR)
             {
                 // Closed events (State 0) ignore clicks, except boss, whose ranking can still be
                 // viewed.
@@ -543,19 +543,19 @@ public class CRightTopWIndow : CWindow
 
                 Siegewar();
             }
-            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.PVP)
+            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.EINDUN_TYPE_PVP)
             {
                 if (Data.State == 0) return;
 
                 Pvp(Def);
             }
-            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.BATTLE)
+            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.EINDUN_TYPE_BATTLE)
             {
                 if (Data.State == 0) return;
 
                 Battle(Def);
             }
-            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.GUILD)
+            else if ((EINDUN_TYPE)Def.Value.Type == EINDUN_TYPE.EINDUN_TYPE_GUILD)
             {
                 if (Data.State == 0) return;
 
@@ -581,7 +581,7 @@ public class CRightTopWIndow : CWindow
             SIndunDEF? MatchingIndunDef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (MatchingIndunDef.HasValue == true)
             {
-                if (Def.Value.Type != (short)EINDUN_TYPE.GUILD)
+                if (Def.Value.Type != (short)EINDUN_TYPE.EINDUN_TYPE_GUILD)
                 {
                     Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.Ok, this);
                     return;
@@ -636,7 +636,7 @@ public class CRightTopWIndow : CWindow
             SIndunDEF? MatchingIndunDef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (MatchingIndunDef.HasValue == true)
             {
-                if (Def.Value.Type != (short)EINDUN_TYPE.PVP)
+                if (Def.Value.Type != (short)EINDUN_TYPE.EINDUN_TYPE_PVP)
                 {
                     Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.Ok, this);
                     return;
@@ -696,7 +696,7 @@ public class CRightTopWIndow : CWindow
             SIndunDEF? MatchingIndunDef = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.m_MatchingInDunId);
             if (MatchingIndunDef.HasValue == true)
             {
-                if (Def.Value.Type != (short)EINDUN_TYPE.BATTLE)
+                if (Def.Value.Type != (short)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
                 {
                     Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(418), EMSG_BOX_STYLE.Ok, this);
                     return;
@@ -957,7 +957,7 @@ public class CRightTopWIndow : CWindow
         CWebNoticeWindow cWebNoticeWindow = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
         if (null != cWebNoticeWindow)
         {
-            cWebNoticeWindow.Init(EWEB_TYPE.NOTICE, IGlobal.DataMgr.GetInterFaceText(790), Global.GameMgr.URL);
+            cWebNoticeWindow.Init(EWEB_TYPE.Notice, IGlobal.DataMgr.GetInterFaceText(790), Global.GameMgr.URL);
         }
     }
     public void OnSysBackButton()

@@ -156,8 +156,8 @@ public class CSelectManager
             {
                 switch ((EITEM_EQUIP)m_ItemList[SelectIdx][i].Pos)
                 {
-                case EITEM_EQUIP.EQUIP_HAT:
-                case EITEM_EQUIP.EQUIP_COSTUME_HAT:
+                case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+                case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                     continue;
                 }
 
@@ -211,21 +211,21 @@ public class CSelectManager
         {
             switch ((EITEM_EQUIP)m_ItemList[SelectIdx][i].Pos)
             {
-            case EITEM_EQUIP.EQUIP_HAT:
+            case EITEM_EQUIP.ITEM_EQUIP_HEAD:
                 if (ArrModelCntChk[0] == false)
                 {
                     ArrModelCntChk[0] = true;
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_JACKET:
+            case EITEM_EQUIP.ITEM_EQUIP_BODY:
                 if (ArrModelCntChk[1] == false)
                 {
                     ArrModelCntChk[1] = true;
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_WEAPON:
+            case EITEM_EQUIP.ITEM_EQUIP_RWEAPON:
                 CostumeHatIdx = i;
                 if (ArrModelCntChk[2] == false)
                 {
@@ -233,7 +233,7 @@ public class CSelectManager
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_GLOVE:
+            case EITEM_EQUIP.ITEM_EQUIP_HAND:
                 if (ArrModelCntChk[3] == false)
                 {
                     ArrModelCntChk[3] = true;
@@ -247,28 +247,28 @@ public class CSelectManager
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_BOOTS:
+            case EITEM_EQUIP.ITEM_EQUIP_FOOT:
                 if (ArrModelCntChk[5] == false)
                 {
                     ArrModelCntChk[5] = true;
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_COSTUME_HAT:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HEAD:
                 if (ArrModelCntChk[0] == false && (eOption & ECHARACTER_OPTION.ECharacterOption_COSTUME_HATHIDDEN) == 0)
                 {
                     ArrModelCntChk[0] = true;
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_COSTUME_JACKET:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY:
                 if (ArrModelCntChk[1] == false && (eOption & ECHARACTER_OPTION.ECharacterOption_COSTUME_JACKETHIDDEN) == 0)
                 {
                     ArrModelCntChk[1] = true;
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_COSTUME_WEAPON:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON:
                 HatIdx = i;
                 if (ArrModelCntChk[2] == false && (eOption & ECHARACTER_OPTION.ECharacterOption_COSTUME_WEAPONHIDDEN) == 0)
                 {
@@ -276,7 +276,7 @@ public class CSelectManager
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_COSTUME_GLOVE:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_HAND:
                 if (ArrModelCntChk[3] == false)
                 {
                     ArrModelCntChk[3] = true;
@@ -290,7 +290,7 @@ public class CSelectManager
                     ++LoadModelCnt;
                 }
                 break;
-            case EITEM_EQUIP.EQUIP_COSTUME_BOOTS:
+            case EITEM_EQUIP.ITEM_EQUIP_COSTUME_FOOT:
                 if (ArrModelCntChk[5] == false && (eOption & ECHARACTER_OPTION.ECharacterOption_COSTUME_BOOTHIDDEN) == 0)
                 {
                     ArrModelCntChk[5] = true;
@@ -557,11 +557,11 @@ public class CSelectManager
                     // PvP and guild dungeon types are never offered a rejoin.
                     switch ((EINDUN_TYPE)def.Value.Type)
                     {
-                        case EINDUN_TYPE.EINDUN_TYPE_PURE_PVP:
-                        case EINDUN_TYPE.EINDUN_TYPE_PVP_BATTLE:
+                        case EINDUN_TYPE.EINDUN_TYPE_PVP:
+                        case EINDUN_TYPE.EINDUN_TYPE_BATTLE:
                         case EINDUN_TYPE.EINDUN_TYPE_PVP_TEAM_BATTLE:
                         case EINDUN_TYPE.EINDUN_TYPE_GUILD:
-                        case EINDUN_TYPE.EINDUN_TYPE_GUILD_WAR:
+                        case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
                             {
                                 isInGame = false;
                                 break;

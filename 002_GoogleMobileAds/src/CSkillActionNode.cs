@@ -280,10 +280,10 @@ public abstract class CSkillActionNode
                     {
                         // The costume weapon takes priority over the real weapon, matching
                         // GetBulletStartPos.
-                        GameObject WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.Costume_Weapon);
+                        GameObject WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON);
                         if (WeaponGo == null)
                         {
-                            WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.Weapon);
+                            WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
                         }
 
                         if (WeaponGo != null)
@@ -530,10 +530,10 @@ public abstract class CSkillActionNode
         }
         else
         {
-            GameObject WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.Costume_Weapon);
+            GameObject WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON);
             if (WeaponGo == null)
             {
-                WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.Weapon);
+                WeaponGo = m_BaseModel.BaseObject.GetEquipmentGameObject(EITEM_EQUIP.ITEM_EQUIP_RWEAPON);
             }
 
             if (WeaponGo != null)
@@ -816,10 +816,10 @@ public abstract class CSkillActionNode
         {
             // Without a transform, the costume weapon is toggled before the real one. With neither
             // equipped, nothing changes.
-            CEquipItemInfo.CItemInfo ItemInfo = m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.Costume_Weapon];
+            CEquipItemInfo.CItemInfo ItemInfo = m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_COSTUME_RWEAPON];
             if (ItemInfo == null)
             {
-                ItemInfo = m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.Weapon];
+                ItemInfo = m_BaseModel.BaseObject.EquipItemInfo[EITEM_EQUIP.ITEM_EQUIP_RWEAPON];
                 if (ItemInfo == null)
                 {
                     return;

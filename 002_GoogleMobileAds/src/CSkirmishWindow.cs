@@ -176,7 +176,7 @@ public class CSkirmishWindow : CWindow
                         m_RewardName[i].text = IGlobal.DataMgr.GetInterFaceText(13);
                         break;
                     // An item or booty reward leaves the count label unchanged.
-                    case EINDUN_REWARDTYPE.EINDRW_ITEM:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                         {
                             SItemDEF? Item = IGlobal.DataMgr.GetItemDef(Info[i].ItemId);
                             if (Item.HasValue)
@@ -187,14 +187,14 @@ public class CSkirmishWindow : CWindow
                         }
                         break;
                     // For a point reward ItemId holds the point type.
-                    case EINDUN_REWARDTYPE.EINDRW_POINT:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT:
                         m_Icon[i].SetPointSprite((EPOINT_TYPE)Info[i].ItemId);
                         m_RewardCount[i].text = string.Format("X{0:n0}", Info[i].Amount);
                         SPointDEF? Point = IGlobal.DataMgr.GetPointDef((EPOINT_TYPE)Info[i].ItemId);
                         if (Point.HasValue)
                             m_RewardName[i].text = IGlobal.DataMgr.GetGameText(Point.Value.NameId);
                         break;
-                    case EINDUN_REWARDTYPE.EINDRW_BOOTY:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_BOOTY:
                         {
                             // For a booty reward ItemId is narrowed to sbyte for the lookup.
                             SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef((sbyte)Info[i].ItemId);

@@ -817,7 +817,7 @@ public class CTerritoryWindow : CWindow
         if (m_UIObjInfomation.activeSelf)
         {
             OnMapClick();
-            HeroMenuWindow.PushBeforStack(EHEROMENUWIN_TYPE.TERRITORY);
+            HeroMenuWindow.PushBeforStack(EHEROMENUWIN_TYPE.Territory);
         }
         else
         {

@@ -252,7 +252,7 @@ public class CViewCharacter
 	{
 		switch (euip)
 		{
-		case EITEM_EQUIP.EQUIP_HELMET:
+		case EITEM_EQUIP.ITEM_EQUIP_HEAD:
 		{
 			if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.OPTION_HELMET_LOAD))
 			{
@@ -260,7 +260,7 @@ public class CViewCharacter
 			}
 			return false;
 		}
-		case EITEM_EQUIP.EQUIP_RING1:
+		case EITEM_EQUIP.ITEM_EQUIP_RING:
 		{
 			if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.OPTION_HELMET_LOAD))
 			{
@@ -379,8 +379,8 @@ public class CViewCharacter
 				// ring1 while the hero's helmet-load flag is set; those are left untouched.
 				switch ((EITEM_EQUIP)i)
 				{
-				case EITEM_EQUIP.EQUIP_HELMET:
-				case EITEM_EQUIP.EQUIP_RING1:
+				case EITEM_EQUIP.ITEM_EQUIP_HEAD:
+				case EITEM_EQUIP.ITEM_EQUIP_RING:
 					if (Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.OPTION_HELMET_LOAD))
 					{
 						continue;
@@ -428,7 +428,7 @@ public class CViewCharacter
 		{
 			switch ((EITEM_EQUIP)i)
 			{
-			case EITEM_EQUIP.EQUIP_HELMET:
+			case EITEM_EQUIP.ITEM_EQUIP_HEAD:
 				// With the helmet hidden, the hero's helmet flags are copied onto the preview
 				// model and the helmet item is never equipped.
 				if (!VisibleHelmet)
@@ -456,7 +456,7 @@ public class CViewCharacter
 					m_ModelCharacter.ObjectState.SetCharacterOption(option2);
 				}
 				break;
-			case EITEM_EQUIP.EQUIP_RING1:
+			case EITEM_EQUIP.ITEM_EQUIP_RING:
 				// Ring1 follows the same hide and show rule as the helmet, keyed on the same
 				// flags.
 				if (!VisibleHelmet)
@@ -549,7 +549,7 @@ public class CViewCharacter
 		{
 			switch ((EITEM_EQUIP)i)
 			{
-			case EITEM_EQUIP.EQUIP_RING1:
+			case EITEM_EQUIP.ITEM_EQUIP_RING:
 				if (m_ModelCharacter.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.OPTION_HELMET_LOAD))
 				{
 					continue;

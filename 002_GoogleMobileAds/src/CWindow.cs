@@ -99,7 +99,7 @@ public abstract class CWindow : MonoBehaviour
 				cTweenScale.callWhenFinished = "OnActiveAnmationEnd";
 			}
 			break;
-		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_FADEIN:
+		case EWINOW_ACTIVE_ANIMATION_TYPE.FadeIn:
 			cTweenAlpha = gameObject.AddComponent<TweenAlpha>();
 			if(cTweenAlpha != null)
 			{
@@ -110,7 +110,7 @@ public abstract class CWindow : MonoBehaviour
 				cTweenAlpha.callWhenFinished = "OnActiveAnmationEnd";
 			}
 			break;
-		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_FADEOUT:
+		case EWINOW_ACTIVE_ANIMATION_TYPE.FadeOut:
 			cTweenAlpha = gameObject.AddComponent<TweenAlpha>();
 			if(cTweenAlpha != null)
 			{
@@ -198,16 +198,16 @@ public abstract class CWindow : MonoBehaviour
 		switch(BeforType)
 		{
 		case EHEROMENUWIN_TYPE.EWT_INFO_ENHANCE:		HeroMenuWindow.OnShowEnhanced();		break;
-		case EHEROMENUWIN_TYPE.EWT_INFO_CRAFT:		HeroMenuWindow.OnShowCraft();		break;
-		case EHEROMENUWIN_TYPE.EWT_INFO_POLISHING:	HeroMenuWindow.OnShowPolishing();	break;
-		case EHEROMENUWIN_TYPE.EWT_INFO_DECOMPOSE:	HeroMenuWindow.OnShowDecompose();	break;
+		case EHEROMENUWIN_TYPE.Craft:		HeroMenuWindow.OnShowCraft();		break;
+		case EHEROMENUWIN_TYPE.Polishing:	HeroMenuWindow.OnShowPolishing();	break;
+		case EHEROMENUWIN_TYPE.Decompose:	HeroMenuWindow.OnShowDecompose();	break;
 		case EHEROMENUWIN_TYPE.EWT_INFO_DETACHMENT:	HeroMenuWindow.OnShowDescent();		break;
 			
 		case EHEROMENUWIN_TYPE.EWT_ITEM:				HeroMenuWindow.OnShowBag();				break;
-		case EHEROMENUWIN_TYPE.EWT_STONE_BAG:			HeroMenuWindow.OnShowBag();				break;
+		case EHEROMENUWIN_TYPE.Bag:			HeroMenuWindow.OnShowBag();				break;
 		case EHEROMENUWIN_TYPE.EWT_BADGE_SWAP:			HeroMenuWindow.OnShowBag();				break;
 
-		case EHEROMENUWIN_TYPE.EWT_PVP_ARENA:			HeroMenuWindow.OnShowGuild();			break;
+		case EHEROMENUWIN_TYPE.Arena:			HeroMenuWindow.OnShowGuild();			break;
 		// A type not listed here returns to the main hero-menu screen.
 		default:														HeroMenuWindow.OnShowMain();			break;
 		}
@@ -224,8 +224,8 @@ public abstract class CWindow : MonoBehaviour
 		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_VERTICAL:
 			Destroy(gameObject.GetComponent<TweenScale>());
 			break;
-		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_FADEIN:
-		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_FADEOUT:
+		case EWINOW_ACTIVE_ANIMATION_TYPE.FadeIn:
+		case EWINOW_ACTIVE_ANIMATION_TYPE.FadeOut:
 			Destroy(gameObject.GetComponent<TweenAlpha>());
 			break;
 		case EWINOW_ACTIVE_ANIMATION_TYPE.EWAT_HORIZENTAL_FADEIN:

@@ -50,7 +50,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 		// refreshed.
 		switch (m_WingWin.WingTab)
 		{
-			case EWING_TAB_KIND.COSTUME:
+			case EWING_TAB_KIND.Costume:
 				UdpateDataCostume();
 				break;
 
@@ -100,7 +100,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 
 		switch (m_WingWin.WingTab)
 		{
-			case EWING_TAB_KIND.COSTUME:
+			case EWING_TAB_KIND.Costume:
 				{
 					CWingCostumeSlotData data = m_Data;
 					// Clicking the costume already previewed, or the equipped one while another is
@@ -127,7 +127,7 @@ public class CWingSlotCell : UIReuseScrollViewCell
 	{
 		switch (m_WingWin.WingTab)
 		{
-			case EWING_TAB_KIND.COSTUME:
+			case EWING_TAB_KIND.Costume:
 				{
 					CWingCostumeSlotData data = m_Data;
 

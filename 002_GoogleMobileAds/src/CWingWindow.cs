@@ -149,7 +149,7 @@ public class CWingWindow : CWindow
         if (Global.HERO == null)
             return;
 
-		if ( m_WingTab == EWING_TAB_KIND.WING )
+		if ( m_WingTab == EWING_TAB_KIND.Wing )
 		{
             // At maximum grade the grow-up controls are hidden and the max-grade panel is shown
             // instead.
@@ -195,10 +195,10 @@ public class CWingWindow : CWindow
 	{
 		switch ( m_WingTab )
 		{
-		case EWING_TAB_KIND.WING:
+		case EWING_TAB_KIND.Wing:
 			m_SelectCostumeUI.SetActive( false );
 			break;
-		case EWING_TAB_KIND.COSTUME:
+		case EWING_TAB_KIND.Costume:
 			{
 				// The costume list is built once, on the first visit to the costume tab, and then
 				// reused. Only wing-type booty with a non-zero price is listed.
@@ -240,9 +240,9 @@ public class CWingWindow : CWindow
 
 		switch ( m_WingTab )
 		{
-		case EWING_TAB_KIND.WING:
+		case EWING_TAB_KIND.Wing:
 			break;
-		case EWING_TAB_KIND.COSTUME:
+		case EWING_TAB_KIND.Costume:
             if (Global.HERO.Wing.IsCostume == true)
             {
                 ushort costumeId = Global.HERO.Wing.CostumeID;
@@ -438,7 +438,7 @@ public class CWingWindow : CWindow
 
 		switch ( m_WingTab )
 		{
-		case EWING_TAB_KIND.WING:
+		case EWING_TAB_KIND.Wing:
             {
                 if (Global.HERO.Wing.State == EWING_STATE.ON)
                 {
@@ -458,14 +458,14 @@ public class CWingWindow : CWindow
                 break;
             }
 
-		case EWING_TAB_KIND.COSTUME:
+		case EWING_TAB_KIND.Costume:
 			break;
 		}
 	}
 
 	public void OnTabWing()
 	{
-		if ( m_WingTab == EWING_TAB_KIND.WING )
+		if ( m_WingTab == EWING_TAB_KIND.Wing )
 			return ;
 
         // Switching tabs drops any preview, so the new tab starts from the hero's real wing and
@@ -473,7 +473,7 @@ public class CWingWindow : CWindow
         Global.HERO.Wing.m_PreviewCostumeID = 0;
         Global.HERO.Wing.m_PreviewWingGrade = 0;
 
-        m_WingTab = EWING_TAB_KIND.WING;
+        m_WingTab = EWING_TAB_KIND.Wing;
         UpdateUITab();
 
         InitWidget();
@@ -484,13 +484,13 @@ public class CWingWindow : CWindow
 
 	public void OnTabCostume()
 	{
-		if ( m_WingTab == EWING_TAB_KIND.COSTUME )
+		if ( m_WingTab == EWING_TAB_KIND.Costume )
 			return ;
 
         Global.HERO.Wing.m_PreviewCostumeID = 0;
         Global.HERO.Wing.m_PreviewWingGrade = 0;
 
-        m_WingTab = EWING_TAB_KIND.COSTUME;
+        m_WingTab = EWING_TAB_KIND.Costume;
         UpdateUITab();
 
         InitWidget();
@@ -501,7 +501,7 @@ public class CWingWindow : CWindow
 
     public void UpdateEquipModel()
     {
-        if (m_WingTab == EWING_TAB_KIND.WING)
+        if (m_WingTab == EWING_TAB_KIND.Wing)
         {
             // The wing tab always shows the base wing without its costume. The costume tab adds
             // the equipped costume.
@@ -539,7 +539,7 @@ public class CWingWindow : CWindow
 
 	private	void		UpdateUITab(bool bFirst = false)
 	{
-		if ( m_WingTab == EWING_TAB_KIND.COSTUME )
+		if ( m_WingTab == EWING_TAB_KIND.Costume )
 		{
 			m_TabWing.SetDisabledColor ( true );
 			m_TabCostume.SetDisabledColor ( false );
@@ -670,7 +670,7 @@ public class CWingWindow : CWindow
 
     public void UpdateUIEquip()
 	{
-		if ( m_WingTab == EWING_TAB_KIND.COSTUME )
+		if ( m_WingTab == EWING_TAB_KIND.Costume )
         {
             m_BtnEquip.gameObject.SetActive(false);
         }
@@ -1038,7 +1038,7 @@ public class CWingWindow : CWindow
             Global.ItemMgr.HideToolTip();
 
             // Help content is for the wing tab, so opening help switches to it.
-            if (m_WingTab != EWING_TAB_KIND.WING)
+            if (m_WingTab != EWING_TAB_KIND.Wing)
                 OnTabWing();
         }        
     }

@@ -828,9 +828,9 @@ public class CDungeonWindow : CWindow
                     m_RewardIcon[m_SelectRewardNum].SetItem(itemDef, (EITEM_SUB_GRADE)Lev, Amount, true);
                     switch ((EITEM_TYPE)itemDef.Value.Type)
                     {
-                        case EITEM_TYPE.TYPE_ARMOUR:
+                        case EITEM_TYPE.ITEM_TYPE_ARMOR:
                         case EITEM_TYPE.TYPE_ORNAMENT:
-                        case EITEM_TYPE.TYPE_WEAPON:
+                        case EITEM_TYPE.ITEM_TYPE_WEAPON:
                             SItemLimit? limit = IGlobal.DataMgr.GetItemLimit(itemDef.Value.LimitId);
                             if (limit != null)
                             {

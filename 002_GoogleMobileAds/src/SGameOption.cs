@@ -440,7 +440,7 @@ public struct SGameOption
 
 		switch( DevieMemoryLevel )
 		{
-			case EDEVICE_MEMORY_LEVEL.LOW:		
+			case EDEVICE_MEMORY_LEVEL.Low:		
 				ScreenUserCNTPercent = 0.2f;
 				break;
 				
@@ -448,7 +448,7 @@ public struct SGameOption
 				ScreenUserCNTPercent = 0.3f;
 				break;
 				
-			case EDEVICE_MEMORY_LEVEL.HIGH:
+			case EDEVICE_MEMORY_LEVEL.High:
 				ScreenUserCNTPercent = 0.5f;
 				break;
 				
@@ -466,7 +466,7 @@ public struct SGameOption
 		float defaultGraphicQualityPercent = 0.0f;
 		switch ( DevieMemoryLevel  )
 		{
-		case EDEVICE_MEMORY_LEVEL.LOW:
+		case EDEVICE_MEMORY_LEVEL.Low:
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
@@ -474,7 +474,7 @@ public struct SGameOption
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
-		case EDEVICE_MEMORY_LEVEL.HIGH:
+		case EDEVICE_MEMORY_LEVEL.High:
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
@@ -652,7 +652,7 @@ public struct SGameOption
 
 		switch ( DevieMemoryLevel )
 		{
-			case EDEVICE_MEMORY_LEVEL.LOW:						
+			case EDEVICE_MEMORY_LEVEL.Low:						
 				defaultGraphicQualityPercent = 0.5f;
 				percentValue = 0.2f;
 				break;
@@ -662,7 +662,7 @@ public struct SGameOption
 				percentValue = 0.5f;
 				break;
 				
-			case EDEVICE_MEMORY_LEVEL.HIGH:				
+			case EDEVICE_MEMORY_LEVEL.High:				
 				defaultGraphicQualityPercent = 0.5f;
 				percentValue = 0.8f;
 				break;
@@ -860,7 +860,7 @@ public struct SGameOption
 			{
 				if( SystemInfo.systemMemorySize <= 1024 )
 				{
-					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.LOW;
+					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.Low;
 				}
 				else if( SystemInfo.systemMemorySize <= 2048 )
 				{
@@ -868,7 +868,7 @@ public struct SGameOption
 				}
 				else
 				{
-					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.HIGH;
+					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.High;
 				}
 			}
 			return m_DeviceMemoryLevel;
@@ -1196,7 +1196,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.3f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 0.5f;
 						break;
 					default:					
@@ -1223,7 +1223,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.5f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 0.8f;
 						break;
 					default:					
@@ -1250,7 +1250,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.8f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 1.0f;
 						break;
 					default:					
@@ -1289,11 +1289,11 @@ public struct SGameOption
 		{
 			switch( DevieMemoryLevel )
 			{
-				case EDEVICE_MEMORY_LEVEL.LOW:
+				case EDEVICE_MEMORY_LEVEL.Low:
 					return Mathf.RoundToInt( 10.0f);
 				case EDEVICE_MEMORY_LEVEL.Middle:
 					return Mathf.RoundToInt( 15);
-				case EDEVICE_MEMORY_LEVEL.HIGH:
+				case EDEVICE_MEMORY_LEVEL.High:
 					return Mathf.RoundToInt( 25 );			
 				default:				
 					break;

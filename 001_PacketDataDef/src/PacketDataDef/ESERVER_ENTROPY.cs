@@ -9,6 +9,12 @@ namespace PacketDataDef
         SERVER_ENTROPY_BUSY,
         SERVER_ENTROPY_FULL,
 
-        SERVER_ENTROPY_NUM
+        SERVER_ENTROPY_NUM,
+        SERVERGROUPENTROPY_GENERAL,
+        SERVERGROUPENTROPY_BUSY,
+        SERVERGROUPENTROPY_SUPER_BUSY,
+        LOW,
+        MEDIUM,
+        HIGH,
     };
 }

@@ -9,6 +9,11 @@ namespace PacketDataDef
         SERVER_TYPE_SESSION,
         SERVER_TYPE_REALY,
 
-        SERVER_TYPE_UNKNOWN
+        SERVER_TYPE_UNKNOWN,
+        NONE,
+        GAME,
+        USS,
+        INDUN,
+        SERVERTYPE_PUBLIC,
     };
 }
