@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort WingGrade;
 		public ushort WingExp;
-		public int State;
+		public byte State;
 		public ushort CostumeId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_CHANGEPVPSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int PvpState;
+		public byte PvpState;
 	}
 }

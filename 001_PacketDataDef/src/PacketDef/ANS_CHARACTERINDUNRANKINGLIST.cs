@@ -14,7 +14,7 @@ namespace PacketDef
 		public ushort Page;
 		public ushort PageSize;
 		public uint Rank;
-		public int RankingType;
+		public ushort RankingType;
 		public ushort RankingNum;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_CHARGEPOINT
 	{
 		public USERPACKET_HEADER Header;
-		public int PriceType;
+		public ushort PriceType;
 		public long PriceBalance;
 	}
 }

@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public float PosX;
 		public float PosY;
-		public int DirX;
-		public int DirY;
+		public float DirX;
+		public float DirY;
 	}
 }

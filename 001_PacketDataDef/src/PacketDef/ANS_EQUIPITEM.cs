@@ -10,8 +10,8 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort EquipPos;
 		public ushort InvenPos;
-		public int InvenItemId;
-		public int EquipItemId;
-		public int EquipItemEnhanced;
+		public ushort InvenItemId;
+		public ushort EquipItemId;
+		public byte EquipItemEnhanced;
 	}
 }

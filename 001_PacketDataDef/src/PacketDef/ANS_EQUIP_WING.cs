@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_EQUIP_WING
 	{
 		public USERPACKET_HEADER Header;
-		public int State;
+		public byte State;
 	}
 }

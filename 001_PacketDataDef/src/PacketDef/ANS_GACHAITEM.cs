@@ -12,7 +12,7 @@ namespace PacketDef
 	public struct ANS_GACHAITEM
 	{
 		public USERPACKET_HEADER Header;
-		public int GachaId;
+		public ushort GachaId;
 		public ushort ItemNum;
 		public ushort PointNum;
 		public ushort BootyNum;

@@ -12,7 +12,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.ITEM_INFO ItemInfo;
-		public int PriceType;
+		public ushort PriceType;
 		public ushort PriceNum;
 	}
 }

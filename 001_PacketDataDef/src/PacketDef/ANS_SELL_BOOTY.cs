@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct ANS_SELL_BOOTY
 	{
 		public USERPACKET_HEADER Header;
-		public uint Amount;
+		public ushort Amount;
 		public ushort BootyId;
 		public ushort PointType;
 		public long PointBalance;

@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public ushort Type;
 		public float DurationTime;
-		public int PriceType;
+		public ushort PriceType;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public ushort TransformId;
-		public int TransformLev;
+		public byte TransformLev;
 		public uint TransformTime;
 		public int CurTp;
 		public int MaxTp;

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct ANS_UPDATECHARACTEROPTION
 	{
 		public USERPACKET_HEADER Header;
-		public int Options;
+		public ushort Options;
 	}
 }

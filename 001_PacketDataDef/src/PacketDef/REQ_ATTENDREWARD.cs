@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_ATTENDREWARD
 	{
 		public PACKET_HEADER Header;
-		public uint Id;
+		public ushort Id;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_BUYCASHITEM
 	{
 		public PACKET_HEADER Header;
-		public uint Id;
+		public ushort Id;
 		public ushort Store;
 	}
 }

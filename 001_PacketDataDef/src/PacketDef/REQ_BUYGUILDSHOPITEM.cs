@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ushort ItemId;
-		public int Pos;
-		public uint Amount;
+		public ushort Pos;
+		public ushort Amount;
 	}
 }

@@ -10,8 +10,8 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		public uint NpcId;
 		public ushort ItemId;
-		public int Pos;
-		public uint Amount;
+		public ushort Pos;
+		public ushort Amount;
 		public ushort FuncId;
 	}
 }

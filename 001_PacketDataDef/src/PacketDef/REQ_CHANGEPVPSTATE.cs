@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CHANGEPVPSTATE
 	{
 		public PACKET_HEADER Header;
-		public int PvpState;
+		public byte PvpState;
 	}
 }

@@ -10,6 +10,6 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		public ushort IndunId;
 		public ushort Page;
-		public int RankingType;
+		public ushort RankingType;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_CHARACTERRANKINGLIST
 	{
 		public PACKET_HEADER Header;
-		public int RankingType;
+		public ushort RankingType;
 		public ushort Page;
 	}
 }

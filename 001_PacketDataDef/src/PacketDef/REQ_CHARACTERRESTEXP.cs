@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CHARACTERRESTEXP
 	{
 		public PACKET_HEADER Header;
-		public int PriceId;
+		public ushort PriceId;
 	}
 }

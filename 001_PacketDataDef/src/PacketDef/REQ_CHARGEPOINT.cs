@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_CHARGEPOINT
 	{
 		public PACKET_HEADER Header;
-		public int GroupId;
-		public int Pos;
+		public ushort GroupId;
+		public ushort Pos;
 	}
 }

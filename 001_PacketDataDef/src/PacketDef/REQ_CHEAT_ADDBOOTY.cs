@@ -11,6 +11,6 @@ namespace PacketDef
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public ushort BootyId;
-		public uint Amount;
+		public ushort Amount;
 	}
 }

@@ -10,7 +10,7 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int InfluenceId;
+		public ushort InfluenceId;
 		public uint TargetId;
 	}
 }

@@ -11,7 +11,7 @@ namespace PacketDef
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public ushort ItemId;
-		public uint Amount;
-		public ushort Lev;
+		public ushort Amount;
+		public byte Lev;
 	}
 }

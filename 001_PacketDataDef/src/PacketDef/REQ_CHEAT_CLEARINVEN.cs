@@ -10,6 +10,6 @@ namespace PacketDef
 		public PACKET_HEADER Header;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
-		public int Pos;
+		public ushort Pos;
 	}
 }

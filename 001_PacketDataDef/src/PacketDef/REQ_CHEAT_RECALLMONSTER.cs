@@ -11,7 +11,7 @@ namespace PacketDef
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public ushort MonsterId;
-		public uint Amount;
+		public ushort Amount;
 		public ushort Lev;
 	}
 }

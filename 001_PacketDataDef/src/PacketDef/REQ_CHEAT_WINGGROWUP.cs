@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_CHEAT_WINGGROWUP
 	{
 		public PACKET_HEADER Header;
-		public int RecursiveCnt;
+		public ushort RecursiveCnt;
 	}
 }

@@ -9,7 +9,7 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ushort InvenPos;
-		public int MatInvenPos;
-		public int OptionPos;
+		public ushort MatInvenPos;
+		public ushort OptionPos;
 	}
 }

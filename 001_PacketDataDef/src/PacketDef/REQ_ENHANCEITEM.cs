@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ushort InvenPos;
-		public int EnhanceAidPos;
+		public ushort EnhanceAidPos;
 	}
 }

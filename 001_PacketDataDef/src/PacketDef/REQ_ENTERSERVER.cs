@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_ENTERSERVER
 	{
 		public PACKET_HEADER Header;
-		public int GrpId;
+		public ushort GrpId;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_EQUIP_WING
 	{
 		public PACKET_HEADER Header;
-		public int State;
+		public byte State;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_GACHAITEM
 	{
 		public PACKET_HEADER Header;
-		public int GachaId;
+		public ushort GachaId;
 		public ushort Count;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public byte bUsePointEx;
-		public int RecursiveCnt;
+		public ushort RecursiveCnt;
 	}
 }

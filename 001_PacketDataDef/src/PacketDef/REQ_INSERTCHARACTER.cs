@@ -11,10 +11,10 @@ namespace PacketDef
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
 		public string szName;
 		public ushort Race;
-		public int Class;
+		public ushort Class;
 		public byte Gender;
 		public byte Country;
 		public ushort Hair;
-		public int Face;
+		public ushort Face;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct REQ_MAKINGITEM
 	{
 		public PACKET_HEADER Header;
-		public int MakingId;
+		public ushort MakingId;
 		public ushort Count;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public uint NpcId;
-		public int PortalId;
+		public ushort PortalId;
 	}
 }

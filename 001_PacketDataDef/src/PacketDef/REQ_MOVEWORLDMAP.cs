@@ -11,6 +11,6 @@ namespace PacketDef
 		public ushort FieldId;
 		public float PosX;
 		public float PosY;
-		public int Npc;
+		public ushort Npc;
 	}
 }

@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_REVIVE
 	{
 		public PACKET_HEADER Header;
-		public int ReviveType;
+		public byte ReviveType;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public PACKET_HEADER Header;
 		public ushort BootyId;
-		public uint Amount;
+		public ushort Amount;
 	}
 }

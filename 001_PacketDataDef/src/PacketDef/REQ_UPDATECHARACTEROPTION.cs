@@ -8,6 +8,6 @@ namespace PacketDef
 	public struct REQ_UPDATECHARACTEROPTION
 	{
 		public PACKET_HEADER Header;
-		public int Options;
+		public ushort Options;
 	}
 }

@@ -11,7 +11,7 @@ namespace PacketDef
 	public struct SYN_ADDITEM
 	{
 		public USERPACKET_HEADER Header;
-		public int Log;
+		public ushort Log;
 		public ushort ItemNum;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public uint Id;
-		public int PvpState;
+		public byte PvpState;
 	}
 }

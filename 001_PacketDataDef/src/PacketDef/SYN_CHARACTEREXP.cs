@@ -11,6 +11,6 @@ namespace PacketDef
 		public uint Id;
 		public uint Exp;
 		public int BonusExp;
-		public int CurExp;
+		public long CurExp;
 	}
 }

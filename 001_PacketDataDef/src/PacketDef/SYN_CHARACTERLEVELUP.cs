@@ -11,6 +11,6 @@ namespace PacketDef
 		public uint Id;
 		public ushort Lev;
 		public uint Exp;
-		public int MaxExp;
+		public long MaxExp;
 	}
 }

@@ -9,8 +9,8 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public uint Id;
-		public int EquipItemId;
-		public int EquipItemEnhanced;
+		public ushort EquipItemId;
+		public byte EquipItemEnhanced;
 		public ushort EquipPos;
 	}
 }

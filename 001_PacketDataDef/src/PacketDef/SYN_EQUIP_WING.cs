@@ -10,7 +10,7 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public uint Id;
 		public ushort WingGrade;
-		public int State;
+		public byte State;
 		public ushort WingCostumeId;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_INDUNSTATE
 	{
 		public USERPACKET_HEADER Header;
-		public int State;
+		public byte State;
 		public float Timeout;
 	}
 }

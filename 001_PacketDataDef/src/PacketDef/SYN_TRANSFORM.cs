@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public uint Id;
 		public ushort TransformId;
-		public int TransformLev;
+		public byte TransformLev;
 	}
 }

@@ -9,6 +9,6 @@ namespace PacketDef
 	{
 		public USERPACKET_HEADER Header;
 		public PacketDataDef.BOOTY_INFO BootyInfo;
-		public int Log;
+		public ushort Log;
 	}
 }

@@ -8,7 +8,7 @@ namespace PacketDef
 	public struct SYN_UPDATEITEMLIFETIME
 	{
 		public USERPACKET_HEADER Header;
-		public int Pos;
+		public ushort Pos;
 		public int LifeTime;
 	}
 }

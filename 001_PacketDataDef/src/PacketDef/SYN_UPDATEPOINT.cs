@@ -10,6 +10,6 @@ namespace PacketDef
 		public USERPACKET_HEADER Header;
 		public long Balance;
 		public ushort Type;
-		public int Log;
+		public ushort Log;
 	}
 }
