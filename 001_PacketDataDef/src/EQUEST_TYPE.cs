@@ -1,0 +1,18 @@
+/// <summary>
+/// EQUEST_TYPE_NONE is the count of types: the quest manager keeps one list per type.
+/// </summary>
+public enum EQUEST_TYPE
+{
+	EQUEST_TYPE_MAIN = 0,
+	MAIN = EQUEST_TYPE_MAIN,
+	MAIN_QUEST = EQUEST_TYPE_MAIN,
+	QUEST_TYPE_MAIN = EQUEST_TYPE_MAIN,
+	EQUEST_TYPE_SUB = 1,
+	QUEST_TYPE_SUB = EQUEST_TYPE_SUB,
+	QUEST_TYPE_DAILY = 2,
+	QUEST_TYPE_WEEK = 3,
+	QUEST_TYPE_REPEAT = 4,
+	GUILD_QUEST = 5,
+	EVENT_QUEST_1 = 6,
+	EQUEST_TYPE_NONE = 7,
+}
