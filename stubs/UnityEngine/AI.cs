@@ -24,7 +24,6 @@ namespace UnityEngine.AI
     }
 
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
 
     public sealed class NavMeshPath
     {
@@ -90,53 +89,4 @@ namespace UnityEngine.AI
         public static void RemoveAllNavMeshData() => Set(null, null);
     }
 
-    /// <summary>An agent that moves straight to its destination at its speed (no navigation world here).</summary>
-    public class NavMeshAgent : Behaviour
-    {
-        Vector3 m_dest;
-        bool m_hasPath;
-        public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
-        public float stoppingDistance { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
-        public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
-        public bool isStopped { get; set; }
-        public int areaMask { get; set; } = -1;
-        public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
-        public bool isOnNavMesh => true;
-        public bool hasPath => m_hasPath;
-        public bool pathPending => false;
-        public Vector3 velocity { get; set; }
-        public Vector3 destination { get { return m_dest; } set { SetDestination(value); } }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-        public float remainingDistance => m_hasPath ? Vector3.Distance(transform.position, m_dest) : 0f;
-        public NavMeshPath path { get; set; } = new NavMeshPath();
-        public bool SetDestination(Vector3 target) { m_dest = target; m_hasPath = true; isStopped = false; return true; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_hasPath = false; return true; }
-        public void ResetPath() { m_hasPath = false; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
-        public void Move(Vector3 offset) { transform.position += offset; }
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) => false;
-        void Update()
-        {
-            if (!m_hasPath || isStopped || !updatePosition) return;
-            transform.position = Vector3.MoveTowards(transform.position, m_dest, speed * Time.deltaTime);
-            if (Vector3.Distance(transform.position, m_dest) <= Math.Max(stoppingDistance, 1e-3f)) m_hasPath = false;
-        }
-    }
-
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving { get; set; }
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-    }
 }

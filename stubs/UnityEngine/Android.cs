@@ -51,22 +51,4 @@ namespace UnityEngine
         public AndroidJavaException(string message, string javaStackTrace) : base(message) { }
     }
 
-    public static class AndroidJNI
-    {
-        public static int AttachCurrentThread() => 0;
-        public static int DetachCurrentThread() => 0;
-        public static IntPtr FindClass(string name) => IntPtr.Zero;
-        public static void ExceptionClear() { }
-    }
-    public static class AndroidJNIHelper
-    {
-        public static bool debug { get; set; }
-    }
-
-    /// <summary>The iOS and device plug-in side of Unity: nothing exists.</summary>
-    public static class iPhoneSettings
-    {
-        public static string name => "StandIn";
-        public static string model => "StandIn";
-    }
 }

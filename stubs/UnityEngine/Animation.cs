@@ -147,12 +147,6 @@ namespace UnityEngine
     {
         public AnimationClip[] animationClips => new AnimationClip[0];
     }
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public AnimationClip this[string name] { get { return null; } set { } }
-        public AnimationClip this[AnimationClip clip] { get { return clip; } set { } }
-    }
 
     public struct AnimatorStateInfo
     {
@@ -186,7 +180,6 @@ namespace UnityEngine
         public bool isInitialized => true;
         public bool hasBoundPlayables => false;
         public int layerCount => 1;
-        public Avatar avatar { get; set; }
         public static int StringToHash(string name) => name == null ? 0 : name.GetHashCode();
         public void SetBool(string name, bool value) => m_params[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => m_params[id] = value;
@@ -224,10 +217,7 @@ namespace UnityEngine
         public void Update(float deltaTime) { }
         public float GetLayerWeight(int layerIndex) => 1f;
         public void SetLayerWeight(int layerIndex, float weight) { }
-        public Transform GetBoneTransform(HumanBodyBones humanBoneId) => null;
     }
-    public class Avatar : Object { public bool isValid => false; public bool isHuman => false; }
-    public enum HumanBodyBones { Hips = 0, Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftHand = 17, RightHand = 18 }
 
     [Serializable]
     public struct Keyframe

@@ -129,8 +129,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild => true;
         public static bool developerConsoleVisible { get; set; }
-        public static ILogger unityLogger { get; } = new Logger();
-        public static ILogger logger => unityLogger;
 
         static void Write(LogType type, object message, Object context)
         {
@@ -176,32 +174,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-    }
-
-    public interface ILogger
-    {
-        bool logEnabled { get; set; }
-        void Log(object message);
-        void Log(LogType logType, object message);
-        void LogWarning(string tag, object message);
-        void LogError(string tag, object message);
-        void LogException(Exception exception);
-    }
-    public class Logger : ILogger
-    {
-        public bool logEnabled { get; set; } = true;
-        public LogType filterLogType { get; set; } = LogType.Log;
-        public void Log(object message) { if (logEnabled) Debug.Log(message); }
-        public void Log(LogType logType, object message)
-        {
-            if (!logEnabled) return;
-            if (logType == LogType.Error || logType == LogType.Exception) Debug.LogError(message);
-            else if (logType == LogType.Warning) Debug.LogWarning(message);
-            else Debug.Log(message);
-        }
-        public void LogWarning(string tag, object message) { if (logEnabled) Debug.LogWarning(tag + ": " + message); }
-        public void LogError(string tag, object message) { if (logEnabled) Debug.LogError(tag + ": " + message); }
-        public void LogException(Exception exception) { if (logEnabled) Debug.LogException(exception); }
     }
 
     public struct Resolution

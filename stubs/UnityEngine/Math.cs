@@ -166,26 +166,6 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector2Int
-    {
-        public int x, y;
-        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static Vector2Int zero => new Vector2Int(0, 0);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
-        public override string ToString() => string.Format("({0}, {1})", x, y);
-    }
-
-    [Serializable]
-    public struct Vector3Int
-    {
-        public int x, y, z;
-        public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3Int zero => new Vector3Int(0, 0, 0);
-        public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
-        public override string ToString() => string.Format("({0}, {1}, {2})", x, y, z);
-    }
-
-    [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
         public float x, y, z, w;

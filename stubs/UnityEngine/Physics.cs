@@ -67,17 +67,6 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
         public bool convex { get; set; }
     }
-    public class CharacterController : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public Vector3 center { get; set; }
-        public bool isGrounded => true;
-        public Vector3 velocity => Vector3.zero;
-        public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
-        public bool SimpleMove(Vector3 speed) { transform.position += speed * Time.deltaTime; return true; }
-    }
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public class Rigidbody : Component
     {
@@ -107,17 +96,6 @@ namespace UnityEngine
         public void WakeUp() { }
         public bool IsSleeping() => false;
     }
-
-    public class Collision
-    {
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Vector3 relativeVelocity => Vector3.zero;
-        public ContactPoint[] contacts => new ContactPoint[0];
-    }
-    public struct ContactPoint { public Vector3 point { get; set; } public Vector3 normal { get; set; } }
 
     public static class Physics
     {

@@ -136,8 +136,6 @@ namespace UnityEngine
         public Rendering.LightProbeUsage lightProbeUsage { get; set; }
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
         public Transform probeAnchor { get; set; }
-        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
@@ -161,40 +159,10 @@ namespace UnityEngine
         public float cameraVelocityScale { get; set; }
         public float maxParticleSize { get; set; }
     }
-    public class LineRenderer : Renderer
-    {
-        public int positionCount { get; set; }
-        public float startWidth { get; set; }
-        public float endWidth { get; set; }
-        public Color startColor { get; set; }
-        public Color endColor { get; set; }
-        public bool useWorldSpace { get; set; } = true;
-        public void SetPosition(int index, Vector3 position) { }
-        public void SetPositions(Vector3[] positions) { }
-        public void SetVertexCount(int count) { positionCount = count; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-    }
-    public class TrailRenderer : Renderer
-    {
-        public float time { get; set; }
-        public float startWidth { get; set; }
-        public float endWidth { get; set; }
-        public void Clear() { }
-    }
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
         public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
-    }
-    public class Projector : Behaviour
-    {
-        public Material material { get; set; }
-        public float orthographicSize { get; set; }
-        public float farClipPlane { get; set; }
-        public float nearClipPlane { get; set; }
-        public float fieldOfView { get; set; }
-        public int ignoreLayers { get; set; }
     }
 
     public class Light : Behaviour
@@ -208,15 +176,6 @@ namespace UnityEngine
         public float shadowStrength { get; set; } = 1f;
         public int cullingMask { get; set; } = -1;
         public float bounceIntensity { get; set; }
-    }
-
-    public class MaterialPropertyBlock
-    {
-        public void Clear() { }
-        public void SetFloat(string name, float value) { }
-        public void SetColor(string name, Color value) { }
-        public void SetTexture(string name, Texture value) { }
-        public void SetVector(string name, Vector4 value) { }
     }
 
     /// <summary>A material keeps the values set on it; nothing is drawn with it.</summary>
@@ -448,7 +407,6 @@ namespace UnityEngine
         public Color32[] colors32 { get; set; } = new Color32[0];
         public int[] triangles { get; set; } = new int[0];
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
-        public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
         public Bounds bounds { get; set; }
         public int vertexCount => vertices.Length;
         public int subMeshCount { get; set; } = 1;
@@ -468,20 +426,6 @@ namespace UnityEngine
         public void SetUVs(int channel, List<Vector2> uvs) { if (channel == 0) uv = uvs.ToArray(); }
         public void SetColors(List<Color> inColors) { colors = inColors.ToArray(); }
         public void SetTriangles(List<int> t, int submesh) { triangles = t.ToArray(); }
-        public void CombineMeshes(CombineInstance[] combine) { }
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { }
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) { }
-    }
-    public struct BoneWeight
-    {
-        public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-        public float weight0, weight1, weight2, weight3;
-    }
-    public struct CombineInstance
-    {
-        public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
-        public Matrix4x4 transform { get; set; }
     }
 
     public static class RenderSettings
@@ -563,13 +507,6 @@ namespace UnityEngine
         public float SampleHeight(Vector3 worldPosition) => 0f;
         public Vector3 GetPosition() => transform != null ? transform.position : Vector3.zero;
         public void Flush() { }
-    }
-
-    public class LODGroup : Component
-    {
-        public int lodCount => 0;
-        public bool enabled { get; set; } = true;
-        public void ForceLOD(int index) { }
     }
 
     /// <summary>A particle system keeps its settings and play state; no particle exists.</summary>
@@ -711,85 +648,6 @@ namespace UnityEngine
     public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color c, float t) { color = c; time = t; } }
     public struct GradientAlphaKey { public float alpha; public float time; public GradientAlphaKey(float a, float t) { alpha = a; time = t; } }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn, nothing is clicked.</summary>
-    public class GUIStyle
-    {
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { }
-        public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public bool wordWrap { get; set; }
-        public bool richText { get; set; }
-        public Font font { get; set; }
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public static GUIStyle none => new GUIStyle();
-    }
-    public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public class GUIContent { public string text { get; set; } public GUIContent() { } public GUIContent(string text) { this.text = text; } }
-    public class GUISkin : ScriptableObject { public GUIStyle label { get; set; } = new GUIStyle(); public GUIStyle button { get; set; } = new GUIStyle(); public GUIStyle box { get; set; } = new GUIStyle(); }
-    public static class GUI
-    {
-        public static Color color { get; set; } = Color.white;
-        public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
-        public static int depth { get; set; }
-        public static bool enabled { get; set; } = true;
-        public static bool changed { get; set; }
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static GUISkin skin { get; set; } = new GUISkin();
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, Texture image) { }
-        public static bool Button(Rect position, string text) => false;
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
-        public static void Box(Rect position, string text) { }
-        public static void Box(Rect position, string text, GUIStyle style) { }
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-        public static string TextField(Rect position, string text) => text;
-        public static string TextArea(Rect position, string text) => text;
-        public static bool Toggle(Rect position, bool value, string text) => value;
-        public static void Window(int id, Rect clientRect, GUI.WindowFunction func, string text) { }
-        public delegate void WindowFunction(int id);
-    }
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public static class GUILayout
-    {
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static GUILayoutOption Width(float width) => new GUILayoutOption();
-        public static GUILayoutOption Height(float height) => new GUILayoutOption();
-    }
-    public sealed class GUILayoutOption { }
-    public static class GL
-    {
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Begin(int mode) { }
-        public static void End() { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void Color(Color c) { }
-        public static void Flush() { }
-        public const int TRIANGLES = 4, LINES = 1, QUADS = 7;
-    }
-    public static class Graphics
-    {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
-    }
 }
 
 namespace UnityEngine.Rendering

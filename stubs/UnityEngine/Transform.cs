@@ -175,14 +175,4 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Stand-in for RectTransform: a Transform with a rectangle (no layout).</summary>
-    public sealed class RectTransform : Transform
-    {
-        public Rect rect { get; set; }
-        public Vector2 sizeDelta { get; set; }
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
-        public Vector2 pivot { get; set; }
-    }
 }
