@@ -48,7 +48,10 @@ namespace UnityEngine
         internal static Component CreateComponent(Type t)
         {
             if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
-                throw new ArgumentException("AddComponent: not a component type: " + t);
+            {
+                Debug.LogError("AddComponent: cannot add a component of type " + t + " (not a concrete component)");
+                return null;
+            }
             return (Component)Activator.CreateInstance(t, true);
         }
 

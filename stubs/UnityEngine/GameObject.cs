@@ -81,6 +81,7 @@ namespace UnityEngine
         {
             if (componentType == typeof(Transform)) return m_transform;
             Component c = Engine.CreateComponent(componentType);
+            if (c == null) return null;
             c.m_gameObject = this;
             m_components.Add(c);
             Engine.OnComponentAdded(c);

@@ -71,6 +71,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.m_destroyed) continue;
                 Component n = Engine.CreateComponent(c.GetType());
+                if (n == null) continue;
                 if (c is Behaviour b) ((Behaviour)n).m_enabled = b.m_enabled;
                 n.m_gameObject = dst;
                 dst.m_components.Add(n);
@@ -278,6 +279,7 @@ namespace UnityEngine
                         continue;
                     }
                     Component comp = t == typeof(Transform) ? go.m_transform : go.AddComponent(t);
+                    if (comp == null) continue;
                     if (c.TryGetProperty("enabled", out JsonElement en) && en.ValueKind == JsonValueKind.False && comp is Behaviour b) b.m_enabled = false;
                     if (c.TryGetProperty("fields", out JsonElement fields) && fields.ValueKind == JsonValueKind.Object)
                         pending.Add(new KeyValuePair<object, JsonElement>(comp, fields.Clone()));
