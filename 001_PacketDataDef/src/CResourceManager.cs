@@ -28,6 +28,10 @@ public class CResourceManager
         m_Paths["ERESOURCE_PATH_PREFAB_FIELD"] = "Prefabs/Field/";
         m_Paths["ERESOURCE_PATH_PREFABS_EFFECT"] = "Prefabs/Effect/";
         m_Paths["ERESOURCE_PATH_PREFABS_EFFECT_POOL"] = "Prefabs/Effect/Pool/";
+        m_Paths["EFFECTS"] = "Prefabs/Effect/";
+        m_Paths["EXTEND"] = "Prefabs/UI/FX/";
+        m_Paths["RESOURCE_UI"] = "Prefabs/UI/FX/";
+        m_Paths["Prefabs"] = "Prefabs/";
     }
 
     /// <summary>
