@@ -1,0 +1,31 @@
+/// <summary>
+/// The create window indexes its class buttons by value - 1.
+/// </summary>
+public enum ECHARACTER_CLASS
+{
+	ECC_CITIZEN = 0,
+	WARRIOR = 1,
+	CHARACTER_CLASS_WARRIOR = WARRIOR,
+	ECC_WARRIER = WARRIOR,
+	RANGER = 2,
+	ECHARACTER_CLASS_RANGER = RANGER,
+	MAGE = 3,
+	ECC_MAGE = MAGE,
+	ECHARACTER_CLASS_FIGHTER = 4,
+	ECHARACTER_CLASS_MAGICIAN,
+	Fighter,
+	Wizard,
+	Cleric,
+	CHARACTER_CLASS_ARCHER,
+	CHARACTER_CLASS_SORCERER,
+	ECC_THIEF,
+	char_swordman,
+	char_archer,
+	char_magician,
+	CLA_SWORDMAN,
+	CLA_FIGHTER,
+	CLA_ARCHER,
+	CHARACTER_CLASS_RUNNER,
+	CHARACTER_CLASS_GUARDIAN,
+	CHARACTER_CLASS_STRIKER,
+}

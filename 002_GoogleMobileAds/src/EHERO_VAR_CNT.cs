@@ -1,0 +1,8 @@
+/// <summary>
+/// Bag positions run from EHERO_VAR_CNT_INVEN for EHERO_VAR_CNT_BAG slots.
+/// </summary>
+public enum EHERO_VAR_CNT
+{
+	EHERO_VAR_CNT_INVEN = EITEM_INVEN.ITEM_INVEN_POS_MIN,
+	EHERO_VAR_CNT_BAG = EITEM_GLOBALS.ITEM_INVEN_POS_COUNT,
+}

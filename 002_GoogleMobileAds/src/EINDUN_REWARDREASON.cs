@@ -1,0 +1,5 @@
+[System.Flags]
+public enum EINDUN_REWARDREASON
+{
+	INDUN_REWARDREASON_FIRSTCLEAR = 1 << 0,
+}

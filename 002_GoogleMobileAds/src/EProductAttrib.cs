@@ -1,0 +1,5 @@
+[System.Flags]
+public enum EProductAttrib
+{
+	PET = 1 << 0,
+}
