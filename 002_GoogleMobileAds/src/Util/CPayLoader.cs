@@ -36,7 +36,7 @@ namespace Util
                 if (Cols.Length < 1 || Cols[0].Length == 0)
                     continue;
                 SPayloadData Data = new SPayloadData();
-                Data.purchaseId = Cols.Length > 1 ? Cols[1] : string.Empty;
+                Data.productId = Cols.Length > 1 ? Cols[1] : string.Empty;
                 Data.price = Cols.Length > 2 ? Cols[2] : string.Empty;
                 Data.txId = Cols.Length > 3 ? Cols[3] : string.Empty;
                 Data.receipt = Cols.Length > 4 ? Cols[4] : string.Empty;
@@ -50,7 +50,7 @@ namespace Util
             for (int i = 0; i < m_Order.Count; ++i)
             {
                 SPayloadData Data = m_Data[m_Order[i]];
-                Lines.Add(string.Join("\t", new string[] { m_Order[i], Clean(Data.purchaseId), Clean(Data.price), Clean(Data.txId), Clean(Data.receipt) }));
+                Lines.Add(string.Join("\t", new string[] { m_Order[i], Clean(Data.productId), Clean(Data.price), Clean(Data.txId), Clean(Data.receipt) }));
             }
             string Dir = Path.GetDirectoryName(m_FilePath);
             if (!string.IsNullOrEmpty(Dir))
@@ -67,7 +67,7 @@ namespace Util
         {
             foreach (SPayloadData Data in m_Data.Values)
             {
-                if (Data.purchaseId == ProductId)
+                if (Data.productId == ProductId)
                     return true;
             }
             return false;
@@ -95,7 +95,7 @@ namespace Util
         public void CreatePayload(string Payload, string PurchaseId, string Price = "")
         {
             SPayloadData Data = new SPayloadData();
-            Data.purchaseId = PurchaseId;
+            Data.productId = PurchaseId;
             Data.price = Price;
             Data.txId = string.Empty;
             Data.receipt = string.Empty;
@@ -103,10 +103,13 @@ namespace Util
         }
 
         /// <summary>
-        /// Adds what the store returned for a paid order.
+        /// Adds what the store returned for a paid order; a store that returns one token gives it
+        /// as both transaction id and receipt.
         /// </summary>
-        public void Add(string Payload, string TxId, string Receipt = "")
+        public void Add(string Payload, string TxId, string Receipt = null)
         {
+            if (Receipt == null)
+                Receipt = TxId;
             SPayloadData Data;
             if (!m_Data.TryGetValue(Payload, out Data))
                 Data = new SPayloadData();

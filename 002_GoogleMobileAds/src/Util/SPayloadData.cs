@@ -6,7 +6,7 @@ namespace Util
     /// </summary>
     public struct SPayloadData
     {
-        public string purchaseId;
+        public string productId;
         public string price;
         public string txId;
         public string receipt;
