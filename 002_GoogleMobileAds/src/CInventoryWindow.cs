@@ -911,7 +911,7 @@ public class CInventoryWindow : CWindow, IMark
                         Window.SetActiveWindow(true);
                     }
 
-                    Window.OnShowWarehouse();
+                    Window.OnShowWarehouse(0);
                 }
             }
             else
