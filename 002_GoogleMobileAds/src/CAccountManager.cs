@@ -1,4 +1,5 @@
 using System;
+using PacketDataDef;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -20,13 +21,13 @@ public class CAccountManager
         m_AccountType = Type;
        switch( Type )
        {
-       case EACCOUNT_TYPE.ENUM_AT_GOOGLEOAUTH:
+       case EACCOUNT_TYPE.ACCOUNT_GOOGLE:
             m_AccountObject = AccountObject<GoogleOAuth>.Instance;
             break;
-        case EACCOUNT_TYPE.ENUM_AT_FACEBOOK:
+        case EACCOUNT_TYPE.ACCOUNT_FACEBOOK:
 			m_AccountObject = Global.FacebookMgr;
             break;
-        case EACCOUNT_TYPE.ENUM_AT_GAMECENTERFORIOS:
+        case EACCOUNT_TYPE.ACCOUNT_GAMECENTER:
             m_AccountObject = AccountObject<CGameCenterforiOS>.Instance;
             break;
         // Guest and any other unlisted type leave no account object, so the getters below return
@@ -47,7 +48,7 @@ public class CAccountManager
         switch (m_AccountType )
         {
         // Guest needs no account object and succeeds at once with an empty message.
-        case EACCOUNT_TYPE.ENUM_AT_GUEST:
+        case EACCOUNT_TYPE.ACCOUNT_GUEST:
             if (CallBack != null)
                 CallBack(true, string.Empty);
             break;
@@ -221,17 +222,17 @@ public class CAccountManager
         // The switch reads the option's AccountType, not the type given to Init.
         switch (Global.GameMgr.m_Option.AccountType)
         {
-            case EACCOUNT_TYPE.ENUM_AT_GUEST:
-                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ENUM_AT_GUEST, Global.GameMgr.GetUserId());
+            case EACCOUNT_TYPE.ACCOUNT_GUEST:
+                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, Global.GameMgr.GetUserId());
                 break;
-            case EACCOUNT_TYPE.ENUM_AT_FACEBOOK:
-                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ENUM_AT_FACEBOOK, GlobalValue.AccountID);
+            case EACCOUNT_TYPE.ACCOUNT_FACEBOOK:
+                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, GlobalValue.AccountID);
                 break;
-            case EACCOUNT_TYPE.ENUM_AT_GOOGLEOAUTH:
-                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ENUM_AT_GOOGLEOAUTH, GlobalValue.AccountID);
+            case EACCOUNT_TYPE.ACCOUNT_GOOGLE:
+                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GOOGLE, GlobalValue.AccountID);
                 break;
-            case EACCOUNT_TYPE.ENUM_AT_GAMECENTERFORIOS:
-                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ENUM_AT_GAMECENTERFORIOS, GlobalValue.AccountID);
+            case EACCOUNT_TYPE.ACCOUNT_GAMECENTER:
+                Global.NetworkMgr.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GAMECENTER, GlobalValue.AccountID);
                 break;
             default:
                 AccLog("Net_SynConnect_Entry err");
@@ -244,13 +245,13 @@ public class CAccountManager
         AccLog("Net_SynConnect_Session");
         switch (Global.GameMgr.m_Option.AccountType)
         {
-            case EACCOUNT_TYPE.ENUM_AT_GUEST:
+            case EACCOUNT_TYPE.ACCOUNT_GUEST:
                 if (Global.NetworkMgr.IsNetLock(ENET_LOCK.LOGIN) == false)
-                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.ENUM_AT_GUEST, Global.GameMgr.GetUserId(), (ushort)Global.GameMgr.m_Option.Language, null, ServerUserPush);
+                    Global.NetworkMgr.ReqLogin(EACCOUNT_TYPE.ACCOUNT_GUEST, Global.GameMgr.GetUserId(), (ushort)Global.GameMgr.m_Option.Language, null, ServerUserPush);
                 break;
-            case EACCOUNT_TYPE.ENUM_AT_FACEBOOK:
-            case EACCOUNT_TYPE.ENUM_AT_GOOGLEOAUTH:
-            case EACCOUNT_TYPE.ENUM_AT_GAMECENTERFORIOS:
+            case EACCOUNT_TYPE.ACCOUNT_FACEBOOK:
+            case EACCOUNT_TYPE.ACCOUNT_GOOGLE:
+            case EACCOUNT_TYPE.ACCOUNT_GAMECENTER:
                 PacketDataDef.USER_PROFILE? SendProFile = null;
                 // A profile goes out only when it differs from the saved hash; otherwise null is
                 // sent.
@@ -270,11 +271,11 @@ public class CAccountManager
     {
         switch( Global.GameMgr.m_Option.AccountType )
         {
-            case EACCOUNT_TYPE.ENUM_AT_GUEST:
+            case EACCOUNT_TYPE.ACCOUNT_GUEST:
                 break;
-            case EACCOUNT_TYPE.ENUM_AT_FACEBOOK:
-            case EACCOUNT_TYPE.ENUM_AT_GOOGLEOAUTH:
-            case EACCOUNT_TYPE.ENUM_AT_GAMECENTERFORIOS:
+            case EACCOUNT_TYPE.ACCOUNT_FACEBOOK:
+            case EACCOUNT_TYPE.ACCOUNT_GOOGLE:
+            case EACCOUNT_TYPE.ACCOUNT_GAMECENTER:
                 // The hash is saved only after the login answer, so a login that never gets an
                 // answer sends the profile again next time.
                 if (IsChangeData)

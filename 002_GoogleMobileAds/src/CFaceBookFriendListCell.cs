@@ -1,4 +1,5 @@
 using UnityEngine;
+using PacketDataDef;
 
 
 #region CFaceBookFriendListCell
@@ -136,7 +137,7 @@ public class CFaceBookFriendListCell : UIReuseScrollViewCell
                     // refresh even while the request is pending.
                     Global.FriendMgr.AddSocialInvite(m_Data.m_InviteId, SendUserID);
                     Global.WindowMgr.WaitingWindow.Play(true, true);
-                    Global.NetworkMgr.ReqInsertSocialFriend(EACCOUNT_TYPE.EACCOUNT_TYPE_FACEBOOK, SendUserID);
+                    Global.NetworkMgr.ReqInsertSocialFriend(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, SendUserID);
                 }
             });
         }
@@ -152,7 +153,7 @@ public class CFaceBookFriendListCell : UIReuseScrollViewCell
             return;
 
         Global.WindowMgr.WaitingWindow.Play(true, true);
-        Global.NetworkMgr.ReqRecvSocialFriendReward(EACCOUNT_TYPE.EACCOUNT_TYPE_FACEBOOK, m_Data.m_Id);
+        Global.NetworkMgr.ReqRecvSocialFriendReward(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, m_Data.m_Id);
     }
 }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PacketDataDef;
 using UnityEngine;
 using System;
 
@@ -556,7 +557,7 @@ public class CGameManager : MonoBehaviour
             AdviceReset();
 
             m_Option.SaveDataUseGCM(true, false);
-            m_Option.SaveDataAccountType(EACCOUNT_TYPE.EACCOUNT_TYPE_GAME, false);
+            m_Option.SaveDataAccountType(EACCOUNT_TYPE.ACCOUNT_NONE, false);
             m_Option.SaveDataUseGCMRegID(string.Empty);
         }
         return szUserId;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PacketDataDef;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -383,7 +384,7 @@ public class CLoginWindow : CWindow
 
                     // 타이틀 페이지에서 이어하기와 신규 시작하기 선택 TOS 창으로 들어가도록 수정
                     // 최초 로그인으로 오는 클라이언트에서 TOS 윈도우 호출
-                    if( Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.E_ACCT_NONE &&
+                    if( Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.ACCOUNT_NONE &&
                         GlobalLocal.IsOpenFirstTOSWin == true )
                     {
                         Global.WindowMgr.GetDynamicWindow<CTOSWindow>( EWINDOW_ID.TOSWindow );
@@ -531,7 +532,7 @@ public class CLoginWindow : CWindow
 			_win.SetSignInCallBack(EntryServerConnect);
 
 			// 이미 최초로그인이 완료 되었다면 함수 호출시 바로 실행 함
-			if( Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.E_ACCT_NONE )
+			if( Global.GameMgr.m_Option.AccountType != EACCOUNT_TYPE.ACCOUNT_NONE )
 			{
 				_win.StartSignOut = false;
 				_win.SetActiveUI( false );

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PacketDataDef;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -416,9 +417,9 @@ public class CMessengerWindow : CWindow
                     {
                         // If the linked account differs from the one just logged in, the server
                         // link is updated first and the refresh waits for AnsUpdateSocialLink.
-                        if( Global.GameMgr.m_Option.IsSocialLinkChange( EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID ) == true )
+                        if( Global.GameMgr.m_Option.IsSocialLinkChange( EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID ) == true )
                         {
-                            Global.NetworkMgr.ReqUpdateSocialLink( EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID );
+                            Global.NetworkMgr.ReqUpdateSocialLink( EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID );
                             return;
                         }
                         else
@@ -444,7 +445,7 @@ public class CMessengerWindow : CWindow
     void SetFacebookBtn()
     {
         // The login button is hidden when the account itself is a Facebook account.
-        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.FACEBOOK)
+        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.ACCOUNT_FACEBOOK)
         {
             GlobalUtill.GameObjectActive(m_FaceBookLoginBtn.gameObject, false);
         }
@@ -485,7 +486,7 @@ public class CMessengerWindow : CWindow
                         if (bRtn == true)
                         {
                             Global.WindowMgr.WaitingWindow.Play(true, true, false, null);
-                            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
+                            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID);
                         }
                     }
                     );
@@ -498,7 +499,7 @@ public class CMessengerWindow : CWindow
 
         // Already logged in, so only the server link is sent.
         Global.WindowMgr.WaitingWindow.Play( true, true, false, null );
-        Global.NetworkMgr.ReqUpdateSocialLink( EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID );
+        Global.NetworkMgr.ReqUpdateSocialLink( EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID );
     }
 
     public void AnsUpdateSocialLink()

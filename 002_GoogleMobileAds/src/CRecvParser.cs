@@ -1,4 +1,5 @@
 using System;
+using PacketDataDef;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -911,9 +912,9 @@ public class CRecvParser
         {
             Global.GameMgr.m_Option.SaveDataUseGCMRegID(Global.GCM.GCMToken, true);
         }
-        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.FACEBOOK && Global.GameMgr.m_Option.IsSocialLinkChange(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID))
+        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.ACCOUNT_FACEBOOK && Global.GameMgr.m_Option.IsSocialLinkChange(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID))
         {
-            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
+            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID);
         }
         // ChannelMgr.Reset runs after the manager's login call, so that call still sees the
         // current hop, and before the loading flag is set, so the reset does not clear that flag.
@@ -1047,7 +1048,7 @@ public class CRecvParser
         }
         Global.GameMgr.m_Option.SaveDataAccountType((EACCOUNT_TYPE)aNS_CHANGEUSERSITE.SId, true);
         Global.FacebookMgr.RequestLogout();
-        Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.NONE, null);
+        Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_NONE, null);
         Global.GameMgr.BackToLogin(true);
         return true;
     }
@@ -1103,11 +1104,11 @@ public class CRecvParser
         if (aNS_UPDATESOCIALLINK.Header.Rtn < 0)
         {
             Global.FacebookMgr.RequestLogout();
-            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.NONE, null);
+            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_NONE, null);
         }
         else
         {
-            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
+            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID);
             CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
             if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
             {

@@ -1,4 +1,5 @@
 using System;
+using PacketDataDef;
 using System.Collections;
 using UnityEngine;
 
@@ -147,7 +148,7 @@ public class CSelectLoginWindow : CWindow
             return;
 
         m_bLcok = true;
-        SignInProcess(EACCOUNT_TYPE.Google);
+        SignInProcess(EACCOUNT_TYPE.ACCOUNT_GOOGLE);
     }
     public void OnFaceBookBtn()
     {
@@ -155,7 +156,7 @@ public class CSelectLoginWindow : CWindow
             return;
 
         m_bLcok = true;
-        SignInProcess(EACCOUNT_TYPE.FaceBook);
+        SignInProcess(EACCOUNT_TYPE.ACCOUNT_FACEBOOK);
     }
 
     public void OnGameCenterBtn()
@@ -164,7 +165,7 @@ public class CSelectLoginWindow : CWindow
             return;
 
         m_bLcok = true;
-        SignInProcess(EACCOUNT_TYPE.GameCenter);
+        SignInProcess(EACCOUNT_TYPE.ACCOUNT_GAMECENTER);
     }
 
     /// <summary>
@@ -181,7 +182,7 @@ public class CSelectLoginWindow : CWindow
                     return;
 
                 m_bLcok = true;
-                SignInProcess(EACCOUNT_TYPE.Guest);
+                SignInProcess(EACCOUNT_TYPE.ACCOUNT_GUEST);
             }
         };
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PacketDataDef;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -525,7 +526,7 @@ public struct SGameOption
 
 	public void LoadData()
 	{
-		m_AccountType = (EACCOUNT_TYPE)PlayerPrefs.GetInt( EPREF_NAME.AccountType.ToString(), (int)(EACCOUNT_TYPE.NONE) );
+		m_AccountType = (EACCOUNT_TYPE)PlayerPrefs.GetInt( EPREF_NAME.AccountType.ToString(), (int)(EACCOUNT_TYPE.ACCOUNT_NONE) );
 		// Any non-empty stored hash counts as linked, and an empty or missing value counts as
 		// unlinked.
 		SocialLink = (string.IsNullOrEmpty (PlayerPrefs.GetString (EPREF_NAME.SocialLink.ToString (), null)) == true) ? false : true;
@@ -885,9 +886,9 @@ public struct SGameOption
 	{
 		CAccountManager.ClearUserInfo();
 
-		SaveDataAccountType( EACCOUNT_TYPE.NONE, Save );
+		SaveDataAccountType( EACCOUNT_TYPE.ACCOUNT_NONE, Save );
 		Global.FacebookMgr.RequestLogout();
-		SaveSocialLink (EACCOUNT_TYPE.NONE, null);
+		SaveSocialLink (EACCOUNT_TYPE.ACCOUNT_NONE, null);
 	}
 	public void SaveDataAccountType( EACCOUNT_TYPE type, bool Save = true)
 	{
@@ -915,7 +916,7 @@ public struct SGameOption
 	/// </summary>
 	public void SaveSocialLink( EACCOUNT_TYPE Type, string Idx)
 	{
-		if (Type == EACCOUNT_TYPE.NONE)
+		if (Type == EACCOUNT_TYPE.ACCOUNT_NONE)
 		{
 			PlayerPrefs.SetString( EPREF_NAME.SocialLink.ToString(), string.Empty );
 			PlayerPrefs.Save();	

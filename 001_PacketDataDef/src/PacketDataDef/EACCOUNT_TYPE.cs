@@ -10,5 +10,6 @@ namespace PacketDataDef
         ACCOUNT_GOOGLE,
         ACCOUNT_FACEBOOK,
         ACCOUNT_GPS,
+        ACCOUNT_GAMECENTER,
     };
 }
