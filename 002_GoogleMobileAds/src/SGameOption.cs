@@ -1,4 +1,5 @@
 using UnityEngine;
+using PacketDataDef;
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -440,7 +441,7 @@ public struct SGameOption
 
 		switch( DevieMemoryLevel )
 		{
-			case EDEVICE_MEMORY_LEVEL.LOW:		
+			case EDEVICE_MEMORY_LEVEL.Low:		
 				ScreenUserCNTPercent = 0.2f;
 				break;
 				
@@ -448,7 +449,7 @@ public struct SGameOption
 				ScreenUserCNTPercent = 0.3f;
 				break;
 				
-			case EDEVICE_MEMORY_LEVEL.HIGH:
+			case EDEVICE_MEMORY_LEVEL.High:
 				ScreenUserCNTPercent = 0.5f;
 				break;
 				
@@ -466,7 +467,7 @@ public struct SGameOption
 		float defaultGraphicQualityPercent = 0.0f;
 		switch ( DevieMemoryLevel  )
 		{
-		case EDEVICE_MEMORY_LEVEL.LOW:
+		case EDEVICE_MEMORY_LEVEL.Low:
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
@@ -474,7 +475,7 @@ public struct SGameOption
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
-		case EDEVICE_MEMORY_LEVEL.HIGH:
+		case EDEVICE_MEMORY_LEVEL.High:
 			defaultGraphicQualityPercent = 0.5f;
 			break;
 			
@@ -525,7 +526,7 @@ public struct SGameOption
 
 	public void LoadData()
 	{
-		m_AccountType = (EACCOUNT_TYPE)PlayerPrefs.GetInt( EPREF_NAME.AccountType.ToString(), (int)(EACCOUNT_TYPE.NONE) );
+		m_AccountType = (EACCOUNT_TYPE)PlayerPrefs.GetInt( EPREF_NAME.AccountType.ToString(), (int)(EACCOUNT_TYPE.ACCOUNT_NONE) );
 		// Any non-empty stored hash counts as linked, and an empty or missing value counts as
 		// unlinked.
 		SocialLink = (string.IsNullOrEmpty (PlayerPrefs.GetString (EPREF_NAME.SocialLink.ToString (), null)) == true) ? false : true;
@@ -652,7 +653,7 @@ public struct SGameOption
 
 		switch ( DevieMemoryLevel )
 		{
-			case EDEVICE_MEMORY_LEVEL.LOW:						
+			case EDEVICE_MEMORY_LEVEL.Low:						
 				defaultGraphicQualityPercent = 0.5f;
 				percentValue = 0.2f;
 				break;
@@ -662,7 +663,7 @@ public struct SGameOption
 				percentValue = 0.5f;
 				break;
 				
-			case EDEVICE_MEMORY_LEVEL.HIGH:				
+			case EDEVICE_MEMORY_LEVEL.High:				
 				defaultGraphicQualityPercent = 0.5f;
 				percentValue = 0.8f;
 				break;
@@ -860,7 +861,7 @@ public struct SGameOption
 			{
 				if( SystemInfo.systemMemorySize <= 1024 )
 				{
-					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.LOW;
+					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.Low;
 				}
 				else if( SystemInfo.systemMemorySize <= 2048 )
 				{
@@ -868,7 +869,7 @@ public struct SGameOption
 				}
 				else
 				{
-					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.HIGH;
+					m_DeviceMemoryLevel = EDEVICE_MEMORY_LEVEL.High;
 				}
 			}
 			return m_DeviceMemoryLevel;
@@ -885,9 +886,9 @@ public struct SGameOption
 	{
 		CAccountManager.ClearUserInfo();
 
-		SaveDataAccountType( EACCOUNT_TYPE.NONE, Save );
+		SaveDataAccountType( EACCOUNT_TYPE.ACCOUNT_NONE, Save );
 		Global.FacebookMgr.RequestLogout();
-		SaveSocialLink (EACCOUNT_TYPE.NONE, null);
+		SaveSocialLink (EACCOUNT_TYPE.ACCOUNT_NONE, null);
 	}
 	public void SaveDataAccountType( EACCOUNT_TYPE type, bool Save = true)
 	{
@@ -915,7 +916,7 @@ public struct SGameOption
 	/// </summary>
 	public void SaveSocialLink( EACCOUNT_TYPE Type, string Idx)
 	{
-		if (Type == EACCOUNT_TYPE.NONE)
+		if (Type == EACCOUNT_TYPE.ACCOUNT_NONE)
 		{
 			PlayerPrefs.SetString( EPREF_NAME.SocialLink.ToString(), string.Empty );
 			PlayerPrefs.Save();	
@@ -1196,7 +1197,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.3f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 0.5f;
 						break;
 					default:					
@@ -1223,7 +1224,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.5f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 0.8f;
 						break;
 					default:					
@@ -1250,7 +1251,7 @@ public struct SGameOption
 					case EDEVICE_MEMORY_LEVEL.Middle:
 						ScreenUserCNTPercent = 0.8f;
 						break;
-					case EDEVICE_MEMORY_LEVEL.HIGH:
+					case EDEVICE_MEMORY_LEVEL.High:
 						ScreenUserCNTPercent = 1.0f;
 						break;
 					default:					
@@ -1289,11 +1290,11 @@ public struct SGameOption
 		{
 			switch( DevieMemoryLevel )
 			{
-				case EDEVICE_MEMORY_LEVEL.LOW:
+				case EDEVICE_MEMORY_LEVEL.Low:
 					return Mathf.RoundToInt( 10.0f);
 				case EDEVICE_MEMORY_LEVEL.Middle:
 					return Mathf.RoundToInt( 15);
-				case EDEVICE_MEMORY_LEVEL.HIGH:
+				case EDEVICE_MEMORY_LEVEL.High:
 					return Mathf.RoundToInt( 25 );			
 				default:				
 					break;
