@@ -638,7 +638,7 @@ public class CCashShopCell : UIReuseScrollViewCell
 		Global.CashShopMgr.ReqProductId = m_Data.m_Product[m_iProductIdx].ShopItem.ProductId ;
 		
 		// 메시지 박스 콜백 정의
-		WindowMgr.TYPE_CALLBACK_MSG_MESSAGEBOX fnCallback = (bool bResult) =>
+		System.Action<bool> fnCallback = (bool bResult) =>
 		{
 			if (bResult)
 			{

@@ -1142,7 +1142,6 @@ public class CHeroMenuWindow : CWindow
                 {
                     //개별 상점.
                     case EHEROMENUWIN_TYPE.Store:
-                    case EHEROMENUWIN_TYPE.Store:
                         BackCallBack(EWINDOW_ID.NpcStoreWindow, beforetype);
                         break;
 

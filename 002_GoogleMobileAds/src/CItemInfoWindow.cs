@@ -447,7 +447,6 @@ public class CItemInfoWindow : CWindow
             case EITEM_TOOL_TIP_TYPE.ITEM_ENHANCE_INFO:
             case EITEM_TOOL_TIP_TYPE.ITEM_PURCHASE:
             case EITEM_TOOL_TIP_TYPE.ITEM_PREORDER:
-            case EITEM_TOOL_TIP_TYPE.VIEW:
             case EITEM_TOOL_TIP_TYPE.ITEM_CRAFT:
             case EITEM_TOOL_TIP_TYPE.ITEM_POLISHING:
             case EITEM_TOOL_TIP_TYPE.ITEM_DECOMPOSE:

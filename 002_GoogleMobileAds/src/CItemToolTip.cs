@@ -316,7 +316,7 @@ public class CItemToolTip : CWindow
     // 제작정보
     if(Item.ItemReforgeDef != null)
     {
-      if(Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ARTI)
+      if(Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ARTI)
       {
         // The reforge bar is shown only for the ARTI subtype. The SetInfo_Item call above always
         // hides it first, so it must be re-shown after that call.
@@ -1079,9 +1079,9 @@ public class CItemToolTip : CWindow
           m_Delete.m_TempData = EBUTTON_FUNC.SELL;
 
           // 연금술 사용
-          if ((m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.VISIBLE)           // 가시화
-            || (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ALCHEMY_EXTRACT)  // 추출기
-            || (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ALCHEMY_CONVERSION)) // 변환기
+          if ((m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.VISIBLE)           // 가시화
+            || (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ALCHEMY_EXTRACT)  // 추출기
+            || (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ALCHEMY_CONVERSION)) // 변환기
           {
             SItemAlchemy? AlchemyDef = IGlobal.DataMgr.GetItemAlchemy(Item.ItemDef.Value.Id);
             if (AlchemyDef != null)
@@ -1097,7 +1097,7 @@ public class CItemToolTip : CWindow
             }
 
             // 추출기
-            if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ALCHEMY_EXTRACT)
+            if (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ALCHEMY_EXTRACT)
             {
               m_TipButtons[1].gameObject.SetActive(true);
               // 개방스톤 버튼
@@ -1114,7 +1114,7 @@ public class CItemToolTip : CWindow
             }
 
             // 변환기
-            if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ALCHEMY_CONVERSION)
+            if (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ALCHEMY_CONVERSION)
             {
               m_TipButtons[3].gameObject.SetActive(true);
               m_TipButtons[3].SetText(IGlobal.DataMgr.GetInterFaceText(113));
@@ -1180,7 +1180,7 @@ public class CItemToolTip : CWindow
       case (byte)EITEM_TYPE.CONSUMPTION:
         {
           // 무기 해체
-          if (Def.Value.SubType == (byte)EITEM_SUBTYPE.DEVIL_WEAPON_CASE)
+          if (Def.Value.SubType == (ushort)EITEM_SUBTYPE.DEVIL_WEAPON_CASE)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1282,7 +1282,7 @@ public class CItemToolTip : CWindow
       case (byte)EITEM_TYPE.EVENT:
         {
           // 이름 변경권
-          if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME)
+          if (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1293,7 +1293,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.RENAME;
           }
           // 종족 변경권
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
+          else if (Def.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1304,7 +1304,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.RACE_CHANGE;
           }
           // 진영 변경권
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
+          else if (Def.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1315,7 +1315,7 @@ public class CItemToolTip : CWindow
             m_TipButtons[3].m_TempData = EBUTTON_FUNC.COUNTRY_CHANGE;
           }
           // 던전 입장 초기화
-          else if (Def.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_INITINDUN)
+          else if (Def.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_INITINDUN)
           {
             m_Delete.gameObject.SetActive(true);
             m_Delete.m_TempData = EBUTTON_FUNC.SELL;
@@ -1817,7 +1817,7 @@ public class CItemToolTip : CWindow
 
              if (m_Item.ItemDef.HasValue)
              {
-               if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME && !Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM))
+               if (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGENAME && !Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM))
                {
                  var szMsg = string.Format(IGlobal.DataMgr.GetInterFaceText(494), Name);
                  Global.WindowMgr.CreateMsgBox(szMsg, EMSG_BOX_STYLE.BUTTON_2, null, (bool br) =>
@@ -1853,7 +1853,7 @@ public class CItemToolTip : CWindow
 
           if(m_Item.ItemDef.HasValue)
           {
-            if(m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
+            if(m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGERACE)
             {
               CRaceChangeWindow RaceChange = Global.WindowMgr.GetDynamicWindow<CRaceChangeWindow>(EWINDOW_ID.RaceChangeWindow);
               if(RaceChange != null)
@@ -1880,7 +1880,7 @@ public class CItemToolTip : CWindow
 
           if (m_Item.ItemDef.HasValue)
           {
-            if (m_Item.ItemDef.Value.SubType == (byte)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
+            if (m_Item.ItemDef.Value.SubType == (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_CHANGECOUNTRY)
             {    
               CCountrySelectWindow CountrySelect = Global.WindowMgr.GetDynamicWindow<CCountrySelectWindow>(EWINDOW_ID.CountrySelectWindow);
 

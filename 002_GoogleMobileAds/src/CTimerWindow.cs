@@ -62,7 +62,7 @@ public class	CTimerWindow : CWindow
 	/// Timer is in seconds; the end time is fixed against Time.time now, so calling again restarts
 	/// the countdown rather than extending it.
 	/// </summary>
-	public void	SetTime( ETIMERWIN_TYPE Type, float Timer, string Text, bool bClose, System.Action CallBack )
+	public void	SetTime( ETIMERWIN_TYPE Type, float Timer, string Text, bool bClose, System.Action CallBack = null )
 	{
 		m_StratTime		= Time.time;
 		m_EndTime		= m_StratTime + Timer;
