@@ -79,7 +79,7 @@ public class CAlchemyWindow : CWindow
         // 가격
         m_PriceIcon = Global.WindowMgr.CreateItemIcon2D(m_PricePos.gameObject, this, "OnPriceIcon").GetComponent<CIcon2D>();
         m_PriceIcon.SetSize(40, 40);
-        m_PriceIcon.SetMatchingLabel(CIcon2D.ELABEL.CENTER, m_PriceLabel);      // 가격 폰트 설정
+        m_PriceIcon.SetMatchingLabel(CIcon2D.ELABEL.BottomRight, m_PriceLabel);      // 가격 폰트 설정
         // With Data null, OnPriceIcon ignores clicks until a recipe sets a point definition.
         m_PriceIcon.Data = null;
 

@@ -32,7 +32,7 @@ public class CEventIndunIcon : CIcon2D
 
 	void Awake()
 	{
-		SetMatchingLabel( ELABEL.BOTTOM, m_CountLabel );						
+		SetMatchingLabel( ELABEL.BottomRight, m_CountLabel );						
 	}
 	
 	/// <summary>

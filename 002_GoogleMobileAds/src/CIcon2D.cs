@@ -35,7 +35,7 @@ public class CIcon2D : CBaseIcon
 	//	개수
 	public virtual void SetCountText( string Text )
 	{		
-		SetLabelText( ELABEL.BOTTOM, Text );
+		SetLabelText( ELABEL.BottomRight, Text );
 	}	
 
 	/// <summary>
@@ -56,7 +56,7 @@ public class CIcon2D : CBaseIcon
         }
         else
         {
-            SetLabelActive(ELABEL.BOTTOM, false);
+            SetLabelActive(ELABEL.BottomRight, false);
         }
     }
 
@@ -69,20 +69,20 @@ public class CIcon2D : CBaseIcon
 
 			// Styling is applied only when this call creates the upper label, so a label that
 			// already exists keeps its own look.
-			if( m_LabelList[(int)ELABEL.UPPER] == null )
+			if( m_LabelList[(int)ELABEL.Center] == null )
 			{
 				bNew = true;
 			}
 
         	// Def.Value throws if Def has no value, so this line relies on IsTrySpecialView
         	// returning false for an empty Def.
-        	SetLabelText(ELABEL.UPPER, string.Format( "[00FF00]Lv.{0}[-]", Def.Value.Value ) );       
+        	SetLabelText(ELABEL.Center, string.Format( "[00FF00]Lv.{0}[-]", Def.Value.Value ) );       
 
 			if( bNew == true )
 			{
-				m_LabelList[(int)ELABEL.UPPER].transform.localPosition = new Vector3( m_Width / 2.0f, -15.0f, 0.0f );	
-				m_LabelList[(int)ELABEL.UPPER].fontSize = 18;
-				m_LabelList[(int)ELABEL.UPPER].effectStyle = UILabel.Effect.Outline;
+				m_LabelList[(int)ELABEL.Center].transform.localPosition = new Vector3( m_Width / 2.0f, -15.0f, 0.0f );	
+				m_LabelList[(int)ELABEL.Center].fontSize = 18;
+				m_LabelList[(int)ELABEL.Center].effectStyle = UILabel.Effect.Outline;
 			}						
 		}
     }
@@ -95,11 +95,11 @@ public class CIcon2D : CBaseIcon
         if (Count > 0)
         {           
         	SB.AppendFormat("+{0:n0}", Count); 
-            SetLabelText(ELABEL.TOP, SB.ToString() );
+            SetLabelText(ELABEL.TopLeft, SB.ToString() );
         }
         else
         {
-            SetLabelActive(ELABEL.TOP, false);
+            SetLabelActive(ELABEL.TopLeft, false);
         }
     }	
 
@@ -110,16 +110,16 @@ public class CIcon2D : CBaseIcon
 
         if( Reforge > 0)
         {           
-			SetSprite( ESPRITE.GRADE, EICON_SPRITE_ID.GRAD_REFORGE, false, true );
-			SetSpriteActive( ESPRITE.GRADE, true );
+			SetSprite( ESPRITE.TopRight, EICON_SPRITE_ID.GRAD_REFORGE, false, true );
+			SetSpriteActive( ESPRITE.TopRight, true );
 
         	SB.AppendFormat("{0:n0}", Reforge); 
-            SetLabelText(ELABEL.RIGHT, SB.ToString() );
+            SetLabelText(ELABEL.TopRight, SB.ToString() );
         }
         else
         {
-			SetSpriteActive( ESPRITE.GRADE, false );
-            SetLabelActive(ELABEL.RIGHT, false);
+			SetSpriteActive( ESPRITE.TopRight, false );
+            SetLabelActive(ELABEL.TopRight, false);
         }
     }
 
@@ -139,16 +139,16 @@ public class CIcon2D : CBaseIcon
 		case EITEM_SUB_GRADE.GRADE_5:				GradeSprite = EICON_SPRITE_ID.GRAD_SUB_LEGEND_5;		break;
 		}		
 
-		SetLabelActive( ELABEL.RIGHT, false );
+		SetLabelActive( ELABEL.TopRight, false );
 
 		if( GradeSprite != 0 )
 		{
-			SetSprite( ESPRITE.GRADE, GradeSprite, false, true );
-			SetSpriteActive( ESPRITE.GRADE, true );
+			SetSprite( ESPRITE.TopRight, GradeSprite, false, true );
+			SetSpriteActive( ESPRITE.TopRight, true );
 		}
 		else
 		{
-			SetSpriteActive( ESPRITE.GRADE, false );
+			SetSpriteActive( ESPRITE.TopRight, false );
 		}					
 	}	
 
@@ -157,9 +157,9 @@ public class CIcon2D : CBaseIcon
     {
 		if( bActive == true )
 		{
-        	SetSprite(ESPRITE.EQUIP, EICON_SPRITE_ID.ICON_EQUIP, true, true ); 
+        	SetSprite(ESPRITE.BottomLeft, EICON_SPRITE_ID.ICON_EQUIP, true, true ); 
 		}
-        SetSpriteActive(ESPRITE.EQUIP, bActive);
+        SetSpriteActive(ESPRITE.BottomLeft, bActive);
     }
 
 	public void SetShowEquip( bool ShowEquip )
@@ -177,9 +177,9 @@ public class CIcon2D : CBaseIcon
     {
 		if( bActive == true )
 		{
-			SetSprite(ESPRITE.CHECK, EICON_SPRITE_ID.ICON_CHECK, false, true);
+			SetSprite(ESPRITE.Center_1, EICON_SPRITE_ID.ICON_CHECK, false, true);
 		}
-        SetSpriteActive(ESPRITE.CHECK, bActive);
+        SetSpriteActive(ESPRITE.Center_1, bActive);
     }
 
     //	선택아이템
@@ -187,9 +187,9 @@ public class CIcon2D : CBaseIcon
     {
 		if( bActive == true )
 		{
-        	SetSprite(ESPRITE.SELECT, EICON_SPRITE_ID.ICON_SELECT, false, true);
+        	SetSprite(ESPRITE.Center_0, EICON_SPRITE_ID.ICON_SELECT, false, true);
 		}
-        SetSpriteActive(ESPRITE.SELECT, bActive);
+        SetSpriteActive(ESPRITE.Center_0, bActive);
     }
 
 	public void SetGrade( EITEM_GRADE Grade )                
@@ -206,8 +206,8 @@ public class CIcon2D : CBaseIcon
 		// An unmatched grade leaves the previous back grade sprite as it was; only Reset hides it.
 		if( GradeSprite != 0 )
 		{
-			SetSprite( ESPRITE.BACK_GRADE, GradeSprite, false, true );
-			SetSpriteActive( ESPRITE.BACK_GRADE, true );
+			SetSprite( ESPRITE.Center_2, GradeSprite, false, true );
+			SetSpriteActive( ESPRITE.Center_2, true );
 		}
 	}	
 

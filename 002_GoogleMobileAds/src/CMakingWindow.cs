@@ -52,7 +52,7 @@ public class CMakingWindow : CWindow
 		m_Grid.InitData(null);
 		m_PriceIcon = Global.WindowMgr.CreateItemIcon2D(m_PricePos.gameObject, this, "OnPriceIcon").GetComponent<CIcon2D>();
 		m_PriceIcon.SetSize(40, 40);
-		m_PriceIcon.SetMatchingLabel(CBaseIcon.ELABEL.TR_BOTTOMINSIDE, m_PriceLabel);
+		m_PriceIcon.SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_PriceLabel);
 	}
 	public override void    OnActive(bool bActive)
 	{

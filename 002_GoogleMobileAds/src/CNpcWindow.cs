@@ -131,8 +131,8 @@ public class CNpcWindow : CWindow
 		{
 			m_QuestRewardIcons[ i ] = Global.WindowMgr.CreateIcon2D( m_QuestRewardPos[ i ].gameObject, this, "OnRwdClick" ).GetComponent<CIcon2D>();
 			m_QuestRewardIcons[ i ].SetSize( 64, 64 );
-			m_QuestRewardIcons[ i ].Createlabel( CBaseIcon.ELABEL.BL, 18 );
-			m_QuestRewardIcons[ i ].SetLabelPos( CBaseIcon.ELABEL.BL, new Vector3( 32.0f, -73.0f ), UIWidget.Pivot.Center );
+			m_QuestRewardIcons[ i ].Createlabel( CBaseIcon.ELABEL.BottomRight, 18 );
+			m_QuestRewardIcons[ i ].SetLabelPos( CBaseIcon.ELABEL.BottomRight, new Vector3( 32.0f, -73.0f ), UIWidget.Pivot.Center );
 			m_QuestRewardIcons[ i ].SetCountStringFormat( "x{0:n0}" );
 			// The icon's index is stored so OnRwdClick can look up the matching entry in
 			// m_RwdList. Icon i always shows reward i.

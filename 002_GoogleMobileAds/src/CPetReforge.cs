@@ -67,7 +67,7 @@ public class CPetReforge : MonoBehaviour
 		{
 			m_CostIcon = Global.WindowMgr.CreateIcon2D( m_CostIconPos, null, null ).GetComponent<CIcon2D>();
 			m_CostIcon.SetSize( 60, 60 );
-			m_CostIcon.SetMatchingLabel( CBaseIcon.ELABEL.BOTTOM_RIGHT, m_CostLabel );
+			m_CostIcon.SetMatchingLabel( CBaseIcon.ELABEL.BottomRight, m_CostLabel );
 			m_CostIcon.SetCountStringFormat( "x{0:n0}" );
 		}
 

@@ -187,7 +187,7 @@ public class CPetWindow : CWindow
 		{
 			m_ItemGachaPriceIcon[i] = Global.WindowMgr.CreateIcon2D(m_ItemGachaPriceIconPos[i]).GetComponent<CIcon2D>();
 			m_ItemGachaPriceIcon[i].SetSize(45, 45);
-			m_ItemGachaPriceIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.FIRST, m_ItemGachaPriceLabel[i]);
+			m_ItemGachaPriceIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_ItemGachaPriceLabel[i]);
 		}
 		for (int i = 0; i < m_ItemGachaBtn.Length; ++i)
 		{
@@ -204,7 +204,7 @@ public class CPetWindow : CWindow
 		{
 			m_ItemGachaPriceIcon_10[i] = Global.WindowMgr.CreateIcon2D(m_ItemGachaPriceIconPos_10[i]).GetComponent<CIcon2D>();
 			m_ItemGachaPriceIcon_10[i].SetSize(45, 45);
-			m_ItemGachaPriceIcon_10[i].SetMatchingLabel(CBaseIcon.ELABEL.FIRST, m_ItemGachaPriceLabel_10[i]);
+			m_ItemGachaPriceIcon_10[i].SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_ItemGachaPriceLabel_10[i]);
 		}
 		for (int i = 0; i < m_ItemGachaBtn_10.Length; ++i)
 		{

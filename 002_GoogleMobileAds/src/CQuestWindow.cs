@@ -41,8 +41,8 @@ public class CQuestWindow : CWindow
             // The icon's Data holds its slot index, which OnRwdClick uses to look up the reward
             // list.
             this.m_QuestRewards[i].Data = i;
-            this.m_QuestRewards[i].Createlabel(CBaseIcon.ELABEL.ICON_COUNT, 16);
-            this.m_QuestRewards[i].SetLabelPos(CBaseIcon.ELABEL.ICON_COUNT, new Vector3(40f, -95f, 0f), UIWidget.Pivot.Center);
+            this.m_QuestRewards[i].Createlabel(CBaseIcon.ELABEL.BottomRight, 16);
+            this.m_QuestRewards[i].SetLabelPos(CBaseIcon.ELABEL.BottomRight, new Vector3(40f, -95f, 0f), UIWidget.Pivot.Center);
             this.m_QuestRewards[i].SetCountStringFormat("x{0:n0}");
         }
         this.m_QuestTabState = 0;

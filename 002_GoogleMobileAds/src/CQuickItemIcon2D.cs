@@ -46,7 +46,7 @@ public class CQuickItemIcon2D : CItemIcon2D
         
         // 스프라이트    
         m_Background_2D = m_Back;
-		SetMatchingLabel( ELABEL.BOTTOM, 	m_CountLabel );			
+		SetMatchingLabel( ELABEL.BottomRight, 	m_CountLabel );			
 
     }
 

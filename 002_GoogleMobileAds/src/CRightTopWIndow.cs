@@ -365,7 +365,7 @@ public class CRightTopWIndow : CWindow
 
                 Event.Icon = CreateEventIndun(m_EventIcons, this, null).GetComponent<CEventIndunIcon>();
                 Event.Icon.SetSize(60, 60);
-                Event.Icon.SetLabelPos(CBaseIcon.ELABEL.COUNT3, new Vector3(30.0f, -64.0f), UIWidget.Pivot.Center);
+                Event.Icon.SetLabelPos(CBaseIcon.ELABEL.BottomRight, new Vector3(30.0f, -64.0f), UIWidget.Pivot.Center);
                 if (Event.Icon != null)
                 {
                     Event.Icon.gameObject.SetActive(true);
@@ -395,11 +395,11 @@ public class CRightTopWIndow : CWindow
                 // is cleared, for example for events with no clear limit.
                 if (ClearCount != 0 && MaxClearCount != 0)
                 {
-                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.COUNT, String.Format("{0} / {1}", ClearCount, MaxClearCount));
+                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.BottomRight, String.Format("{0} / {1}", ClearCount, MaxClearCount));
                 }
                 else
                 {
-                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.COUNT);
+                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.BottomRight);
                 }
 
                 // The timer restarts from the given LifeTime on every update, so the latest server

@@ -53,7 +53,7 @@ public class CSkillIcon : CIconEx2D
 
 		// 기준 배경(스프라이트)
         m_Background = m_Back;
-		SetMatchingLabel( ELABEL.BOTTOM, 	m_CountLabel );			
+		SetMatchingLabel( ELABEL.BottomRight, 	m_CountLabel );			
 
 
 		// Sizes and depth are taken from the background so that added sprites line up with it.
@@ -247,15 +247,15 @@ public class CSkillIcon : CIconEx2D
         Init();
 
 		// Size and position are set only when the sprite is first created.
-		if( CreateSprite( ESPRITE.SELECT ) == true )
+		if( CreateSprite( ESPRITE.Center_0 ) == true )
 		{
-			SetSprite(ESPRITE.SELECT, EICON_SPRITE_ID.ICON_HIGHLIGHT, true, false );
-			m_SpriteList[ (int)ESPRITE.SELECT ].width  = 100;
-    		m_SpriteList[ (int)ESPRITE.SELECT ].height = 100;
-			m_SpriteList[ (int)ESPRITE.SELECT ].transform.localPosition = Vector3.zero;
+			SetSprite(ESPRITE.Center_0, EICON_SPRITE_ID.ICON_HIGHLIGHT, true, false );
+			m_SpriteList[ (int)ESPRITE.Center_0 ].width  = 100;
+    		m_SpriteList[ (int)ESPRITE.Center_0 ].height = 100;
+			m_SpriteList[ (int)ESPRITE.Center_0 ].transform.localPosition = Vector3.zero;
 		}
 
-        SetSpriteActive( ESPRITE.SELECT, bActive );
+        SetSpriteActive( ESPRITE.Center_0, bActive );
             
     }	     
 }

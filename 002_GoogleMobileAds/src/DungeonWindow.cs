@@ -537,7 +537,7 @@ public class CDungeonWindow : CWindow
 
                 m_BaseItemIcon[i].SetSize(45, 45);
 
-                m_BaseItemIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.ICON_BOT_LABEL, m_BaseItemCount[i]);
+                m_BaseItemIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_BaseItemCount[i]);
                 m_BaseItemIcon[i].SetCountStringFormat("x{0:n0}");
 				m_BaseItemIcon[i].SetCountShowOne (true);
             }

@@ -44,7 +44,7 @@ public class CMsgCashShopCell : UIReuseScrollViewCell
             m_Icon.SetSize( 100, 100 );
             m_Icon.SetEventParent( gameObject );
             m_Icon.SetCountShowOne( true );
-            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.TOP_RIGHT_0, m_AmountLabel );
+            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.BottomRight, m_AmountLabel );
 
             m_Icon.SetCountStringFormat ( IGlobal.DataMgr.GetInterFaceText(217) );
         }
@@ -212,7 +212,7 @@ public class CMsgItemBoxCell : UIReuseScrollViewCell
             m_Icon = Global.WindowMgr.CreateIcon2D(m_IconPos.gameObject ).GetComponent<CIcon2D>();
 
             m_Icon.SetEventParent( gameObject );
-            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.TOP_RIGHT_0, m_CountLabel );
+            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.BottomRight, m_CountLabel );
 
             m_Icon.SetCountStringFormat ( "x{0:n0}" );
         }
