@@ -38,17 +38,17 @@ public class CAstraSkillInfoCell : UIReuseScrollViewCell
 		{
 		// Same skill uses the first background and text 1004; first and second skill share the
 		// second background and text 1003.
-		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.SAMESKILL:
+		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_CURRENT:
 			this.m_LevelStateLabel.text = IGlobal.DataMgr.GetInterFaceText(1004u);
 			GlobalUtill.GameObjectActive(this.m_Back1, true);
 			GlobalUtill.GameObjectActive(this.m_Back2, false);
 			break;
-		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.FIRSTSKILL:
+		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_NEXT_LEVEL:
 			this.m_LevelStateLabel.text = IGlobal.DataMgr.GetInterFaceText(1003u);
 			GlobalUtill.GameObjectActive(this.m_Back1, false);
 			GlobalUtill.GameObjectActive(this.m_Back2, true);
 			break;
-		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.SECONDSKILL:
+		case CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_NEXT_LEVEL_NEW:
 			this.m_LevelStateLabel.text = IGlobal.DataMgr.GetInterFaceText(1003u);
 			GlobalUtill.GameObjectActive(this.m_Back1, false);
 			GlobalUtill.GameObjectActive(this.m_Back2, true);

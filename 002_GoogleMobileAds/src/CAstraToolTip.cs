@@ -257,14 +257,14 @@ public class CAstraToolTip : MonoBehaviour
                         // 미보유
                         if (null == m_Bty || 0 >= m_Bty.GetAmount())
                         {
-                            activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_NEXT;
+                            activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_NEXT_LEVEL_NEW;
                             m_Grid.AddItem(activeData);
                         }
                         // 보유
                         else
                         {
                             // 현재 능력 출력
-                            activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_BEFORE;
+                            activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_CURRENT;
                             m_Grid.AddItem(activeData);
 
                             // 다음 보유시 능력
@@ -276,7 +276,7 @@ public class CAstraToolTip : MonoBehaviour
                                     if (nextSkill.HasValue)
                                     {
                                         CAstraSkillInfoData nextData = new CAstraSkillInfoData();
-                                        nextData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_AFTER;
+                                        nextData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_NEXT_LEVEL;
                                         nextData.m_SkillInfo = nextSkill;
                                         m_Grid.AddItem(nextData);
                                     }
@@ -296,7 +296,7 @@ public class CAstraToolTip : MonoBehaviour
                     if (skill.HasValue)
                     {
                         CAstraSkillInfoData activeData = new CAstraSkillInfoData();
-                        activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_NEXT;
+                        activeData.m_eUIType = CAstraSkillInfoData.EASTRA_SKILLINFO_UIYPE.EASTRA_SKILLINFO_UIYPE_NEXT_LEVEL_NEW;
                         activeData.m_SkillInfo = skill;
                         m_Grid.AddItem(activeData);
                     }

@@ -79,7 +79,7 @@ public class CChannelManager
 		Global.WindowMgr.WaitingWindow.Play(true,true,true);
 		// ConnectServer has to be set before ReqLogout, because the code that handles the logout
 		// result reads it to choose the next endpoint.
-		ConnectServer = EFromToServer.FROM_SESSION_TO_INDUN;
+		ConnectServer = EFromToServer.SessionToInDun;
 		Global.NetworkMgr.ReqLogout();
 	}
 	
@@ -102,7 +102,7 @@ public class CChannelManager
 			Global.HERO.MoveStop();
 		}
 		Global.WindowMgr.WaitingWindow.Play(true,true,true);
-		ConnectServer = EFromToServer.FROM_SESSION_TO_INDUN;
+		ConnectServer = EFromToServer.SessionToInDun;
 		// It relies on the two m_SessionToInDun fields that were just assigned above.
 		SessionToInDunReconnect();
 	}
@@ -129,7 +129,7 @@ public class CChannelManager
 		// paths do not.
 		Global.InputMgr.SetInputStop(false, true);	
 		Global.WindowMgr.WaitingWindow.Play(true,true,true);
-		ConnectServer 				= EFromToServer.FROM_INDUN_TO_SESSION;
+		ConnectServer 				= EFromToServer.InDunToSession;
 		Global.NetworkMgr.ReqLogout();
 	}
 
@@ -154,7 +154,7 @@ public class CChannelManager
 
         Global.InputMgr.SetInputStop(false, true);
         Global.WindowMgr.WaitingWindow.Play(true, true, true);
-        ConnectServer               = EFromToServer.FROM_SESSION_TO_SESSION;
+        ConnectServer               = EFromToServer.SessionToSession;
         Global.NetworkMgr.ReqLogout();
     }
 

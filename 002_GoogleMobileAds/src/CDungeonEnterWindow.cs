@@ -97,7 +97,7 @@ public class CDungeonEnterWindow : CWindow
     // Challenge Time New 빨간 점
     public GameObject       m_ChallengeTimeNewSprite;
 
-    EDUNGEON_UI_TYPE m_eType = EDUNGEON_UI_TYPE.EDUI_DUNGEON;
+    EDUNGEON_UI_TYPE m_eType = EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_DUNGEON;
     public GameObject m_NormalHelp;
     public GameObject m_EliteHelp;
     public GameObject m_ChaosHelp;
@@ -294,7 +294,7 @@ public class CDungeonEnterWindow : CWindow
             SetChaosTab();
         }
 
-        m_eType = EDUNGEON_UI_TYPE.EDUI_DUNGEON;
+        m_eType = EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_DUNGEON;
     }
 
     public void SetChallengeMode()
@@ -312,14 +312,14 @@ public class CDungeonEnterWindow : CWindow
             InitDataDungeon(m_ChallengeBtn02[i]);
         }
       
-        m_eType = EDUNGEON_UI_TYPE.EDUI_CHALLENGE;
+        m_eType = EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_CHALLANGE;
     }
 
     // 도전시간 반짝이 표시
     void SetChallengeTimeNewSprite()
     {
         // The marker is hidden outside challenge mode and while the time tab is already open.
-        if (m_eType != EDUNGEON_UI_TYPE.EDUI_CHALLENGE
+        if (m_eType != EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_CHALLANGE
             || m_ChallengeBack02.activeSelf == true)
         {
             m_ChallengeTimeNewSprite.SetActive(false);
@@ -1910,7 +1910,7 @@ public class CDungeonEnterWindow : CWindow
 
         switch (m_eType)
         {
-            case EDUNGEON_UI_TYPE.EDUI_DUNGEON:
+            case EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_DUNGEON:
                 if(m_HelpDungeonPanel.gameObject.activeSelf== true)
                 {
                     m_HelpDungeonPanel.gameObject.SetActive(false);
@@ -1927,7 +1927,7 @@ public class CDungeonEnterWindow : CWindow
                 }
             break;
 
-            case EDUNGEON_UI_TYPE.EDUI_CHALLENGE:
+            case EDUNGEON_UI_TYPE.EDUNGEON_UI_TYPE_CHALLANGE:
                 if (m_HelpChallangePanel.gameObject.activeSelf == true)
                 {
                     m_HelpDungeonPanel.gameObject.SetActive(false);

@@ -45,7 +45,7 @@ public class CFriendListCell : UIReuseScrollViewCell
             IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.m_Race, m_RaceSprite);
 
         //차단목록
-        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.EFRIEND_LIST_TYPE_BLOCK)
+        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.ELIST_TYPE_BLOCK)
         {
             // Blocked players show dashes instead of level, gear score and login state.
             m_LevLabel.text = string.Format("{0}", "-");
@@ -79,7 +79,7 @@ public class CFriendListCell : UIReuseScrollViewCell
 
     private void SetRaceSprite()
     {
-        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.EFRIEND_LIST_TYPE_BLOCK)
+        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.ELIST_TYPE_BLOCK)
         {
             m_ClassSprite.spriteName = string.Empty;
             m_RaceSprite.spriteName = string.Empty;
@@ -109,7 +109,7 @@ public class CFriendListCell : UIReuseScrollViewCell
     {
         m_PopupList.Clear();
 
-        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.EFRIEND_LIST_TYPE_FRIEND)
+        if (m_Data.m_MessListType == EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND)
         {
             m_PopupList.Add(EFRIENDPOPUP_TYPE.EPOPUP_TYPE_SHOWINFO);
             m_PopupList.Add(EFRIENDPOPUP_TYPE.EPOPUP_TYPE_WHISPER);

@@ -1826,7 +1826,7 @@ public class CGameOptionWindow : CWindow
 		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
-			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.CUSTOMER, 
+			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.SERVICE_HELP, 
 				Global.HERO.ObjectIdentity.m_Name, 
 				Global.HERO.ObjectIdentity.m_Idx,
 				GlobalValue.EMail);
@@ -2223,7 +2223,7 @@ public class CGameOptionWindow : CWindow
 		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
-			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.PAYMENT, 
+			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.SERVICE_PAYMENT, 
 				Global.HERO.ObjectIdentity.m_Name, 
 				Global.HERO.ObjectIdentity.m_Idx, 
 				GlobalValue.EMail);
@@ -2437,7 +2437,7 @@ public class CGameOptionWindow : CWindow
 		CWebNoticeWindow window = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 		if (window != null)
 		{
-			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.CASH_WITHDRAW,
+			string url = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.SERVICE_PAYMENT_CANCEL,
 				Global.HERO.ObjectIdentity.m_Name,
 				Global.HERO.ObjectIdentity.m_Idx,
 				GlobalValue.EMail);

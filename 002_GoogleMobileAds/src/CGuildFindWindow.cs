@@ -48,7 +48,7 @@ public class CGuildFindWindow : CWindow
 			for (int i = 0; i < Count; i++)
 			{
 				CGuildInfoCelldata tCellData = m_SubScriptGrid.GetCellData(i) as CGuildInfoCelldata;
-				if (tCellData.m_InfoType == CGuildInfoCelldata.ECELLTYPE.LIST)
+				if (tCellData.m_InfoType == CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT)
 				{
 					lbFind = true;
 				}
@@ -178,7 +178,7 @@ public class CGuildFindWindow : CWindow
 		{
 			m_SubScriptGrid.ClearItem(false);
 	
-			tCellData.m_InfoType			= CGuildInfoCelldata.ECELLTYPE.BLANK;
+			tCellData.m_InfoType			= CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT_NONE;
 			
 			m_JoinWaitIdx					= 0;
 		}
@@ -187,14 +187,14 @@ public class CGuildFindWindow : CWindow
 			// The placeholder blank cell is removed before the real entry is added.
 			CGuildInfoCelldata tBlankCell	= m_SubScriptGrid.GetCellData(0) as CGuildInfoCelldata;
 		
-			if( tBlankCell != null && tBlankCell.m_InfoType == CGuildInfoCelldata.ECELLTYPE.BLANK )
+			if( tBlankCell != null && tBlankCell.m_InfoType == CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT_NONE )
 			{
 				m_SubScriptGrid.ClearItem(false);
 			}
 		
 
 			tCellData.m_GuildIdx				= GuildData.Value.Idx;
-			tCellData.m_InfoType				= CGuildInfoCelldata.ECELLTYPE.LIST;
+			tCellData.m_InfoType				= CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT;
 			tCellData.m_GuildRank				= GuildData.Value.Ranking;
 			tCellData.m_GuildExp				= GuildData.Value.Exp;
 			tCellData.m_GuildMemberCnt			= GuildData.Value.MemberCnt;

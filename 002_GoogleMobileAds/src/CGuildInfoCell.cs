@@ -26,12 +26,12 @@ public class CGuildInfoCell : UIReuseScrollViewCell
 
         switch (m_Data.m_InfoType)
         {
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_NONE:
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT_NONE:
                 SetSubScriptNone();
                 break;
 
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_CHILD:
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_PARENT:
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT:
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_NORMAL:
                 {
                     // Level is worked out from experience and looked up here because the
                     // member-cap label needs the level row.
@@ -152,15 +152,15 @@ public class CGuildInfoCell : UIReuseScrollViewCell
         // Background color tells parent rows (red) from child rows (green).
         switch (m_Data.m_InfoType)
         {
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_NONE:
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT_NONE:
                 m_Back.color = Color.white;
                 break;
 
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_CHILD:
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_SUBSCRIPT:
                 m_Back.color = Color.green;
                 break;
 
-            case CGuildInfoCelldata.ECELLTYPE.TYPE_PARENT :
+            case CGuildInfoCelldata.ECELLTYPE.ECELLTYPE_NORMAL :
                 m_Back.color = Color.red;
                 break;
 

@@ -20,7 +20,7 @@ public class CGuildRankWindow : CWindow
 	private int	m_CurrPage = 0;
 	private bool m_bLastPage = false;
 
-	EGUILD_RANKWIN_TYPE m_eWinType = EGUILD_RANKWIN_TYPE.GUILD_RANK;
+	EGUILD_RANKWIN_TYPE m_eWinType = EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_RANK;
 
 	/// <summary>
 	/// m_RankList keeps every received rank entry so reopening the window can redraw without a
@@ -72,7 +72,7 @@ public class CGuildRankWindow : CWindow
 
 		// The type also selects which scroll handler may page: GUILD_RANK_SCROLL for m_Grid,
 		// GUILD_RANK for m_FindGrid.
-		m_eWinType = ( IsGuild )? EGUILD_RANKWIN_TYPE.GUILD_RANK_SCROLL : EGUILD_RANKWIN_TYPE.GUILD_RANK;
+		m_eWinType = ( IsGuild )? EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_NONEGUILD_RANK : EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_RANK;
 
 		// After Clear on activation this is always true, so the list is always requested again.
 		if( false == m_bLastPage && 0 == m_CurrPage &&  0 == m_RankList.Count )
@@ -90,7 +90,7 @@ public class CGuildRankWindow : CWindow
 	public void UpdateRankList()
 	{
 		// While search results are shown, rank updates must not overwrite them.
-		if( EGUILD_RANKWIN_TYPE.GUILD_FIND == m_eWinType )
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND == m_eWinType )
 			return;
 
 		m_Grid.ClearItem(false);
@@ -118,7 +118,7 @@ public class CGuildRankWindow : CWindow
 
 	public void UpdateAddRankList()
 	{
-		if( EGUILD_RANKWIN_TYPE.GUILD_FIND == m_eWinType )
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND == m_eWinType )
 			return;
 
 		if( 0 == Global.GuildMgr.GuildId )
@@ -176,7 +176,7 @@ public class CGuildRankWindow : CWindow
 
 	public void AddFindList( GUILDLIST ListData )
 	{
-		if( EGUILD_RANKWIN_TYPE.GUILD_FIND != m_eWinType )
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND != m_eWinType )
 			return;
 
 		// The grid is emptied for each entry, so only the last entry of a search reply stays
@@ -203,9 +203,9 @@ public class CGuildRankWindow : CWindow
 		if( false == IsActive() )
 			return;
 
-		if( EGUILD_RANKWIN_TYPE.GUILD_FIND == m_eWinType ) return;
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND == m_eWinType ) return;
 		// In GUILD_RANK the ranking sits in m_FindGrid and pages through ScrollFindValueChange.
-		if( EGUILD_RANKWIN_TYPE.GUILD_RANK == m_eWinType ) return;
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_RANK == m_eWinType ) return;
 
 		if( 1 <= m_Scroll.value && false == m_bLastPage && false == Global.WindowMgr.WaitingWindow.IsActive() )
 		{
@@ -217,8 +217,8 @@ public class CGuildRankWindow : CWindow
 	public void ScrollFindValueChange()
 	{
 		if( false == IsActive() )return;
-		if( EGUILD_RANKWIN_TYPE.GUILD_FIND == m_eWinType ) return;
-		if( EGUILD_RANKWIN_TYPE.GUILD_RANK_SCROLL == m_eWinType ) return;
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND == m_eWinType ) return;
+		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_NONEGUILD_RANK == m_eWinType ) return;
 
 		if( 1 <= m_FindScroll.value && false == m_bLastPage && false == Global.WindowMgr.WaitingWindow.IsActive() )
 		{
@@ -265,12 +265,12 @@ public class CGuildRankWindow : CWindow
 		Global.NetworkMgr.ReqGuildList( 0, (byte)EGUILD_LIST_REQ.GUILD_FIND, NameLabel );
 
 		// Set after the request is sent; AddFindList accepts results only in this mode.
-		m_eWinType = EGUILD_RANKWIN_TYPE.GUILD_FIND;
+		m_eWinType = EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND;
 	}
 
 	public void OnRankGuild()
 	{
-		m_eWinType = EGUILD_RANKWIN_TYPE.GUILD_RANK;
+		m_eWinType = EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_RANK;
 
 		m_GuildNameLabel.text = string.Empty;
 		m_GuildNameInput.value = string.Empty;

@@ -27,8 +27,8 @@ public class CMakingWindow : CWindow
 	ushort									m_ItemType = 0;
 	ushort									m_ItemId = 0;
 
-	SItemMakingGroup.EMAKE_TYPE				m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT;
-	SItemMakingGroup.EMAKE_SUBCATEGORY		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_HELMET;
+	SItemMakingGroup.EMAKE_TYPE				m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME;
+	SItemMakingGroup.EMAKE_SUBCATEGORY		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_0;
 
 	ushort									m_iMakeCount = 0;
 	ushort									m_iMakeMaxCount = 0;
@@ -131,7 +131,7 @@ public class CMakingWindow : CWindow
 	void				AddMakeItem()
 	{
 		CHeroMenuWindow kHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
-		if (m_Tab == SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT)
+		if (m_Tab == SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME)
 		{
 			if (kHeroMenuWindow != null)
 			{
@@ -242,7 +242,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME;
 		SetSubType(m_Tab);
 		
 		OnSubTab0();
@@ -252,7 +252,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_POTION;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_CONSUMABLES;
 		SetSubType(m_Tab);
 
 		OnSubTab0();
@@ -262,7 +262,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_MARKET;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_EQUIP_BOX;
 		SetSubType(m_Tab);
 
 		OnSubTab0();
@@ -270,7 +270,7 @@ public class CMakingWindow : CWindow
 
 	public void			OnSubTab0()
 	{		
-		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_HELMET;
+		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_0;
 
 		for (int i = 0; i < m_SubBtnCntrl.Length; ++i)
 		{
@@ -283,7 +283,7 @@ public class CMakingWindow : CWindow
 
 	public void			OnSubTab1()
 	{
-		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_POTION;
+		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_1;
 
 		for (int i = 0; i < m_SubBtnCntrl.Length; ++i)
 		{

@@ -31,7 +31,7 @@ public class CMessengerWindow : CWindow
         m_Grid.InitData( null );
         m_FaceBookFriendGrid.InitData(null);
         m_FaceBookInviteGrid.InitData(null);
-        m_ListType = EFRIEND_LIST_TYPE.eCOMMON;
+        m_ListType = EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND;
 
         GlobalUtill.GameObjectActive(m_FriendListBack, true);
         GlobalUtill.GameObjectActive(m_FaceBookBack, false);
@@ -59,7 +59,7 @@ public class CMessengerWindow : CWindow
     public void Clear()
     {
         m_Grid.ClearItem( true );
-        m_ListType = EFRIEND_LIST_TYPE.eCOMMON;
+        m_ListType = EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND;
     }
 
     // 친구 리스트
@@ -73,7 +73,7 @@ public class CMessengerWindow : CWindow
         if (UIToggle.current.value == false)
             return;
 
-        m_ListType = EFRIEND_LIST_TYPE.eCOMMON;
+        m_ListType = EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND;
         GlobalUtill.GameObjectActive(m_FriendListBack, true);
         GlobalUtill.GameObjectActive(m_FaceBookBack, false);
         LoadList();
@@ -89,7 +89,7 @@ public class CMessengerWindow : CWindow
             return;
 
         // 차단리스로 변경
-        m_ListType = EFRIEND_LIST_TYPE.eBLOCK;
+        m_ListType = EFRIEND_LIST_TYPE.ELIST_TYPE_BLOCK;
         GlobalUtill.GameObjectActive(m_FriendListBack, true);
         GlobalUtill.GameObjectActive(m_FaceBookBack, false);
         LoadList();
@@ -145,7 +145,7 @@ public class CMessengerWindow : CWindow
 
     public void UseBtn()
     {
-        if (m_ListType == EFRIEND_LIST_TYPE.eCOMMON)
+        if (m_ListType == EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND)
         {
             Global.WindowMgr.CreateMsgBoxEdit(IGlobal.DataMgr.GetInterFaceText(3033),
                 this, delegate(bool b, string Name)
@@ -161,7 +161,7 @@ public class CMessengerWindow : CWindow
                         }
                         // The list type is checked again because the tab may have changed while
                         // the input box was open.
-                        if (m_ListType == EFRIEND_LIST_TYPE.eCOMMON)
+                        if (m_ListType == EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND)
                         {
                             Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(686), Name));
                             Global.NetworkMgr.ReqInsertFriend(Name);
@@ -189,7 +189,7 @@ public class CMessengerWindow : CWindow
         
         switch( m_ListType )
         {
-        case EFRIEND_LIST_TYPE.eCOMMON:
+        case EFRIEND_LIST_TYPE.ELIST_TYPE_FRIEND:
             LoadFriendList();
             ((Component)m_FriendCountLabel).gameObject.SetActive(true);
             // Shows how many friends are loaded, for example "12/50"; the 50 is a fixed limit
@@ -197,7 +197,7 @@ public class CMessengerWindow : CWindow
             m_FriendCountLabel.text = string.Format("{0}/50", m_Grid.MaxCellData);
             m_UseBtn.SetActive( true );
             break;
-        case EFRIEND_LIST_TYPE.eBLOCK:
+        case EFRIEND_LIST_TYPE.ELIST_TYPE_BLOCK:
             LoadBlockList();
             ((Component)m_BlockListToolTipLabel).gameObject.SetActive(true);
             m_UseBtn.SetActive(false);

@@ -42,7 +42,7 @@ public class CMyGuildInfoWindow : CWindow
     protected override void InitWindow()
     {
         m_Grid.InitData(null);
-		m_eMemberListType = EGUILDMEMBER_LIST_TYPE.ALL;
+		m_eMemberListType = EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL;
 	}
 
 	public override void OnActive(bool bActive)
@@ -208,13 +208,13 @@ public class CMyGuildInfoWindow : CWindow
 
         switch (m_eMemberListType)
         {
-            case EGUILDMEMBER_LIST_TYPE.ALL:
+            case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL:
                 SetMemberGrid_ALL();
                 break;
-            case EGUILDMEMBER_LIST_TYPE.ONLINE:
+            case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE:
                 SetMemberGrid_Online();
                 break;
-            case EGUILDMEMBER_LIST_TYPE.OFFLINE:
+            case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE:
                 SetMemberGrid_OffLine();
                 break;
         }
@@ -237,14 +237,14 @@ public class CMyGuildInfoWindow : CWindow
         {
             // In the offline tab, a member whose LastConnect is 0 is skipped; the online tab skips
             // any nonzero LastConnect. So LastConnect 0 is read here as being online now.
-            if (m_eMemberListType == EGUILDMEMBER_LIST_TYPE.OFFLINE)
+            if (m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE)
             {
                 if (((PacketDataDef.GUILDMEMBER_INFO)NewMemberInfo).LastConnect == 0)
                 {
                     return;
                 }
             }
-            if (m_eMemberListType == EGUILDMEMBER_LIST_TYPE.ONLINE)
+            if (m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE)
             {
                 if (((PacketDataDef.GUILDMEMBER_INFO)NewMemberInfo).LastConnect != 0)
                 {
@@ -299,10 +299,10 @@ public class CMyGuildInfoWindow : CWindow
         {
             switch (m_eMemberListType)
             {
-                case EGUILDMEMBER_LIST_TYPE.ONLINE:
+                case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE:
                     GridGuildMemberDelete(CharacterIdx);
                     break;
-                case EGUILDMEMBER_LIST_TYPE.OFFLINE:
+                case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE:
                     GridGuildMemberAdd(CharacterIdx);
                     break;
             }
@@ -311,10 +311,10 @@ public class CMyGuildInfoWindow : CWindow
         {
             switch (m_eMemberListType)
             {
-                case EGUILDMEMBER_LIST_TYPE.ONLINE:
+                case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE:
                     GridGuildMemberAdd(CharacterIdx);
                     break;
-                case EGUILDMEMBER_LIST_TYPE.OFFLINE:
+                case EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE:
                     GridGuildMemberDelete(CharacterIdx);
                     break;
             }
@@ -444,13 +444,13 @@ public class CMyGuildInfoWindow : CWindow
                 bool bOnline = false;
                 // The ALL tab searches both lists. Online data wins, and the offline list is only
                 // checked when no online match was found.
-                if(m_eMemberListType == EGUILDMEMBER_LIST_TYPE.ONLINE || m_eMemberListType == EGUILDMEMBER_LIST_TYPE.ALL)
+                if(m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE || m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL)
                 {
                     bOnline = true;
                 }
 
                 bool bOffline = false;
-                if(m_eMemberListType == EGUILDMEMBER_LIST_TYPE.OFFLINE || m_eMemberListType == EGUILDMEMBER_LIST_TYPE.ALL)
+                if(m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE || m_eMemberListType == EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL)
                 {
                     bOffline = true;
                 }
@@ -610,9 +610,9 @@ public class CMyGuildInfoWindow : CWindow
         {
             return;
         }
-        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.ALL)
+        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL)
         {
-            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.ALL;
+            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ALL;
             SetMemberGrid();
         }
     }
@@ -629,9 +629,9 @@ public class CMyGuildInfoWindow : CWindow
             return;
         }
 
-        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.ONLINE)
+        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE)
         {
-            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.ONLINE;
+            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_ONLINE;
             SetMemberGrid();
         }
     }
@@ -647,9 +647,9 @@ public class CMyGuildInfoWindow : CWindow
             return;
         }
 
-        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.OFFLINE)
+        if (m_eMemberListType != EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE)
         {
-            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.OFFLINE;
+            m_eMemberListType = EGUILDMEMBER_LIST_TYPE.EGUILDMEMBER_LIST_TYPE_OFFINE;
             SetMemberGrid();
         }
     }

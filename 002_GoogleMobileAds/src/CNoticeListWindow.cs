@@ -201,11 +201,11 @@ public class CNoticeListWindow : CWindow
 				// The first row is START and the last row of a multi-row message is END. A one-row
 				// message therefore never gets END here.
 				if (j == 0)
-					Data.m_MsgType = CNoticeListData.EType.START;
+					Data.m_MsgType = CNoticeListData.EType.Top;
 				else if (CutStr.Count - 1 == j && CutStr.Count > 1)
-					Data.m_MsgType = CNoticeListData.EType.END;
+					Data.m_MsgType = CNoticeListData.EType.Bottom;
 				else
-					Data.m_MsgType = CNoticeListData.EType.MID;
+					Data.m_MsgType = CNoticeListData.EType.Center;
 
 				m_Grid.AddItem(Data, false);
 
@@ -216,7 +216,7 @@ public class CNoticeListWindow : CWindow
 					CNoticeListData EndData = new CNoticeListData();
 					EndData.m_NoticeAlarm = NoticeList[i];
 					EndData.m_NoticeMsg = string.Empty;
-					EndData.m_MsgType = CNoticeListData.EType.END;
+					EndData.m_MsgType = CNoticeListData.EType.Bottom;
 					m_Grid.AddItem(EndData, false);
 				}
 			}

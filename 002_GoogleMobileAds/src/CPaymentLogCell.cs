@@ -310,7 +310,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                                          CWebNoticeWindow win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                                          if (null != win)
                                          {
-                                             string szCashFaqWebUrl = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.GAME_CASH_FAQ, Global.HERO.ObjectIdentity.m_Name, Global.HERO.ObjectIdentity.m_Idx, GlobalValue.EMail);
+                                             string szCashFaqWebUrl = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.SERVICE_PAYMENT, Global.HERO.ObjectIdentity.m_Name, Global.HERO.ObjectIdentity.m_Idx, GlobalValue.EMail);
                                              win.Init(EWEB_TYPE.GAME_CASH, string.Format(IGlobal.DataMgr.GetInterFaceText(12115), Global.HERO.ObjectIdentity.m_Name), szCashFaqWebUrl);
                                          }
                                      }

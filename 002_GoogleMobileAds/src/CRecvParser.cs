@@ -918,19 +918,19 @@ public class CRecvParser
         }
         // ChannelMgr.Reset runs after the manager's login call, so that call still sees the
         // current hop, and before the loading flag is set, so the reset does not clear that flag.
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_INDUN)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToInDun)
         {
             Global.InDungeonMgr.AnsLoginInDun();
             Global.ChannelMgr.Reset();
             Global.ChannelMgr.SessionToInDunLoding = true;
         }
-        else if (Global.ChannelMgr.ConnectServer == EFromToServer.INDUN_TO_SESSION)
+        else if (Global.ChannelMgr.ConnectServer == EFromToServer.InDunToSession)
         {
             Global.InDungeonMgr.AnsLoginSession();
             Global.ChannelMgr.Reset();
             Global.ChannelMgr.InDunToSessionLoding = true;
         }
-        else if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_SESSION)
+        else if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToSession)
         {
             Global.ChannelMgr.AnsLoginSession();
             Global.ChannelMgr.Reset();
@@ -957,17 +957,17 @@ public class CRecvParser
     /// </summary>
     public bool AnsLogout(CBuffer PacketBuff)
     {
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.INDUN_TO_SESSION)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.InDunToSession)
         {
             Global.ChannelMgr.InDunToSessionReconnect();
             return true;
         }
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_INDUN)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToInDun)
         {
             Global.ChannelMgr.SessionToInDunReconnect();
             return true;
         }
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_SESSION)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToSession)
         {
             Global.ChannelMgr.SessionToSessionReconnect();
             return true;

@@ -399,7 +399,7 @@ public class CRightTopWIndow : CWindow
                 }
                 else
                 {
-                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.BottomRight);
+                    Event.Icon.SetLabelText(CBaseIcon.ELABEL.BottomRight, string.Empty);
                 }
 
                 // The timer restarts from the given LifeTime on every update, so the latest server

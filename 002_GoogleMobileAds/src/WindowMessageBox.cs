@@ -335,7 +335,7 @@ public class CNoticeListCell : UIReuseScrollViewCell
         // stopped before new data is bound.
         StopCoroutine("Co_Update");
 
-        if(m_Data.m_NoticeAlarm.Value.m_DeleteTime != 0 && m_Data.m_MsgType == CNoticeListData.EType.INFO)
+        if(m_Data.m_NoticeAlarm.Value.m_DeleteTime != 0 && m_Data.m_MsgType == CNoticeListData.EType.Top)
         {
             SB.Clear();
             SB.Append( m_Data.m_NoticeMsg );
@@ -361,7 +361,7 @@ public class CNoticeListCell : UIReuseScrollViewCell
         }
 
         // m_C is shown only for INFO notices, whether or not they have a countdown.
-        if(m_Data.m_MsgType == CNoticeListData.EType.INFO)
+        if(m_Data.m_MsgType == CNoticeListData.EType.Top)
         {
             m_C.gameObject.SetActive(true);
         }
