@@ -235,7 +235,7 @@ public class CDungeonEnterWindow : CWindow
         var position = new Vector3();
         bool hasInfo;
 
-        hasInfo = InitDataDungeon(EINDUN_TYPE.IN_CLASS, EINDUN_SUBTYPE.IN_CLASS_NONE, m_NormalBtn);
+        hasInfo = InitDataDungeon(EINDUN_TYPE.IN_CLASS, EINDUN_SUBTYPE.EINDUN_SUBTYPE_NONE, m_NormalBtn);
         GlobalUtill.GameObjectActive(m_NormalTabBtn, hasInfo);
         GlobalUtill.GameObjectActive(m_NormalHelp, hasInfo);
         Cnt = hasInfo == true ? Cnt + 1 : Cnt;
@@ -243,13 +243,13 @@ public class CDungeonEnterWindow : CWindow
         // tab is selected after layout, and 0 means none is selected.
         LabelTab = hasInfo == true ? (LabelTab == 0? (ushort)1 : LabelTab) : LabelTab;
 
-        hasInfo = InitDataDungeon(EINDUN_TYPE.IN_CLASS_HARD, EINDUN_SUBTYPE.IN_CLASS_NONE, m_EliteBtn);
+        hasInfo = InitDataDungeon(EINDUN_TYPE.IN_CLASS_HARD, EINDUN_SUBTYPE.EINDUN_SUBTYPE_NONE, m_EliteBtn);
         GlobalUtill.GameObjectActive(m_EliteTabBtn, hasInfo);
         GlobalUtill.GameObjectActive(m_EliteHelp, hasInfo);
         Cnt = hasInfo == true ? Cnt + 1 : Cnt;
         LabelTab = hasInfo == true ? (LabelTab == 0 ? (ushort)2 : LabelTab) : LabelTab;
 
-        hasInfo = InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_CHAOS, EINDUN_SUBTYPE.IN_CLASS_NONE, m_ChaosBtn);
+        hasInfo = InitDataDungeon(EINDUN_TYPE.EINDUN_TYPE_CHAOS, EINDUN_SUBTYPE.EINDUN_SUBTYPE_NONE, m_ChaosBtn);
         GlobalUtill.GameObjectActive(m_ChaosTabBtn, hasInfo);
         GlobalUtill.GameObjectActive(m_ChaosHelp, hasInfo);
         Cnt = hasInfo == true ? Cnt + 1 : Cnt;

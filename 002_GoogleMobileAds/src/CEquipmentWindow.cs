@@ -23,7 +23,7 @@ public class CEquipmentWindow : CWindow, IMark
     int m_EquipIconCount;
     CItemIcon2D[] m_EquipIcon;
 
-    EEQUIPMENTTAB m_Tab = EEQUIPMENTTAB.EET_NORMAL;
+    EEQUIPMENTTAB m_Tab = EEQUIPMENTTAB.NORMAL;
 
     /// <summary>
     /// These maps turn an equipment position into an icon slot index. Positions missing from the
@@ -164,7 +164,7 @@ public class CEquipmentWindow : CWindow, IMark
         }
 
         int index = 0;
-        if (m_Tab == EEQUIPMENTTAB.EET_NORMAL)
+        if (m_Tab == EEQUIPMENTTAB.NORMAL)
         {
             for (ushort i = (ushort)EEQUIPMENT_POS.PEW_NORMAL_START; i <= (ushort)EEQUIPMENT_POS.PEW_NORMAL_END; i++)
             {
@@ -234,7 +234,7 @@ public class CEquipmentWindow : CWindow, IMark
 
         if (UIToggle.current.value == false)
         {
-            m_Tab = EEQUIPMENTTAB.EET_COSTUME;
+            m_Tab = EEQUIPMENTTAB.COSTUME;
 
             m_VisibleHeadToggle.gameObject.SetActive(false);
 
@@ -251,7 +251,7 @@ public class CEquipmentWindow : CWindow, IMark
         }
         else
         {
-            m_Tab = EEQUIPMENTTAB.EET_NORMAL;
+            m_Tab = EEQUIPMENTTAB.NORMAL;
 
             m_VisibleHeadToggle.gameObject.SetActive(true);
 

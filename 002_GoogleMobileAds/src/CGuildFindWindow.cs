@@ -61,7 +61,7 @@ public class CGuildFindWindow : CWindow
 				Global.NetworkMgr.ReqJoinWaitGuildInfo();
 			}
 
-			if (EGUILD_FIND_TYPE.RECOMMEND == m_eType)
+			if (EGUILD_FIND_TYPE.EFIND_TYPE_RECOMMENED == m_eType)
 			{
 				// The recommended list is fetched automatically only when both the visible list
 				// and the hidden list are empty.
@@ -106,7 +106,7 @@ public class CGuildFindWindow : CWindow
 		Global.WindowMgr.WaitingWindow.Play(true, true, false, null);				
 		Global.NetworkMgr.ReqGuildList( 0, 2, GuildName );
 
-		m_eType							= EGUILD_FIND_TYPE.FIND;
+		m_eType							= EGUILD_FIND_TYPE.EFIND_TYPE_FIND;
 	}
 
 	public void OnRecommendGuid()
@@ -122,7 +122,7 @@ public class CGuildFindWindow : CWindow
 
 	public void AddFindInfo( int CurrPage, int PageSize, ushort ListNum, string SearchKeyword )
 	{
-		if ( m_eType == EGUILD_FIND_TYPE.FIND )
+		if ( m_eType == EGUILD_FIND_TYPE.EFIND_TYPE_FIND )
 		{
 			// A page shorter than PageSize is the last one. For example, 7 results for a page size
 			// of 10 stops further loading.
@@ -329,7 +329,7 @@ public class CGuildFindWindow : CWindow
 
 	public void ScrollValueChange()
 	{		
-		if ( m_eType == EGUILD_FIND_TYPE.FIND )
+		if ( m_eType == EGUILD_FIND_TYPE.EFIND_TYPE_FIND )
 		{
 			// The next page loads only when the list is scrolled to the end, the last page has not
 			// been reached, and no request is pending.

@@ -99,7 +99,7 @@ public class CHeroStateWindow : CWindow
 
             if (Global.HERO != null)
             {
-                bool bUpdateInfluence = Global.InfluenceMgr.IsUpdateInfluenceUI(EINFLUENCE_UI_UPDATE.EINFLUENCE_UI_UPDATE_NOTIC_EXPBOOSTER, Global.HERO);
+                bool bUpdateInfluence = Global.InfluenceMgr.IsUpdateInfluenceUI(EINFLUENCE_UI_UPDATE.HERO_STATE_WIN, Global.HERO);
                 UpdateInfluenceUI(bUpdateInfluence);
             }
 

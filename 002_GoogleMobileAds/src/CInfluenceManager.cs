@@ -295,7 +295,7 @@ public class CInfluenceManager
 
         switch ((EINFLUENCE_UI_UPDATE)InfluenceDEF.Value.UpdateUIType)
         {
-            case EINFLUENCE_UI_UPDATE.SPEED:
+            case EINFLUENCE_UI_UPDATE.HERO_STATE_WIN:
                 {
                     CHeroStateWindow Window = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);
                     if (Window != null)

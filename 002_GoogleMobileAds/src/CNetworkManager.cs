@@ -183,7 +183,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
     {
         if (Type == ENET_LOCK.ITEM || Type == ENET_LOCK.ITEM_PICK)
         {
-            if ((m_NetLock & (uint)ENET_LOCK.ITEM_LOCK) > 0)
+            if ((m_NetLock & (uint)ENET_LOCK.ITEM) > 0)
                 return true;
         }
 

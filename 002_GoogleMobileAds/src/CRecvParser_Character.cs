@@ -2534,7 +2534,7 @@ public class CRecvParser_Character
             // to the window.
             switch((EINDUNRANKING_TYPE)packet.RankingType)
             {
-                case EINDUNRANKING_TYPE.INDUN:
+                case EINDUNRANKING_TYPE.EINDUNRANKING_TYPE_CLAER:
                     for (int i = 0; i < packet.RankingNum; ++i)
                     {
                         PacketDataDef.CHARACTERINDUNCLEARRANKING info = packetReader.Read<PacketDataDef.CHARACTERINDUNCLEARRANKING>();
@@ -2544,7 +2544,7 @@ public class CRecvParser_Character
                         }
                     }
                     break;
-                case EINDUNRANKING_TYPE.BATTLE:
+                case EINDUNRANKING_TYPE.EINDUNRANKING_TYPE_BATTLESCORE:
                     for (int i = 0; i < packet.RankingNum; ++i)
                     {
                         PacketDataDef.CHARACTERBATTLESCORERANKING info = packetReader.Read<PacketDataDef.CHARACTERBATTLESCORERANKING>();

@@ -331,7 +331,7 @@ public class CRecvParser_Guild
         {
             switch ((EGUILD_SEARCHTYPE)Packet.SearchType)
             {
-                case EGUILD_SEARCHTYPE.RANKING:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING:
                     {
                         if (Window.RankWin.IsActive() == true)
                         {
@@ -349,8 +349,8 @@ public class CRecvParser_Guild
                     }
                     break;
                 // 혈맹 이름 검색 , 길드장 이름 검색
-                case EGUILD_SEARCHTYPE.NAME:
-                case EGUILD_SEARCHTYPE.MASTER:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD:
                     {
                         if (Window.FindWin.IsActive() == true)
                         {
@@ -366,7 +366,7 @@ public class CRecvParser_Guild
                         }
                         else if (Window.RankWin.IsActive() == true)
                         {
-                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.MASTER)
+                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD)
                             {
                                 for (int i = 0; i < Packet.GuildNum; i++)
                                 {

@@ -97,7 +97,7 @@ public class CServerSelectWindow : CWindow
         for (int n = 0; n < List.Length; ++n)
         {
             // Hidden groups are never added to the grid nor picked as the selection.
-            if ((List[n].Attrib & (UInt16)PacketDataDef.ESERVER_ATTRIB.SERVERGROUPATTRIB_HIDDEN) != 0)
+            if ((List[n].Attrib & (UInt16)PacketDataDef.ESERVER_ATTRIB.SERVER_ATTRIB_HIDE) != 0)
                 continue;
 
         
@@ -147,7 +147,7 @@ public class CServerSelectWindow : CWindow
 
         for (int n = 0; n < List.Length; ++n)
         {
-            if ((List[n].Attrib & (UInt16)PacketDataDef.ESERVER_ATTRIB.SERVERGROUPATTRIB_HIDDEN) != 0)
+            if ((List[n].Attrib & (UInt16)PacketDataDef.ESERVER_ATTRIB.SERVER_ATTRIB_HIDE) != 0)
                 continue;
 
             // A force-connect group is preselected only if nothing is selected yet; the
