@@ -262,7 +262,7 @@ public class CGuildRankWindow : CWindow
 		m_FindGrid.ClearItem(true);
 
 		Global.WindowMgr.WaitingWindow.Play(true, true);
-		Global.NetworkMgr.ReqGuildList( 0, (byte)EGUILD_LIST_REQ.GUILD_FIND, NameLabel );
+		Global.NetworkMgr.ReqGuildList( 0, (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, NameLabel );
 
 		// Set after the request is sent; AddFindList accepts results only in this mode.
 		m_eWinType = EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND;

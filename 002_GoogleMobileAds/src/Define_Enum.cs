@@ -153,6 +153,7 @@ public enum ENET_LOCK : uint
     CASH = 262144u,
     LOGIN = 524288u,
     SKILL = 1048576u,
+    POINT = 2097152u,
     ALL = 0xFFFFFFFFu,
 }
 
