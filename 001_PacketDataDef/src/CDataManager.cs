@@ -5037,12 +5037,12 @@ public class CDataManager
 
 			// One request is issued per binary asset name and then per common asset name. The enum
 			// order decides the order of the requests.
-			for(int i = 0; i < (int)EDATA_IN_ASSET_NAME.end; i++)
+			for(int i = 0; i < (int)EDATA_IN_ASSET_NAME.Max; i++)
 			{
                 LoadAssetDataBinary((EDATA_IN_ASSET_NAME)i, LoadAssetCallBackCompelte);
 			}
 			
-			for(int i = 0; i < (int)EDATA_IN_COMMON_ASSET_NAME.end; i++)
+			for(int i = 0; i < (int)EDATA_IN_COMMON_ASSET_NAME.Max; i++)
 			{
 				LoadAssetCommonData((EDATA_IN_COMMON_ASSET_NAME)i, LoadAssetCallBackCompelte);
 			}

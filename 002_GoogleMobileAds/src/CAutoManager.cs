@@ -1460,7 +1460,7 @@ public class CAutoManager : MonoBehaviour
         }
 
         // 필드가 던젼인경우
-        if (FieldDef.Value.Type == (ushort)EFIELD_TYPE.INDUN)
+        if (FieldDef.Value.Type == (ushort)EFIELD_TYPE.EFIELD_TYPE_INDUN)
         {
             SIndunDEF ? IndunDef = IGlobal.DataMgr.GetIndunDef(FieldDef.Value.Id);
             if (IndunDef == null)

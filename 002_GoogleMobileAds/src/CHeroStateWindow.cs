@@ -507,7 +507,7 @@ public class CHeroStateWindow : CWindow
                 if (wnd.IsActive() == false)
                     wnd.SetActiveWindow(true);
 
-                wnd.FilerStart(EFILTER_ID.FILTER_ID_LOWHP);
+                wnd.FilerStart(EFILTER_ID.E_LOWHP);
             }
             else
             {

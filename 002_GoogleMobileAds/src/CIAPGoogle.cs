@@ -99,7 +99,7 @@ public class CIAPGoogle
 							CWebNoticeWindow dynamicWindow2=Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 							if (dynamicWindow2!=null)
 							{
-								dynamicWindow2.Init(EWEB_TYPE.EWEB_TYPE_NOTICE, IGlobal.DataMgr.GetInterFaceText(791u), IGlobal.DataMgr.GetInterFaceText(13200u));
+								dynamicWindow2.Init(EWEB_TYPE.Notice, IGlobal.DataMgr.GetInterFaceText(791u), IGlobal.DataMgr.GetInterFaceText(13200u));
 							}
 						}
 					});

@@ -753,7 +753,7 @@ public class CInventoryWindow : CWindow, IMark
 				Data.m_ItemSlotPos		= 0;
 				// Cells past the end of the list show as locked on TAB0, where they stand for bag
 				// capacity, and as unavailable on the filtered tabs.
-				Data.m_SlotType			= EINVENTORY_TAB.TAB0 == m_Tab ? CInvenSlotData.ESlotType.Lock : CInvenSlotData.ESlotType.Unable;
+				Data.m_SlotType			= EINVENTORY_TAB.TAB0 == m_Tab ? CInvenSlotData.ESlotType.Lock : CInvenSlotData.ESlotType.Disable;
 			}
 
 			// On TAB0, cell i maps to bag slot i + 32. Cells at or beyond InvenMaxSize are locked.

@@ -121,7 +121,7 @@ public class CMonsterCollectWindow : CWindow
     {
         m_MapGrid.ClearItem(false);
 
-        List<SFieldDEF> Defs = IGlobal.DataMgr.GetFieldDef(EFIELD_TYPE.EFIELD_TYPE_MONSTER);
+        List<SFieldDEF> Defs = IGlobal.DataMgr.GetFieldDef(EFIELD_TYPE.EFIELD_TYPE_FIELD);
         if (Defs == null)
         {
             return;

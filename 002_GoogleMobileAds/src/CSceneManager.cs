@@ -566,7 +566,7 @@ public class CSceneManager : MonoBehaviour
         if (FieldDEF == null)
             return true;
 
-        IGlobal.DataMgr.ClearDyanmicAsset(EDATA_IN_ASSET_NAME.EDATA_IN_ASSET_FIELD_REGEN);
+        IGlobal.DataMgr.ClearDyanmicAsset(EDATA_IN_ASSET_NAME.regendata);
 
         // Bit test on the load-type mask; e.g. if the change-map type is 2, the flag is 1 << 2 =
         // 4.
@@ -711,7 +711,7 @@ public class CSceneManager : MonoBehaviour
 
         switch ((EFIELD_PRELOAD)FieldDef.Value.Preload)
         {
-            case EFIELD_PRELOAD.EFIELD_PRELOAD_MONSTER:
+            case EFIELD_PRELOAD.LOAD_MON:
             {
                 // 일단 메모리상 FullVersion에서만 1Thread 로드하도록 수정
                 if (Global.GameMgr.m_Option.IsSystemMemory1G == true)
@@ -746,7 +746,7 @@ public class CSceneManager : MonoBehaviour
                 return;
             }
 
-            case EFIELD_PRELOAD.EFIELD_PRELOAD_NPC:
+            case EFIELD_PRELOAD.LOAD_NPC:
             {
                 if (Global.ObjectMgr.hashSetModelNPC.Count == 0)
                 {

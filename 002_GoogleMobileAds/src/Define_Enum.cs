@@ -89,6 +89,7 @@ public enum EEFFECT_LIFE_TYPE
     ANI_EVENT,
     LIFE_TIME_EVENT,
     FADE_IN_FADE_OUT,
+    LIFE_TIME,
 }
 
 public enum EFRAME_RATE_STATE
