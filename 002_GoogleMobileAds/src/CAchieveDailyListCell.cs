@@ -56,7 +56,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
       for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
       {
          m_AchieveRwdIcons[i].Data = i;
-         m_AchieveRwdIcons[i].SetSound(9003,UIABPlaySound.Trigger.Click);
+         m_AchieveRwdIcons[i].SetSound(9003,UIABPlaySound.Trigger.OnClick);
       }
 
       m_AchieveData = IGlobal.DataMgr.GetAchieveDef(m_Data.m_AchieveDefId);

@@ -46,7 +46,7 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
       for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
       {
          m_AchieveRwdIcons[i].Data = i;
-         m_AchieveRwdIcons[i].SetSound(9003, UIABPlaySound.Trigger.Click);
+         m_AchieveRwdIcons[i].SetSound(9003, UIABPlaySound.Trigger.OnClick);
       }
 
       m_ProcessData = IGlobal.DataMgr.GetAchieveProcess(m_Data.m_ProcessId);
