@@ -9,6 +9,7 @@ public class UIABPlaySound : MonoBehaviour
     public enum Trigger
     {
         OnClick,
+        Click = OnClick,
     }
 
     public int m_ID;
