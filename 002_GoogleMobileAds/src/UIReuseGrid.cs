@@ -134,6 +134,7 @@ public class UIReuseGrid : MonoBehaviour
         for (int i = 0; i < m_CellList.Count; ++i)
         {
             m_CellList[i].transform.localPosition = CellPosition(i);
+            m_CellList[i].SetIndex(i);
             m_CellList[i].UpdateData(m_DataList[i]);
         }
 
@@ -147,7 +148,10 @@ public class UIReuseGrid : MonoBehaviour
     public void UpdateCellData(int Index)
     {
         if (Index >= 0 && Index < m_DataList.Count && Index < m_CellList.Count)
+        {
+            m_CellList[Index].SetIndex(Index);
             m_CellList[Index].UpdateData(m_DataList[Index]);
+        }
     }
 
     /// <summary>
