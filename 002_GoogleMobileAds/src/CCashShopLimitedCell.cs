@@ -85,7 +85,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
         switch( (EPROPERTY_TYPE)m_Data.m_ShopItem.PriceType )
         {
             case EPROPERTY_TYPE.BOOTY :
-                SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef( (uint)m_Data.m_ShopItem.PriceId );
+                SBootyDEF? Booty = IGlobal.DataMgr.GetBootyDef( (ushort)m_Data.m_ShopItem.PriceId );
 
                 if( Booty != null )
                 {
@@ -93,7 +93,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
                 }
                 break;
             case EPROPERTY_TYPE.ITEM :
-                SItemDEF? Item = IGlobal.DataMgr.GetItemDef( (uint)m_Data.m_ShopItem.PriceId );
+                SItemDEF? Item = IGlobal.DataMgr.GetItemDef( (ushort)m_Data.m_ShopItem.PriceId );
 
                 if( Item != null )
                 {
@@ -276,7 +276,7 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
         for( int i = 0; i < ProductItemList.Count; i++ )
         {
             SMsgCashShopBoxData Data = new SMsgCashShopBoxData();
-            Data.Id = (uint)ProductItemList[ i ].Id;
+            Data.Id = (ushort)ProductItemList[ i ].Id;
             Data.Type = (EPROPERTY_TYPE)ProductItemList[ i ].Type;
             Data.Count = ProductItemList[ i ].Amount;
             Data.szAddMsg = string.Empty;

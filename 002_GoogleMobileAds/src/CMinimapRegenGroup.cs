@@ -84,7 +84,7 @@ public class CMinimapRegenGroup : MonoBehaviour
 		    CanMoveArea.SetRadius(Radius - (adjustLength -OriginLength));
 		}
 		
-		if( CanMoveArea.Intersection( CheckPos , Navigation.CPathFinder._MOVEMENT_THRESHOLD , out CheckPos ) )
+		if( CanMoveArea.Intersection( CheckPos , Navigation.CPathFinder._MOVEMENT_THRESHOLD , ref CheckPos ) )
 		{			
 			MovePos[0]						= CheckPos[0];
 			MovePos[2]						= CheckPos[1];
@@ -105,7 +105,7 @@ public class CMinimapRegenGroup : MonoBehaviour
 		
 		// In recall mode the target comes from the regen entry matching the selected object; if
 		// none matches, Position stays at Vector3.zero.
-		if( Global.MiniMap.SelectObjectType == EOBJECT_TYPE.OBJECT_TYPE_RECALL )
+		if( (EOBJECT_TYPE)Global.MiniMap.SelectObjectType == EOBJECT_TYPE.OBJECT_TYPE_RECALL )
 		{
 
 			foreach( var RegenList in IGlobal.DataMgr.GetRegenDataDef( ).dic )

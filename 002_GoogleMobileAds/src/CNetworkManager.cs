@@ -1,19 +1,12 @@
 using NetWork.Tcp;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using PacketDataDef;
 using PacketDef;
-using System.Reflection;
-using Facebook.Unity;
 
 #region " CNetwork "
 
@@ -242,8 +235,8 @@ public class CNetworkManager : NetWork.Tcp.CSocket
         Packet.szPwd = GetPwd(Id);
         Packet.OsType = 0;
      
-        GlobalLocal.S1(ref Packet.Signature, ref Packet.szSignatureHash);
-        GlobalLocal.S2(ref Packet.szAppHash);
+        GlobalLocal.S1(out Packet.Signature, out Packet.szSignatureHash);
+        GlobalLocal.S2(out Packet.szAppHash);
 
         byte[] Data = CPacket.PacketToBytes(Packet);
 

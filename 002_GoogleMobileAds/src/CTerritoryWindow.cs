@@ -463,14 +463,14 @@ public class CTerritoryWindow : CWindow
                 var point = IGlobal.DataMgr.GetPointDef((EPOINT_TYPE)TerritoryClientData.Value.PriceId);
                 if (point != null)
                 {
-                    m_CreateCostIcon.SetPoint(point, TerritoryClientData.Value.Price);
+                    m_CreateCostIcon.SetPoint(point, (uint)TerritoryClientData.Value.Price);
                 }
                 break;
             case EPROPERTY_TYPE.BOJTY:
                 var booty = IGlobal.DataMgr.GetBootyDef(TerritoryClientData.Value.PriceId);
                 if (booty != null)
                 {
-                    m_CreateCostIcon.SetBooty(booty, TerritoryClientData.Value.Price);
+                    m_CreateCostIcon.SetBooty(booty, (uint)TerritoryClientData.Value.Price);
                 }
                 break;
             default:
@@ -575,13 +575,13 @@ public class CTerritoryWindow : CWindow
         // 60x30 stays 60x30.
         if (TerritoryClientData.Value.SizeX <= 50 && TerritoryClientData.Value.SizeY <= 50)
         {
-            m_ObjSprite.width = TerritoryClientData.Value.SizeX * 2;
-            m_ObjSprite.height = TerritoryClientData.Value.SizeY * 2;
+            m_ObjSprite.width = (int)(TerritoryClientData.Value.SizeX * 2);
+            m_ObjSprite.height = (int)(TerritoryClientData.Value.SizeY * 2);
         }
         else
         {
-            m_ObjSprite.width = TerritoryClientData.Value.SizeX;
-            m_ObjSprite.height = TerritoryClientData.Value.SizeY;
+            m_ObjSprite.width = (int)TerritoryClientData.Value.SizeX;
+            m_ObjSprite.height = (int)TerritoryClientData.Value.SizeY;
         }
     }
     #endregion
