@@ -1,6 +1,9 @@
+/// <summary>
+/// 0 idle, 1 upgrading on a timer, 2 reward ready (CTerritoryManager).
+/// </summary>
 public enum ETERRITORY_STATE
 {
-	READY,
-	COOL,
-	COMPLETE,
+	READY = 0,
+	COOL = 1,
+	COMPLETE = 2,
 }

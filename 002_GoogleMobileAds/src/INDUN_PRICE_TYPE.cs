@@ -1,0 +1,4 @@
+public enum INDUN_PRICE_TYPE
+{
+	BURNING,
+}

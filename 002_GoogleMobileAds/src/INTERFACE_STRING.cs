@@ -1,0 +1,5 @@
+public enum INTERFACE_STRING
+{
+	eNotUsableMaking,
+	eCommonNotUserClass,
+}

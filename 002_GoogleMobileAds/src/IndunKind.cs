@@ -1,0 +1,9 @@
+public enum IndunKind
+{
+	NORMALDUNGEON,
+	EXP,
+	GOLD,
+	CHALLENGE,
+	SHADOWGARDEN,
+	DEVILSQUARE,
+}

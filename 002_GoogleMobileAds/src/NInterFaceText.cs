@@ -1,0 +1,4 @@
+public enum NInterFaceText
+{
+	IFT_ERROR_MSG_18,
+}

@@ -1,0 +1,5 @@
+public enum OBJECT_TYPE
+{
+	OT_MOB,
+	OT_NPC,
+}

@@ -1,0 +1,4 @@
+public enum SKILL_TYPE
+{
+	PASSIVE,
+}

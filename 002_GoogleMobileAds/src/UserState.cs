@@ -1,0 +1,4 @@
+public enum UserState
+{
+	eUSER_NORMAL,
+}

@@ -1,0 +1,4 @@
+public enum eMerchantItemType
+{
+	eMerchantItemType_Consumption,
+}

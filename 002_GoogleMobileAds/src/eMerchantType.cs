@@ -1,0 +1,4 @@
+public enum eMerchantType
+{
+	eMerchantType_Normal,
+}
