@@ -363,8 +363,12 @@ public enum EERROR_CODE
 
 	//이벤트 (500건)
 	INVALID_EVENT = -3600,														/// 유효하지 않은 이벤트
-	/// <summary>
-	/// This is the last member, so one added after it takes -3598 once a comma is placed here.
-	/// </summary>
-	CANTRECV_EVENTREWARD														/// 이벤트 보상 받을 수 없음
+	CANTRECV_EVENTREWARD,														/// 이벤트 보상 받을 수 없음
+
+	GP_BAD_RESPONSE = -3700,
+	GP_PAYMENT_DUPLICATE,
+	IAP_PAYLOAD_VERIFY_FAIL,
+	IAP_INVALID_RECEIPT_DATA,
+	IAP_ALREADY_INSPECTION_SUCCESS,
+	NETWORK_USER_CASH_CHECK_OVER,
 };

@@ -8,6 +8,7 @@ namespace PacketDataDef
     {
         SERVER_ATTRIB_FIELD = 1,
         SERVER_ATTRIB_INDUN = 2,
+        SERVERGROUPATTRIB_FORCE_CONNECT = 4,
         SERVER_ATTRIB_NEW = 256,
         SERVER_ATTRIB_REC = 512,
         SERVER_ATTRIB_HIDE = 1024,
