@@ -1,0 +1,417 @@
+// The stand-in game server: answers each request of the client with the packet that the client's parser
+// for it reads (CRecvParser, CRecvParser_Character), filled from the request and the state. No game rules
+// beyond what the answers need; commands it does not know are logged and ignored.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Result codes as they cross the wire: the negative of the group base plus the member's place in
+    /// EERROR_CODE's group (as the client's own comparisons read them: -1004, -1103, -1104, -1204, -1403).
+    /// </summary>
+    public static class Rtn
+    {
+        public const short SUCCESS = 0;
+        public const short INVALID_SERVER = -1000;
+        public const short INVALID_USER = -1100;
+        public const short INVALID_UIDORPWD = -1101;
+        public const short INVALID_CHARACTERNAME = -1201;
+        public const short INVALID_CHARACTERPOS = -1203;         // no free character slot
+        public const short NOTFOUND_CHARACTERINFO = -1204;
+        public const short ALREADY_EXISTS_CHARACTERNAME = -1222;
+    }
+
+    public class Server
+    {
+        /// <summary>Name length the client's create window allows (REQ_INSERTCHARACTER holds 16 characters).</summary>
+        private const int NameMin = 2, NameMax = 16;
+
+        private readonly State m_State;
+
+        public Server(State State)
+        {
+            m_State = State;
+        }
+
+        private static USERPACKET_HEADER Head(CMD Cmd, short Result)
+        {
+            return new USERPACKET_HEADER { Cmd = (short)Cmd, Rtn = Result };
+        }
+
+        /// <summary>
+        /// The server type the client's SynConnect switches on: USS on the entry server (the client then
+        /// asks for the server list), INDUN on a channel (the client then logs in). Read by name, so the
+        /// values are the enum's own.
+        /// </summary>
+        private static int ServerType(string Name, int Fallback)
+        {
+            object value;
+            if (Enum.TryParse(typeof(ESERVER_TYPE), Name, false, out value))
+                return Convert.ToInt32(value);
+            Log.Write("server", "ESERVER_TYPE has no " + Name + " yet; sending " + Fallback);
+            return Fallback;
+        }
+
+        public void OnConnect(Link Link)
+        {
+            Log.Write(Link.Name, "connected");
+            SYN_CONNECT packet = new SYN_CONNECT();
+            packet.Header = Head(CMD.SYN_CONNECT, Rtn.SUCCESS);
+            packet.ServerType = Link.Channel == null ? ServerType("USS", 0) : ServerType("INDUN", 1);
+            Link.Send(packet);
+        }
+
+        public void OnClose(Link Link)
+        {
+            Log.Write(Link.Name, "closed");
+        }
+
+        public void OnPacket(Link Link, byte[] Data, int Size)
+        {
+            CPacketReader reader = new CPacketReader(Data, Size);
+            CMD cmd = (CMD)CPacket.BytesToStruct<PACKET_HEADER>(Data).Cmd;
+            Log.Write(Link.Name, "<- " + cmd + " (" + Size + " bytes)");
+            lock (m_State.Lock)
+            {
+                switch (cmd)
+                {
+                    case CMD.SYN_HEARTBEAT: break;
+                    case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
+                    case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
+                    case CMD.REQ_LOGIN: Login(Link, reader); break;
+                    case CMD.REQ_LOGOUT: Logout(Link); break;
+                    case CMD.REQ_SERVERINFOLIST: ServerInfoList(Link); break;
+                    case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
+                    case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
+                    case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
+                    case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); break;
+                    default: Log.Write(Link.Name, "   not answered: " + cmd); break;
+                }
+            }
+        }
+
+        private static void Answer<T>(Link Link, T Packet, string Note) where T : struct
+        {
+            Link.Send(Packet);
+            Log.Write(Link.Name, "-> " + typeof(T).Name + " " + Note);
+        }
+
+        /// <summary>As CNetworkManager.GetPwd: the MD5 of the id as lower-case hex.</summary>
+        private static string Pwd(string Id)
+        {
+            byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(Id));
+            return Convert.ToHexString(hash).ToLowerInvariant();
+        }
+
+        //------------------------------------------------------------------ entry server
+
+        /// <summary>
+        /// REQ_SERVERINFO → ANS_SERVERINFO, then the server groups (names as Base64 of UTF-16, as the
+        /// parser decodes them) and the account's characters in all groups.
+        /// </summary>
+        private void ServerInfo(Link Link, REQ_SERVERINFO Req)
+        {
+            ANS_SERVERINFO ans = new ANS_SERVERINFO();
+            ans.szKey = string.Empty;
+            ans.szToken = string.Empty;
+            if (string.IsNullOrEmpty(Req.szUId) || Req.szPwd != Pwd(Req.szUId))
+            {
+                ans.Header = Head(CMD.ANS_SERVERINFO, Rtn.INVALID_UIDORPWD);
+                Answer(Link, ans, "rtn " + ans.Header.Rtn);
+                return;
+            }
+
+            bool inserted;
+            Account account = m_State.GetAccount(Req.SId, Req.szUId, out inserted);
+            Link.Account = account;
+            List<Character> characters = m_State.CharactersOf(account, -1);
+
+            ans.Header = Head(CMD.ANS_SERVERINFO, Rtn.SUCCESS);
+            ans.bInsert = (byte)(inserted ? 1 : 0);
+            ans.szToken = account.Token;
+            ans.ServerNum = (ushort)m_State.Groups.Count;
+            ans.CharacterNum = (ushort)characters.Count;
+
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (Group group in m_State.Groups)
+            {
+                SERVERGROUP_INFO info = new SERVERGROUP_INFO();
+                info.GrpId = group.GrpId;
+                info.szName = Convert.ToBase64String(Encoding.Unicode.GetBytes(group.Name));
+                writer.Write(info);
+            }
+            foreach (Character c in characters)
+            {
+                USER_CHARACTERINFO info = new USER_CHARACTERINFO();
+                info.GrpId = c.GrpId;
+                info.Idx = c.Idx;
+                info.szName = c.Name;
+                info.Lev = c.Lev;
+                writer.Write(info);
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_SERVERINFO account " + account.Idx + (inserted ? " (new)" : "") + ", " + ans.ServerNum + " groups, " + ans.CharacterNum + " characters");
+        }
+
+        /// <summary>
+        /// REQ_ENTERSERVER → ANS_ENTERSERVER with the group's first channel, which the client then
+        /// connects to. Group 0 (the waiting button) answers with no server.
+        /// </summary>
+        private void EnterServer(Link Link, REQ_ENTERSERVER Req)
+        {
+            ANS_ENTERSERVER ans = new ANS_ENTERSERVER();
+            ans.ServerInfo.szIp = string.Empty;
+            Group group = m_State.FindGroup(Req.GrpId);
+            if (Req.GrpId != 0 && group == null)
+            {
+                ans.Header = Head(CMD.ANS_ENTERSERVER, Rtn.INVALID_SERVER);
+            }
+            else
+            {
+                ans.Header = Head(CMD.ANS_ENTERSERVER, Rtn.SUCCESS);
+                if (group != null)
+                    ans.ServerInfo = Info(group.Channels[0]);
+            }
+            Answer(Link, ans, "group " + Req.GrpId + " rtn " + ans.Header.Rtn + " port " + ans.ServerInfo.Port);
+        }
+
+        private static SERVER_INFO Info(Channel Channel)
+        {
+            SERVER_INFO info = new SERVER_INFO();
+            info.Idx = Channel.Idx;
+            info.szIp = State.Ip;
+            info.Port = Channel.Port;
+            return info;
+        }
+
+        //------------------------------------------------------------------ channel (session) server
+
+        /// <summary>
+        /// REQ_LOGIN (then USER_PROFILE and USER_PUSHINFO when its flags say so) → ANS_LOGIN with the
+        /// account's index.
+        /// </summary>
+        private void Login(Link Link, CPacketReader Reader)
+        {
+            REQ_LOGIN req = Reader.Read<REQ_LOGIN>();
+            if (req.bUserProfile == 1)
+                Reader.Read<USER_PROFILE>();
+            if (req.bUserPushInfo == 1)
+                Reader.Read<USER_PUSHINFO>();
+
+            ANS_LOGIN ans = new ANS_LOGIN();
+            if (string.IsNullOrEmpty(req.szUId))
+            {
+                ans.Header = Head(CMD.ANS_LOGIN, Rtn.INVALID_UIDORPWD);
+            }
+            else
+            {
+                bool inserted;
+                Account account = m_State.GetAccount(req.SId, req.szUId, out inserted);
+                account.Language = req.Language;
+                Link.Account = account;
+                ans.Header = Head(CMD.ANS_LOGIN, Rtn.SUCCESS);
+                ans.Idx = account.Idx;
+            }
+            Answer(Link, ans, "account " + ans.Idx + " rtn " + ans.Header.Rtn);
+        }
+
+        /// <summary>REQ_LOGOUT → ANS_LOGOUT (a bare header); the client then closes or changes channel.</summary>
+        private void Logout(Link Link)
+        {
+            Link.Hero = null;
+            Answer(Link, Head(CMD.ANS_LOGOUT, Rtn.SUCCESS), "");
+        }
+
+        /// <summary>REQ_SERVERINFOLIST → ANS_SERVERINFOLIST, then the channels of this link's group.</summary>
+        private void ServerInfoList(Link Link)
+        {
+            List<Channel> channels = Link.Channel != null ? Link.Channel.Group.Channels : new List<Channel>();
+            ANS_SERVERINFOLIST ans = new ANS_SERVERINFOLIST();
+            ans.Header = Head(CMD.ANS_SERVERINFOLIST, Rtn.SUCCESS);
+            ans.ServerNum = (ushort)channels.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (Channel channel in channels)
+                writer.Write(Info(channel));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_SERVERINFOLIST " + ans.ServerNum + " channels");
+        }
+
+        /// <summary>The result that a character request gets when the link has no login or no group.</summary>
+        private static short CheckSession(Link Link)
+        {
+            if (Link.Channel == null)
+                return Rtn.INVALID_SERVER;
+            if (Link.Account == null)
+                return Rtn.INVALID_USER;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_CHARACTERLIST → ANS_CHARACTERLIST (ANS_SELECTCHARACTERLIST), then the account's
+        /// characters in this group; no item or wing records yet.
+        /// </summary>
+        private void CharacterList(Link Link, REQ_SELECTCHARACTERLIST Req)
+        {
+            ANS_SELECTCHARACTERLIST ans = new ANS_SELECTCHARACTERLIST();
+            ans.Header = Head(CMD.ANS_CHARACTERLIST, CheckSession(Link));
+            List<Character> characters = ans.Header.Rtn < 0 ? new List<Character>() : m_State.CharactersOf(Link.Account, Link.Channel.Group.GrpId);
+            ans.CharacterNum = (ushort)characters.Count;
+
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (Character c in characters)
+            {
+                CHARACTERLIST_INFO info = new CHARACTERLIST_INFO();
+                info.Idx = c.Idx;
+                info.szName = c.Name;
+                info.Race = c.Race;
+                info.Class = c.Class;
+                info.Gender = c.Gender;
+                info.Hair = c.Hair;
+                info.Face = c.Face;
+                info.Lev = c.Lev;
+                info.Options = c.Options;
+                writer.Write(info);
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CHARACTERLIST rtn " + ans.Header.Rtn + ", " + ans.CharacterNum + " characters");
+        }
+
+        /// <summary>
+        /// REQ_INSERTCHARACTER → ANS_CREATECHARACTER (ANS_INSERTCHARACTER): an empty, too short or too
+        /// long name, a name taken in this group, or a full slot list is refused with its code.
+        /// </summary>
+        private void CreateCharacter(Link Link, REQ_INSERTCHARACTER Req)
+        {
+            string name = (Req.szName ?? string.Empty).Trim();
+            short result = CheckSession(Link);
+            if (result == Rtn.SUCCESS)
+            {
+                int grpId = Link.Channel.Group.GrpId;
+                if (name.Length < NameMin || name.Length > NameMax)
+                    result = Rtn.INVALID_CHARACTERNAME;
+                else if (m_State.NameTaken(grpId, name))
+                    result = Rtn.ALREADY_EXISTS_CHARACTERNAME;
+                else if (m_State.CharactersOf(Link.Account, grpId).Count >= State.MaxCharacters)
+                    result = Rtn.INVALID_CHARACTERPOS;
+            }
+
+            ANS_INSERTCHARACTER ans = new ANS_INSERTCHARACTER();
+            ans.Header = Head(CMD.ANS_CREATECHARACTER, result);
+            if (result == Rtn.SUCCESS)
+            {
+                ans.bFirst = (byte)(m_State.CharactersOf(Link.Account, -1).Count == 0 ? 1 : 0);
+                Character c = m_State.AddCharacter(Link.Account, Link.Channel.Group.GrpId);
+                c.Name = name;
+                c.Race = Req.Race;
+                c.Class = (ushort)Req.Class;
+                c.Gender = Req.Gender;
+                c.Country = Req.Country;
+                c.Hair = Req.Hair;
+                c.Face = (ushort)Req.Face;
+            }
+            Answer(Link, ans, "'" + name + "' rtn " + result);
+        }
+
+        /// <summary>REQ_DELETECHARACTER → ANS_DELETECHARACTER; a character not in this account and group is not found.</summary>
+        private void DeleteCharacter(Link Link, REQ_DELETECHARACTER Req)
+        {
+            short result = CheckSession(Link);
+            if (result == Rtn.SUCCESS)
+            {
+                Character c = m_State.FindCharacter(Link.Account, Link.Channel.Group.GrpId, Req.Idx);
+                if (c == null)
+                    result = Rtn.NOTFOUND_CHARACTERINFO;
+                else
+                    m_State.Characters.Remove(c);
+            }
+            ANS_DELETECHARACTER ans = new ANS_DELETECHARACTER();
+            ans.Header = Head(CMD.ANS_DELETECHARACTER, result);
+            Answer(Link, ans, "idx " + Req.Idx + " rtn " + result);
+        }
+
+        /// <summary>
+        /// REQ_CHARACTERINFO → ANS_CHARACTERINFO: the chosen character enters; no item, point, skill or
+        /// other records follow yet (their counts are 0).
+        /// </summary>
+        private void CharacterInfo(Link Link, REQ_CHARACTERINFO Req)
+        {
+            short result = CheckSession(Link);
+            Character c = null;
+            if (result == Rtn.SUCCESS)
+            {
+                c = m_State.FindCharacter(Link.Account, Link.Channel.Group.GrpId, Req.CharacterIdx);
+                if (c == null)
+                    result = Rtn.NOTFOUND_CHARACTERINFO;
+            }
+
+            ANS_CHARACTERINFO ans = new ANS_CHARACTERINFO();
+            ans.Header = Head(CMD.ANS_CHARACTERINFO, result);
+            ans.CharacterInfo.szName = string.Empty;
+            if (c != null)
+            {
+                Link.Hero = c;
+                ans.CharacterInfo = Info(c);
+                ans.InvenMaxSize = 60;
+                ans.WareHouseMaxSize = 60;
+            }
+            Answer(Link, ans, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+        }
+
+        private static CHARACTER_INFO Info(Character c)
+        {
+            CHARACTER_INFO info = new CHARACTER_INFO();
+            info.Idx = c.Idx;
+            info.Id = (uint)c.Idx;
+            info.szName = c.Name;
+            info.Race = c.Race;
+            info.Class = c.Class;
+            info.Gender = c.Gender;
+            info.Country = c.Country;
+            info.Hair = c.Hair;
+            info.Face = c.Face;
+            info.Lev = c.Lev;
+            info.CurHp = info.MaxHp = 100;
+            info.CurMp = info.MaxMp = 100;
+            info.MaxTp = 100;
+            info.MaxExp = 100;
+            info.Options = c.Options;
+            info.FieldId = c.FieldId;
+            info.MoveSpeed = 5.0f;
+            info.AttackSpeed = 1.0f;
+            info.Size = 1.0f;
+            info.PosX = info.DestPosX = c.PosX;
+            info.PosY = info.DestPosY = c.PosY;
+            info.DirX = c.DirX;
+            info.DirY = c.DirY;
+            info.DestCellIdx = -1;
+            return info;
+        }
+
+        /// <summary>REQ_ENTERMAP → ANS_ENTERMAP with the entered character's position and direction.</summary>
+        private void EnterMap(Link Link, REQ_ENTERMAP Req)
+        {
+            ANS_ENTERMAP ans = new ANS_ENTERMAP();
+            Character c = Link.Hero;
+            ans.Header = Head(CMD.ANS_ENTERMAP, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            if (c != null)
+            {
+                ans.PosX = c.PosX;
+                ans.PosY = c.PosY;
+                ans.DirX = (int)c.DirX;
+                ans.DirY = (int)c.DirY;
+            }
+            Answer(Link, ans, "rtn " + ans.Header.Rtn);
+        }
+    }
+}
