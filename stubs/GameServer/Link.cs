@@ -107,12 +107,6 @@ namespace GameServer
             return false;
         }
 
-        public void Send<T>(T Packet) where T : struct
-        {
-            byte[] data = CPacket.PacketToBytes(Packet);
-            Send(data, data.Length);
-        }
-
         public void Send(CPacketWriter Writer)
         {
             Send(Writer.Buff, Writer.Size);

@@ -48,15 +48,14 @@ namespace GameServer
         /// <summary>
         /// The server type the client's SynConnect switches on: USS on the entry server (the client then
         /// asks for the server list), INDUN on a channel (the client then logs in). Read by name, so the
-        /// values are the enum's own.
+        /// values are the enum's own; while the enum lacks that name, its entry/session member is sent.
         /// </summary>
-        private static int ServerType(string Name, int Fallback)
+        private static int ServerType(string Name, string Other)
         {
             object value;
-            if (Enum.TryParse(typeof(ESERVER_TYPE), Name, false, out value))
+            if (Enum.TryParse(typeof(ESERVER_TYPE), Name, false, out value) || Enum.TryParse(typeof(ESERVER_TYPE), Other, false, out value))
                 return Convert.ToInt32(value);
-            Log.Write("server", "ESERVER_TYPE has no " + Name + " yet; sending " + Fallback);
-            return Fallback;
+            return 0;
         }
 
         public void OnConnect(Link Link)
@@ -64,8 +63,17 @@ namespace GameServer
             Log.Write(Link.Name, "connected");
             SYN_CONNECT packet = new SYN_CONNECT();
             packet.Header = Head(CMD.SYN_CONNECT, Rtn.SUCCESS);
-            packet.ServerType = Link.Channel == null ? ServerType("USS", 0) : ServerType("INDUN", 1);
-            Link.Send(packet);
+            packet.ServerType = Link.Channel == null ? ServerType("USS", "SERVER_TYPE_ENTRY") : ServerType("INDUN", "SERVER_TYPE_SESSION");
+            Answer(Link, packet, "type " + packet.ServerType);
+
+            // A channel sets the client's clock (CSyncTimer, milliseconds); the client echoes it back.
+            if (Link.Channel != null)
+            {
+                REQ_SYNCTIME sync = new REQ_SYNCTIME();
+                sync.Header.Cmd = (short)CMD.REQ_SYNCTIME;
+                sync.SystemTime = (uint)Environment.TickCount;
+                Answer(Link, sync, sync.SystemTime.ToString());
+            }
         }
 
         public void OnClose(Link Link)
@@ -83,6 +91,7 @@ namespace GameServer
                 switch (cmd)
                 {
                     case CMD.SYN_HEARTBEAT: break;
+                    case (CMD)3: break;     // the client's echo of REQ_SYNCTIME (CRecvParser.ReqSyncTime)
                     case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
                     case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
                     case CMD.REQ_LOGIN: Login(Link, reader); break;
@@ -100,8 +109,9 @@ namespace GameServer
 
         private static void Answer<T>(Link Link, T Packet, string Note) where T : struct
         {
-            Link.Send(Packet);
-            Log.Write(Link.Name, "-> " + typeof(T).Name + " " + Note);
+            byte[] data = CPacket.PacketToBytes(Packet);
+            Link.Send(data, data.Length);
+            Log.Write(Link.Name, "-> " + (CMD)BitConverter.ToInt16(data, 0) + " " + Note);
         }
 
         /// <summary>As CNetworkManager.GetPwd: the MD5 of the id as lower-case hex.</summary>
@@ -159,7 +169,7 @@ namespace GameServer
                 writer.Write(info);
             }
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_SERVERINFO account " + account.Idx + (inserted ? " (new)" : "") + ", " + ans.ServerNum + " groups, " + ans.CharacterNum + " characters");
+            Log.Write(Link.Name, "-> ANS_SERVERINFO rtn 0 account " + account.Idx + (inserted ? " (new)" : "") + ", " + ans.ServerNum + " groups, " + ans.CharacterNum + " characters");
         }
 
         /// <summary>
