@@ -193,13 +193,13 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 				case EOBJECT_TYPE.eOBJECT_TYPE_CHARACTER:
 				case EOBJECT_TYPE.eOBJECT_TYPE_AIPLAYER:
-					if (m_AniContorl != null && m_AniContorl.IsMove(bAllMove: true) && !m_BaseObject.ObjectState.IsDie)
+					if (m_AniContorl != null && m_AniContorl.IsMove(Player: true) && !m_BaseObject.ObjectState.IsDie)
 					{
 						m_AniContorl.CrossFade(m_AniContorl[EAnimationType.Idle], WrapMode.Loop);
 					}
 					break;
 				default:
-					if (m_AniContorl != null && m_AniContorl.IsMove(bAllMove: false) && !m_BaseObject.ObjectState.IsDie)
+					if (m_AniContorl != null && m_AniContorl.IsMove(Player: false) && !m_BaseObject.ObjectState.IsDie)
 					{
 						m_AniContorl.CrossFade(m_AniContorl[EAnimationType.Idle], WrapMode.Loop);
 					}
@@ -327,7 +327,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 		m_ChangelocalScale = m_DefultlocalScale;
 		if (m_PushPullEffect != null)
 		{
-			m_PushPullEffect.EffectEnd(bClearAll: false);
+			m_PushPullEffect.EffectEnd(bCallBack: false);
 			m_PushPullEffect = null;
 		}
 		m_eMoveState = EMOVE_STATE.Def;
@@ -338,7 +338,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 			{
 				for (int i = 0; i < componentsInChildren.Length; i++)
 				{
-					componentsInChildren[i].EffectEnd(bClearAll: false);
+					componentsInChildren[i].EffectEnd(bCallBack: false);
 				}
 			}
 		}
@@ -791,13 +791,13 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					// Loading is asynchronous. If the object was cleared before the callback runs,
 					// the effect is ended at once instead of being kept.
-					Global.EffectMgr.CreateEffect(57u, m_Transform, shared: true, delegate(CEffect eff)
+					Global.EffectMgr.CreateEffect(57u, m_Transform, true, delegate(CEffect eff)
 					{
 						if (!(eff == null))
 						{
 							if (BaseObject == null)
 							{
-								eff.EffectEnd(bClearAll: true);
+								eff.EffectEnd(bCallBack: true);
 							}
 							else
 							{
@@ -1029,7 +1029,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				// inside a set.
 				if (string.IsNullOrEmpty(modelBundleName))
 				{
-					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, bHair: true);
+					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, Extension: true);
 					IGlobal.AssetBundleMgr.StopCacheAsync(modelFileName, m_AssetModelLoadList[i].callbackAsyncLoadEnd);
 				}
 				else
@@ -1046,7 +1046,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject.Wing != null)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 				}
@@ -1060,7 +1060,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject.Wing != null)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 				}
@@ -1083,7 +1083,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				string modelBundleName = IGlobal.DataMgr.GetModelBundleName(modelId, Gender);
 				if (string.IsNullOrEmpty(modelBundleName))
 				{
-					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, bHair: true);
+					string modelFileName = IGlobal.DataMgr.GetModelFileName(modelId, Gender, Extension: true);
 					IGlobal.AssetBundleMgr.StopCacheAsync(modelFileName, m_AssetModelLoadList[0].callbackAsyncLoadEnd);
 				}
 				else
@@ -1157,7 +1157,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 					{
 						if (BaseObject.Wing != null)
 						{
-							BaseObject.Wing.SetActive(value: true);
+							BaseObject.Wing.SetActive(active: true);
 						}
 						SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					}
@@ -1172,7 +1172,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 						{
 							if (BaseObject.Wing != null)
 							{
-								BaseObject.Wing.SetActive(value: true);
+								BaseObject.Wing.SetActive(active: true);
 							}
 							SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 						}
@@ -1187,7 +1187,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 				{
 					if (BaseObject != null && BaseObject.Wing != null && !BaseObject.ObjectState.IsTransform)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					SetShadow(Active: true);
@@ -1198,7 +1198,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 					LoadModelCnt = 0;
 					if (BaseObject != null && BaseObject.Wing != null && !BaseObject.ObjectState.IsTransform)
 					{
-						BaseObject.Wing.SetActive(value: true);
+						BaseObject.Wing.SetActive(active: true);
 					}
 					SetVisibleMeshRenderer(visible: true, UnloadVisible: false);
 					SetShadow(Active: true);
@@ -1455,7 +1455,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 		}
 	}
 
-	public virtual void SetVisibleMeshRenderer(bool visible, bool UnloadVisible)
+	public virtual void SetVisibleMeshRenderer(bool visible, bool UnloadVisible = false)
 	{
 		Debug.Log("override me");
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PacketDataDef;
 using UnityEngine;
 using System;
 
@@ -468,9 +469,9 @@ public class CGameManager : MonoBehaviour
                 // shown again if the player cancels.
                 if (WebWindow != null && WebWindow.IsActive())
                 {
-                    if (WebWindow.WebType != EWEB_TYPE.NOTICE)
+                    if (WebWindow.WebType != EWEB_TYPE.Notice)
                         bWeb = true;
-                    WebWindow.CloseWebView();
+                    WebWindow.CloseWebView(false);
                     WebWindow.SetActiveWindow(false);
                 }
 
@@ -556,8 +557,8 @@ public class CGameManager : MonoBehaviour
             AdviceReset();
 
             m_Option.SaveDataUseGCM(true, false);
-            m_Option.SaveDataAccountType(EACCOUNT_TYPE.EACCOUNT_TYPE_GAME, false);
-            m_Option.SaveDataUseGCMRegID();
+            m_Option.SaveDataAccountType(EACCOUNT_TYPE.ACCOUNT_NONE, false);
+            m_Option.SaveDataUseGCMRegID(string.Empty);
         }
         return szUserId;
     }
@@ -747,7 +748,7 @@ public class CGameManager : MonoBehaviour
         ClearHeroModel(Log);
         // The hero model is removed before the other objects and all windows, and managers are
         // reset after the UI is torn down.
-        Global.ObjectMgr.DeleteModelAll();
+        Global.ObjectMgr.DeleteModelAll(false);
         Global.ObjectMgr.RemoveAllObjects();
         Global.ObjectMgr.RemoveCharacterMonsterAll();
         Global.PartyMgr.ClearParty();
@@ -761,7 +762,7 @@ public class CGameManager : MonoBehaviour
         CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
         if (guideWindow != null) Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
 
-        Global.WindowMgr.HideWindowAll();
+        Global.WindowMgr.HideWindowAll(null);
         Global.WindowMgr.DestroyBaseWindow();
 
         //외부 멤버 초기화

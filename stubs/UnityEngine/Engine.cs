@@ -48,7 +48,10 @@ namespace UnityEngine
         internal static Component CreateComponent(Type t)
         {
             if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
-                throw new ArgumentException("AddComponent: not a component type: " + t);
+            {
+                Debug.LogError("AddComponent: cannot add a component of type " + t + " (not a concrete component)");
+                return null;
+            }
             return (Component)Activator.CreateInstance(t, true);
         }
 
@@ -133,7 +136,8 @@ namespace UnityEngine
 
         internal static void Message(MonoBehaviour mb, string name)
         {
-            if (Methods(mb.GetType(), name).Length == 0) return;
+            // engine messages go to a method without parameters only (an Update(float) is not Unity's Update)
+            if (!Array.Exists(Methods(mb.GetType(), name), m => m.GetParameters().Length == 0)) return;
             object r = CallByName(mb, name, null, false, out bool _);
             if (r is IEnumerator e && !mb.m_destroyed) StartCoroutine(mb, e, null);
         }

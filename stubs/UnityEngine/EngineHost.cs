@@ -21,6 +21,7 @@ namespace UnityEngine
             Application.s_persistentDataPath = p;
             Resources.s_root = Path.Combine(a, "Resources");
             PlayerPrefs.Reset();
+            Application.s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
         }
 
         /// <summary>Names the first scene (what SceneManager.GetActiveScene().name answers before any load).</summary>
@@ -36,6 +37,7 @@ namespace UnityEngine
                 if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromTicks(wait));
                 s_lastFrame = DateTime.UtcNow.Ticks;
             }
+            Application.s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Networking.OpWatch.Poll();
             Engine.Frame();
         }
@@ -86,6 +88,17 @@ namespace UnityEngine
 
         /// <summary>The triangles NavMesh.CalculateTriangulation answers for the loaded field.</summary>
         public static void SetNavMesh(Vector3[] vertices, int[] indices) => AI.NavMesh.Set(vertices, indices);
+
+        /// <summary>Puts a copy of a prefab file (NAME.prefab.json) into the scene under its own name, as a scene's object
+        /// would be (Awake/OnEnable run now, Start on the next frame); null when the file has none.</summary>
+        public static GameObject Spawn(string prefabFile)
+        {
+            GameObject asset = AssetFiles.Load(prefabFile, typeof(GameObject)) as GameObject;
+            if (asset == null) return null;
+            GameObject go = Object.Instantiate(asset);
+            go.name = asset.name;
+            return go;
+        }
 
         /// <summary>Builds a prefab asset from JSON text (the NAME.prefab.json form) without a file.</summary>
         public static GameObject LoadPrefabJson(string json) => PrefabLoader.Build(json, "(text)");

@@ -71,6 +71,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.m_destroyed) continue;
                 Component n = Engine.CreateComponent(c.GetType());
+                if (n == null) continue;
                 if (c is Behaviour b) ((Behaviour)n).m_enabled = b.m_enabled;
                 n.m_gameObject = dst;
                 dst.m_components.Add(n);
@@ -189,13 +190,13 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>A plain object: every instance field but delegates (a copy's callbacks are rebuilt by its owner).</summary>
+        /// <summary>A plain object: every instance field but delegates and [NonSerialized] ones (caches are rebuilt by the copy).</summary>
         static void CopyPlain(object src, object dst, Dictionary<object, object> map, bool shallowPlain)
         {
             for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Inst))
                 {
-                    if (f.IsStatic || f.IsLiteral || f.IsNotSerialized && !f.IsPublic) continue;
+                    if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, shallowPlain));
                 }
@@ -264,7 +265,8 @@ namespace UnityEngine
             if (e.TryGetProperty("active", out JsonElement act) && (act.ValueKind == JsonValueKind.False)) go.m_activeSelf = false;
             string tag = Str(e, "tag", null);
             if (tag != null) go.tag = tag;
-            if (e.TryGetProperty("layer", out JsonElement layer) && layer.ValueKind == JsonValueKind.Number) go.layer = layer.GetInt32();
+            if (e.TryGetProperty("layer", out JsonElement layer))
+                go.layer = layer.ValueKind == JsonValueKind.Number ? layer.GetInt32() : Math.Max(0, LayerMask.NameToLayer(layer.GetString()));
             if (parent != null) { go.m_transform.m_parent = parent; parent.m_children.Add(go.m_transform); }
             if (e.TryGetProperty("components", out JsonElement comps) && comps.ValueKind == JsonValueKind.Array)
                 foreach (JsonElement c in comps.EnumerateArray())
@@ -277,6 +279,7 @@ namespace UnityEngine
                         continue;
                     }
                     Component comp = t == typeof(Transform) ? go.m_transform : go.AddComponent(t);
+                    if (comp == null) continue;
                     if (c.TryGetProperty("enabled", out JsonElement en) && en.ValueKind == JsonValueKind.False && comp is Behaviour b) b.m_enabled = false;
                     if (c.TryGetProperty("fields", out JsonElement fields) && fields.ValueKind == JsonValueKind.Object)
                         pending.Add(new KeyValuePair<object, JsonElement>(comp, fields.Clone()));
