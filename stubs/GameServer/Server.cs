@@ -102,6 +102,7 @@ namespace GameServer
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
                     case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); break;
+                    case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
@@ -421,6 +422,15 @@ namespace GameServer
                 ans.DirX = (int)c.DirX;
                 ans.DirY = (int)c.DirY;
             }
+            Answer(Link, ans, "rtn " + ans.Header.Rtn);
+        }
+
+        /// <summary>REQ_EXITMAP → ANS_EXITMAP: the hero leaves the field for the character select.</summary>
+        private void ExitMap(Link Link)
+        {
+            ANS_EXITMAP ans = new ANS_EXITMAP();
+            ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
         }
     }
