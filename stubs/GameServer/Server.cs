@@ -8,7 +8,7 @@ using System.Text;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
-using CMD = PacketDef.EPAKCETCMD;
+using CMD = PacketDef.EPAKCETCMD;       // the receive side's names; the values of GlobalLocal.PACKET_CMD
 
 namespace GameServer
 {
