@@ -12,7 +12,7 @@ using PacketDef;
 
 public class CNetworkManager : NetWork.Tcp.CSocket
 {
-    protected PacketDataDef.ESERVER_TYPE m_ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+    protected PacketDataDef.ESERVER_TYPE m_ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
     protected uint m_NetLock;
 
     protected List<PacketDef.REQ_PICKITEM> m_SendPacketPickItemList = new List<PacketDef.REQ_PICKITEM>();
@@ -113,7 +113,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
 
         if ( !bConnected )
         {
-            ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+            ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
         }
 
         PacketDef.USERPACKET_HEADER Packet = new PacketDef.USERPACKET_HEADER();
@@ -129,7 +129,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
     protected override void OnClose()
     {
         base.OnClose();
-        ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+        ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
         
         if (m_NetSendLock)
             return;
@@ -2629,7 +2629,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
 
     public bool SynApplicationState(byte bPause)
     {
-        if (Global.NetworkMgr.ServerType != PacketDataDef.ESERVER_TYPE.GAME)
+        if (Global.NetworkMgr.ServerType != PacketDataDef.ESERVER_TYPE.SERVER_TYPE_SESSION)
             return false;
 
         PacketDef.SYN_APPLICATIONSTATE Packet = new PacketDef.SYN_APPLICATIONSTATE();

@@ -536,10 +536,10 @@ public class CRecvParser
         Global.NetworkMgr.ServerType = (PacketDataDef.ESERVER_TYPE)sYN_CONNECT.ServerType;
         switch ((PacketDataDef.ESERVER_TYPE)sYN_CONNECT.ServerType)
         {
-            case PacketDataDef.ESERVER_TYPE.USS:
+            case PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY:
                 Global.AccountManager.Net_SynConnect_Entry();
                 break;
-            case PacketDataDef.ESERVER_TYPE.INDUN:
+            case PacketDataDef.ESERVER_TYPE.SERVER_TYPE_SESSION:
                 Global.AccountManager.Net_SynConnect_Session();
                 break;
         }

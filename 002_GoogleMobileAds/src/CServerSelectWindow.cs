@@ -362,7 +362,7 @@ public class CServerSelectWindow : CWindow
         
         // Only a public server type proceeds; any other type shows message 98 and quits when the
         // box is closed.
-        if (Global.NetworkMgr.ServerType == PacketDataDef.ESERVER_TYPE.SERVERTYPE_PUBLIC)
+        if (Global.NetworkMgr.ServerType == PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY)
         {
             Global.NetworkMgr.ReqEnterServer(m_SelectServer);
         }

@@ -45,25 +45,13 @@ namespace GameServer
             return new USERPACKET_HEADER { Cmd = (short)Cmd, Rtn = Result };
         }
 
-        /// <summary>
-        /// The server type the client's SynConnect switches on: USS on the entry server (the client then
-        /// asks for the server list), INDUN on a channel (the client then logs in). Read by name, so the
-        /// values are the enum's own; while the enum lacks that name, its entry/session member is sent.
-        /// </summary>
-        private static int ServerType(string Name, string Other)
-        {
-            object value;
-            if (Enum.TryParse(typeof(ESERVER_TYPE), Name, false, out value) || Enum.TryParse(typeof(ESERVER_TYPE), Other, false, out value))
-                return Convert.ToInt32(value);
-            return 0;
-        }
-
         public void OnConnect(Link Link)
         {
             Log.Write(Link.Name, "connected");
             SYN_CONNECT packet = new SYN_CONNECT();
             packet.Header = Head(CMD.SYN_CONNECT, Rtn.SUCCESS);
-            packet.ServerType = Link.Channel == null ? ServerType("USS", "SERVER_TYPE_ENTRY") : ServerType("INDUN", "SERVER_TYPE_SESSION");
+            // The client's SynConnect asks for the server list on the entry server and logs in on a channel.
+            packet.ServerType = (int)(Link.Channel == null ? ESERVER_TYPE.SERVER_TYPE_ENTRY : ESERVER_TYPE.SERVER_TYPE_SESSION);
             Answer(Link, packet, "type " + packet.ServerType);
 
             // A channel sets the client's clock (CSyncTimer, milliseconds); the client echoes it back.

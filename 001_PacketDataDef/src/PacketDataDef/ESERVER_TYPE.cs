@@ -9,11 +9,6 @@ namespace PacketDataDef
         SERVER_TYPE_SESSION,
         SERVER_TYPE_REALY,
 
-        SERVER_TYPE_UNKNOWN,
-        NONE,
-        GAME,
-        USS,
-        INDUN,
-        SERVERTYPE_PUBLIC,
+        SERVER_TYPE_UNKNOWN
     };
 }
