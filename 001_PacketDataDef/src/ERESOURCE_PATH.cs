@@ -1,6 +1,9 @@
+/// <summary>
+/// Path type 0 in the file list means the stored path as it is, so the named types start at 1.
+/// </summary>
 public enum ERESOURCE_PATH
 {
-	ERESOURCE_PATH_PREFABS_EFFECT_POOL,
+	ERESOURCE_PATH_PREFABS_EFFECT_POOL = 1,
 	ERESOURCE_PATH_PREFABS_EFFECT,
 	ERESOURCE_PATH_SOUNDS_BGM,
 	ERESOURCE_PATH_SOUNDS_SFX,
