@@ -172,7 +172,7 @@ public class CIAPCulture
 
 		switch(errorCode)
 		{
-		case EERROR_CODE.NONE:
+		case EERROR_CODE.SUCCESS_NOERROR:
 			// 결제가 완료되었습니다.
 			Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12060), EMSG_BOX_STYLE.N_BT_1, null);
 			break;

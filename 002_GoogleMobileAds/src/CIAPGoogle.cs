@@ -117,7 +117,7 @@ public class CIAPGoogle
 	{
 		// Duplicate and bad-response results still go on to consume, so the item is not left
 		// unconsumed in the store; any other error only shows its text.
-		if (errorCode!=EERROR_CODE.GP_PAYMENT_DUPLICATE && errorCode!=EERROR_CODE.GP_BAD_RESPONSE && errorCode!=EERROR_CODE.GP_OK)
+		if (errorCode!=EERROR_CODE.GP_PAYMENT_DUPLICATE && errorCode!=EERROR_CODE.GP_BAD_RESPONSE && errorCode!=EERROR_CODE.SUCCESS_NOERROR)
 		{
 			// Error codes are negative; the cast to short and Math.Abs give the error-text index,
 			// e.g. -5 becomes 5.
@@ -130,7 +130,7 @@ public class CIAPGoogle
 			SPurchase sPurchase=new SPurchase(json);
 			if (sPurchase.Response==0)
 			{
-				if (errorCode==EERROR_CODE.GP_OK)
+				if (errorCode==EERROR_CODE.SUCCESS_NOERROR)
 				{
 					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12060u), EMSG_BOX_STYLE.EMBS_OK, null);
 				}

@@ -160,7 +160,7 @@ public class CIAPOne
 
         switch (errorCode)
         {
-            case EERROR_CODE.GP_OK:
+            case EERROR_CODE.SUCCESS_NOERROR:
                 Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12060u), EMSG_BOX_STYLE.EMBS_OK, null);
                 break;
             case EERROR_CODE.GP_BAD_RESPONSE:

@@ -61,7 +61,7 @@ public class CRecvParser_Attendance
         }
 
         // Only an exact SUCCESS updates state. Other non-negative codes just refresh the UI.
-        if (AnsAttendReward.Header.Rtn == (int)EERROR_CODE.SUCCESS)
+        if (AnsAttendReward.Header.Rtn == (int)EERROR_CODE.SUCCESS_NOERROR)
         {
             // The attendance count is advanced locally by one to match the day just rewarded,
             // without asking for the list again.

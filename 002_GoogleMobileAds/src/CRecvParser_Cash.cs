@@ -190,7 +190,7 @@ public class CRecvParser_Cash
         }
         // The success result is reported to the payment manager before the rewards are read and
         // applied.
-        Global.IAPManager.AnsPaymentPurchaseProduct(EERROR_CODE.SUCCESS);
+        Global.IAPManager.AnsPaymentPurchaseProduct(EERROR_CODE.SUCCESS_NOERROR);
 
 
         PacketDataDef.ITEM_INFO[] ItemInfoList = null;

@@ -39,7 +39,7 @@ public class CRecvParser_Skill
 			{
 				// On a cooldown refusal the hero's local cooldown for that skill is restarted, so
 				// the client stops offering a skill the server still considers cooling down.
-				case EERROR_CODE.FAIL_QSKILLCOOLTIME:
+				case EERROR_CODE.LEFT_SKILLCOOLTIME:
 				{
 					CSkill skill = Global.SkillMgr.GetHeroSkillLearnList( RecvPacket.SkillId );
 
