@@ -391,7 +391,7 @@ public class CArenaWindow : CWindow
                 break;
 
             // Face sprite ids are 300 + race for male, 400 + race otherwise.
-            if(MatchingList[i].Gender == eSEX_TYPE.MALE)
+            if(MatchingList[i].Gender == (byte)ECHARACTER_GENDER.MALE)
                 IGlobal.DataMgr.SetAtlasSprite((uint)(300 + MatchingList[i].Race), m_MatchingFaceSprite[i]);
             else
                 IGlobal.DataMgr.SetAtlasSprite((uint)(400 + MatchingList[i].Race), m_MatchingFaceSprite[i]);
