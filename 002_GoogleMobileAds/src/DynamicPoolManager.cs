@@ -416,6 +416,12 @@ public class DynamicPoolManager : MonoBehaviour {
     public delegate GameObject AsyncCallback(GameObject obj); 
 
     Dictionary<string, DynamicPrefabPool> Pools = new Dictionary<string, DynamicPrefabPool>();
+    // 이름으로 찾는 풀: AddPool의 이름과 로드된 프리팹 오브젝트의 이름
+    Dictionary<string, DynamicPrefabPool> NamePools = new Dictionary<string, DynamicPrefabPool>();
+    // 프리팹 로딩중인 풀(type_fileID)이 끝나면 부를 이벤트
+    Dictionary<string, List<Action>> NullPrefabPoolEvents = new Dictionary<string, List<Action>>();
+    // 캐릭터 풀: 1 = 캐릭터 모델(Poll이 캐릭터 풀로 보는 FileID), 2 = 모든 캐릭터의 베이스 모델(SpawnModelAni)
+    private static readonly uint[] CharacterModelIds = { 1, 2 };
 
     private Transform BaseTr;
     public Transform BaseTransform { get { return BaseTr; } }
@@ -442,7 +448,7 @@ public class DynamicPoolManager : MonoBehaviour {
     // Update is called once per frame
     void Update ()
     {
-        foreach(DynamicPrefabPool it in Pools.Values)
+        foreach(DynamicPrefabPool it in new List<DynamicPrefabPool>(Pools.Values))
         {
             if(it.Poll())
             {
@@ -487,6 +493,165 @@ public class DynamicPoolManager : MonoBehaviour {
         Pools.Add(_PoolType + "_" + _FileID, pool);
     }
 
+    // 프리팹 없이 풀만 등록, 프리팹은 InitNullPrefabPool에서 로드
+    public void AddPool(string _PrefabName, bool _IsDestroyOnLoad, EDYNAMIC_POOL_TYPE _PoolType, int _FileID, int _PreAlloc, int _AllocBlock,
+        bool _HardLimit, int _Limit, bool _Cull, int _CullAbove, float _CullDelay, float _PoolReleaseTime)
+    {
+        DynamicPrefabPool pool = new DynamicPrefabPool();
+        pool.isDestroyOnLoad = _IsDestroyOnLoad;
+        pool.PrefabName = _PrefabName;
+        pool.PoolType = (int)_PoolType;
+        pool.FileID = _FileID;
+        pool.PreAlloc = _PreAlloc;
+        pool.AllocBlock = _AllocBlock;
+        pool.HardLimit = _HardLimit;
+        pool.Limit = _Limit;
+        pool.Cull = _Cull;
+        pool.CullAbove = _CullAbove;
+        pool.CullDelay = _CullDelay;
+        pool.PoolReleaseTime = _PoolReleaseTime;
+
+        Pools[pool.PoolType + "_" + _FileID] = pool;
+        NamePools[_PrefabName] = pool;
+    }
+
+    // 프리팹 로드: 모델 파일은 에셋번들, 그 외 파일은 Resources 경로
+    public void InitNullPrefabPool(int _PoolType, int _FileID, bool _AsyncAssetLoad, Action _Complete)
+    {
+        DynamicPrefabPool pool = GetPool(_PoolType, _FileID);
+        if (pool == null)
+            return;
+
+        AddNullPrefabPoolEvent(_PoolType, _FileID, _Complete);
+
+        Action<UnityEngine.Object> loaded = (UnityEngine.Object obj) => { InitPrefabPool(pool, obj as GameObject); };
+        if (_PoolType != (int)EDYNAMIC_POOL_TYPE.ModelFile)
+            loaded(Resources.Load(pool.PrefabName));
+        else if (_AsyncAssetLoad)
+            IGlobal.AssetBundleMgr.LoadCacheAsync(pool.PrefabName, loaded);
+        else
+            IGlobal.AssetBundleMgr.LoadCache(pool.PrefabName, loaded);
+    }
+
+    public void AddNullPrefabPoolEvent(int _PoolType, int _FileID, Action _Complete)
+    {
+        List<Action> events;
+        if (NullPrefabPoolEvents.TryGetValue(_PoolType + "_" + _FileID, out events) == false)
+        {
+            events = new List<Action>();
+            NullPrefabPoolEvents.Add(_PoolType + "_" + _FileID, events);
+        }
+        events.Add(_Complete);
+    }
+
+    // 로드된 프리팹으로 풀을 할당하고 기다리던 이벤트를 부른다. 로드 실패면 풀을 지운다(이벤트의 Spawn은 null).
+    private void InitPrefabPool(DynamicPrefabPool _Pool, GameObject _Prefab)
+    {
+        DynamicPoolObject prefab = _Prefab != null ? _Prefab.GetComponent<DynamicPoolObject>() : null;
+        Transform T = transform.Find(Enum.GetName(typeof(EDYNAMIC_POOL), _Pool.PoolType));
+        if (prefab == null || T == null)
+        {
+            Debug.LogWarning("InitNullPrefabPool failed : " + _Pool.PrefabName);
+            RemovePool(_Pool.PoolType, _Pool.FileID);
+        }
+        else
+        {
+            // Despawn은 인스턴스의 PrefabKind, PrefabIndex로 풀을 찾는다
+            prefab.PrefabKind = _Pool.PoolType;
+            prefab.PrefabIndex = _Pool.FileID;
+            _Pool.Prefab = prefab;
+            _Pool.Awake(T);
+            NamePools[prefab.PrefabName] = _Pool;
+        }
+
+        List<Action> events;
+        if (NullPrefabPoolEvents.TryGetValue(_Pool.PoolType + "_" + _Pool.FileID, out events))
+        {
+            NullPrefabPoolEvents.Remove(_Pool.PoolType + "_" + _Pool.FileID);
+            for (int i = 0; i < events.Count; ++i)
+                if (events[i] != null)
+                    events[i]();
+        }
+    }
+
+    public EDYNAMIC_POOL_STATE GetPoolState(string _PrefabName)
+    {
+        DynamicPrefabPool pool;
+        if (NamePools.TryGetValue(_PrefabName, out pool) == false)
+            return EDYNAMIC_POOL_STATE.EmptyPool;
+
+        return pool.Prefab == null ? EDYNAMIC_POOL_STATE.LoadAsset : EDYNAMIC_POOL_STATE.Complete;
+    }
+
+    // 캐릭터 풀을 만들고 모두 로드되면 _Complete
+    public void InitializePrefabPools(Action _Complete)
+    {
+        int remain = CharacterModelIds.Length;
+        Action loaded = () => { if (--remain == 0 && _Complete != null) _Complete(); };
+        for (int i = 0; i < CharacterModelIds.Length; ++i)
+        {
+            if (string.IsNullOrEmpty(IGlobal.DataMgr.GetModelFileName(CharacterModelIds[i])))
+                loaded();
+            else
+                Global.ObjectMgr.CheckDynamicPool(CharacterModelIds[i], 1, 1, false, 0, true, Global.GameMgr.m_Option.ScreenUserCNT, 10.0f, 0.0f, true, loaded);
+        }
+    }
+
+    public void SetCull(string _PrefabName, int _CullAbove)
+    {
+        DynamicPrefabPool pool = GetNamePool(_PrefabName);
+        if (pool == null)
+            return;
+
+        pool.Cull = true;
+        pool.CullAbove = _CullAbove;
+    }
+
+    // 이펙트 옵션이 바뀌면 이펙트 풀의 컬 갯수를 다시 계산
+    public void ResetPoolCullAbove()
+    {
+        foreach (DynamicPrefabPool it in Pools.Values)
+        {
+            if (it.PoolType == (int)EDYNAMIC_POOL_TYPE.File && Global.EffectMgr.IsCullAbove(it.FileID))
+                it.CullAbove = Global.EffectMgr.GetCalcEffectCullAboveCnt(it.FileID);
+        }
+    }
+
+    // 이펙트 풀의 HardLimit 설정
+    public void SetHardLimitAll(bool _HardLimit)
+    {
+        foreach (DynamicPrefabPool it in Pools.Values)
+        {
+            if (it.PoolType == (int)EDYNAMIC_POOL_TYPE.File)
+                it.HardLimit = _HardLimit;
+        }
+    }
+
+    // 이펙트 풀의 Limit를 1씩 증가(감소), Min~Max 안에서. 바뀐 풀이 있으면 true
+    public bool CalcPoolHardLimit(bool _Up)
+    {
+        bool changed = false;
+        foreach (DynamicPrefabPool it in Pools.Values)
+        {
+            if (it.PoolType != (int)EDYNAMIC_POOL_TYPE.File || Global.EffectMgr.IsCullAbove(it.FileID) == false)
+                continue;
+
+            int min, max;
+            Global.EffectMgr.GetLimit(it.FileID, out min, out max);
+            if (_Up && it.Limit < max)
+            {
+                ++it.Limit;
+                changed = true;
+            }
+            else if (_Up == false && it.Limit > min)
+            {
+                --it.Limit;
+                changed = true;
+            }
+        }
+        return changed;
+    }
+
     public void SetPoolTime(int _PoolType, int _FileID, float _Time)
     {
         DynamicPrefabPool pool = GetPool(_PoolType, _FileID);
@@ -497,6 +662,16 @@ public class DynamicPoolManager : MonoBehaviour {
     {
         DynamicPrefabPool pool = GetPool(_PoolType, _FileID);
         
+        if (pool != null)
+            return pool.Spawn();
+
+        return null;
+    }
+
+    public GameObject Spawn(string _PrefabName)
+    {
+        DynamicPrefabPool pool = GetNamePool(_PrefabName);
+
         if (pool != null)
             return pool.Spawn();
 
@@ -552,6 +727,13 @@ public class DynamicPoolManager : MonoBehaviour {
         
     }
 
+    public void PreloadPoolTime(string _PrefabName)
+    {
+        DynamicPrefabPool pool = GetNamePool(_PrefabName);
+        if (pool != null)
+            pool.PreloadPoolTime();
+    }
+
     public GameObject SpawnEX(int _PoolType, int _FileID)
     {
         DynamicPrefabPool pool = GetPool(_PoolType, _FileID);
@@ -560,6 +742,24 @@ public class DynamicPoolManager : MonoBehaviour {
             return pool.SpawnEX();
 
         return null;
+    }
+
+    // _Id: 요청한 오브젝트 아이디(로그용)
+    public GameObject SpawnEX(string _PrefabName, uint _Id)
+    {
+        DynamicPrefabPool pool = GetNamePool(_PrefabName);
+
+        if (pool != null)
+            return pool.SpawnEX();
+
+        Debug.LogWarning("SpawnEX pool is NULL Id : " + _Id);
+        return null;
+    }
+
+    // callback은 바로 불린다(풀이 없거나 HardLimit이면 null)
+    public void SpawnAsync(string _PrefabName, uint _Id, Action<GameObject> callback)
+    {
+        callback(SpawnEX(_PrefabName, _Id));
     }
 
     public void AsyncSpawn(int _PoolType, int _FileID, AsyncCallback callback)
@@ -611,6 +811,18 @@ public class DynamicPoolManager : MonoBehaviour {
         return pool;
     }
 
+    // 이름으로 찾은 풀, 프리팹이 아직 없으면 null
+    public DynamicPrefabPool GetNamePool(string _PrefabName)
+    {
+        DynamicPrefabPool pool;
+        if (string.IsNullOrEmpty(_PrefabName) || NamePools.TryGetValue(_PrefabName, out pool) == false || pool.Prefab == null)
+        {
+            Debug.LogWarning("pool is NULL PrefabName : " + _PrefabName);
+            return null;
+        }
+        return pool;
+    }
+
     public DynamicPrefabPool GetPool(int _PoolType, int _PrefabKind)
     {
         DynamicPrefabPool pool;
@@ -647,6 +859,9 @@ public class DynamicPoolManager : MonoBehaviour {
 
         // Only objects waiting in the stack are destroyed; spawned ones stay in the scene.
         pool.DestroyAll();
+        NamePools.Remove(pool.PrefabName);
+        if (pool.Prefab != null)
+            NamePools.Remove(pool.Prefab.PrefabName);
         pool = null;
         Pools.Remove(_PoolType + "_" + _PrefabKind);
 
@@ -664,6 +879,7 @@ public class DynamicPoolManager : MonoBehaviour {
         }
 
         Pools.Clear();
+        NamePools.Clear();
 
         return;
     }
