@@ -23,6 +23,12 @@ public abstract class CBaseIcon : MonoBehaviour
         BottomRight,//오른쪽 하단 EICON_SPRITE_ID
 
         Max,
+        // 쓰임새 이름 (자리는 위와 같다)
+        BACK_GRADE = Center_0,
+        SELECT = Center_1,
+        CHECK = Center_2,
+        GRADE = TopRight,
+        EQUIP = BottomLeft,
     }
 
     /// <summary>
@@ -38,6 +44,21 @@ public abstract class CBaseIcon : MonoBehaviour
         Center,
 
         Max,
+        // 쓰임새 이름 (자리는 위와 같다)
+        TOP = TopLeft,
+        FIRST = TopLeft,
+        RIGHT = TopRight,
+        TOP_RIGHT_0 = TopRight,
+        TR_BOTTOMINSIDE = TopRight,
+        BL = BottomLeft,
+        BOTTOM = BottomRight,
+        BOTTOM_RIGHT = BottomRight,
+        COUNT = BottomRight,
+        COUNT3 = BottomRight,
+        ICON_COUNT = BottomRight,
+        ICON_BOT_LABEL = BottomRight,
+        UPPER = Center,
+        CENTER = Center,
     }
 
     public UIButton			m_Button		= null;
@@ -695,7 +716,7 @@ public abstract class CBaseIcon : MonoBehaviour
         }
     }
 
-    public void SetLabelText( ELABEL Type, string Text)
+    public void SetLabelText( ELABEL Type, string Text = "")
     {
         if (Type >= ELABEL.Max)
         {
