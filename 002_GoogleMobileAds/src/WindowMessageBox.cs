@@ -44,7 +44,7 @@ public class CMsgCashShopCell : UIReuseScrollViewCell
             m_Icon.SetSize( 100, 100 );
             m_Icon.SetEventParent( gameObject );
             m_Icon.SetCountShowOne( true );
-            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.TOP_RIGHT_0, m_AmountLabel );
+            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.BottomRight, m_AmountLabel );
 
             m_Icon.SetCountStringFormat ( IGlobal.DataMgr.GetInterFaceText(217) );
         }
@@ -212,7 +212,7 @@ public class CMsgItemBoxCell : UIReuseScrollViewCell
             m_Icon = Global.WindowMgr.CreateIcon2D(m_IconPos.gameObject ).GetComponent<CIcon2D>();
 
             m_Icon.SetEventParent( gameObject );
-            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.TOP_RIGHT_0, m_CountLabel );
+            m_Icon.SetMatchingLabel( CBaseIcon.ELABEL.BottomRight, m_CountLabel );
 
             m_Icon.SetCountStringFormat ( "x{0:n0}" );
         }
@@ -335,7 +335,7 @@ public class CNoticeListCell : UIReuseScrollViewCell
         // stopped before new data is bound.
         StopCoroutine("Co_Update");
 
-        if(m_Data.m_NoticeAlarm.Value.m_DeleteTime != 0 && m_Data.m_MsgType == CNoticeListData.EType.INFO)
+        if(m_Data.m_NoticeAlarm.Value.m_DeleteTime != 0 && m_Data.m_MsgType == CNoticeListData.EType.Top)
         {
             SB.Clear();
             SB.Append( m_Data.m_NoticeMsg );
@@ -361,7 +361,7 @@ public class CNoticeListCell : UIReuseScrollViewCell
         }
 
         // m_C is shown only for INFO notices, whether or not they have a countdown.
-        if(m_Data.m_MsgType == CNoticeListData.EType.INFO)
+        if(m_Data.m_MsgType == CNoticeListData.EType.Top)
         {
             m_C.gameObject.SetActive(true);
         }
