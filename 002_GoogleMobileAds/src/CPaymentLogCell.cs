@@ -146,7 +146,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                             string StrPointName = IGlobal.DataMgr.GetGameText(oPointDef.Value.NameId);
                             // Points of the cash type never show the bonus text, even when the log
                             // has a bonus.
-                            if (0 < m_Data.m_PaymentLog.EventBonus && SPointDEF.TYPE.E_TYPE_CASH != (SPointDEF.TYPE)oPointDef.Value.Type)
+                            if (0 < m_Data.m_PaymentLog.EventBonus && EPOINT_TYPE.CASH != (EPOINT_TYPE)oPointDef.Value.Type)
                                 szInterface = string.Format(IGlobal.DataMgr.GetInterFaceText(12122), StrPointName, iItemCount, fItemBonusCount);
                             else
                                 szInterface = string.Format(IGlobal.DataMgr.GetInterFaceText(12123), StrPointName, iItemCount);
