@@ -420,8 +420,6 @@ public class DynamicPoolManager : MonoBehaviour {
     Dictionary<string, DynamicPrefabPool> NamePools = new Dictionary<string, DynamicPrefabPool>();
     // 프리팹 로딩중인 풀(type_fileID)이 끝나면 부를 이벤트
     Dictionary<string, List<Action>> NullPrefabPoolEvents = new Dictionary<string, List<Action>>();
-    // 캐릭터 풀: 1 = 캐릭터 모델(Poll이 캐릭터 풀로 보는 FileID), 2 = 모든 캐릭터의 베이스 모델(SpawnModelAni)
-    private static readonly uint[] CharacterModelIds = { 1, 2 };
 
     private Transform BaseTr;
     public Transform BaseTransform { get { return BaseTr; } }
@@ -583,17 +581,28 @@ public class DynamicPoolManager : MonoBehaviour {
         return pool.Prefab == null ? EDYNAMIC_POOL_STATE.LoadAsset : EDYNAMIC_POOL_STATE.Complete;
     }
 
-    // 캐릭터 풀을 만들고 모두 로드되면 _Complete
+    // 캐릭터 풀(종족/클래스별 캐릭터 모델, 모든 캐릭터의 베이스 모델 2)을 만들고 모두 로드되면 _Complete
     public void InitializePrefabPools(Action _Complete)
     {
-        int remain = CharacterModelIds.Length;
-        Action loaded = () => { if (--remain == 0 && _Complete != null) _Complete(); };
-        for (int i = 0; i < CharacterModelIds.Length; ++i)
+        List<uint> ModelIds = new List<uint>() { 2 };
+        foreach (ECHARACTER_RACE Race in Enum.GetValues(typeof(ECHARACTER_RACE)))
         {
-            if (string.IsNullOrEmpty(IGlobal.DataMgr.GetModelFileName(CharacterModelIds[i])))
+            foreach (ECHARACTER_CLASS Class in Enum.GetValues(typeof(ECHARACTER_CLASS)))
+            {
+                SCharacterDEF? Def = IGlobal.DataMgr.GetCharacterDef((ushort)Race, (ushort)Class);
+                if (Def != null && ModelIds.Contains(Def.Value.ModelId) == false)
+                    ModelIds.Add(Def.Value.ModelId);
+            }
+        }
+
+        int remain = ModelIds.Count;
+        Action loaded = () => { if (--remain == 0 && _Complete != null) _Complete(); };
+        for (int i = 0; i < ModelIds.Count; ++i)
+        {
+            if (string.IsNullOrEmpty(IGlobal.DataMgr.GetModelFileName(ModelIds[i])))
                 loaded();
             else
-                Global.ObjectMgr.CheckDynamicPool(CharacterModelIds[i], 1, 1, false, 0, true, Global.GameMgr.m_Option.ScreenUserCNT, 10.0f, 0.0f, true, loaded);
+                Global.ObjectMgr.CheckDynamicPool(ModelIds[i], 1, 1, false, 0, true, Global.GameMgr.m_Option.ScreenUserCNT, 10.0f, 0.0f, true, loaded);
         }
     }
 
