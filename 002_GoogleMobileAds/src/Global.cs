@@ -52,6 +52,7 @@ public class Global
 	static protected CFacebookManager g_FacebookManager = null;
 	static protected CTnkAdManager g_TnkAdManageer = null;
 	static protected CChannelManager g_ChannelManager = null;
+	static protected CCountryMark g_CountryMark = null;
 	static protected CCameraAction g_CameraAction = null;
 	static protected CFieldMoveManager g_FieldMoveManager = null;
 	static protected CInputManager g_InputManager = null;
@@ -656,6 +657,18 @@ public class Global
 				g_ChannelManager = new CChannelManager();
 			}
 			return g_ChannelManager;
+		}
+	}
+
+	static public CCountryMark CountryMark
+	{
+		get
+		{
+			if(g_CountryMark == null)
+			{
+				g_CountryMark = new CCountryMark();
+			}
+			return g_CountryMark;
 		}
 	}
 }
