@@ -1,7 +1,8 @@
 // Stand-in for Unity's prefab assets and Object.Instantiate: builds a prefab from its JSON file (DESIGN.md "Views and
 // data": name, active, tag, layer, components with fields, children; refs by path inside the prefab, plain objects by
-// {"fields": ...}), set by reflection; copies an object tree with its components' serialized fields, references inside
-// the tree pointing at the copies.
+// {"fields": ...}, other prefab files by {"prefab": "Resources path"} as a field's value or as a child), set by
+// reflection; copies an object tree with its components' serialized fields, references inside the tree pointing at
+// the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -261,7 +262,17 @@ namespace UnityEngine
 
         static GameObject MakeObject(JsonElement e, Transform parent, List<KeyValuePair<object, JsonElement>> pending, string where)
         {
-            GameObject go = new GameObject(Str(e, "name", "GameObject"), true);
+            GameObject go = PrefabAsset(e, where);
+            if (go != null)
+            {
+                // {"prefab": "Resources/path", "name": ..., "active": ...}: a copy of that prefab (a prefab instance in a scene)
+                go = (GameObject)Cloner.Instantiate(go, null, false, null, null);
+                go.m_name = Str(e, "name", go.name.Replace("(Clone)", ""));
+                if (e.TryGetProperty("active", out JsonElement pa) && pa.ValueKind == JsonValueKind.False) go.m_activeSelf = false;
+                if (parent != null) { go.m_transform.m_parent = parent; parent.m_children.Add(go.m_transform); }
+                return go;
+            }
+            go = new GameObject(Str(e, "name", "GameObject"), true);
             if (e.TryGetProperty("active", out JsonElement act) && (act.ValueKind == JsonValueKind.False)) go.m_activeSelf = false;
             string tag = Str(e, "tag", null);
             if (tag != null) go.tag = tag;
@@ -336,6 +347,12 @@ namespace UnityEngine
             if (e.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (e.ValueKind == JsonValueKind.Object && e.TryGetProperty("ref", out JsonElement r))
                 return Ref(root, r.GetString() ?? "", Str(e, "type", null), t, where);
+            GameObject pf = PrefabAsset(e, where);
+            if (pf != null)
+            {
+                Type want = FindType(Str(e, "type", null)) ?? t;
+                return want == typeof(GameObject) || want == typeof(Object) || want == typeof(object) ? pf : (object)pf.GetComponent(want);
+            }
             if (t == typeof(string)) return e.ValueKind == JsonValueKind.String ? e.GetString() : e.GetRawText();
             if (t == typeof(bool)) return e.ValueKind == JsonValueKind.String ? bool.Parse(e.GetString()) : e.ValueKind == JsonValueKind.Number ? e.GetDouble() != 0 : e.GetBoolean();
             if (t.IsEnum)
@@ -407,6 +424,15 @@ namespace UnityEngine
                 return o;
             }
             throw new ArgumentException("cannot set " + t.Name + " from " + e.ValueKind);
+        }
+
+        /// <summary>{"prefab": "path"}: the prefab asset that Resources.Load(path) gives (another prefab file); null otherwise.</summary>
+        static GameObject PrefabAsset(JsonElement e, string where)
+        {
+            if (e.ValueKind != JsonValueKind.Object || !e.TryGetProperty("prefab", out JsonElement p) || p.ValueKind != JsonValueKind.String) return null;
+            GameObject go = Resources.Load(p.GetString(), typeof(GameObject)) as GameObject;
+            if (go == null) Debug.LogWarning("Prefab " + where + ": no prefab at Resources/" + p.GetString());
+            return go;
         }
 
         static object Ref(GameObject root, string path, string typeName, Type fieldType, string where)
