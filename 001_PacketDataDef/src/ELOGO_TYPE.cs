@@ -3,6 +3,7 @@ public enum ELOGO_TYPE
 	Non,
 	RalreVo,
 	Sniper,
-	GoogleLogo,
-	CompanyOnly,
+	// GlobalLocal.LogoType's names for the two logo sequences that CLoginWindow plays
+	GoogleLogo = Sniper,
+	CompanyOnly = RalreVo,
 }

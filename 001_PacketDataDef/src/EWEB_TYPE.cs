@@ -16,9 +16,10 @@ public enum EWEB_TYPE
     WEB_LOGIN,
     WEB_ROULETTE,
     WEB_TYPE_NO_JOIN,
-    NONE,
     PATCH_X,
     GAME,
     ETYPE_GAMEBUG,
     GAME_CASH,
+    // CLoginWindow's name for the login notice (its close starts the data load: CWebNoticeWindow.CloseWebView)
+    NONE = WEB_LOGIN,
 }

@@ -167,16 +167,7 @@ public enum EWINDOW_ID
     WindowEffectConsign,    //위탁창 (주술서 제작용 버튼 이펙트 추가 UI임)
 
     BookMark,
-    MsgBigger,
-    MsgItemBox,
     MsgBoxLeftUp,
-    MsgBoxRight,
-    MsgBoxCenter,
-    PosibleAuth,
-    BlockDialob,
-    ServerMissClient,
-    GameStart,
-    CharEquipment_Ring2,
     ATTEND,
     ATTEND_REWARD,
     AUTOPLAY,
@@ -246,6 +237,16 @@ public enum EWINDOW_ID
     eWINDOW_PARTYINFO,
     eWINDOW_PARTYMATCH,
     eWINDOW_TOP_INFO,
+    // CWindowManager's group bounds (GetDynamicWindow, PopDisplayStack and their numbered comments)
+    GameStart = Main_UI_Begin,
+    CharEquipment_Ring2 = Main_UI_End,
+    MsgBoxRight = Base_UI_Begin,
+    MsgBoxCenter = Base_UI_End,
+    MsgBigger = System_UI_Begin,
+    PosibleAuth = System_UI_End,
+    MsgItemBox = PopUp_System_UI_Begin,
+    BlockDialob = Max,
+    ServerMissClient = MsgBox_UI_End,
 }
 
 public enum EMainRightTopWindowResetType
