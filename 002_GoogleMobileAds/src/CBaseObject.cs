@@ -328,7 +328,7 @@ public abstract class CBaseObject
                 {
                     // PvP colouring is applied only to ENEMY objects, and only in scenes whose
                     // definition has a PvpType other than NONE.
-                    if (Global.SceneMgr.CurrentDef != null && Global.SceneMgr.CurrentDef.Value.PvpType != PvpType.NONE)
+                    if (Global.SceneMgr.CurrentDef != null && Global.SceneMgr.CurrentDef.Value.PvpType != (ushort)EPvpType.PT_NONE)
                     {
                         Color = SetPvpColor();
                     }
@@ -344,7 +344,7 @@ public abstract class CBaseObject
                     {
                         // In a championship scene, non-party enemies show only a formatted text
                         // built from m_Id + 1000. Job, guild and name are not shown for them.
-                        if (Global.SceneMgr.CurrentDef != null && Global.SceneMgr.CurrentDef.Value.PvpType == PvpType.CHAMPIONSHIP)
+                        if (Global.SceneMgr.CurrentDef != null && Global.SceneMgr.CurrentDef.Value.PvpType == (ushort)EPvpType.CHAMPIONSHIP)
                         {
                             if (Global.PartyMgr.IsParty == false || Global.PartyMgr.IsPartyMember(m_ObjectIdentity.m_Idx) == false)
                             {

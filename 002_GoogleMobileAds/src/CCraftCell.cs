@@ -145,7 +145,7 @@ public class CCraftCell : UIReuseScrollViewCell
 					{
 						m_OptionLock[i].gameObject.SetActive(true);
 					}
-					else if ( kResult.Value.Type == ITEM_TYPE.ETC && kResult.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CRAFT_SUPPORT
+					else if ( kResult.Value.Type == (ushort)EITEM_TYPE.ETC && kResult.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CRAFT_SUPPORT
 					   )
 					{
 						CItem kSubItem = new CItem();
@@ -273,7 +273,7 @@ public class CCraftCell : UIReuseScrollViewCell
 					
 				if ( kTargetIcon.m_Item != null )
 				{
-					if ( kTargetIcon.m_Item.ItemDef.Value.Type == ITEM_TYPE.ETC && kTargetIcon.m_Item.ItemDef.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CRAFT_SUPPORT
+					if ( kTargetIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ETC && kTargetIcon.m_Item.ItemDef.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CRAFT_SUPPORT
 									)
 					{
 						Global.ItemMgr.ShowToolTip( kTargetIcon.m_Item, EITEM_TOOL_TIP_TYPE.WORKSHOP_SUPPORT );

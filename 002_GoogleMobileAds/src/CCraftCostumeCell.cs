@@ -130,7 +130,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 					{
 						m_OptionLock[i].gameObject.SetActive(true);
 					}
-					else if ( kResult.Value.Type == ITEM_TYPE.ETC && kResult.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CSTM_CRAFT_SUPPORT
+					else if ( kResult.Value.Type == (ushort)EITEM_TYPE.ETC && kResult.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CSTM_CRAFT_SUPPORT
 						)
 					{
 						CItem kSubItem = new CItem();
@@ -330,7 +330,7 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 				}
 				else if ( kTargetIcon.m_Item != null )
 				{
-					if ( kTargetIcon.m_Item.ItemDef.Value.Type == ITEM_TYPE.ETC && kTargetIcon.m_Item.ItemDef.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CSTM_CRAFT_SUPPORT
+					if ( kTargetIcon.m_Item.ItemDef.Value.Type == (ushort)EITEM_TYPE.ETC && kTargetIcon.m_Item.ItemDef.Value.SubType == (ushort)SUBTYPE_ETC.ITEM_CSTM_CRAFT_SUPPORT
 						)
 					{
 						Global.ItemMgr.ShowToolTip( kTargetIcon.m_Item, EITEM_TOOL_TIP_TYPE.WORKSHOP_SUPPORT_COSTUME );

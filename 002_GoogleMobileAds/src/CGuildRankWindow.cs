@@ -252,7 +252,7 @@ public class CGuildRankWindow : CWindow
 		// sent.
 		if( string.Empty == NameLabel || 2 > NameLabel.Length || 16 < NameLabel.Length  )
 		{
-			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(System.Math.Abs((System.Int16)NetworkLibrary.NET_EVENT.EV_NOT_ENOUGH_GUILD_NAME)));
+			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(System.Math.Abs((System.Int16)EERROR_CODE.INVALID_GUILD_NAME_SIZE)));
 			return;
 		}
 

@@ -674,7 +674,7 @@ public class CRecvParser_Guild
         }
 
         // The guild daily quests are reset because the membership changed.
-        Global.QuestMgr.ClearDailyQuest((int)SDATA.EDAILY_QUEST_TYPE.GUILD);
+        Global.QuestMgr.ClearDailyQuest((ushort)EQUEST_TYPE.GUILD_QUEST);
         Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
 
         return true;

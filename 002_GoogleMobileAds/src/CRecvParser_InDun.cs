@@ -47,11 +47,11 @@ public class CRecvParser_InDun
 			Global.InDungeonMgr.m_MatchingInDunId = 0;
 			
 			// 진입 할 수 없는 지역 몹토스에 너무 레벨이 낮으면 진입할 수 없는 현상이 있을때
-            if(Data.Header.Rtn == (int)CCoreRecvParser.ERROR_CODE.INDUN_ENTRANCE_LEVEL_CONDITIONS_NOT_MET)
+            if(Data.Header.Rtn == (int)EERROR_CODE.INVALID_CHARACTER_LEVEL)
             {
     	        Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn), EMSG_BOX_STYLE.OK);
             }
-            else if(Data.Header.Rtn == (int)CCoreRecvParser.ERROR_CODE.CANNOT_ENTER_THE_PORTAL)	//몹토스 등 특정 지역에서 막혀있을 경우 나타나는 메시지
+            else if(Data.Header.Rtn == (int)EERROR_CODE.INVALID_PORTALINFO)	//몹토스 등 특정 지역에서 막혀있을 경우 나타나는 메시지
             {
                 Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn), EMSG_BOX_STYLE.OK);
             }
@@ -416,7 +416,7 @@ public class CRecvParser_InDun
 		{
 			// An "already matching" error leaves the existing matching state in place. Every other
 			// error clears it.
-			if( !(Data.Header.Rtn == (int)CCoreRecvParser.ERROR_CODE.ALREADY_MATCHING_DUNGEON) )	// 이미 매칭 중일때. 
+			if( !(Data.Header.Rtn == (int)EERROR_CODE.ALREADY_MATCHINGINDUN) )	// 이미 매칭 중일때. 
 				Global.InDungeonMgr.SetMatching(false, 0.0f, 0);
 			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn));
 			return true;
@@ -1362,7 +1362,7 @@ public class CRecvParser_InDun
 		{
 			// "Already matching" means the server still holds a request. The local PvP flags are
 			// set to match it if they were clear, so the client cannot send another request.
-			if( Data.Header.Rtn == (int)CCoreRecvParser.ERROR_CODE.ALREADY_MATCHING_DUNGEON )
+			if( Data.Header.Rtn == (int)EERROR_CODE.ALREADY_MATCHINGINDUN )
 			{
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn));
 			    if( !Global.InDungeonMgr.Pvp.IsPvpRequest )
@@ -1839,7 +1839,7 @@ public class CRecvParser_InDun
         {
             // This mirrors the PvP handling: "already matching" syncs the local battle flags
             // without clearing them, and every other error clears them.
-            if (Data.Header.Rtn == (int)CCoreRecvParser.ERROR_CODE.ALREADY_MATCHING_DUNGEON)
+            if (Data.Header.Rtn == (int)EERROR_CODE.ALREADY_MATCHINGINDUN)
             {
                 Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Data.Header.Rtn));
                 if (!Global.InDungeonMgr.Battle.IsBattleRequest)

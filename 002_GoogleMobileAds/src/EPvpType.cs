@@ -1,4 +1,5 @@
 public enum EPvpType
 {
 	PT_NONE,
+	CHAMPIONSHIP,
 }
