@@ -100,7 +100,16 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Builds a prefab asset from JSON text (the NAME.prefab.json form) without a file.</summary>
-        public static GameObject LoadPrefabJson(string json) => PrefabLoader.Build(json, "(text)");
+        /// <summary>Builds the objects of JSON text in the NAME.prefab.json form into the scene under their own names, as
+        /// a scene's objects (Awake/OnEnable run now, Start on the next frame); null when the text holds none.</summary>
+        public static GameObject LoadPrefabJson(string json)
+        {
+            GameObject asset = PrefabLoader.Build(json, "(text)");
+            if (asset == null) return null;
+            GameObject go = Object.Instantiate(asset);
+            go.name = asset.name;
+            Object.DestroyImmediate(asset);
+            return go;
+        }
     }
 }

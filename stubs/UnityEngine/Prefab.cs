@@ -214,6 +214,7 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(name)) return null;
             if (s_types.TryGetValue(name, out Type t)) return t;
+            LoadReferenced();
             Type best = null;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -227,6 +228,34 @@ namespace UnityEngine
             }
             s_types[name] = best;
             return best;
+        }
+
+        static bool s_loadedAll;
+        /// <summary>Loads the assemblies the program references (its scripts may not be loaded yet when a prefab names them).</summary>
+        static void LoadReferenced()
+        {
+            if (s_loadedAll) return;
+            s_loadedAll = true;
+            HashSet<string> seen = new HashSet<string>();
+            Queue<Assembly> todo = new Queue<Assembly>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) { seen.Add(a.GetName().Name); todo.Enqueue(a); }
+            while (todo.Count > 0)
+                foreach (AssemblyName n in todo.Dequeue().GetReferencedAssemblies())
+                {
+                    if (!seen.Add(n.Name) || n.Name.StartsWith("System") || n.Name.StartsWith("Microsoft") || n.Name == "netstandard" || n.Name == "mscorlib") continue;
+                    try { todo.Enqueue(Assembly.Load(n)); } catch (Exception) { }
+                }
+            // and the program's own folder (a reference the compiler dropped because no code names it)
+            try
+            {
+                foreach (string f in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                {
+                    string n = Path.GetFileNameWithoutExtension(f);
+                    if (seen.Contains(n) || n.StartsWith("System") || n.StartsWith("Microsoft")) continue;
+                    try { Assembly.Load(AssemblyName.GetAssemblyName(f)); } catch (Exception) { }
+                }
+            }
+            catch (Exception) { }
         }
 
         internal static GameObject Load(string file)
