@@ -46,7 +46,7 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
       for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
       {
          m_AchieveRwdIcons[i].Data = i;
-         m_AchieveRwdIcons[i].SetSound(9003, UIABPlaySound.Trigger.Click);
+         m_AchieveRwdIcons[i].SetSound(9003, UIABPlaySound.Trigger.OnClick);
       }
 
       m_ProcessData = IGlobal.DataMgr.GetAchieveProcess(m_Data.m_ProcessId);
@@ -98,13 +98,13 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
             case EPROPERTY_TYPE.ITEM:
                SItemDEF? itemdef = IGlobal.DataMgr.GetItemDef(list[i].ItemId);
                if (itemdef.HasValue)
-                  m_AchieveRwdIcons[i].SetItem(itemdef, (int)list[i].Amount);
+                  m_AchieveRwdIcons[i].SetItem(itemdef, (uint)list[i].Amount);
                break;
             case EPROPERTY_TYPE.BOOTY:
                SBootyDEF? bootydef = IGlobal.DataMgr.GetBootyDef(list[i].ItemId);
                if (bootydef.HasValue)
                {
-                  m_AchieveRwdIcons[i].SetBooty(bootydef , (int)list[i].Amount);
+                  m_AchieveRwdIcons[i].SetBooty(bootydef , (uint)list[i].Amount);
                }
                break;
          }

@@ -1460,7 +1460,7 @@ public class CAutoManager : MonoBehaviour
         }
 
         // 필드가 던젼인경우
-        if (FieldDef.Value.Type == (ushort)EFIELD_TYPE.INDUN)
+        if (FieldDef.Value.Type == (ushort)EFIELD_TYPE.EFIELD_TYPE_INDUN)
         {
             SIndunDEF ? IndunDef = IGlobal.DataMgr.GetIndunDef(FieldDef.Value.Id);
             if (IndunDef == null)
@@ -1987,7 +1987,7 @@ public class CAutoManager : MonoBehaviour
     /// <summary>
     /// 필드 이동(일반 이동)
     /// </summary>
-    public void MoveToField(ushort MoveFieldID, Action<bool> CallBack)
+    public void MoveToField(ushort MoveFieldID, Action<bool> CallBack = null)
     {
         ushort CurrentField = Global.SceneMgr.CurrentFieldID;
         // Nothing happens for the current field, and the callback is not called, so callers check

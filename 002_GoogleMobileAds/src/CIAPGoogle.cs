@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -54,7 +53,7 @@ public class CIAPGoogle
 				case 0:
 					// Waits for the server's answer; AnsPaymentPurchaseProduct takes over from
 					// here.
-					Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+					Global.WindowMgr.WaitingWindow.Play(true, true, false);
 					// An empty order id is sent as string.Empty rather than null.
 					if (string.IsNullOrEmpty(sPurchase.OrderId))
 					{
@@ -77,7 +76,7 @@ public class CIAPGoogle
 				// and the user is offered the restore screen.
 				case 7:
 					Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
-					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate(bool bResult)
+					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate(bool bResult)
 					{
 						if (bResult)
 						{
@@ -93,14 +92,14 @@ public class CIAPGoogle
 				{
 					string text=string.Format(IGlobal.DataMgr.GetInterFaceText(12063u), sPurchase.Response);
 					Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
-					Global.WindowMgr.CreateMsgBox(text, EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate(bool bResult)
+					Global.WindowMgr.CreateMsgBox(text, EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate(bool bResult)
 					{
 						if (bResult)
 						{
 							CWebNoticeWindow dynamicWindow2=Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
 							if (dynamicWindow2!=null)
 							{
-								dynamicWindow2.Init(EWEB_TYPE.EWEB_TYPE_NOTICE, IGlobal.DataMgr.GetInterFaceText(791u), IGlobal.DataMgr.GetInterFaceText(13200u));
+								dynamicWindow2.Init(EWEB_TYPE.Notice, IGlobal.DataMgr.GetInterFaceText(791u), IGlobal.DataMgr.GetInterFaceText(13200u));
 							}
 						}
 					});
@@ -118,20 +117,20 @@ public class CIAPGoogle
 	{
 		// Duplicate and bad-response results still go on to consume, so the item is not left
 		// unconsumed in the store; any other error only shows its text.
-		if (errorCode!=EERROR_CODE.GP_PAYMENT_DUPLICATE && errorCode!=EERROR_CODE.GP_BAD_RESPONSE && errorCode!=EERROR_CODE.GP_OK)
+		if (errorCode!=EERROR_CODE.GP_PAYMENT_DUPLICATE && errorCode!=EERROR_CODE.GP_BAD_RESPONSE && errorCode!=EERROR_CODE.SUCCESS_NOERROR)
 		{
 			// Error codes are negative; the cast to short and Math.Abs give the error-text index,
 			// e.g. -5 becomes 5.
 			Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetErrorText(Math.Abs((short)errorCode)), EMSG_BOX_STYLE.EMBS_OK, null);
 			return;
 		}
-		Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+		Global.WindowMgr.WaitingWindow.Play(true, true, false);
 		m_Google.RequestlAPConsume(delegate(string json)
 		{
 			SPurchase sPurchase=new SPurchase(json);
 			if (sPurchase.Response==0)
 			{
-				if (errorCode==EERROR_CODE.GP_OK)
+				if (errorCode==EERROR_CODE.SUCCESS_NOERROR)
 				{
 					Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12060u), EMSG_BOX_STYLE.EMBS_OK, null);
 				}

@@ -1,6 +1,5 @@
 using System;
 using Util;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -52,7 +51,7 @@ public class CIAPOne
             if (m_Payloader.IsProductId(productId))
             {
                 Global.WindowMgr.WaitingWindow.Stop();
-                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, delegate (bool bResult)
+                Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12068u), EMSG_BOX_STYLE.EMBS_OKCANCEL, null, delegate (bool bResult)
                 {
                     if (bResult)
                     {
@@ -110,7 +109,7 @@ public class CIAPOne
                         m_Payloader.Remove(payload);
                         m_Payloader.Save();
 
-                        Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                        Global.WindowMgr.WaitingWindow.Play(true, true, false);
                         Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                         Global.WindowMgr.CreateMsgBox(msg, EMSG_BOX_STYLE.EMBS_OK, null);
                         return;
@@ -122,7 +121,7 @@ public class CIAPOne
                     m_Payloader.Remove(payload);
                     m_Payloader.Save();
 
-                    Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                    Global.WindowMgr.WaitingWindow.Play(true, true, false);
                     Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                     Global.WindowMgr.CreateMsgBox("error result is null", EMSG_BOX_STYLE.EMBS_OK, null);
                     return;
@@ -134,7 +133,7 @@ public class CIAPOne
                 m_Payloader.Remove(payload);
                 m_Payloader.Save();
 
-                Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+                Global.WindowMgr.WaitingWindow.Play(true, true, false);
                 Global.NetworkMgr.ReqCancelPaymentPurchase(payload);
                 Global.WindowMgr.CreateMsgBox("error JSON Parser", EMSG_BOX_STYLE.EMBS_OK, null);
                 return;
@@ -147,7 +146,7 @@ public class CIAPOne
             m_Payloader.Add(payload, txId, receipt);
             m_Payloader.Save();
             
-            Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+            Global.WindowMgr.WaitingWindow.Play(true, true, false);
             // The txid is sent in both the product and order id slots.
             Global.NetworkMgr.ReqPaymentPurchaseProduct(txId, receipt, txId, payload);
         });
@@ -161,7 +160,7 @@ public class CIAPOne
 
         switch (errorCode)
         {
-            case EERROR_CODE.GP_OK:
+            case EERROR_CODE.SUCCESS_NOERROR:
                 Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(12060u), EMSG_BOX_STYLE.EMBS_OK, null);
                 break;
             case EERROR_CODE.GP_BAD_RESPONSE:
@@ -201,7 +200,7 @@ public class CIAPOne
                 return;
             }
 
-            Global.WindowMgr.WaitingWindow.Play(isCooltime: true, isAutoClose: true, isComDelay: false);
+            Global.WindowMgr.WaitingWindow.Play(true, true, false);
             Global.NetworkMgr.ReqPaymentPurchaseProduct(
                                     payloadData.Value.txId, 
                                     payloadData.Value.receipt, 

@@ -13,14 +13,14 @@ public class CInviteCell : UIReuseScrollViewCell
         m_Data = CellData as CInviteCellData;
         m_NameLabel.text = m_Data.m_Name;
         // Class icons start at 100, so class 1 maps to icon 100.
-        IGlobal.DataMgr.SetAtlasSprite(99 + m_Data.m_Class, m_ClassMark);
+        IGlobal.DataMgr.SetAtlasSprite(99u + m_Data.m_Class, m_ClassMark);
         if (m_Data.m_Gender == 0)
         {
-            IGlobal.DataMgr.SetAtlasSprite(300 + m_Data.m_Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(300u + m_Data.m_Race, m_RaceMark);
         }
         else
         {
-            IGlobal.DataMgr.SetAtlasSprite(400 + m_Data.m_Race, m_RaceMark);
+            IGlobal.DataMgr.SetAtlasSprite(400u + m_Data.m_Race, m_RaceMark);
         }
     }
 
@@ -31,7 +31,7 @@ public class CInviteCell : UIReuseScrollViewCell
         {
             // Clears the invite flag, removes the entry, then rebuilds the list, in that order.
             _Window.SetCommunityInvite(m_Data.m_Name, false);
-            _Window.DeleteInvite(m_Data);
+            _Window.DeleteInvite(m_Data, false);
             _Window.UIReset();
         }
     }

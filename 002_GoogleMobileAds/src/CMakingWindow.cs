@@ -27,8 +27,8 @@ public class CMakingWindow : CWindow
 	ushort									m_ItemType = 0;
 	ushort									m_ItemId = 0;
 
-	SItemMakingGroup.EMAKE_TYPE				m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT;
-	SItemMakingGroup.EMAKE_SUBCATEGORY		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_HELMET;
+	SItemMakingGroup.EMAKE_TYPE				m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME;
+	SItemMakingGroup.EMAKE_SUBCATEGORY		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_0;
 
 	ushort									m_iMakeCount = 0;
 	ushort									m_iMakeMaxCount = 0;
@@ -52,7 +52,7 @@ public class CMakingWindow : CWindow
 		m_Grid.InitData(null);
 		m_PriceIcon = Global.WindowMgr.CreateItemIcon2D(m_PricePos.gameObject, this, "OnPriceIcon").GetComponent<CIcon2D>();
 		m_PriceIcon.SetSize(40, 40);
-		m_PriceIcon.SetMatchingLabel(CBaseIcon.ELABEL.TR_BOTTOMINSIDE, m_PriceLabel);
+		m_PriceIcon.SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_PriceLabel);
 	}
 	public override void    OnActive(bool bActive)
 	{
@@ -131,7 +131,7 @@ public class CMakingWindow : CWindow
 	void				AddMakeItem()
 	{
 		CHeroMenuWindow kHeroMenuWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
-		if (m_Tab == SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT)
+		if (m_Tab == SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME)
 		{
 			if (kHeroMenuWindow != null)
 			{
@@ -242,7 +242,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_EQUIPMENT;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_COSTUME;
 		SetSubType(m_Tab);
 		
 		OnSubTab0();
@@ -252,7 +252,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_POTION;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_CONSUMABLES;
 		SetSubType(m_Tab);
 
 		OnSubTab0();
@@ -262,7 +262,7 @@ public class CMakingWindow : CWindow
 		if (UIToggle.current == null) return;
 		if (!UIToggle.current.value) return;
 
-		m_Tab = SItemMakingGroup.EMAKE_TYPE.EMAKE_TYPE_MARKET;
+		m_Tab = SItemMakingGroup.EMAKE_TYPE.MAKE_TYPE_EQUIP_BOX;
 		SetSubType(m_Tab);
 
 		OnSubTab0();
@@ -270,7 +270,7 @@ public class CMakingWindow : CWindow
 
 	public void			OnSubTab0()
 	{		
-		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_HELMET;
+		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_0;
 
 		for (int i = 0; i < m_SubBtnCntrl.Length; ++i)
 		{
@@ -283,7 +283,7 @@ public class CMakingWindow : CWindow
 
 	public void			OnSubTab1()
 	{
-		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_POTION;
+		m_SubTab = SItemMakingGroup.EMAKE_SUBCATEGORY.EMAKE_SUBCATEGORY_1;
 
 		for (int i = 0; i < m_SubBtnCntrl.Length; ++i)
 		{
@@ -875,13 +875,13 @@ public class CMakingWindow : CWindow
 
 				m_ItemInfo[kLimit.Value.Equip].Def = kItem;
 				// Tried-on items are shown with no enhancement and no parts.
-				m_ItemInfo[kLimit.Value.Equip].Enhance = (ushort)0;
+				m_ItemInfo[kLimit.Value.Equip].Enhance = (byte)0;
 				m_ItemInfo[kLimit.Value.Equip].EnhanceEff = null;
 				m_ItemInfo[kLimit.Value.Equip].PartsInfo = null;
 
 				// Trying on a hat forces the helmet to be shown, so the new hat is visible on the
 				// preview.
-				if (kLimit.Value.Equip == (byte)EITEM_EQUIP.EITEM_EQUIP_HAT)
+				if (kLimit.Value.Equip == (byte)EITEM_EQUIP.ITEM_EQUIP_HEAD)
 				{
 					m_bHelmet = true;
 					m_VisibleHeadToggle.value = m_bHelmet;
@@ -898,10 +898,10 @@ public class CMakingWindow : CWindow
 				m_ItemInfo[kLimit.Value.Equip] = new CEquipItemInfo.CItemInfo();
 			
 			m_ItemInfo[kLimit.Value.Equip].Def = kItem;
-			m_ItemInfo[kLimit.Value.Equip].Enhance = (ushort)0;
+			m_ItemInfo[kLimit.Value.Equip].Enhance = (byte)0;
 			m_ItemInfo[kLimit.Value.Equip].EnhanceEff = null;
 			m_ItemInfo[kLimit.Value.Equip].PartsInfo = null;
-			if (kLimit.Value.Equip == (byte)EITEM_EQUIP.EITEM_EQUIP_HAT)
+			if (kLimit.Value.Equip == (byte)EITEM_EQUIP.ITEM_EQUIP_HEAD)
 			{
 				m_bHelmet = true;
 				m_VisibleHeadToggle.value = m_bHelmet;
@@ -931,7 +931,7 @@ public class CMakingWindow : CWindow
 		}
 
 		Global.ViewCharacter.RemoveEquipmentAll();
-		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.EITEM_EQUIP_END);
+		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.ITEM_EQUIP_END);
 
 		m_EquipBtn.gameObject.SetActive(true);
 		m_EquipBtn.SetText(7003);
@@ -945,7 +945,7 @@ public class CMakingWindow : CWindow
 		m_bHelmet = !m_bHelmet;
 
 		Global.ViewCharacter.RemoveEquipmentAll();
-		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.EITEM_EQUIP_START);
+		Global.ViewCharacter.ItemEquip(m_ItemInfo, m_bHelmet, EITEM_EQUIP.ITEM_EQUIP_BEGIN);
 		m_VisibleHeadToggle.value = m_bHelmet;
 	}
 

@@ -551,7 +551,7 @@ public class CMapWindow : CWindow
 	/// again, and then the whole window falls back to minimap mode. clearData also drops the stored
 	/// lists, which resets the indices LoadMapData assigns.
 	/// </summary>
-	public void Close( bool clearData )
+	public void Close( bool clearData = false )
 	{
 		CloseBox ();
 
@@ -732,7 +732,7 @@ public class CMapWindow : CWindow
             Global.MiniMap.StartUpdateMousePos();
             Global.MiniMap.SetSelectObject(ObjectType, ObjectId);
 
-            SRegenDataDEFAry RegenDataDefAry = IGlobal.DataMgr.GetRegenDataDef();
+            Util.MultiDictionary<ushort, SRegenDataDEF> RegenDataDefAry = IGlobal.DataMgr.GetRegenDataDef();
             foreach (KeyValuePair<ushort, List<SRegenDataDEF>> iter in RegenDataDefAry.dic)
             {
                 for (int i = 0; i < iter.Value.Count; i++)

@@ -1,25 +1,18 @@
 using NetWork.Tcp;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using PacketDataDef;
 using PacketDef;
-using System.Reflection;
-using Facebook.Unity;
 
 #region " CNetwork "
 
 public class CNetworkManager : NetWork.Tcp.CSocket
 {
-    protected PacketDataDef.ESERVER_TYPE m_ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+    protected PacketDataDef.ESERVER_TYPE m_ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
     protected uint m_NetLock;
 
     protected List<PacketDef.REQ_PICKITEM> m_SendPacketPickItemList = new List<PacketDef.REQ_PICKITEM>();
@@ -120,7 +113,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
 
         if ( !bConnected )
         {
-            ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+            ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
         }
 
         PacketDef.USERPACKET_HEADER Packet = new PacketDef.USERPACKET_HEADER();
@@ -136,7 +129,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
     protected override void OnClose()
     {
         base.OnClose();
-        ServerType = PacketDataDef.ESERVER_TYPE.NONE;
+        ServerType = PacketDataDef.ESERVER_TYPE.SERVER_TYPE_UNKNOWN;
         
         if (m_NetSendLock)
             return;
@@ -190,14 +183,14 @@ public class CNetworkManager : NetWork.Tcp.CSocket
     {
         if (Type == ENET_LOCK.ITEM || Type == ENET_LOCK.ITEM_PICK)
         {
-            if ((m_NetLock & (uint)ENET_LOCK.ITEM_LOCK) > 0)
+            if ((m_NetLock & (uint)ENET_LOCK.ITEM) > 0)
                 return true;
         }
 
         return (m_NetLock & (uint)Type) > 0 ? true : false;
     }
 
-    public void ClearNetLock( bool bSendLock )
+    public void ClearNetLock( bool bSendLock = false )
     {
         m_NetLock = 0;
         m_NetSendLock = bSendLock;
@@ -242,8 +235,8 @@ public class CNetworkManager : NetWork.Tcp.CSocket
         Packet.szPwd = GetPwd(Id);
         Packet.OsType = 0;
      
-        GlobalLocal.S1(ref Packet.Signature, ref Packet.szSignatureHash);
-        GlobalLocal.S2(ref Packet.szAppHash);
+        GlobalLocal.S1(out Packet.Signature, out Packet.szSignatureHash);
+        GlobalLocal.S2(out Packet.szAppHash);
 
         byte[] Data = CPacket.PacketToBytes(Packet);
 
@@ -2636,7 +2629,7 @@ public class CNetworkManager : NetWork.Tcp.CSocket
 
     public bool SynApplicationState(byte bPause)
     {
-        if (Global.NetworkMgr.ServerType != PacketDataDef.ESERVER_TYPE.GAME)
+        if (Global.NetworkMgr.ServerType != PacketDataDef.ESERVER_TYPE.SERVER_TYPE_SESSION)
             return false;
 
         PacketDef.SYN_APPLICATIONSTATE Packet = new PacketDef.SYN_APPLICATIONSTATE();

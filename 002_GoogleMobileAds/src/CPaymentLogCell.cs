@@ -146,7 +146,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                             string StrPointName = IGlobal.DataMgr.GetGameText(oPointDef.Value.NameId);
                             // Points of the cash type never show the bonus text, even when the log
                             // has a bonus.
-                            if (0 < m_Data.m_PaymentLog.EventBonus && SPointDEF.TYPE.E_TYPE_CASH != (SPointDEF.TYPE)oPointDef.Value.Type)
+                            if (0 < m_Data.m_PaymentLog.EventBonus && EPOINT_TYPE.CASH != (EPOINT_TYPE)oPointDef.Value.Type)
                                 szInterface = string.Format(IGlobal.DataMgr.GetInterFaceText(12122), StrPointName, iItemCount, fItemBonusCount);
                             else
                                 szInterface = string.Format(IGlobal.DataMgr.GetInterFaceText(12123), StrPointName, iItemCount);
@@ -310,7 +310,7 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                                          CWebNoticeWindow win = Global.WindowMgr.GetDynamicWindow<CWebNoticeWindow>(EWINDOW_ID.WebNoticeWindow);
                                          if (null != win)
                                          {
-                                             string szCashFaqWebUrl = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.GAME_CASH_FAQ, Global.HERO.ObjectIdentity.m_Name, Global.HERO.ObjectIdentity.m_Idx, GlobalValue.EMail);
+                                             string szCashFaqWebUrl = GlobalLocal.GetServiceUrl(GlobalLocal.ESERVICE_TYPE.SERVICE_PAYMENT, Global.HERO.ObjectIdentity.m_Name, Global.HERO.ObjectIdentity.m_Idx, GlobalValue.EMail);
                                              win.Init(EWEB_TYPE.GAME_CASH, string.Format(IGlobal.DataMgr.GetInterFaceText(12115), Global.HERO.ObjectIdentity.m_Name), szCashFaqWebUrl);
                                          }
                                      }

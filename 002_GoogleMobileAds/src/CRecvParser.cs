@@ -1,4 +1,5 @@
 using System;
+using PacketDataDef;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -535,10 +536,10 @@ public class CRecvParser
         Global.NetworkMgr.ServerType = (PacketDataDef.ESERVER_TYPE)sYN_CONNECT.ServerType;
         switch ((PacketDataDef.ESERVER_TYPE)sYN_CONNECT.ServerType)
         {
-            case PacketDataDef.ESERVER_TYPE.USS:
+            case PacketDataDef.ESERVER_TYPE.SERVER_TYPE_ENTRY:
                 Global.AccountManager.Net_SynConnect_Entry();
                 break;
-            case PacketDataDef.ESERVER_TYPE.INDUN:
+            case PacketDataDef.ESERVER_TYPE.SERVER_TYPE_SESSION:
                 Global.AccountManager.Net_SynConnect_Session();
                 break;
         }
@@ -911,25 +912,25 @@ public class CRecvParser
         {
             Global.GameMgr.m_Option.SaveDataUseGCMRegID(Global.GCM.GCMToken, true);
         }
-        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.FACEBOOK && Global.GameMgr.m_Option.IsSocialLinkChange(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID))
+        if (Global.GameMgr.m_Option.AccountType == EACCOUNT_TYPE.ACCOUNT_FACEBOOK && Global.GameMgr.m_Option.IsSocialLinkChange(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID))
         {
-            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
+            Global.NetworkMgr.ReqUpdateSocialLink(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID);
         }
         // ChannelMgr.Reset runs after the manager's login call, so that call still sees the
         // current hop, and before the loading flag is set, so the reset does not clear that flag.
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_INDUN)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToInDun)
         {
             Global.InDungeonMgr.AnsLoginInDun();
             Global.ChannelMgr.Reset();
             Global.ChannelMgr.SessionToInDunLoding = true;
         }
-        else if (Global.ChannelMgr.ConnectServer == EFromToServer.INDUN_TO_SESSION)
+        else if (Global.ChannelMgr.ConnectServer == EFromToServer.InDunToSession)
         {
             Global.InDungeonMgr.AnsLoginSession();
             Global.ChannelMgr.Reset();
             Global.ChannelMgr.InDunToSessionLoding = true;
         }
-        else if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_SESSION)
+        else if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToSession)
         {
             Global.ChannelMgr.AnsLoginSession();
             Global.ChannelMgr.Reset();
@@ -956,17 +957,17 @@ public class CRecvParser
     /// </summary>
     public bool AnsLogout(CBuffer PacketBuff)
     {
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.INDUN_TO_SESSION)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.InDunToSession)
         {
             Global.ChannelMgr.InDunToSessionReconnect();
             return true;
         }
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_INDUN)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToInDun)
         {
             Global.ChannelMgr.SessionToInDunReconnect();
             return true;
         }
-        if (Global.ChannelMgr.ConnectServer == EFromToServer.SESSION_TO_SESSION)
+        if (Global.ChannelMgr.ConnectServer == EFromToServer.SessionToSession)
         {
             Global.ChannelMgr.SessionToSessionReconnect();
             return true;
@@ -1047,7 +1048,7 @@ public class CRecvParser
         }
         Global.GameMgr.m_Option.SaveDataAccountType((EACCOUNT_TYPE)aNS_CHANGEUSERSITE.SId, true);
         Global.FacebookMgr.RequestLogout();
-        Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.NONE, null);
+        Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_NONE, null);
         Global.GameMgr.BackToLogin(true);
         return true;
     }
@@ -1103,11 +1104,11 @@ public class CRecvParser
         if (aNS_UPDATESOCIALLINK.Header.Rtn < 0)
         {
             Global.FacebookMgr.RequestLogout();
-            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.NONE, null);
+            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_NONE, null);
         }
         else
         {
-            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.FACEBOOK, Global.FacebookMgr.GetUserID);
+            Global.GameMgr.m_Option.SaveSocialLink(EACCOUNT_TYPE.ACCOUNT_FACEBOOK, Global.FacebookMgr.GetUserID);
             CMessengerWindow activeWindow = Global.WindowMgr.GetActiveWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
             if ((UnityEngine.Object)null != (UnityEngine.Object)activeWindow)
             {
@@ -1302,7 +1303,7 @@ public class CRecvParser
                     }
                     else
                     {
-                        Global.InDungeonMgr.Arena.ArenaId = 0u;
+                        Global.InDungeonMgr.Arena.ArenaId = 0;
                         Global.InDungeonMgr.Arena.IsActiveArena = false;
                         Global.InDungeonMgr.Arena.ArenaLifeTime = aRENAEVENT_INFO.LeftTime;
                     }

@@ -41,7 +41,7 @@ public class CRecvParser_Guild
         // text table, and no state changes.
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -73,7 +73,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_QUITGUILD Packet = Reader.Read<PacketDef.ANS_QUITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -120,7 +120,7 @@ public class CRecvParser_Guild
             SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
-                if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
+                if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
                 {
                     Global.InDungeonMgr.IndunLogout();
                 }
@@ -193,7 +193,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDINFO Packet = Reader.Read<PacketDef.ANS_GUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -245,7 +245,7 @@ public class CRecvParser_Guild
                 {
                     switch ((EINDUN_TYPE)Def.Value.Type)
                     {
-                        case EINDUN_TYPE.GUILD_WAR:
+                        case EINDUN_TYPE.EINDUN_TYPE_GUILDWAR:
                             // The war alarm is only replaced while no war is in progress, so an
                             // active war does not show the announcement again.
                             if(Global.InDungeonMgr.GuildWar.IsGuildWar == false)
@@ -260,7 +260,7 @@ public class CRecvParser_Guild
                             Global.InDungeonMgr.GuildWar.AddGuildWarInfoList(Info[i].FieldId, Info[i].Token, Info[i].ServerInfo);
                             break;
 
-                        case EINDUN_TYPE.SIEGE_WAR:
+                        case EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR:
                             if(Global.InDungeonMgr.SiegeWar.IsSiegeWar == false)
                             {
                                 Global.NoticeMgr.DeleteNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.GUILD_WAR, true);
@@ -320,7 +320,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDLIST Packet = Reader.Read<PacketDef.ANS_GUILDLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -331,7 +331,7 @@ public class CRecvParser_Guild
         {
             switch ((EGUILD_SEARCHTYPE)Packet.SearchType)
             {
-                case EGUILD_SEARCHTYPE.RANKING:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING:
                     {
                         if (Window.RankWin.IsActive() == true)
                         {
@@ -349,8 +349,8 @@ public class CRecvParser_Guild
                     }
                     break;
                 // 혈맹 이름 검색 , 길드장 이름 검색
-                case EGUILD_SEARCHTYPE.NAME:
-                case EGUILD_SEARCHTYPE.MASTER:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD:
                     {
                         if (Window.FindWin.IsActive() == true)
                         {
@@ -366,7 +366,7 @@ public class CRecvParser_Guild
                         }
                         else if (Window.RankWin.IsActive() == true)
                         {
-                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.MASTER)
+                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD)
                             {
                                 for (int i = 0; i < Packet.GuildNum; i++)
                                 {
@@ -395,7 +395,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILDINFO Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILDINFO>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -439,7 +439,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_INSERTGUILDSKILL Packet = Reader.Read<PacketDef.ANS_INSERTGUILDSKILL>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -512,7 +512,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -582,7 +582,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDHISTORYLIST Packet = Reader.Read<PacketDef.ANS_GUILDHISTORYLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -619,7 +619,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -649,7 +649,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINGUILD Packet = Reader.Read<PacketDef.ANS_JOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -693,7 +693,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_JOINWAITGUILD Packet = Reader.Read<PacketDef.ANS_JOINWAITGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -768,7 +768,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -794,7 +794,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -832,7 +832,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDWAITLIST Packet = Reader.Read<PacketDef.ANS_GUILDWAITLIST>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -867,7 +867,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_GUILDCONTRIBSTATE Packet = Reader.Read<PacketDef.ANS_GUILDCONTRIBSTATE>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -900,7 +900,7 @@ public class CRecvParser_Guild
         Global.WindowMgr.WaitingWindow.Stop();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1092,7 +1092,7 @@ public class CRecvParser_Guild
                 case EGUILDMEMBER_POSITION.ELITE:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4351);
                     break;
-                case EGUILDMEMBER_POSITION.SUBMASTER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4352);
                     break;
                 case EGUILDMEMBER_POSITION.PRIVATE_LEADER:
@@ -1143,7 +1143,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1168,7 +1168,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1208,7 +1208,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1277,7 +1277,7 @@ public class CRecvParser_Guild
         PacketDef.ANS_CANCELJOINGUILD Packet = Reader.Read<PacketDef.ANS_CANCELJOINGUILD>();
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1345,7 +1345,7 @@ public class CRecvParser_Guild
         CPacketReader Reader = new CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
         PacketDef.SYN_GUILDERROR Packet = Reader.Read<PacketDef.SYN_GUILDERROR>();
 
-        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Rtn));
+        Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Rtn));
 
         return true;
     }
@@ -1361,7 +1361,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1373,7 +1373,7 @@ public class CRecvParser_Guild
                 PacketDataDef.GUILDBOSSMEMBER Info = Reader.Read<PacketDataDef.GUILDBOSSMEMBER>();
                 if( 0 < Info.Reward )
                 {
-                    Window.UpdateGuildBoss((uint)Info.MonsterId);
+                    Window.UpdateGuildBoss((ushort)Info.MonsterId);
                 }
             }
 
@@ -1393,7 +1393,7 @@ public class CRecvParser_Guild
 
         if (Packet.Header.Rtn < 0)
         {
-            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText((int)Packet.Header.Rtn));
+            Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Packet.Header.Rtn));
             return true;
         }
 
@@ -1507,7 +1507,7 @@ public class CRecvParser_Guild
             SIndunDEF? Def = IGlobal.DataMgr.GetIndunDef(Global.InDungeonMgr.InDunFieldId);
             if (Def != null)
             {
-                if (Def.Value.Type == (int)EINDUN_TYPE.GUILD_BOSS)
+                if (Def.Value.Type == (int)EINDUN_TYPE.EINDUN_TYPE_BOSS)
                 {
                     CMonster Monster = Global.ObjectMgr.GetObjectByMonsterId(Packet.MonsterId);
                     if (Monster != null)
@@ -1546,7 +1546,7 @@ public class CRecvParser_Guild
                     case EINDUN_REWARDTYPE.MONEY:
                         MsgItemDataMake.Insert(EMSGITEMBOX_TYPE.CURRENCY, Info.ItemId, Info.Amount);
                         break;
-                    case EINDUN_REWARDTYPE.ITEM:
+                    case EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM:
                         MsgItemDataMake.Insert(EMSGITEMBOX_TYPE.ITEM, Info.ItemId, Info.Amount);
                         break;
                 }

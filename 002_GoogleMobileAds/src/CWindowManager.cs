@@ -778,7 +778,7 @@ public class CWindowManager : IMark
         if (null == GetActiveWindow<CWindow>(EWINDOW_ID.DialogBlock))
             GetDynamicWindow<CWindow>(EWINDOW_ID.DialogBlock, false);
 
-        Global.ViewCharacter.CreateHeroModel(Global.HERO.ObjectInfo.m_Gender, Global.HERO.ObjectInfo.m_Race, Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
+        Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender, (ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race, (ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
         Global.ViewCharacter.HideModel();
 
     }
@@ -1031,7 +1031,7 @@ public class CWindowManager : IMark
     //------------------------------------------------------------------
     // create
     //------------------------------------------------------------------
-    public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateIcon2D(GameObject parent, MonoBehaviour Event = null, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_Icon2D_Prefab;
 
@@ -1045,14 +1045,14 @@ public class CWindowManager : IMark
         return MakeIcon(prefab, parent, Event, methodName);
     }
 
-    public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateItemIcon2D(GameObject parent, MonoBehaviour Event, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_ItemIcon2D_Prefab;
         
         return MakeIcon(prefab, parent, Event, methodName);
     }
 
-    public GameObject CreateBuffIcon2D(GameObject parent, MonoBehaviour Event, string methodName)
+    public GameObject CreateBuffIcon2D(GameObject parent, MonoBehaviour Event, string methodName = null)
     {
         GameObject prefab = m_WindowRoot.m_BuffIcon2D_Prefab;
 
@@ -1148,7 +1148,7 @@ public class CWindowManager : IMark
         return null;
     }
 
-    public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent)
+    public CMsgBox CreateMsgBox(string BoxText, EMSG_BOX_STYLE BoxStyle, CWindow Parent = null, MsgBoxEvent BoxEvent = null)
     {
         GameObject pObj = m_PopUpRoot.m_MsgBox_Prefab;
         if (null != pObj)
@@ -1166,7 +1166,7 @@ public class CWindowManager : IMark
         return null;
     }
 
-    public CMsgBox CreateMsgBox(string BoxText, float CloseTime, EMSG_BOX_STYLE BoxStyle, CWindow Parent, MsgBoxEvent BoxEvent)
+    public CMsgBox CreateMsgBox(string BoxText, float CloseTime, EMSG_BOX_STYLE BoxStyle, CWindow Parent = null, MsgBoxEvent BoxEvent = null)
     {
         GameObject pObj = m_PopUpRoot.m_MsgBox_Prefab;
         if (null != pObj)
@@ -1575,7 +1575,7 @@ public class CWindowManager : IMark
         }
         else
         {
-            m_MsgItemBox.AddData(Data);
+            m_MsgItemBox.AddData(Data, false);
         }
 
         return m_MsgItemBox;
@@ -1729,7 +1729,7 @@ public class CWindowManager : IMark
     /// true creates the loading window if needed and activates it. false deactivates and destroys
     /// it, then returns null. A missing CLoadingWindow component also gives null.
     /// </summary>
-    public CLoadingWindow OpenLoadingWindow(bool Active)
+    public CLoadingWindow OpenLoadingWindow(bool Active = true)
     {
 
         if (Active)

@@ -537,7 +537,7 @@ public class CDungeonWindow : CWindow
 
                 m_BaseItemIcon[i].SetSize(45, 45);
 
-                m_BaseItemIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.ICON_BOT_LABEL, m_BaseItemCount[i]);
+                m_BaseItemIcon[i].SetMatchingLabel(CBaseIcon.ELABEL.BottomRight, m_BaseItemCount[i]);
                 m_BaseItemIcon[i].SetCountStringFormat("x{0:n0}");
 				m_BaseItemIcon[i].SetCountShowOne (true);
             }
@@ -828,9 +828,9 @@ public class CDungeonWindow : CWindow
                     m_RewardIcon[m_SelectRewardNum].SetItem(itemDef, (EITEM_SUB_GRADE)Lev, Amount, true);
                     switch ((EITEM_TYPE)itemDef.Value.Type)
                     {
-                        case EITEM_TYPE.TYPE_ARMOUR:
+                        case EITEM_TYPE.ITEM_TYPE_ARMOR:
                         case EITEM_TYPE.TYPE_ORNAMENT:
-                        case EITEM_TYPE.TYPE_WEAPON:
+                        case EITEM_TYPE.ITEM_TYPE_WEAPON:
                             SItemLimit? limit = IGlobal.DataMgr.GetItemLimit(itemDef.Value.LimitId);
                             if (limit != null)
                             {

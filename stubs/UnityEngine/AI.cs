@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AI: NavMesh.CalculateTriangulation gives the triangles that the loaded field provides
-// (Assets/Scenes/SCENE.navmesh.json, read on each scene load: {"vertices": [[x,y,z], ...], "indices": [i, ...]}, or
-// EngineHost.SetNavMesh), none when it has none; path queries walk nothing (no navigation world here).
+// (read on each scene load from Assets/Scenes/SCENE.navmesh.json, or SCENE.navmesh.json / navmesh.json in the scene's
+// loaded bundle folder: {"vertices": [[x,y,z], ...], "indices": [i, ...]}; or EngineHost.SetNavMesh), none when
+// it has none; path queries walk nothing (no navigation world here).
 using System;
 
 namespace UnityEngine.AI
@@ -23,7 +24,6 @@ namespace UnityEngine.AI
     }
 
     public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
 
     public sealed class NavMeshPath
     {
@@ -51,7 +51,16 @@ namespace UnityEngine.AI
         {
             Set(null, null);
             string f = System.IO.Path.Combine(Application.dataPath, "Scenes", sceneName + ".navmesh.json");
-            if (!System.IO.File.Exists(f)) return;
+            if (!System.IO.File.Exists(f))
+            {
+                // or inside the scene's loaded bundle folder (SCENE or SCENE.unity3d): SCENE.navmesh.json / navmesh.json
+                f = null;
+                foreach (AssetBundle b in AssetBundle.GetAllLoadedAssetBundles())
+                    if (string.Equals(System.IO.Path.GetFileNameWithoutExtension(b.m_dir), sceneName, StringComparison.OrdinalIgnoreCase))
+                        foreach (string n in new[] { sceneName + ".navmesh.json", "navmesh.json" })
+                            if (f == null && System.IO.File.Exists(System.IO.Path.Combine(b.m_dir, n))) f = System.IO.Path.Combine(b.m_dir, n);
+                if (f == null) return;
+            }
             try
             {
                 using (var d = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(f)))
@@ -80,53 +89,4 @@ namespace UnityEngine.AI
         public static void RemoveAllNavMeshData() => Set(null, null);
     }
 
-    /// <summary>An agent that moves straight to its destination at its speed (no navigation world here).</summary>
-    public class NavMeshAgent : Behaviour
-    {
-        Vector3 m_dest;
-        bool m_hasPath;
-        public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
-        public float stoppingDistance { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
-        public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
-        public bool isStopped { get; set; }
-        public int areaMask { get; set; } = -1;
-        public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
-        public bool isOnNavMesh => true;
-        public bool hasPath => m_hasPath;
-        public bool pathPending => false;
-        public Vector3 velocity { get; set; }
-        public Vector3 destination { get { return m_dest; } set { SetDestination(value); } }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-        public float remainingDistance => m_hasPath ? Vector3.Distance(transform.position, m_dest) : 0f;
-        public NavMeshPath path { get; set; } = new NavMeshPath();
-        public bool SetDestination(Vector3 target) { m_dest = target; m_hasPath = true; isStopped = false; return true; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_hasPath = false; return true; }
-        public void ResetPath() { m_hasPath = false; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
-        public void Move(Vector3 offset) { transform.position += offset; }
-        public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) => false;
-        void Update()
-        {
-            if (!m_hasPath || isStopped || !updatePosition) return;
-            transform.position = Vector3.MoveTowards(transform.position, m_dest, speed * Time.deltaTime);
-            if (Vector3.Distance(transform.position, m_dest) <= Math.Max(stoppingDistance, 1e-3f)) m_hasPath = false;
-        }
-    }
-
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving { get; set; }
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        public float radius { get; set; } = 0.5f;
-    }
 }

@@ -8,9 +8,9 @@ namespace PacketDef
 	public struct ANS_SELL_BOOTY
 	{
 		public USERPACKET_HEADER Header;
-		public uint Amount;
+		public ushort Amount;
 		public ushort BootyId;
-		public int PointType;
+		public ushort PointType;
 		public long PointBalance;
 	}
 }
