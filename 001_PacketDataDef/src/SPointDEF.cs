@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 [Serializable][StructLayout(LayoutKind.Sequential, Pack=4)] 
 public struct  SPointDEF
 {								
-	public enum TYPE { E_TYPE_CASH = EPOINT_TYPE.CASH, }
 	public ushort     Type;			// 포인트타입
 	public int     InitHour;		// 초기시간 : 시
 	public int     InitMin;		// 초기시간 : 분
