@@ -1,4 +1,0 @@
-public enum EGUILD_LIST_REQ
-{
-	GUILD_FIND,
-}
