@@ -1,38 +1,53 @@
-// The start: points the engine stand-in at Assets/, builds the objects of the first scene from
-// Assets/Scenes/<scene>.prefab.json (what Unity's first scene holds), then runs frames and reads one
-// command a line from standard input (see README "Start").
+// The start: points the engine stand-in at Assets/, puts the objects of the first scene
+// (Assets/Scenes/<scene>.prefab.json: its root's children are the scene's root objects) into the scene, then runs
+// frames and reads one command a line from standard input (see README "Start").
 using System;
+using System.Collections.Concurrent;
 using System.IO;
-using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 public static class Player
 {
     public const string FirstScene = "Login";
 
-    /// <summary>Configures the engine and builds the first scene's objects; returns their root.</summary>
-    public static GameObject Start(string assetsDir, string persistentDir)
+    /// <summary>The Assets folder: the given one, else the first "Assets" with the first scene in it from the
+    /// working folder or the program's folder upwards.</summary>
+    public static string FindAssets(string given = null)
+    {
+        if (given != null) return given;
+        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                if (File.Exists(System.IO.Path.Combine(d.FullName, "Assets", "Scenes", FirstScene + ".prefab.json")))
+                    return System.IO.Path.Combine(d.FullName, "Assets");
+        return "Assets";
+    }
+
+    /// <summary>Configures the engine and puts the first scene's root objects into the scene, in their order
+    /// (Awake now, Start on the first frame).</summary>
+    public static void Start(string assetsDir, string persistentDir)
     {
         EngineHost.Configure(assetsDir, persistentDir);
         EngineHost.SetFirstSceneName(FirstScene);
-        string scene = Path.Combine(assetsDir, "Scenes", FirstScene + ".prefab.json");
-        return EngineHost.LoadPrefabJson(File.ReadAllText(scene));
+        string scene = System.IO.Path.Combine(assetsDir, "Scenes", FirstScene + ".prefab.json");
+        GameObject asset = EngineHost.LoadPrefabJson(File.ReadAllText(scene));
+        foreach (Transform t in asset.transform)
+            UnityEngine.Object.Instantiate(t.gameObject).name = t.name;
     }
 
+    /// <summary>An active object by its path from a root, or by the end of its path ("LoginWindow/Login/GameStart").</summary>
     public static GameObject FindPath(string path)
     {
         GameObject go = GameObject.Find(path);
         if (go != null) return go;
         foreach (GameObject root in EngineHost.Roots)
-        {
-            Transform t = root.transform.Find(path);
-            if (t != null) return t.gameObject;
-        }
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
+                if (Path(t).EndsWith("/" + path, StringComparison.Ordinal)) return t.gameObject;
         return null;
     }
 
-    /// <summary>The open windows and pop-ups with the text of their visible labels.</summary>
+    /// <summary>The open windows and pop-ups with the text of their visible labels and their buttons.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -41,64 +56,95 @@ public static class Player
             {
                 sb.Append('[').Append(Path(win.transform)).Append(']').AppendLine();
                 foreach (UILabel label in win.GetComponentsInChildren<UILabel>(false))
-                    if (!string.IsNullOrEmpty(label.text))
-                        sb.Append("  ").Append(label.name).Append(": ").Append(label.text.Replace("\n", " / ")).AppendLine();
+                    if (!string.IsNullOrEmpty(label.text) && label.GetComponentInParent<CWindow>() == win)
+                        sb.Append("  ").Append(Path(label.transform, win.transform)).Append(": ").Append(label.text.Replace("\n", " / ")).AppendLine();
+                foreach (UIButton button in win.GetComponentsInChildren<UIButton>(false))
+                    if (button.GetComponentInParent<CWindow>() == win)
+                        sb.Append("  (button) ").Append(Path(button.transform, win.transform)).AppendLine();
             }
         return sb.ToString();
     }
 
-    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    static string Path(Transform t, Transform from = null)
+        => t.parent == null || t.parent == from ? (t == from ? "" : t.name) : Path(t.parent, from) + "/" + t.name;
 
     /// <summary>Runs one command line; false when the program is to end.</summary>
     public static bool Command(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
-        switch (words[0])
+        string rest = words.Length > 1 ? words[1].Trim() : "";
+        try
         {
-            case "click":
-            case "type":
-                GameObject go = words.Length > 1 ? FindPath(words[1]) : null;
-                if (go == null) { output.WriteLine("no object " + (words.Length > 1 ? words[1] : "")); return true; }
-                if (words[0] == "type")
-                {
-                    UIInput input = go.GetComponent<UIInput>();
-                    if (input == null) { output.WriteLine("no input at " + words[1]); return true; }
-                    input.value = words.Length > 2 ? words[2] : string.Empty;
-                    input.Submit();
-                }
-                else UICamera.Notify(go, "OnClick", null);
-                EngineHost.RunFrames(30);
-                return true;
-            case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words.Length > 1 ? words[1] : "None", true));
-                EngineHost.RunFrames(30);
-                return true;
-            case "wait":
-                EngineHost.RunFrames(words.Length > 1 ? int.Parse(words[1]) : 30);
-                return true;
-            case "screen":
-                output.Write(Screen());
-                return true;
-            case "quit":
-                EngineHost.Quit();
-                return false;
-            default:
-                output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | wait N | screen | quit");
-                return true;
+            switch (words[0])
+            {
+                case "click":
+                case "type":
+                    string path = words[0] == "type" ? rest.Split(' ')[0] : rest;
+                    GameObject go = FindPath(path);
+                    if (go == null) { output.WriteLine("no object " + path); return true; }
+                    if (words[0] == "type")
+                    {
+                        UIInput input = go.GetComponent<UIInput>();
+                        if (input == null) { output.WriteLine("no input at " + path); return true; }
+                        input.value = rest.Length > path.Length ? rest.Substring(path.Length + 1) : string.Empty;
+                        input.Submit();
+                    }
+                    else UICamera.Notify(go, "OnClick", null);
+                    EngineHost.RunFrames(30);
+                    return true;
+                case "key":
+                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                    EngineHost.RunFrames(30);
+                    return true;
+                case "wait":
+                    EngineHost.RunFrames(rest.Length > 0 ? int.Parse(rest) : 30);
+                    return true;
+                case "screen":
+                    output.Write(Screen());
+                    return true;
+                case "quit":
+                    EngineHost.Quit();
+                    return false;
+            }
         }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
+        {
+            output.WriteLine(e.Message);
+            return true;
+        }
+        output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | wait N | screen | quit");
+        return true;
     }
 
+    /// <summary>Player [assets folder] [persistent folder]: runs frames (30 a second) until quit; the input lines
+    /// are read beside them and run in turn between frames.</summary>
     public static int Main(string[] args)
     {
-        string assets = args.Length > 0 ? args[0] : "Assets";
-        string persistent = args.Length > 1 ? args[1] : System.IO.Path.Combine("Player", "persistent");
+        string assets = FindAssets(args.Length > 0 ? args[0] : null);
+        string persistent = args.Length > 1 ? args[1] : System.IO.Path.Combine(AppContext.BaseDirectory, "persistent");
         EngineHost.PaceFrames = true;
         Start(assets, persistent);
-        EngineHost.RunFrames(60);
-        string line;
-        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
-            if (!Command(line, Console.Out)) break;
+
+        var lines = new ConcurrentQueue<string>();
+        bool end = false;
+        var reader = new Thread(() =>
+        {
+            string l;
+            while ((l = Console.ReadLine()) != null) lines.Enqueue(l);
+            end = true;
+        }) { IsBackground = true };
+        reader.Start();
+
+        while (!EngineHost.QuitRequested)
+        {
+            if (lines.TryDequeue(out string line))
+            {
+                if (!Command(line, Console.Out)) break;
+            }
+            else if (end) break;
+            else EngineHost.Frame();
+        }
         if (!EngineHost.QuitRequested) EngineHost.Quit();
         return 0;
     }
