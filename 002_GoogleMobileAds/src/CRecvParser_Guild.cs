@@ -331,7 +331,7 @@ public class CRecvParser_Guild
         {
             switch ((EGUILD_SEARCHTYPE)Packet.SearchType)
             {
-                case EGUILD_SEARCHTYPE.RANKING:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING:
                     {
                         if (Window.RankWin.IsActive() == true)
                         {
@@ -349,8 +349,8 @@ public class CRecvParser_Guild
                     }
                     break;
                 // 혈맹 이름 검색 , 길드장 이름 검색
-                case EGUILD_SEARCHTYPE.NAME:
-                case EGUILD_SEARCHTYPE.MASTER:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANDOM:
+                case EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD:
                     {
                         if (Window.FindWin.IsActive() == true)
                         {
@@ -366,7 +366,7 @@ public class CRecvParser_Guild
                         }
                         else if (Window.RankWin.IsActive() == true)
                         {
-                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.MASTER)
+                            if (Packet.SearchType == (int)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD)
                             {
                                 for (int i = 0; i < Packet.GuildNum; i++)
                                 {
@@ -674,7 +674,7 @@ public class CRecvParser_Guild
         }
 
         // The guild daily quests are reset because the membership changed.
-        Global.QuestMgr.ClearDailyQuest((int)SDATA.EDAILY_QUEST_TYPE.GUILD);
+        Global.QuestMgr.ClearDailyQuest((ushort)EQUEST_TYPE.GUILD_QUEST);
         Global.NoticeMgr.AddPopUpNotice(string.Format(IGlobal.DataMgr.GetInterFaceText(4160), Packet.szGuildName));  //혈맹에 가입되었습니다.
 
         return true;

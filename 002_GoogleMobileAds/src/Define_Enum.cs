@@ -89,6 +89,7 @@ public enum EEFFECT_LIFE_TYPE
     ANI_EVENT,
     LIFE_TIME_EVENT,
     FADE_IN_FADE_OUT,
+    LIFE_TIME,
 }
 
 public enum EFRAME_RATE_STATE
@@ -153,6 +154,7 @@ public enum ENET_LOCK : uint
     CASH = 262144u,
     LOGIN = 524288u,
     SKILL = 1048576u,
+    POINT = 2097152u,
     ALL = 0xFFFFFFFFu,
 }
 
