@@ -30,6 +30,9 @@ public static class Player
     {
         EngineHost.Configure(assetsDir, persistentDir);
         EngineHost.SetFirstSceneName(FirstScene);
+        // the prefab loader finds component types in the loaded assemblies: load the scripts' and NGUI's
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CGameManager).TypeHandle);
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(UIRoot).TypeHandle);
         string scene = System.IO.Path.Combine(assetsDir, "Scenes", FirstScene + ".prefab.json");
         GameObject asset = EngineHost.LoadPrefabJson(File.ReadAllText(scene));
         foreach (Transform t in asset.transform)
@@ -47,7 +50,7 @@ public static class Player
         return null;
     }
 
-    /// <summary>The open windows and pop-ups with the text of their visible labels and their buttons.</summary>
+    /// <summary>The open windows and pop-ups with the text of their visible labels, their buttons, toggles and inputs.</summary>
     public static string Screen()
     {
         var sb = new StringBuilder();
@@ -58,9 +61,10 @@ public static class Player
                 foreach (UILabel label in win.GetComponentsInChildren<UILabel>(false))
                     if (!string.IsNullOrEmpty(label.text) && label.GetComponentInParent<CWindow>() == win)
                         sb.Append("  ").Append(Path(label.transform, win.transform)).Append(": ").Append(label.text.Replace("\n", " / ")).AppendLine();
-                foreach (UIButton button in win.GetComponentsInChildren<UIButton>(false))
-                    if (button.GetComponentInParent<CWindow>() == win)
-                        sb.Append("  (button) ").Append(Path(button.transform, win.transform)).AppendLine();
+                foreach (MonoBehaviour c in win.GetComponentsInChildren<MonoBehaviour>(false))
+                    if ((c is UIButton || c is UIToggle || c is UIInput) && c.GetComponentInParent<CWindow>() == win)
+                        sb.Append("  (").Append(c is UIButton ? "button" : c is UIToggle ? "toggle " + ((UIToggle)c).value : "input")
+                          .Append(") ").Append(Path(c.transform, win.transform)).AppendLine();
             }
         return sb.ToString();
     }
