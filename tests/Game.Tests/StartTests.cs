@@ -1,0 +1,25 @@
+// Job 1, start and load: through the Player's own setup, CPatch and CAssetBundleManager load the patch list and the
+// data bundles from StreamingAssets, and once the login notice is closed and CDataManager has loaded, the login
+// window shows its texts and its start button.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void LoginWindowShowsItsTextsOnceTheDataIsLoaded()
+    {
+        Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "StartTests-" + Path.GetRandomFileName()));
+
+        Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
+        Assert.True(Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null));
+        Assert.True(EngineHost.RunUntil(() => IGlobal.DataMgr.m_bIsLoad, 300));
+
+        string screen = Player.Screen();
+        Assert.Contains("[Game UI Root/Camera/MainUI/LoginWindow]", screen);
+        Assert.Contains("Version: Ver_G_1.00_KAT_1", screen);
+        Assert.Contains("Login/GameStart/Label: 게임 시작", screen);
+        Assert.Contains("(button) Login/GameStart", screen);
+    }
+}
