@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using UnityEngine;
 
@@ -30,13 +31,10 @@ public static class Player
     {
         EngineHost.Configure(assetsDir, persistentDir);
         EngineHost.SetFirstSceneName(FirstScene);
-        // the prefab loader finds component types in the loaded assemblies: load the scripts' and NGUI's
-        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CGameManager).TypeHandle);
-        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(UIRoot).TypeHandle);
         string scene = System.IO.Path.Combine(assetsDir, "Scenes", FirstScene + ".prefab.json");
-        GameObject asset = EngineHost.LoadPrefabJson(File.ReadAllText(scene));
-        foreach (Transform t in asset.transform)
-            UnityEngine.Object.Instantiate(t.gameObject).name = t.name;
+        using (JsonDocument d = JsonDocument.Parse(File.ReadAllText(scene)))
+            foreach (JsonElement root in d.RootElement.GetProperty("children").EnumerateArray())
+                EngineHost.LoadPrefabJson(root.GetRawText());
     }
 
     /// <summary>An active object by its path from a root, or by the end of its path ("LoginWindow/Login/GameStart").</summary>
