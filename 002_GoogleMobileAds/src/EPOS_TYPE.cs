@@ -1,4 +1,7 @@
+/// <summary>
+/// The support (pet) slot is the extra equipment slot.
+/// </summary>
 public enum EPOS_TYPE
 {
-	EPOS_SUPPORT,
+	EPOS_SUPPORT = EEQUIPMENT_POS.PEW_ADDITIONAL,
 }
