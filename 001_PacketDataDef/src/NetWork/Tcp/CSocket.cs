@@ -64,9 +64,9 @@ namespace NetWork.Tcp
                 bool result;
                 lock (sockLock)
                 {
-                    // A socket whose handle is zero or negative is treated as closed even if the
-                    // object still exists.
-                    if (this.m_Sock != null && this.m_Sock.Handle.ToInt32() > 0)
+                    // A socket whose handle is closed is treated as closed even if the object
+                    // still exists.
+                    if (this.m_Sock != null && !this.m_Sock.SafeHandle.IsClosed)
                     {
                         result = this.m_Sock.Connected;
                         return result;
@@ -100,7 +100,7 @@ namespace NetWork.Tcp
             object sockLock = this.m_SockLock;
             lock (sockLock)
             {
-                if (this.m_Sock != null && this.m_Sock.Handle.ToInt32() > 0)
+                if (this.m_Sock != null && !this.m_Sock.SafeHandle.IsClosed)
                 {
                     try
                     {
@@ -151,7 +151,7 @@ namespace NetWork.Tcp
                     this.m_Family = iPEndPoint.AddressFamily;
                     // The socket is reused only while its handle is valid; otherwise a new one is
                     // made for the parsed address family.
-                    if (this.m_Sock == null || this.m_Sock.Handle.ToInt32() <= 0)
+                    if (this.m_Sock == null || this.m_Sock.SafeHandle.IsClosed)
                     {
                         if (this.m_Sock != null)
                         {
@@ -159,9 +159,9 @@ namespace NetWork.Tcp
                         }
                         this.m_Sock = new System.Net.Sockets.Socket(this.m_Family, SocketType.Stream, ProtocolType.Tcp);
                     }
-                    // The handle is passed as state so callbacks from a socket that has since been
-                    // replaced can be recognised and ignored.
-                    this.m_Sock.BeginConnect(iPEndPoint, new AsyncCallback(this.ConnectComplete), this.m_Sock.Handle);
+                    // The socket is passed as state so callbacks from a socket that has since been
+                    // closed or replaced can be recognised and ignored.
+                    this.m_Sock.BeginConnect(iPEndPoint, new AsyncCallback(this.ConnectComplete), this.m_Sock);
                 }
             }
             catch (SocketException ex)
@@ -178,9 +178,9 @@ namespace NetWork.Tcp
             bool flag;
             try
             {
-                // Callback belongs to an older socket; it is dropped without touching the current
-                // connection.
-                if ((IntPtr)ar.AsyncState != this.m_Sock.Handle)
+                // Callback belongs to a closed or older socket; it is dropped without touching the
+                // current connection.
+                if (ar.AsyncState != this.m_Sock || this.m_Sock.SafeHandle.IsClosed)
                 {
                     return;
                 }
@@ -212,7 +212,7 @@ namespace NetWork.Tcp
                 // Ensures room for a full SOCKET_BUFF_SIZE read after the bytes already held at
                 // Offset.
                 this.m_Recv.Expand(CTcp.SOCKET_BUFF_SIZE);
-                this.m_Sock.BeginReceive(this.m_Recv.Buff, this.m_Recv.Offset, CTcp.SOCKET_BUFF_SIZE, SocketFlags.None, new AsyncCallback(this.RecvComplete), this.m_Sock.Handle);
+                this.m_Sock.BeginReceive(this.m_Recv.Buff, this.m_Recv.Offset, CTcp.SOCKET_BUFF_SIZE, SocketFlags.None, new AsyncCallback(this.RecvComplete), this.m_Sock);
             }
             catch (SocketException ex)
             {
@@ -225,7 +225,7 @@ namespace NetWork.Tcp
             int num = 0;
             try
             {
-                if ((IntPtr)ar.AsyncState != this.m_Sock.Handle)
+                if (ar.AsyncState != this.m_Sock || this.m_Sock.SafeHandle.IsClosed)
                 {
                     return;
                 }
@@ -326,7 +326,7 @@ namespace NetWork.Tcp
         {
             try
             {
-                this.m_Sock.BeginSend(this.m_Send.Buff, 0, this.m_Send.Offset, SocketFlags.None, new AsyncCallback(this.SendComplete), this.m_Sock.Handle);
+                this.m_Sock.BeginSend(this.m_Send.Buff, 0, this.m_Send.Offset, SocketFlags.None, new AsyncCallback(this.SendComplete), this.m_Sock);
             }
             catch (SocketException ex)
             {
@@ -395,7 +395,7 @@ namespace NetWork.Tcp
             int num = 0;
             try
             {
-                if ((IntPtr)ar.AsyncState != this.m_Sock.Handle)
+                if (ar.AsyncState != this.m_Sock || this.m_Sock.SafeHandle.IsClosed)
                 {
                     return;
                 }
