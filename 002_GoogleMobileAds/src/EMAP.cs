@@ -1,6 +1,6 @@
 public enum EMAP
 {
-	EMAP_LOGIN,
+	EMAP_LOGIN = 1,
 	EMAP_SELECT,
 	EMAP_INDUN,
 }

@@ -1,4 +1,4 @@
 public enum EMainScene
 {
-	MAINSCENE_SELECT,
+	MAINSCENE_SELECT = 2,
 }

@@ -1,5 +1,5 @@
 public enum EPatchMessage
 {
-	EPatchMessage_Loading,
+	EPatchMessage_Loading = 20001,
 	EPatchMessage_Start,
 }
