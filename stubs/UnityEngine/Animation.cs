@@ -90,6 +90,12 @@ namespace UnityEngine
         public Bounds localBounds { get; set; }
 
         public AnimationState this[string name] => m_states.Find(s => s.name == name);
+        /// <summary>The clips the component holds, by name (in a prefab: "clips": ["Idle", "Run"]; each a 1 s clip).</summary>
+        public string[] clips
+        {
+            get { return m_states.ConvertAll(s => s.name).ToArray(); }
+            set { foreach (string n in value ?? new string[0]) AddClip(new AnimationClip { name = n }, n); }
+        }
         public int GetClipCount() => m_states.Count;
         public AnimationClip GetClip(string name) => this[name]?.clip;
         public void AddClip(AnimationClip clip, string newName)
