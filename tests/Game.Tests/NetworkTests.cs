@@ -97,8 +97,8 @@ public class NetworkTests
     /// <summary>
     /// A peer on 127.0.0.1 sends the client's own frames back: an intact frame passes version, size, CRC
     /// and sequence and reaches the parser decompressed, as the request that was sent; the same frame
-    /// again (a repeated sequence) closes; on another connection, a frame with the right sequence but
-    /// another frame's payload (bad CRC) closes.
+    /// again (a repeated sequence) closes; on another connection, a frame with the right sequence and
+    /// payload but another CRC closes.
     /// </summary>
     [Fact]
     public void OwnFramesComeBackThroughTheReceiveChecks_AndBadOnesClose()
@@ -138,8 +138,7 @@ public class NetworkTests
             Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-2"));
             Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-3"));
             byte[] First = ReadFrame(Sock), Second = ReadFrame(Sock);
-            Assert.Equal(First.Length, Second.Length);
-            Buffer.BlockCopy(First, HeadSize, Second, HeadSize, First.Length - HeadSize);    // right sequence, payload not its CRC's
+            Second[(int)Marshal.OffsetOf(typeof(TCP_HEADER), "Crc")] ^= 0x5A;
             Sock.Send(First);
             Assert.Equal(new[] { EPAKCETCMD.REQ_SERVERINFO }, Until(EPAKCETCMD.REQ_SERVERINFO, out Got));
             Assert.Equal("guest-2", new CPacketReader(Got.Buff, Got.BuffSize).Read<REQ_SERVERINFO>().szUId);
