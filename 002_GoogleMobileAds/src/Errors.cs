@@ -1,5 +1,8 @@
+/// <summary>
+/// Error-text ids; the inventory one is the error code of a full inventory.
+/// </summary>
 public enum Errors
 {
-	NOTENOUGH_INVENTORY_RESULT_POPUP,
 	QUICK_ITEM_REGISTERD_RESULT_POPUP,
+	NOTENOUGH_INVENTORY_RESULT_POPUP = EERROR_CODE.NOTENOUGH_ITEMSLOT,
 }
