@@ -36,6 +36,7 @@ public class ReuseGridTests
     public void CountryWindowShowsOneCellPerCountry()
     {
         Dictionary<byte, SCountryDef> Countries = IGlobal.DataMgr.GetCountryDef();
+        Dictionary<byte, SCountryDef> Loaded = new Dictionary<byte, SCountryDef>(Countries);
         Countries.Clear();
         Countries.Add(1, new SCountryDef { Id = 1, AtlasId = 281, Name = "France" });
         Countries.Add(2, new SCountryDef { Id = 2, AtlasId = 281, Name = "Brasil" });
@@ -56,6 +57,8 @@ public class ReuseGridTests
         {
             Object.DestroyImmediate(Go);
             Countries.Clear();
+            foreach (KeyValuePair<byte, SCountryDef> Row in Loaded)
+                Countries.Add(Row.Key, Row.Value);
         }
     }
 }
