@@ -20,6 +20,8 @@ public class NetworkTests
     /// CSocket takes a socket whose Handle is above 0 for open, but a closed .NET socket keeps its handle:
     /// after Reconnect closes it, the pending receive's callback calls Close again, and its LingerState
     /// throws ObjectDisposedException on a pool thread, which ends the process (so the run of every test).
+    /// With that mended, the callbacks still tell sockets apart by handle number, which Linux reuses, so
+    /// the old socket's callback closes the new one. Unskip when CSocket is mended.
     /// </summary>
     private const string ReconnectCrashes = "CSocket.Close on a closed socket (CSocket.cs:109) crashes the process after Reconnect";
 
