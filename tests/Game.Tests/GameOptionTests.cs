@@ -1,6 +1,7 @@
 // Job 16, saved options: the game manager's SGameOption is saved as CGameOptionWindow saves it when it closes, and
 // the next start (PlayerPrefs read again from the persistent folder) loads the same options as CGameManager.Awake
 // loads them.
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -22,38 +23,16 @@ public class GameOptionTests
     {
         string Persistent = Path.Combine(Path.GetTempPath(), "GameOptionTests-" + Path.GetRandomFileName());
         Player.Start(Player.FindAssets(), Persistent);
-
-        Global.GameMgr.m_Option.BGM = false;
-        Global.GameMgr.m_Option.BGMVolume = 0.25f;
-        Global.GameMgr.m_Option.SE = false;
-        Global.GameMgr.m_Option.SEVolume = 0.5f;
-        Global.GameMgr.m_Option.SEOtherUser = false;
-        Global.GameMgr.m_Option.UserSetting = true;
-        Global.GameMgr.m_Option.Effect = false;
-        Global.GameMgr.m_Option.EffectOtherUser = false;
-        Global.GameMgr.m_Option.EffectMonster = false;
-        Global.GameMgr.m_Option.EffectDamage = false;
-        Global.GameMgr.m_Option.PP_Bloom = false;
-        Global.GameMgr.m_Option.PP_Color = false;
-        Global.GameMgr.m_Option.PP_Vignette = false;
-        Global.GameMgr.m_Option.TerrainViewLevel = 2;
-        Global.GameMgr.m_Option.FrameRateIdx = 4;
-        Global.GameMgr.m_Option.ScreenUserCNTPercent = 0.3f;
-        Global.GameMgr.m_Option.ViewTimeNetwork = false;
-        Global.GameMgr.m_Option.autoQuality = false;
-        Global.GameMgr.m_Option.InputSystem = EINPUT_SYSTEM.Touch;
-        Global.GameMgr.m_Option.EnableTargetButton = false;
-        Global.GameMgr.m_Option.EnableMapTouchMove = false;
-        Global.GameMgr.m_Option.NightPush = 1;
-        Global.GameMgr.m_Option.Language = 2;
-
-        // The window's order: the unsaved writes first, then SaveData, which writes the file.
-        Global.GameMgr.m_Option.SaveViewTimeNetwork();
-        Global.GameMgr.m_Option.SaveAutoQuality();
-        Global.GameMgr.m_Option.SaveDataInput();
-        Global.GameMgr.m_Option.SaveData();
-        Global.GameMgr.m_Option.SaveDataUseGCM(false, true);
-        Global.GameMgr.m_Option.SaveLanguage();
+        try
+        {
+            SaveAsTheOptionsWindowDoes();
+        }
+        finally
+        {
+            // The program's objects go, so that a later start begins on an empty scene.
+            foreach (GameObject Root in new List<GameObject>(EngineHost.Roots))
+                Object.DestroyImmediate(Root);
+        }
 
         SGameOption Loaded = LoadedOnNextStart(Persistent);
 
@@ -82,6 +61,44 @@ public class GameOptionTests
         Assert.False(Loaded.UseGCM);
         Assert.Equal(1, Loaded.NightPush);
         Assert.Equal(2, Loaded.Language);
+    }
+
+    /// <summary>
+    /// Sets the game manager's options as the options window's handlers do, then saves them in the order of its
+    /// OnDestroy: the writes without a flush first, then SaveData, which writes the file.
+    /// </summary>
+    private static void SaveAsTheOptionsWindowDoes()
+    {
+        Global.GameMgr.m_Option.BGM = false;
+        Global.GameMgr.m_Option.BGMVolume = 0.25f;
+        Global.GameMgr.m_Option.SE = false;
+        Global.GameMgr.m_Option.SEVolume = 0.5f;
+        Global.GameMgr.m_Option.SEOtherUser = false;
+        Global.GameMgr.m_Option.UserSetting = true;
+        Global.GameMgr.m_Option.Effect = false;
+        Global.GameMgr.m_Option.EffectOtherUser = false;
+        Global.GameMgr.m_Option.EffectMonster = false;
+        Global.GameMgr.m_Option.EffectDamage = false;
+        Global.GameMgr.m_Option.PP_Bloom = false;
+        Global.GameMgr.m_Option.PP_Color = false;
+        Global.GameMgr.m_Option.PP_Vignette = false;
+        Global.GameMgr.m_Option.TerrainViewLevel = 2;
+        Global.GameMgr.m_Option.FrameRateIdx = 4;
+        Global.GameMgr.m_Option.ScreenUserCNTPercent = 0.3f;
+        Global.GameMgr.m_Option.ViewTimeNetwork = false;
+        Global.GameMgr.m_Option.autoQuality = false;
+        Global.GameMgr.m_Option.InputSystem = EINPUT_SYSTEM.Touch;
+        Global.GameMgr.m_Option.EnableTargetButton = false;
+        Global.GameMgr.m_Option.EnableMapTouchMove = false;
+        Global.GameMgr.m_Option.NightPush = 1;
+        Global.GameMgr.m_Option.Language = 2;
+
+        Global.GameMgr.m_Option.SaveViewTimeNetwork();
+        Global.GameMgr.m_Option.SaveAutoQuality();
+        Global.GameMgr.m_Option.SaveDataInput();
+        Global.GameMgr.m_Option.SaveData();
+        Global.GameMgr.m_Option.SaveDataUseGCM(false, true);
+        Global.GameMgr.m_Option.SaveLanguage();
     }
 
     /// <summary>
