@@ -16,15 +16,6 @@ using Xunit;
 /// </summary>
 public class NetworkTests
 {
-    /// <summary>
-    /// CSocket takes a socket whose Handle is above 0 for open, but a closed .NET socket keeps its handle:
-    /// after Reconnect closes it, the pending receive's callback calls Close again, and its LingerState
-    /// throws ObjectDisposedException on a pool thread, which ends the process (so the run of every test).
-    /// With that mended, the callbacks still tell sockets apart by handle number, which Linux reuses, so
-    /// the old socket's callback closes the new one. Unskip when CSocket is mended.
-    /// </summary>
-    private const string ReconnectCrashes = "CSocket.Close on a closed socket (CSocket.cs:109) crashes the process after Reconnect";
-
     private static readonly int HeadSize = Marshal.SizeOf(typeof(TCP_HEADER));
 
     /// <summary>
@@ -162,7 +153,7 @@ public class NetworkTests
     /// group (ANS_ENTERSERVER with a channel), moving there with Reconnect as CRecvParser.AnsEnterServer
     /// does, the channel list, and changing channel with Reconnect again.
     /// </summary>
-    [Fact(Skip = ReconnectCrashes)]
+    [Fact]
     public void ServerListEnterServerAndChangeChannel_AgainstTheStandInServer()
     {
         ushort Port;
