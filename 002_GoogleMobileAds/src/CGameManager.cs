@@ -547,8 +547,8 @@ public class CGameManager : MonoBehaviour
         Util.CConfigFile ConfigFile = new Util.CConfigFile("config.txt");
         string szUserId = ConfigFile.ReadStringFromFile();
         // A null read means there is no stored id, so this is treated as a first run: a new GUID
-        // is saved, guide and advice data are flagged for reset, and the push and account options
-        // are written with defaults.
+        // is saved, guide and advice data are flagged for reset, and the push options are written
+        // with defaults (the account type stays: the guest sign-in that asks for the id saved it).
         if (szUserId == null)
         {
             szUserId = Guid.NewGuid() + "";
@@ -557,7 +557,6 @@ public class CGameManager : MonoBehaviour
             AdviceReset();
 
             m_Option.SaveDataUseGCM(true, false);
-            m_Option.SaveDataAccountType(EACCOUNT_TYPE.ACCOUNT_NONE, false);
             m_Option.SaveDataUseGCMRegID(string.Empty);
         }
         return szUserId;
