@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy, AndroidJNI...): no Android
-// device exists. Calls do nothing; a call returning a Java object answers a plain empty object, arrays are empty and
-// other values are their defaults.
+// device exists. Calls do nothing (unless a plug-in stand-in put its Java side in JavaSide); a call returning a Java
+// object answers a plain empty object, arrays are empty and other values are their defaults.
 using System;
 
 namespace UnityEngine
@@ -17,7 +17,10 @@ namespace UnityEngine
             if (t.IsArray) return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
             return default(T);
         }
-        public void Call(string methodName, params object[] args) { }
+        /// <summary>The Java side of the app's own plug-ins, by method name: a plug-in stand-in puts here what the call does
+        /// on the device (such as answering through SendMessage); calls without an entry do nothing.</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, Action<object[]>> JavaSide = new System.Collections.Generic.Dictionary<string, Action<object[]>>();
+        public void Call(string methodName, params object[] args) { if (JavaSide.TryGetValue(methodName, out Action<object[]> call)) call(args); }
         public T Call<T>(string methodName, params object[] args) => Nothing<T>();
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) => Nothing<T>();
