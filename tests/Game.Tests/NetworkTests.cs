@@ -16,13 +16,6 @@ using Xunit;
 /// </summary>
 public class NetworkTests
 {
-    /// <summary>
-    /// CSocket takes a socket whose Handle is above 0 for open, but a closed .NET socket keeps its handle:
-    /// after Reconnect closes it, the pending receive's callback calls Close again, and its LingerState
-    /// throws ObjectDisposedException on a pool thread, which ends the process (so the run of every test).
-    /// </summary>
-    private const string ReconnectCrashes = "CSocket.Close on a closed socket (CSocket.cs:109) crashes the process after Reconnect";
-
     private static readonly int HeadSize = Marshal.SizeOf(typeof(TCP_HEADER));
 
     /// <summary>
@@ -97,8 +90,8 @@ public class NetworkTests
     /// <summary>
     /// A peer on 127.0.0.1 sends the client's own frames back: an intact frame passes version, size, CRC
     /// and sequence and reaches the parser decompressed, as the request that was sent; the same frame
-    /// again (a repeated sequence) closes; on another connection, a frame with the right sequence but
-    /// another frame's payload (bad CRC) closes.
+    /// again (a repeated sequence) closes; on another connection, a frame with the right sequence and
+    /// payload but another CRC closes.
     /// </summary>
     [Fact]
     public void OwnFramesComeBackThroughTheReceiveChecks_AndBadOnesClose()
@@ -138,8 +131,7 @@ public class NetworkTests
             Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-2"));
             Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-3"));
             byte[] First = ReadFrame(Sock), Second = ReadFrame(Sock);
-            Assert.Equal(First.Length, Second.Length);
-            Buffer.BlockCopy(First, HeadSize, Second, HeadSize, First.Length - HeadSize);    // right sequence, payload not its CRC's
+            Second[(int)Marshal.OffsetOf(typeof(TCP_HEADER), "Crc")] ^= 0x5A;
             Sock.Send(First);
             Assert.Equal(new[] { EPAKCETCMD.REQ_SERVERINFO }, Until(EPAKCETCMD.REQ_SERVERINFO, out Got));
             Assert.Equal("guest-2", new CPacketReader(Got.Buff, Got.BuffSize).Read<REQ_SERVERINFO>().szUId);
@@ -161,7 +153,7 @@ public class NetworkTests
     /// group (ANS_ENTERSERVER with a channel), moving there with Reconnect as CRecvParser.AnsEnterServer
     /// does, the channel list, and changing channel with Reconnect again.
     /// </summary>
-    [Fact(Skip = ReconnectCrashes)]
+    [Fact]
     public void ServerListEnterServerAndChangeChannel_AgainstTheStandInServer()
     {
         ushort Port;
