@@ -284,6 +284,15 @@ namespace UnityEngine
             s_destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
 
+        /// <summary>A behaviour (or an object above it) that Destroy was called on, due this frame: Unity gives it no Start.</summary>
+        static bool DestroyedThisFrame(MonoBehaviour mb)
+        {
+            foreach (KeyValuePair<Object, float> d in s_destroys)
+                if (d.Value <= Time.time + 1e-5f && (d.Key == mb || (d.Key is GameObject g && mb.gameObject.m_transform.IsChildOf(g.m_transform))))
+                    return true;
+            return false;
+        }
+
         static void RunDestroys()
         {
             if (s_destroys.Count == 0) return;
@@ -391,7 +400,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunSceneLoads();
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (mb.m_on && !mb.m_started && !mb.m_destroyed) { mb.m_started = true; Message(mb, "Start"); }
+                if (mb.m_on && !mb.m_started && !mb.m_destroyed && !DestroyedThisFrame(mb)) { mb.m_started = true; Message(mb, "Start"); }
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
                 if (mb.m_on && mb.m_started && !mb.m_destroyed) Message(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
