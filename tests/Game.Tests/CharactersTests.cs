@@ -3,9 +3,11 @@
 // server's codes, creates one, CSelectWindow lists it, deletes it after the typed confirmation, and choosing one
 // sends the request to enter (REQ_CHARACTERINFO).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -69,7 +71,7 @@ public sealed class CharacterSelectScene : IDisposable
     {
         Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Text: " + Text), 150), Player.Screen());
         string Screen = Player.Screen();
-        Do("click MsgBox(Clone)/Yes");
+        Do(Player.FindPath("MsgBox(Clone)/OK") != null ? "click MsgBox(Clone)/OK" : "click MsgBox(Clone)/Yes");
         return Screen;
     }
 
@@ -78,6 +80,14 @@ public sealed class CharacterSelectScene : IDisposable
         EngineHost.PaceFrames = false;
         Global.NetworkMgr.Disconnect();
         Server.Dispose();
+        // The program's objects go, so that a later start begins on an empty scene.
+        foreach (GameObject Root in new List<GameObject>(EngineHost.Roots))
+            UnityEngine.Object.DestroyImmediate(Root);
+        // ... and the program's registries are empty again, as in a new process (the loaded data, the parser).
+        foreach (Type Registry in new[] { typeof(Global), typeof(IGlobal) })
+            foreach (FieldInfo Field in Registry.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!Field.IsInitOnly && !Field.IsLiteral && !Field.FieldType.IsValueType)
+                    Field.SetValue(null, null);
     }
 }
 
@@ -122,6 +132,74 @@ public class CharactersTests
             Assert.Equal(Idx, GlobalValue.CharacterIdx);
             // The server's answer to the request to enter is taken: the select data are cleared for the field.
             Assert.True(EngineHost.RunUntil(() => Global.SelectMgr.GetCharacterInfo(Idx) == null, 150));
+        }
+    }
+}
+
+/// <summary>
+/// The name rules of job 4: CCreateWindow's own checks (shorter than 2, a filter word of the data in any case)
+/// refuse before a request goes out; the server refuses a name taken in its group, a name the window would not
+/// have sent, and a full character list, and the create answer shows its code.
+/// </summary>
+[Collection("Engine")]
+public class CharacterNameTests : IClassFixture<CharacterSelectScene>
+{
+    private readonly CharacterSelectScene m_Scene;
+
+    public CharacterNameTests(CharacterSelectScene Scene)
+    {
+        m_Scene = Scene;
+    }
+
+    [Theory]
+    [InlineData("", "이름은 2자 이상이어야 합니다.")]
+    [InlineData("가", "이름은 2자 이상이어야 합니다.")]
+    [InlineData("운영자", "사용할 수 없는 단어가 들어 있습니다.")]
+    [InlineData("SuperAdmin", "사용할 수 없는 단어가 들어 있습니다.")]
+    public void TheCreateWindowRefusesAShortOrFilteredName(string Name, string Text)
+    {
+        CharacterSelectScene.CreateNamed(Name);
+        CharacterSelectScene.Message(Text);
+        Assert.Empty(m_Scene.Server.State.Characters);
+    }
+
+    [Fact]
+    public void TheServerRefusesANameTakenInItsGroup()
+    {
+        bool Inserted;
+        GameServer.Account Other = m_Scene.Server.State.GetAccount(0, "other", out Inserted);
+        GameServer.Character Taken = m_Scene.Server.State.AddCharacter(Other, 1);
+        Taken.Name = "기사";
+        try
+        {
+            CharacterSelectScene.CreateNamed("기사");
+            CharacterSelectScene.Message("캐릭터를 만들지 못했습니다. (-1222)");
+            Assert.Single(m_Scene.Server.State.Characters);
+        }
+        finally
+        {
+            m_Scene.Server.State.Characters.Remove(Taken);
+        }
+    }
+
+    [Fact]
+    public void TheServerRefusesAShortNameAndAFullList()
+    {
+        // The client's own request, as the window would send it, without the window's checks.
+        Assert.True(Global.NetworkMgr.ReqCreateCharacter("가", 1, 1, 0, 0, 0, 0));
+        CharacterSelectScene.Message("캐릭터를 만들지 못했습니다. (-1201)");
+
+        GameServer.Account Mine = m_Scene.Server.State.Accounts.Find(a => a.UId != "other");
+        for (int i = 0; i < GameServer.State.MaxCharacters; ++i)
+            m_Scene.Server.State.AddCharacter(Mine, 1).Name = "자리" + i;
+        try
+        {
+            CharacterSelectScene.CreateNamed("빈자리");
+            CharacterSelectScene.Message("캐릭터를 만들지 못했습니다. (-1203)");
+        }
+        finally
+        {
+            m_Scene.Server.State.Characters.Clear();
         }
     }
 }
