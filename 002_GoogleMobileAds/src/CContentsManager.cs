@@ -34,7 +34,7 @@ public class CContentsManager
     /// </summary>
     bool m_LimitInit;
     Dictionary<byte, SContentsLimitInfo> m_ContentsLimit = new Dictionary<byte,SContentsLimitInfo>();
-    Dictionary<ECONTENTS_NOTICE_TYPE, bool> m_ContentsNotice;
+    Dictionary<ECONTENTS_NOTICE_TYPE, bool> m_ContentsNotice = new Dictionary<ECONTENTS_NOTICE_TYPE, bool>();
 
     public CContentsManager()
     {

@@ -353,6 +353,16 @@ namespace UnityEngine
             return op;
         }
 
+        /// <summary>The scene's own objects: the children of Assets/Scenes/NAME.prefab.json's root, when the scene has that file.</summary>
+        static void LoadSceneObjects(string name)
+        {
+            string f = System.IO.Path.Combine(Application.dataPath, "Scenes", name + ".prefab.json");
+            if (name == null || !System.IO.File.Exists(f)) return;
+            using (System.Text.Json.JsonDocument d = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(f)))
+                foreach (System.Text.Json.JsonElement root in d.RootElement.GetProperty("children").EnumerateArray())
+                    EngineHost.LoadPrefabJson(root.GetRawText());
+        }
+
         static void RunSceneLoads()
         {
             while (s_loads.Count > 0)
@@ -364,6 +374,7 @@ namespace UnityEngine
                 if (l.mode == SceneManagement.LoadSceneMode.Single)
                     foreach (GameObject r in Roots()) if (!r.m_dontDestroy) DestroyNow(r);
                 SceneManagement.Scene s = SceneManagement.SceneManager.SetLoaded(l.name, l.index, l.mode);
+                LoadSceneObjects(l.name);
                 if (l.mode == SceneManagement.LoadSceneMode.Single) AI.NavMesh.LoadFor(l.name);
                 Time.s_levelLoadTime = Time.time;
                 l.op.Finish();

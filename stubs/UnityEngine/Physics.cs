@@ -1,5 +1,7 @@
 // Stand-in for Unity's physics (Physics, Collider and its kinds, Rigidbody, RaycastHit, LayerMask): there is no physics
-// world. Queries hit nothing; colliders and bodies keep the values set on them.
+// simulation. Ray and sphere casts hit the live, enabled colliders of the masked layers by plain geometry (a terrain
+// collider is its flat terrain's rectangle; a capsule counts as its bounding sphere); overlap queries find nothing;
+// colliders and bodies keep the values set on them.
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +35,37 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        static readonly List<Collider> s_all = new List<Collider>();
+        public Collider() { s_all.Add(this); }
+        internal static List<Collider> Live(int layerMask)
+            => s_all.FindAll(c => c != null && c.m_gameObject != null && c.enabled && c.m_gameObject.activeInHierarchy && ((1 << c.m_gameObject.layer) & layerMask) != 0);
+        /// <summary>Distance along the ray (unit direction) at which a sphere of radius r moving along it first touches
+        /// this collider; negative when it never does.</summary>
+        internal virtual float Cast(Ray ray, float r) => SlabCast(ray, bounds, r);
+        internal static float SlabCast(Ray ray, Bounds b, float r)
+        {
+            Vector3 min = b.min - Vector3.one * r, max = b.max + Vector3.one * r;
+            float t0 = 0f, t1 = float.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i];
+                if (Math.Abs(d) < 1e-7f) { if (o < min[i] || o > max[i]) return -1f; continue; }
+                float a = (min[i] - o) / d, c = (max[i] - o) / d;
+                if (a > c) { float x = a; a = c; c = x; }
+                t0 = Math.Max(t0, a); t1 = Math.Min(t1, c);
+                if (t0 > t1) return -1f;
+            }
+            return t0;
+        }
+        internal static float SphereCast(Ray ray, Vector3 center, float radius)
+        {
+            Vector3 m = ray.origin - center;
+            float b = Vector3.Dot(m, ray.direction), c = Vector3.Dot(m, m) - radius * radius;
+            if (c <= 0f) return 0f;
+            float disc = b * b - c;
+            if (b > 0f || disc < 0f) return -1f;
+            return -b - (float)Math.Sqrt(disc);
+        }
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public float contactOffset { get; set; }
@@ -40,7 +73,12 @@ namespace UnityEngine
         public PhysicMaterial sharedMaterial { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            float t = Cast(new Ray(ray.origin, ray.direction), 0f);
+            hitInfo = t >= 0f && t <= maxDistance ? new RaycastHit { collider = this, distance = t, point = ray.GetPoint(t), normal = Vector3.up } : default(RaycastHit);
+            return t >= 0f && t <= maxDistance;
+        }
         public Vector3 ClosestPoint(Vector3 position) => position;
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
     }
@@ -54,6 +92,8 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+        static float Scale(Transform t) { Vector3 s = t.lossyScale; return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+        internal override float Cast(Ray ray, float r) => SphereCast(ray, transform.TransformPoint(center), radius * Scale(transform) + r);
     }
     public class CapsuleCollider : Collider
     {
@@ -61,6 +101,30 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
+        internal override float Cast(Ray ray, float r)
+        {
+            Vector3 s = transform.lossyScale;
+            return SphereCast(ray, transform.TransformPoint(center), Math.Max(radius, height * 0.5f) * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) + r);
+        }
+    }
+    /// <summary>The flat rectangle of its terrain data (its own, or the Terrain's on the same object) at the object's height.</summary>
+    public class TerrainCollider : Collider
+    {
+        public TerrainData terrainData { get; set; }
+        internal override float Cast(Ray ray, float r)
+        {
+            TerrainData data = terrainData ?? GetComponent<Terrain>()?.terrainData;
+            if (data == null || Math.Abs(ray.direction.y) < 1e-7f) return -1f;
+            Vector3 p = transform.position;
+            float t = (p.y - ray.origin.y) / ray.direction.y;
+            if (t < 0f) return -1f;
+            Vector3 hit = ray.GetPoint(t);
+            return hit.x >= p.x - r && hit.x <= p.x + data.size.x + r && hit.z >= p.z - r && hit.z <= p.z + data.size.z + r ? t : -1f;
+        }
+        public override Bounds bounds
+        {
+            get { TerrainData data = terrainData ?? GetComponent<Terrain>()?.terrainData; Vector3 size = data != null ? data.size : Vector3.zero; return new Bounds(transform.position + size * 0.5f, size); }
+        }
     }
     public class MeshCollider : Collider
     {
@@ -103,44 +167,67 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool autoSimulation { get; set; } = true;
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) { hitInfo = default(RaycastHit); return false; }
-        public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => new RaycastHit[0];
-        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask) => 0;
+        /// <summary>The hits of a sphere of radius r cast along the ray, nearest first.</summary>
+        static RaycastHit[] Cast(Vector3 origin, Vector3 direction, float r, float maxDistance, int layerMask, bool all)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            if (direction == Vector3.zero) return hits.ToArray();
+            Ray ray = new Ray(origin, direction.normalized);
+            foreach (Collider c in Collider.Live(layerMask))
+            {
+                float t = c.Cast(ray, r);
+                if (t >= 0f && t <= maxDistance) hits.Add(new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t), normal = Vector3.up });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            if (!all && hits.Count > 1) hits.RemoveRange(1, hits.Count - 1);
+            return hits.ToArray();
+        }
+        static bool First(RaycastHit[] hits, out RaycastHit hitInfo) { hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit); return hits.Length > 0; }
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, float.PositiveInfinity);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, 0f, maxDistance, layerMask, false).Length > 0;
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q) => Raycast(origin, direction, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => First(Cast(origin, direction, 0f, maxDistance, layerMask, false), out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) => Raycast(origin, direction, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Ray ray) => Raycast(ray.origin, ray.direction);
+        public static bool Raycast(Ray ray, float maxDistance) => Raycast(ray.origin, ray.direction, maxDistance);
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction q) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, float.PositiveInfinity);
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray, maxDistance, DefaultRaycastLayers);
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, true);
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) => RaycastAll(new Ray(origin, direction), maxDistance);
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+        public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            int n = Math.Min(hits.Length, results.Length);
+            Array.Copy(hits, results, n);
+            return n;
+        }
+        // Linecasts keep hitting nothing (no caller needs them).
         public static bool Linecast(Vector3 start, Vector3 end) => false;
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => false;
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Ray ray, float radius) => false;
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default(RaycastHit); return false; }
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => new RaycastHit[0];
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) => SphereCast(origin, radius, direction, out hitInfo, float.PositiveInfinity);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => SphereCast(origin, radius, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => First(Cast(origin, direction, radius, maxDistance, layerMask, false), out hitInfo);
+        public static bool SphereCast(Ray ray, float radius) => SphereCast(ray, radius, out RaycastHit hit);
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo) => SphereCast(ray.origin, radius, ray.direction, out hitInfo);
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) => SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance);
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) => SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask);
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction) => SphereCastAll(origin, radius, direction, float.PositiveInfinity);
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance) => SphereCastAll(origin, radius, direction, maxDistance, DefaultRaycastLayers);
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, radius, maxDistance, layerMask, true);
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius) => SphereCastAll(ray.origin, radius, ray.direction);
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance) => SphereCastAll(ray.origin, radius, ray.direction, maxDistance);
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask);
         public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction q) => new Collider[0];

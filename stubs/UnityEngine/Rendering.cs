@@ -491,11 +491,13 @@ namespace UnityEngine
         public float wavingGrassAmount { get; set; }
         public Color wavingGrassTint { get; set; }
     }
-    /// <summary>No terrain exists: height 0 everywhere.</summary>
+    /// <summary>A terrain of a scene's objects (flat: height 0 everywhere); activeTerrain is the first live, enabled one.</summary>
     public class Terrain : Behaviour
     {
-        public static Terrain activeTerrain => null;
-        public static Terrain[] activeTerrains => new Terrain[0];
+        static readonly List<Terrain> s_all = new List<Terrain>();
+        public Terrain() { s_all.Add(this); }
+        public static Terrain activeTerrain { get { Terrain[] a = activeTerrains; return a.Length > 0 ? a[0] : null; } }
+        public static Terrain[] activeTerrains => s_all.FindAll(t => t != null && t.m_gameObject != null && t.enabled && t.m_gameObject.activeInHierarchy).ToArray();
         public TerrainData terrainData { get; set; } = new TerrainData();
         public float basemapDistance { get; set; }
         public float detailObjectDistance { get; set; }
