@@ -28,7 +28,7 @@ namespace GameServer
         public const short ALREADY_EXISTS_CHARACTERNAME = -1222;
     }
 
-    public class Server
+    public partial class Server
     {
         /// <summary>Name length the client's create window allows (REQ_INSERTCHARACTER holds 16 characters).</summary>
         private const int NameMin = 2, NameMax = 16;
@@ -89,7 +89,11 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); break;
+                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
+                    case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
+                    case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
+                    case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }

@@ -58,8 +58,8 @@ namespace GameServer
 
         /// <summary>Where a new character starts (a field of the data tables and a point on it).</summary>
         public ushort StartFieldId = 1000;
-        public float StartPosX;
-        public float StartPosY;
+        public float StartPosX = 8.0f;
+        public float StartPosY = 8.0f;
 
         public readonly object Lock = new object();
         public readonly List<Group> Groups = new List<Group>();
