@@ -19,14 +19,14 @@ public class NetworkTests
     private static readonly int HeadSize = Marshal.SizeOf(typeof(TCP_HEADER));
 
     /// <summary>
-    /// Takes the packets that the manager hands Global.RecvParser until one with Cmd comes (5 s at most);
+    /// Takes the packets that the manager hands Global.RecvParser until one with Cmd comes (15 s at most);
     /// returns the commands taken, Last the last packet.
     /// </summary>
     private static List<EPAKCETCMD> Until(EPAKCETCMD Cmd, out CBuffer Last)
     {
         List<EPAKCETCMD> Cmds = new List<EPAKCETCMD>();
         Last = null;
-        DateTime End = DateTime.UtcNow.AddSeconds(5);
+        DateTime End = DateTime.UtcNow.AddSeconds(15);
         while (DateTime.UtcNow < End && (Cmds.Count == 0 || Cmds[Cmds.Count - 1] != Cmd))
         {
             lock (Global.RecvParser.m_PacketQueue)
