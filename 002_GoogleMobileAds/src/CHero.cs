@@ -104,7 +104,7 @@ public class CHero : CCharacter
         ModelData.m_BaseObject = this;
         m_ObjectIdentity.m_Id = ModelData.m_Id;
         m_ObjectIdentity.m_Name = ModelData.m_Name;
-        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_TYPE_CHARACTER;
+        m_ObjectIdentity.m_Type = EOBJECT_TYPE.OBJECT_TYPE_HERO;
 
         Global.HERO = this;
 
