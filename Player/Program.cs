@@ -99,6 +99,17 @@ public static class Player
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                     EngineHost.RunFrames(30);
                     return true;
+                case "touch":
+                    // A tap on the field: the point X, Z of the ground as the main camera shows it, pressed for one frame.
+                    string[] xz = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (xz.Length != 2) throw new FormatException("touch X Z");
+                    if (Camera.main == null) { output.WriteLine("no camera"); return true; }
+                    Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(float.Parse(xz[0], System.Globalization.CultureInfo.InvariantCulture), 0f, float.Parse(xz[1], System.Globalization.CultureInfo.InvariantCulture)));
+                    EngineHost.SetMouse(0, true, at);
+                    EngineHost.RunFrames(1);
+                    EngineHost.SetMouse(0, false, at);
+                    EngineHost.RunFrames(30);
+                    return true;
                 case "wait":
                     EngineHost.RunFrames(rest.Length > 0 ? int.Parse(rest) : 30);
                     return true;
@@ -115,7 +126,7 @@ public static class Player
             output.WriteLine(e.Message);
             return true;
         }
-        output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | wait N | screen | quit");
+        output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | touch X Z | wait N | screen | quit");
         return true;
     }
 

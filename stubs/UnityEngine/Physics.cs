@@ -38,7 +38,7 @@ namespace UnityEngine
         static readonly List<Collider> s_all = new List<Collider>();
         public Collider() { s_all.Add(this); }
         internal static List<Collider> Live(int layerMask)
-            => s_all.FindAll(c => c != null && c.m_gameObject != null && c.enabled && c.m_gameObject.activeInHierarchy && ((1 << c.m_gameObject.layer) & layerMask) != 0);
+            => s_all.FindAll(c => c != null && c.m_gameObject != null && !c.m_gameObject.m_isAsset && c.enabled && c.m_gameObject.activeInHierarchy && ((1 << c.m_gameObject.layer) & layerMask) != 0);
         /// <summary>Distance along the ray (unit direction) at which a sphere of radius r moving along it first touches
         /// this collider; negative when it never does.</summary>
         internal virtual float Cast(Ray ray, float r) => SlabCast(ray, bounds, r);

@@ -39,12 +39,12 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Camera c in s_all) if (c != null && c.m_gameObject != null && c.enabled && c.m_gameObject.activeInHierarchy && c.m_gameObject.CompareTag("MainCamera")) return c;
+                foreach (Camera c in s_all) if (c != null && c.m_gameObject != null && !c.m_gameObject.m_isAsset && c.enabled && c.m_gameObject.activeInHierarchy && c.m_gameObject.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
         public static Camera current => main;
-        public static Camera[] allCameras => s_all.FindAll(c => c != null && c.m_gameObject != null && c.enabled && c.m_gameObject.activeInHierarchy).ToArray();
+        public static Camera[] allCameras => s_all.FindAll(c => c != null && c.m_gameObject != null && !c.m_gameObject.m_isAsset && c.enabled && c.m_gameObject.activeInHierarchy).ToArray();
         public static int allCamerasCount => allCameras.Length;
 
         public float fieldOfView { get; set; } = 60f;
@@ -497,7 +497,7 @@ namespace UnityEngine
         static readonly List<Terrain> s_all = new List<Terrain>();
         public Terrain() { s_all.Add(this); }
         public static Terrain activeTerrain { get { Terrain[] a = activeTerrains; return a.Length > 0 ? a[0] : null; } }
-        public static Terrain[] activeTerrains => s_all.FindAll(t => t != null && t.m_gameObject != null && t.enabled && t.m_gameObject.activeInHierarchy).ToArray();
+        public static Terrain[] activeTerrains => s_all.FindAll(t => t != null && t.m_gameObject != null && !t.m_gameObject.m_isAsset && t.enabled && t.m_gameObject.activeInHierarchy).ToArray();
         public TerrainData terrainData { get; set; } = new TerrainData();
         public float basemapDistance { get; set; }
         public float detailObjectDistance { get; set; }
