@@ -29,6 +29,7 @@ public sealed class CharacterSelectScene : IDisposable
             catch (SocketException) when (Try < 5) { }
         }
 
+        Empty();
         Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "CharactersTests-" + Path.GetRandomFileName()));
         Global.GameMgr.m_Addr = "127.0.0.1:" + Port;      // the client's server setting, at this test's server
         EngineHost.PaceFrames = true;                       // frames keep pace with the sockets
@@ -80,10 +81,17 @@ public sealed class CharacterSelectScene : IDisposable
         EngineHost.PaceFrames = false;
         Global.NetworkMgr.Disconnect();
         Server.Dispose();
-        // The program's objects go, so that a later start begins on an empty scene.
+        Empty();
+    }
+
+    /// <summary>
+    /// As a new process: no objects in the scene and the program's registries empty (the loaded data, the parser),
+    /// so that a start shows the patch and the login notice whatever ran before.
+    /// </summary>
+    private static void Empty()
+    {
         foreach (GameObject Root in new List<GameObject>(EngineHost.Roots))
             UnityEngine.Object.DestroyImmediate(Root);
-        // ... and the program's registries are empty again, as in a new process (the loaded data, the parser).
         foreach (Type Registry in new[] { typeof(Global), typeof(IGlobal) })
             foreach (FieldInfo Field in Registry.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!Field.IsInitOnly && !Field.IsLiteral && !Field.FieldType.IsValueType)

@@ -110,13 +110,13 @@ public class LoginTests
                 "click LoginWindow/Login/GameStart", "wait 90", "screen",
                 "click ServerSelectWindow(Clone)/List/Grid/ServerSelectCell(Clone)", "click ServerSelectWindow(Clone)/List/Connect",
                 "wait 120", "screen");
-            // Three screens: the login screen, the server list again, and (the login window gone) the terms alone.
+            // Three screens: the login screen, the server list again, and (the login window gone) the character select scene.
             const string List = "[PopUp Root/Camera/PopUpUI/ServerSelectWindow(Clone)]", Login = "[Game UI Root/Camera/MainUI/LoginWindow]";
             Assert.True(Output.IndexOf("(button) Login/GameStart") < Output.IndexOf(List));
             Assert.Equal(Output.IndexOf(List), Output.LastIndexOf(List));
             Assert.Contains("List/Grid/ServerSelectCell(Clone)/Name: Server 1", Output.Substring(Output.IndexOf(List)));
             Assert.True(Output.LastIndexOf(Login) > Output.IndexOf(List));
-            Assert.True(Output.LastIndexOf("[Game UI Root/Camera/SystemUI/TOSWindow(Clone)]") > Output.LastIndexOf(Login) + Login.Length + 40);
+            Assert.True(Output.LastIndexOf("[Game UI Root/Camera/MainUI/CreateWindow(Clone)]") > Output.LastIndexOf(Login));
             lock (Server.State.Lock)
                 Assert.Single(Server.State.Accounts);       // the same guest on the entry server both times and on the channel
         }
