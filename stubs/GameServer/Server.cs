@@ -95,6 +95,7 @@ namespace GameServer
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
+                    case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
