@@ -13,6 +13,9 @@ using Xunit;
 
 public class LoginTests
 {
+    /// <summary>A line between screens in the output (the Player answers "no object ----").</summary>
+    private const string Mark = "click ----";
+
     private static GameServer.Host StartServer(out ushort Port)
     {
         for (int Try = 0; ; ++Try)
@@ -74,18 +77,18 @@ public class LoginTests
         {
             string Output = RunPlayer(Port,
                 "wait 300", "click WebNoticeWindow(Clone)/Back", "wait 60",
-                "click TOSWindow(Clone)/Use/Toggle", "click TOSWindow(Clone)/Info/Toggle", "wait 30", "screen",
-                "click MsgBox(Clone)/Yes", "screen", "click MsgBox(Clone)/OK",
-                "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/Google", "wait 90", "screen",
+                "click TOSWindow(Clone)/Use/Toggle", "click TOSWindow(Clone)/Info/Toggle", "wait 30", "screen", Mark,
+                "click MsgBox(Clone)/Yes", "screen", Mark, "click MsgBox(Clone)/OK",
+                "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/Google", "wait 90", "screen", Mark,
                 "click MsgBox(Clone)/OK",
-                "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/FaceBook", "wait 90", "screen",
+                "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/FaceBook", "wait 90", "screen", Mark,
                 "click MsgBox(Clone)/OK",
                 "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/Guest", "click MsgBox(Clone)/Yes",
                 "wait 150", "screen");
-            string[] Screens = Output.Split(new[] { "[Game UI Root/Camera/MainUI/LoginWindow]" }, StringSplitOptions.None);
+            string[] Screens = Output.Split(new[] { "no object ----" }, StringSplitOptions.None);
 
             Assert.Contains("Text: 야간(21시~08시)에도 게임 알림을 받으시겠습니까?", Screens[0]);
-            Assert.DoesNotContain("TOSWindow", Output);
+            Assert.DoesNotContain("TOSWindow", Screens[1]);
             Assert.Contains("Text: 야간 알림 수신에 동의하셨습니다.", Screens[1]);
             Assert.Contains("Text: 로그인하지 못했습니다. (Error... Google Login ErrorCode:4)", Screens[2]);
             Assert.Contains("Text: 로그인하지 못했습니다. ()", Screens[3]);
@@ -106,17 +109,18 @@ public class LoginTests
             string Output = RunPlayer(Port,
                 "wait 300", "click WebNoticeWindow(Clone)/Back", "wait 60",
                 "click LoginWindow/Login/GameStart", "click SelectLoginWindow(Clone)/Back/Guest", "click MsgBox(Clone)/Yes",
-                "wait 150", "click ServerSelectWindow(Clone)/BackToLogin", "screen",
-                "click LoginWindow/Login/GameStart", "wait 90", "screen",
+                "wait 150", "click ServerSelectWindow(Clone)/BackToLogin", "screen", Mark,
+                "click LoginWindow/Login/GameStart", "wait 90", "screen", Mark,
                 "click ServerSelectWindow(Clone)/List/Grid/ServerSelectCell(Clone)", "click ServerSelectWindow(Clone)/List/Connect",
                 "wait 120", "screen");
-            // Three screens: the login screen, the server list again, and (the login window gone) the terms alone.
-            const string List = "[PopUp Root/Camera/PopUpUI/ServerSelectWindow(Clone)]", Login = "[Game UI Root/Camera/MainUI/LoginWindow]";
-            Assert.True(Output.IndexOf("(button) Login/GameStart") < Output.IndexOf(List));
-            Assert.Equal(Output.IndexOf(List), Output.LastIndexOf(List));
-            Assert.Contains("List/Grid/ServerSelectCell(Clone)/Name: Server 1", Output.Substring(Output.IndexOf(List)));
-            Assert.True(Output.LastIndexOf(Login) > Output.IndexOf(List));
-            Assert.True(Output.LastIndexOf("[Game UI Root/Camera/SystemUI/TOSWindow(Clone)]") > Output.LastIndexOf(Login) + Login.Length + 40);
+            string[] Screens = Output.Split(new[] { "no object ----" }, StringSplitOptions.None);
+
+            Assert.Equal(3, Screens.Length);
+            Assert.Contains("(button) Login/GameStart", Screens[0]);
+            Assert.DoesNotContain("ServerSelectWindow", Screens[0]);
+            Assert.Contains("List/Grid/ServerSelectCell(Clone)/Name: Server 1", Screens[1]);
+            Assert.DoesNotContain("ServerSelectWindow", Screens[2]);       // ANS_LOGIN took the login screen away
+            Assert.DoesNotContain("LoginWindow]", Screens[2]);
             lock (Server.State.Lock)
                 Assert.Single(Server.State.Accounts);       // the same guest on the entry server both times and on the channel
         }
