@@ -121,6 +121,7 @@ public class LoginTests
             Assert.Contains("List/Grid/ServerSelectCell(Clone)/Name: Server 1", Screens[1]);
             Assert.DoesNotContain("ServerSelectWindow", Screens[2]);       // ANS_LOGIN took the login screen away
             Assert.DoesNotContain("LoginWindow]", Screens[2]);
+            Assert.Contains("[Game UI Root/Camera/MainUI/CreateWindow(Clone)]", Screens[2]);   // the character select scene
             lock (Server.State.Lock)
                 Assert.Single(Server.State.Accounts);       // the same guest on the entry server both times and on the channel
         }
