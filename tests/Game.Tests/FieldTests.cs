@@ -1,0 +1,95 @@
+// Job 5, the field: after the character is chosen on the select window (job 4), CSceneManager loads field 1000 from
+// its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
+// camera follows it; a touch (the Player's touch command) walks it on the navigation map around the field's wall.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class FieldTests
+{
+    /// <summary>
+    /// The hero spawns at the server's 8, 8 on field 1000 with the camera over it; touching 8, 40 on the far side of
+    /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position.
+    /// </summary>
+    [Fact]
+    public void HeroSpawnsAtTheServersPosition_AndWalksAroundTheWallToATouchedPoint()
+    {
+        Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "FieldTests-" + Path.GetRandomFileName()));
+        EngineHost.PaceFrames = true;
+        Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
+        Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null);
+        Assert.True(EngineHost.RunUntil(() => IGlobal.DataMgr.m_bIsLoad, 300));
+
+        ushort Port;
+        GameServer.Host Server = StartHost(out Port);
+        try
+        {
+            // As job 3 and 4 leave it: a guest on a channel, with a character made by the create window.
+            Global.GameMgr.m_Option.SaveDataAccountType(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST);
+            Global.NetworkMgr.Connect((ushort)(Port + 1), "127.0.0.1");
+            Assert.True(EngineHost.RunUntil(() => Server.State.Accounts.Count > 0, 300));
+            GameServer.Character Walker;
+            lock (Server.State.Lock)
+            {
+                Walker = Server.State.AddCharacter(Server.State.Accounts[0], 1);
+                Walker.Name = "Walker";
+                Walker.Race = 1;
+                Walker.Class = 1;
+            }
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") != null, 600));
+            EngineHost.RunFrames(30);
+
+            Player.Command("click SelectWindow(Clone)/Start", TextWriter.Null);
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.HERO != null && Global.HERO.Unit != null
+                && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+            EngineHost.RunFrames(30);
+            Vector3 Hero = Global.HERO.Unit.UnitTransform.position;
+            Assert.Equal(new Vector3(8f, 0f, 8f), Hero);
+            Assert.NotNull(Terrain.activeTerrain);
+            Assert.NotNull(Camera.main.GetComponent<CCameraFollow>());
+            Assert.Equal(Hero.x, Camera.main.transform.position.x, 3);
+
+            float MaxX = 0f;
+            Assert.True(Player.Command("touch 8 40", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                Vector3 P = Global.HERO.Unit.UnitTransform.position;
+                MaxX = Math.Max(MaxX, P.x);
+                Assert.False(P.x < 47.9f && P.z > 24.1f && P.z < 31.9f, "in the wall at " + P);
+                return Vector3.Distance(P, new Vector3(8f, 0f, 40f)) < 0.5f;
+            }, 900));
+            Assert.True(MaxX > 48f);
+            Assert.Equal(Global.HERO.Unit.UnitTransform.position.x, Camera.main.transform.position.x, 3);
+            lock (Server.State.Lock)
+                Assert.Equal(40f, Walker.PosY, 0);
+        }
+        finally
+        {
+            Global.NetworkMgr.Disconnect();
+            Server.Dispose();
+        }
+    }
+
+    /// <summary>The stand-in server on free ports of 127.0.0.1 (the entry port and the channels after it).</summary>
+    private static GameServer.Host StartHost(out ushort Port)
+    {
+        for (int Try = 0; ; ++Try)
+        {
+            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
+            Probe.Start();
+            Port = (ushort)((IPEndPoint)Probe.LocalEndpoint).Port;
+            Probe.Stop();
+            try
+            {
+                return new GameServer.Host(Port);
+            }
+            catch (SocketException) when (Try < 5)
+            {
+            }
+        }
+    }
+}
