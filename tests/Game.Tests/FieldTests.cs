@@ -1,6 +1,6 @@
 // Job 5, the field: after the character is chosen on the select window (job 4), CSceneManager loads field 1000 from
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
-// camera follows it; a touch (the Player's touch command) walks it on the navigation map around the field's wall.
+// camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the Player's touch command) walks it on the navigation map around the field's wall.
 using System;
 using System.IO;
 using System.Net;
@@ -52,6 +52,8 @@ public class FieldTests
             Assert.NotNull(Terrain.activeTerrain);
             Assert.NotNull(Camera.main.GetComponent<CCameraFollow>());
             Assert.Equal(Hero.x, Camera.main.transform.position.x, 3);
+            Assert.NotNull(Global.MiniMap);
+            Assert.Contains("[Game UI Root/Camera/BaseUI/MapWindow(Clone)]\n  Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Player.Screen().Replace("\r", ""));
 
             float MaxX = 0f;
             Assert.True(Player.Command("touch 8 40", TextWriter.Null));
@@ -66,6 +68,7 @@ public class FieldTests
             Assert.Equal(Global.HERO.Unit.UnitTransform.position.x, Camera.main.transform.position.x, 3);
             lock (Server.State.Lock)
                 Assert.Equal(40f, Walker.PosY, 0);
+            Assert.Contains("Minimap/Pos: 008, 040", Player.Screen());
         }
         finally
         {
