@@ -7,8 +7,8 @@ public enum EMsgBox3Btn_Result
 	OK,
 	Cancel,
 	Etc,
-	EMB3_BTN1,
-	EMB3_BTN3,
 	Yes,
 	Third,
+	EMB3_BTN1 = Left,
+	EMB3_BTN3 = Right,
 }
