@@ -82,8 +82,9 @@ namespace GameServer
                 syn.NpcInfo.Id = p.NpcId;
                 syn.NpcInfo.Race = p.NpcDefId;
                 syn.NpcInfo.FieldId = p.FieldId;
-                syn.NpcInfo.PosX = p.PosX;
-                syn.NpcInfo.PosY = p.PosY;
+                syn.NpcInfo.PosX = syn.NpcInfo.DestPosX = p.PosX;
+                syn.NpcInfo.PosY = syn.NpcInfo.DestPosY = p.PosY;
+                syn.NpcInfo.MoveSpeed = 10.0f;
                 syn.NpcInfo.DirY = -1.0f;
                 syn.NpcInfo.State = 1;           // alive (EOBJECT_STATE_DIE is 0)
                 Answer(Link, syn, "npc " + p.NpcId + " at " + p.PosX + ", " + p.PosY);

@@ -1,8 +1,8 @@
 // Job 5, the field: after the character is chosen on the select window (job 4), CSceneManager loads field 1000 from
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
 // camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the
-// Player's touch command) walks it on the navigation map around the field's wall; the map window's field buttons move
-// it to the second field and back.
+// Player's touch command) walks it on the navigation map around the field's wall; touching the portal NPC takes it to
+// the second field, and the map window's field button brings it back.
 using System;
 using System.IO;
 using System.Net;
@@ -16,10 +16,11 @@ public class FieldTests
     /// <summary>
     /// The hero spawns at the server's 8, 8 on field 1000 with the camera over it; touching 8, 40 on the far side of
     /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position;
-    /// the map window's world map takes it to field 1001 and back, each time where the server puts it.
+    /// touching the portal NPC takes it to field 1001 and the map window's world map back to 1000, each time where the
+    /// server puts it.
     /// </summary>
     [Fact]
-    public void HeroSpawnsAtTheServersPosition_AndWalksAroundTheWallToATouchedPoint()
+    public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
     {
         Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "FieldTests-" + Path.GetRandomFileName()));
         EngineHost.PaceFrames = true;
@@ -73,17 +74,27 @@ public class FieldTests
                 Assert.Equal(40f, Walker.PosY, 0);
             Assert.Contains("Minimap/Pos: 008, 040", Player.Screen());
 
-            // The map window's world map: field 1001's button, teleport, confirm; then field 1000's the same way back.
-            foreach (ushort Field in new ushort[] { 1001, 1000 })
+            // The portal NPC at 56, 56 (it walks to its post from where the pool put it): touching it walks the hero
+            // there and talks to it, and the portal takes it to field 1001.
+            Assert.True(EngineHost.RunUntil(() =>
             {
-                foreach (string Line in new[] { "click MapWindow(Clone)/Minimap/Open", "click MapWindow(Clone)/Tab/World",
-                    "click MapWindow(Clone)/WorldMap/Field" + Field, "click MsgBox3Btn(Clone)/Left", "click MsgBoxPoint(Clone)/OK" })
-                    Assert.True(Player.Command(Line, TextWriter.Null));
-                Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == Field && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
-                EngineHost.RunFrames(30);
-                Assert.Equal(Field == 1001 ? new Vector3(8f, 0f, 56f) : new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
-                Assert.Contains("Minimap/Name: " + (Field == 1001 ? "호숫가" : "초원"), Player.Screen());
-            }
+                CNpc Portal = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50001) as CNpc;
+                return Portal != null && Portal.Unit != null && Vector3.Distance(Portal.Unit.UnitTransform.position, new Vector3(56f, 0f, 56f)) < 0.1f;
+            }, 600));
+            Assert.True(Player.Command("touch 56 56", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1001 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+            EngineHost.RunFrames(30);
+            Assert.Equal(new Vector3(56f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
+            Assert.Contains("Minimap/Name: 호숫가", Player.Screen());
+
+            // Back by the map window's world map: field 1000's button, teleport, confirm.
+            foreach (string Line in new[] { "click MapWindow(Clone)/Minimap/Open", "click MapWindow(Clone)/Tab/World",
+                "click MapWindow(Clone)/WorldMap/Field1000", "click MsgBox3Btn(Clone)/Left", "click MsgBoxPoint(Clone)/OK" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+            EngineHost.RunFrames(30);
+            Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
+            Assert.Contains("Minimap/Name: 초원", Player.Screen());
         }
         finally
         {
