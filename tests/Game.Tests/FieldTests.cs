@@ -103,6 +103,29 @@ public class FieldTests
         }
     }
 
+    /// <summary>
+    /// The route that CFieldMoveManager walks between fields (Dijkstra over the portal rows, each portal costing 1):
+    /// the fewest portals in their order, none back against one-way portals, none to the field itself.
+    /// </summary>
+    [Fact]
+    public void FieldRoutesTakeTheFewestPortals_InOrder()
+    {
+        Dijkstra.Path[] Portals =
+        {
+            new Dijkstra.Path { Source = 1000, Destination = 1003, Cost = 1, Data = "1000>1003" },
+            new Dijkstra.Path { Source = 1003, Destination = 1004, Cost = 1, Data = "1003>1004" },
+            new Dijkstra.Path { Source = 1004, Destination = 1002, Cost = 1, Data = "1004>1002" },
+            new Dijkstra.Path { Source = 1000, Destination = 1001, Cost = 1, Data = "1000>1001" },
+            new Dijkstra.Path { Source = 1001, Destination = 1002, Cost = 1, Data = "1001>1002" },
+        };
+        Assert.Equal(new object[] { "1000>1001", "1001>1002" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+            Dijkstra.Engine.CalculateShortestPathBetween(1000, 1002, Portals), P => P.Data)));
+        Assert.Equal(new object[] { "1000>1003", "1003>1004" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+            Dijkstra.Engine.CalculateShortestPathBetween(1000, 1004, Portals), P => P.Data)));
+        Assert.Empty(Dijkstra.Engine.CalculateShortestPathBetween(1002, 1000, Portals));
+        Assert.Empty(Dijkstra.Engine.CalculateShortestPathBetween(1001, 1001, Portals));
+    }
+
     /// <summary>The stand-in server on free ports of 127.0.0.1 (the entry port and the channels after it).</summary>
     private static GameServer.Host StartHost(out ushort Port)
     {
