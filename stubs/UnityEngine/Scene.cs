@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: scenes hold nothing (engine scenes are not written); a load by name
-// destroys what DontDestroyOnLoad did not keep (on the next frame) and raises sceneLoaded.
+// Stand-in for UnityEngine.SceneManagement: a load by name destroys what DontDestroyOnLoad did not keep (on the next
+// frame), builds the scene's own objects from Assets/Scenes/NAME.prefab.json where that file exists, and raises sceneLoaded.
 using System;
 using System.Collections.Generic;
 

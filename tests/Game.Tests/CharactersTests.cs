@@ -88,7 +88,7 @@ public sealed class CharacterSelectScene : IDisposable
     /// As a new process: no objects in the scene and the program's registries empty (the loaded data, the parser),
     /// so that a start shows the patch and the login notice whatever ran before.
     /// </summary>
-    private static void Empty()
+    internal static void Empty()
     {
         foreach (GameObject Root in new List<GameObject>(EngineHost.Roots))
             UnityEngine.Object.DestroyImmediate(Root);

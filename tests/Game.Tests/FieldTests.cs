@@ -22,6 +22,7 @@ public class FieldTests
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
     {
+        CharacterSelectScene.Empty();
         Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "FieldTests-" + Path.GetRandomFileName()));
         EngineHost.PaceFrames = true;
         Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
@@ -98,8 +99,10 @@ public class FieldTests
         }
         finally
         {
+            EngineHost.PaceFrames = false;
             Global.NetworkMgr.Disconnect();
             Server.Dispose();
+            CharacterSelectScene.Empty();
         }
     }
 

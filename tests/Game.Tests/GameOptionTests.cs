@@ -22,6 +22,7 @@ public class GameOptionTests
     public void OptionsSavedByTheGameLoadAgainOnTheNextStart()
     {
         string Persistent = Path.Combine(Path.GetTempPath(), "GameOptionTests-" + Path.GetRandomFileName());
+        CharacterSelectScene.Empty();
         Player.Start(Player.FindAssets(), Persistent);
         try
         {

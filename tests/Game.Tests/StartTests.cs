@@ -10,6 +10,7 @@ public class StartTests
     [Fact]
     public void LoginWindowShowsItsTextsOnceTheDataIsLoaded()
     {
+        CharacterSelectScene.Empty();
         Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "StartTests-" + Path.GetRandomFileName()));
 
         Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
