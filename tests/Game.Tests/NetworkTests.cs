@@ -20,7 +20,8 @@ public class NetworkTests
 
     /// <summary>
     /// Takes the packets that the manager hands Global.RecvParser until one with Cmd comes (15 s at most);
-    /// returns the commands taken, Last the last packet.
+    /// returns the commands taken, Last the last packet. The close notice of a socket that Reconnect (or an
+    /// earlier test) closed may come at any time, so it is passed over.
     /// </summary>
     private static List<EPAKCETCMD> Until(EPAKCETCMD Cmd, out CBuffer Last)
     {
@@ -33,8 +34,13 @@ public class NetworkTests
             {
                 if (Global.RecvParser.m_PacketQueue.Count > 0)
                 {
-                    Last = Global.RecvParser.m_PacketQueue.Dequeue();
-                    Cmds.Add((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Last.Buff).Cmd);
+                    CBuffer Packet = Global.RecvParser.m_PacketQueue.Dequeue();
+                    EPAKCETCMD Got = (EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(Packet.Buff).Cmd;
+                    if (Got != EPAKCETCMD.PING_SVR_CLOSE || Cmd == EPAKCETCMD.PING_SVR_CLOSE)
+                    {
+                        Last = Packet;
+                        Cmds.Add(Got);
+                    }
                     continue;
                 }
             }
