@@ -9,7 +9,6 @@ public class UIABPlaySound : MonoBehaviour
     public enum Trigger
     {
         OnClick,
-        Click = OnClick,
     }
 
     public int m_ID;
