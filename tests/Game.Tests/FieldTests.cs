@@ -5,8 +5,6 @@
 // the second field, and the map window's field button brings it back.
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -22,36 +20,10 @@ public class FieldTests
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
     {
-        CharacterSelectScene.Empty();
-        Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "FieldTests-" + Path.GetRandomFileName()));
-        EngineHost.PaceFrames = true;
-        Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
-        Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null);
-        Assert.True(EngineHost.RunUntil(() => IGlobal.DataMgr.m_bIsLoad, 300));
-
-        ushort Port;
-        GameServer.Host Server = StartHost(out Port);
-        try
+        using (InField Field = new InField())
         {
-            // As job 3 and 4 leave it: a guest on a channel, with a character made by the create window.
-            Global.GameMgr.m_Option.SaveDataAccountType(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST);
-            Global.NetworkMgr.Connect((ushort)(Port + 1), "127.0.0.1");
-            Assert.True(EngineHost.RunUntil(() => Server.State.Accounts.Count > 0, 300));
-            GameServer.Character Walker;
-            lock (Server.State.Lock)
-            {
-                Walker = Server.State.AddCharacter(Server.State.Accounts[0], 1);
-                Walker.Name = "Walker";
-                Walker.Race = 1;
-                Walker.Class = 1;
-            }
-            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") != null, 600));
-            EngineHost.RunFrames(30);
-
-            Player.Command("click SelectWindow(Clone)/Start", TextWriter.Null);
-            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.HERO != null && Global.HERO.Unit != null
-                && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
-            EngineHost.RunFrames(30);
+            GameServer.Host Server = Field.Server;
+            GameServer.Character Walker = Field.Hero;
             Vector3 Hero = Global.HERO.Unit.UnitTransform.position;
             Assert.Equal(new Vector3(8f, 0f, 8f), Hero);
             Assert.NotNull(Terrain.activeTerrain);
@@ -97,13 +69,6 @@ public class FieldTests
             Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
         }
-        finally
-        {
-            EngineHost.PaceFrames = false;
-            Global.NetworkMgr.Disconnect();
-            Server.Dispose();
-            CharacterSelectScene.Empty();
-        }
     }
 
     /// <summary>
@@ -127,24 +92,5 @@ public class FieldTests
             Dijkstra.Engine.CalculateShortestPathBetween(1000, 1004, Portals), P => P.Data)));
         Assert.Empty(Dijkstra.Engine.CalculateShortestPathBetween(1002, 1000, Portals));
         Assert.Empty(Dijkstra.Engine.CalculateShortestPathBetween(1001, 1001, Portals));
-    }
-
-    /// <summary>The stand-in server on free ports of 127.0.0.1 (the entry port and the channels after it).</summary>
-    private static GameServer.Host StartHost(out ushort Port)
-    {
-        for (int Try = 0; ; ++Try)
-        {
-            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
-            Probe.Start();
-            Port = (ushort)((IPEndPoint)Probe.LocalEndpoint).Port;
-            Probe.Stop();
-            try
-            {
-                return new GameServer.Host(Port);
-            }
-            catch (SocketException) when (Try < 5)
-            {
-            }
-        }
     }
 }

@@ -163,7 +163,7 @@ public class NetworkTests
     public void ServerListEnterServerAndChangeChannel_AgainstTheStandInServer()
     {
         ushort Port;
-        GameServer.Host Server = StartHost(out Port);
+        GameServer.Host Server = InField.StartHost(out Port);
         CNetworkManager Net = new CNetworkManager();
         Global.RecvParser.ClearPacket();
         try
@@ -213,25 +213,6 @@ public class NetworkTests
             Net.Disconnect();
             Server.Dispose();
             Global.RecvParser.ClearPacket();
-        }
-    }
-
-    /// <summary>The stand-in server on free ports of 127.0.0.1 (the entry port and the channels after it).</summary>
-    private static GameServer.Host StartHost(out ushort Port)
-    {
-        for (int Try = 0; ; ++Try)
-        {
-            TcpListener Probe = new TcpListener(IPAddress.Loopback, 0);
-            Probe.Start();
-            Port = (ushort)((IPEndPoint)Probe.LocalEndpoint).Port;
-            Probe.Stop();
-            try
-            {
-                return new GameServer.Host(Port);
-            }
-            catch (SocketException) when (Try < 5)
-            {
-            }
         }
     }
 }
