@@ -172,8 +172,6 @@ public enum EWINDOW_ID
     ATTEND_REWARD,
     AUTOPLAY,
     BG,
-    BaseInterface,
-    BaseMenu,
     BuffBar,
     CHAT_CONTROLS,
     Calculator,
@@ -247,6 +245,8 @@ public enum EWINDOW_ID
     MsgItemBox = PopUp_System_UI_Begin,
     BlockDialob = Max,
     ServerMissClient = MsgBox_UI_End,
+    BaseInterface = BottomWindow,   // the field's HUD that ShowBaseWindow shows: joystick, quick slots, auto, exp
+    BaseMenu = RightTopWindow,      // the field's menu buttons: hero menu, channel, system menu, post, shop, notice
 }
 
 public enum EMainRightTopWindowResetType

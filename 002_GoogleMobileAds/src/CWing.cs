@@ -144,7 +144,7 @@ public class CWing {
             this.EquipCostume(this.m_CostumeID, bAsync, bVisible);
         }
         // Only a player character refreshes the open inventory window.
-        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.PC)
+        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.HERO)
         {
             CHeroMenuWindow activeWindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
             if (activeWindow != null && activeWindow.IsActive())
@@ -253,7 +253,7 @@ public class CWing {
         }
         // The UI is reset only for a player character, and this happens after any equip or unequip
         // request.
-        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.PC)
+        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.HERO)
         {
             Global.ItemMgr.UIReset(true, bAsync);
         }
@@ -280,7 +280,7 @@ public class CWing {
             this.IsEquipLoadingLock = true;
             Global.ItemMgr.EquipWing(this.m_ParentBaseObject, bootyDef.Value.ModelId, bAsync, bVisible);
         }
-        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.PC)
+        if (this.m_ParentBaseObject != null && this.m_ParentBaseObject.GetObjectType() == EOBJECT_TYPE.HERO)
         {
             Global.ItemMgr.UIReset(true, bAsync);
         }
