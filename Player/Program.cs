@@ -44,8 +44,20 @@ public static class Player
         if (go != null) return go;
         foreach (GameObject root in EngineHost.Roots)
             foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
-                if (Path(t).EndsWith("/" + path, StringComparison.Ordinal)) return t.gameObject;
+                if (Path(t).EndsWith("/" + path, StringComparison.Ordinal)
+                    || path.Contains("#") && ("/" + NthPath(t)).EndsWith("/" + string.Join("/", Array.ConvertAll(path.Split('/'), s => s.Contains("#") ? s : s + "#1")), StringComparison.Ordinal))
+                    return t.gameObject;
         return null;
+    }
+
+    /// <summary>The path with each name numbered among its active same-named siblings ("Grid#1/ServerSelectCell(Clone)#2"),
+    /// for a PATH that picks the N-th of same-named objects with NAME#N.</summary>
+    static string NthPath(Transform t)
+    {
+        int n = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; ++i)
+            if (t.parent.GetChild(i).name == t.name && t.parent.GetChild(i).gameObject.activeSelf) ++n;
+        return (t.parent == null ? "" : NthPath(t.parent) + "/") + t.name + "#" + n;
     }
 
     /// <summary>The open windows and pop-ups with the text of their visible labels, their buttons, toggles and inputs.</summary>
@@ -110,6 +122,18 @@ public static class Player
                     EngineHost.SetMouse(0, false, at);
                     EngineHost.RunFrames(30);
                     return true;
+                case "drag":
+                    // Presses an object (the field's joystick), drags it by DX, DY pixels, holds it N frames, then lets go.
+                    string[] d = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (d.Length != 4) throw new FormatException("drag PATH DX DY N");
+                    GameObject knob = FindPath(d[0]);
+                    if (knob == null) { output.WriteLine("no object " + d[0]); return true; }
+                    UICamera.Notify(knob, "OnPress", true);
+                    UICamera.Notify(knob, "OnDrag", new Vector2(float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[2], System.Globalization.CultureInfo.InvariantCulture)));
+                    EngineHost.RunFrames(int.Parse(d[3]));
+                    UICamera.Notify(knob, "OnPress", false);
+                    EngineHost.RunFrames(30);
+                    return true;
                 case "wait":
                     EngineHost.RunFrames(rest.Length > 0 ? int.Parse(rest) : 30);
                     return true;
@@ -126,7 +150,7 @@ public static class Player
             output.WriteLine(e.Message);
             return true;
         }
-        output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | touch X Z | wait N | screen | quit");
+        output.WriteLine("commands: click PATH | type PATH TEXT | key NAME | touch X Z | drag PATH DX DY N | wait N | screen | quit");
         return true;
     }
 

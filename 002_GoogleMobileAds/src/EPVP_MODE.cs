@@ -1,4 +1,4 @@
 public enum EPVP_MODE
 {
-	Friendly,
+	Friendly = 1,   // PvpType 0 is a field without PvP (EPvpType.PT_NONE)
 }

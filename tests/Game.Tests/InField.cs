@@ -27,8 +27,11 @@ public sealed class InField : IDisposable
         ushort Port;
         Server = StartHost(out Port);
         Global.GameMgr.m_Option.SaveDataAccountType(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST);
-        Global.NetworkMgr.Connect((ushort)(Port + 1), "127.0.0.1");
-        Assert.True(EngineHost.RunUntil(() => Server.State.Accounts.Count > 0, 300));
+        Global.NetworkMgr.Connect(Port, "127.0.0.1");     // the entry server's list, then its first channel (CChannelManager keeps it)
+        Assert.True(EngineHost.RunUntil(() => Player.FindPath("ServerSelectWindow(Clone)/List/Connect") != null, 300));
+        Player.Command("click ServerSelectWindow(Clone)/List/Grid/ServerSelectCell(Clone)", TextWriter.Null);
+        Player.Command("click ServerSelectWindow(Clone)/List/Connect", TextWriter.Null);
+        Assert.True(EngineHost.RunUntil(() => Server.State.Accounts.Count > 0 && Global.ChannelMgr.m_CurServerInfo != null, 300));
         lock (Server.State.Lock)
         {
             Hero = Server.State.AddCharacter(Server.State.Accounts[0], 1);
