@@ -48,13 +48,16 @@ public class CSceneManager : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// The first instance registers itself as Global.SceneMgr; a later instance leaves the existing
-    /// registration in place and starts at the login field.
+    /// The first instance registers itself as Global.SceneMgr and starts at the login field; a later
+    /// instance (the login scene loaded again) destroys its own object.
     /// </summary>
     void Awake()
     {
         if (null != Global.SceneMgr)
+        {
+            Destroy(gameObject);
             return;
+        }
 
         Global.SceneMgr = this;
 

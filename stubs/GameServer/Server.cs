@@ -96,6 +96,8 @@ namespace GameServer
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
+                    case CMD.REQ_POSTCOUNT: PostCount(Link); break;
+                    case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -1,0 +1,31 @@
+// The stand-in game server, what the client asks for as the hero enters a field (issue 11's rest): whether new mail
+// waits (REQ_POSTCOUNT) and the dungeon list with the time left to the daily reset (REQ_INDUNLIST). No mail and no
+// dungeon records are kept here yet: the answers say none.
+using System;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>ANS_POSTCOUNT: bNewPost 0, no mail waits.</summary>
+        private static void PostCount(Link Link)
+        {
+            ANS_POSTCOUNT ans = new ANS_POSTCOUNT();
+            ans.Header = Head(CMD.ANS_POSTCOUNT, Rtn.SUCCESS);
+            Answer(Link, ans, "new " + ans.bNewPost);
+        }
+
+        /// <summary>ANS_INDUNLIST: the seconds to the next daily reset (midnight; the client asks again at 0) and no
+        /// dungeon records.</summary>
+        private static void IndunList(Link Link)
+        {
+            ANS_INDUNLIST ans = new ANS_INDUNLIST();
+            ans.Header = Head(CMD.ANS_INDUNLIST, Rtn.SUCCESS);
+            ans.LeftInitTime = Math.Max(1, (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds);
+            ans.IndunInfoNum = 0;
+            Answer(Link, ans, "reset in " + ans.LeftInitTime + " s, " + ans.IndunInfoNum + " dungeons");
+        }
+    }
+}
