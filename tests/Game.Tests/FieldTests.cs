@@ -2,7 +2,8 @@
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
 // camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the
 // Player's touch command) walks it on the navigation map around the field's wall; touching the portal NPC takes it to
-// the second field, and the map window's field button brings it back.
+// the second field, and the map window's field button brings it back; the bottom window's joystick walks it, the
+// right-top menu's channel button moves it to the second channel, and its system menu leads back to the login screen.
 using System;
 using System.IO;
 using UnityEngine;
@@ -68,6 +69,36 @@ public class FieldTests
             EngineHost.RunFrames(30);
             Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
+
+            // The joystick of the bottom window (BaseInterface): pushed up for a second, the hero walks north.
+            Assert.True(Player.Command("drag BottomWindow(Clone)/Joystick 0 100 30", TextWriter.Null));
+            Vector3 Moved = Global.HERO.Unit.UnitTransform.position;
+            Assert.True(Moved.z > 12f && Math.Abs(Moved.x - 8f) < 0.5f, "joystick walk ended at " + Moved);
+
+            // The channel button of the right-top menu (BaseMenu): the channel window lists the other channel, and
+            // moving there logs in on it and enters the field again.
+            Assert.True(Player.Command("click RightTopWindow(Clone)/Channel", TextWriter.Null));
+            string Channels = Player.Screen();
+            Assert.Contains("ChannelWindow(Clone)]\n  Title: 채널 변경\n  Current: 1 채널\n  Grid/ChannelCell(Clone)/Label: 2 채널", Channels.Replace("\r", ""));
+            Assert.True(Player.Command("click ChannelWindow(Clone)/Grid/ChannelCell(Clone)", TextWriter.Null));
+            Assert.True(Player.Command("click ChannelWindow(Clone)/Move", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ChannelMgr.m_CurChannelNum == 2 && Global.HERO != null
+                && Global.HERO.Unit != null && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+            EngineHost.RunFrames(30);
+            Assert.Contains("Channel/Label: 2채널", Player.Screen());
+            Assert.Contains("Minimap/Name: 초원", Player.Screen());
+
+            // Job 16, the system menu: character select (asked first) and, from the select window, back to the login
+            // screen (the login scene's second CSceneManager gives way to the first).
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.Contains("Text: 캐릭터 선택 화면으로 이동하시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Back") != null, 900));
+            Assert.Contains("Hero/Name: Walker", Player.Screen());
+            Assert.True(Player.Command("click SelectWindow(Clone)/Back", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("Login/GameStart") != null, 900), Player.Screen());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<CSceneManager>());
         }
     }
 
