@@ -96,7 +96,7 @@ namespace GameServer
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
-                    default: Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
         }
@@ -369,7 +369,7 @@ namespace GameServer
                 ans.InvenMaxSize = 60;
                 ans.WareHouseMaxSize = 60;
             }
-            Answer(Link, ans, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
         }
 
         private static CHARACTER_INFO Info(Character c)

@@ -1,0 +1,547 @@
+// The stand-in game server, the item workshop (job 8): enhance, reforge, craft, polishing, extract, making,
+// decompose, alchemy and descent. Each answer takes the materials and the gold that the workshop item's facts name
+// from the character's items and points and gives back the changed records. It knows the workshop rows of the
+// client's data tables (itemdef, itemenhance, itemenhancematerial ...) by the few facts its answers need; every
+// attempt succeeds (no dice).
+using System;
+using System.Collections.Generic;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Character
+    {
+        /// <summary>The character's items by position (0..31 worn, 32.. the bag) and its points by EPOINT_TYPE.</summary>
+        public List<ITEM_INFO> Items = new List<ITEM_INFO>();
+        public Dictionary<ushort, long> Points = new Dictionary<ushort, long>();
+
+        private static long s_NextItemIdx = 1;
+
+        /// <summary>A new item record in the first free bag position (32..181), or null when the bag is full.</summary>
+        public ITEM_INFO? NewItem(ushort ItemId, short Amount)
+        {
+            for (ushort pos = 32; pos < 182; ++pos)
+            {
+                if (Items.Exists(i => i.Pos == pos))
+                    continue;
+                ITEM_INFO info = new ITEM_INFO { Idx = s_NextItemIdx++, Pos = pos, ItemId = ItemId, Amount = Amount };
+                Items.Add(info);
+                return info;
+            }
+            return null;
+        }
+
+        public int FindItem(ushort Pos)
+        {
+            return Items.FindIndex(i => i.Pos == Pos);
+        }
+
+        public long Point(ushort Type)
+        {
+            long v;
+            return Points.TryGetValue(Type, out v) ? v : 0;
+        }
+    }
+
+    /// <summary>What the server knows of a workshop item (the rows the client's tables hold for it).</summary>
+    public struct WorkshopFacts
+    {
+        public ushort ItemId;
+        public byte EnhanceMax;             // itemenhance rows 1..EnhanceMax; 0: not enhanceable
+        public long EnhanceGold;            // each level's material list: gold and one stone kind
+        public ushort EnhanceMatId;
+        public short EnhanceMatAmount;
+        public ushort DecomposeToId;        // itemdecompose: what one item gives; 0: not decomposable
+        public short DecomposeToAmount;
+        public ushort ExtractToId;          // extracting: what the item gives; 0: not extractable
+        public short ExtractToAmount;
+        public long ReforgeGold;            // reforge: gold per attempt; 0: not reforgeable
+        public long CraftGold;              // craft: gold per option; 0: no craft
+        public long PolishingGold;          // polishing: gold per attempt; 0: no polishing
+    }
+
+    /// <summary>A making or alchemy recipe: what it gives for what it takes (per count).</summary>
+    public struct WorkshopRecipe
+    {
+        public ushort Id;                   // making id or alchemy result item id
+        public ushort ItemId;               // the item it gives
+        public ushort MatId;
+        public short MatAmount;
+        public long Gold;
+    }
+
+    public partial class Server
+    {
+        // EERROR_CODE's item and point members as they cross the wire (see Rtn).
+        public const short INVALID_ITEM = -1600, INVALID_ITEMPOS = -1601, NOTENOUGH_ITEM = -1602, NOTENOUGH_ITEMSLOT = -1603,
+            DONTEXIST_ITEM = -1607, DONTENHANCE_ITEM = -1609, NOMOREENHANCE_ITEM = -1611, DONTREFORGE_ITEM = -1612,
+            DONTCRAFT_ITEM = -1614, DONTPOLISHING_ITEM = -1618, DONTMAKING_ITEM = -1621, DONTDECOMPOSE_ITEM = -1622,
+            DONTALCHEMY_ITEM = -1623, TOOLOW_DESCENTMATITEM = -1626, DIFFTYPE_DESCENTITEM = -1627, INVALID_DESCENTITEM = -1628,
+            DONTEXTRACTING_ITEM = -1631, NOTENOUGH_POINT = -1701;
+
+        public const ushort Gold = 1;       // EPOINT_TYPE.GOLD
+
+        public static readonly WorkshopFacts[] Workshop =
+        {
+            new WorkshopFacts { ItemId = 101, EnhanceMax = 3, EnhanceGold = 1000, EnhanceMatId = 201, EnhanceMatAmount = 1,
+                DecomposeToId = 202, DecomposeToAmount = 2, ExtractToId = 203, ExtractToAmount = 1,
+                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500 },
+        };
+
+        public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
+        public static readonly WorkshopRecipe[] Alchemy = { new WorkshopRecipe { Id = 203, ItemId = 203, MatId = 202, MatAmount = 3, Gold = 200 } };
+
+        public static WorkshopFacts? FindFacts(ushort ItemId)
+        {
+            foreach (WorkshopFacts f in Workshop)
+                if (f.ItemId == ItemId)
+                    return f;
+            return null;
+        }
+
+        private static WorkshopRecipe? FindRecipe(WorkshopRecipe[] List, ushort Id)
+        {
+            foreach (WorkshopRecipe r in List)
+                if (r.Id == Id)
+                    return r;
+            return null;
+        }
+
+        /// <summary>The workshop's requests; false for a command that is not one.</summary>
+        private bool WorkshopPacket(Link Link, CMD Cmd, CPacketReader Reader)
+        {
+            switch (Cmd)
+            {
+                case CMD.REQ_ENHANCEITEM: EnhanceItem(Link, Reader.Read<REQ_ENHANCEITEM>()); return true;
+                case CMD.REQ_REFORGEITEM: ReforgeItem(Link, Reader); return true;
+                case CMD.REQ_CRAFTITEM: CraftItem(Link, Reader.Read<REQ_CRAFTITEM>()); return true;
+                case CMD.REQ_POLISHINGITEM: PolishingItem(Link, Reader.Read<REQ_POLISHINGITEM>()); return true;
+                case CMD.REQ_EXTRACTINGITEM: ExtractingItem(Link, Reader.Read<REQ_EXTRACTINGITEM>()); return true;
+                case CMD.REQ_MAKINGITEM: MakingItem(Link, Reader.Read<REQ_MAKINGITEM>()); return true;
+                case CMD.REQ_DECOMPOSEITEM: DecomposeItem(Link, Reader); return true;
+                case CMD.REQ_ALCHEMYITEM: AlchemyItem(Link, Reader.Read<REQ_ALCHEMYITEM>()); return true;
+                case CMD.REQ_DESCENTITEM: DescentItem(Link, Reader.Read<REQ_DESCENTITEM>()); return true;
+            }
+            return false;
+        }
+
+        /// <summary>ANS_CHARACTERINFO followed by the character's item and point records (their counts in the answer).</summary>
+        private static void AnswerCharacterInfo(Link Link, ANS_CHARACTERINFO Ans, Character c, string Note)
+        {
+            List<ITEM_INFO> items = c != null ? c.Items : new List<ITEM_INFO>();
+            List<KeyValuePair<ushort, long>> points = c != null ? new List<KeyValuePair<ushort, long>>(c.Points) : new List<KeyValuePair<ushort, long>>();
+            Ans.ItemNum = (ushort)items.Count;
+            Ans.PointNum = (ushort)points.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(Ans);
+            foreach (ITEM_INFO i in items)
+                writer.Write(i);
+            foreach (KeyValuePair<ushort, long> p in points)
+                writer.Write(new POINT_INFO { Type = p.Key, Balance = p.Value });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
+        }
+
+        /// <summary>
+        /// Takes Amount of item ItemId from the bag (stack by stack); the changed records (amount 0: gone) go to
+        /// Changed. False, and nothing taken, when the bag holds fewer.
+        /// </summary>
+        public static bool TakeItem(Character c, ushort ItemId, int Amount, List<ITEM_INFO> Changed)
+        {
+            int held = 0;
+            foreach (ITEM_INFO i in c.Items)
+                if (i.ItemId == ItemId && i.Pos >= 32)
+                    held += i.Amount;
+            if (held < Amount)
+                return false;
+            for (int n = 0; n < c.Items.Count && Amount > 0; )
+            {
+                ITEM_INFO i = c.Items[n];
+                if (i.ItemId != ItemId || i.Pos < 32)
+                {
+                    ++n;
+                    continue;
+                }
+                int take = Math.Min(Amount, (int)i.Amount);
+                Amount -= take;
+                i.Amount = (short)(i.Amount - take);
+                if (i.Amount == 0)
+                    c.Items.RemoveAt(n);
+                else
+                    c.Items[n++] = i;
+                Changed.Add(i);
+            }
+            return true;
+        }
+
+        /// <summary>Adds Amount of item ItemId to its stack in the bag or a new one; the record goes to Changed.</summary>
+        public static bool GiveItem(Character c, ushort ItemId, short Amount, List<ITEM_INFO> Changed)
+        {
+            int n = c.Items.FindIndex(i => i.ItemId == ItemId && i.Pos >= 32);
+            if (n >= 0)
+            {
+                ITEM_INFO i = c.Items[n];
+                i.Amount += Amount;
+                c.Items[n] = i;
+                Changed.Add(i);
+                return true;
+            }
+            ITEM_INFO? added = c.NewItem(ItemId, Amount);
+            if (added == null)
+                return false;
+            Changed.Add(added.Value);
+            return true;
+        }
+
+        /// <summary>
+        /// The enhance rule: the item at InvenPos exists and is enhanceable below its last level, the bag holds the
+        /// level's stones and the points its gold; then the stones and gold are taken and the level rises by one.
+        /// </summary>
+        public static short Enhance(Character c, ushort InvenPos, List<ITEM_INFO> Changed, out ITEM_INFO Item)
+        {
+            Item = default(ITEM_INFO);
+            int n = c.FindItem(InvenPos);
+            if (n < 0)
+                return DONTEXIST_ITEM;
+            Item = c.Items[n];
+            WorkshopFacts? facts = FindFacts(Item.ItemId);
+            if (facts == null || facts.Value.EnhanceMax == 0)
+                return DONTENHANCE_ITEM;
+            if (Item.Enhanced >= facts.Value.EnhanceMax)
+                return NOMOREENHANCE_ITEM;
+            if (c.Point(Gold) < facts.Value.EnhanceGold)
+                return NOTENOUGH_POINT;
+            if (!TakeItem(c, facts.Value.EnhanceMatId, facts.Value.EnhanceMatAmount, Changed))
+                return NOTENOUGH_ITEM;
+            c.Points[Gold] = c.Point(Gold) - facts.Value.EnhanceGold;
+            n = c.FindItem(InvenPos);
+            Item = c.Items[n];
+            Item.Enhanced++;
+            c.Items[n] = Item;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_ENHANCEITEM → ANS_ENHANCEITEM with the item's new level, the used stones and the gold left.</summary>
+        private void EnhanceItem(Link Link, REQ_ENHANCEITEM Req)
+        {
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            ITEM_INFO item = default(ITEM_INFO);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Enhance(c, Req.InvenPos, changed, out item);
+            ANS_ENHANCEITEM ans = new ANS_ENHANCEITEM();
+            ans.Header = Head(CMD.ANS_ENHANCEITEM, result);
+            CPacketWriter writer = new CPacketWriter();
+            if (result == Rtn.SUCCESS)
+            {
+                ans.ItemInfo = item;
+                ans.ItemNum = (ushort)changed.Count;
+                ans.PointNum = 1;
+            }
+            writer.Write(ans);
+            if (result == Rtn.SUCCESS)
+            {
+                foreach (ITEM_INFO i in changed)
+                    writer.Write(i);
+                writer.Write(new POINT_INFO { Type = Gold, Balance = c.Point(Gold) });
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_ENHANCEITEM pos " + Req.InvenPos + " rtn " + result + (result == Rtn.SUCCESS ? " level " + item.Enhanced : ""));
+        }
+
+        /// <summary>
+        /// REQ_REFORGEITEM (then the material positions) → ANS_REFORGEITEM: each material item is used up and adds
+        /// one reforge level to the item; the gold is paid once.
+        /// </summary>
+        private void ReforgeItem(Link Link, CPacketReader Reader)
+        {
+            REQ_REFORGEITEM req = Reader.Read<REQ_REFORGEITEM>();
+            List<short> mats = new List<short>();
+            for (int k = 0; k < req.ItemPosNum; ++k)
+                mats.Add(Reader.Read<short>());
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int n = c == null ? -1 : c.FindItem(req.InvenPos);
+            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
+            if (result == Rtn.SUCCESS && n < 0)
+                result = DONTEXIST_ITEM;
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ReforgeGold == 0))
+                result = DONTREFORGE_ITEM;
+            else if (result == Rtn.SUCCESS && (mats.Count == 0 || mats.Exists(p => p == req.InvenPos || c.FindItem((ushort)p) < 0)))
+                result = NOTENOUGH_ITEM;
+            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.ReforgeGold)
+                result = NOTENOUGH_POINT;
+            ANS_REFORGEITEM ans = new ANS_REFORGEITEM();
+            if (result == Rtn.SUCCESS)
+            {
+                foreach (short p in mats)
+                {
+                    int m = c.FindItem((ushort)p);
+                    ITEM_INFO mat = c.Items[m];
+                    c.Items.RemoveAt(m);
+                    mat.Amount = 0;
+                    changed.Add(mat);
+                }
+                c.Points[Gold] = c.Point(Gold) - facts.Value.ReforgeGold;
+                n = c.FindItem(req.InvenPos);
+                ITEM_INFO item = c.Items[n];
+                item.Lev = (byte)(item.Lev + mats.Count);
+                c.Items[n] = item;
+                ans.ItemInfo = item;
+                ans.PointType = Gold;
+                ans.Point = c.Point(Gold);
+                ans.ItemExpRate = 1.0f;
+                ans.ItemNum = (ushort)changed.Count;
+            }
+            ans.Header = Head(CMD.ANS_REFORGEITEM, result);
+            SendWith(Link, ans, changed, "ANS_REFORGEITEM pos " + req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>REQ_CRAFTITEM → ANS_CRAFTITEM: the material item is used up and its option goes to the item's option slot.</summary>
+        private void CraftItem(Link Link, REQ_CRAFTITEM Req)
+        {
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
+            int m = c == null ? -1 : c.FindItem(Req.MatInvenPos);
+            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
+            if (result == Rtn.SUCCESS && n < 0)
+                result = DONTEXIST_ITEM;
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.CraftGold == 0 || Req.OptionPos > 3))
+                result = DONTCRAFT_ITEM;
+            else if (result == Rtn.SUCCESS && (m < 0 || m == n))
+                result = NOTENOUGH_ITEM;
+            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.CraftGold)
+                result = NOTENOUGH_POINT;
+            ANS_CRAFTITEM ans = new ANS_CRAFTITEM();
+            if (result == Rtn.SUCCESS)
+            {
+                ITEM_INFO mat = c.Items[m];
+                TakeItem(c, mat.ItemId, 1, changed);
+                c.Points[Gold] = c.Point(Gold) - facts.Value.CraftGold;
+                n = c.FindItem(Req.InvenPos);
+                ITEM_INFO item = c.Items[n];
+                if (Req.OptionPos == 0) item.Option0 = mat.ItemId;
+                else if (Req.OptionPos == 1) item.Option1 = mat.ItemId;
+                else if (Req.OptionPos == 2) item.Option2 = mat.ItemId;
+                else item.Option3 = mat.ItemId;
+                c.Items[n] = item;
+                ans.ItemInfo = item;
+                ans.PointType = Gold;
+                ans.Point = c.Point(Gold);
+                ans.MatItemNum = (ushort)changed.Count;
+            }
+            ans.Header = Head(CMD.ANS_CRAFTITEM, result);
+            SendWith(Link, ans, changed, "ANS_CRAFTITEM pos " + Req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>REQ_POLISHINGITEM → ANS_POLISHINGITEM: the gold is paid (price records are points) and the ability slot turns.</summary>
+        private void PolishingItem(Link Link, REQ_POLISHINGITEM Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
+            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
+            if (result == Rtn.SUCCESS && n < 0)
+                result = DONTEXIST_ITEM;
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.PolishingGold == 0))
+                result = DONTPOLISHING_ITEM;
+            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.PolishingGold)
+                result = NOTENOUGH_POINT;
+            ANS_POLISHINGITEM ans = new ANS_POLISHINGITEM();
+            ans.Header = Head(CMD.ANS_POLISHINGITEM, result);
+            CPacketWriter writer = new CPacketWriter();
+            if (result == Rtn.SUCCESS)
+            {
+                c.Points[Gold] = c.Point(Gold) - facts.Value.PolishingGold;
+                ITEM_INFO item = c.Items[n];
+                item.Ability = item.Ability + (1u << (Math.Min((int)Req.AbilityPos, 3) * 8));
+                item.AbilityCount++;
+                c.Items[n] = item;
+                ans.ItemInfo = item;
+                ans.PriceType = 1;       // EPROPERTY_TYPE.POINT
+                ans.PriceNum = 1;
+            }
+            writer.Write(ans);
+            if (result == Rtn.SUCCESS)
+                writer.Write(new POINT_INFO { Type = Gold, Balance = c.Point(Gold) });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_POLISHINGITEM pos " + Req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>REQ_EXTRACTINGITEM → ANS_EXTRACTINGITEM: the item is gone and what it gives is in the bag.</summary>
+        private void ExtractingItem(Link Link, REQ_EXTRACTINGITEM Req)
+        {
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
+            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
+            if (result == Rtn.SUCCESS && n < 0)
+                result = DONTEXIST_ITEM;
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ExtractToId == 0 || Req.InvenPos < 32))
+                result = DONTEXTRACTING_ITEM;
+            ANS_EXTRACTINGITEM ans = new ANS_EXTRACTINGITEM();
+            if (result == Rtn.SUCCESS)
+            {
+                c.Items.RemoveAt(n);
+                GiveItem(c, facts.Value.ExtractToId, facts.Value.ExtractToAmount, changed);
+                ans.InvenPos = Req.InvenPos;
+                ans.MatItemNum = (ushort)changed.Count;
+            }
+            ans.Header = Head(CMD.ANS_EXTRACTINGITEM, result);
+            SendWith(Link, ans, changed, "ANS_EXTRACTINGITEM pos " + Req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>REQ_MAKINGITEM → ANS_MAKINGITEM: Count times the recipe's materials and gold for Count of its item.</summary>
+        private void MakingItem(Link Link, REQ_MAKINGITEM Req)
+        {
+            ANS_MAKINGITEM ans = new ANS_MAKINGITEM();
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = Recipe(Link.Hero, FindRecipe(Making, Req.MakingId), Req.Count, DONTMAKING_ITEM, changed);
+            ans.Header = Head(CMD.ANS_MAKINGITEM, result);
+            if (result == Rtn.SUCCESS)
+            {
+                ans.PointInfo = new POINT_INFO { Type = Gold, Balance = Link.Hero.Point(Gold) };
+                ans.ItemNum = (ushort)changed.Count;
+            }
+            SendWith(Link, ans, changed, "ANS_MAKINGITEM id " + Req.MakingId + " x" + Req.Count + " rtn " + result);
+        }
+
+        /// <summary>REQ_ALCHEMYITEM → ANS_ALCHEMYITEM: as making, the recipe named by the item it gives.</summary>
+        private void AlchemyItem(Link Link, REQ_ALCHEMYITEM Req)
+        {
+            ANS_ALCHEMYITEM ans = new ANS_ALCHEMYITEM();
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = Recipe(Link.Hero, FindRecipe(Alchemy, Req.ItemId), Req.Count, DONTALCHEMY_ITEM, changed);
+            ans.Header = Head(CMD.ANS_ALCHEMYITEM, result);
+            if (result == Rtn.SUCCESS)
+            {
+                ans.PointInfo = new POINT_INFO { Type = Gold, Balance = Link.Hero.Point(Gold) };
+                ans.ItemNum = (ushort)changed.Count;
+            }
+            SendWith(Link, ans, changed, "ANS_ALCHEMYITEM item " + Req.ItemId + " x" + Req.Count + " rtn " + result);
+        }
+
+        public static short Recipe(Character c, WorkshopRecipe? r, int Count, short NoRecipe, List<ITEM_INFO> Changed)
+        {
+            if (c == null)
+                return Rtn.NOTFOUND_CHARACTERINFO;
+            if (r == null || Count <= 0)
+                return NoRecipe;
+            if (c.Point(Gold) < r.Value.Gold * Count)
+                return NOTENOUGH_POINT;
+            if (!TakeItem(c, r.Value.MatId, r.Value.MatAmount * Count, Changed))
+                return NOTENOUGH_ITEM;
+            c.Points[Gold] = c.Point(Gold) - r.Value.Gold * Count;
+            GiveItem(c, r.Value.ItemId, (short)Count, Changed);
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_DECOMPOSEITEM (then the positions) → ANS_DECOMPOSEITEM with the positions emptied, then the records
+        /// of what they gave.
+        /// </summary>
+        private void DecomposeItem(Link Link, CPacketReader Reader)
+        {
+            REQ_DECOMPOSEITEM req = Reader.Read<REQ_DECOMPOSEITEM>();
+            List<ushort> positions = new List<ushort>();
+            for (int k = 0; k < req.InvenPosNum; ++k)
+                positions.Add(Reader.Read<ushort>());
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Decompose(c, positions, changed);
+            ANS_DECOMPOSEITEM ans = new ANS_DECOMPOSEITEM();
+            ans.Header = Head(CMD.ANS_DECOMPOSEITEM, result);
+            CPacketWriter writer = new CPacketWriter();
+            if (result == Rtn.SUCCESS)
+            {
+                ans.InvenPosNum = (ushort)positions.Count;
+                ans.ItemNum = (ushort)changed.Count;
+            }
+            writer.Write(ans);
+            if (result == Rtn.SUCCESS)
+            {
+                foreach (ushort p in positions)
+                    writer.Write(p);
+                foreach (ITEM_INFO i in changed)
+                    writer.Write(i);
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_DECOMPOSEITEM " + positions.Count + " items rtn " + result);
+        }
+
+        /// <summary>The decompose rule: every position holds a decomposable bag item; each goes and gives its pieces.</summary>
+        public static short Decompose(Character c, List<ushort> Positions, List<ITEM_INFO> Changed)
+        {
+            if (Positions.Count == 0)
+                return DONTEXIST_ITEM;
+            foreach (ushort p in Positions)
+            {
+                int n = c.FindItem(p);
+                if (n < 0 || p < 32)
+                    return DONTEXIST_ITEM;
+                WorkshopFacts? facts = FindFacts(c.Items[n].ItemId);
+                if (facts == null || facts.Value.DecomposeToId == 0)
+                    return DONTDECOMPOSE_ITEM;
+            }
+            foreach (ushort p in Positions)
+            {
+                int n = c.FindItem(p);
+                WorkshopFacts facts = FindFacts(c.Items[n].ItemId).Value;
+                c.Items.RemoveAt(n);
+                GiveItem(c, facts.DecomposeToId, facts.DecomposeToAmount, Changed);
+            }
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same kind, higher level) hands its level down to
+        /// the item and is used up.
+        /// </summary>
+        private void DescentItem(Link Link, REQ_DESCENTITEM Req)
+        {
+            Character c = Link.Hero;
+            List<ITEM_INFO> changed = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
+            int m = c == null ? -1 : c.FindItem(Req.MatInvenPos);
+            if (result == Rtn.SUCCESS && (n < 0 || m < 0 || n == m))
+                result = INVALID_DESCENTITEM;
+            else if (result == Rtn.SUCCESS && c.Items[n].ItemId != c.Items[m].ItemId)
+                result = DIFFTYPE_DESCENTITEM;
+            else if (result == Rtn.SUCCESS && c.Items[m].Enhanced <= c.Items[n].Enhanced)
+                result = TOOLOW_DESCENTMATITEM;
+            ANS_DESCENTITEM ans = new ANS_DESCENTITEM();
+            if (result == Rtn.SUCCESS)
+            {
+                ITEM_INFO mat = c.Items[m];
+                ITEM_INFO item = c.Items[n];
+                item.Enhanced = mat.Enhanced;
+                c.Items[n] = item;
+                c.Items.RemoveAt(m);
+                mat.Amount = 0;
+                changed.Add(mat);
+                ans.ItemInfo = item;
+                ans.ItemNum = (ushort)changed.Count;
+            }
+            ans.Header = Head(CMD.ANS_DESCENDITEM, result);
+            SendWith(Link, ans, changed, "ANS_DESCENTITEM pos " + Req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>An answer followed by item records (sent only on success: the client reads none after an error).</summary>
+        private static void SendWith<T>(Link Link, T Ans, List<ITEM_INFO> Items, string Note) where T : struct
+        {
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(Ans);
+            foreach (ITEM_INFO i in Items)
+                writer.Write(i);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> " + Note);
+        }
+    }
+}
