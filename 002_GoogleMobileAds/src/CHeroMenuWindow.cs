@@ -1269,7 +1269,7 @@ public class CHeroMenuWindow : CWindow
 
         // The inventory is opened only after the equipment window exists; a missing equipment
         // window stops the bag setup here.
-        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.NO_USE);
+        inventoryWin.SetActiveWindow(true, EINVENTORY_MODE.USE);
 
         CHeroStatusWindow heroStatusWin = Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow);
         if (heroStatusWin == null)

@@ -450,6 +450,7 @@ public class CItemInfoWindow : CWindow
             case EITEM_TOOL_TIP_TYPE.ITEM_CRAFT:
             case EITEM_TOOL_TIP_TYPE.ITEM_POLISHING:
             case EITEM_TOOL_TIP_TYPE.ITEM_DECOMPOSE:
+            default:
                 {
                     m_CenterTip.SetActiveWindow(true);                    
                     m_CenterTip.SetItemToolTip(Item, ItemOwner, Type);

@@ -95,6 +95,12 @@ namespace GameServer
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
+                    case CMD.REQ_EQUIPITEM: EquipItem(Link, reader.Read<REQ_EQUIPITEM>()); break;
+                    case CMD.REQ_USEITEM: UseItem(Link, reader.Read<REQ_USEITEM>()); break;
+                    case CMD.REQ_MOVEITEM: MoveItem(Link, reader.Read<REQ_MOVEITEM>()); break;
+                    case CMD.REQ_NPCSHOPITEMLIST: ShopItemList(Link, reader.Read<REQ_NPCSHOPITEMLIST>()); break;
+                    case CMD.REQ_BUYITEM: BuyItem(Link, reader.Read<REQ_BUYITEM>()); break;
+                    case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
@@ -323,6 +329,7 @@ namespace GameServer
                 c.Country = Req.Country;
                 c.Hair = Req.Hair;
                 c.Face = (ushort)Req.Face;
+                GiveStarterItems(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
