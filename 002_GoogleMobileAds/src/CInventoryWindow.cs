@@ -1494,7 +1494,7 @@ public class CInventoryWindow : CWindow, IMark
 
     private void IconClickWarehouseMode()
     {
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.SELL);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.COS_BUY);
     }
 
     public void        SetMode(EINVENTORY_MODE Mode)

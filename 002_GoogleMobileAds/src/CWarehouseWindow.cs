@@ -93,7 +93,7 @@ public class CWarehouseWindow : CWindow
 
         m_SelectItemIcon.SetSelect(true);
         m_SelectItemIDX = m_SelectItemIcon.m_Item.m_IDX;
-        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.WAREHOUSE_DETACH);
+        Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.SELL);
     }
 
     private void ClearSelect()

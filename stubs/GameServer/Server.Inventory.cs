@@ -19,8 +19,8 @@ namespace GameServer
         /// <summary>What the NPC store sells: its place in the list, the item and its price in gold.</summary>
         private static readonly SHOPITEM_INFO[] ShopItems =
         {
-            new SHOPITEM_INFO { Pos = 0, ItemId = 7003, PriceType = Gold, Price = 10 },
-            new SHOPITEM_INFO { Pos = 1, ItemId = 7001, PriceType = Gold, Price = 100 },
+            new SHOPITEM_INFO { Pos = 0, ItemId = 7003, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 10 },
+            new SHOPITEM_INFO { Pos = 1, ItemId = 7001, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },
         };
 
         /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores and 1000 gold.</summary>
