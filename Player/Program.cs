@@ -59,6 +59,9 @@ public static class Player
                 foreach (UILabel label in win.GetComponentsInChildren<UILabel>(false))
                     if (!string.IsNullOrEmpty(label.text) && label.GetComponentInParent<CWindow>() == win)
                         sb.Append("  ").Append(Path(label.transform, win.transform)).Append(": ").Append(label.text.Replace("\n", " / ")).AppendLine();
+                foreach (UIProgressBar bar in win.GetComponentsInChildren<UIProgressBar>(false))
+                    if (bar.GetComponentInParent<CWindow>() == win)
+                        sb.Append("  (bar) ").Append(Path(bar.transform, win.transform)).Append(": ").Append(bar.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).AppendLine();
                 foreach (MonoBehaviour c in win.GetComponentsInChildren<MonoBehaviour>(false))
                     if ((c is UIButton || c is UIToggle || c is UIInput) && c.GetComponentInParent<CWindow>() == win)
                         sb.Append("  (").Append(c is UIButton ? "button" : c is UIToggle ? "toggle " + ((UIToggle)c).value : "input")

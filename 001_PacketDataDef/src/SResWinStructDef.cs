@@ -241,7 +241,7 @@ public enum EWINDOW_ID
     GameStart = Main_UI_Begin,
     CharEquipment_Ring2 = Main_UI_End,
     MsgBoxRight = Base_UI_Begin,
-    MsgBoxCenter = Base_UI_End,
+    MsgBoxCenter = PopUp_Base_UI_End,
     MsgBigger = System_UI_Begin,
     PosibleAuth = System_UI_End,
     MsgItemBox = PopUp_System_UI_Begin,

@@ -870,9 +870,9 @@ public class CItemManager
 		{
 			return;
 		}
-		// Players and the own hero return here, so this method acts only on other object types.
-		if (EOBJECT_TYPE.PLAYER == BaseObject.GetObjectType() ||
-			EOBJECT_TYPE.MY_HERO == BaseObject.GetObjectType())
+		// Monsters and NPCs carry no equipment, so this method acts only on characters.
+		if (EOBJECT_TYPE.MONSTER == BaseObject.GetObjectType() ||
+			EOBJECT_TYPE.NPC == BaseObject.GetObjectType())
 		{
 			return;
 		}
@@ -1803,8 +1803,8 @@ public class CItemManager
 			return false;
 		}
 
-		if (EOBJECT_TYPE.PLAYER == BaseObject.GetObjectType() ||
-			EOBJECT_TYPE.MY_HERO == BaseObject.GetObjectType())
+		if (EOBJECT_TYPE.MONSTER == BaseObject.GetObjectType() ||
+			EOBJECT_TYPE.NPC == BaseObject.GetObjectType())
 		{
 			return false;
 		}
@@ -1873,8 +1873,8 @@ public class CItemManager
 			return false;
 		}
 
-		if (EOBJECT_TYPE.PLAYER == BaseObject.GetObjectType() ||
-			EOBJECT_TYPE.MY_HERO == BaseObject.GetObjectType())
+		if (EOBJECT_TYPE.MONSTER == BaseObject.GetObjectType() ||
+			EOBJECT_TYPE.NPC == BaseObject.GetObjectType())
 		{
 			return false;
 		}
@@ -1903,8 +1903,8 @@ public class CItemManager
 			return false;
 		}
 
-		if (EOBJECT_TYPE.PLAYER == BaseObject.GetObjectType() ||
-			EOBJECT_TYPE.MY_HERO == BaseObject.GetObjectType())
+		if (EOBJECT_TYPE.MONSTER == BaseObject.GetObjectType() ||
+			EOBJECT_TYPE.NPC == BaseObject.GetObjectType())
 		{
 			return false;
 		}

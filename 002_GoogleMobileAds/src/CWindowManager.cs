@@ -777,6 +777,9 @@ public class CWindowManager : IMark
 
         if (null == GetActiveWindow<CWindow>(EWINDOW_ID.DialogBlock))
             GetDynamicWindow<CWindow>(EWINDOW_ID.DialogBlock, false);
+        // The skill bar exists (hidden) before the hero's skills are bound to it (CSlotManager.UpdateSkillUI).
+        if (null == GetActiveWindow<CWindow>(EWINDOW_ID.BottomWindow))
+            GetDynamicWindow<CWindow>(EWINDOW_ID.BottomWindow, false);
 
         Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender, (ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race, (ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
         Global.ViewCharacter.HideModel();
@@ -790,6 +793,7 @@ public class CWindowManager : IMark
         ShowWindow(EWINDOW_ID.DialogBlock);
         ShowWindow(EWINDOW_ID.BaseMenu);
         ShowWindow(EWINDOW_ID.BaseInterface);
+        ShowWindow(EWINDOW_ID.BottomWindow);
         // Quest and Guide are shown only when quick battle mode is off.
         if(false == CSystemMenuWindow.s_bQuickBattleMode)
         {
@@ -830,6 +834,7 @@ public class CWindowManager : IMark
         HideWindow(EWINDOW_ID.DialogBlock);
         HideWindow(EWINDOW_ID.BaseMenu);
         HideWindow(EWINDOW_ID.BaseInterface);
+        HideWindow(EWINDOW_ID.BottomWindow);
         HideWindow(EWINDOW_ID.QuestWindow);
         HideWindow(EWINDOW_ID.GuideWindow);
         HideWindow(EWINDOW_ID.BuffBar);

@@ -67,6 +67,7 @@ namespace GameServer
         {
             foreach (TcpListener listener in m_Listeners)
                 listener.Stop();
+            m_Server.StopTimers();
             lock (m_Links)
                 foreach (Link link in m_Links.ToArray())
                     link.Close();

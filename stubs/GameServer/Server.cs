@@ -89,13 +89,16 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); MonstersIn(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
                     case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
+                    case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
+                    case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
+                    case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
@@ -368,8 +371,22 @@ namespace GameServer
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
                 ans.WareHouseMaxSize = 60;
+                Fighter fighter = FighterOf(c);
+                if (fighter.Dead)
+                    fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
+                ans.CharacterInfo.CurHp = fighter.Hp;
+                ans.SkillNum = 1;
+                ans.QuickSlotNum = 1;
             }
-            Answer(Link, ans, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            if (c != null)
+            {
+                WriteHeroSkills(writer);
+                WriteHeroQuickSlots(writer);
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CHARACTERINFO idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
         }
 
         private static CHARACTER_INFO Info(Character c)

@@ -1,0 +1,372 @@
+// The stand-in game server, combat (job 6): the monsters it places on a field when the hero enters it, the hero's
+// skill on a monster (damage from the skill and the hero's level against the monster's defence), the monster's
+// answer on the hero, a monster's death with its booty on the ground, picking the booty up, the hero's death and
+// revival, and a dead monster's return a few seconds later. It knows the client's data rows (monsterdef 601-602,
+// skilldef 601-602, bootydef 601) by the few facts its answers need; no other game rules.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    /// <summary>A monster kind: its SMonsterDEF row and the facts of it that the answers use.</summary>
+    public struct MonsterKind
+    {
+        public ushort Race;         // SMonsterDEF.Id
+        public ushort Class, Lev;
+        public int MaxHp;
+        public int Attack, Defense;
+        public ushort SkillId;      // the monster's own strike (SSkillDEF)
+        public ushort BootyId;      // what it drops (SBootyDEF), 0 for nothing
+    }
+
+    /// <summary>A monster standing on a field.</summary>
+    public class FieldMonster
+    {
+        public uint Id;
+        public MonsterKind Kind;
+        public ushort FieldId;
+        public float PosX, PosY;
+        public int Hp;
+        public bool Dead => Hp <= 0;
+    }
+
+    /// <summary>The fighting state of a character: its HP and the booty it holds.</summary>
+    public class Fighter
+    {
+        public int Hp = Combat.HeroMaxHp;
+        public readonly Dictionary<ushort, short> Booty = new Dictionary<ushort, short>();
+        public bool Dead => Hp <= 0;
+    }
+
+    /// <summary>The combat rules the answers rest on (pure, so they can be checked without a connection).</summary>
+    public static class Combat
+    {
+        public const int HeroMaxHp = 100, HeroMaxMp = 100;
+
+        /// <summary>The hero's skill (SSkillDEF 601) and what it does: Attack plus the hero's attack (10 + 2 a level).</summary>
+        public const ushort HeroSkillId = 601;
+        public const int HeroSkillAttack = 20;
+
+        public static readonly MonsterKind Slime = new MonsterKind { Race = 601, Class = 5, Lev = 1, MaxHp = 60, Attack = 6, Defense = 0, SkillId = 602, BootyId = 601 };
+        public static readonly MonsterKind Golem = new MonsterKind { Race = 602, Class = 5, Lev = 5, MaxHp = 400, Attack = 40, Defense = 5, SkillId = 602, BootyId = 0 };
+
+        public static int HeroAttack(ushort Lev) { return 10 + 2 * Lev; }
+
+        /// <summary>Damage of the hero's skill on a monster: never below 1.</summary>
+        public static int HeroDamage(ushort SkillId, ushort HeroLev, MonsterKind Target)
+        {
+            int attack = SkillId == HeroSkillId ? HeroSkillAttack : 0;
+            return Math.Max(1, attack + HeroAttack(HeroLev) - Target.Defense);
+        }
+
+        /// <summary>Damage of a monster's strike on the hero (a hero's defence is its level): never below 1.</summary>
+        public static int MonsterDamage(MonsterKind Attacker, ushort HeroLev)
+        {
+            return Math.Max(1, Attacker.Attack - HeroLev);
+        }
+
+        /// <summary>HP after a hit, never below 0.</summary>
+        public static int Apply(int Hp, int Damage) { return Math.Max(0, Hp - Damage); }
+    }
+
+    public partial class Server
+    {
+        // EERROR_CODE's members as they cross the wire (see Rtn).
+        private const short DEAD_CHARACTER = -1207;
+        private const short DONT_REVIVECHARACTER = -1208;
+        private const short INVALID_SKILL = -1500;
+        private const short INVALID_SKILLTARGET = -1502;
+        private const short DONTEXIST_ITEM = -1607;
+
+        /// <summary>The wire's attacker types in SYN_*DAMAGE (the client's parsers: 2 a character, 3 a monster).</summary>
+        private const ushort ByCharacter = 2, ByMonster = 3;
+        /// <summary>EOBJECT_STATE as it crosses the wire: 0 is dead, 1 alive.</summary>
+        private const int StateDie = 0, StateAlive = 1;
+
+        /// <summary>How far a skill reaches (SSkillDEF.Distance 2 plus both radii and some slack for the client's move).</summary>
+        private const float SkillReach = 6.0f;
+        /// <summary>How long a dead monster lies before it is taken off and placed again.</summary>
+        public int RespawnMs = 5000;
+
+        private struct MonsterSpawn { public MonsterKind Kind; public ushort FieldId; public float PosX, PosY; }
+
+        private static readonly MonsterSpawn[] Spawns =
+        {
+            new MonsterSpawn { Kind = Combat.Slime, FieldId = 1000, PosX = 12, PosY = 8 },
+            new MonsterSpawn { Kind = Combat.Golem, FieldId = 1000, PosX = 8, PosY = 16 },
+        };
+
+        private readonly List<FieldMonster> m_Monsters = new List<FieldMonster>();
+        private readonly Dictionary<ulong, Fighter> m_Fighters = new Dictionary<ulong, Fighter>();
+        private readonly Dictionary<uint, ushort> m_Drops = new Dictionary<uint, ushort>();   // drop id → booty id
+        private uint m_NextMonsterId = 70001, m_NextDropId = 1;
+        private readonly List<Timer> m_Timers = new List<Timer>();
+
+        /// <summary>The monsters standing on a field now (placed at their spawn points on first sight of the field).</summary>
+        public List<FieldMonster> MonstersOn(ushort FieldId)
+        {
+            if (!m_Monsters.Exists(m => m.FieldId == FieldId))
+                foreach (MonsterSpawn s in Spawns)
+                    if (s.FieldId == FieldId)
+                        Place(s);
+            return m_Monsters.FindAll(m => m.FieldId == FieldId);
+        }
+
+        private FieldMonster Place(MonsterSpawn s)
+        {
+            FieldMonster m = new FieldMonster { Id = m_NextMonsterId++, Kind = s.Kind, FieldId = s.FieldId, PosX = s.PosX, PosY = s.PosY, Hp = s.Kind.MaxHp };
+            m_Monsters.Add(m);
+            return m;
+        }
+
+        public Fighter FighterOf(Character c)
+        {
+            Fighter f;
+            if (!m_Fighters.TryGetValue(c.Idx, out f))
+                m_Fighters[c.Idx] = f = new Fighter();
+            return f;
+        }
+
+        /// <summary>ANS_CHARACTERINFO's skill records (SkillNum 1): the hero's strike.</summary>
+        private static void WriteHeroSkills(CPacketWriter Writer)
+        {
+            Writer.Write(new SKILL_INFO { SkillId = Combat.HeroSkillId });
+        }
+
+        /// <summary>ANS_CHARACTERINFO's quick slot records (QuickSlotNum 1): the strike on the first skill slot.</summary>
+        private static void WriteHeroQuickSlots(CPacketWriter Writer)
+        {
+            Writer.Write(new QUICKSLOT_INFO { SlotId = (ushort)EQUICK_SLOT.EQUICK_Q, ObjectId = Combat.HeroSkillId });
+        }
+
+        /// <summary>After ANS_ENTERMAP: SYN_MONSTERIN for each monster of the hero's field.</summary>
+        private void MonstersIn(Link Link)
+        {
+            Character c = Link.Hero;
+            if (c == null)
+                return;
+            Fighter f = FighterOf(c);
+            if (f.Dead)
+                f.Hp = Combat.HeroMaxHp;
+            foreach (FieldMonster m in MonstersOn(c.FieldId))
+                MonsterIn(Link, m);
+        }
+
+        private static void MonsterIn(Link Link, FieldMonster m)
+        {
+            SYN_MONSTERIN syn = new SYN_MONSTERIN();
+            syn.Header = Head(CMD.SYN_MONSTERIN, Rtn.SUCCESS);
+            syn.MonsterInfo.Id = m.Id;
+            syn.MonsterInfo.Race = m.Kind.Race;
+            syn.MonsterInfo.Class = m.Kind.Class;
+            syn.MonsterInfo.Lev = m.Kind.Lev;
+            syn.MonsterInfo.State = (byte)(m.Dead ? StateDie : StateAlive);
+            syn.MonsterInfo.CurHp = m.Hp;
+            syn.MonsterInfo.MaxHp = m.Kind.MaxHp;
+            syn.MonsterInfo.FieldId = m.FieldId;
+            syn.MonsterInfo.MoveSpeed = 3.0f;
+            syn.MonsterInfo.AttackSpeed = 1.0f;
+            syn.MonsterInfo.Size = 1.0f;
+            syn.MonsterInfo.PosX = syn.MonsterInfo.DestPosX = m.PosX;
+            syn.MonsterInfo.PosY = syn.MonsterInfo.DestPosY = m.PosY;
+            syn.MonsterInfo.DirY = -1.0f;
+            syn.MonsterInfo.DestCellIdx = -1;
+            Answer(Link, syn, "monster " + m.Id + " race " + m.Kind.Race + " hp " + m.Hp + " at " + m.PosX + ", " + m.PosY);
+        }
+
+        /// <summary>
+        /// REQ_CHARACTERUSESKILL (and its TARGET_INFO records) → ANS_CHARACTERUSESKILL, SYN_MONSTERDAMAGE with the damage
+        /// and the monster's state; a monster left alive strikes back (SYN_MONSTERUSESKILL, SYN_CHARACTERDAMAGE); a dead
+        /// one drops its booty (SYN_DROPITEMLIST) and returns later. An unknown skill, a target not on the field, a dead
+        /// or far one, or a dead hero is refused with its code.
+        /// </summary>
+        private void UseSkill(Link Link, CPacketReader Reader)
+        {
+            REQ_CHARACTERUSESKILL req = Reader.Read<REQ_CHARACTERUSESKILL>();
+            TARGET_INFO target = req.TargetNum > 0 ? Reader.Read<TARGET_INFO>() : new TARGET_INFO();
+            Character c = Link.Hero;
+            Fighter f = c == null ? null : FighterOf(c);
+            FieldMonster m = c == null ? null : m_Monsters.Find(x => x.Id == target.Id && x.FieldId == c.FieldId);
+
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (req.SkillId != Combat.HeroSkillId)
+                result = INVALID_SKILL;
+            else if (f.Dead)
+                result = DEAD_CHARACTER;
+            else if (m == null || m.Dead || Distance(req.PosX, req.PosY, m.PosX, m.PosY) > SkillReach)
+                result = INVALID_SKILLTARGET;
+
+            ANS_CHARACTERUSESKILL ans = new ANS_CHARACTERUSESKILL();
+            ans.Header = Head(CMD.ANS_CHARACTERUSESKILL, result);
+            ans.SkillId = req.SkillId;
+            ans.Id = c != null ? (uint)c.Idx : 0;
+            Answer(Link, ans, "skill " + req.SkillId + " on " + target.Id + " rtn " + result);
+            if (result != Rtn.SUCCESS)
+                return;
+
+            c.PosX = req.PosX;
+            c.PosY = req.PosY;
+            int damage = Combat.HeroDamage(req.SkillId, c.Lev, m.Kind);
+            m.Hp = Combat.Apply(m.Hp, damage);
+
+            SYN_MONSTERDAMAGE dmg = new SYN_MONSTERDAMAGE();
+            dmg.Header = Head(CMD.SYN_MONSTERDAMAGE, Rtn.SUCCESS);
+            dmg.TargetId = m.Id;
+            dmg.Damage = damage;
+            dmg.SkillId = req.SkillId;
+            dmg.Id = (uint)c.Idx;
+            dmg.Type = ByCharacter;
+            dmg.TargetState = m.Dead ? StateDie : StateAlive;
+            Answer(Link, dmg, "monster " + m.Id + " -" + damage + " hp " + m.Hp);
+
+            if (m.Dead)
+                MonsterDies(Link, m);
+            else
+                StrikeBack(Link, m, c, f);
+        }
+
+        private static double Distance(float X1, float Y1, float X2, float Y2)
+        {
+            return Math.Sqrt((X1 - X2) * (X1 - X2) + (Y1 - Y2) * (Y1 - Y2));
+        }
+
+        /// <summary>The monster answers a hit with its own strike on the hero.</summary>
+        private void StrikeBack(Link Link, FieldMonster m, Character c, Fighter f)
+        {
+            SYN_MONSTERUSESKILL use = new SYN_MONSTERUSESKILL();
+            use.Header = Head(CMD.SYN_MONSTERUSESKILL, Rtn.SUCCESS);
+            use.Id = m.Id;
+            use.SkillId = m.Kind.SkillId;
+            use.TargetNum = 1;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(use);
+            writer.Write(new TARGET_INFO { Type = (byte)EOBJECT_TYPE.OBJECT_HERO, Id = (uint)c.Idx });
+            Link.Send(writer);
+
+            int damage = Combat.MonsterDamage(m.Kind, c.Lev);
+            f.Hp = Combat.Apply(f.Hp, damage);
+            SYN_CHARACTERDAMAGE dmg = new SYN_CHARACTERDAMAGE();
+            dmg.Header = Head(CMD.SYN_CHARACTERDAMAGE, Rtn.SUCCESS);
+            dmg.TargetId = (uint)c.Idx;
+            dmg.Damage = damage;
+            dmg.SkillId = m.Kind.SkillId;
+            dmg.Id = m.Id;
+            dmg.Type = ByMonster;
+            dmg.TargetState = f.Dead ? StateDie : StateAlive;
+            Answer(Link, dmg, "hero " + c.Idx + " -" + damage + " hp " + f.Hp + (f.Dead ? " (dies)" : ""));
+        }
+
+        /// <summary>A dead monster drops its booty beside it; a few seconds later it is taken off and placed again.</summary>
+        private void MonsterDies(Link Link, FieldMonster m)
+        {
+            if (m.Kind.BootyId != 0)
+            {
+                uint dropId = m_NextDropId++;
+                m_Drops[dropId] = m.Kind.BootyId;
+                SYN_DROPITEMLIST drop = new SYN_DROPITEMLIST();
+                drop.Header = Head(CMD.SYN_DROPITEMLIST, Rtn.SUCCESS);
+                drop.Id = m.Id;
+                drop.PosX = m.PosX;
+                drop.PosY = m.PosY;
+                drop.LifeTime = 60;
+                drop.ItemNum = 1;
+                CPacketWriter writer = new CPacketWriter();
+                writer.Write(drop);
+                writer.Write(new DROPITEM_INFO { Id = dropId, Type = (ushort)EPROPERTY_TYPE.BOOTY, ItemId = m.Kind.BootyId, Amount = 1 });
+                Link.Send(writer);
+                Log.Write(Link.Name, "-> SYN_DROPITEMLIST drop " + dropId + " booty " + m.Kind.BootyId);
+            }
+
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    if (!m_Monsters.Remove(m))
+                        return;
+                    SYN_MONSTEROUT outPacket = new SYN_MONSTEROUT();
+                    outPacket.Header = Head(CMD.SYN_MONSTEROUT, Rtn.SUCCESS);
+                    outPacket.Id = m.Id;
+                    FieldMonster again = Place(new MonsterSpawn { Kind = m.Kind, FieldId = m.FieldId, PosX = m.PosX, PosY = m.PosY });
+                    if (Link.Hero != null && Link.Hero.FieldId == m.FieldId)
+                    {
+                        Answer(Link, outPacket, "monster " + m.Id);
+                        MonsterIn(Link, again);
+                    }
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change(RespawnMs, Timeout.Infinite);
+        }
+
+        /// <summary>REQ_PICKITEM → ANS_PICKITEM with the booty's new count; a drop that is not there is refused.</summary>
+        private void PickItem(Link Link, REQ_PICKITEM Req)
+        {
+            Character c = Link.Hero;
+            ushort bootyId;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : m_Drops.TryGetValue(Req.Id, out bootyId) ? Rtn.SUCCESS : DONTEXIST_ITEM;
+            ANS_PICKITEM ans = new ANS_PICKITEM();
+            ans.Header = Head(CMD.ANS_PICKITEM, result);
+            CPacketWriter writer = new CPacketWriter();
+            if (result == Rtn.SUCCESS)
+            {
+                bootyId = m_Drops[Req.Id];
+                m_Drops.Remove(Req.Id);
+                Fighter f = FighterOf(c);
+                short amount;
+                f.Booty.TryGetValue(bootyId, out amount);
+                f.Booty[bootyId] = ++amount;
+                ans.BootyNum = 1;
+                writer.Write(ans);
+                writer.Write(new BOOTY_INFO { BootyId = bootyId, Amount = amount });
+                Link.Send(writer);
+                Log.Write(Link.Name, "-> ANS_PICKITEM drop " + Req.Id + " booty " + bootyId + " x" + amount);
+                return;
+            }
+            writer.Write(ans);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_PICKITEM drop " + Req.Id + " rtn " + result);
+        }
+
+        /// <summary>REQ_REVIVE → ANS_REVIVE: a dead hero stands up where it fell with full HP; a living one is refused.</summary>
+        private void Revive(Link Link, REQ_REVIVE Req)
+        {
+            Character c = Link.Hero;
+            Fighter f = c == null ? null : FighterOf(c);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : !f.Dead ? DONT_REVIVECHARACTER : Rtn.SUCCESS;
+            ANS_REVIVE ans = new ANS_REVIVE();
+            ans.Header = Head(CMD.ANS_REVIVE, result);
+            if (c != null)
+            {
+                if (result == Rtn.SUCCESS)
+                    f.Hp = Combat.HeroMaxHp;
+                ans.CurHp = f.Hp;
+                ans.CurMp = Combat.HeroMaxMp;
+                ans.FieldId = c.FieldId;
+                ans.PosX = c.PosX;
+                ans.PosY = c.PosY;
+            }
+            Answer(Link, ans, "type " + Req.ReviveType + " rtn " + result + " hp " + ans.CurHp);
+        }
+
+        /// <summary>Stops the pending monster returns (the host's end).</summary>
+        public void StopTimers()
+        {
+            lock (m_State.Lock)
+            {
+                foreach (Timer t in m_Timers)
+                    t.Dispose();
+                m_Timers.Clear();
+            }
+        }
+    }
+}
