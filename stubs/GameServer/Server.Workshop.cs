@@ -141,6 +141,11 @@ namespace GameServer
                 writer.Write(i);
             foreach (KeyValuePair<ushort, long> p in points)
                 writer.Write(new POINT_INFO { Type = p.Key, Balance = p.Value });
+            if (Ans.SkillNum > 0)
+            {
+                WriteHeroSkills(writer);
+                WriteHeroQuickSlots(writer);
+            }
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }
