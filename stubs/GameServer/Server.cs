@@ -89,13 +89,14 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); GrowthIn(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
                     case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
+                    case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -1,0 +1,214 @@
+// The stand-in game server, growth (job 9): the hero's stats and gear score that the status windows show (sent when
+// the hero enters a field and after each change), and learning a skill (the skill learn window). It knows the skill
+// rows of the client's data tables (skilldef, skilllearn) by the few facts its answers need; the stats are the class's
+// base plus its growth per level. No game rules beyond them.
+using System;
+using System.Collections.Generic;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Character
+    {
+        /// <summary>Point balances by EPOINT_TYPE (a new character starts with some gold and skill points).</summary>
+        public Dictionary<ushort, long> Points = new Dictionary<ushort, long>
+        {
+            { (ushort)EPOINT_TYPE.GOLD, 1000 },
+            { (ushort)EPOINT_TYPE.SKILL, 3 },
+        };
+
+        /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
+        public List<ushort> Skills = new List<ushort>();
+
+        public long Point(EPOINT_TYPE Type)
+        {
+            long balance;
+            return Points.TryGetValue((ushort)Type, out balance) ? balance : 0;
+        }
+    }
+
+    public partial class Server
+    {
+        // EERROR_CODE's skill group as it crosses the wire (see Rtn).
+        public const short INVALID_SKILL = -1500;
+        public const short INVALID_CHARACTER_CLASS = -1508;
+        public const short INVALID_CHARACTER_LEVEL = -1509;
+        public const short NOTENOUGH_SKILLPOINT = -1510;
+        public const short NOTENOUGH_SKILLMONEY = -1511;
+
+        /// <summary>A skill of the data tables: its SSkillDEF group and step and gear score, its SSkillLearn row.</summary>
+        public struct SkillRow
+        {
+            public ushort Id;
+            public ushort Class;
+            public ushort GroupId;
+            public ushort Step;
+            public uint GearScore;
+            public ushort Lev;
+            public uint Money;
+            public uint SkillPoint;
+        }
+
+        /// <summary>One group of two steps for each class (skilldef, skilllearn).</summary>
+        public static readonly SkillRow[] SkillRows =
+        {
+            new SkillRow { Id = 9101, Class = 1, GroupId = 91, Step = 1, GearScore = 10, Lev = 1, Money = 100, SkillPoint = 1 },
+            new SkillRow { Id = 9102, Class = 1, GroupId = 91, Step = 2, GearScore = 20, Lev = 5, Money = 200, SkillPoint = 2 },
+            new SkillRow { Id = 9201, Class = 2, GroupId = 92, Step = 1, GearScore = 10, Lev = 1, Money = 100, SkillPoint = 1 },
+            new SkillRow { Id = 9202, Class = 2, GroupId = 92, Step = 2, GearScore = 20, Lev = 5, Money = 200, SkillPoint = 2 },
+            new SkillRow { Id = 9301, Class = 3, GroupId = 93, Step = 1, GearScore = 10, Lev = 1, Money = 100, SkillPoint = 1 },
+            new SkillRow { Id = 9302, Class = 3, GroupId = 93, Step = 2, GearScore = 20, Lev = 5, Money = 200, SkillPoint = 2 },
+        };
+
+        /// <summary>
+        /// Each class's base stats and growth per level: physical attack, physical defence, magic attack, magic
+        /// defence, hit, dodge (by class 1-3: warrior, ranger, mage).
+        /// </summary>
+        private static readonly float[][] StatBase =
+        {
+            new float[] { 20, 15, 5, 10, 100, 50 },
+            new float[] { 18, 10, 5, 10, 110, 60 },
+            new float[] { 5, 8, 22, 15, 100, 50 },
+        };
+        private static readonly float[][] StatPerLev =
+        {
+            new float[] { 4, 3, 1, 2, 2, 1 },
+            new float[] { 4, 2, 1, 2, 3, 2 },
+            new float[] { 1, 2, 5, 3, 2, 1 },
+        };
+
+        /// <summary>Rates every class has (fractions): critical chance and critical damage.</summary>
+        private const float CriticalRate = 0.05f, CriticalDamage = 0.5f;
+
+        private static SkillRow? FindSkill(ushort Id)
+        {
+            foreach (SkillRow s in SkillRows)
+                if (s.Id == Id)
+                    return s;
+            return null;
+        }
+
+        /// <summary>The hero's stats: its class's base plus the growth per level above the first.</summary>
+        public static SYN_CHARACTERSTAT Stats(Character c)
+        {
+            int k = Math.Max(1, Math.Min(StatBase.Length, (int)c.Class)) - 1;
+            int lev = Math.Max(1, (int)c.Lev) - 1;
+            float[] v = new float[StatBase[k].Length];
+            for (int i = 0; i < v.Length; ++i)
+                v[i] = StatBase[k][i] + StatPerLev[k][i] * lev;
+
+            SYN_CHARACTERSTAT syn = new SYN_CHARACTERSTAT();
+            syn.Header = Head(CMD.SYN_CHARACTERSTAT, Rtn.SUCCESS);
+            syn.Id = (uint)c.Idx;
+            syn.PhyAttack = v[0];
+            syn.PhyDefense = v[1];
+            syn.MagAttack = v[2];
+            syn.MagDefense = v[3];
+            syn.Hit = v[4];
+            syn.Dodge = v[5];
+            syn.Critical = CriticalRate;
+            syn.CriticalAttack = CriticalDamage;
+            return syn;
+        }
+
+        /// <summary>The hero's gear score: 10 a level, and the learned skills' own scores.</summary>
+        public static SYN_CHARACTERGEARSCORE GearScore(Character c)
+        {
+            SYN_CHARACTERGEARSCORE syn = new SYN_CHARACTERGEARSCORE();
+            syn.Header = Head(CMD.SYN_CHARACTERGEARSCORE, Rtn.SUCCESS);
+            syn.Id = (uint)c.Idx;
+            syn.LevScore = 10u * c.Lev;
+            foreach (ushort id in c.Skills)
+            {
+                SkillRow? s = FindSkill(id);
+                if (s != null)
+                    syn.SkillScore += s.Value.GearScore;
+            }
+            return syn;
+        }
+
+        /// <summary>After ANS_ENTERMAP: the hero's stats and gear score.</summary>
+        private void GrowthIn(Link Link)
+        {
+            Character c = Link.Hero;
+            if (c == null)
+                return;
+            SYN_CHARACTERSTAT stat = Stats(c);
+            Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
+            SYN_CHARACTERGEARSCORE score = GearScore(c);
+            Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
+        }
+
+        /// <summary>
+        /// Whether the hero may learn Next (Cur 0: the first step of a group not learned yet; else the step after
+        /// the learned Cur): a skill of its class, at its level, with the skill points and gold the row asks.
+        /// </summary>
+        public static short CheckLearnSkill(Character c, ushort Cur, ushort Next)
+        {
+            SkillRow? next = FindSkill(Next);
+            if (next == null)
+                return INVALID_SKILL;
+            if (next.Value.Class != c.Class)
+                return INVALID_CHARACTER_CLASS;
+            if (Cur == 0)
+            {
+                if (next.Value.Step != 1 || c.Skills.Exists(id => FindSkill(id) != null && FindSkill(id).Value.GroupId == next.Value.GroupId))
+                    return INVALID_SKILL;
+            }
+            else
+            {
+                SkillRow? cur = FindSkill(Cur);
+                if (cur == null || !c.Skills.Contains(Cur) || cur.Value.GroupId != next.Value.GroupId || cur.Value.Step + 1 != next.Value.Step)
+                    return INVALID_SKILL;
+            }
+            if (c.Lev < next.Value.Lev)
+                return INVALID_CHARACTER_LEVEL;
+            if (c.Point(EPOINT_TYPE.SKILL) < next.Value.SkillPoint)
+                return NOTENOUGH_SKILLPOINT;
+            if (c.Point(EPOINT_TYPE.GOLD) < next.Value.Money)
+                return NOTENOUGH_SKILLMONEY;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_LEARNSKILL → ANS_LEARNSKILL with the skill-point and gold balances after paying (and the new gear
+        /// score); a refused request gets its code and changes nothing.
+        /// </summary>
+        private void LearnSkill(Link Link, REQ_LEARNSKILL Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckLearnSkill(c, Req.CurSkillId, Req.NextSkillId);
+            ANS_LEARNSKILL ans = new ANS_LEARNSKILL();
+            ans.Header = Head(CMD.ANS_LEARNSKILL, result);
+            ans.CurSkillId = Req.CurSkillId;
+            ans.NextSkillId = Req.NextSkillId;
+            ans.QuickSlotId = byte.MaxValue;        // not put in a quick slot (the client takes ids under 22)
+            List<POINT_INFO> points = new List<POINT_INFO>();
+            if (result == Rtn.SUCCESS)
+            {
+                SkillRow next = FindSkill(Req.NextSkillId).Value;
+                c.Skills.Remove(Req.CurSkillId);
+                c.Skills.Add(Req.NextSkillId);
+                c.Points[(ushort)EPOINT_TYPE.SKILL] = c.Point(EPOINT_TYPE.SKILL) - next.SkillPoint;
+                c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point(EPOINT_TYPE.GOLD) - next.Money;
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(EPOINT_TYPE.SKILL) });
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(EPOINT_TYPE.GOLD) });
+            }
+            ans.PointNum = (ushort)points.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (POINT_INFO p in points)
+                writer.Write(p);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_LEARNSKILL " + Req.CurSkillId + " -> " + Req.NextSkillId + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+            {
+                SYN_CHARACTERGEARSCORE score = GearScore(c);
+                Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
+            }
+        }
+    }
+}

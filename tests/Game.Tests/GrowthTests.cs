@@ -1,0 +1,104 @@
+// Job 9, growth: in the field the hero status window shows the character's level, class, exp and the stats the
+// stand-in server sends (its class's base plus growth per level, scaled and formatted by the interface texts), and the
+// skill learn window learns the first step of the class's skill group for the skill points and gold of its row; the
+// server refuses a skill of another class, a step above the hero's level and a learn without enough points or gold.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GrowthTests
+{
+    /// <summary>
+    /// A level 3 warrior: the status window shows its level, class and stats (physical attack 20 + 4 a level, critical
+    /// 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold.
+    /// </summary>
+    [Fact]
+    public void HeroStatusShowsTheStats_AndASkillIsLearned()
+    {
+        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; }))
+        {
+            GameServer.Character Hero = Field.Hero;
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.PHYATTACK) > 0, 300));
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow));
+            EngineHost.RunFrames(2);
+            string Screen = Player.Screen();
+            Assert.Contains("Level: 레벨 : 3", Screen);
+            Assert.Contains("Class: 직업 : 전사", Screen);
+            Assert.Contains("Text: 물리 공격력 28", Screen);
+            Assert.Contains("Text: 치명타 확률 5%", Screen);
+            Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow).SetActiveWindow(false);
+
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Info/Name: 강타 Lv.1", Screen);
+            Assert.Contains("Active/Icon0/Count: 0/2", Screen);
+            Assert.True(Player.Command("click SkilllearnWindow(Clone)/LvUp", TextWriter.Null));
+            Assert.Contains("강타을(를) 배우시겠습니까? (골드 100, 스킬 포인트 1)", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.SkillMgr.IsHeroSkillLearnList(9101), 300));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Active/Icon0/Count: 1/2", Screen);
+            Assert.Contains("LvUp/Label: 레벨 업", Screen);
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
+                Assert.Equal(2, Hero.Point(EPOINT_TYPE.SKILL));
+                Assert.Equal(900, Hero.Point(EPOINT_TYPE.GOLD));
+            }
+            Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+        }
+    }
+
+    /// <summary>The stats are the class's base plus its growth for each level above the first.</summary>
+    [Fact]
+    public void StatsAreTheClassBasePlusGrowthPerLevel()
+    {
+        GameServer.Character Warrior = new GameServer.Character { Idx = 7, Class = 1, Lev = 1 };
+        PacketDef.SYN_CHARACTERSTAT Stat = GameServer.Server.Stats(Warrior);
+        Assert.Equal(7u, Stat.Id);
+        Assert.Equal(new float[] { 20, 15, 5, 10, 100, 50 }, new[] { Stat.PhyAttack, Stat.PhyDefense, Stat.MagAttack, Stat.MagDefense, Stat.Hit, Stat.Dodge });
+        Warrior.Lev = 10;
+        Stat = GameServer.Server.Stats(Warrior);
+        Assert.Equal(new float[] { 56, 42, 14, 28, 118, 59 }, new[] { Stat.PhyAttack, Stat.PhyDefense, Stat.MagAttack, Stat.MagDefense, Stat.Hit, Stat.Dodge });
+        GameServer.Character Mage = new GameServer.Character { Class = 3, Lev = 2 };
+        Assert.Equal(27f, GameServer.Server.Stats(Mage).MagAttack);
+        Assert.Equal(0.05f, GameServer.Server.Stats(Mage).Critical);
+
+        Mage.Skills.Add(9301);
+        PacketDef.SYN_CHARACTERGEARSCORE Score = GameServer.Server.GearScore(Mage);
+        Assert.Equal(20u, Score.LevScore);
+        Assert.Equal(10u, Score.SkillScore);
+    }
+
+    /// <summary>
+    /// A skill is learned by its class, from step 1 or the step after the learned one, at the row's level, with the
+    /// row's skill points and gold; otherwise the client's own codes.
+    /// </summary>
+    [Fact]
+    public void SkillLearnChecksClassStepLevelPointsAndGold()
+    {
+        GameServer.Character Hero = new GameServer.Character { Class = 1, Lev = 1 };
+        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 1234));
+        Assert.Equal(GameServer.Server.INVALID_CHARACTER_CLASS, GameServer.Server.CheckLearnSkill(Hero, 0, 9201));
+        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9102));
+        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
+
+        Hero.Skills.Add(9101);
+        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
+        Assert.Equal(GameServer.Server.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Hero.Lev = 5;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
+        Assert.Equal(GameServer.Server.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 2;
+        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
+        Assert.Equal(GameServer.Server.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+    }
+}
