@@ -13,21 +13,17 @@ namespace GameServer
 {
     public partial class Character
     {
-        /// <summary>Point balances by EPOINT_TYPE (a new character starts with some gold and skill points).</summary>
-        public Dictionary<ushort, long> Points = new Dictionary<ushort, long>
-        {
-            { (ushort)EPOINT_TYPE.GOLD, 1000 },
-            { (ushort)EPOINT_TYPE.SKILL, 3 },
-        };
+        /// <summary>
+        /// Gold (EPOINT_TYPE.GOLD). The same field as the inventory's (job 7, State.Inventory.cs): where both are
+        /// merged, one of the two declarations goes.
+        /// </summary>
+        public long Gold = 1000;
+
+        /// <summary>Skill points (EPOINT_TYPE.SKILL) to learn skills with.</summary>
+        public long SkillPoint = 3;
 
         /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
         public List<ushort> Skills = new List<ushort>();
-
-        public long Point(EPOINT_TYPE Type)
-        {
-            long balance;
-            return Points.TryGetValue((ushort)Type, out balance) ? balance : 0;
-        }
     }
 
     public partial class Server
@@ -166,9 +162,9 @@ namespace GameServer
             }
             if (c.Lev < next.Value.Lev)
                 return INVALID_CHARACTER_LEVEL;
-            if (c.Point(EPOINT_TYPE.SKILL) < next.Value.SkillPoint)
+            if (c.SkillPoint < next.Value.SkillPoint)
                 return NOTENOUGH_SKILLPOINT;
-            if (c.Point(EPOINT_TYPE.GOLD) < next.Value.Money)
+            if (c.Gold < next.Value.Money)
                 return NOTENOUGH_SKILLMONEY;
             return Rtn.SUCCESS;
         }
@@ -192,10 +188,10 @@ namespace GameServer
                 SkillRow next = FindSkill(Req.NextSkillId).Value;
                 c.Skills.Remove(Req.CurSkillId);
                 c.Skills.Add(Req.NextSkillId);
-                c.Points[(ushort)EPOINT_TYPE.SKILL] = c.Point(EPOINT_TYPE.SKILL) - next.SkillPoint;
-                c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point(EPOINT_TYPE.GOLD) - next.Money;
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(EPOINT_TYPE.SKILL) });
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(EPOINT_TYPE.GOLD) });
+                c.SkillPoint -= next.SkillPoint;
+                c.Gold -= next.Money;
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.SkillPoint });
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Gold });
             }
             ans.PointNum = (ushort)points.Count;
             CPacketWriter writer = new CPacketWriter();

@@ -27,6 +27,7 @@ public class GrowthTests
             string Screen = Player.Screen();
             Assert.Contains("Level: 레벨 : 3", Screen);
             Assert.Contains("Class: 직업 : 전사", Screen);
+            Assert.Contains("Race: 종족 : 켄타우르", Screen);
             Assert.Contains("Text: 물리 공격력 28", Screen);
             Assert.Contains("Text: 치명타 확률 5%", Screen);
             Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow).SetActiveWindow(false);
@@ -47,8 +48,8 @@ public class GrowthTests
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
-                Assert.Equal(2, Hero.Point(EPOINT_TYPE.SKILL));
-                Assert.Equal(900, Hero.Point(EPOINT_TYPE.GOLD));
+                Assert.Equal(2, Hero.SkillPoint);
+                Assert.Equal(900, Hero.Gold);
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
         }
@@ -93,12 +94,12 @@ public class GrowthTests
         Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
         Assert.Equal(GameServer.Server.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Lev = 5;
-        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
+        Hero.SkillPoint = 1;
         Assert.Equal(GameServer.Server.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
-        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 2;
-        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
+        Hero.SkillPoint = 2;
+        Hero.Gold = 199;
         Assert.Equal(GameServer.Server.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
-        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
+        Hero.Gold = 200;
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
     }
 }
