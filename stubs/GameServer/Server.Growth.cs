@@ -24,11 +24,21 @@ namespace GameServer
 
         /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
         public List<ushort> Skills = new List<ushort>();
+
+        /// <summary>Exp in the current level (CHARACTER_INFO.Exp).</summary>
+        public long Exp;
+
+        /// <summary>Rest exp waiting to be received, and how long the hero rested (percent of a full rest, 0-100).</summary>
+        public long RestExp;
+        public ushort RestExpRate;
     }
 
     public partial class Server
     {
-        // EERROR_CODE's skill group as it crosses the wire (see Rtn).
+        // EERROR_CODE's members as they cross the wire (see Rtn).
+        public const short NOTFOUND_CHARACTERRESTEXP = -1214;
+        public const short NOTFOUND_CHARACTERRESTEXPPRICE = -1215;
+        public const short NOTENOUGH_POINT = -1701;
         public const short INVALID_SKILL = -1500;
         public const short INVALID_CHARACTER_CLASS = -1508;
         public const short INVALID_CHARACTER_LEVEL = -1509;
@@ -59,6 +69,22 @@ namespace GameServer
             new SkillRow { Id = 9302, Class = 3, GroupId = 93, Step = 2, GearScore = 20, Lev = 5, Money = 200, SkillPoint = 2 },
         };
 
+        /// <summary>A way to receive the rest exp (characterexpprice): its price (MinPrice..MaxPrice by the rest rate; the
+        /// free way's row names LUNA, the point row the client has, the other gold) and the bonus on the rest exp.</summary>
+        public struct ExpPriceRow
+        {
+            public ushort Id;
+            public int MinPrice, MaxPrice;
+            public float ExpBonus;
+        }
+
+        /// <summary>Free as it is, or half as much again for gold.</summary>
+        public static readonly ExpPriceRow[] ExpPriceRows =
+        {
+            new ExpPriceRow { Id = 1, MinPrice = 0, MaxPrice = 0, ExpBonus = 0f },
+            new ExpPriceRow { Id = 2, MinPrice = 100, MaxPrice = 1000, ExpBonus = 0.5f },
+        };
+
         /// <summary>
         /// Each class's base stats and growth per level: physical attack, physical defence, magic attack, magic
         /// defence, hit, dodge (by class 1-3: warrior, ranger, mage).
@@ -78,6 +104,15 @@ namespace GameServer
 
         /// <summary>Rates every class has (fractions): critical chance and critical damage.</summary>
         private const float CriticalRate = 0.05f, CriticalDamage = 0.5f;
+
+        /// <summary>The price of a way to receive rest exp (as CRestExpWindow.GetExpPrice): MaxPrice by the rest rate
+        /// in percent, within MinPrice..MaxPrice.</summary>
+        public static int RestExpPrice(ExpPriceRow Row, ushort RestExpRate)
+        {
+            if (RestExpRate <= 0)
+                return Row.MinPrice;
+            return Math.Min(Row.MaxPrice, Math.Max(Row.MinPrice, (int)(Row.MaxPrice * (RestExpRate / 100f))));
+        }
 
         private static SkillRow? FindSkill(ushort Id)
         {
@@ -204,6 +239,48 @@ namespace GameServer
             {
                 SYN_CHARACTERGEARSCORE score = GearScore(c);
                 Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
+            }
+        }
+    
+
+        /// <summary>
+        /// REQ_CHARACTERRESTEXP → ANS_CHARACTER_RESTEXP: the waiting rest exp, with the way's bonus, for the way's price
+        /// in gold (the gold balance follows); then SYN_CHARACTEREXP with the hero's new exp. Without rest exp, with an
+        /// unknown way or too little gold, the client's codes.
+        /// </summary>
+        private void CharacterRestExp(Link Link, REQ_CHARACTERRESTEXP Req)
+        {
+            Character c = Link.Hero;
+            ExpPriceRow? row = null;
+            foreach (ExpPriceRow r in ExpPriceRows)
+                if (r.Id == Req.PriceId)
+                    row = r;
+            int price = row == null || c == null ? 0 : RestExpPrice(row.Value, c.RestExpRate);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : c.RestExp <= 0 ? NOTFOUND_CHARACTERRESTEXP
+                : row == null ? NOTFOUND_CHARACTERRESTEXPPRICE : c.Gold < price ? NOTENOUGH_POINT : Rtn.SUCCESS;
+            ANS_CHARACTERRESTEXP ans = new ANS_CHARACTERRESTEXP();
+            ans.Header = Head(CMD.ANS_CHARACTER_RESTEXP, result);
+            if (result == Rtn.SUCCESS)
+            {
+                ans.Exp = (uint)(c.RestExp * (1f + row.Value.ExpBonus));
+                c.Exp += ans.Exp;
+                c.Gold -= price;
+                c.RestExp = 0;
+                c.RestExpRate = 0;
+                if (price > 0)
+                {
+                    ans.PointType = (ushort)EPOINT_TYPE.GOLD;
+                    ans.PointBalance = c.Gold;
+                }
+            }
+            Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+            {
+                SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
+                exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
+                exp.Id = (uint)c.Idx;
+                exp.CurExp = c.Exp;
+                Answer(Link, exp, "cur " + exp.CurExp);
             }
         }
     }

@@ -97,6 +97,7 @@ namespace GameServer
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
+                    case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
@@ -365,6 +366,8 @@ namespace GameServer
             ans.CharacterInfo.szName = string.Empty;
             if (c != null)
             {
+                ans.RestExp = c.RestExp;
+                ans.RestExpRate = c.RestExpRate;
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
@@ -390,6 +393,7 @@ namespace GameServer
             info.CurMp = info.MaxMp = 100;
             info.MaxTp = 100;
             info.MaxExp = 100;
+            info.Exp = c.Exp;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;

@@ -18,14 +18,32 @@ public class GrowthTests
     [Fact]
     public void HeroStatusShowsTheStats_AndASkillIsLearned()
     {
-        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; }))
+        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
         {
             GameServer.Character Hero = Field.Hero;
+
+            // The rest exp waiting on entry: taken as it is (the free way), it is the hero's exp.
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Req/Option0/Button") != null, 300));
+            string Screen = Player.Screen();
+            Assert.Contains("Req/Exp: 40", Screen);
+            Assert.Contains("Req/Option0/Price: 무료", Screen);
+            Assert.Contains("Req/Option0/Button/Label: 100% 받기", Screen);
+            Assert.Contains("Req/Option1/Button/Label: 150% 받기", Screen);
+            Assert.Contains("Req/Option1/Exp: 60", Screen);
+            Assert.True(Player.Command("click RestExpWindow(Clone)/Req/Option0/Button", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Ans/OK") != null, 300));
+            Assert.Contains("Ans/Exp: 40", Player.Screen());
+            Assert.True(Player.Command("click RestExpWindow(Clone)/Ans/OK", TextWriter.Null));
+            Assert.Equal(40ul, Global.HERO.ObjectInfo.m_Exp);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(0, Hero.RestExp);
+
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.PHYATTACK) > 0, 300));
             Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CHeroStatusWindow>(EWINDOW_ID.HeroStatusWindow));
             EngineHost.RunFrames(2);
-            string Screen = Player.Screen();
+            Screen = Player.Screen();
             Assert.Contains("Level: 레벨 : 3", Screen);
+            Assert.Contains("Exp: 경험치 : 40 / 100", Screen);
             Assert.Contains("Class: 직업 : 전사", Screen);
             Assert.Contains("Race: 종족 : 켄타우르", Screen);
             Assert.Contains("Text: 물리 공격력 28", Screen);
@@ -74,6 +92,18 @@ public class GrowthTests
         PacketDef.SYN_CHARACTERGEARSCORE Score = GameServer.Server.GearScore(Mage);
         Assert.Equal(20u, Score.LevScore);
         Assert.Equal(10u, Score.SkillScore);
+    }
+
+    /// <summary>The price of receiving rest exp: the way's highest price by the rest rate, within its lowest and highest.</summary>
+    [Fact]
+    public void RestExpPriceFollowsTheRestRate()
+    {
+        GameServer.Server.ExpPriceRow Gold = GameServer.Server.ExpPriceRows[1];
+        Assert.Equal(100, GameServer.Server.RestExpPrice(Gold, 0));
+        Assert.Equal(100, GameServer.Server.RestExpPrice(Gold, 5));
+        Assert.Equal(500, GameServer.Server.RestExpPrice(Gold, 50));
+        Assert.Equal(1000, GameServer.Server.RestExpPrice(Gold, 100));
+        Assert.Equal(0, GameServer.Server.RestExpPrice(GameServer.Server.ExpPriceRows[0], 100));
     }
 
     /// <summary>
