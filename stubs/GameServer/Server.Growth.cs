@@ -36,6 +36,7 @@ namespace GameServer
     public partial class Server
     {
         // EERROR_CODE's members as they cross the wire (see Rtn).
+        public const short NOTFOUND_TARGETCHARACTER = -1213;
         public const short NOTFOUND_CHARACTERRESTEXP = -1214;
         public const short NOTFOUND_CHARACTERRESTEXPPRICE = -1215;
         public const short NOTENOUGH_POINT = -1701;
@@ -282,6 +283,34 @@ namespace GameServer
                 exp.CurExp = c.Exp;
                 Answer(Link, exp, "cur " + exp.CurExp);
             }
+        }
+
+        /// <summary>
+        /// REQ_VIEWCHARACTERINFO → ANS_VIEWCHARACTERINFO: any character of the server (the character info window shows
+        /// it): its name, looks, level and gear score; no equipment or wing records yet. An unknown one is not found.
+        /// </summary>
+        private void ViewCharacterInfo(Link Link, REQ_VIEWCHARACTERINFO Req)
+        {
+            Character c = m_State.Characters.Find(x => x.Idx == Req.CharacterIdx);
+            ANS_VIEWCHARACTERINFO ans = new ANS_VIEWCHARACTERINFO();
+            ans.Header = Head(CMD.ANS_VIEWCHARACTERINFO, c == null ? NOTFOUND_TARGETCHARACTER : Rtn.SUCCESS);
+            CPacketWriter writer = new CPacketWriter();
+            if (c != null)
+            {
+                ans.bCharacter = 1;
+                writer.Write(ans);
+                SYN_CHARACTERGEARSCORE score = GearScore(c);
+                writer.Write(new VIEWCHARACTER_INFO
+                {
+                    Idx = c.Idx, szName = c.Name, szGuildName = string.Empty, Race = c.Race, Class = c.Class, Gender = c.Gender,
+                    Country = c.Country, Hair = c.Hair, Face = c.Face, Lev = c.Lev, Options = c.Options,
+                    GearScore = score.LevScore + score.SkillScore,
+                });
+            }
+            else
+                writer.Write(ans);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_VIEWCHARACTERINFO idx " + Req.CharacterIdx + " rtn " + ans.Header.Rtn);
         }
     }
 }
