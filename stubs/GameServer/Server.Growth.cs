@@ -1,7 +1,8 @@
 // The stand-in game server, growth (job 9): the hero's stats and gear score that the status windows show (sent when
-// the hero enters a field and after each change), and learning a skill (the skill learn window). It knows the skill
-// rows of the client's data tables (skilldef, skilllearn) by the few facts its answers need; the stats are the class's
-// base plus its growth per level. No game rules beyond them.
+// the hero enters a field and after each change), learning a skill (the skill learn window) and receiving the rest exp
+// (the rest exp window). It knows the skill and rest exp price rows of the client's data tables (skilldef, skilllearn,
+// characterexpprice) by the few facts its answers need; the stats are the class's base plus its growth per level. No
+// game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -14,10 +15,16 @@ namespace GameServer
     public partial class Character
     {
         /// <summary>
-        /// Gold (EPOINT_TYPE.GOLD). The same field as the inventory's (job 7, State.Inventory.cs): where both are
-        /// merged, one of the two declarations goes.
+        /// Points by EPOINT_TYPE (gold among them), as the workshop's (job 8, Server.Workshop.cs) declares them: where
+        /// both are merged, one of the two declarations goes.
         /// </summary>
-        public long Gold = 1000;
+        public Dictionary<ushort, long> Points = new Dictionary<ushort, long>();
+
+        public long Point(ushort Type)
+        {
+            long v;
+            return Points.TryGetValue(Type, out v) ? v : 0;
+        }
 
         /// <summary>Skill points (EPOINT_TYPE.SKILL) to learn skills with.</summary>
         public long SkillPoint = 3;
@@ -33,18 +40,22 @@ namespace GameServer
         public ushort RestExpRate;
     }
 
-    public partial class Server
+    /// <summary>EERROR_CODE's members that growth's answers use, as they cross the wire (see Rtn).</summary>
+    public static class GrowthRtn
     {
-        // EERROR_CODE's members as they cross the wire (see Rtn).
-        public const short NOTFOUND_TARGETCHARACTER = -1213;
         public const short NOTFOUND_CHARACTERRESTEXP = -1214;
         public const short NOTFOUND_CHARACTERRESTEXPPRICE = -1215;
-        public const short NOTENOUGH_POINT = -1701;
         public const short INVALID_SKILL = -1500;
         public const short INVALID_CHARACTER_CLASS = -1508;
         public const short INVALID_CHARACTER_LEVEL = -1509;
         public const short NOTENOUGH_SKILLPOINT = -1510;
         public const short NOTENOUGH_SKILLMONEY = -1511;
+        public const short NOTENOUGH_POINT = -1701;
+    }
+
+    public partial class Server
+    {
+        private const ushort GoldPoint = (ushort)EPOINT_TYPE.GOLD;
 
         /// <summary>A skill of the data tables: its SSkillDEF group and step and gear score, its SSkillLearn row.</summary>
         public struct SkillRow
@@ -182,26 +193,26 @@ namespace GameServer
         {
             SkillRow? next = FindSkill(Next);
             if (next == null)
-                return INVALID_SKILL;
+                return GrowthRtn.INVALID_SKILL;
             if (next.Value.Class != c.Class)
-                return INVALID_CHARACTER_CLASS;
+                return GrowthRtn.INVALID_CHARACTER_CLASS;
             if (Cur == 0)
             {
                 if (next.Value.Step != 1 || c.Skills.Exists(id => FindSkill(id) != null && FindSkill(id).Value.GroupId == next.Value.GroupId))
-                    return INVALID_SKILL;
+                    return GrowthRtn.INVALID_SKILL;
             }
             else
             {
                 SkillRow? cur = FindSkill(Cur);
                 if (cur == null || !c.Skills.Contains(Cur) || cur.Value.GroupId != next.Value.GroupId || cur.Value.Step + 1 != next.Value.Step)
-                    return INVALID_SKILL;
+                    return GrowthRtn.INVALID_SKILL;
             }
             if (c.Lev < next.Value.Lev)
-                return INVALID_CHARACTER_LEVEL;
+                return GrowthRtn.INVALID_CHARACTER_LEVEL;
             if (c.SkillPoint < next.Value.SkillPoint)
-                return NOTENOUGH_SKILLPOINT;
-            if (c.Gold < next.Value.Money)
-                return NOTENOUGH_SKILLMONEY;
+                return GrowthRtn.NOTENOUGH_SKILLPOINT;
+            if (c.Point(GoldPoint) < next.Value.Money)
+                return GrowthRtn.NOTENOUGH_SKILLMONEY;
             return Rtn.SUCCESS;
         }
 
@@ -225,9 +236,9 @@ namespace GameServer
                 c.Skills.Remove(Req.CurSkillId);
                 c.Skills.Add(Req.NextSkillId);
                 c.SkillPoint -= next.SkillPoint;
-                c.Gold -= next.Money;
+                c.Points[GoldPoint] = c.Point(GoldPoint) - next.Money;
                 points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.SkillPoint });
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Gold });
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(GoldPoint) });
             }
             ans.PointNum = (ushort)points.Count;
             CPacketWriter writer = new CPacketWriter();
@@ -257,21 +268,21 @@ namespace GameServer
                 if (r.Id == Req.PriceId)
                     row = r;
             int price = row == null || c == null ? 0 : RestExpPrice(row.Value, c.RestExpRate);
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : c.RestExp <= 0 ? NOTFOUND_CHARACTERRESTEXP
-                : row == null ? NOTFOUND_CHARACTERRESTEXPPRICE : c.Gold < price ? NOTENOUGH_POINT : Rtn.SUCCESS;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : c.RestExp <= 0 ? GrowthRtn.NOTFOUND_CHARACTERRESTEXP
+                : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldPoint) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
             ANS_CHARACTERRESTEXP ans = new ANS_CHARACTERRESTEXP();
             ans.Header = Head(CMD.ANS_CHARACTER_RESTEXP, result);
             if (result == Rtn.SUCCESS)
             {
                 ans.Exp = (uint)(c.RestExp * (1f + row.Value.ExpBonus));
                 c.Exp += ans.Exp;
-                c.Gold -= price;
+                c.Points[GoldPoint] = c.Point(GoldPoint) - price;
                 c.RestExp = 0;
                 c.RestExpRate = 0;
                 if (price > 0)
                 {
                     ans.PointType = (ushort)EPOINT_TYPE.GOLD;
-                    ans.PointBalance = c.Gold;
+                    ans.PointBalance = c.Point(GoldPoint);
                 }
             }
             Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);
@@ -283,34 +294,6 @@ namespace GameServer
                 exp.CurExp = c.Exp;
                 Answer(Link, exp, "cur " + exp.CurExp);
             }
-        }
-
-        /// <summary>
-        /// REQ_VIEWCHARACTERINFO → ANS_VIEWCHARACTERINFO: any character of the server (the character info window shows
-        /// it): its name, looks, level and gear score; no equipment or wing records yet. An unknown one is not found.
-        /// </summary>
-        private void ViewCharacterInfo(Link Link, REQ_VIEWCHARACTERINFO Req)
-        {
-            Character c = m_State.Characters.Find(x => x.Idx == Req.CharacterIdx);
-            ANS_VIEWCHARACTERINFO ans = new ANS_VIEWCHARACTERINFO();
-            ans.Header = Head(CMD.ANS_VIEWCHARACTERINFO, c == null ? NOTFOUND_TARGETCHARACTER : Rtn.SUCCESS);
-            CPacketWriter writer = new CPacketWriter();
-            if (c != null)
-            {
-                ans.bCharacter = 1;
-                writer.Write(ans);
-                SYN_CHARACTERGEARSCORE score = GearScore(c);
-                writer.Write(new VIEWCHARACTER_INFO
-                {
-                    Idx = c.Idx, szName = c.Name, szGuildName = string.Empty, Race = c.Race, Class = c.Class, Gender = c.Gender,
-                    Country = c.Country, Hair = c.Hair, Face = c.Face, Lev = c.Lev, Options = c.Options,
-                    GearScore = score.LevScore + score.SkillScore,
-                });
-            }
-            else
-                writer.Write(ans);
-            Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_VIEWCHARACTERINFO idx " + Req.CharacterIdx + " rtn " + ans.Header.Rtn);
         }
     }
 }

@@ -98,7 +98,6 @@ namespace GameServer
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
-                    case CMD.REQ_VIEWCHARACTERINFO: ViewCharacterInfo(Link, reader.Read<REQ_VIEWCHARACTERINFO>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -18,7 +18,7 @@ public class GrowthTests
     [Fact]
     public void HeroStatusShowsTheStats_AndASkillIsLearned()
     {
-        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
+        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
         {
             GameServer.Character Hero = Field.Hero;
 
@@ -67,7 +67,7 @@ public class GrowthTests
             {
                 Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
                 Assert.Equal(2, Hero.SkillPoint);
-                Assert.Equal(900, Hero.Gold);
+                Assert.Equal(900, Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
         }
@@ -114,22 +114,23 @@ public class GrowthTests
     public void SkillLearnChecksClassStepLevelPointsAndGold()
     {
         GameServer.Character Hero = new GameServer.Character { Class = 1, Lev = 1 };
-        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 1234));
-        Assert.Equal(GameServer.Server.INVALID_CHARACTER_CLASS, GameServer.Server.CheckLearnSkill(Hero, 0, 9201));
-        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9102));
-        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 100;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 1234));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_CLASS, GameServer.Server.CheckLearnSkill(Hero, 0, 9201));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9102));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
 
         Hero.Skills.Add(9101);
-        Assert.Equal(GameServer.Server.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
-        Assert.Equal(GameServer.Server.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Lev = 5;
         Hero.SkillPoint = 1;
-        Assert.Equal(GameServer.Server.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.SkillPoint = 2;
-        Hero.Gold = 199;
-        Assert.Equal(GameServer.Server.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
-        Hero.Gold = 200;
+        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+        Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
     }
 }
