@@ -89,7 +89,7 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); MonstersIn(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); MonstersIn(Link); GrowthIn(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
                     case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
@@ -105,6 +105,8 @@ namespace GameServer
                     case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
                     case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
                     case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
+                    case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
+                    case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
                     default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
@@ -374,6 +376,8 @@ namespace GameServer
             ans.CharacterInfo.szName = string.Empty;
             if (c != null)
             {
+                ans.RestExp = c.RestExp;
+                ans.RestExpRate = c.RestExpRate;
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
@@ -405,6 +409,7 @@ namespace GameServer
             info.CurMp = info.MaxMp = 100;
             info.MaxTp = 100;
             info.MaxExp = 100;
+            info.Exp = c.Exp;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
