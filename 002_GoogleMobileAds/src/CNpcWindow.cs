@@ -151,7 +151,7 @@ public class CNpcWindow : CWindow
 		if (isOpenPopup)
 			isOpenPopup = false;
 
-		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.EWINDOW_ID_DIALOGUE );
+		Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.NpcWindow );
 		return true;
 	}
 	
@@ -170,7 +170,7 @@ public class CNpcWindow : CWindow
 
 			Global.HERO.MoveStop();
 
-			EWINDOW_ID[] ewindow = { EWINDOW_ID.EWINDOW_ID_DIALOGUE, EWINDOW_ID.EWINDOW_ID_WINABLE, EWINDOW_ID.EWINDOW_ID_FORMATION };
+			EWINDOW_ID[] ewindow = { EWINDOW_ID.NpcWindow, EWINDOW_ID.EWINDOW_ID_WINABLE, EWINDOW_ID.EWINDOW_ID_FORMATION };
 
 			Global.WindowMgr.HideWindowAll( ewindow );
 			
@@ -179,7 +179,7 @@ public class CNpcWindow : CWindow
 			if(!isOpenPopup)
 			{
 				isOpenPopup = true;
-				Global.WindowMgr.AddDisplayWindow( EWINDOW_ID.EWINDOW_ID_DIALOGUE, this );
+				Global.WindowMgr.AddDisplayWindow( EWINDOW_ID.NpcWindow, this );
 			}
 		}
 		else
@@ -200,7 +200,7 @@ public class CNpcWindow : CWindow
 				Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NONE);
 			}
 
-			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.EWINDOW_ID_DIALOGUE );
+			Global.WindowMgr.DestroyDynamicWindow( EWINDOW_ID.NpcWindow );
 			Global.NoticePopupMgr.ShowSystemNoticePopup();
 		}
 	}
@@ -1055,7 +1055,7 @@ public class CNpcWindow : CWindow
 		if(isOpenPopup)
 		{
 			isOpenPopup = false;
-			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_DIALOGUE);
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.NpcWindow);
 		}
 		
 		SetActiveWindow(false);

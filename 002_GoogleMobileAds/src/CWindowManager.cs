@@ -793,7 +793,7 @@ public class CWindowManager : IMark
         // Quest and Guide are shown only when quick battle mode is off.
         if(false == CSystemMenuWindow.s_bQuickBattleMode)
         {
-            ShowWindow(EWINDOW_ID.QuestWindow);
+            ShowWindow(EWINDOW_ID.LeftQuestWindow);
             ShowWindow(EWINDOW_ID.GuideWindow);
         }
         ShowWindow(EWINDOW_ID.ChatWindow);
@@ -830,7 +830,7 @@ public class CWindowManager : IMark
         HideWindow(EWINDOW_ID.DialogBlock);
         HideWindow(EWINDOW_ID.BaseMenu);
         HideWindow(EWINDOW_ID.BaseInterface);
-        HideWindow(EWINDOW_ID.QuestWindow);
+        HideWindow(EWINDOW_ID.LeftQuestWindow);
         HideWindow(EWINDOW_ID.GuideWindow);
         HideWindow(EWINDOW_ID.BuffBar);
         HideWindow(EWINDOW_ID.FeverBar);
@@ -849,7 +849,7 @@ public class CWindowManager : IMark
         DestroyDynamicWindow(EWINDOW_ID.DialogBlock);
         DestroyDynamicWindow(EWINDOW_ID.BaseMenu);
         DestroyDynamicWindow(EWINDOW_ID.BaseInterface);
-        DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        DestroyDynamicWindow(EWINDOW_ID.LeftQuestWindow);
         DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
         DestroyDynamicWindow(EWINDOW_ID.BuffBar);
         DestroyDynamicWindow(EWINDOW_ID.FeverBar);

@@ -1,4 +1,4 @@
 public enum EWINDOW_NPC
 {
-	NPC_WINDOW,
+	NPC_WINDOW = EWINDOW_ID.NpcWindow,
 }
