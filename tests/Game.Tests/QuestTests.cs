@@ -12,28 +12,94 @@ public class QuestTests
     private readonly ITestOutputHelper m_Out;
     public QuestTests(ITestOutputHelper Out) { m_Out = Out; }
 
+    private string Run(string Line)
+    {
+        Assert.True(Player.Command(Line, TextWriter.Null), Line);
+        string Screen = Player.Screen().Replace("\r", "");
+        m_Out.WriteLine("> " + Line + "\n" + Screen);
+        return Screen;
+    }
+
+    private static bool NpcAtPost()
+    {
+        CNpc Npc = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50002) as CNpc;
+        return Npc != null && Npc.Unit != null && Vector3.Distance(Npc.Unit.UnitTransform.position, new Vector3(48f, 0f, 56f)) < 0.1f;
+    }
+
     [Fact]
     public void QuestNpcOffersItsQuest_ReachingThePlaceFulfilsIt_AndTheNpcRewardsIt()
     {
         using (InField Field = new InField())
         {
-            m_Out.WriteLine("def " + IGlobal.DataMgr.GetQuestDef(1).HasValue + " will " + Global.QuestMgr.GetWillRecvList().Count);
-            m_Out.WriteLine(Player.Screen());
-            Assert.True(EngineHost.RunUntil(() =>
-            {
-                CNpc Npc = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50002) as CNpc;
-                return Npc != null && Npc.Unit != null && Vector3.Distance(Npc.Unit.UnitTransform.position, new Vector3(48f, 0f, 56f)) < 0.1f;
-            }, 600));
-            Player.Command("touch 48 56", TextWriter.Null);
-            EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)") != null, 900);
-            EngineHost.RunFrames(30);
-            m_Out.WriteLine(Player.Screen());
-            foreach (string Line in new[] { "click NpcWindow(Clone)/Sub/Btn0", "click NpcWindow(Clone)/Sub/Btn0" })
-            {
-                Player.Command(Line, TextWriter.Null);
-                m_Out.WriteLine("> " + Line);
-                m_Out.WriteLine(Player.Screen());
-            }
+            // The quest to take shows on the left list; touching the NPC walks the hero there and opens its talk.
+            Assert.Contains("LeftQuestCell(Clone)/Name: 초원 정찰", Player.Screen());
+            Assert.True(EngineHost.RunUntil(NpcAtPost, 600));
+            Run("touch 48 56");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
+            string Screen = Run("wait 1");
+            Assert.Contains("Name: 촌장 엘린\n  Text: 초원 서쪽 끝에서 이상한 기운이 느껴진다네.\n  Sub/Btn0/Label: 다음", Screen);
+            Assert.Contains("Text: 그곳(8, 40)에 가서 살펴봐 주겠나?\n  Sub/Btn0/Label: 수락", Run("click NpcWindow(Clone)/Sub/Btn0"));
+            Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
+            Assert.DoesNotContain("NpcWindow", Screen);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(GameServer.QuestState.PROCESS, Field.Hero.Quests[1].State);
+
+            // Reaching 8, 40 fulfils it: the server's progress shows on the left list.
+            Run("touch 8 40");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Progress: [#1/1]"), 900));
+            Run("wait 1");
+
+            // The NPC's talk now ends the quest with its reward; the quest leaves the list.
+            Run("touch 48 56");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
+            Assert.Contains("Text: 잘 다녀왔네! 약속한 보상일세.\n  Sub/Btn0/Label: 보상 받기", Run("wait 1"));
+            Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
+            Assert.DoesNotContain("초원 정찰", Screen);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(GameServer.QuestState.COMPLETE, Field.Hero.Quests[1].State);
         }
+    }
+}
+
+/// <summary>The stand-in server's quest rules (Quests): what a quest needs to be taken, fulfilled and rewarded.</summary>
+public class QuestRuleTests
+{
+    private static GameServer.Character Hero(ushort Lev = 1)
+    {
+        return new GameServer.Character { Lev = Lev, FieldId = 1000, PosX = 8, PosY = 8 };
+    }
+
+    [Fact]
+    public void AQuestIsTakenOnce_WithinItsLevels_AndOnlyAKnownOne()
+    {
+        GameServer.Character c = Hero();
+        Assert.Equal(GameServer.Quests.INVALID_QUEST, GameServer.Quests.Accept(c, 99));
+        Assert.Equal(GameServer.Quests.DONTFULFILL_QUESTLIMIT_LEV, GameServer.Quests.Accept(Hero(100), 1));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Quests.Accept(c, 1));
+        Assert.Equal(GameServer.QuestState.PROCESS, c.Quests[1].State);
+        Assert.Equal(GameServer.Quests.PROGESSING_QUEST, GameServer.Quests.Accept(c, 1));
+        c.Quests[1].State = GameServer.QuestState.COMPLETE;
+        Assert.Equal(GameServer.Quests.DONTREPEAT_QUEST, GameServer.Quests.Accept(c, 1));
+    }
+
+    [Fact]
+    public void TheGoalIsFulfilledAtItsPlace_AndTheRewardGivenByItsNpcOnce()
+    {
+        GameServer.Character c = Hero();
+        Assert.Equal(GameServer.Quests.INVALID_QUEST, GameServer.Quests.Process(c, 1));
+        GameServer.Quests.Accept(c, 1);
+        Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 2));
+        Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Process(c, 1));       // far from 8, 40
+        c.PosY = 37;
+        c.FieldId = 1001;
+        Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Process(c, 1));       // another field
+        c.FieldId = 1000;
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Quests.Process(c, 1));
+        Assert.Equal(GameServer.QuestState.REWARDSTANDBY, c.Quests[1].State);
+        Assert.Equal(1u, c.Quests[1].Progress);
+        Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 0));     // no reward NPC near
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Quests.Reward(c, 1, 2));
+        Assert.True(GameServer.Quests.IsComplete(c, 1));
+        Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 2));
     }
 }
