@@ -48,6 +48,8 @@ namespace GameServer
         public void OnConnect(Link Link)
         {
             Log.Write(Link.Name, "connected");
+            lock (m_State.Lock)
+                m_Online.Add(Link);
             SYN_CONNECT packet = new SYN_CONNECT();
             packet.Header = Head(CMD.SYN_CONNECT, Rtn.SUCCESS);
             // The client's SynConnect asks for the server list on the entry server and logs in on a channel.
@@ -67,6 +69,8 @@ namespace GameServer
         public void OnClose(Link Link)
         {
             Log.Write(Link.Name, "closed");
+            lock (m_State.Lock)
+                m_Online.Remove(Link);
         }
 
         public void OnPacket(Link Link, byte[] Data, int Size)
@@ -96,6 +100,7 @@ namespace GameServer
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
+                    case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

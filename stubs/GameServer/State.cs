@@ -49,7 +49,7 @@ namespace GameServer
         public float DirY = 1.0f;
     }
 
-    public class State
+    public partial class State
     {
         public const string Ip = "127.0.0.1";
 
