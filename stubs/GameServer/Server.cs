@@ -93,7 +93,7 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); FriendsIn(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
                     case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
@@ -101,6 +101,13 @@ namespace GameServer
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
+                    case CMD.REQ_INSERTFRIEND: InsertFriend(Link, reader.Read<REQ_INSERTFRIEND>()); break;
+                    case CMD.ANS_INSERTFRIEND: InsertFriendAnswer(Link, reader.Read<ANS_INSERTFRIEND>()); break;
+                    case CMD.REQ_DELETEFRIEND: DeleteFriend(Link, reader.Read<REQ_DELETEFRIEND>()); break;
+                    case CMD.REQ_JOINPARTY: JoinParty(Link, reader.Read<REQ_JOINPARTY>()); break;
+                    case CMD.ANS_JOINPARTY: JoinPartyAnswer(Link, reader.Read<ANS_JOINPARTY>()); break;
+                    case CMD.REQ_QUITPARTY: QuitParty(Link, reader.Read<REQ_QUITPARTY>()); break;
+                    case CMD.REQ_VIEWCHARACTERINFO: ViewCharacterInfo(Link, reader.Read<REQ_VIEWCHARACTERINFO>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -22,6 +22,31 @@ namespace GameServer
         public readonly List<Party> Parties = new List<Party>();
         public readonly List<Guild> Guilds = new List<Guild>();
 
+        /// <summary>Each character's friends (character indexes), by character index.</summary>
+        public readonly Dictionary<ulong, List<ulong>> Friends = new Dictionary<ulong, List<ulong>>();
+
+        /// <summary>Invitations waiting for an answer: the invited character's index → the inviting one's.</summary>
+        public readonly Dictionary<ulong, ulong> FriendAsks = new Dictionary<ulong, ulong>();
+        public readonly Dictionary<ulong, ulong> PartyAsks = new Dictionary<ulong, ulong>();
+
+        public List<ulong> FriendsOf(Character c)
+        {
+            List<ulong> list;
+            if (!Friends.TryGetValue(c.Idx, out list))
+                Friends[c.Idx] = list = new List<ulong>();
+            return list;
+        }
+
+        public Character FindCharacter(ulong Idx)
+        {
+            return Characters.Find(c => c.Idx == Idx);
+        }
+
+        public Character FindCharacter(int GrpId, string Name)
+        {
+            return Characters.Find(c => c.GrpId == GrpId && string.Equals(c.Name, (Name ?? string.Empty).Trim(), System.StringComparison.OrdinalIgnoreCase));
+        }
+
         public Party PartyOf(Character c)
         {
             return Parties.Find(p => p.Members.Contains(c));
