@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Job 12 (social) as the program runs it in the field, beside a second player: a second connection to the stand-in
+/// server (the server's own framing classes on the client's side of a socket) that logs in and enters its character.
+/// </summary>
+[Collection("Engine")]
+public class SocialTests
+{
+    /// <summary>A second player: logs in, enters its character and keeps the packets the server sends it.</summary>
+    private sealed class OtherPlayer : IDisposable
+    {
+        private readonly GameServer.Link m_Link;
+        private readonly BlockingCollection<byte[]> m_Got = new BlockingCollection<byte[]>();
+
+        public OtherPlayer(ushort Port, string UId, ulong CharacterIdx)
+        {
+            Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            sock.Connect(IPAddress.Loopback, Port);
+            m_Link = new GameServer.Link(sock, null);
+            m_Link.OnPacket = (l, data, size) => m_Got.Add(data.Take(size).ToArray());
+            new Thread(m_Link.Run) { IsBackground = true }.Start();
+
+            REQ_LOGIN login = new REQ_LOGIN();
+            login.Header.Cmd = (short)EPAKCETCMD.REQ_LOGIN;
+            login.SId = (ushort)EACCOUNT_TYPE.ACCOUNT_GUEST;
+            login.szUId = UId;
+            Send(login);
+            Assert.True(Wait(EPAKCETCMD.ANS_LOGIN) != null);
+            Send(new REQ_CHARACTERINFO { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHARACTERINFO }, CharacterIdx = CharacterIdx });
+            Assert.True(Wait(EPAKCETCMD.ANS_CHARACTERINFO) != null);
+        }
+
+        public void Send<T>(T Packet) where T : struct
+        {
+            byte[] data = CPacket.PacketToBytes(Packet);
+            m_Link.Send(data, data.Length);
+        }
+
+        public void Chat(ECHAT_TYPE Type, string Text)
+        {
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(new REQ_CHATTINGMSG { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHATTINGMSG }, Type = (ushort)Type, MsgLen = (ushort)Text.Length });
+            writer.WriteString(Text);
+            m_Link.Send(writer);
+        }
+
+        /// <summary>The next packet of this command (those before it are passed over), or null after 10 s.</summary>
+        public CPacketReader Wait(EPAKCETCMD Cmd)
+        {
+            byte[] data;
+            while (m_Got.TryTake(out data, 10000))
+                if ((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(data).Cmd == Cmd)
+                    return new CPacketReader(data, data.Length);
+            return null;
+        }
+
+        public void Dispose()
+        {
+            m_Link.Close();
+        }
+    }
+
+    private static string Screen()
+    {
+        return Player.Screen();
+    }
+
+    private static void Click(string Path)
+    {
+        StringWriter output = new StringWriter();
+        Player.Command("click " + Path, output);
+        Assert.Equal(string.Empty, output.ToString());
+    }
+
+    /// <summary>Clicks the big chat's line that holds Text (its cell's own click, as a touch on it).</summary>
+    private static void ClickLine(string Text)
+    {
+        UILabel line = Player.FindPath("ChatWindow(Clone)/Big").GetComponentsInChildren<UILabel>(false).First(l => l.text.Contains(Text));
+        UICamera.Notify(line.transform.parent.gameObject, "OnClick", null);
+        EngineHost.RunFrames(30);
+    }
+
+    /// <summary>
+    /// The hero says a line to everyone and the other player gets it; the other player whispers and the hero's
+    /// chat shows it; the hero invites it to a party from its chat line, it accepts, the party list shows it and
+    /// party chat reaches the hero; the hero leaves the party; the hero blocks it from its chat line, its world
+    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back.
+    /// </summary>
+    [Fact]
+    public void ChatWhisperPartyAndBlock_WithASecondPlayer()
+    {
+        GameServer.Character mate = null;
+        using (InField F = new InField((state, hero) =>
+        {
+            bool inserted;
+            GameServer.Account account = state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted);
+            mate = state.AddCharacter(account, hero.GrpId);
+            mate.Name = "Mate";
+            mate.Race = 2;
+            mate.Class = 2;
+        }))
+        using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
+        {
+            // World chat: the hero's line shows in its own chat and reaches the other player.
+            Click("ChatWindow(Clone)/Small/ChatBtn");
+            Player.Command("type ChatWindow(Clone)/Small/Input/Text 안녕하세요", TextWriter.Null);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Grid/SmallChatCell(Clone)/Text: [일반] [Walker] 안녕하세요"), 300), Screen());
+            CPacketReader got = other.Wait(EPAKCETCMD.ANS_CHATTINGMSG);
+            ANS_CHATTINGMSG said = got.Read<ANS_CHATTINGMSG>();
+            Assert.Equal("Walker", said.CharacterInfo.szName);
+            Assert.Equal("안녕하세요", got.ReadUnicode(said.MsgLen));
+
+            // A whisper from the other player.
+            other.Chat(ECHAT_TYPE.WHISPER, "Walker 반가워요");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("[받음] [Mate] 반가워요"), 300), Screen());
+
+            // The party invitation from the other player's chat line, accepted.
+            Click("ChatWindow(Clone)/Small/ChatBtn");
+            ClickLine("[Mate]");
+            Click("ChatMsgCell(Clone)/Buttons/Party");
+            Assert.Contains("Mate님을 파티에 초대하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            got = other.Wait(EPAKCETCMD.REQ_JOINPARTY);
+            Assert.NotNull(got);
+            REQ_JOINPARTY invite = got.Read<REQ_JOINPARTY>();
+            Assert.Equal("Walker", invite.MemberInfo.szName);
+            other.Send(new ANS_JOINPARTY { Header = new USERPACKET_HEADER { Cmd = (short)EPAKCETCMD.ANS_JOINPARTY, Rtn = 1 }, MemberInfo = invite.MemberInfo });
+            Assert.True(EngineHost.RunUntil(() => Global.PartyMgr.IsParty, 300));
+            Assert.True(Global.PartyMgr.IsPartyOwner);
+            Click("LeftPartyWindow(Clone)/OnOff");
+            Assert.Contains("Back/Grid/LeftPartyCell(Clone)/Name: Mate", Screen());
+            other.Chat(ECHAT_TYPE.PARTY, "같이 가요");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("[파티] [Mate] 같이 가요"), 300), Screen());
+
+            // Leaving the party.
+            Click("LeftPartyWindow(Clone)/Back/Quit");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => !Global.PartyMgr.IsParty, 300));
+            Assert.NotNull(other.Wait(EPAKCETCMD.ANS_QUITPARTY));
+
+            // Blocking: the other player's chat no longer shows; the list is saved and read back.
+            ClickLine("[Mate]");
+            Click("ChatMsgCell(Clone)/Buttons/Block");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(Global.FriendMgr.IsBlockUser(mate.Idx));
+            other.Chat(ECHAT_TYPE.WORLD, "들리나요");
+            Player.Command("type ChatWindow(Clone)/Big/Input/Text 끝", TextWriter.Null);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("[일반] [Walker] 끝"), 300), Screen());
+            Assert.DoesNotContain("들리나요", Screen());
+
+            Global.GameMgr.LoadServerData(F.Hero.GrpId);    // as the server select window does (InField goes round it)
+            Global.FriendMgr.EndWriteBlockList();          // as CGameManager.OnApplicationQuit saves it
+            CFriendManager again = new CFriendManager();
+            again.LoadBlockList(Global.HERO.ObjectIdentity.m_Idx);
+            Assert.Equal("Mate", Assert.Single(again.BlockList).szName);
+            Assert.Equal(mate.Idx, again.BlockList[0].CharacterIdx);
+        }
+    }
+}
