@@ -108,6 +108,12 @@ namespace GameServer
                     case CMD.ANS_JOINPARTY: JoinPartyAnswer(Link, reader.Read<ANS_JOINPARTY>()); break;
                     case CMD.REQ_QUITPARTY: QuitParty(Link, reader.Read<REQ_QUITPARTY>()); break;
                     case CMD.REQ_VIEWCHARACTERINFO: ViewCharacterInfo(Link, reader.Read<REQ_VIEWCHARACTERINFO>()); break;
+                    case CMD.REQ_POSTCOUNT: PostCount(Link); break;
+                    case CMD.REQ_POSTLIST: PostList(Link, reader.Read<REQ_POSTLIST>()); break;
+                    case CMD.REQ_POSTINFO: PostInfo(Link, reader.Read<REQ_POSTINFO>()); break;
+                    case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
+                    case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
+                    case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -17,8 +17,42 @@ namespace GameServer
         public readonly List<Character> Members = new List<Character>();
     }
 
+    /// <summary>A letter in a character's mailbox and what it carries.</summary>
+    public class Post
+    {
+        public long Idx;
+        public ushort Type;
+        public string Sender;
+        public string Title;
+        public string Contents;
+        public bool Read;
+        public uint LifeTime;                                   // seconds left
+        public readonly List<PacketDataDef.POST_ITEM> Items = new List<PacketDataDef.POST_ITEM>();
+    }
+
     public partial class State
     {
+        /// <summary>Each character's mailbox, newest first, by character index.</summary>
+        public readonly Dictionary<ulong, List<Post>> Posts = new Dictionary<ulong, List<Post>>();
+        private long m_NextPostIdx = 1;
+
+        public List<Post> PostsOf(Character c)
+        {
+            List<Post> list;
+            if (!Posts.TryGetValue(c.Idx, out list))
+                Posts[c.Idx] = list = new List<Post>();
+            return list;
+        }
+
+        /// <summary>Puts a letter (a type none of the client's special letter types name) at the top of the mailbox.</summary>
+        public Post AddPost(Character To, string Sender, string Title, string Contents, params PacketDataDef.POST_ITEM[] Items)
+        {
+            Post post = new Post { Idx = m_NextPostIdx++, Type = 5, Sender = Sender, Title = Title, Contents = Contents, LifeTime = 7 * 86400 };
+            post.Items.AddRange(Items);
+            PostsOf(To).Insert(0, post);
+            return post;
+        }
+
         public readonly List<Party> Parties = new List<Party>();
         public readonly List<Guild> Guilds = new List<Guild>();
 

@@ -96,7 +96,8 @@ public class SocialTests
     /// The hero says a line to everyone and the other player gets it; the other player whispers and the hero's
     /// chat shows it; the hero invites it to a party from its chat line, it accepts, the party list shows it and
     /// party chat reaches the hero; the hero leaves the party; the hero blocks it from its chat line, its world
-    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back.
+    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back; a letter
+    /// in the mailbox is listed, read and its items taken.
     /// </summary>
     [Fact]
     public void ChatWhisperPartyAndBlock_WithASecondPlayer()
@@ -110,6 +111,7 @@ public class SocialTests
             mate.Name = "Mate";
             mate.Race = 2;
             mate.Class = 2;
+            state.AddPost(hero, "운영자", "환영합니다", "첫 선물입니다.", new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.POINT, ItemId = 1, Amount = 500 });
         }))
         using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
@@ -166,6 +168,17 @@ public class SocialTests
             again.LoadBlockList(Global.HERO.ObjectIdentity.m_Idx);
             Assert.Equal("Mate", Assert.Single(again.BlockList).szName);
             Assert.Equal(mate.Idx, again.BlockList[0].CharacterIdx);
+
+            // The mailbox (opened as the hero menu's post button opens it): the letter is listed and read, its
+            // items taken, and then it is gone.
+            Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Post/Contents: 첫 선물입니다."), 300), Screen());
+            Assert.Contains("List/Grid/MailCell(Clone)/Subject: 환영합니다", Screen());
+            Click("MailBoxWIndow(Clone)/Post/Recv");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
+            lock (F.Server.State.Lock)
+                Assert.Empty(F.Server.State.PostsOf(F.Hero));
         }
     }
 }
