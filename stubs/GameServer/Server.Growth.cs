@@ -14,18 +14,6 @@ namespace GameServer
 {
     public partial class Character
     {
-        /// <summary>
-        /// Points by EPOINT_TYPE (gold among them), as the workshop's (job 8, Server.Workshop.cs) declares them: where
-        /// both are merged, one of the two declarations goes.
-        /// </summary>
-        public Dictionary<ushort, long> Points = new Dictionary<ushort, long>();
-
-        public long Point(ushort Type)
-        {
-            long v;
-            return Points.TryGetValue(Type, out v) ? v : 0;
-        }
-
         /// <summary>Skill points (EPOINT_TYPE.SKILL) to learn skills with.</summary>
         public long SkillPoint = 3;
 
