@@ -62,9 +62,9 @@ public enum ETIMERWIN_TYPE
     Normal,
     Top,
     TIMEOUT,
-    TYPE_TIMER,
     TYPE_BIGTIMER,
     TYPE_SIMPLE,
+    TYPE_TIMER = TYPE_BIGTIMER,
 }
 
 /// <summary>

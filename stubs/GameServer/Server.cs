@@ -83,20 +83,23 @@ namespace GameServer
                     case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
                     case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
                     case CMD.REQ_LOGIN: Login(Link, reader); break;
-                    case CMD.REQ_LOGOUT: Logout(Link); break;
+                    case CMD.REQ_LOGOUT: DungeonLogout(Link); Logout(Link); break;
                     case CMD.REQ_SERVERINFOLIST: ServerInfoList(Link); break;
                     case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); break;
-                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: NpcTalk(Link, reader.Read<REQ_NPCTALK>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
-                    default: Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    default:
+                        if (!OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                            Log.Write(Link.Name, "   not answered: " + cmd);
+                        break;
                 }
             }
         }
