@@ -1,15 +1,160 @@
-// The stand-in game server, the shop and payments (job 15).
+// The stand-in game server, the cash shop (job 15): the shop's category events, each category's products and the
+// purchase of a product with a point the character holds (its price taken, its points given, its count kept).
+// It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
+// its answers need. A product sold for real money is never sold here: the client's store purchase goes through
+// the store's stand-in, which answers unpaid.
+using System.Collections.Generic;
+using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
+    /// <summary>A character's cash shop points (EPOINT_TYPE → balance) and how many of each product it bought.</summary>
+    public partial class Character
+    {
+        public Dictionary<ushort, long> ShopPoints = new Dictionary<ushort, long> { { (ushort)EPOINT_TYPE.CASH, 100 } };
+        public Dictionary<ushort, uint> ShopBought = new Dictionary<ushort, uint>();
+    }
+
     public partial class Server
     {
+        /// <summary>A product: its category, price (EPROPERTY_TYPE, the point it is paid with), limit and the point it gives.</summary>
+        public struct ProductInfo
+        {
+            public ushort Id;
+            public ushort Category;
+            public ushort PriceType;
+            public ushort PriceId;
+            public int Price;
+            public string Code;
+            public uint LimitCount;
+            public ushort GivePoint;
+            public uint GiveAmount;
+        }
+
+        public static readonly ProductInfo[] Products =
+        {
+            new ProductInfo { Id = 1, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_SUPPLIES, PriceType = (ushort)EPROPERTY_TYPE.POINT,
+                PriceId = (ushort)EPOINT_TYPE.CASH, Price = 30, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
+            new ProductInfo { Id = 2, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_DIAMOND_CASH, PriceType = (ushort)EPROPERTY_TYPE.BY_REAL,
+                Price = 1200, Code = "diamond_100", GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 100 },
+        };
+
+        public static ProductInfo? FindProduct(ushort Id)
+        {
+            foreach (ProductInfo p in Products)
+                if (p.Id == Id)
+                    return p;
+            return null;
+        }
+
+        /// <summary>
+        /// The result of buying a product with points: the client's own codes for an unknown product, one sold only for
+        /// real money or past its limit, and a balance below the price.
+        /// </summary>
+        public static short BuyResult(ProductInfo? Product, long Balance, uint Bought)
+        {
+            if (Product == null)
+                return (short)EERROR_CODE.NOTFOUND_CASHITEM;
+            if (Product.Value.PriceType != (ushort)EPROPERTY_TYPE.POINT)
+                return (short)EERROR_CODE.CANOTBUY_CASHITEM;
+            if (Product.Value.LimitCount != 0 && Bought >= Product.Value.LimitCount)
+                return (short)EERROR_CODE.CANOTBUY_CASHITEM;
+            if (Balance < Product.Value.Price)
+                return (short)EERROR_CODE.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
         /// <summary>Shop requests; false for a command that is not the shop's.</summary>
         private bool OnShopPacket(Link Link, CMD Cmd, NetWork.Tcp.CPacketReader Reader)
         {
+            switch (Cmd)
+            {
+                case CMD.REQ_CASHITEMEVENTLIST: CashItemEventList(Link); return true;
+                case CMD.REQ_CASHITEMLIST: CashItemList(Link, Reader.Read<REQ_CASHITEMLIST>()); return true;
+                case CMD.REQ_BUYCASHITEM: BuyCashItem(Link, Reader.Read<REQ_BUYCASHITEM>()); return true;
+            }
             return false;
+        }
+
+        /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST: no category event runs.</summary>
+        private void CashItemEventList(Link Link)
+        {
+            ANS_CASHITEMEVENTLIST ans = new ANS_CASHITEMEVENTLIST();
+            ans.Header = Head(CMD.ANS_CASHITEMEVENTLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            Answer(Link, ans, "0 events");
+        }
+
+        /// <summary>REQ_CASHITEMLIST → ANS_CASHITEMLIST with the category's products and how many of each the hero bought.</summary>
+        private void CashItemList(Link Link, REQ_CASHITEMLIST Req)
+        {
+            Character c = Link.Hero;
+            List<CASHSHOPITEM> items = new List<CASHSHOPITEM>();
+            if (c != null)
+            {
+                foreach (ProductInfo p in Products)
+                {
+                    if (p.Category != Req.Category)
+                        continue;
+                    uint bought;
+                    c.ShopBought.TryGetValue(p.Id, out bought);
+                    items.Add(new CASHSHOPITEM { ProductId = p.Id, Category = p.Category, PriceType = p.PriceType, PriceId = p.PriceId,
+                        Price = p.Price, PriceRate = 1.0f, szCode = p.Code, Count = bought });
+                }
+            }
+            ANS_CASHITEMLIST ans = new ANS_CASHITEMLIST();
+            ans.Header = Head(CMD.ANS_CASHITEMLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.Category = Req.Category;
+            ans.CashItemNum = (ushort)items.Count;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            foreach (CASHSHOPITEM item in items)
+                writer.Write(item);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CASHITEMLIST category " + Req.Category + ", " + items.Count + " products");
+        }
+
+        /// <summary>
+        /// REQ_BUYCASHITEM → ANS_BUYCASHITEM: the price is taken from the point it is paid with and the product's point
+        /// given; the given point's new balance follows as POINT_INFO (the client adds what it gained to its box).
+        /// </summary>
+        private void BuyCashItem(Link Link, REQ_BUYCASHITEM Req)
+        {
+            Character c = Link.Hero;
+            ProductInfo? p = FindProduct(Req.Id);
+            short result = Rtn.NOTFOUND_CHARACTERINFO;
+            long balance = 0;
+            uint bought = 0;
+            if (c != null)
+            {
+                if (p != null)
+                {
+                    c.ShopPoints.TryGetValue(p.Value.PriceId, out balance);
+                    c.ShopBought.TryGetValue(p.Value.Id, out bought);
+                }
+                result = BuyResult(p, balance, bought);
+            }
+            ANS_BUYCASHITEM ans = new ANS_BUYCASHITEM();
+            ans.Header = Head(CMD.ANS_BUYCASHITEM, result);
+            if (result != Rtn.SUCCESS)
+            {
+                Answer(Link, ans, "product " + Req.Id + " rtn " + result);
+                return;
+            }
+            ProductInfo product = p.Value;
+            c.ShopPoints[product.PriceId] = balance - product.Price;
+            long given;
+            c.ShopPoints.TryGetValue(product.GivePoint, out given);
+            c.ShopPoints[product.GivePoint] = given + product.GiveAmount;
+            c.ShopBought[product.Id] = bought + 1;
+
+            ans.PointNum = 1;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.ShopPoints[product.GivePoint] });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.ShopPoints[product.PriceId]);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace GameServer
         public List<Channel> Channels = new List<Channel>();
     }
 
-    public class Character
+    public partial class Character
     {
         public ulong Idx;
         public ulong AccountIdx;
