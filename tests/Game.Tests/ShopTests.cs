@@ -1,0 +1,51 @@
+// Job 15, the cash shop: the shop window lists the categories of the data rows and each category's products that
+// the stand-in server sends; a product sold for points is bought through the purchase box and the server; one sold
+// for real money goes to the store of the build's store type, whose stand-in never initialised: the client's own
+// unpaid path shows, nothing is bought.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ShopTests
+{
+    static string Screen() { return Player.Screen().Replace("\r", ""); }
+
+    [Fact]
+    public void ShopCategories_BuyWithPoints_AndTheStorePurchaseStaysUnpaid()
+    {
+        using (InField Field = new InField())
+        {
+            // The hero menu's shop button (CHeroMenuWindow.OnShowCashShop) opens the window on all categories.
+            CShopWindow Win = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
+            Win.SetShopUI(ECASHSHOP_TYPE.ALL, ECASHSHOP_CATEGORY_TYPE.ALL);
+            EngineHost.RunFrames(30);
+            Assert.Contains("Tab/Tab1/Label: 소모품\n  Tab/Tab2/Label: 다이아", Screen());
+
+            // A limited product sold for 30 diamonds of the hero's 100: bought once of three.
+            Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab1", TextWriter.Null));
+            Assert.Contains("CashShopCell(Clone)/Buy/Price: 30\n  Scroll/Grid/CashShopCell(Clone)/Name: 마일리지 상자\n  Scroll/Grid/CashShopCell(Clone)/BuyCount: 구매 제한 3회 (0/3)", Screen());
+            Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
+            Assert.Contains("ProductName: 마일리지 상자", Screen());
+            Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("구매한 상품을 받았습니다."), 300));
+            Assert.Contains("BuyCount: 구매 제한 3회 (1/3)", Screen());
+            Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(70, Field.Hero.ShopPoints[(ushort)EPOINT_TYPE.CASH]);
+            Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
+
+            // Diamonds sold for real money go to the Google store, whose stand-in never initialised: the client's
+            // own message, and nothing reaches the server.
+            Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab2", TextWriter.Null));
+            Assert.Contains("Name: 다이아 100개", Screen());
+            Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
+            Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
+            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
+            Assert.False(Global.IAPManager.IsInit);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(70, Field.Hero.ShopPoints[(ushort)EPOINT_TYPE.CASH]);
+        }
+    }
+}
