@@ -1,7 +1,9 @@
-// The stand-in game server, dungeons (job 14): the matching request of the dungeon enter window, the move to the
-// dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states on entering
-// it and its clear when the hero reaches the dungeon's end. It knows the dungeon of the client's data rows
-// (indundef, fielddef 2000) by the few facts its answers need; no monsters, no game rules beyond them.
+// The stand-in game server, dungeons and the arena (job 14): the matching request of the dungeon enter window, the
+// move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states on
+// entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
+// opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by
+// level (the higher wins, a tie is the hero's). It knows the dungeon and the arena of the client's data rows
+// (indundef, fielddef 2000 and 2100) by the few facts its answers need; no monsters, no fight.
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -10,6 +12,12 @@ using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
+    /// <summary>A character's arena record.</summary>
+    public partial class Character
+    {
+        public uint ArenaScore = 1000, ArenaWin, ArenaTotal;
+    }
+
     public partial class Server
     {
         /// <summary>A dungeon: its field (SIndunDEF.Id = SFieldDEF.Id), level gate, start, end and clear rewards.</summary>
@@ -20,11 +28,23 @@ namespace GameServer
             public float StartX, StartY;
             public float EndX, EndY;
             public uint Exp, Gold;
+            public bool Arena;
         }
 
         public static readonly DungeonInfo[] Dungeons =
         {
             new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500 },
+            new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
+        };
+
+        public const ushort ArenaId = 2100;
+
+        /// <summary>The arena's stand-in fighters (a character's opponents besides the group's other characters).</summary>
+        public static readonly Character[] ArenaFighters =
+        {
+            new Character { Idx = 900001, Name = "Duelist", Race = 1, Class = 1, Lev = 1, ArenaScore = 1100 },
+            new Character { Idx = 900002, Name = "Ranger", Race = 2, Class = 2, Lev = 3, ArenaScore = 1050 },
+            new Character { Idx = 900003, Name = "Mage", Race = 3, Class = 3, Lev = 2, ArenaScore = 950 },
         };
 
         /// <summary>How near the dungeon's end the hero must come to clear it.</summary>
@@ -39,7 +59,10 @@ namespace GameServer
             public ushort ReturnFieldId;
             public float ReturnX, ReturnY;
             public int EnterTick;
+            public Character Opponent;          // the arena's
         }
+
+        private readonly Dictionary<Character, Character> m_ArenaChoice = new Dictionary<Character, Character>();
 
         private readonly Dictionary<Character, DungeonVisit> m_Visits = new Dictionary<Character, DungeonVisit>();
 
@@ -70,6 +93,10 @@ namespace GameServer
             switch (Cmd)
             {
                 case CMD.REQ_MATCHINGINDUN: MatchingIndun(Link, Reader.Read<REQ_MATCHINGINDUN>()); return true;
+                case CMD.REQ_ARENAEVENTSCORE: ArenaScore(Link, Reader.Read<REQ_ARENAEVENTSCORE>()); return true;
+                case CMD.REQ_ARENAEVENTRANKING: ArenaRanking(Link, Reader.Read<REQ_ARENAEVENTRANKING>()); return true;
+                case CMD.REQ_ARENAEVENTMATCHING: ArenaMatching(Link, Reader.Read<REQ_ARENAEVENTMATCHING>()); return true;
+                case CMD.REQ_SELECTARENACHARACTER: SelectArenaCharacter(Link, Reader.Read<REQ_SELECTARENACHARACTER>()); return true;
             }
             return false;
         }
@@ -82,6 +109,8 @@ namespace GameServer
         {
             Character c = Link.Hero;
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c));
+            if (result == Rtn.SUCCESS && Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c))
+                result = (short)EERROR_CODE.INVALID_PORTALINFO;
             ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
             ans.Header = Head(CMD.ANS_MATCHINGINDUN, result);
             ans.FieldId = Req.FieldId;
@@ -90,7 +119,11 @@ namespace GameServer
                 Answer(Link, ans, "dungeon " + Req.FieldId + " rtn " + result);
                 return;
             }
-            m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(Req.FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY };
+            Character opponent;
+            m_ArenaChoice.TryGetValue(c, out opponent);
+            m_ArenaChoice.Remove(c);
+            m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(Req.FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY,
+                Opponent = Req.FieldId == ArenaId ? opponent : null };
             ans.ServerNum = 1;
             ans.Token = (uint)c.Idx;
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
@@ -131,12 +164,149 @@ namespace GameServer
         {
             DungeonVisit v;
             Character c = Link.Hero;
+            if (c != null && FindDungeon(c.FieldId) == null)
+            {
+                SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
+                syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
+                syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
+                Answer(Link, syn, "arena " + ArenaId + " open");
+            }
             if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || c.FieldId != v.Dungeon.Id)
                 return;
             v.EnterTick = Environment.TickCount;
             IndunState(Link, 0, 0.0f);          // CInDungeonManager.ESTATE.STATE_WAIT
             IndunState(Link, 1, 3.0f);          // STATE_BEGIN
-            IndunState(Link, 2, 600.0f);        // STATE_RUN
+            IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : 600.0f);        // STATE_RUN
+            if (v.Dungeon.Arena)
+                ArenaBout(Link, c, v);
+        }
+
+        /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
+        private void ArenaBout(Link Link, Character c, DungeonVisit v)
+        {
+            bool win = v.Opponent == null || c.Lev >= v.Opponent.Lev;
+            v.Cleared = true;
+            c.ArenaTotal++;
+            if (win)
+            {
+                c.ArenaWin++;
+                c.ArenaScore += 20;
+            }
+            else
+                c.ArenaScore = c.ArenaScore > 10 ? c.ArenaScore - 10 : 0;
+            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.bClear = (byte)(win ? 1 : 0);
+            syn.Timeout = 30.0f;
+            syn.Score = c.ArenaScore;
+            syn.RewardNum = 1;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EREWARDTYPE_EXP, Amount = v.Dungeon.Exp });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNCLEAR arena " + (win ? "won" : "lost") + " against " + (v.Opponent != null ? v.Opponent.Name : "-") + ", score " + c.ArenaScore);
+        }
+
+        /// <summary>The arena's ranking: the group's characters and the stand-in fighters by score, then by index.</summary>
+        private List<Character> ArenaRanks(Character Hero)
+        {
+            List<Character> all = new List<Character>(ArenaFighters);
+            foreach (Character o in m_State.Characters)
+                if (o.GrpId == Hero.GrpId)
+                    all.Add(o);
+            all.Sort((a, b) => a.ArenaScore != b.ArenaScore ? b.ArenaScore.CompareTo(a.ArenaScore) : a.Idx.CompareTo(b.Idx));
+            return all;
+        }
+
+        private static ARENAEVENTRANK_INFO RankInfo(Character c, int Rank)
+        {
+            return new ARENAEVENTRANK_INFO { Rank = (uint)Rank, Idx = c.Idx, szName = c.Name, Gender = c.Gender, Country = c.Country,
+                Class = c.Class, Race = c.Race, GearScore = (uint)(c.Lev * 100), Score = c.ArenaScore };
+        }
+
+        /// <summary>REQ_ARENAEVENTSCORE → ANS_ARENAEVENTSCORE: the hero's rank, share, score, wins and bouts, and the first page of ranks.</summary>
+        private void ArenaScore(Link Link, REQ_ARENAEVENTSCORE Req)
+        {
+            Character c = Link.Hero;
+            ANS_ARENAEVENTSCORE ans = new ANS_ARENAEVENTSCORE();
+            ans.Header = Head(CMD.ANS_ARENAEVENTSCORE, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.IndunId != ArenaId ? (short)EERROR_CODE.INVALID_PORTALINFO : Rtn.SUCCESS);
+            if (ans.Header.Rtn != Rtn.SUCCESS)
+            {
+                Answer(Link, ans, "rtn " + ans.Header.Rtn);
+                return;
+            }
+            List<Character> ranks = ArenaRanks(c);
+            int rank = ranks.IndexOf(c) + 1;
+            ans.Rank = (uint)rank;
+            ans.RankRate = (uint)(rank * 100 / ranks.Count);
+            ans.Score = c.ArenaScore;
+            ans.Win = c.ArenaWin;
+            ans.Total = c.ArenaTotal;
+            ans.RankInfoNum = (ushort)ranks.Count;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ranks.Count; ++i)
+                writer.Write(RankInfo(ranks[i], i + 1));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_ARENAEVENTSCORE rank " + rank + " of " + ranks.Count + ", score " + c.ArenaScore);
+        }
+
+        /// <summary>REQ_ARENAEVENTRANKING → ANS_ARENAEVENTRANKING: every rank fits on the first page, so later pages are past the end.</summary>
+        private void ArenaRanking(Link Link, REQ_ARENAEVENTRANKING Req)
+        {
+            ANS_ARENAEVENTRANKING ans = new ANS_ARENAEVENTRANKING();
+            ans.Header = Head(CMD.ANS_ARENAEVENTRANKING, (short)EERROR_CODE.UNKNOWN_ERROR);
+            ans.Page = Req.Page;
+            Answer(Link, ans, "page " + Req.Page + " past the end");
+        }
+
+        /// <summary>REQ_ARENAEVENTMATCHING → ANS_ARENAEVENTMATCHING: up to three opponents, the group's other characters first.</summary>
+        private void ArenaMatching(Link Link, REQ_ARENAEVENTMATCHING Req)
+        {
+            Character c = Link.Hero;
+            List<Character> opponents = new List<Character>();
+            if (c != null)
+            {
+                List<Character> ranks = ArenaRanks(c);
+                foreach (Character o in m_State.Characters)
+                    if (o != c && o.GrpId == c.GrpId && opponents.Count < 3)
+                        opponents.Add(o);
+                foreach (Character o in ArenaFighters)
+                    if (opponents.Count < 3)
+                        opponents.Add(o);
+                ANS_ARENAEVENTMATCHING ans = new ANS_ARENAEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_ARENAEVENTMATCHING, Rtn.SUCCESS);
+                ans.CharacterInfoNum = (ushort)opponents.Count;
+                NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+                writer.Write(ans);
+                foreach (Character o in opponents)
+                    writer.Write(new ARENAEVENTCHARACTER_INFO { Idx = o.Idx, szName = o.Name, Gender = o.Gender, Country = o.Country, Class = o.Class,
+                        Race = o.Race, Lev = o.Lev, GearScore = (uint)(o.Lev * 100), Rank = (uint)(ranks.IndexOf(o) + 1) });
+                Link.Send(writer);
+                Log.Write(Link.Name, "-> ANS_ARENAEVENTMATCHING " + opponents.Count + " opponents");
+                return;
+            }
+            ANS_ARENAEVENTMATCHING none = new ANS_ARENAEVENTMATCHING();
+            none.Header = Head(CMD.ANS_ARENAEVENTMATCHING, Rtn.NOTFOUND_CHARACTERINFO);
+            Answer(Link, none, "rtn " + none.Header.Rtn);
+        }
+
+        /// <summary>REQ_SELECTARENACHARACTER → ANS_SELECTARENACHARACTER: the chosen opponent is kept for the arena's matching request.</summary>
+        private void SelectArenaCharacter(Link Link, REQ_SELECTARENACHARACTER Req)
+        {
+            Character c = Link.Hero;
+            Character opponent = null;
+            if (c != null)
+                foreach (Character o in ArenaRanks(c))
+                    if (o.Idx == Req.SelectCharacterIdx && o != c)
+                        opponent = o;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.IndunId != ArenaId || opponent == null ? (short)EERROR_CODE.INVALID_PORTALINFO : Rtn.SUCCESS;
+            if (result == Rtn.SUCCESS)
+                m_ArenaChoice[c] = opponent;
+            ANS_SELECTARENACHARACTER ans = new ANS_SELECTARENACHARACTER();
+            ans.Header = Head(CMD.ANS_SELECTARENACHARACTER, result);
+            Answer(Link, ans, "opponent " + Req.SelectCharacterIdx + " rtn " + result);
         }
 
         private static void IndunState(Link Link, byte State, float Timeout)

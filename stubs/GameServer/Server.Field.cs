@@ -42,6 +42,7 @@ namespace GameServer
             new FieldInfo { Id = 1000, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
             new FieldInfo { Id = 1001, SizeX = 64, SizeY = 64, PosX = 8, PosY = 56 },
             new FieldInfo { Id = 2000, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // dungeon 2000 (Server.Dungeons.cs)
+            new FieldInfo { Id = 2100, SizeX = 64, SizeY = 64, PosX = 32, PosY = 32 },     // the arena (Server.Dungeons.cs)
         };
 
         private static readonly PortalInfo[] Portals =
