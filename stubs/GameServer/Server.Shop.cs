@@ -1,5 +1,6 @@
 // The stand-in game server, the cash shop (job 15): the shop's category events, each category's products and the
-// purchase of a product with a point the character holds (its price taken, its points given, its count kept).
+// purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
+// monthly pay's two products are sold for real money only.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
 // its answers need. A product sold for real money is never sold here: the client's store purchase goes through
 // the store's stand-in, which answers unpaid.
@@ -39,6 +40,10 @@ namespace GameServer
                 PriceId = (ushort)EPOINT_TYPE.CASH, Price = 30, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
             new ProductInfo { Id = 2, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_DIAMOND_CASH, PriceType = (ushort)EPROPERTY_TYPE.BY_REAL,
                 Price = 1200, Code = "diamond_100", GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 100 },
+            new ProductInfo { Id = 3, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+                Price = 5500, Code = "vip_month", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 300 },
+            new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+                Price = 33000, Code = "vip_permanent", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 1000 },
         };
 
         public static ProductInfo? FindProduct(ushort Id)

@@ -46,6 +46,17 @@ public class ShopTests
             Assert.False(Global.IAPManager.IsInit);
             lock (Field.Server.State.Lock)
                 Assert.Equal(70, Field.Hero.ShopPoints[(ushort)EPOINT_TYPE.CASH]);
+            Assert.True(Player.Command("click MsgBox(Clone)/OK", TextWriter.Null));
+
+            // The monthly pay: its two passes, sold for real money the same way.
+            Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab3", TextWriter.Null));
+            Assert.Contains("ShopWindow(Clone)/MounthPay]\n  Date/Buy/PriceBig: 5,500\n  Date/Title: 30일 프리미엄", Screen());
+            Assert.Contains("Permanent/Title: 영구 프리미엄", Screen());
+            Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/Buy", TextWriter.Null));
+            Assert.Contains("Title: 월정액 구매\n  ProductName: 30일 프리미엄", Screen());
+            Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
+            Assert.Contains("Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
+            Assert.False(Global.VipMgr.IsVip());
         }
     }
 }
