@@ -97,6 +97,8 @@ namespace GameServer
                 case CMD.REQ_ARENAEVENTRANKING: ArenaRanking(Link, Reader.Read<REQ_ARENAEVENTRANKING>()); return true;
                 case CMD.REQ_ARENAEVENTMATCHING: ArenaMatching(Link, Reader.Read<REQ_ARENAEVENTMATCHING>()); return true;
                 case CMD.REQ_SELECTARENACHARACTER: SelectArenaCharacter(Link, Reader.Read<REQ_SELECTARENACHARACTER>()); return true;
+                case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
+                case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
             }
             return false;
         }
@@ -346,6 +348,56 @@ namespace GameServer
             writer.Write(gold);
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
+        }
+
+        /// <summary>Characters on one ranking page.</summary>
+        private const ushort RankingPageSize = 20;
+
+        /// <summary>The group's characters by level (type 0) or gear score (type 1, the stand-in's level times 100), then by index.</summary>
+        public static List<Character> CharacterRanks(IEnumerable<Character> Characters, int GrpId)
+        {
+            List<Character> all = new List<Character>();
+            foreach (Character c in Characters)
+                if (c.GrpId == GrpId)
+                    all.Add(c);
+            // Gear score is the level's hundredfold here, so both types order the same way.
+            all.Sort((a, b) => a.Lev != b.Lev ? b.Lev.CompareTo(a.Lev) : a.Idx.CompareTo(b.Idx));
+            return all;
+        }
+
+        /// <summary>REQ_CHARACTERRANKINGLIST → ANS_CHARACTERRANKINGLIST: the hero's rank and the page's characters (one page holds them all).</summary>
+        private void CharacterRanking(Link Link, REQ_CHARACTERRANKINGLIST Req)
+        {
+            Character c = Link.Hero;
+            ANS_CHARACTERRANKINGLIST ans = new ANS_CHARACTERRANKINGLIST();
+            ans.Header = Head(CMD.ANS_CHARACTERRANKINGLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = RankingPageSize;
+            List<Character> ranks = c == null ? new List<Character>() : CharacterRanks(m_State.Characters, c.GrpId);
+            ans.Rank = (uint)(ranks.IndexOf(c) + 1);
+            if (Req.Page == 0)
+                ans.RankingNum = (ushort)Math.Min(ranks.Count, RankingPageSize);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ans.RankingNum; ++i)
+            {
+                Character o = ranks[i];
+                writer.Write(new CHARACTERRANKING { Rank = (uint)(i + 1), Idx = o.Idx, szName = o.Name, Race = o.Race, Class = o.Class, Lev = o.Lev,
+                    Gender = o.Gender, Country = o.Country, GearScore = (uint)(o.Lev * 100) });
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CHARACTERRANKINGLIST type " + Req.RankingType + " page " + Req.Page + ", " + ans.RankingNum + " characters, hero " + ans.Rank);
+        }
+
+        /// <summary>REQ_CHARACTERINDUNRANKINGLIST → ANS_CHARACTERINDUNRANKINGLIST: nobody has a record in the dungeons it names.</summary>
+        private void CharacterIndunRanking(Link Link, REQ_CHARACTERINDUNRANKINGLIST Req)
+        {
+            ANS_CHARACTERINDUNRANKINGLIST ans = new ANS_CHARACTERINDUNRANKINGLIST();
+            ans.Header = Head(CMD.ANS_CHARACTERINDUNRANKINGLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = RankingPageSize;
+            ans.RankingType = Req.RankingType;
+            Answer(Link, ans, "dungeon " + Req.IndunId + " page " + Req.Page + ", 0 records");
         }
     }
 }
