@@ -777,6 +777,9 @@ public class CWindowManager : IMark
 
         if (null == GetActiveWindow<CWindow>(EWINDOW_ID.DialogBlock))
             GetDynamicWindow<CWindow>(EWINDOW_ID.DialogBlock, false);
+        // The skill bar exists (hidden) before the hero's skills are bound to it (CSlotManager.UpdateSkillUI).
+        if (null == GetActiveWindow<CWindow>(EWINDOW_ID.BottomWindow))
+            GetDynamicWindow<CWindow>(EWINDOW_ID.BottomWindow, false);
 
         Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender, (ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race, (ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
         Global.ViewCharacter.HideModel();
@@ -793,7 +796,7 @@ public class CWindowManager : IMark
         // Quest and Guide are shown only when quick battle mode is off.
         if(false == CSystemMenuWindow.s_bQuickBattleMode)
         {
-            ShowWindow(EWINDOW_ID.QuestWindow);
+            ShowWindow(EWINDOW_ID.LeftQuestWindow);
             ShowWindow(EWINDOW_ID.GuideWindow);
         }
         ShowWindow(EWINDOW_ID.ChatWindow);
@@ -830,7 +833,7 @@ public class CWindowManager : IMark
         HideWindow(EWINDOW_ID.DialogBlock);
         HideWindow(EWINDOW_ID.BaseMenu);
         HideWindow(EWINDOW_ID.BaseInterface);
-        HideWindow(EWINDOW_ID.QuestWindow);
+        HideWindow(EWINDOW_ID.LeftQuestWindow);
         HideWindow(EWINDOW_ID.GuideWindow);
         HideWindow(EWINDOW_ID.BuffBar);
         HideWindow(EWINDOW_ID.FeverBar);
@@ -849,7 +852,7 @@ public class CWindowManager : IMark
         DestroyDynamicWindow(EWINDOW_ID.DialogBlock);
         DestroyDynamicWindow(EWINDOW_ID.BaseMenu);
         DestroyDynamicWindow(EWINDOW_ID.BaseInterface);
-        DestroyDynamicWindow(EWINDOW_ID.QuestWindow);
+        DestroyDynamicWindow(EWINDOW_ID.LeftQuestWindow);
         DestroyDynamicWindow(EWINDOW_ID.GuideWindow);
         DestroyDynamicWindow(EWINDOW_ID.BuffBar);
         DestroyDynamicWindow(EWINDOW_ID.FeverBar);
