@@ -51,6 +51,8 @@ namespace GameServer
         /// <summary>The hero's skill (SSkillDEF 601) and what it does: Attack plus the hero's attack (10 + 2 a level).</summary>
         public const ushort HeroSkillId = 601;
         public const int HeroSkillAttack = 20;
+        /// <summary>The sword every hero holds (SItemDEF 601); auto battle needs a weapon in hand.</summary>
+        public const ushort HeroWeaponId = 601;
 
         public static readonly MonsterKind Slime = new MonsterKind { Race = 601, Class = 5, Lev = 1, MaxHp = 60, Attack = 6, Defense = 0, SkillId = 602, BootyId = 601 };
         public static readonly MonsterKind Golem = new MonsterKind { Race = 602, Class = 5, Lev = 5, MaxHp = 400, Attack = 40, Defense = 5, SkillId = 602, BootyId = 0 };
@@ -130,6 +132,12 @@ namespace GameServer
             if (!m_Fighters.TryGetValue(c.Idx, out f))
                 m_Fighters[c.Idx] = f = new Fighter();
             return f;
+        }
+
+        /// <summary>ANS_CHARACTERINFO's item records (ItemNum 1): the hero's sword (SItemDEF 601), worn in the right hand.</summary>
+        private static void WriteHeroWeapon(CPacketWriter Writer, Character c)
+        {
+            Writer.Write(new ITEM_INFO { Idx = (long)c.Idx * 1000 + 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = Combat.HeroWeaponId, Amount = 1 });
         }
 
         /// <summary>ANS_CHARACTERINFO's skill records (SkillNum 1): the hero's strike.</summary>

@@ -375,6 +375,7 @@ namespace GameServer
                 if (fighter.Dead)
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
                 ans.CharacterInfo.CurHp = fighter.Hp;
+                ans.ItemNum = 1;
                 ans.SkillNum = 1;
                 ans.QuickSlotNum = 1;
             }
@@ -382,6 +383,7 @@ namespace GameServer
             writer.Write(ans);
             if (c != null)
             {
+                WriteHeroWeapon(writer, c);
                 WriteHeroSkills(writer);
                 WriteHeroQuickSlots(writer);
             }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (Physics, Collider and its kinds, Rigidbody, RaycastHit, LayerMask): there is no physics
 // simulation. Ray and sphere casts hit the live, enabled colliders of the masked layers by plain geometry (a terrain
-// collider is its flat terrain's rectangle; a capsule counts as its bounding sphere); overlap queries find nothing;
+// collider is its flat terrain's rectangle; a capsule counts as its bounding sphere); an overlap sphere finds the live
+// colliders whose bounds come within its radius, other overlap queries find nothing;
 // colliders and bodies keep the values set on them.
 using System;
 using System.Collections.Generic;
@@ -228,10 +229,17 @@ namespace UnityEngine
         public static RaycastHit[] SphereCastAll(Ray ray, float radius) => SphereCastAll(ray.origin, radius, ray.direction);
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance) => SphereCastAll(ray.origin, radius, ray.direction, maxDistance);
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => SphereCastAll(ray.origin, radius, ray.direction, maxDistance, layerMask);
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => new Collider[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction q) => new Collider[0];
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask) => 0;
+        public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+            => Collider.Live(layerMask).FindAll(c => (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction q) => OverlapSphere(position, radius, layerMask);
+        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask)
+        {
+            Collider[] found = OverlapSphere(position, radius, layerMask);
+            int n = Math.Min(found.Length, results.Length);
+            Array.Copy(found, results, n);
+            return n;
+        }
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => new Collider[0];
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask) => new Collider[0];
         public static bool CheckSphere(Vector3 position, float radius) => false;
