@@ -13,7 +13,8 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        using (InField Field = new InField())
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand).
+        using (InField Field = new InField((State, Hero) => Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 })))
         {
             // Both monsters stand where the server put them (they walk there from where the pool put them).
             Assert.True(EngineHost.RunUntil(() => Standing(70001, 12, 8) && Standing(70002, 8, 16), 600));

@@ -1,0 +1,403 @@
+// The stand-in game server, dungeons and the arena (job 14): the matching request of the dungeon enter window, the
+// move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states on
+// entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
+// opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by
+// level (the higher wins, a tie is the hero's). It knows the dungeon and the arena of the client's data rows
+// (indundef, fielddef 2000 and 2100) by the few facts its answers need; no monsters, no fight.
+using System;
+using System.Collections.Generic;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    /// <summary>A character's arena record.</summary>
+    public partial class Character
+    {
+        public uint ArenaScore = 1000, ArenaWin, ArenaTotal;
+    }
+
+    public partial class Server
+    {
+        /// <summary>A dungeon: its field (SIndunDEF.Id = SFieldDEF.Id), level gate, start, end and clear rewards.</summary>
+        public struct DungeonInfo
+        {
+            public ushort Id;
+            public ushort LevMin;
+            public float StartX, StartY;
+            public float EndX, EndY;
+            public uint Exp, Gold;
+            public bool Arena;
+        }
+
+        public static readonly DungeonInfo[] Dungeons =
+        {
+            new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500 },
+            new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
+        };
+
+        public const ushort ArenaId = 2100;
+
+        /// <summary>The arena's stand-in fighters (a character's opponents besides the group's other characters).</summary>
+        public static readonly Character[] ArenaFighters =
+        {
+            new Character { Idx = 900001, Name = "Duelist", Race = 1, Class = 1, Lev = 1, ArenaScore = 1100 },
+            new Character { Idx = 900002, Name = "Ranger", Race = 2, Class = 2, Lev = 3, ArenaScore = 1050 },
+            new Character { Idx = 900003, Name = "Mage", Race = 3, Class = 3, Lev = 2, ArenaScore = 950 },
+        };
+
+        /// <summary>How near the dungeon's end the hero must come to clear it.</summary>
+        private const float ClearRange = 8.0f;
+
+        /// <summary>A character's way into a dungeon and back: the field it left and when it entered.</summary>
+        private class DungeonVisit
+        {
+            public DungeonInfo Dungeon;
+            public bool Inside;                 // false while the client moves to the dungeon's server
+            public bool Cleared;
+            public ushort ReturnFieldId;
+            public float ReturnX, ReturnY;
+            public int EnterTick;
+            public Character Opponent;          // the arena's
+        }
+
+        private readonly Dictionary<Character, Character> m_ArenaChoice = new Dictionary<Character, Character>();
+
+        private readonly Dictionary<Character, DungeonVisit> m_Visits = new Dictionary<Character, DungeonVisit>();
+
+        public static DungeonInfo? FindDungeon(ushort Id)
+        {
+            foreach (DungeonInfo d in Dungeons)
+                if (d.Id == Id)
+                    return d;
+            return null;
+        }
+
+        /// <summary>The result of a matching request: the client's own codes for an unknown dungeon and a hero below its level.</summary>
+        public static short EnterResult(ushort DungeonId, ushort HeroLev, bool Matching)
+        {
+            DungeonInfo? d = FindDungeon(DungeonId);
+            if (d == null)
+                return (short)EERROR_CODE.INVALID_PORTALINFO;
+            if (HeroLev < d.Value.LevMin)
+                return (short)EERROR_CODE.INVALID_CHARACTER_LEVEL;
+            if (Matching)
+                return (short)EERROR_CODE.ALREADY_MATCHINGINDUN;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>Dungeon requests; false for a command that is not the dungeons'.</summary>
+        private bool OnDungeonPacket(Link Link, CMD Cmd, NetWork.Tcp.CPacketReader Reader)
+        {
+            switch (Cmd)
+            {
+                case CMD.REQ_MATCHINGINDUN: MatchingIndun(Link, Reader.Read<REQ_MATCHINGINDUN>()); return true;
+                case CMD.REQ_ARENAEVENTSCORE: ArenaScore(Link, Reader.Read<REQ_ARENAEVENTSCORE>()); return true;
+                case CMD.REQ_ARENAEVENTRANKING: ArenaRanking(Link, Reader.Read<REQ_ARENAEVENTRANKING>()); return true;
+                case CMD.REQ_ARENAEVENTMATCHING: ArenaMatching(Link, Reader.Read<REQ_ARENAEVENTMATCHING>()); return true;
+                case CMD.REQ_SELECTARENACHARACTER: SelectArenaCharacter(Link, Reader.Read<REQ_SELECTARENACHARACTER>()); return true;
+                case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
+                case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// REQ_MATCHINGINDUN → ANS_MATCHINGINDUN: a solo entry is matched at once; the answer names the dungeon's
+        /// server (this channel) with a token, and the client logs out and in again there.
+        /// </summary>
+        private void MatchingIndun(Link Link, REQ_MATCHINGINDUN Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c));
+            if (result == Rtn.SUCCESS && Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c))
+                result = (short)EERROR_CODE.INVALID_PORTALINFO;
+            ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
+            ans.Header = Head(CMD.ANS_MATCHINGINDUN, result);
+            ans.FieldId = Req.FieldId;
+            if (result != Rtn.SUCCESS || Link.Channel == null)
+            {
+                Answer(Link, ans, "dungeon " + Req.FieldId + " rtn " + result);
+                return;
+            }
+            Character opponent;
+            m_ArenaChoice.TryGetValue(c, out opponent);
+            m_ArenaChoice.Remove(c);
+            m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(Req.FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY,
+                Opponent = Req.FieldId == ArenaId ? opponent : null };
+            ans.ServerNum = 1;
+            ans.Token = (uint)c.Idx;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            writer.Write(Info(Link.Channel));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_MATCHINGINDUN dungeon " + Req.FieldId + " rtn 0 server port " + Link.Channel.Port);
+        }
+
+        /// <summary>
+        /// Before REQ_LOGOUT: the logout that leaves the field for a matched dungeon puts the hero at the dungeon's
+        /// start; the one that leaves the dungeon puts it back where it was.
+        /// </summary>
+        private void DungeonLogout(Link Link)
+        {
+            DungeonVisit v;
+            Character c = Link.Hero;
+            if (c == null || !m_Visits.TryGetValue(c, out v))
+                return;
+            if (!v.Inside)
+            {
+                v.Inside = true;
+                c.FieldId = v.Dungeon.Id;
+                c.PosX = v.Dungeon.StartX;
+                c.PosY = v.Dungeon.StartY;
+            }
+            else
+            {
+                m_Visits.Remove(c);
+                c.FieldId = v.ReturnFieldId;
+                c.PosX = v.ReturnX;
+                c.PosY = v.ReturnY;
+            }
+        }
+
+        /// <summary>After ANS_ENTERMAP in a dungeon: its states wait, begin (3 seconds) and run (the time limit).</summary>
+        private void DungeonEntered(Link Link)
+        {
+            DungeonVisit v;
+            Character c = Link.Hero;
+            if (c != null && FindDungeon(c.FieldId) == null)
+            {
+                SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
+                syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
+                syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
+                Answer(Link, syn, "arena " + ArenaId + " open");
+            }
+            if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || c.FieldId != v.Dungeon.Id)
+                return;
+            v.EnterTick = Environment.TickCount;
+            IndunState(Link, 0, 0.0f);          // CInDungeonManager.ESTATE.STATE_WAIT
+            IndunState(Link, 1, 3.0f);          // STATE_BEGIN
+            IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : 600.0f);        // STATE_RUN
+            if (v.Dungeon.Arena)
+                ArenaBout(Link, c, v);
+        }
+
+        /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
+        private void ArenaBout(Link Link, Character c, DungeonVisit v)
+        {
+            bool win = v.Opponent == null || c.Lev >= v.Opponent.Lev;
+            v.Cleared = true;
+            c.ArenaTotal++;
+            if (win)
+            {
+                c.ArenaWin++;
+                c.ArenaScore += 20;
+            }
+            else
+                c.ArenaScore = c.ArenaScore > 10 ? c.ArenaScore - 10 : 0;
+            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.bClear = (byte)(win ? 1 : 0);
+            syn.Timeout = 30.0f;
+            syn.Score = c.ArenaScore;
+            syn.RewardNum = 1;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EREWARDTYPE_EXP, Amount = v.Dungeon.Exp });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNCLEAR arena " + (win ? "won" : "lost") + " against " + (v.Opponent != null ? v.Opponent.Name : "-") + ", score " + c.ArenaScore);
+        }
+
+        /// <summary>The arena's ranking: the group's characters and the stand-in fighters by score, then by index.</summary>
+        private List<Character> ArenaRanks(Character Hero)
+        {
+            List<Character> all = new List<Character>(ArenaFighters);
+            foreach (Character o in m_State.Characters)
+                if (o.GrpId == Hero.GrpId)
+                    all.Add(o);
+            all.Sort((a, b) => a.ArenaScore != b.ArenaScore ? b.ArenaScore.CompareTo(a.ArenaScore) : a.Idx.CompareTo(b.Idx));
+            return all;
+        }
+
+        private static ARENAEVENTRANK_INFO RankInfo(Character c, int Rank)
+        {
+            return new ARENAEVENTRANK_INFO { Rank = (uint)Rank, Idx = c.Idx, szName = c.Name, Gender = c.Gender, Country = c.Country,
+                Class = c.Class, Race = c.Race, GearScore = (uint)(c.Lev * 100), Score = c.ArenaScore };
+        }
+
+        /// <summary>REQ_ARENAEVENTSCORE → ANS_ARENAEVENTSCORE: the hero's rank, share, score, wins and bouts, and the first page of ranks.</summary>
+        private void ArenaScore(Link Link, REQ_ARENAEVENTSCORE Req)
+        {
+            Character c = Link.Hero;
+            ANS_ARENAEVENTSCORE ans = new ANS_ARENAEVENTSCORE();
+            ans.Header = Head(CMD.ANS_ARENAEVENTSCORE, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.IndunId != ArenaId ? (short)EERROR_CODE.INVALID_PORTALINFO : Rtn.SUCCESS);
+            if (ans.Header.Rtn != Rtn.SUCCESS)
+            {
+                Answer(Link, ans, "rtn " + ans.Header.Rtn);
+                return;
+            }
+            List<Character> ranks = ArenaRanks(c);
+            int rank = ranks.IndexOf(c) + 1;
+            ans.Rank = (uint)rank;
+            ans.RankRate = (uint)(rank * 100 / ranks.Count);
+            ans.Score = c.ArenaScore;
+            ans.Win = c.ArenaWin;
+            ans.Total = c.ArenaTotal;
+            ans.RankInfoNum = (ushort)ranks.Count;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ranks.Count; ++i)
+                writer.Write(RankInfo(ranks[i], i + 1));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_ARENAEVENTSCORE rank " + rank + " of " + ranks.Count + ", score " + c.ArenaScore);
+        }
+
+        /// <summary>REQ_ARENAEVENTRANKING → ANS_ARENAEVENTRANKING: every rank fits on the first page, so later pages are past the end.</summary>
+        private void ArenaRanking(Link Link, REQ_ARENAEVENTRANKING Req)
+        {
+            ANS_ARENAEVENTRANKING ans = new ANS_ARENAEVENTRANKING();
+            ans.Header = Head(CMD.ANS_ARENAEVENTRANKING, (short)EERROR_CODE.UNKNOWN_ERROR);
+            ans.Page = Req.Page;
+            Answer(Link, ans, "page " + Req.Page + " past the end");
+        }
+
+        /// <summary>REQ_ARENAEVENTMATCHING → ANS_ARENAEVENTMATCHING: up to three opponents, the group's other characters first.</summary>
+        private void ArenaMatching(Link Link, REQ_ARENAEVENTMATCHING Req)
+        {
+            Character c = Link.Hero;
+            List<Character> opponents = new List<Character>();
+            if (c != null)
+            {
+                List<Character> ranks = ArenaRanks(c);
+                foreach (Character o in m_State.Characters)
+                    if (o != c && o.GrpId == c.GrpId && opponents.Count < 3)
+                        opponents.Add(o);
+                foreach (Character o in ArenaFighters)
+                    if (opponents.Count < 3)
+                        opponents.Add(o);
+                ANS_ARENAEVENTMATCHING ans = new ANS_ARENAEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_ARENAEVENTMATCHING, Rtn.SUCCESS);
+                ans.CharacterInfoNum = (ushort)opponents.Count;
+                NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+                writer.Write(ans);
+                foreach (Character o in opponents)
+                    writer.Write(new ARENAEVENTCHARACTER_INFO { Idx = o.Idx, szName = o.Name, Gender = o.Gender, Country = o.Country, Class = o.Class,
+                        Race = o.Race, Lev = o.Lev, GearScore = (uint)(o.Lev * 100), Rank = (uint)(ranks.IndexOf(o) + 1) });
+                Link.Send(writer);
+                Log.Write(Link.Name, "-> ANS_ARENAEVENTMATCHING " + opponents.Count + " opponents");
+                return;
+            }
+            ANS_ARENAEVENTMATCHING none = new ANS_ARENAEVENTMATCHING();
+            none.Header = Head(CMD.ANS_ARENAEVENTMATCHING, Rtn.NOTFOUND_CHARACTERINFO);
+            Answer(Link, none, "rtn " + none.Header.Rtn);
+        }
+
+        /// <summary>REQ_SELECTARENACHARACTER → ANS_SELECTARENACHARACTER: the chosen opponent is kept for the arena's matching request.</summary>
+        private void SelectArenaCharacter(Link Link, REQ_SELECTARENACHARACTER Req)
+        {
+            Character c = Link.Hero;
+            Character opponent = null;
+            if (c != null)
+                foreach (Character o in ArenaRanks(c))
+                    if (o.Idx == Req.SelectCharacterIdx && o != c)
+                        opponent = o;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.IndunId != ArenaId || opponent == null ? (short)EERROR_CODE.INVALID_PORTALINFO : Rtn.SUCCESS;
+            if (result == Rtn.SUCCESS)
+                m_ArenaChoice[c] = opponent;
+            ANS_SELECTARENACHARACTER ans = new ANS_SELECTARENACHARACTER();
+            ans.Header = Head(CMD.ANS_SELECTARENACHARACTER, result);
+            Answer(Link, ans, "opponent " + Req.SelectCharacterIdx + " rtn " + result);
+        }
+
+        private static void IndunState(Link Link, byte State, float Timeout)
+        {
+            SYN_INDUNSTATE syn = new SYN_INDUNSTATE();
+            syn.Header = Head(CMD.SYN_INDUNSTATE, Rtn.SUCCESS);
+            syn.State = State;
+            syn.Timeout = Timeout;
+            Answer(Link, syn, "state " + State + " timeout " + Timeout);
+        }
+
+        /// <summary>After a move in a dungeon: reaching its end clears it (SYN_INDUNCLEAR with the time, grade and rewards).</summary>
+        private void DungeonMoved(Link Link)
+        {
+            DungeonVisit v;
+            Character c = Link.Hero;
+            if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || v.Cleared || c.FieldId != v.Dungeon.Id)
+                return;
+            float dx = c.PosX - v.Dungeon.EndX, dy = c.PosY - v.Dungeon.EndY;
+            if (Math.Sqrt(dx * dx + dy * dy) > ClearRange)
+                return;
+            v.Cleared = true;
+
+            INDUNREWARD_INFO exp = new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.INDUN_REWARDTYPE_EXP, Amount = v.Dungeon.Exp };
+            INDUNREWARD_INFO gold = new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.INDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold };
+            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.bClear = 1;
+            syn.Timeout = 60.0f;
+            syn.ClearTime = Environment.TickCount - v.EnterTick;
+            syn.ClearGrade = 3;
+            syn.RewardNum = 2;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(exp);
+            writer.Write(gold);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
+        }
+
+        /// <summary>Characters on one ranking page.</summary>
+        private const ushort RankingPageSize = 20;
+
+        /// <summary>The group's characters by level (type 0) or gear score (type 1, the stand-in's level times 100), then by index.</summary>
+        public static List<Character> CharacterRanks(IEnumerable<Character> Characters, int GrpId)
+        {
+            List<Character> all = new List<Character>();
+            foreach (Character c in Characters)
+                if (c.GrpId == GrpId)
+                    all.Add(c);
+            // Gear score is the level's hundredfold here, so both types order the same way.
+            all.Sort((a, b) => a.Lev != b.Lev ? b.Lev.CompareTo(a.Lev) : a.Idx.CompareTo(b.Idx));
+            return all;
+        }
+
+        /// <summary>REQ_CHARACTERRANKINGLIST → ANS_CHARACTERRANKINGLIST: the hero's rank and the page's characters (one page holds them all).</summary>
+        private void CharacterRanking(Link Link, REQ_CHARACTERRANKINGLIST Req)
+        {
+            Character c = Link.Hero;
+            ANS_CHARACTERRANKINGLIST ans = new ANS_CHARACTERRANKINGLIST();
+            ans.Header = Head(CMD.ANS_CHARACTERRANKINGLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = RankingPageSize;
+            List<Character> ranks = c == null ? new List<Character>() : CharacterRanks(m_State.Characters, c.GrpId);
+            ans.Rank = (uint)(ranks.IndexOf(c) + 1);
+            if (Req.Page == 0)
+                ans.RankingNum = (ushort)Math.Min(ranks.Count, RankingPageSize);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ans.RankingNum; ++i)
+            {
+                Character o = ranks[i];
+                writer.Write(new CHARACTERRANKING { Rank = (uint)(i + 1), Idx = o.Idx, szName = o.Name, Race = o.Race, Class = o.Class, Lev = o.Lev,
+                    Gender = o.Gender, Country = o.Country, GearScore = (uint)(o.Lev * 100) });
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CHARACTERRANKINGLIST type " + Req.RankingType + " page " + Req.Page + ", " + ans.RankingNum + " characters, hero " + ans.Rank);
+        }
+
+        /// <summary>REQ_CHARACTERINDUNRANKINGLIST → ANS_CHARACTERINDUNRANKINGLIST: nobody has a record in the dungeons it names.</summary>
+        private void CharacterIndunRanking(Link Link, REQ_CHARACTERINDUNRANKINGLIST Req)
+        {
+            ANS_CHARACTERINDUNRANKINGLIST ans = new ANS_CHARACTERINDUNRANKINGLIST();
+            ans.Header = Head(CMD.ANS_CHARACTERINDUNRANKINGLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = RankingPageSize;
+            ans.RankingType = Req.RankingType;
+            Answer(Link, ans, "dungeon " + Req.IndunId + " page " + Req.Page + ", 0 records");
+        }
+    }
+}
