@@ -1,0 +1,194 @@
+// Job 7, inventory and equipment: the hero menu's bag lists the items that the stand-in server sends on entering the
+// field, by tab and sorted; an item's tool tip shows; the sword is equipped and taken off, a potion used; the warehouse
+// takes one and gives it back; the NPC store sells one (and refuses when the gold is short) and buys one back. Plus
+// the rules they rest on: the bag's empty-slot search (client and server) and the equipment slot an item goes to.
+using System;
+using System.IO;
+using NetWork.Tcp;
+using PacketDataDef;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class InventoryTests
+{
+    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004;
+
+    private static void Click(string Path)
+    {
+        Assert.NotNull(Player.FindPath(Path));
+        Assert.True(Player.Command("click " + Path, TextWriter.Null));
+    }
+
+    private static ITEM_INFO ServerItem(InField F, ushort ItemId)
+    {
+        lock (F.Server.State.Lock)
+            return F.Hero.Items.Find(i => i.ItemId == ItemId);
+    }
+
+    /// <summary>
+    /// From the hero menu's bag button: the bag lists the four items sorted (potion, ore, sword, armour by type rank)
+    /// and the equipment tab only the sword and armour; the sword's tool tip equips it into the right-weapon slot and
+    /// the equipment window's tool tip takes it off again; the potion is used (5 to 4); the warehouse takes the potion
+    /// and gives it back; the NPC store sells a potion for 10 gold, refuses the sword when the gold is short and buys
+    /// the ore back for 15.
+    /// </summary>
+    [Fact]
+    public void BagListsSortsEquipsUsesStoresBuysAndSells()
+    {
+        using (InField F = new InField((State, Hero) =>
+        {
+            Hero.AddToBag(Sword, 1);
+            Hero.AddToBag(Potion, 5);
+            Hero.AddToBag(Armour, 1);
+            Hero.AddToBag(Ore, 3);
+            Hero.Points[GameServer.Server.Gold] = 1000;
+        }))
+        {
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton");
+            CInventoryWindow Inven = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
+            Assert.True(Inven.IsActive());
+            ushort[] Listed = new ushort[4];
+            for (int i = 0; i < 4; ++i)
+                Listed[i] = Global.ItemMgr.FindItem(((CInvenSlotData)Inven.m_Grid.GetCellData(i)).m_ItemSlotPos).m_ItemDefID;
+            Assert.Equal(new[] { Potion, Ore, Sword, Armour }, Listed);
+            Assert.Contains("Page: 4 / 28", Player.Screen());
+
+            // The equipment tab: sword, then armour; the sword's tool tip equips it (REQ_EQUIPITEM into slot 2).
+            Click("InventoryWindow(Clone)/Tab/Tab2");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            string Screen = Player.Screen();
+            Assert.Contains("Info/Name: 수련자의 검", Screen);
+            Assert.Contains("Other/Price: 가격 : 100", Screen);
+            Assert.Contains("Buttons/Btn3/Label: 장착", Screen);
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON) != null, 150));
+            Assert.Equal((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ServerItem(F, Sword).Pos);
+            Assert.Contains("(button) Slots/Slot4/ItemIcon2D(Clone)", Player.Screen());
+
+            // Taken off from the equipment window's tool tip: back into the first empty bag slot.
+            Click("EquipmentWindow(Clone)/Slots/Slot4/ItemIcon2D(Clone)");
+            Assert.Contains("Buttons/Btn3/Label: 해제", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(32) != null && Global.ItemMgr.FindItem(32).m_ItemDefID == Sword, 150));
+            Assert.Equal(32, ServerItem(F, Sword).Pos);
+
+            // The consumables tab: the potion is used.
+            Click("InventoryWindow(Clone)/Tab/Tab3");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Info/Name: 빨간 물약", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 4 && Player.Screen().Contains("Label_TR_BOTTOMINSIDE: 4"), 150));
+
+            // The warehouse (as an NPC's warehouse button opens it): the potion goes in and comes back.
+            Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow).OnShowWarehouse(0);
+            EngineHost.RunFrames(30);
+            Click("InventoryWindow(Clone)/Tab/Tab3");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Buttons/Btn2/Label: 창고에 넣기", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn2");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos >= 10000 && Player.Screen().Contains("Page: 1 / 60"), 150));
+            Click("WarehouseWindow(Clone)/Grid/WarehouseSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Buttons/Btn2/Label: 꺼내기", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn2");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos < 60 && Player.Screen().Contains("Page: 0 / 60"), 150));
+
+            // The NPC store (as an NPC's store button asks for its list): a potion for 10 gold.
+            Global.NetworkMgr.ReqNpcShopItemList(0, 0);
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Buy/Grid/StoreCell(Clone)/Name: 수련자의 검"), 150));
+            Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#1/Buy");
+            Click("NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 5 && Player.Screen().Contains("Points/Gold: 990"), 150));
+
+            // Short of gold, the sword is refused (NOTENOUGH_POINT) and nothing changes.
+            lock (F.Server.State.Lock)
+                F.Hero.Points[GameServer.Server.Gold] = 50;
+            Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#2/Buy");
+            Click("NumberBox(Clone)/OK");
+            EngineHost.RunFrames(30);
+            lock (F.Server.State.Lock)
+            {
+                Assert.Single(F.Hero.Items.FindAll(i => i.ItemId == Sword));
+                Assert.Equal(50, F.Hero.Point(GameServer.Server.Gold));
+            }
+
+            // Selling the ore back: 3 at 5 gold.
+            Click("NpcStoreWindow(Clone)/Tab/Sell");
+            Click("InventoryWindow(Clone)/Tab/Tab4");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Sell/Gold: 15", Player.Screen());
+            Click("NpcStoreWindow(Clone)/SellButton");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.Find_Inven_DefID(Ore) == null, 150));
+            lock (F.Server.State.Lock)
+            {
+                Assert.DoesNotContain(F.Hero.Items, i => i.ItemId == Ore);
+                Assert.Equal(65, F.Hero.Point(GameServer.Server.Gold));
+            }
+        }
+    }
+
+    /// <summary>
+    /// The bag's empty-slot search as the client makes it (CItemManager, on the item rows of the data bundle): the first
+    /// empty bag slot, a stack of the same item with room for the whole amount, none in a full bag; the equipment slot
+    /// an item goes to is its limit row's.
+    /// </summary>
+    [Fact]
+    public void ClientFindsTheFirstEmptySlotOrAStackWithRoom_AndTheItemsEquipmentSlot()
+    {
+        string Dir = Path.Combine(Player.FindAssets(), "StreamingAssets", "Android", "data", "korea", "datafile_kor.unity3d");
+        if (IGlobal.DataMgr.GetItemDef(Sword) == null)
+        {
+            using (BinaryReader Reader = new BinaryReader(File.OpenRead(Path.Combine(Dir, "itemdef.bytes"))))
+                IGlobal.DataMgr.LoadItemDef(Reader);
+            using (BinaryReader Reader = new BinaryReader(File.OpenRead(Path.Combine(Dir, "itemlimit.bytes"))))
+                IGlobal.DataMgr.LoadItemLimit(Reader);
+        }
+
+        CItemManager Items = new CItemManager();
+        Items.InvenMaxSize = 36;                        // bag slots 32..35
+        Items.CreatItem(new ITEM_INFO { Idx = 1, Pos = 32, ItemId = Sword, Amount = 1 });
+        Items.CreatItem(new ITEM_INFO { Idx = 2, Pos = 33, ItemId = Potion, Amount = 98 });
+        Items.CreatItem(new ITEM_INFO { Idx = 3, Pos = 35, ItemId = Ore, Amount = 3 });
+
+        ushort Slot;
+        Assert.True(Items.EmptySlot_Inven(out Slot));
+        Assert.Equal(34, Slot);
+        Assert.Equal(1, Items.EmptySlotCount_Inven());
+        Assert.True(Items.EmptySlot_Inven(Potion, 1, out Slot));        // 98 + 1 fits the stack of 99
+        Assert.Equal(33, Slot);
+        Assert.True(Items.EmptySlot_Inven(Potion, 2, out Slot));        // 98 + 2 does not: the empty slot
+        Assert.Equal(34, Slot);
+        Assert.True(Items.EmptySlot_Inven(Ore, 5, out Slot));
+        Assert.Equal(35, Slot);
+
+        Items.CreatItem(new ITEM_INFO { Idx = 4, Pos = 34, ItemId = Armour, Amount = 1 });
+        Assert.False(Items.EmptySlot_Inven(out Slot));
+        Assert.False(Items.EmptySlot_Inven(Potion, 2, out Slot));
+        Assert.Equal(0, Items.EmptySlotCount_Inven());
+
+        // Equipping puts an item into its limit row's slot: the sword into the right weapon, the armour into the body.
+        Assert.Equal((ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, Items.FindItem(32).ItemLimit.Value.Equip);
+        Assert.Equal((ushort)EITEM_EQUIP.ITEM_EQUIP_BODY, Items.FindItem(34).ItemLimit.Value.Equip);
+        Assert.Null(Items.FindItem(33).ItemLimit);
+    }
+
+    /// <summary>The server's side of the same rules: a stack with room, else the first free bag slot, else a full bag.</summary>
+    [Fact]
+    public void ServerStacksOrTakesTheFirstFreeSlot_AndRefusesAFullBag()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        for (ushort Pos = GameServer.Character.BagStart; Pos < GameServer.Character.BagEnd - 1; ++Pos)
+            Hero.Items.Add(new ITEM_INFO { Idx = Pos, Pos = Pos, ItemId = Sword, Amount = 1 });
+        Hero.Items.RemoveAll(i => i.Pos == 40);
+
+        ITEM_INFO? Potions = Hero.AddToBag(Potion, 98);
+        Assert.Equal(40, Potions.Value.Pos);
+        Assert.Equal(99, Hero.AddToBag(Potion, 1).Value.Amount);       // onto the stack
+        Assert.Equal(GameServer.Character.BagEnd - 1, Hero.AddToBag(Potion, 1).Value.Pos);  // the stack is full: the last slot
+        Assert.Null(Hero.AddToBag(Ore, 1));                            // the bag is full
+        Assert.Equal(-1, Hero.FreePos(GameServer.Character.BagStart, GameServer.Character.BagEnd));
+        Assert.Equal(GameServer.Character.WarehouseStart, Hero.FreePos(GameServer.Character.WarehouseStart, GameServer.Character.WarehouseStart + 1));
+    }
+}
