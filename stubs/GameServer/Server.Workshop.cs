@@ -61,6 +61,8 @@ namespace GameServer
         public long ReforgeGold;            // reforge: gold per attempt; 0: not reforgeable
         public long CraftGold;              // craft: gold per option; 0: no craft
         public long PolishingGold;          // polishing: gold per attempt; 0: no polishing
+        public ushort DescentMatId;         // itemdescent: what handing a level down takes
+        public short DescentMatAmount;
     }
 
     /// <summary>A making or alchemy recipe: what it gives for what it takes (per count).</summary>
@@ -88,7 +90,7 @@ namespace GameServer
         {
             new WorkshopFacts { ItemId = 101, EnhanceMax = 3, EnhanceGold = 1000, EnhanceMatId = 201, EnhanceMatAmount = 1,
                 DecomposeToId = 202, DecomposeToAmount = 2, ExtractToId = 203, ExtractToAmount = 1,
-                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500 },
+                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500, DescentMatId = 201, DescentMatAmount = 1 },
         };
 
         public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
@@ -501,7 +503,7 @@ namespace GameServer
 
         /// <summary>
         /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same kind, higher level) hands its level down to
-        /// the item and is used up.
+        /// the item and is used up, with the stones that its facts name.
         /// </summary>
         private void DescentItem(Link Link, REQ_DESCENTITEM Req)
         {
@@ -516,9 +518,16 @@ namespace GameServer
                 result = DIFFTYPE_DESCENTITEM;
             else if (result == Rtn.SUCCESS && c.Items[m].Enhanced <= c.Items[n].Enhanced)
                 result = TOOLOW_DESCENTMATITEM;
+            WorkshopFacts? facts = result == Rtn.SUCCESS ? FindFacts(c.Items[m].ItemId) : null;
+            if (result == Rtn.SUCCESS && (facts == null || facts.Value.DescentMatId == 0))
+                result = INVALID_DESCENTITEM;
+            else if (result == Rtn.SUCCESS && !TakeItem(c, facts.Value.DescentMatId, facts.Value.DescentMatAmount, changed))
+                result = NOTENOUGH_ITEM;
             ANS_DESCENTITEM ans = new ANS_DESCENTITEM();
             if (result == Rtn.SUCCESS)
             {
+                n = c.FindItem(Req.InvenPos);
+                m = c.FindItem(Req.MatInvenPos);
                 ITEM_INFO mat = c.Items[m];
                 ITEM_INFO item = c.Items[n];
                 item.Enhanced = mat.Enhanced;

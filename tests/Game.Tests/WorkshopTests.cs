@@ -22,6 +22,8 @@ public class WorkshopTests
         {
             Hero.Items.Add(new ITEM_INFO { Idx = 9001, Pos = 32, ItemId = 101, Amount = 1 });
             Hero.Items.Add(new ITEM_INFO { Idx = 9002, Pos = 33, ItemId = 201, Amount = 2 });
+            Hero.Items.Add(new ITEM_INFO { Idx = 9003, Pos = 34, ItemId = 101, Amount = 1 });
+            Hero.Items.Add(new ITEM_INFO { Idx = 9004, Pos = 35, ItemId = 101, Amount = 1 });
             Hero.Points[GameServer.Server.Gold] = 1500;
         }))
         {
@@ -54,7 +56,29 @@ public class WorkshopTests
             EngineHost.RunFrames(120);
             Assert.Equal(1, Sword.GetEnhanced());
             lock (F.Server.State.Lock)
-                Assert.Equal(1, F.Hero.Items.Find(i => i.ItemId == 101).Enhanced);
+                Assert.Equal(1, F.Hero.Items.Find(i => i.Pos == 32).Enhanced);
+
+            // Decompose: the second sword shows what it gives (itemdecompose 101: two iron pieces 202) and goes.
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabDecompose", TextWriter.Null));
+            Workshop.Decompose.SetItem(Global.ItemMgr.FindItem(34));
+            EngineHost.RunFrames(5);
+            Assert.Contains("Grid/DecomposeResultCell(Clone)/Name: 철 조각\n  Grid/DecomposeResultCell(Clone)/Count: x 2", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Decompose/DecomposeBtn", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(202) == 2, 300));
+            Assert.Equal(2u, Global.ItemMgr.GetItemCount_Inven(101));
+            EngineHost.RunFrames(60);
+            Assert.DoesNotContain("DecomposeResultCell(Clone)/Name", Player.Screen());
+
+            // Descent: the enhanced sword (level 1) hands its level down to the third sword for one stone (itemdescent 101).
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabDescent", TextWriter.Null));
+            Workshop.Descent.SetItem(Sword);
+            Workshop.Descent.SetDescentItem(Global.ItemMgr.FindItem(35));
+            EngineHost.RunFrames(5);
+            Assert.Contains("ItemInfo: 견습 검\n  MaterialInfo: 견습 검", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Descent/Descent", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(35).GetEnhanced() == 1, 300));
+            Assert.Null(Global.ItemMgr.FindItem(32));
+            Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(201));
         }
     }
 }
