@@ -79,6 +79,18 @@ public class WorkshopTests
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(35).GetEnhanced() == 1, 300));
             Assert.Null(Global.ItemMgr.FindItem(32));
             Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(201));
+            EngineHost.RunFrames(90);
+            Assert.DoesNotContain("ItemInfo: 견습 검", Player.Screen());
+
+            // Extract: the sword goes and what it holds (item 203) shows in the item box.
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabExtract", TextWriter.Null));
+            Workshop.Extract.SetItem(Global.ItemMgr.FindItem(35));
+            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Extract/ExtractBtn", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(203) == 1, 300));
+            Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(101));
+            EngineHost.RunFrames(5);
+            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 추출로 얻은 아이템\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
         }
     }
 }
