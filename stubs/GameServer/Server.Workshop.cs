@@ -20,20 +20,6 @@ namespace GameServer
 
         private static long s_NextItemIdx = 1;
 
-        /// <summary>A new item record in the first free bag position (32..181), or null when the bag is full.</summary>
-        public ITEM_INFO? NewItem(ushort ItemId, short Amount)
-        {
-            for (ushort pos = 32; pos < 182; ++pos)
-            {
-                if (Items.Exists(i => i.Pos == pos))
-                    continue;
-                ITEM_INFO info = new ITEM_INFO { Idx = s_NextItemIdx++, Pos = pos, ItemId = ItemId, Amount = Amount };
-                Items.Add(info);
-                return info;
-            }
-            return null;
-        }
-
         public int FindItem(ushort Pos)
         {
             return Items.FindIndex(i => i.Pos == Pos);
@@ -160,14 +146,14 @@ namespace GameServer
         {
             int held = 0;
             foreach (ITEM_INFO i in c.Items)
-                if (i.ItemId == ItemId && i.Pos >= 32)
+                if (i.ItemId == ItemId && i.Pos >= Character.BagStart && i.Pos < Character.BagEnd)
                     held += i.Amount;
             if (held < Amount)
                 return false;
             for (int n = 0; n < c.Items.Count && Amount > 0; )
             {
                 ITEM_INFO i = c.Items[n];
-                if (i.ItemId != ItemId || i.Pos < 32)
+                if (i.ItemId != ItemId || i.Pos < Character.BagStart || i.Pos >= Character.BagEnd)
                 {
                     ++n;
                     continue;
@@ -184,19 +170,10 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>Adds Amount of item ItemId to its stack in the bag or a new one; the record goes to Changed.</summary>
+        /// <summary>Adds Amount of item ItemId to the bag (State.Inventory's AddToBag); the record goes to Changed.</summary>
         public static bool GiveItem(Character c, ushort ItemId, short Amount, List<ITEM_INFO> Changed)
         {
-            int n = c.Items.FindIndex(i => i.ItemId == ItemId && i.Pos >= 32);
-            if (n >= 0)
-            {
-                ITEM_INFO i = c.Items[n];
-                i.Amount += Amount;
-                c.Items[n] = i;
-                Changed.Add(i);
-                return true;
-            }
-            ITEM_INFO? added = c.NewItem(ItemId, Amount);
+            ITEM_INFO? added = c.AddToBag(ItemId, Amount);
             if (added == null)
                 return false;
             Changed.Add(added.Value);
@@ -390,7 +367,7 @@ namespace GameServer
             WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
             if (result == Rtn.SUCCESS && n < 0)
                 result = DONTEXIST_ITEM;
-            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ExtractToId == 0 || Req.InvenPos < 32))
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ExtractToId == 0 || Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd))
                 result = DONTEXTRACTING_ITEM;
             ANS_EXTRACTINGITEM ans = new ANS_EXTRACTINGITEM();
             if (result == Rtn.SUCCESS)
@@ -490,7 +467,7 @@ namespace GameServer
             foreach (ushort p in Positions)
             {
                 int n = c.FindItem(p);
-                if (n < 0 || p < 32)
+                if (n < 0 || p < Character.BagStart || p >= Character.BagEnd)
                     return DONTEXIST_ITEM;
                 WorkshopFacts? facts = FindFacts(c.Items[n].ItemId);
                 if (facts == null || facts.Value.DecomposeToId == 0)
