@@ -87,14 +87,14 @@ namespace GameServer
                     case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
                     case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
                     case CMD.REQ_LOGIN: Login(Link, reader); break;
-                    case CMD.REQ_LOGOUT: Logout(Link); break;
+                    case CMD.REQ_LOGOUT: DungeonLogout(Link); Logout(Link); break;
                     case CMD.REQ_SERVERINFOLIST: ServerInfoList(Link); break;
                     case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); break;
-                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
@@ -128,7 +128,10 @@ namespace GameServer
                     case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
                     case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
                     case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
-                    default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    default:
+                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                            Log.Write(Link.Name, "   not answered: " + cmd);
+                        break;
                 }
             }
         }
