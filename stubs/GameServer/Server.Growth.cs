@@ -26,9 +26,6 @@ namespace GameServer
             return Points.TryGetValue(Type, out v) ? v : 0;
         }
 
-        /// <summary>Skill points (EPOINT_TYPE.SKILL) to learn skills with.</summary>
-        public long SkillPoint = 3;
-
         /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
         public List<ushort> Skills = new List<ushort>();
 
@@ -55,7 +52,10 @@ namespace GameServer
 
     public partial class Server
     {
-        private const ushort GoldPoint = (ushort)EPOINT_TYPE.GOLD;
+        private const ushort GoldType = (ushort)EPOINT_TYPE.GOLD, SkillPointType = (ushort)EPOINT_TYPE.SKILL;
+
+        /// <summary>The skill points a character finds on first entering the field.</summary>
+        public const long StartSkillPoints = 3;
 
         /// <summary>A skill of the data tables: its SSkillDEF group and step and gear score, its SSkillLearn row.</summary>
         public struct SkillRow
@@ -173,12 +173,19 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero's stats and gear score.</summary>
+        /// <summary>After ANS_ENTERMAP: the hero's stats, gear score and skill points (a new character's first).</summary>
         private void GrowthIn(Link Link)
         {
             Character c = Link.Hero;
             if (c == null)
                 return;
+            if (!c.Points.ContainsKey(SkillPointType))
+                c.Points[SkillPointType] = StartSkillPoints;
+            SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+            point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+            point.Type = SkillPointType;
+            point.Balance = c.Point(SkillPointType);
+            Answer(Link, point, "skill points " + point.Balance);
             SYN_CHARACTERSTAT stat = Stats(c);
             Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
             SYN_CHARACTERGEARSCORE score = GearScore(c);
@@ -209,9 +216,9 @@ namespace GameServer
             }
             if (c.Lev < next.Value.Lev)
                 return GrowthRtn.INVALID_CHARACTER_LEVEL;
-            if (c.SkillPoint < next.Value.SkillPoint)
+            if (c.Point(SkillPointType) < next.Value.SkillPoint)
                 return GrowthRtn.NOTENOUGH_SKILLPOINT;
-            if (c.Point(GoldPoint) < next.Value.Money)
+            if (c.Point(GoldType) < next.Value.Money)
                 return GrowthRtn.NOTENOUGH_SKILLMONEY;
             return Rtn.SUCCESS;
         }
@@ -235,10 +242,10 @@ namespace GameServer
                 SkillRow next = FindSkill(Req.NextSkillId).Value;
                 c.Skills.Remove(Req.CurSkillId);
                 c.Skills.Add(Req.NextSkillId);
-                c.SkillPoint -= next.SkillPoint;
-                c.Points[GoldPoint] = c.Point(GoldPoint) - next.Money;
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.SkillPoint });
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(GoldPoint) });
+                c.Points[SkillPointType] = c.Point(SkillPointType) - next.SkillPoint;
+                c.Points[GoldType] = c.Point(GoldType) - next.Money;
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(SkillPointType) });
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(GoldType) });
             }
             ans.PointNum = (ushort)points.Count;
             CPacketWriter writer = new CPacketWriter();
@@ -269,20 +276,20 @@ namespace GameServer
                     row = r;
             int price = row == null || c == null ? 0 : RestExpPrice(row.Value, c.RestExpRate);
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : c.RestExp <= 0 ? GrowthRtn.NOTFOUND_CHARACTERRESTEXP
-                : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldPoint) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
+                : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldType) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
             ANS_CHARACTERRESTEXP ans = new ANS_CHARACTERRESTEXP();
             ans.Header = Head(CMD.ANS_CHARACTER_RESTEXP, result);
             if (result == Rtn.SUCCESS)
             {
                 ans.Exp = (uint)(c.RestExp * (1f + row.Value.ExpBonus));
                 c.Exp += ans.Exp;
-                c.Points[GoldPoint] = c.Point(GoldPoint) - price;
+                c.Points[GoldType] = c.Point(GoldType) - price;
                 c.RestExp = 0;
                 c.RestExpRate = 0;
                 if (price > 0)
                 {
                     ans.PointType = (ushort)EPOINT_TYPE.GOLD;
-                    ans.PointBalance = c.Point(GoldPoint);
+                    ans.PointBalance = c.Point(GoldType);
                 }
             }
             Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);

@@ -66,10 +66,11 @@ public class GrowthTests
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
-                Assert.Equal(2, Hero.SkillPoint);
+                Assert.Equal(2, Hero.Point((ushort)EPOINT_TYPE.SKILL));
                 Assert.Equal(900, Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
         }
     }
 
@@ -115,6 +116,7 @@ public class GrowthTests
     {
         GameServer.Character Hero = new GameServer.Character { Class = 1, Lev = 1 };
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 100;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 1234));
         Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_CLASS, GameServer.Server.CheckLearnSkill(Hero, 0, 9201));
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9102));
@@ -125,9 +127,9 @@ public class GrowthTests
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
         Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Lev = 5;
-        Hero.SkillPoint = 1;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
-        Hero.SkillPoint = 2;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 2;
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
