@@ -1,8 +1,9 @@
-// The stand-in game server, growth (job 9): the hero's stats and gear score that the status windows show (sent when
-// the hero enters a field and after each change), learning a skill (the skill learn window) and receiving the rest exp
-// (the rest exp window). It knows the skill and rest exp price rows of the client's data tables (skilldef, skilllearn,
-// characterexpprice) by the few facts its answers need; the stats are the class's base plus its growth per level. No
-// game rules beyond them.
+// The stand-in game server, growth (job 9): the hero's points, stats and gear score that the status windows show (sent
+// when the hero enters a field and after each change), learning a skill (the skill learn window), receiving the rest exp
+// (the rest exp window) and raising a monster of the collection (the monster collection window). It knows the skill,
+// rest exp price and collection rows of the client's data tables (skilldef, skilllearn, characterexpprice, bootydef,
+// bootyexptable, bootyexppricetable) by the few facts its answers need; the stats are the class's base plus its growth
+// per level. No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -32,6 +33,9 @@ namespace GameServer
         /// <summary>Exp in the current level (CHARACTER_INFO.Exp).</summary>
         public long Exp;
 
+        /// <summary>The monster collection: each collected monster's level (SBootyDEF id of a monster booty).</summary>
+        public Dictionary<ushort, byte> Collection = new Dictionary<ushort, byte>();
+
         /// <summary>Rest exp waiting to be received, and how long the hero rested (percent of a full rest, 0-100).</summary>
         public long RestExp;
         public ushort RestExpRate;
@@ -47,7 +51,10 @@ namespace GameServer
         public const short INVALID_CHARACTER_LEVEL = -1509;
         public const short NOTENOUGH_SKILLPOINT = -1510;
         public const short NOTENOUGH_SKILLMONEY = -1511;
+        public const short INVALID_POINT = -1700;
         public const short NOTENOUGH_POINT = -1701;
+        public const short INVALID_BOOTY = -2900;
+        public const short MAXLEVELUP_BOOTY = -2905;
     }
 
     public partial class Server
@@ -117,6 +124,42 @@ namespace GameServer
         /// <summary>Rates every class has (fractions): critical chance and critical damage.</summary>
         private const float CriticalRate = 0.05f, CriticalDamage = 0.5f;
 
+        /// <summary>A monster of the collection (bootydef, bootyexptable, bootyexppricetable): its highest level and the
+        /// cash price of each level up (Price[level now]).</summary>
+        public struct CollectRow
+        {
+            public ushort Id;
+            public byte MaxLev;
+            public long[] Price;
+        }
+
+        public static readonly CollectRow[] CollectRows =
+        {
+            new CollectRow { Id = 9501, MaxLev = 3, Price = new long[] { 10, 20, 30 } },
+            new CollectRow { Id = 9502, MaxLev = 3, Price = new long[] { 10, 20, 30 } },
+        };
+
+        /// <summary>Whether the hero may raise a collected monster's level with this point type: a monster of the
+        /// collection below its highest level, priced in cash, and the cash for it.</summary>
+        public static short CheckCollectLevelUp(Character c, ushort BootyId, ushort PriceType)
+        {
+            CollectRow? row = null;
+            foreach (CollectRow r in CollectRows)
+                if (r.Id == BootyId)
+                    row = r;
+            if (row == null)
+                return GrowthRtn.INVALID_BOOTY;
+            byte lev;
+            c.Collection.TryGetValue(BootyId, out lev);
+            if (lev >= row.Value.MaxLev)
+                return GrowthRtn.MAXLEVELUP_BOOTY;
+            if (PriceType != (ushort)EPOINT_TYPE.CASH)
+                return GrowthRtn.INVALID_POINT;
+            if (c.Point(PriceType) < row.Value.Price[lev])
+                return GrowthRtn.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
         /// <summary>The price of a way to receive rest exp (as CRestExpWindow.GetExpPrice): MaxPrice by the rest rate
         /// in percent, within MinPrice..MaxPrice.</summary>
         public static int RestExpPrice(ExpPriceRow Row, ushort RestExpRate)
@@ -173,7 +216,8 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero's stats, gear score and skill points (a new character's first).</summary>
+        /// <summary>After ANS_ENTERMAP: the hero's points (a new character's first skill points among them), stats and
+        /// gear score.</summary>
         private void GrowthIn(Link Link)
         {
             Character c = Link.Hero;
@@ -181,11 +225,14 @@ namespace GameServer
                 return;
             if (!c.Points.ContainsKey(SkillPointType))
                 c.Points[SkillPointType] = StartSkillPoints;
-            SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-            point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-            point.Type = SkillPointType;
-            point.Balance = c.Point(SkillPointType);
-            Answer(Link, point, "skill points " + point.Balance);
+            foreach (KeyValuePair<ushort, long> p in c.Points)
+            {
+                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                point.Type = p.Key;
+                point.Balance = p.Value;
+                Answer(Link, point, "point " + (EPOINT_TYPE)p.Key + " " + p.Value);
+            }
             SYN_CHARACTERSTAT stat = Stats(c);
             Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
             SYN_CHARACTERGEARSCORE score = GearScore(c);
@@ -301,6 +348,31 @@ namespace GameServer
                 exp.CurExp = c.Exp;
                 Answer(Link, exp, "cur " + exp.CurExp);
             }
+        }
+
+        /// <summary>
+        /// REQ_LEVELUP_BOOTY → ANS_LEVELUP_BOOTY: a monster of the collection one level up for its cash price, with its
+        /// record and the cash balance; otherwise the client's codes.
+        /// </summary>
+        private void LevelUpBooty(Link Link, REQ_LEVELUP_BOOTY Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckCollectLevelUp(c, Req.BootyId, Req.PriceType);
+            ANS_LEVELUP_BOOTY ans = new ANS_LEVELUP_BOOTY();
+            ans.Header = Head(CMD.ANS_LEVELUPBOOTY, result);
+            if (result == Rtn.SUCCESS)
+            {
+                byte lev;
+                c.Collection.TryGetValue(Req.BootyId, out lev);
+                foreach (CollectRow r in CollectRows)
+                    if (r.Id == Req.BootyId)
+                        c.Points[Req.PriceType] = c.Point(Req.PriceType) - r.Price[lev];
+                c.Collection[Req.BootyId] = ++lev;
+                ans.BootyInfo = new BOOTY_INFO { BootyId = Req.BootyId, Amount = 1, Lev = lev };
+                ans.PointType = Req.PriceType;
+                ans.PointBalance = c.Point(Req.PriceType);
+            }
+            Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
         }
     }
 }

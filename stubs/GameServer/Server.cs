@@ -98,6 +98,7 @@ namespace GameServer
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
+                    case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

@@ -1,7 +1,9 @@
-// Job 9, growth: in the field the hero status window shows the character's level, class, exp and the stats the
-// stand-in server sends (its class's base plus growth per level, scaled and formatted by the interface texts), and the
-// skill learn window learns the first step of the class's skill group for the skill points and gold of its row; the
-// server refuses a skill of another class, a step above the hero's level and a learn without enough points or gold.
+// Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
+// level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
+// formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
+// skill points and gold of its row; the monster collection raises a monster's level for cash. The server refuses a
+// skill of another class, a step above the hero's level, a learn without enough points or gold, and a collection level
+// past the highest or without the cash.
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,14 +13,15 @@ using Xunit;
 public class GrowthTests
 {
     /// <summary>
-    /// A level 3 warrior: the status window shows its level, class and stats (physical attack 20 + 4 a level, critical
-    /// 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
-    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold.
+    /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
+    /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
+    /// goes to level 1 for 10 cash.
     /// </summary>
     [Fact]
-    public void HeroStatusShowsTheStats_AndASkillIsLearned()
+    public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AndAMonsterCollected()
     {
-        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
+        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
         {
             GameServer.Character Hero = Field.Hero;
 
@@ -71,6 +74,27 @@ public class GrowthTests
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
+
+            // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Maps/MonsterCollectMapCell(Clone)/Label: 초원", Screen);
+            Assert.Contains("Grid/MonsterCollectCell(Clone)/Exp/Label: 0 / 10\n  Grid/MonsterCollectCell(Clone)/Cur: 현재 효과 없음\n  Grid/MonsterCollectCell(Clone)/Next: 다음 효과 없음\n  Grid/MonsterCollectCell(Clone)/Name: 들쥐", Screen.Replace("\r", ""));
+            Assert.True(Player.Command("click MonsterCollectWindow(Clone)/Grid/MonsterCollectCell(Clone)", TextWriter.Null));
+            Assert.Contains("LevelUp/Price: 10", Player.Screen());
+            Assert.True(Player.Command("click MonsterCollectWindow(Clone)/LevelUp/OK", TextWriter.Null));
+            Assert.Contains("Text: 들쥐의 도감 레벨을 올리시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBoxPoint(Clone)/OK", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(9501) != null, 300));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Grid/MonsterCollectCell(Clone)/Exp/Label: 0 / 20", Screen);
+            Assert.Contains("LevelUp/Price: 20", Screen);
+            Assert.Equal(90, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(1, Hero.Collection[9501]);
         }
     }
 
@@ -93,6 +117,25 @@ public class GrowthTests
         PacketDef.SYN_CHARACTERGEARSCORE Score = GameServer.Server.GearScore(Mage);
         Assert.Equal(20u, Score.LevScore);
         Assert.Equal(10u, Score.SkillScore);
+    }
+
+    /// <summary>A collected monster goes up a level at a time to its highest, for its price in cash.</summary>
+    [Fact]
+    public void CollectionLevelUpChecksMonsterLevelAndCash()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        ushort Cash = (ushort)EPOINT_TYPE.CASH;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 601, Cash));
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Points[Cash] = 10;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, (ushort)EPOINT_TYPE.GOLD));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Collection[9501] = 1;
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Points[Cash] = 20;
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Collection[9501] = 3;
+        Assert.Equal(GameServer.GrowthRtn.MAXLEVELUP_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
     }
 
     /// <summary>The price of receiving rest exp: the way's highest price by the rest rate, within its lowest and highest.</summary>
