@@ -1,9 +1,9 @@
 // The stand-in game server, growth (job 9): the hero's points, stats and gear score that the status windows show (sent
 // when the hero enters a field and after each change), learning a skill (the skill learn window), receiving the rest exp
-// (the rest exp window) and raising a monster of the collection (the monster collection window). It knows the skill,
-// rest exp price and collection rows of the client's data tables (skilldef, skilllearn, characterexpprice, bootydef,
-// bootyexptable, bootyexppricetable) by the few facts its answers need; the stats are the class's base plus its growth
-// per level. No game rules beyond them.
+// (the rest exp window), raising a monster of the collection (the monster collection window) and registering a
+// transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's
+// data tables (skilldef, skilllearn, characterexpprice, bootydef, bootyexptable, bootyexppricetable, transformdef) by
+// the few facts its answers need; the stats are the class's base plus its growth per level. No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -36,6 +36,11 @@ namespace GameServer
         /// <summary>The monster collection: each collected monster's level (SBootyDEF id of a monster booty).</summary>
         public Dictionary<ushort, byte> Collection = new Dictionary<ushort, byte>();
 
+        /// <summary>The transforms the character has (booty id, level: a new character has the first one at level 1) and
+        /// the one it has registered (0: none).</summary>
+        public Dictionary<ushort, byte> Transforms = new Dictionary<ushort, byte> { { 9601, 1 } };
+        public ushort TransformId;
+
         /// <summary>Rest exp waiting to be received, and how long the hero rested (percent of a full rest, 0-100).</summary>
         public long RestExp;
         public ushort RestExpRate;
@@ -53,6 +58,7 @@ namespace GameServer
         public const short NOTENOUGH_SKILLMONEY = -1511;
         public const short INVALID_POINT = -1700;
         public const short NOTENOUGH_POINT = -1701;
+        public const short INVALID_TRANSFORM = -1900;
         public const short INVALID_BOOTY = -2900;
         public const short MAXLEVELUP_BOOTY = -2905;
     }
@@ -216,8 +222,8 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero's points (a new character's first skill points among them), stats and
-        /// gear score.</summary>
+        /// <summary>After ANS_ENTERMAP: the hero's transforms and collected monsters, its points (a new character's first
+        /// skill points among them), stats and gear score.</summary>
         private void GrowthIn(Link Link)
         {
             Character c = Link.Hero;
@@ -225,6 +231,10 @@ namespace GameServer
                 return;
             if (!c.Points.ContainsKey(SkillPointType))
                 c.Points[SkillPointType] = StartSkillPoints;
+            foreach (KeyValuePair<ushort, byte> b in c.Transforms)
+                BootyIn(Link, b.Key, b.Value);
+            foreach (KeyValuePair<ushort, byte> b in c.Collection)
+                BootyIn(Link, b.Key, b.Value);
             foreach (KeyValuePair<ushort, long> p in c.Points)
             {
                 SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
@@ -373,6 +383,34 @@ namespace GameServer
                 ans.PointBalance = c.Point(Req.PriceType);
             }
             Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
+        }
+
+        private static void BootyIn(Link Link, ushort BootyId, byte Lev)
+        {
+            SYN_UPDATEBOOTY syn = new SYN_UPDATEBOOTY();
+            syn.Header = Head(CMD.SYN_UPDATEBOOTY, Rtn.SUCCESS);
+            syn.BootyInfo = new BOOTY_INFO { BootyId = BootyId, Amount = 1, Lev = Lev };
+            Answer(Link, syn, "booty " + BootyId + " lev " + Lev);
+        }
+
+        /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>
+        public static short CheckRegisterTransform(Character c, ushort TransformId)
+        {
+            byte lev;
+            return c.Transforms.TryGetValue(TransformId, out lev) && lev > 0 ? Rtn.SUCCESS : GrowthRtn.INVALID_TRANSFORM;
+        }
+
+        /// <summary>REQ_REGISTERTRANSFORM → ANS_REGISTERTRANSFORM: the transform the hero has becomes its registered one.</summary>
+        private void RegisterTransform(Link Link, REQ_REGISTERTRANSFORM Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckRegisterTransform(c, Req.TransformId);
+            if (result == Rtn.SUCCESS)
+                c.TransformId = Req.TransformId;
+            ANS_REGISTERTRANSFORM ans = new ANS_REGISTERTRANSFORM();
+            ans.Header = Head(CMD.ANS_REGISTERTRANSFORM, result);
+            ans.TransformId = Req.TransformId;
+            Answer(Link, ans, "transform " + Req.TransformId + " rtn " + result);
         }
     }
 }

@@ -99,6 +99,7 @@ namespace GameServer
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
+                    case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
@@ -395,6 +396,7 @@ namespace GameServer
             info.MaxTp = 100;
             info.MaxExp = 100;
             info.Exp = c.Exp;
+            info.TransformId = c.TransformId;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;

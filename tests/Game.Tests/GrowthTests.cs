@@ -1,7 +1,8 @@
 // Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
-// skill points and gold of its row; the monster collection raises a monster's level for cash. The server refuses a
+// skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
+// registers a transform the hero has. The server refuses a
 // skill of another class, a step above the hero's level, a learn without enough points or gold, and a collection level
 // past the highest or without the cash.
 using System;
@@ -16,10 +17,10 @@ public class GrowthTests
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
     /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
-    /// goes to level 1 for 10 cash.
+    /// goes to level 1 for 10 cash; the transform it has is registered.
     /// </summary>
     [Fact]
-    public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AndAMonsterCollected()
+    public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
     {
         using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
         {
@@ -95,6 +96,22 @@ public class GrowthTests
             Assert.Equal(90, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
             lock (Field.Server.State.Lock)
                 Assert.Equal(1, Hero.Collection[9501]);
+            Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow).SetActiveWindow(false);
+
+            // The transform the new character has (불의 정령, level 1) is registered; the other is not had.
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Grid/TransformCell(Clone)/Name: 불의 정령\n  Grid/TransformCell(Clone)/Level: Lv.1\n  Grid/TransformCell(Clone)/SelectBtn/Label: 등록", Screen.Replace("\r", ""));
+            Assert.Contains("Grid/TransformCell(Clone)/Name: 물의 정령", Screen);
+            Assert.True(Player.Command("click TransformWindow(Clone)/Grid/TransformCell(Clone)/SelectBtn", TextWriter.Null));
+            Assert.Contains("Text: 불의 정령을(를) 등록하시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_TransformId == 9601, 300));
+            EngineHost.RunFrames(2);
+            Assert.Contains("Grid/TransformCell(Clone)/Select/Label: 등록됨", Player.Screen());
+            lock (Field.Server.State.Lock)
+                Assert.Equal(9601, Hero.TransformId);
         }
     }
 
@@ -136,6 +153,17 @@ public class GrowthTests
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
         Hero.Collection[9501] = 3;
         Assert.Equal(GameServer.GrowthRtn.MAXLEVELUP_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+    }
+
+    /// <summary>A transform is registered only when the hero has it above level 0.</summary>
+    [Fact]
+    public void OnlyATransformHadAboveLevel0IsRegistered()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckRegisterTransform(Hero, 9601));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_TRANSFORM, GameServer.Server.CheckRegisterTransform(Hero, 9602));
+        Hero.Transforms[9602] = 0;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_TRANSFORM, GameServer.Server.CheckRegisterTransform(Hero, 9602));
     }
 
     /// <summary>The price of receiving rest exp: the way's highest price by the rest rate, within its lowest and highest.</summary>
