@@ -2,9 +2,9 @@
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
 // skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
-// registers a transform the hero has. The server refuses a
-// skill of another class, a step above the hero's level, a learn without enough points or gold, and a collection level
-// past the highest or without the cash.
+// registers a transform the hero has. The server refuses a skill of another class, a step above the hero's level, a
+// learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
+// hero does not have.
 using System;
 using System.IO;
 using UnityEngine;
