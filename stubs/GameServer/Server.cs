@@ -129,6 +129,8 @@ namespace GameServer
                     case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
                     case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
+                    case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
+                    case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
                     default:
                         if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
@@ -435,6 +437,7 @@ namespace GameServer
             info.MaxTp = 100;
             info.MaxExp = 100;
             info.Exp = c.Exp;
+            info.TransformId = c.TransformId;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
