@@ -1,4 +1,4 @@
 public enum EATTEND_GROUP
 {
-	EATTEND_WEEK,
+	EATTEND_WEEK = 2,
 }
