@@ -777,6 +777,9 @@ public class CWindowManager : IMark
 
         if (null == GetActiveWindow<CWindow>(EWINDOW_ID.DialogBlock))
             GetDynamicWindow<CWindow>(EWINDOW_ID.DialogBlock, false);
+        // The skill bar exists (hidden) before the hero's skills are bound to it (CSlotManager.UpdateSkillUI).
+        if (null == GetActiveWindow<CWindow>(EWINDOW_ID.BottomWindow))
+            GetDynamicWindow<CWindow>(EWINDOW_ID.BottomWindow, false);
 
         Global.ViewCharacter.CreateHeroModel((ECHARACTER_GENDER)Global.HERO.ObjectInfo.m_Gender, (ECHARACTER_RACE)Global.HERO.ObjectInfo.m_Race, (ECHARACTER_CLASS)Global.HERO.ObjectInfo.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
         Global.ViewCharacter.HideModel();

@@ -89,7 +89,7 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
@@ -100,8 +100,19 @@ namespace GameServer
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
+                    case CMD.REQ_EQUIPITEM: EquipItem(Link, reader.Read<REQ_EQUIPITEM>()); break;
+                    case CMD.REQ_USEITEM: UseItem(Link, reader.Read<REQ_USEITEM>()); break;
+                    case CMD.REQ_MOVEITEM: MoveItem(Link, reader.Read<REQ_MOVEITEM>()); break;
+                    case CMD.REQ_NPCSHOPITEMLIST: ShopItemList(Link, reader.Read<REQ_NPCSHOPITEMLIST>()); break;
+                    case CMD.REQ_BUYITEM: BuyItem(Link, reader.Read<REQ_BUYITEM>()); break;
+                    case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
-                    default: Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
+                    case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
+                    case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
+                    case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
+                    case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
+                    default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }
         }
@@ -328,6 +339,7 @@ namespace GameServer
                 c.Country = Req.Country;
                 c.Hair = Req.Hair;
                 c.Face = (ushort)Req.Face;
+                GiveStarterItems(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
@@ -369,12 +381,20 @@ namespace GameServer
             ans.CharacterInfo.szName = string.Empty;
             if (c != null)
             {
+                ans.RestExp = c.RestExp;
+                ans.RestExpRate = c.RestExpRate;
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
                 ans.WareHouseMaxSize = 60;
+                Fighter fighter = FighterOf(c);
+                if (fighter.Dead)
+                    fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
+                ans.CharacterInfo.CurHp = fighter.Hp;
+                ans.SkillNum = 1;
+                ans.QuickSlotNum = 1;
             }
-            Answer(Link, ans, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
         }
 
         private static CHARACTER_INFO Info(Character c)
@@ -394,6 +414,7 @@ namespace GameServer
             info.CurMp = info.MaxMp = 100;
             info.MaxTp = 100;
             info.MaxExp = 100;
+            info.Exp = c.Exp;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
