@@ -41,6 +41,7 @@ public class QuestTests
             Assert.Contains("Text: 그곳(8, 40)에 가서 살펴봐 주겠나?\n  Sub/Btn0/Label: 수락", Run("click NpcWindow(Clone)/Sub/Btn0"));
             Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
             Assert.DoesNotContain("NpcWindow", Screen);
+            Assert.Contains("Text: 퀘스트를 받았습니다: 초원 정찰", Screen);
             lock (Field.Server.State.Lock)
                 Assert.Equal(GameServer.QuestState.PROCESS, Field.Hero.Quests[1].State);
 
@@ -54,7 +55,7 @@ public class QuestTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
             Assert.Contains("Text: 잘 다녀왔네! 약속한 보상일세.\n  Sub/Btn0/Label: 보상 받기", Run("wait 1"));
             Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
-            Assert.DoesNotContain("초원 정찰", Screen);
+            Assert.DoesNotContain("LeftQuestCell", Screen);
             lock (Field.Server.State.Lock)
                 Assert.Equal(GameServer.QuestState.COMPLETE, Field.Hero.Quests[1].State);
         }
