@@ -48,6 +48,8 @@ namespace GameServer
         public void OnConnect(Link Link)
         {
             Log.Write(Link.Name, "connected");
+            lock (m_State.Lock)
+                m_Online.Add(Link);
             SYN_CONNECT packet = new SYN_CONNECT();
             packet.Header = Head(CMD.SYN_CONNECT, Rtn.SUCCESS);
             // The client's SynConnect asks for the server list on the entry server and logs in on a channel.
@@ -67,6 +69,8 @@ namespace GameServer
         public void OnClose(Link Link)
         {
             Log.Write(Link.Name, "closed");
+            lock (m_State.Lock)
+                m_Online.Remove(Link);
         }
 
         public void OnPacket(Link Link, byte[] Data, int Size)
@@ -83,14 +87,14 @@ namespace GameServer
                     case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
                     case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
                     case CMD.REQ_LOGIN: Login(Link, reader); break;
-                    case CMD.REQ_LOGOUT: Logout(Link); break;
+                    case CMD.REQ_LOGOUT: DungeonLogout(Link); Logout(Link); break;
                     case CMD.REQ_SERVERINFOLIST: ServerInfoList(Link); break;
                     case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); break;
-                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
@@ -112,7 +116,24 @@ namespace GameServer
                     case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
-                    default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
+                    case CMD.REQ_INSERTFRIEND: InsertFriend(Link, reader.Read<REQ_INSERTFRIEND>()); break;
+                    case CMD.ANS_INSERTFRIEND: InsertFriendAnswer(Link, reader.Read<ANS_INSERTFRIEND>()); break;
+                    case CMD.REQ_DELETEFRIEND: DeleteFriend(Link, reader.Read<REQ_DELETEFRIEND>()); break;
+                    case CMD.REQ_JOINPARTY: JoinParty(Link, reader.Read<REQ_JOINPARTY>()); break;
+                    case CMD.ANS_JOINPARTY: JoinPartyAnswer(Link, reader.Read<ANS_JOINPARTY>()); break;
+                    case CMD.REQ_QUITPARTY: QuitParty(Link, reader.Read<REQ_QUITPARTY>()); break;
+                    case CMD.REQ_VIEWCHARACTERINFO: ViewCharacterInfo(Link, reader.Read<REQ_VIEWCHARACTERINFO>()); break;
+                    case CMD.REQ_POSTCOUNT: PostCount(Link); break;
+                    case CMD.REQ_POSTLIST: PostList(Link, reader.Read<REQ_POSTLIST>()); break;
+                    case CMD.REQ_POSTINFO: PostInfo(Link, reader.Read<REQ_POSTINFO>()); break;
+                    case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
+                    case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
+                    case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
+                    default:
+                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                            Log.Write(Link.Name, "   not answered: " + cmd);
+                        break;
                 }
             }
         }
