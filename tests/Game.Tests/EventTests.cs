@@ -1,6 +1,6 @@
-// Job 11, attendance and events: CEventWindow's daily and weekly attendance books take the day's reward from the
-// stand-in server, and its coupon page sends a code (a wrong one gets the code's own message); and the server's
-// attendance and coupon rules.
+// Job 11, attendance and events: the bottom window's attendance button opens CEventWindow (through the hero menu), whose
+// daily and weekly books take the day's reward from the stand-in server, and whose coupon page sends a code (a wrong
+// one gets the code's own message); and the server's attendance and coupon rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -22,17 +22,69 @@ public class EventTests
     }
 
     [Fact]
-    public void EventWindowTakesTheDaysAttendance_AndAWrongCouponGetsItsMessage()
+    public void AttendanceTakesTheDaysRewardInEachBook_AndAWrongCouponGetsItsMessage()
     {
         using (InField Field = new InField())
         {
-            // As the hero menu's event button does (CHeroMenuWindow.OnShowEventByEventType).
-            Global.WindowMgr.GetDynamicWindow<CEventWindow>(EWINDOW_ID.EventWindow).LoadEventData(EEVENT_WIN_TYPE.ATTENDANCE);
-            string Screen = Run("wait 30");
+            // The day's rewards are waiting: the bottom window shows its attendance button, which opens the daily book;
+            // opening a book takes its day's reward.
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("BottomWindow(Clone)/Attend") != null, 300));
+            string Screen = Run("click BottomWindow(Clone)/Attend");
+            Assert.Contains("EventWindow(Clone)]\n  Title: 출석 체크", Screen);
+            Assert.Contains("EventWindow(Clone)/Attendance]\n  Fixed/Day0/Day: 1\n", Screen);
+            Assert.Contains("Fixed/Day0/Complete/Label: 출석 완료", Screen);
+            Assert.DoesNotContain("Fixed/Day1/Complete", Screen);
             Screen = Run("click EventWindow(Clone)/Tabs/Btn1");
-            Screen = Run("click EventWindow(Clone)/Tabs/Btn2");
-            Screen = Run("type EventWindow(Clone)/Coupon/Input NOSUCHCODE");
-            Screen = Run("click EventWindow(Clone)/Coupon/Send");
+            Assert.Contains("EventWindow(Clone)/WeekAttend]\n  Day0/Title: 1일째", Screen);
+            Assert.Contains("Day0/Complete/Label: 출석 완료", Screen);
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(1u, Field.Hero.Attends[GameServer.Attendance.DAILY].Attend);
+                Assert.Equal(1u, Field.Hero.Attends[GameServer.Attendance.WEEKLY].Attend);
+            }
+
+            // A wrong coupon code: the server's INVALID_COUPON and its own text.
+            Run("click EventWindow(Clone)/Tabs/Btn2");
+            Run("type EventWindow(Clone)/Coupon/Input NOSUCHCODE");
+            Assert.Contains("Text: 유효하지 않은 쿠폰입니다.", Run("click EventWindow(Clone)/Coupon/Send"));
+            Run("click MsgBox(Clone)/OK");
+            Run("type EventWindow(Clone)/Coupon/Input WELCOME2026");
+            Assert.Contains("Text: 쿠폰을 등록했습니다.", Run("click EventWindow(Clone)/Coupon/Send"));
         }
+    }
+}
+
+/// <summary>The stand-in server's attendance and coupon rules: which day's reward a book gives, and each code once.</summary>
+public class AttendanceRuleTests
+{
+    [Fact]
+    public void EachBookGivesOneRewardADay_TheWeeklyOneStartsAgainInANewWeek()
+    {
+        GameServer.Character c = new GameServer.Character();
+        DateTime Sunday = new DateTime(2026, 12, 13), Monday = Sunday.AddDays(1);
+        uint Day;
+        Assert.True(GameServer.Attendance.CanTake(c, GameServer.Attendance.DAILY, Sunday));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Sunday, out Day));
+        Assert.Equal(0u, Day);
+        Assert.False(GameServer.Attendance.CanTake(c, GameServer.Attendance.DAILY, Sunday));
+        Assert.Equal(GameServer.Attendance.CANTRECV_EVENTREWARD, GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Sunday, out Day));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Monday, out Day));
+        Assert.Equal(1u, Day);                                       // the daily book counts on across weeks
+
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Attendance.Take(c, GameServer.Attendance.WEEKLY, Sunday.AddDays(-1), out Day));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Attendance.Take(c, GameServer.Attendance.WEEKLY, Sunday, out Day));
+        Assert.Equal(1u, Day);                                       // Saturday and Sunday: one week
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Attendance.Take(c, GameServer.Attendance.WEEKLY, Monday, out Day));
+        Assert.Equal(0u, Day);                                       // Monday begins a new week
+        Assert.Equal(GameServer.Attendance.INVALID_EVENT, GameServer.Attendance.Take(c, 9, Monday, out Day));
+    }
+
+    [Fact]
+    public void ACouponCodeIsTakenOnce_AndAnUnknownOneIsInvalid()
+    {
+        GameServer.Character c = new GameServer.Character();
+        Assert.Equal(GameServer.Coupons.INVALID_COUPON, GameServer.Coupons.Use(c, "NOSUCHCODE"));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Coupons.Use(c, " welcome2026 "));
+        Assert.Equal(GameServer.Coupons.ALREADYUSED_COUPON, GameServer.Coupons.Use(c, "WELCOME2026"));
     }
 }
