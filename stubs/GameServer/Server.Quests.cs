@@ -36,7 +36,7 @@ namespace GameServer
         public const short DONTFULFILL_QUESTLIMIT_LEV = -1806;
 
         /// <summary>A quest as its rows give it: who gives and rewards it (NPC_INFO.Race, SNpcDEF.Id), the level
-        /// range, the quest before it, and its goal (reach PosX, PosY on FieldId: SubjectValue 1).</summary>
+        /// range, the quest before it, its goal (reach PosX, PosY on FieldId: SubjectValue 1) and its exp reward.</summary>
         public struct Def
         {
             public ushort Id, PrevQuestId, MinLev, MaxLev;
@@ -44,11 +44,12 @@ namespace GameServer
             public ushort FieldId;
             public float PosX, PosY;
             public uint SubjectValue;
+            public uint RewardExp;
         }
 
         public static readonly Def[] Defs =
         {
-            new Def { Id = 1, MinLev = 1, MaxLev = 99, OrderNpcDefId = 2, RewardNpcDefId = 2, FieldId = 1000, PosX = 8, PosY = 40, SubjectValue = 1 },
+            new Def { Id = 1, MinLev = 1, MaxLev = 99, OrderNpcDefId = 2, RewardNpcDefId = 2, FieldId = 1000, PosX = 8, PosY = 40, SubjectValue = 1, RewardExp = 100 },
         };
 
         /// <summary>How near the quest's place the hero must stand (the client asks within 3).</summary>
@@ -103,6 +104,7 @@ namespace GameServer
             if (q.State != QuestState.REWARDSTANDBY || NpcDefId != d.Value.RewardNpcDefId)
                 return DONTPROGESS_QUEST;
             q.State = QuestState.COMPLETE;
+            c.Exp += d.Value.RewardExp;
             return Rtn.SUCCESS;
         }
 
@@ -227,7 +229,7 @@ namespace GameServer
             Answer(Link, ans, "quest " + Req.QuestId + " rtn " + result);
         }
 
-        /// <summary>REQ_QUESTREWARD → ANS_QUESTREWARD, then SYN_QUESTINFO with the quest done.</summary>
+        /// <summary>REQ_QUESTREWARD → ANS_QUESTREWARD, then SYN_QUESTINFO with the quest done and SYN_CHARACTEREXP with its exp.</summary>
         private void QuestReward(Link Link, REQ_QUESTREWARD Req)
         {
             Character c = Link.Hero;
@@ -236,7 +238,15 @@ namespace GameServer
             ans.Header = Head(CMD.ANS_QUESTREWARD, result);
             Answer(Link, ans, "quest " + Req.QuestId + " rtn " + result);
             if (result == Rtn.SUCCESS)
+            {
                 SyncQuest(Link, Req.QuestId);
+                SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
+                exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
+                exp.Id = (uint)c.Idx;
+                exp.Exp = Quests.Find(Req.QuestId).Value.RewardExp;
+                exp.CurExp = c.Exp;
+                Answer(Link, exp, "exp " + exp.Exp + " cur " + exp.CurExp);
+            }
         }
 
         private static void SyncQuest(Link Link, ushort QuestId)

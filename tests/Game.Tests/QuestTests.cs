@@ -57,7 +57,11 @@ public class QuestTests
             Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
             Assert.DoesNotContain("LeftQuestCell", Screen);
             lock (Field.Server.State.Lock)
+            {
                 Assert.Equal(GameServer.QuestState.COMPLETE, Field.Hero.Quests[1].State);
+                Assert.Equal(100, Field.Hero.Exp);
+            }
+            Assert.Equal(100ul, Global.HERO.ObjectInfo.m_Exp);
         }
     }
 }
@@ -101,6 +105,7 @@ public class QuestRuleTests
         Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 0));     // no reward NPC near
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Quests.Reward(c, 1, 2));
         Assert.True(GameServer.Quests.IsComplete(c, 1));
+        Assert.Equal(100, c.Exp);
         Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 2));
     }
 }
