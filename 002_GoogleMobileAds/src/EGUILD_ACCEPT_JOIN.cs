@@ -1,4 +1,4 @@
 public enum EGUILD_ACCEPT_JOIN
 {
-	ON,
+	ON = 1,
 }

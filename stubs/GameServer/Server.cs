@@ -114,6 +114,20 @@ namespace GameServer
                     case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
                     case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
                     case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
+                    case CMD.REQ_CREATEGUILD: CreateGuild(Link, reader.Read<REQ_CREATEGUILD>()); break;
+                    case CMD.REQ_GUILDINFO: GuildInfo(Link, reader.Read<REQ_GUILDINFO>()); break;
+                    case CMD.REQ_GUILDLIST: GuildList(Link, reader.Read<REQ_GUILDLIST>()); break;
+                    case CMD.REQ_JOINWAITGUILDINFO: JoinWaitGuildInfo(Link); break;
+                    case CMD.REQ_JOINGUILD: JoinGuild(Link, reader.Read<REQ_JOINGUILD>()); break;
+                    case CMD.REQ_CANCELJOINGUILD: CancelJoinGuild(Link, reader.Read<REQ_CANCELJOINGUILD>()); break;
+                    case CMD.REQ_GUILDWAITLIST: GuildWaitList(Link, reader.Read<REQ_GUILDWAITLIST>()); break;
+                    case CMD.REQ_ACCEPTJOINGUILD: AcceptJoinGuild(Link, reader.Read<REQ_ACCEPTJOINGUILD>()); break;
+                    case CMD.REQ_GUILDRECRUITINFO: GuildRecruitInfo(Link); break;
+                    case CMD.REQ_SETGUILDRECRUIT: SetGuildRecruit(Link, reader.Read<REQ_SETGUILDRECRUIT>()); break;
+                    case CMD.REQ_GUILDHISTORYLIST: GuildHistoryList(Link, reader.Read<REQ_GUILDHISTORYLIST>()); break;
+                    case CMD.REQ_QUITGUILD: QuitGuild(Link); break;
+                    case CMD.REQ_REJECTGUILDMEMBER: RejectGuildMember(Link, reader.Read<REQ_REJECTGUILDMEMBER>()); break;
+                    case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
                     default: Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

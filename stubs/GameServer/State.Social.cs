@@ -15,6 +15,14 @@ namespace GameServer
         public string Name;
         public ulong Master;                                    // the master's character index
         public readonly List<Character> Members = new List<Character>();
+        public readonly Dictionary<ulong, ushort> Positions = new Dictionary<ulong, ushort>();   // 1 master .. 5 member
+        public readonly List<Character> Waits = new List<Character>();                         // join requests
+        public readonly List<PacketDataDef.GUILD_HISTORY> History = new List<PacketDataDef.GUILD_HISTORY>();
+        public string Recruit = string.Empty;
+        public string Notice = string.Empty;
+        public byte JoinState = 2;                              // EGUILD_JOIN_STATE: 0 closed, 1 at once, 2 on approval
+        public ushort LimitLev = 1;
+        public uint Exp;
     }
 
     /// <summary>A letter in a character's mailbox and what it carries.</summary>

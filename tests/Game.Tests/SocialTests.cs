@@ -12,66 +12,68 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 12 (social) as the program runs it in the field, beside a second player: a second connection to the stand-in
-/// server (the server's own framing classes on the client's side of a socket) that logs in and enters its character.
+/// A second player beside the program (jobs 12 and 13): a second connection to the stand-in server, framed by the server's own
+/// classes on the client's side of the socket, that logs in, enters its character and keeps the packets the server sends it.
+/// </summary>
+internal sealed class OtherPlayer : IDisposable
+{
+    private readonly GameServer.Link m_Link;
+    private readonly BlockingCollection<byte[]> m_Got = new BlockingCollection<byte[]>();
+
+    public OtherPlayer(ushort Port, string UId, ulong CharacterIdx)
+    {
+        Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+        sock.Connect(IPAddress.Loopback, Port);
+        m_Link = new GameServer.Link(sock, null);
+        m_Link.OnPacket = (l, data, size) => m_Got.Add(data.Take(size).ToArray());
+        new Thread(m_Link.Run) { IsBackground = true }.Start();
+
+        REQ_LOGIN login = new REQ_LOGIN();
+        login.Header.Cmd = (short)EPAKCETCMD.REQ_LOGIN;
+        login.SId = (ushort)EACCOUNT_TYPE.ACCOUNT_GUEST;
+        login.szUId = UId;
+        Send(login);
+        Assert.True(Wait(EPAKCETCMD.ANS_LOGIN) != null);
+        Send(new REQ_CHARACTERINFO { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHARACTERINFO }, CharacterIdx = CharacterIdx });
+        Assert.True(Wait(EPAKCETCMD.ANS_CHARACTERINFO) != null);
+    }
+
+    public void Send<T>(T Packet) where T : struct
+    {
+        byte[] data = CPacket.PacketToBytes(Packet);
+        m_Link.Send(data, data.Length);
+    }
+
+    public void Chat(ECHAT_TYPE Type, string Text)
+    {
+        CPacketWriter writer = new CPacketWriter();
+        writer.Write(new REQ_CHATTINGMSG { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHATTINGMSG }, Type = (ushort)Type, MsgLen = (ushort)Text.Length });
+        writer.WriteString(Text);
+        m_Link.Send(writer);
+    }
+
+    /// <summary>The next packet of this command (those before it are passed over), or null after 10 s.</summary>
+    public CPacketReader Wait(EPAKCETCMD Cmd)
+    {
+        byte[] data;
+        while (m_Got.TryTake(out data, 10000))
+            if ((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(data).Cmd == Cmd)
+                return new CPacketReader(data, data.Length);
+        return null;
+    }
+
+    public void Dispose()
+    {
+        m_Link.Close();
+    }
+}
+
+/// <summary>
+/// Job 12 (social) as the program runs it in the field, beside a second player (OtherPlayer).
 /// </summary>
 [Collection("Engine")]
 public class SocialTests
 {
-    /// <summary>A second player: logs in, enters its character and keeps the packets the server sends it.</summary>
-    private sealed class OtherPlayer : IDisposable
-    {
-        private readonly GameServer.Link m_Link;
-        private readonly BlockingCollection<byte[]> m_Got = new BlockingCollection<byte[]>();
-
-        public OtherPlayer(ushort Port, string UId, ulong CharacterIdx)
-        {
-            Socket sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            sock.Connect(IPAddress.Loopback, Port);
-            m_Link = new GameServer.Link(sock, null);
-            m_Link.OnPacket = (l, data, size) => m_Got.Add(data.Take(size).ToArray());
-            new Thread(m_Link.Run) { IsBackground = true }.Start();
-
-            REQ_LOGIN login = new REQ_LOGIN();
-            login.Header.Cmd = (short)EPAKCETCMD.REQ_LOGIN;
-            login.SId = (ushort)EACCOUNT_TYPE.ACCOUNT_GUEST;
-            login.szUId = UId;
-            Send(login);
-            Assert.True(Wait(EPAKCETCMD.ANS_LOGIN) != null);
-            Send(new REQ_CHARACTERINFO { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHARACTERINFO }, CharacterIdx = CharacterIdx });
-            Assert.True(Wait(EPAKCETCMD.ANS_CHARACTERINFO) != null);
-        }
-
-        public void Send<T>(T Packet) where T : struct
-        {
-            byte[] data = CPacket.PacketToBytes(Packet);
-            m_Link.Send(data, data.Length);
-        }
-
-        public void Chat(ECHAT_TYPE Type, string Text)
-        {
-            CPacketWriter writer = new CPacketWriter();
-            writer.Write(new REQ_CHATTINGMSG { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHATTINGMSG }, Type = (ushort)Type, MsgLen = (ushort)Text.Length });
-            writer.WriteString(Text);
-            m_Link.Send(writer);
-        }
-
-        /// <summary>The next packet of this command (those before it are passed over), or null after 10 s.</summary>
-        public CPacketReader Wait(EPAKCETCMD Cmd)
-        {
-            byte[] data;
-            while (m_Got.TryTake(out data, 10000))
-                if ((EPAKCETCMD)CPacket.BytesToStruct<PACKET_HEADER>(data).Cmd == Cmd)
-                    return new CPacketReader(data, data.Length);
-            return null;
-        }
-
-        public void Dispose()
-        {
-            m_Link.Close();
-        }
-    }
-
     private static string Screen()
     {
         return Player.Screen();

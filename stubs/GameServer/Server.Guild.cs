@@ -1,0 +1,469 @@
+// The stand-in game server, the guild (job 13): creating a guild (the name rules: 2 to 16 characters, not taken; the
+// recruit line at most 30), its info and members, finding guilds by name, asking to join (at once or onto the wait
+// list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
+// disbanding, the recruit settings and the history. Guild chat goes to the members (Server.Social.cs). No points are
+// kept yet: creating costs nothing.
+using System;
+using System.Collections.Generic;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        // EERROR_CODE's members as they cross the wire (see Rtn).
+        private const short ALREADY_GUILD_IN = -2402;
+        private const short CANNOT_FIND_GUILDINFO = -2403;
+        private const short NOTENOUGH_JOIN_CONDITION = -2404;
+        private const short GUILDMEMBER_FULL = -2405;
+        private const short CANNOT_QUIT_MASTER = -2406;
+        private const short INVALID_JOINSTATE = -2408;
+        private const short DONTHAVE_RIGHT = -2410;
+        private const short CANNOT_FIND_MEMBERINFO = -2411;
+        private const short ALREADY_JOINWAIT_OTHERGUILD = -2416;
+        private const short EXISTS_GUILD_NAME = -2418;
+        private const short INVALID_GUILD_NAME_SIZE = -2459;
+        private const short INVALID_GUILD_RECRUIT_SIZE = -2460;
+
+        /// <summary>Guild name length (REQ_CREATEGUILD holds 16 characters), recruit line length, members (guildlev row 1), list page.</summary>
+        private const int GuildNameMin = 2, GuildNameMax = 16, RecruitMax = 30, GuildMemberMax = 30, GuildPage = 10;
+        private const ushort MasterPosition = 1, MemberPosition = 5;
+
+        private ulong m_NextGuildIdx = 1;
+
+        private static bool MayAccept(Guild Guild, Character c)
+        {
+            ushort pos;
+            return Guild.Positions.TryGetValue(c.Idx, out pos) && pos <= 2;     // the guildpermit rows that may accept
+        }
+
+        private GUILDMEMBER_INFO GuildMember(Guild Guild, Character c)
+        {
+            GUILDMEMBER_INFO info = new GUILDMEMBER_INFO();
+            info.UserIdx = c.AccountIdx;
+            info.Idx = c.Idx;
+            info.Position = Guild.Positions[c.Idx];
+            info.szName = c.Name;
+            info.Class = c.Class;
+            info.Race = c.Race;
+            info.Gender = c.Gender;
+            info.Lev = c.Lev;
+            return info;
+        }
+
+        private GUILDLIST GuildRow(Guild Guild, Character Asking, uint Ranking)
+        {
+            GUILDLIST row = new GUILDLIST();
+            row.Ranking = Ranking;
+            row.Idx = Guild.Idx;
+            row.szGuildName = Guild.Name;
+            row.Exp = Guild.Exp;
+            row.MemberCnt = (ushort)Guild.Members.Count;
+            row.JoinState = Guild.JoinState;
+            row.LimitLev = Guild.LimitLev;
+            row.szRecruitMsg = Guild.Recruit;
+            row.JoinWait = (byte)(Asking != null && Guild.Waits.Contains(Asking) ? 1 : 0);
+            return row;
+        }
+
+        private static void AddHistory(Guild Guild, EGUILD_HISTORY Type, string Name)
+        {
+            Guild.History.Insert(0, new GUILD_HISTORY { szDate = DateTime.Now.ToString("yyyy-MM-dd"), Type = (ushort)Type, szName = Name });
+        }
+
+        /// <summary>Sends the packet to each connected member of the guild but Except.</summary>
+        private void ToMembers<T>(Guild Guild, Character Except, T Packet, string Note) where T : struct
+        {
+            foreach (Character m in Guild.Members)
+            {
+                Link l = m == Except ? null : LinkOf(m);
+                if (l != null)
+                    Answer(l, Packet, Note);
+            }
+        }
+
+        private void Join(Guild Guild, Character c)
+        {
+            Guild.Waits.Remove(c);
+            Guild.Members.Add(c);
+            Guild.Positions[c.Idx] = MemberPosition;
+            AddHistory(Guild, EGUILD_HISTORY.EGUILD_HISTORY_JOIN, c.Name);
+            Link l = LinkOf(c);
+            if (l != null)
+            {
+                ANS_JOINGUILD ans = new ANS_JOINGUILD();
+                ans.Header = Head(CMD.ANS_JOINGUILD, Rtn.SUCCESS);
+                ans.GuildIdx = Guild.Idx;
+                ans.szGuildName = Guild.Name;
+                Answer(l, ans, "'" + Guild.Name + "'");
+            }
+            SYN_JOINGUILD syn = new SYN_JOINGUILD();
+            syn.Header = Head(CMD.SYN_JOINGUILD, Rtn.SUCCESS);
+            syn.MemberInfo = GuildMember(Guild, c);
+            ToMembers(Guild, c, syn, "'" + c.Name + "' joins");
+        }
+
+        /// <summary>
+        /// REQ_CREATEGUILD → ANS_CREATEGUILD: a character in a guild, a name of fewer than 2 or more than 16 characters,
+        /// a name taken or a recruit line of more than 30 characters is refused; else the character is its master.
+        /// </summary>
+        private void CreateGuild(Link Link, REQ_CREATEGUILD Req)
+        {
+            Character c = Link.Hero;
+            string name = (Req.szGuildName ?? string.Empty).Trim();
+            string recruit = Req.szRecruitMsg ?? string.Empty;
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (m_State.GuildOf(c) != null)
+                result = ALREADY_GUILD_IN;
+            else if (name.Length < GuildNameMin || name.Length > GuildNameMax)
+                result = INVALID_GUILD_NAME_SIZE;
+            else if (recruit.Length > RecruitMax)
+                result = INVALID_GUILD_RECRUIT_SIZE;
+            else if (m_State.Guilds.Exists(g => string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase)))
+                result = EXISTS_GUILD_NAME;
+
+            ANS_CREATEGUILD ans = new ANS_CREATEGUILD();
+            ans.Header = Head(CMD.ANS_CREATEGUILD, result);
+            ans.szGuildName = string.Empty;
+            ans.PointType = (ushort)EPOINT_TYPE.GOLD;
+            if (result == Rtn.SUCCESS)
+            {
+                Guild guild = new Guild { Idx = m_NextGuildIdx++, Name = name, Master = c.Idx, Recruit = recruit };
+                guild.Members.Add(c);
+                guild.Positions[c.Idx] = MasterPosition;
+                AddHistory(guild, EGUILD_HISTORY.EGUILD_HISTORY_CREATEGUILD, c.Name);
+                m_State.Guilds.Add(guild);
+                foreach (Guild g in m_State.Guilds)
+                    g.Waits.Remove(c);
+                ans.GuildIdx = guild.Idx;
+                ans.szGuildName = guild.Name;
+            }
+            Answer(Link, ans, "'" + name + "' rtn " + result);
+        }
+
+        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild, its position and the members; no skills or wars.</summary>
+        private void GuildInfo(Link Link, REQ_GUILDINFO Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            ANS_GUILDINFO ans = new ANS_GUILDINFO();
+            ans.Header = Head(CMD.ANS_GUILDINFO, c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.GuildInfo.szGuildName = ans.GuildInfo.szNotice = string.Empty;
+            CPacketWriter writer = new CPacketWriter();
+            if (guild != null)
+            {
+                ans.GuildInfo.Ranking = (uint)(m_State.Guilds.IndexOf(guild) + 1);
+                ans.GuildInfo.Idx = guild.Idx;
+                ans.GuildInfo.szGuildName = guild.Name;
+                ans.GuildInfo.Lev = 1;
+                ans.GuildInfo.Exp = guild.Exp;
+                ans.GuildInfo.szNotice = guild.Notice;
+                ans.GuildInfo.MemberCnt = (ushort)guild.Members.Count;
+                ans.Position = guild.Positions[c.Idx];
+                ans.MemberNum = (ushort)guild.Members.Count;
+            }
+            writer.Write(ans);
+            if (guild != null)
+                foreach (Character m in guild.Members)
+                    writer.Write(GuildMember(guild, m));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_GUILDINFO rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");
+        }
+
+        /// <summary>
+        /// REQ_GUILDLIST → ANS_GUILDLIST: a page of guilds; by keyword those whose name holds it, else all (ranking:
+        /// by experience).
+        /// </summary>
+        private void GuildList(Link Link, REQ_GUILDLIST Req)
+        {
+            string keyword = (Req.SearchKeyword ?? string.Empty).Trim();
+            List<Guild> found = Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD
+                ? m_State.Guilds.FindAll(g => g.Name.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
+                : new List<Guild>(m_State.Guilds);
+            if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING)
+                found.Sort((a, b) => b.Exp.CompareTo(a.Exp));
+            int from = Math.Min(Req.Page * GuildPage, found.Count);
+            List<Guild> page = found.GetRange(from, Math.Min(GuildPage, found.Count - from));
+
+            ANS_GUILDLIST ans = new ANS_GUILDLIST();
+            ans.Header = Head(CMD.ANS_GUILDLIST, Rtn.SUCCESS);
+            ans.SearchType = Req.SearchType;
+            ans.Page = Req.Page;
+            ans.PageSize = GuildPage;
+            ans.SearchKeyword = keyword;
+            ans.GuildNum = (ushort)page.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < page.Count; ++i)
+                writer.Write(GuildRow(page[i], Link.Hero, (uint)(from + i + 1)));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_GUILDLIST type " + Req.SearchType + " '" + keyword + "' " + page.Count + " guilds");
+        }
+
+        /// <summary>REQ_JOINWAITGUILDINFO → ANS_JOINWAITGUILDINFO: the guilds the hero waits to join.</summary>
+        private void JoinWaitGuildInfo(Link Link)
+        {
+            List<Guild> waiting = Link.Hero == null ? new List<Guild>() : m_State.Guilds.FindAll(g => g.Waits.Contains(Link.Hero));
+            ANS_JOINWAITGUILDINFO ans = new ANS_JOINWAITGUILDINFO();
+            ans.Header = Head(CMD.ANS_JOINWAITGUILDINFO, Rtn.SUCCESS);
+            ans.JoinWaitNum = (ushort)waiting.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (Guild g in waiting)
+                writer.Write(GuildRow(g, Link.Hero, (uint)(m_State.Guilds.IndexOf(g) + 1)));
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_JOINWAITGUILDINFO " + waiting.Count);
+        }
+
+        /// <summary>
+        /// REQ_JOINGUILD → as the guild's join state says: closed or under its level refuses, at once joins
+        /// (ANS_JOINGUILD, SYN_JOINGUILD to the members), on approval puts the hero on the wait list (ANS_JOINWAITGUILD;
+        /// SYN_JOINWAITGUILD to the members who may accept).
+        /// </summary>
+        private void JoinGuild(Link Link, REQ_JOINGUILD Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = m_State.Guilds.Find(g => g.Idx == Req.GuildIdx);
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (m_State.GuildOf(c) != null)
+                result = ALREADY_GUILD_IN;
+            else if (guild == null)
+                result = CANNOT_FIND_GUILDINFO;
+            else if (m_State.Guilds.Exists(g => g != guild && g.Waits.Contains(c)))
+                result = ALREADY_JOINWAIT_OTHERGUILD;
+            else if (guild.JoinState == (byte)EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_BLOCK || c.Lev < guild.LimitLev)
+                result = NOTENOUGH_JOIN_CONDITION;
+            else if (guild.Members.Count >= GuildMemberMax)
+                result = GUILDMEMBER_FULL;
+            if (result != Rtn.SUCCESS)
+            {
+                ANS_JOINGUILD no = new ANS_JOINGUILD();
+                no.Header = Head(CMD.ANS_JOINGUILD, result);
+                no.szGuildName = string.Empty;
+                Answer(Link, no, "guild " + Req.GuildIdx + " rtn " + result);
+                return;
+            }
+            if (guild.JoinState == (byte)EGUILD_JOIN_STATE.EGUILD_JOIN_STATE_AUTO)
+            {
+                Join(guild, c);
+                return;
+            }
+            if (!guild.Waits.Contains(c))
+                guild.Waits.Add(c);
+            ANS_JOINWAITGUILD ans = new ANS_JOINWAITGUILD();
+            ans.Header = Head(CMD.ANS_JOINWAITGUILD, Rtn.SUCCESS);
+            ans.GuildIdx = guild.Idx;
+            Answer(Link, ans, "guild " + guild.Idx + " waits");
+            SendJoinWait(guild, 1);
+        }
+
+        private void SendJoinWait(Guild Guild, byte IsAdd)
+        {
+            SYN_JOINWAITGUILD syn = new SYN_JOINWAITGUILD();
+            syn.Header = Head(CMD.SYN_JOINWAITGUILD, Rtn.SUCCESS);
+            syn.bIsAdd = IsAdd;
+            foreach (Character m in Guild.Members)
+            {
+                Link l = MayAccept(Guild, m) ? LinkOf(m) : null;
+                if (l != null)
+                    Answer(l, syn, "add " + IsAdd);
+            }
+        }
+
+        /// <summary>REQ_CANCELJOINGUILD → ANS_CANCELJOINGUILD: the hero's request leaves the guild's wait list.</summary>
+        private void CancelJoinGuild(Link Link, REQ_CANCELJOINGUILD Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = m_State.Guilds.Find(g => g.Idx == Req.GuildIdx);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : !guild.Waits.Contains(c) ? INVALID_JOINSTATE : Rtn.SUCCESS;
+            ANS_CANCELJOINGUILD ans = new ANS_CANCELJOINGUILD();
+            ans.Header = Head(CMD.ANS_CANCELJOINGUILD, result);
+            ans.GuildIdx = Req.GuildIdx;
+            if (result == Rtn.SUCCESS)
+            {
+                guild.Waits.Remove(c);
+                ans.CharacterIdx = c.Idx;
+            }
+            Answer(Link, ans, "guild " + Req.GuildIdx + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+                SendJoinWait(guild, 0);
+        }
+
+        /// <summary>REQ_GUILDWAITLIST → ANS_GUILDWAITLIST: a page of the hero's guild's join requests.</summary>
+        private void GuildWaitList(Link Link, REQ_GUILDWAITLIST Req)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            List<Character> waits = guild == null ? new List<Character>() : guild.Waits;
+            int from = Math.Min(Req.Page * GuildPage, waits.Count);
+            List<Character> page = waits.GetRange(from, Math.Min(GuildPage, waits.Count - from));
+            ANS_GUILDWAITLIST ans = new ANS_GUILDWAITLIST();
+            ans.Header = Head(CMD.ANS_GUILDWAITLIST, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = GuildPage;
+            ans.WaitNum = (ushort)page.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (Character w in page)
+                writer.Write(new GUILD_WAIT { CharacterIdx = w.Idx, szName = w.Name, Race = w.Race, Class = w.Class, Gender = w.Gender, Lev = w.Lev });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_GUILDWAITLIST " + page.Count + " requests");
+        }
+
+        /// <summary>
+        /// REQ_ACCEPTJOINGUILD → ANS_ACCEPTJOINGUILD: a member who may accept takes a request off the wait list; when
+        /// accepted the character joins (ANS_JOINGUILD to it, SYN_JOINGUILD to the members).
+        /// </summary>
+        private void AcceptJoinGuild(Link Link, REQ_ACCEPTJOINGUILD Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            Character asker = guild == null ? null : guild.Waits.Find(w => w.Idx == Req.CharacterIdx);
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (guild == null)
+                result = CANNOT_FIND_GUILDINFO;
+            else if (!MayAccept(guild, c))
+                result = DONTHAVE_RIGHT;
+            else if (asker == null)
+                result = INVALID_JOINSTATE;
+            else if (Req.bAccept != 0 && m_State.GuildOf(asker) != null)
+                result = ALREADY_GUILD_IN;
+            else if (Req.bAccept != 0 && guild.Members.Count >= GuildMemberMax)
+                result = GUILDMEMBER_FULL;
+            ANS_ACCEPTJOINGUILD ans = new ANS_ACCEPTJOINGUILD();
+            ans.Header = Head(CMD.ANS_ACCEPTJOINGUILD, result);
+            ans.CharacterIdx = Req.CharacterIdx;
+            if (result == Rtn.SUCCESS)
+                guild.Waits.Remove(asker);
+            Answer(Link, ans, "idx " + Req.CharacterIdx + " accept " + Req.bAccept + " rtn " + result);
+            if (result == Rtn.SUCCESS && Req.bAccept != 0)
+                Join(guild, asker);
+        }
+
+        /// <summary>REQ_GUILDRECRUITINFO → ANS_GUILDRECRUITINFO: the guild's join state, level and recruit line.</summary>
+        private void GuildRecruitInfo(Link Link)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            ANS_GUILDRECRUITINFO ans = new ANS_GUILDRECRUITINFO();
+            ans.Header = Head(CMD.ANS_GUILDRECRUITINFO, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.GuildRecruitInfo.RecruitMsg = string.Empty;
+            if (guild != null)
+            {
+                ans.GuildRecruitInfo.JoinState = guild.JoinState;
+                ans.GuildRecruitInfo.LimitLev = guild.LimitLev;
+                ans.GuildRecruitInfo.RecruitMsg = guild.Recruit;
+            }
+            Answer(Link, ans, "state " + ans.GuildRecruitInfo.JoinState);
+        }
+
+        /// <summary>REQ_SETGUILDRECRUIT → SYN_SETGUILDRECRUIT to the members: the join state and level (master and deputy).</summary>
+        private void SetGuildRecruit(Link Link, REQ_SETGUILDRECRUIT Req)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            if (guild == null || !MayAccept(guild, Link.Hero) || Req.JoinState > 2)
+            {
+                Log.Write(Link.Name, "   recruit not set");
+                return;
+            }
+            guild.JoinState = Req.JoinState;
+            guild.LimitLev = Math.Max((ushort)1, Req.LimitLev);
+            SYN_SETGUILDRECRUIT syn = new SYN_SETGUILDRECRUIT();
+            syn.Header = Head(CMD.SYN_SETGUILDRECRUIT, Rtn.SUCCESS);
+            syn.JoinState = guild.JoinState;
+            syn.LimitLev = guild.LimitLev;
+            ToMembers(guild, null, syn, "state " + syn.JoinState + " lev " + syn.LimitLev);
+        }
+
+        /// <summary>REQ_GUILDHISTORYLIST → ANS_GUILDHISTORYLIST: a page of the guild's history, newest first.</summary>
+        private void GuildHistoryList(Link Link, REQ_GUILDHISTORYLIST Req)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            List<GUILD_HISTORY> all = guild == null ? new List<GUILD_HISTORY>() : guild.History;
+            int from = Math.Min(Req.Page * GuildPage, all.Count);
+            List<GUILD_HISTORY> page = all.GetRange(from, Math.Min(GuildPage, all.Count - from));
+            ANS_GUILDHISTORYLIST ans = new ANS_GUILDHISTORYLIST();
+            ans.Header = Head(CMD.ANS_GUILDHISTORYLIST, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.Page = Req.Page;
+            ans.PageSize = GuildPage;
+            ans.HistoryNum = (ushort)page.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (GUILD_HISTORY h in page)
+                writer.Write(h);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_GUILDHISTORYLIST " + page.Count);
+        }
+
+        private void Leave(Guild Guild, Character c, byte Reject)
+        {
+            Guild.Members.Remove(c);
+            Guild.Positions.Remove(c.Idx);
+            AddHistory(Guild, EGUILD_HISTORY.EGUILD_HISTORY_QUIT, c.Name);
+            Link l = LinkOf(c);
+            if (l != null)
+            {
+                ANS_QUITGUILD ans = new ANS_QUITGUILD();
+                ans.Header = Head(CMD.ANS_QUITGUILD, Rtn.SUCCESS);
+                ans.bReject = Reject;
+                Answer(l, ans, "reject " + Reject);
+            }
+            SYN_QUITGUILD syn = new SYN_QUITGUILD();
+            syn.Header = Head(CMD.SYN_QUITGUILD, Rtn.SUCCESS);
+            syn.CharacterIdx = c.Idx;
+            syn.bReject = Reject;
+            ToMembers(Guild, null, syn, "'" + c.Name + "' leaves");
+        }
+
+        /// <summary>REQ_QUITGUILD → ANS_QUITGUILD (SYN_QUITGUILD to the others); the master may not leave (it disbands).</summary>
+        private void QuitGuild(Link Link)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : guild.Master == c.Idx ? CANNOT_QUIT_MASTER : Rtn.SUCCESS;
+            if (result == Rtn.SUCCESS)
+            {
+                Leave(guild, c, 0);
+                return;
+            }
+            ANS_QUITGUILD no = new ANS_QUITGUILD();
+            no.Header = Head(CMD.ANS_QUITGUILD, result);
+            Answer(Link, no, "rtn " + result);
+        }
+
+        /// <summary>REQ_REJECTGUILDMEMBER → ANS_REJECTGUILDMEMBER: a member who may accept puts a lower member out.</summary>
+        private void RejectGuildMember(Link Link, REQ_REJECTGUILDMEMBER Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            Character out_ = guild == null ? null : guild.Members.Find(m => m.Idx == Req.CharacterIdx);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : out_ == null ? CANNOT_FIND_MEMBERINFO
+                : !MayAccept(guild, c) || guild.Positions[out_.Idx] <= guild.Positions[c.Idx] ? DONTHAVE_RIGHT : Rtn.SUCCESS;
+            Answer(Link, Head(CMD.ANS_REJECTGUILDMEMBER, result), "idx " + Req.CharacterIdx + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+                Leave(guild, out_, 1);
+        }
+
+        /// <summary>REQ_DELETEGUILD → ANS_DELETEGUILD to every connected member: the master disbands the guild.</summary>
+        private void DeleteGuild(Link Link)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : guild.Master != c.Idx ? DONTHAVE_RIGHT : Rtn.SUCCESS;
+            if (result != Rtn.SUCCESS)
+            {
+                Answer(Link, Head(CMD.ANS_DELETEGUILD, result), "rtn " + result);
+                return;
+            }
+            ToMembers(guild, null, Head(CMD.ANS_DELETEGUILD, Rtn.SUCCESS), "'" + guild.Name + "' disbanded");
+            m_State.Guilds.Remove(guild);
+        }
+    }
+}

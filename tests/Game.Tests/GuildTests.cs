@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using PacketDataDef;
+using PacketDef;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 13 (guild) as the program runs it in the field, beside a second player (OtherPlayer).</summary>
+[Collection("Engine")]
+public class GuildTests
+{
+    private static string Screen()
+    {
+        return Player.Screen();
+    }
+
+    private static void Click(string Path)
+    {
+        StringWriter output = new StringWriter();
+        Player.Command("click " + Path, output);
+        Assert.Equal(string.Empty, output.ToString());
+    }
+
+    /// <summary>
+    /// The guild window (opened as the hero menu's guild button opens it) offers creating a guild; a one-letter name is
+    /// refused by the window's own rule, a good one creates the guild and shows it with the hero as its only member;
+    /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
+    /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
+    /// the hero.
+    /// </summary>
+    [Fact]
+    public void CreateFindAskAndAccept_WithASecondPlayer()
+    {
+        GameServer.Character mate = null;
+        using (InField F = new InField((state, hero) =>
+        {
+            bool inserted;
+            mate = state.AddCharacter(state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted), hero.GrpId);
+            mate.Name = "Mate";
+        }))
+        using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
+        {
+            Global.WindowMgr.GetDynamicWindow<CGuildWindow>(EWINDOW_ID.GuildWindow);
+            EngineHost.RunFrames(30);
+            Assert.Contains("Tab/Tab0/Label: 길드 창설", Screen());
+            Assert.True(Screen().Contains("  Title: 길드 이름과 소개를 입력하세요."), Screen());
+
+            // The name rule: fewer than two letters is refused before anything is sent.
+            Player.Command("type GuildWindow(Clone)/Create/Name 용", TextWriter.Null);
+            Click("GuildWindow(Clone)/Create/Submit");
+            Assert.DoesNotContain("  Name/Label: 용\n", Screen());
+            lock (F.Server.State.Lock)
+                Assert.Empty(F.Server.State.Guilds);
+
+            Player.Command("type GuildWindow(Clone)/Create/Name 용사들", TextWriter.Null);
+            Player.Command("type GuildWindow(Clone)/Create/Explain 함께 모험해요", TextWriter.Null);
+            Click("GuildWindow(Clone)/Create/Submit");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("  List/View/Grid/GuildMemberCell(Clone)/Name: Walker"), 300), Screen());
+            Assert.Contains("  Name: 용사들", Screen());
+            Assert.Contains("Tab/Tab6/Label: 길드 관리", Screen());
+            Assert.Equal(1, Global.GuildMgr.MyPosition);
+
+            // The other player finds the guild by name and asks to join it.
+            other.Send(new REQ_GUILDLIST { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_GUILDLIST }, SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = "용사" });
+            NetWork.Tcp.CPacketReader got = other.Wait(EPAKCETCMD.ANS_GUILDLIST);
+            Assert.Equal(1, got.Read<ANS_GUILDLIST>().GuildNum);
+            GUILDLIST found = got.Read<GUILDLIST>();
+            Assert.Equal("용사들", found.szGuildName);
+            other.Send(new REQ_JOINGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINGUILD }, GuildIdx = found.Idx });
+            Assert.NotNull(other.Wait(EPAKCETCMD.ANS_JOINWAITGUILD));
+
+            // The hero accepts the request in the management tab.
+            Click("GuildWindow(Clone)/Tab/Tab6");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("  Grid/GuildJounRequestCell(Clone)/Name: Mate"), 300), Screen());
+            Click("GuildJounRequestCell(Clone)/Ok");
+            Assert.NotNull(other.Wait(EPAKCETCMD.ANS_JOINGUILD));
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.GetGuildMemberName(mate.Idx) == "Mate", 300));
+
+            Click("GuildWindow(Clone)/Tab/Tab0");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildMemberCell(Clone)/Name: Mate"), 300), Screen());
+            Click("GuildWindow(Clone)/Tab/Tab4");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Grid/GuildHistoryCell(Clone)/Text: Mate님이 길드에 가입했습니다."), 300), Screen());
+            Assert.Contains("Grid/GuildHistoryCell(Clone)/Text: Walker님이 길드를 창설했습니다.", Screen());
+
+            other.Chat(ECHAT_TYPE.GUILD, "잘 부탁해요");
+            Assert.True(EngineHost.RunUntil(() => Global.ChatMgr.GetGuildChatList().Any(c => c.ChatMsg == "잘 부탁해요" && c.SendInfo.szName == "Mate"), 300));
+        }
+    }
+}
