@@ -172,8 +172,6 @@ public enum EWINDOW_ID
     ATTEND_REWARD,
     AUTOPLAY,
     BG,
-    BaseInterface,
-    BaseMenu,
     BuffBar,
     CHAT_CONTROLS,
     Calculator,
@@ -241,12 +239,14 @@ public enum EWINDOW_ID
     GameStart = Main_UI_Begin,
     CharEquipment_Ring2 = Main_UI_End,
     MsgBoxRight = Base_UI_Begin,
-    MsgBoxCenter = Base_UI_End,
+    MsgBoxCenter = PopUp_Base_UI_End,
     MsgBigger = System_UI_Begin,
     PosibleAuth = System_UI_End,
     MsgItemBox = PopUp_System_UI_Begin,
     BlockDialob = Max,
     ServerMissClient = MsgBox_UI_End,
+    BaseInterface = BottomWindow,   // the field's HUD that ShowBaseWindow shows: joystick, quick slots, auto, exp
+    BaseMenu = RightTopWindow,      // the field's menu buttons: hero menu, channel, system menu, post, shop, notice
 }
 
 public enum EMainRightTopWindowResetType
