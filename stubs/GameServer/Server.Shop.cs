@@ -11,11 +11,15 @@ using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
-    /// <summary>A character's cash shop points (EPOINT_TYPE → balance) and how many of each product it bought.</summary>
+    /// <summary>How many of each product a character bought; a new character holds 100 diamonds (EPOINT_TYPE.CASH).</summary>
     public partial class Character
     {
-        public Dictionary<ushort, long> ShopPoints = new Dictionary<ushort, long> { { (ushort)EPOINT_TYPE.CASH, 100 } };
         public Dictionary<ushort, uint> ShopBought = new Dictionary<ushort, uint>();
+
+        public Character()
+        {
+            Points[(ushort)EPOINT_TYPE.CASH] = 100;
+        }
     }
 
     public partial class Server
@@ -122,7 +126,7 @@ namespace GameServer
 
         /// <summary>
         /// REQ_BUYCASHITEM → ANS_BUYCASHITEM: the price is taken from the point it is paid with and the product's point
-        /// given; the given point's new balance follows as POINT_INFO (the client adds what it gained to its box).
+        /// given; both new balances follow as POINT_INFO.
         /// </summary>
         private void BuyCashItem(Link Link, REQ_BUYCASHITEM Req)
         {
@@ -135,7 +139,7 @@ namespace GameServer
             {
                 if (p != null)
                 {
-                    c.ShopPoints.TryGetValue(p.Value.PriceId, out balance);
+                    balance = c.Point(p.Value.PriceId);
                     c.ShopBought.TryGetValue(p.Value.Id, out bought);
                 }
                 result = BuyResult(p, balance, bought);
@@ -148,18 +152,17 @@ namespace GameServer
                 return;
             }
             ProductInfo product = p.Value;
-            c.ShopPoints[product.PriceId] = balance - product.Price;
-            long given;
-            c.ShopPoints.TryGetValue(product.GivePoint, out given);
-            c.ShopPoints[product.GivePoint] = given + product.GiveAmount;
+            c.Points[product.PriceId] = balance - product.Price;
+            c.Points[product.GivePoint] = c.Point(product.GivePoint) + product.GiveAmount;
             c.ShopBought[product.Id] = bought + 1;
 
-            ans.PointNum = 1;
+            ans.PointNum = 2;
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
             writer.Write(ans);
-            writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.ShopPoints[product.GivePoint] });
+            writer.Write(new POINT_INFO { Type = product.PriceId, Balance = c.Point(product.PriceId) });
+            writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.Point(product.GivePoint) });
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.ShopPoints[product.PriceId]);
+            Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.Point(product.PriceId));
         }
     }
 }

@@ -32,8 +32,9 @@ public class ShopTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("구매한 상품을 받았습니다."), 300));
             Assert.Contains("BuyCount: 구매 제한 3회 (1/3)", Screen());
             Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
+            Assert.Equal(70, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
             lock (Field.Server.State.Lock)
-                Assert.Equal(70, Field.Hero.ShopPoints[(ushort)EPOINT_TYPE.CASH]);
+                Assert.Equal(70, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
             Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
 
             // Diamonds sold for real money go to the Google store, whose stand-in never initialised: the client's
@@ -45,7 +46,7 @@ public class ShopTests
             Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
             Assert.False(Global.IAPManager.IsInit);
             lock (Field.Server.State.Lock)
-                Assert.Equal(70, Field.Hero.ShopPoints[(ushort)EPOINT_TYPE.CASH]);
+                Assert.Equal(70, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
             Assert.True(Player.Command("click MsgBox(Clone)/OK", TextWriter.Null));
 
             // The monthly pay: its two passes, sold for real money the same way.
