@@ -1,7 +1,9 @@
-// Job 14, dungeons: the dungeon enter window lists the dungeon of the data rows; entering it matches at once on the
-// stand-in server, the client moves to the dungeon's server (logout, login, the dungeon's scene), the dungeon's
-// states show its name and the timer, reaching its end clears it and the result shows; leaving takes the hero back
-// to the field it came from.
+// Job 14, dungeons and PvP, through the hero menu (the right top window's Home button): the dungeon enter window lists
+// the dungeon of the data rows; entering it matches at once on the stand-in server, the client moves to the dungeon's
+// server (logout, login, the dungeon's scene), its states show the timer, reaching its end clears it and the result
+// shows; leaving takes the hero back to the field. The rank window shows the characters' rankings; the arena window
+// shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
+// decides the bout at once, and the result leads back to the field.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,46 +14,82 @@ public class DungeonTests
 {
     static string Screen() { return Player.Screen().Replace("\r", ""); }
 
+    static void Click(string Path)
+    {
+        Assert.True(Player.Command("click " + Path, TextWriter.Null), Path);
+    }
+
+    static void BackInField()
+    {
+        Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+            && !Global.InDungeonMgr.IsInDun, 900));
+        EngineHost.RunFrames(30);
+    }
+
     [Fact]
-    public void DungeonEnter_Clear_Result_AndEscapeBackToTheField()
+    public void Dungeon_Rankings_AndArena_FromTheHeroMenu()
     {
         using (InField Field = new InField())
         {
-            // The hero menu's dungeon button (CHeroMenuWindow.OnDungeon) opens the window in dungeon mode.
-            CDungeonEnterWindow Win = Global.WindowMgr.GetDynamicWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
-            Win.SetDungeonMode();
-            EngineHost.RunFrames(10);
-            Assert.True(Player.Command("click DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon1", TextWriter.Null));
+            // The dungeon: its row in the window, entering, the timer, the clear at its end, the result and the way out.
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Click("DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon1");
             Assert.Contains("Enter/Base/Level: 권장 레벨 1\n  Enter/Base/Info: 권장 인원 1", Screen());
             Assert.Contains("Enter/Name: 어둠의 동굴\n  Enter/OneEnter/Label: 입장", Screen());
-
-            // Entering: matched at once, the client logs in on the dungeon's server and loads its scene; the states
-            // show the timer and the way out.
-            Assert.True(Player.Command("click DungeonEnterWindow(Clone)/Enter/OneEnter", TextWriter.Null));
+            Click("DungeonEnterWindow(Clone)/Enter/OneEnter");
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 2000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
                 && Global.InDungeonMgr.IsInDun, 900));
             EngineHost.RunFrames(30);
             Assert.Contains("Minimap/Name: 어둠의 동굴", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
-            Assert.Contains("Back1/Text: 남은 시간", Screen());
             Assert.Contains("DungeonWindow(Clone)]\n  Exit/Button/Label: 던전 나가기", Screen());
-
-            // Its end at 56, 56 clears it: the result with its time and grade.
             Assert.True(Player.Command("touch 56 56", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Title: 클리어 성공"), 900));
-            Assert.Contains("Result/ClearTime: 클리어 시간 0분", Screen());
+            Assert.Contains("Result/Exp: 120\n  Result/Gold: 500", Screen());
             Assert.Equal(1u, Global.InDungeonMgr.GetClearCount(2000));
-
-            // Leaving: the result's exit, the way out and its question take the hero back to field 1000 where it was.
-            Assert.True(Player.Command("click DungeonWindow(Clone)/Result/Exit", TextWriter.Null));
-            Assert.True(Player.Command("click DungeonWindow(Clone)/Exit/Button", TextWriter.Null));
+            Click("DungeonWindow(Clone)/Result/Exit");
+            Click("DungeonWindow(Clone)/Exit/Button");
             Assert.Contains("Text: 던전에서 나가시겠습니까?", Screen());
-            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
-            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
-                && !Global.InDungeonMgr.IsInDun, 900));
-            EngineHost.RunFrames(30);
+            Click("MsgBox(Clone)/Yes");
+            BackInField();
             Assert.Contains("Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Screen());
             Assert.DoesNotContain("DungeonWindow", Screen());
+
+            // The rankings: the hero is the group's only character.
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/RankButton");
+            Assert.Contains("Title: 레벨 순위", Screen());
+            Assert.Contains("RankCell(Clone)/Rank: 1st\n  Scroll/Grid/RankCell(Clone)/Name: Walker\n  Scroll/Grid/RankCell(Clone)/Level: Lv.1", Screen());
+            Assert.Contains("MyRank: 내 순위: 1", Screen());
+            Click("RankWindow(Clone)/Tab/Klein");
+            Assert.Contains("MyRank: 내 순위: -", Screen());
+            Assert.DoesNotContain("RankCell(Clone)", Screen());
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The arena: record and ranking, three opponents, a won bout and the way back.
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ArenaButton");
+            string s = Screen();
+            Assert.Contains("ArenaRankCell(Clone)/Name: Walker\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Rank: 3rd\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Score: 1000점", s);
+            Assert.Contains("Main/Time: 남은 시간 / 59분 ", s);
+            Assert.Contains("Main/Hero/Score: 1000점\n  Main/Hero/RankRate: 상위 75%\n  Main/Hero/Rank: 3rd", s);
+            Click("ArenaWindow(Clone)/Main/Start");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Card3/Name: [000000]Mage"), 300));
+            Assert.Contains("Matching/Card1/Name: [000000]Duelist\n  Matching/Card1/Info: Lv.1", Screen());
+            Click("ArenaWindow(Clone)/Matching/Card1");
+            Assert.Contains("Text: 이 상대에게 도전하시겠습니까?", Screen());
+            Click("MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Score/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 1020"), 900));
+            Assert.Contains("ArenaResultWindow(Clone)]\n  Show/Win/Label: 승리", Screen());
+            Click("ArenaResultWindow(Clone)/Exit");
+            BackInField();
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(1020u, Field.Hero.ArenaScore);
+                Assert.Equal(1u, Field.Hero.ArenaWin);
+            }
         }
     }
 }

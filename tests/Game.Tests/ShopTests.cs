@@ -1,7 +1,7 @@
-// Job 15, the cash shop: the shop window lists the categories of the data rows and each category's products that
-// the stand-in server sends; a product sold for points is bought through the purchase box and the server; one sold
-// for real money goes to the store of the build's store type, whose stand-in never initialised: the client's own
-// unpaid path shows, nothing is bought.
+// Job 15, the cash shop: the shop window (the right top window's shop button) lists the categories of the data rows
+// and each category's products that the stand-in server sends; a product sold for points is bought through the
+// purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
+// store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought.
 using System;
 using System.IO;
 using UnityEngine;
@@ -17,10 +17,8 @@ public class ShopTests
     {
         using (InField Field = new InField())
         {
-            // The hero menu's shop button (CHeroMenuWindow.OnShowCashShop) opens the window on all categories.
-            CShopWindow Win = Global.WindowMgr.GetDynamicWindow<CShopWindow>(EWINDOW_ID.ShopWindow);
-            Win.SetShopUI(ECASHSHOP_TYPE.ALL, ECASHSHOP_CATEGORY_TYPE.ALL);
-            EngineHost.RunFrames(30);
+            // The right top window's shop button opens the window on all categories.
+            Assert.True(Player.Command("click RightTopWindow(Clone)/CashShop", TextWriter.Null));
             Assert.Contains("Tab/Tab1/Label: 소모품\n  Tab/Tab2/Label: 다이아", Screen());
 
             // A limited product sold for 30 diamonds of the hero's 100: bought once of three.
