@@ -27,7 +27,7 @@ public class ShopTests
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
             Assert.Contains("ProductName: 마일리지 상자", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("구매한 상품을 받았습니다."), 300));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("아이템을 받았습니다."), 300));
             Assert.Contains("BuyCount: 구매 제한 3회 (1/3)", Screen());
             Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
             Assert.Equal(70, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));

@@ -89,7 +89,7 @@ public class WorkshopTests
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(203) == 1, 300));
             Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(101));
             EngineHost.RunFrames(5);
-            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 추출로 얻은 아이템\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Player.Screen().Replace("\r", ""));
+            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Player.Screen().Replace("\r", ""));
             Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
         }
     }
