@@ -1,7 +1,10 @@
-// Job 9, growth: in the field the hero status window shows the character's level, class, exp and the stats the
-// stand-in server sends (its class's base plus growth per level, scaled and formatted by the interface texts), and the
-// skill learn window learns the first step of the class's skill group for the skill points and gold of its row; the
-// server refuses a skill of another class, a step above the hero's level and a learn without enough points or gold.
+// Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
+// level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
+// formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
+// skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
+// registers a transform the hero has. The server refuses a skill of another class, a step above the hero's level, a
+// learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
+// hero does not have.
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,14 +14,15 @@ using Xunit;
 public class GrowthTests
 {
     /// <summary>
-    /// A level 3 warrior: the status window shows its level, class and stats (physical attack 20 + 4 a level, critical
-    /// 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
-    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold.
+    /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
+    /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
+    /// goes to level 1 for 10 cash; the transform it has is registered.
     /// </summary>
     [Fact]
-    public void HeroStatusShowsTheStats_AndASkillIsLearned()
+    public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
     {
-        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
+        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
         {
             GameServer.Character Hero = Field.Hero;
 
@@ -66,10 +70,48 @@ public class GrowthTests
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
-                Assert.Equal(2, Hero.SkillPoint);
+                Assert.Equal(2, Hero.Point((ushort)EPOINT_TYPE.SKILL));
                 Assert.Equal(900, Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
+
+            // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Maps/MonsterCollectMapCell(Clone)/Label: 초원", Screen);
+            Assert.Contains("Grid/MonsterCollectCell(Clone)/Exp/Label: 0 / 10\n  Grid/MonsterCollectCell(Clone)/Cur: 현재 효과 없음\n  Grid/MonsterCollectCell(Clone)/Next: 다음 효과 없음\n  Grid/MonsterCollectCell(Clone)/Name: 들쥐", Screen.Replace("\r", ""));
+            Assert.True(Player.Command("click MonsterCollectWindow(Clone)/Grid/MonsterCollectCell(Clone)", TextWriter.Null));
+            Assert.Contains("LevelUp/Price: 10", Player.Screen());
+            Assert.True(Player.Command("click MonsterCollectWindow(Clone)/LevelUp/OK", TextWriter.Null));
+            Assert.Contains("Text: 들쥐의 도감 레벨을 올리시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBoxPoint(Clone)/OK", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(9501) != null, 300));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Grid/MonsterCollectCell(Clone)/Exp/Label: 0 / 20", Screen);
+            Assert.Contains("LevelUp/Price: 20", Screen);
+            Assert.Equal(90, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(1, Hero.Collection[9501]);
+            Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow).SetActiveWindow(false);
+
+            // The transform the new character has (불의 정령, level 1) is registered; the other is not had.
+            Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Grid/TransformCell(Clone)/Name: 불의 정령\n  Grid/TransformCell(Clone)/Level: Lv.1\n  Grid/TransformCell(Clone)/SelectBtn/Label: 등록", Screen.Replace("\r", ""));
+            Assert.Contains("Grid/TransformCell(Clone)/Name: 물의 정령", Screen);
+            Assert.True(Player.Command("click TransformWindow(Clone)/Grid/TransformCell(Clone)/SelectBtn", TextWriter.Null));
+            Assert.Contains("Text: 불의 정령을(를) 등록하시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_TransformId == 9601, 300));
+            EngineHost.RunFrames(2);
+            Assert.Contains("Grid/TransformCell(Clone)/Select/Label: 등록됨", Player.Screen());
+            lock (Field.Server.State.Lock)
+                Assert.Equal(9601, Hero.TransformId);
         }
     }
 
@@ -94,6 +136,36 @@ public class GrowthTests
         Assert.Equal(10u, Score.SkillScore);
     }
 
+    /// <summary>A collected monster goes up a level at a time to its highest, for its price in cash.</summary>
+    [Fact]
+    public void CollectionLevelUpChecksMonsterLevelAndCash()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        ushort Cash = (ushort)EPOINT_TYPE.CASH;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 601, Cash));
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Points[Cash] = 10;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, (ushort)EPOINT_TYPE.GOLD));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Collection[9501] = 1;
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Points[Cash] = 20;
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+        Hero.Collection[9501] = 3;
+        Assert.Equal(GameServer.GrowthRtn.MAXLEVELUP_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
+    }
+
+    /// <summary>A transform is registered only when the hero has it above level 0.</summary>
+    [Fact]
+    public void OnlyATransformHadAboveLevel0IsRegistered()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckRegisterTransform(Hero, 9601));
+        Assert.Equal(GameServer.GrowthRtn.INVALID_TRANSFORM, GameServer.Server.CheckRegisterTransform(Hero, 9602));
+        Hero.Transforms[9602] = 0;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_TRANSFORM, GameServer.Server.CheckRegisterTransform(Hero, 9602));
+    }
+
     /// <summary>The price of receiving rest exp: the way's highest price by the rest rate, within its lowest and highest.</summary>
     [Fact]
     public void RestExpPriceFollowsTheRestRate()
@@ -115,6 +187,7 @@ public class GrowthTests
     {
         GameServer.Character Hero = new GameServer.Character { Class = 1, Lev = 1 };
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 100;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 1234));
         Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_CLASS, GameServer.Server.CheckLearnSkill(Hero, 0, 9201));
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9102));
@@ -125,9 +198,9 @@ public class GrowthTests
         Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.CheckLearnSkill(Hero, 0, 9101));
         Assert.Equal(GameServer.GrowthRtn.INVALID_CHARACTER_LEVEL, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Lev = 5;
-        Hero.SkillPoint = 1;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 1;
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLPOINT, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
-        Hero.SkillPoint = 2;
+        Hero.Points[(ushort)EPOINT_TYPE.SKILL] = 2;
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
