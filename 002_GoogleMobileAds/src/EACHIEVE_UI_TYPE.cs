@@ -1,5 +1,5 @@
 public enum EACHIEVE_UI_TYPE
 {
-	DAILY,
+	DAILY = 1,
 	HERO,
 }

@@ -1,5 +1,6 @@
-// The stand-in game server, achievements, attendance and events (job 11): the hero's attendance books when it enters a
-// field (ANS_ATTENDLIST), taking the day's attendance reward, and coupon codes. The books are the client's attenddef rows
+// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST) and
+// attendance books (ANS_ATTENDLIST) when it enters a field, taking an achievement's reward and the day's attendance
+// reward, and coupon codes. The achievements are the client's achievedef/achieveprocess/achievereward rows. The books are the client's attenddef rows
 // (1 daily, 2 weekly, seven rewards each); the rules are in Attendance and Coupons, the answers here.
 using System;
 using System.Collections.Generic;
@@ -76,6 +77,96 @@ namespace GameServer
         }
     }
 
+    /// <summary>What the server knows of an achievement row: its first process, that process's target, reward rows and
+    /// points (EPOINT_TYPE.EPOINT_POINT), and whether it is a daily one (emptied on a new day).</summary>
+    public class AchieveFacts
+    {
+        public ushort Id, ProcessId, NextProcessId;
+        public uint Progress, RewardPoint;
+        public bool Daily;
+        public ushort[] RewardPointTypes = new ushort[0];
+        public long[] RewardAmounts = new long[0];
+    }
+
+    public partial class Character
+    {
+        /// <summary>The hero's achievements: the last process taken (0: none yet) and the progress, by achievement id.</summary>
+        public readonly Dictionary<ushort, SYN_ACHIEVE_INFO> Achieves = new Dictionary<ushort, SYN_ACHIEVE_INFO>();
+        public DateTime AchieveDay = DateTime.MinValue;
+    }
+
+    /// <summary>
+    /// The achievement rules: the daily achievement 1 ("오늘 접속하기", one step with target 1) is fulfilled by entering a
+    /// field; its reward is taken once, for the process that follows the last one taken, when the progress has reached
+    /// its target. A new day empties the daily achievements.
+    /// </summary>
+    public static class Achievements
+    {
+        public const short INVALID_ACHIEVE = -2700;
+        public const short INVALID_ACHIEVEPROCESS = -2701;
+        public const short ALREADYUPDATE_ACHIEVEPROCESS = -2702;
+        public const ushort CONNECT = 1;
+        public const ushort POINT_TYPE = 26;                  // EPOINT_TYPE.EPOINT_POINT, the daily tab's points
+        public const ushort GOLD = 1;                         // EPOINT_TYPE.GOLD
+
+        public static readonly AchieveFacts[] Rows =
+        {
+            new AchieveFacts { Id = CONNECT, ProcessId = 1, Progress = 1, RewardPoint = 10, Daily = true,
+                RewardPointTypes = new ushort[] { GOLD }, RewardAmounts = new long[] { 100 } },
+        };
+
+        public static AchieveFacts Find(ushort Id)
+        {
+            return Array.Find(Rows, r => r.Id == Id);
+        }
+
+        /// <summary>A new day empties the daily achievements.</summary>
+        public static void NewDay(Character c, DateTime Today)
+        {
+            if (c.AchieveDay == Today.Date)
+                return;
+            c.AchieveDay = Today.Date;
+            foreach (AchieveFacts r in Rows)
+                if (r.Daily)
+                    c.Achieves.Remove(r.Id);
+        }
+
+        /// <summary>Entering a field: the day's connect achievement reaches its target.</summary>
+        public static void Enter(Character c, DateTime Today)
+        {
+            NewDay(c, Today);
+            SYN_ACHIEVE_INFO a;
+            c.Achieves.TryGetValue(CONNECT, out a);
+            a.AchieveId = CONNECT;
+            a.Progress = Math.Max(a.Progress, 1u);
+            c.Achieves[CONNECT] = a;
+        }
+
+        /// <summary>Takes ProcessId's reward of achievement Id: the points it gives are added to the character.</summary>
+        public static short Reward(Character c, ushort Id, ushort ProcessId, DateTime Today)
+        {
+            NewDay(c, Today);
+            AchieveFacts r = Find(Id);
+            if (r == null)
+                return INVALID_ACHIEVE;
+            if (ProcessId != r.ProcessId)
+                return INVALID_ACHIEVEPROCESS;
+            SYN_ACHIEVE_INFO a;
+            c.Achieves.TryGetValue(Id, out a);
+            if (a.ProcessId == ProcessId)
+                return ALREADYUPDATE_ACHIEVEPROCESS;
+            if (a.Progress < r.Progress)
+                return INVALID_ACHIEVEPROCESS;
+            a.AchieveId = Id;
+            a.ProcessId = ProcessId;
+            c.Achieves[Id] = a;
+            c.Points[POINT_TYPE] = c.Point(POINT_TYPE) + r.RewardPoint;
+            for (int i = 0; i < r.RewardPointTypes.Length; ++i)
+                c.Points[r.RewardPointTypes[i]] = c.Point(r.RewardPointTypes[i]) + r.RewardAmounts[i];
+            return Rtn.SUCCESS;
+        }
+    }
+
     /// <summary>Coupon codes: each known code once per character, EERROR_CODE's coupon group otherwise.</summary>
     public static class Coupons
     {
@@ -103,6 +194,52 @@ namespace GameServer
 
     public partial class Server
     {
+        /// <summary>After ANS_ENTERMAP: the day's connect achievement is fulfilled, then ANS_ACHIEVELIST with the hero's
+        /// achievements and the seconds to the next day.</summary>
+        private void AchieveList(Link Link)
+        {
+            Character c = Link.Hero;
+            if (c == null)
+                return;
+            Achievements.Enter(c, DateTime.Today);
+            ANS_ACHIEVELIST ans = new ANS_ACHIEVELIST();
+            ans.Header = Head(CMD.ANS_ACHIEVELIST, Rtn.SUCCESS);
+            ans.InitTime = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+            ans.AchieveNum = (ushort)c.Achieves.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (SYN_ACHIEVE_INFO a in c.Achieves.Values)
+                writer.Write(a);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_ACHIEVELIST " + ans.AchieveNum + " achievements");
+        }
+
+        /// <summary>REQ_REWARDACHIEVE → ANS_REWARDACHIEVE with the process taken and the new balances of its points.</summary>
+        private void RewardAchieve(Link Link, REQ_REWARDACHIEVE Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Achievements.Reward(c, Req.AchieveId, Req.ProcessId, DateTime.Today);
+            ANS_REWARDACHIEVE ans = new ANS_REWARDACHIEVE();
+            ans.Header = Head(CMD.ANS_REWARDACHIEVE, result);
+            ans.AchieveId = Req.AchieveId;
+            ans.ProcessId = Req.ProcessId;
+            List<POINT_INFO> points = new List<POINT_INFO>();
+            if (result == Rtn.SUCCESS)
+            {
+                AchieveFacts r = Achievements.Find(Req.AchieveId);
+                points.Add(new POINT_INFO { Type = Achievements.POINT_TYPE, Balance = c.Point(Achievements.POINT_TYPE) });
+                foreach (ushort t in r.RewardPointTypes)
+                    points.Add(new POINT_INFO { Type = t, Balance = c.Point(t) });
+            }
+            ans.PointNum = (ushort)points.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            foreach (POINT_INFO p in points)
+                writer.Write(p);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_REWARDACHIEVE achieve " + Req.AchieveId + " process " + Req.ProcessId + " rtn " + result);
+        }
+
         /// <summary>After ANS_ENTERMAP: ANS_ATTENDLIST with both books as they stand today.</summary>
         private void AttendList(Link Link)
         {
