@@ -132,6 +132,7 @@ namespace GameServer
         private static readonly TalkNpcInfo[] TalkNpcs =
         {
             new TalkNpcInfo { NpcId = 50002, NpcDefId = 2, FieldId = 1000, PosX = 48, PosY = 56 },
+            new TalkNpcInfo { NpcId = 50007, NpcDefId = 7, FieldId = 1000, PosX = 16, PosY = 8 },     // the merchant: store and warehouse (Server.Inventory.cs)
         };
 
         /// <summary>The talking NPC of the hero's field within talking range, as its SNpcDEF id (0 when none).</summary>
