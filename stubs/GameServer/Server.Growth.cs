@@ -1,8 +1,9 @@
-// The stand-in game server, growth (job 9): the hero's stats and gear score that the status windows show (sent when
-// the hero enters a field and after each change), learning a skill (the skill learn window) and receiving the rest exp
-// (the rest exp window). It knows the skill and rest exp price rows of the client's data tables (skilldef, skilllearn,
-// characterexpprice) by the few facts its answers need; the stats are the class's base plus its growth per level. No
-// game rules beyond them.
+// The stand-in game server, growth (job 9): the hero's points, stats and gear score that the status windows show (sent
+// when the hero enters a field and after each change), learning a skill (the skill learn window), receiving the rest exp
+// (the rest exp window), raising a monster of the collection (the monster collection window) and registering a
+// transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's
+// data tables (skilldef, skilllearn, characterexpprice, bootydef, bootyexptable, bootyexppricetable, transformdef) by
+// the few facts its answers need; the stats are the class's base plus its growth per level. No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -14,14 +15,20 @@ namespace GameServer
 {
     public partial class Character
     {
-        /// <summary>Skill points (EPOINT_TYPE.SKILL) to learn skills with.</summary>
-        public long SkillPoint = 3;
 
         /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
         public List<ushort> Skills = new List<ushort>();
 
         /// <summary>Exp in the current level (CHARACTER_INFO.Exp).</summary>
         public long Exp;
+
+        /// <summary>The monster collection: each collected monster's level (SBootyDEF id of a monster booty).</summary>
+        public Dictionary<ushort, byte> Collection = new Dictionary<ushort, byte>();
+
+        /// <summary>The transforms the character has (booty id, level: a new character has the first one at level 1) and
+        /// the one it has registered (0: none).</summary>
+        public Dictionary<ushort, byte> Transforms = new Dictionary<ushort, byte> { { 9601, 1 } };
+        public ushort TransformId;
 
         /// <summary>Rest exp waiting to be received, and how long the hero rested (percent of a full rest, 0-100).</summary>
         public long RestExp;
@@ -38,12 +45,19 @@ namespace GameServer
         public const short INVALID_CHARACTER_LEVEL = -1509;
         public const short NOTENOUGH_SKILLPOINT = -1510;
         public const short NOTENOUGH_SKILLMONEY = -1511;
+        public const short INVALID_POINT = -1700;
         public const short NOTENOUGH_POINT = -1701;
+        public const short INVALID_TRANSFORM = -1900;
+        public const short INVALID_BOOTY = -2900;
+        public const short MAXLEVELUP_BOOTY = -2905;
     }
 
     public partial class Server
     {
-        private const ushort GoldPoint = (ushort)EPOINT_TYPE.GOLD;
+        private const ushort GoldType = (ushort)EPOINT_TYPE.GOLD, SkillPointType = (ushort)EPOINT_TYPE.SKILL;
+
+        /// <summary>The skill points a character finds on first entering the field.</summary>
+        public const long StartSkillPoints = 3;
 
         /// <summary>A skill of the data tables: its SSkillDEF group and step and gear score, its SSkillLearn row.</summary>
         public struct SkillRow
@@ -105,6 +119,42 @@ namespace GameServer
         /// <summary>Rates every class has (fractions): critical chance and critical damage.</summary>
         private const float CriticalRate = 0.05f, CriticalDamage = 0.5f;
 
+        /// <summary>A monster of the collection (bootydef, bootyexptable, bootyexppricetable): its highest level and the
+        /// cash price of each level up (Price[level now]).</summary>
+        public struct CollectRow
+        {
+            public ushort Id;
+            public byte MaxLev;
+            public long[] Price;
+        }
+
+        public static readonly CollectRow[] CollectRows =
+        {
+            new CollectRow { Id = 9501, MaxLev = 3, Price = new long[] { 10, 20, 30 } },
+            new CollectRow { Id = 9502, MaxLev = 3, Price = new long[] { 10, 20, 30 } },
+        };
+
+        /// <summary>Whether the hero may raise a collected monster's level with this point type: a monster of the
+        /// collection below its highest level, priced in cash, and the cash for it.</summary>
+        public static short CheckCollectLevelUp(Character c, ushort BootyId, ushort PriceType)
+        {
+            CollectRow? row = null;
+            foreach (CollectRow r in CollectRows)
+                if (r.Id == BootyId)
+                    row = r;
+            if (row == null)
+                return GrowthRtn.INVALID_BOOTY;
+            byte lev;
+            c.Collection.TryGetValue(BootyId, out lev);
+            if (lev >= row.Value.MaxLev)
+                return GrowthRtn.MAXLEVELUP_BOOTY;
+            if (PriceType != (ushort)EPOINT_TYPE.CASH)
+                return GrowthRtn.INVALID_POINT;
+            if (c.Point(PriceType) < row.Value.Price[lev])
+                return GrowthRtn.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
         /// <summary>The price of a way to receive rest exp (as CRestExpWindow.GetExpPrice): MaxPrice by the rest rate
         /// in percent, within MinPrice..MaxPrice.</summary>
         public static int RestExpPrice(ExpPriceRow Row, ushort RestExpRate)
@@ -161,12 +211,27 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero's stats and gear score.</summary>
+        /// <summary>After ANS_ENTERMAP: the hero's transforms and collected monsters, its points (a new character's first
+        /// skill points among them), stats and gear score.</summary>
         private void GrowthIn(Link Link)
         {
             Character c = Link.Hero;
             if (c == null)
                 return;
+            if (!c.Points.ContainsKey(SkillPointType))
+                c.Points[SkillPointType] = StartSkillPoints;
+            foreach (KeyValuePair<ushort, byte> b in c.Transforms)
+                BootyIn(Link, b.Key, b.Value);
+            foreach (KeyValuePair<ushort, byte> b in c.Collection)
+                BootyIn(Link, b.Key, b.Value);
+            foreach (KeyValuePair<ushort, long> p in c.Points)
+            {
+                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                point.Type = p.Key;
+                point.Balance = p.Value;
+                Answer(Link, point, "point " + (EPOINT_TYPE)p.Key + " " + p.Value);
+            }
             SYN_CHARACTERSTAT stat = Stats(c);
             Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
             SYN_CHARACTERGEARSCORE score = GearScore(c);
@@ -197,9 +262,9 @@ namespace GameServer
             }
             if (c.Lev < next.Value.Lev)
                 return GrowthRtn.INVALID_CHARACTER_LEVEL;
-            if (c.SkillPoint < next.Value.SkillPoint)
+            if (c.Point(SkillPointType) < next.Value.SkillPoint)
                 return GrowthRtn.NOTENOUGH_SKILLPOINT;
-            if (c.Point(GoldPoint) < next.Value.Money)
+            if (c.Point(GoldType) < next.Value.Money)
                 return GrowthRtn.NOTENOUGH_SKILLMONEY;
             return Rtn.SUCCESS;
         }
@@ -223,10 +288,10 @@ namespace GameServer
                 SkillRow next = FindSkill(Req.NextSkillId).Value;
                 c.Skills.Remove(Req.CurSkillId);
                 c.Skills.Add(Req.NextSkillId);
-                c.SkillPoint -= next.SkillPoint;
-                c.Points[GoldPoint] = c.Point(GoldPoint) - next.Money;
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.SkillPoint });
-                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(GoldPoint) });
+                c.Points[SkillPointType] = c.Point(SkillPointType) - next.SkillPoint;
+                c.Points[GoldType] = c.Point(GoldType) - next.Money;
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(SkillPointType) });
+                points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point(GoldType) });
             }
             ans.PointNum = (ushort)points.Count;
             CPacketWriter writer = new CPacketWriter();
@@ -257,20 +322,20 @@ namespace GameServer
                     row = r;
             int price = row == null || c == null ? 0 : RestExpPrice(row.Value, c.RestExpRate);
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : c.RestExp <= 0 ? GrowthRtn.NOTFOUND_CHARACTERRESTEXP
-                : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldPoint) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
+                : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldType) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
             ANS_CHARACTERRESTEXP ans = new ANS_CHARACTERRESTEXP();
             ans.Header = Head(CMD.ANS_CHARACTER_RESTEXP, result);
             if (result == Rtn.SUCCESS)
             {
                 ans.Exp = (uint)(c.RestExp * (1f + row.Value.ExpBonus));
                 c.Exp += ans.Exp;
-                c.Points[GoldPoint] = c.Point(GoldPoint) - price;
+                c.Points[GoldType] = c.Point(GoldType) - price;
                 c.RestExp = 0;
                 c.RestExpRate = 0;
                 if (price > 0)
                 {
                     ans.PointType = (ushort)EPOINT_TYPE.GOLD;
-                    ans.PointBalance = c.Point(GoldPoint);
+                    ans.PointBalance = c.Point(GoldType);
                 }
             }
             Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);
@@ -282,6 +347,59 @@ namespace GameServer
                 exp.CurExp = c.Exp;
                 Answer(Link, exp, "cur " + exp.CurExp);
             }
+        }
+
+        /// <summary>
+        /// REQ_LEVELUP_BOOTY → ANS_LEVELUP_BOOTY: a monster of the collection one level up for its cash price, with its
+        /// record and the cash balance; otherwise the client's codes.
+        /// </summary>
+        private void LevelUpBooty(Link Link, REQ_LEVELUP_BOOTY Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckCollectLevelUp(c, Req.BootyId, Req.PriceType);
+            ANS_LEVELUP_BOOTY ans = new ANS_LEVELUP_BOOTY();
+            ans.Header = Head(CMD.ANS_LEVELUPBOOTY, result);
+            if (result == Rtn.SUCCESS)
+            {
+                byte lev;
+                c.Collection.TryGetValue(Req.BootyId, out lev);
+                foreach (CollectRow r in CollectRows)
+                    if (r.Id == Req.BootyId)
+                        c.Points[Req.PriceType] = c.Point(Req.PriceType) - r.Price[lev];
+                c.Collection[Req.BootyId] = ++lev;
+                ans.BootyInfo = new BOOTY_INFO { BootyId = Req.BootyId, Amount = 1, Lev = lev };
+                ans.PointType = Req.PriceType;
+                ans.PointBalance = c.Point(Req.PriceType);
+            }
+            Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
+        }
+
+        private static void BootyIn(Link Link, ushort BootyId, byte Lev)
+        {
+            SYN_UPDATEBOOTY syn = new SYN_UPDATEBOOTY();
+            syn.Header = Head(CMD.SYN_UPDATEBOOTY, Rtn.SUCCESS);
+            syn.BootyInfo = new BOOTY_INFO { BootyId = BootyId, Amount = 1, Lev = Lev };
+            Answer(Link, syn, "booty " + BootyId + " lev " + Lev);
+        }
+
+        /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>
+        public static short CheckRegisterTransform(Character c, ushort TransformId)
+        {
+            byte lev;
+            return c.Transforms.TryGetValue(TransformId, out lev) && lev > 0 ? Rtn.SUCCESS : GrowthRtn.INVALID_TRANSFORM;
+        }
+
+        /// <summary>REQ_REGISTERTRANSFORM → ANS_REGISTERTRANSFORM: the transform the hero has becomes its registered one.</summary>
+        private void RegisterTransform(Link Link, REQ_REGISTERTRANSFORM Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckRegisterTransform(c, Req.TransformId);
+            if (result == Rtn.SUCCESS)
+                c.TransformId = Req.TransformId;
+            ANS_REGISTERTRANSFORM ans = new ANS_REGISTERTRANSFORM();
+            ans.Header = Head(CMD.ANS_REGISTERTRANSFORM, result);
+            ans.TransformId = Req.TransformId;
+            Answer(Link, ans, "transform " + Req.TransformId + " rtn " + result);
         }
     }
 }
