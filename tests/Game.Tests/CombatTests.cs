@@ -1,7 +1,7 @@
 // Job 6, combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
 // strikes it, the server's damage shows on the target's HP bar, auto battle (CAutoManager) finishes the slime, picks
-// its booty up (CDropObject, CBootyManager) and goes on to the golem, whose answers kill the hero; the revival window
+// its booty up (CDropObject, CBootyManager; the notice window tells it) and goes on to the golem, whose answers kill the hero; the revival window
 // (CRevivalWindow) stands it up again, and it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
 using UnityEngine;
@@ -30,7 +30,8 @@ public class CombatTests
             // Auto battle: the slime dies and its jelly flies to the hero; then the golem, whose answers (39) kill it.
             Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
             Assert.Contains("Auto/State: 자동 전투 중", Player.Screen());
-            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(601) != null && Global.BootyMgr.GetBooty(601).GetAmount() == 1, 600));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
+            Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsDie, 900));
             Assert.True(Monster(70002).ObjectStatus.m_HP < 400);
             EngineHost.RunFrames(10);
