@@ -1,22 +1,32 @@
-// Job 8, the item workshop: the hero's sword goes into the workshop's enhance tab, the enhance button takes the
-// level's stone and gold and the stand-in server's answer raises the level, which the tab shows; with too little gold
-// the tab shows the code's own shortfall notice and sends nothing.
-using System.Collections.Generic;
-using UnityEngine;
+// Job 8, the item workshop: from the hero menu's blacksmith buttons the workshop opens its tab beside the inventory
+// in the tab's mode; a sword picked in the inventory goes into the enhance tab, the enhance button takes the level's
+// stone and gold and the stand-in server's answer raises the level, which the tab shows; with too little gold the tab
+// shows the code's own shortfall notice and sends nothing. Decompose, descent and extract each take their item and
+// show what came of it.
 using System.IO;
 using PacketDataDef;
+using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class WorkshopTests
 {
+    private const string Menu = "click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/";
+    private const string Slot = "click InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#{0}/Back/ItemIcon2D(Clone)";
+
+    private static void Click(string Line)
+    {
+        Assert.True(Player.Command(Line, TextWriter.Null), Line);
+    }
+
     /// <summary>
-    /// A sword (item 101, enhance rows 101: each level 1000 gold and one stone 201) in the bag with two stones and
-    /// 1500 gold: enhancing it once takes a stone and 1000 gold and shows level 1 of 3; a second try is refused by
-    /// the tab's own gold check with the shortfall (500) and the server's state stays as it was.
+    /// Three swords (item 101, enhance rows 101: each level 1000 gold and one stone 201) in the bag with two stones and
+    /// 1500 gold: enhancing the first once takes a stone and 1000 gold and shows level 1 of 3; a second try is refused
+    /// by the tab's own gold check with the shortfall (500). The second sword decomposes into two iron pieces, the
+    /// enhanced one hands its level down to the third for the last stone, and the third is extracted into an essence.
     /// </summary>
     [Fact]
-    public void EnhanceTakesTheStoneAndGold_RaisesTheLevel_AndShowsTheShortfallWhenGoldIsMissing()
+    public void EnhanceDecomposeDescentAndExtract_TakeTheirItems_AndShowTheirResults()
     {
         using (InField F = new InField((State, Hero) =>
         {
@@ -27,70 +37,75 @@ public class WorkshopTests
             Hero.Points[GameServer.Server.Gold] = 1500;
         }))
         {
-            // What the hero menu's enhance button (CHeroMenuWindow.OnShowEnhanced) and the inventory's icon click in
-            // enhance mode (CInventoryWindow.IconClickEnhancedMode) do.
-            CItemWorkshopWindow Workshop = Global.WindowMgr.GetDynamicWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
-            Workshop.SetActiveWindow(true);
-            Workshop.OnSetEnhanced();
+            Click("click RightTopWindow(Clone)/Home");
+            Click(Menu + "BlacksmithButton");
+            Click(Menu + "Blacksmith/EnhancedButton");
+            Click(string.Format(Slot, 1));
             CItem Sword = Global.ItemMgr.FindItem(32);
-            Workshop.Enhanced.SetItem(Sword);
-            EngineHost.RunFrames(5);
-            string Screen = Player.Screen();
-            Assert.Contains("[Game UI Root/Camera/SystemUI/ItemWorkshopWindow(Clone)/Enhanced]\n  Cost: 1000\n  Rate: 성공 확률: 100%\n"
-                + "  Current:  / [FFFFFF]강화 단계: 0/3\n  Next:  / [FFFFFF]강화 단계: 1/3", Screen.Replace("\r", ""));
+            string Screen = Player.Screen().Replace("\r", "");
+            Assert.Contains("[Game UI Root/Camera/SystemUI/ItemWorkshopWindow(Clone)/Enhanced]\n  NextItem/Icon2D(Clone)/Label_TopLeft: +1\n"
+                + "  Need0/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 2/1\n  Cost: 1000\n  Rate: 성공 확률: 100%\n"
+                + "  Current:  / [FFFFFF]강화 단계: 0/3\n  Next:  / [FFFFFF]강화 단계: 1/3", Screen);
 
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Enhanced/Enhance", TextWriter.Null));
+            Click("click ItemWorkshopWindow(Clone)/Enhanced/Enhance");
             Assert.True(EngineHost.RunUntil(() => Sword.GetEnhanced() == 1, 300));
-            EngineHost.RunFrames(90);
+            EngineHost.RunFrames(60);
             lock (F.Server.State.Lock)
             {
                 Assert.Equal(500, F.Hero.Point(GameServer.Server.Gold));
                 Assert.Equal(1, F.Hero.Items.Find(i => i.ItemId == 201).Amount);
             }
             Assert.Equal(500, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
-            Assert.Equal(1u, Global.ItemMgr.GetItemCount_Inven(201));
-            Assert.Contains("Current:  / [FFFFFF]강화 단계: 1/3", Player.Screen());
+            Assert.Contains("  Need0/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 1/1\n  Cost: 1000\n  Rate: 성공 확률: 100%\n"
+                + "  Current:  / [FFFFFF]강화 단계: 1/3\n  Next:  / [FFFFFF]강화 단계: 2/3", Player.Screen().Replace("\r", ""));
 
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Enhanced/Enhance", TextWriter.Null));
-            Assert.Contains("골드이(가) 500 부족합니다.", Player.Screen());
-            EngineHost.RunFrames(120);
+            Click("click ItemWorkshopWindow(Clone)/Enhanced/Enhance");
+            Assert.Contains("PopUpNoticeWindow(Clone)]\n  Notice/Pos/Template(Clone)/Text: 골드이(가) 500 부족합니다.", Player.Screen().Replace("\r", ""));
+            EngineHost.RunFrames(90);
             Assert.Equal(1, Sword.GetEnhanced());
             lock (F.Server.State.Lock)
                 Assert.Equal(1, F.Hero.Items.Find(i => i.Pos == 32).Enhanced);
 
             // Decompose: the second sword shows what it gives (itemdecompose 101: two iron pieces 202) and goes.
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabDecompose", TextWriter.Null));
-            Workshop.Decompose.SetItem(Global.ItemMgr.FindItem(34));
-            EngineHost.RunFrames(5);
-            Assert.Contains("Grid/DecomposeResultCell(Clone)/Name: 철 조각\n  Grid/DecomposeResultCell(Clone)/Count: x 2", Player.Screen().Replace("\r", ""));
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Decompose/DecomposeBtn", TextWriter.Null));
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "Blacksmith/DecomposeButton");
+            Click(string.Format(Slot, 2));
+            Assert.Contains("ItemWorkshopWindow(Clone)/Decompose]\n  Grid/DecomposeResultCell(Clone)/Name: 철 조각\n"
+                + "  Grid/DecomposeResultCell(Clone)/Count: x 2", Player.Screen().Replace("\r", ""));
+            Click("click ItemWorkshopWindow(Clone)/Decompose/DecomposeBtn");
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(202) == 2, 300));
             Assert.Equal(2u, Global.ItemMgr.GetItemCount_Inven(101));
             EngineHost.RunFrames(60);
             Assert.DoesNotContain("DecomposeResultCell(Clone)/Name", Player.Screen());
 
-            // Descent: the enhanced sword (level 1) hands its level down to the third sword for one stone (itemdescent 101).
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabDescent", TextWriter.Null));
-            Workshop.Descent.SetItem(Sword);
+            // Descent: the enhanced sword (level 1) hands its level down to the third sword for one stone (itemdescent
+            // 101); the two are set as the item tool tip's descent buttons set them.
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "Blacksmith/DescentButton");
+            CItemWorkshopWindow Workshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
+            Workshop.Descent.SetMaterialItem(Sword);
             Workshop.Descent.SetDescentItem(Global.ItemMgr.FindItem(35));
             EngineHost.RunFrames(5);
             Assert.Contains("ItemInfo: 견습 검\n  MaterialInfo: 견습 검", Player.Screen().Replace("\r", ""));
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Descent/Descent", TextWriter.Null));
+            Click("click ItemWorkshopWindow(Clone)/Descent/Descent");
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(35).GetEnhanced() == 1, 300));
             Assert.Null(Global.ItemMgr.FindItem(32));
             Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(201));
             EngineHost.RunFrames(90);
             Assert.DoesNotContain("ItemInfo: 견습 검", Player.Screen());
 
-            // Extract: the sword goes and what it holds (item 203) shows in the item box.
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Tabs/TabExtract", TextWriter.Null));
-            Workshop.Extract.SetItem(Global.ItemMgr.FindItem(35));
-            Assert.True(Player.Command("click ItemWorkshopWindow(Clone)/Extract/ExtractBtn", TextWriter.Null));
+            // Extract: the sword goes and what it held (item 203) shows in the item box.
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "FactoryButton");
+            Click(Menu + "Factory/ExtractButton");
+            Click(string.Format(Slot, 1));
+            Click("click ItemWorkshopWindow(Clone)/Extract/ExtractBtn");
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(203) == 1, 300));
             Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(101));
             EngineHost.RunFrames(5);
-            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 추출로 얻은 아이템\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Player.Screen().Replace("\r", ""));
-            Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
+            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 추출로 얻은 아이템\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n",
+                Player.Screen().Replace("\r", ""));
+            Click("click MsgItemBox(Clone)/Yes");
         }
     }
 }
