@@ -1,0 +1,92 @@
+// Job 8's rules without the engine: the stand-in server's workshop checks (enhance's item, level, gold and stone;
+// decompose's items; a making recipe's materials) with the client's own codes, and what they take and give.
+using System.Collections.Generic;
+using GameServer;
+using PacketDataDef;
+using Xunit;
+
+public class WorkshopRuleTests
+{
+    private static Character Hero(long Gold, params ITEM_INFO[] Items)
+    {
+        Character c = new Character();
+        c.Items.AddRange(Items);
+        c.Points[Server.Gold] = Gold;
+        return c;
+    }
+
+    /// <summary>
+    /// A sword (facts: 3 levels, each 1000 gold and one stone 201) enhances while the bag holds a stone and the points
+    /// the gold; short of gold, of stones, at its last level, a stone itself or an empty position are refused with
+    /// the client's codes and nothing is taken.
+    /// </summary>
+    [Fact]
+    public void EnhanceTakesTheLevelsGoldAndStone_AndRefusesWhatIsMissing()
+    {
+        Character c = Hero(1500, new ITEM_INFO { Pos = 32, ItemId = 101, Amount = 1 }, new ITEM_INFO { Pos = 33, ItemId = 201, Amount = 2 });
+        List<ITEM_INFO> Changed = new List<ITEM_INFO>();
+        ITEM_INFO Item;
+        Assert.Equal(0, Server.Enhance(c, 32, Changed, out Item));
+        Assert.Equal(1, Item.Enhanced);
+        Assert.Equal(500, c.Point(Server.Gold));
+        Assert.Equal(1, Changed[0].Amount);
+        Assert.Equal(1, c.Items[c.FindItem(33)].Amount);
+
+        Changed.Clear();
+        Assert.Equal(Server.NOTENOUGH_POINT, Server.Enhance(c, 32, Changed, out Item));
+        Assert.Empty(Changed);
+        Assert.Equal(1, c.Items[c.FindItem(32)].Enhanced);
+        Assert.Equal(1, c.Items[c.FindItem(33)].Amount);
+
+        c.Points[Server.Gold] = 5000;
+        Assert.Equal(0, Server.Enhance(c, 32, Changed, out Item));
+        Assert.Equal(-1, c.FindItem(33));
+        Assert.Equal(0, Changed[0].Amount);
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Enhance(c, 32, Changed, out Item));
+        Assert.Equal(4000, c.Point(Server.Gold));
+
+        c.Items.Add(new ITEM_INFO { Pos = 40, ItemId = 101, Amount = 1, Enhanced = 3 });
+        c.Items.Add(new ITEM_INFO { Pos = 41, ItemId = 201, Amount = 5 });
+        Assert.Equal(Server.NOMOREENHANCE_ITEM, Server.Enhance(c, 40, Changed, out Item));
+        Assert.Equal(Server.DONTENHANCE_ITEM, Server.Enhance(c, 41, Changed, out Item));
+        Assert.Equal(Server.DONTEXIST_ITEM, Server.Enhance(c, 50, Changed, out Item));
+        Assert.Equal(5, c.Items[c.FindItem(41)].Amount);
+        Assert.Equal(4000, c.Point(Server.Gold));
+    }
+
+    /// <summary>
+    /// Decomposing bag swords gives each one's pieces (two iron pieces 202) onto one stack; a position holding
+    /// something that does not decompose, or an empty one, refuses the whole request and keeps every item.
+    /// </summary>
+    [Fact]
+    public void DecomposeGivesEachSwordsPieces_AndRefusesTheWholeRequestForOneWrongItem()
+    {
+        Character c = Hero(0, new ITEM_INFO { Pos = 32, ItemId = 101, Amount = 1 }, new ITEM_INFO { Pos = 33, ItemId = 101, Amount = 1 },
+            new ITEM_INFO { Pos = 34, ItemId = 201, Amount = 1 });
+        List<ITEM_INFO> Changed = new List<ITEM_INFO>();
+        Assert.Equal(Server.DONTDECOMPOSE_ITEM, Server.Decompose(c, new List<ushort> { 32, 34 }, Changed));
+        Assert.Equal(Server.DONTEXIST_ITEM, Server.Decompose(c, new List<ushort> { 32, 35 }, Changed));
+        Assert.Equal(3, c.Items.Count);
+
+        Assert.Equal(0, Server.Decompose(c, new List<ushort> { 32, 33 }, Changed));
+        Assert.Equal(-1, c.Items.FindIndex(i => i.ItemId == 101));
+        ITEM_INFO Pieces = c.Items.Find(i => i.ItemId == 202);
+        Assert.Equal(4, Pieces.Amount);
+        Assert.Equal(Pieces.Pos, Changed[Changed.Count - 1].Pos);
+    }
+
+    /// <summary>Making recipe 1 turns two iron pieces and 100 gold into a stone, per count; too few pieces take nothing.</summary>
+    [Fact]
+    public void MakingTakesTheRecipesMaterialsPerCount()
+    {
+        Character c = Hero(1000, new ITEM_INFO { Pos = 32, ItemId = 202, Amount = 5 });
+        List<ITEM_INFO> Changed = new List<ITEM_INFO>();
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Recipe(c, Server.Making[0], 3, Server.DONTMAKING_ITEM, Changed));
+        Assert.Equal(5, c.Items[0].Amount);
+        Assert.Equal(0, Server.Recipe(c, Server.Making[0], 2, Server.DONTMAKING_ITEM, Changed));
+        Assert.Equal(1, c.Items.Find(i => i.ItemId == 202).Amount);
+        Assert.Equal(2, c.Items.Find(i => i.ItemId == 201).Amount);
+        Assert.Equal(800, c.Point(Server.Gold));
+        Assert.Equal(Server.DONTMAKING_ITEM, Server.Recipe(c, null, 1, Server.DONTMAKING_ITEM, Changed));
+    }
+}
