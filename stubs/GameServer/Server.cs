@@ -93,12 +93,14 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
                     case CMD.REQ_QUESTREWARD: QuestReward(Link, reader.Read<REQ_QUESTREWARD>()); break;
+                    case CMD.REQ_ATTENDREWARD: AttendReward(Link, reader.Read<REQ_ATTENDREWARD>()); break;
+                    case CMD.REQ_RECVCOUPON: RecvCoupon(Link, reader.Read<REQ_RECVCOUPON>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
@@ -128,6 +130,23 @@ namespace GameServer
                     case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
                     case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
                     case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
+                    case CMD.REQ_INDUNLIST: IndunList(Link); break;
+                    case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
+                    case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_CREATEGUILD: CreateGuild(Link, reader.Read<REQ_CREATEGUILD>()); break;
+                    case CMD.REQ_GUILDINFO: GuildInfo(Link, reader.Read<REQ_GUILDINFO>()); break;
+                    case CMD.REQ_GUILDLIST: GuildList(Link, reader.Read<REQ_GUILDLIST>()); break;
+                    case CMD.REQ_JOINWAITGUILDINFO: JoinWaitGuildInfo(Link); break;
+                    case CMD.REQ_JOINGUILD: JoinGuild(Link, reader.Read<REQ_JOINGUILD>()); break;
+                    case CMD.REQ_CANCELJOINGUILD: CancelJoinGuild(Link, reader.Read<REQ_CANCELJOINGUILD>()); break;
+                    case CMD.REQ_GUILDWAITLIST: GuildWaitList(Link, reader.Read<REQ_GUILDWAITLIST>()); break;
+                    case CMD.REQ_ACCEPTJOINGUILD: AcceptJoinGuild(Link, reader.Read<REQ_ACCEPTJOINGUILD>()); break;
+                    case CMD.REQ_GUILDRECRUITINFO: GuildRecruitInfo(Link); break;
+                    case CMD.REQ_SETGUILDRECRUIT: SetGuildRecruit(Link, reader.Read<REQ_SETGUILDRECRUIT>()); break;
+                    case CMD.REQ_GUILDHISTORYLIST: GuildHistoryList(Link, reader.Read<REQ_GUILDHISTORYLIST>()); break;
+                    case CMD.REQ_QUITGUILD: QuitGuild(Link); break;
+                    case CMD.REQ_REJECTGUILDMEMBER: RejectGuildMember(Link, reader.Read<REQ_REJECTGUILDMEMBER>()); break;
+                    case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
                     default:
                         if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
@@ -434,6 +453,7 @@ namespace GameServer
             info.MaxTp = 100;
             info.MaxExp = 100;
             info.Exp = c.Exp;
+            info.TransformId = c.TransformId;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
