@@ -94,7 +94,7 @@ public class WorkshopTests
             EngineHost.RunFrames(90);
             Assert.DoesNotContain("ItemInfo: 견습 검", Player.Screen());
 
-            // Extract: the sword goes and what it held (item 203) shows in the item box.
+            // Extract: the sword goes and what it held (item 203) shows in the item box (beside what an earlier box held).
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
             Click(Menu + "FactoryButton");
             Click(Menu + "Factory/ExtractButton");
@@ -103,8 +103,9 @@ public class WorkshopTests
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(203) == 1, 300));
             Assert.Equal(0u, Global.ItemMgr.GetItemCount_Inven(101));
             EngineHost.RunFrames(5);
-            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]\n  Text: 추출로 얻은 아이템\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n",
-                Player.Screen().Replace("\r", ""));
+            string Box = Player.Screen().Replace("\r", "");
+            Box = Box.Substring(Box.IndexOf("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]"));
+            Assert.Contains("Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Box.Substring(0, Box.IndexOf("\n[")));
             Click("click MsgItemBox(Clone)/Yes");
         }
     }
