@@ -98,6 +98,13 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones.</summary>
+        private static void GiveWorkshopItems(Character c)
+        {
+            c.AddToBag(101, 1);
+            c.AddToBag(201, 2);
+        }
+
         /// <summary>The workshop's requests; false for a command that is not one.</summary>
         private bool WorkshopPacket(Link Link, CMD Cmd, CPacketReader Reader)
         {

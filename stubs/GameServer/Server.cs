@@ -378,6 +378,7 @@ namespace GameServer
                 c.Hair = Req.Hair;
                 c.Face = (ushort)Req.Face;
                 GiveStarterItems(c);
+                GiveWorkshopItems(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
