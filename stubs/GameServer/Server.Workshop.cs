@@ -20,20 +20,6 @@ namespace GameServer
 
         private static long s_NextItemIdx = 1;
 
-        /// <summary>A new item record in the first free bag position (32..181), or null when the bag is full.</summary>
-        public ITEM_INFO? NewItem(ushort ItemId, short Amount)
-        {
-            for (ushort pos = 32; pos < 182; ++pos)
-            {
-                if (Items.Exists(i => i.Pos == pos))
-                    continue;
-                ITEM_INFO info = new ITEM_INFO { Idx = s_NextItemIdx++, Pos = pos, ItemId = ItemId, Amount = Amount };
-                Items.Add(info);
-                return info;
-            }
-            return null;
-        }
-
         public int FindItem(ushort Pos)
         {
             return Items.FindIndex(i => i.Pos == Pos);
@@ -61,6 +47,8 @@ namespace GameServer
         public long ReforgeGold;            // reforge: gold per attempt; 0: not reforgeable
         public long CraftGold;              // craft: gold per option; 0: no craft
         public long PolishingGold;          // polishing: gold per attempt; 0: no polishing
+        public ushort DescentMatId;         // itemdescent: what handing a level down takes
+        public short DescentMatAmount;
     }
 
     /// <summary>A making or alchemy recipe: what it gives for what it takes (per count).</summary>
@@ -88,7 +76,7 @@ namespace GameServer
         {
             new WorkshopFacts { ItemId = 101, EnhanceMax = 3, EnhanceGold = 1000, EnhanceMatId = 201, EnhanceMatAmount = 1,
                 DecomposeToId = 202, DecomposeToAmount = 2, ExtractToId = 203, ExtractToAmount = 1,
-                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500 },
+                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500, DescentMatId = 201, DescentMatAmount = 1 },
         };
 
         public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
@@ -162,14 +150,14 @@ namespace GameServer
         {
             int held = 0;
             foreach (ITEM_INFO i in c.Items)
-                if (i.ItemId == ItemId && i.Pos >= 32)
+                if (i.ItemId == ItemId && i.Pos >= Character.BagStart && i.Pos < Character.BagEnd)
                     held += i.Amount;
             if (held < Amount)
                 return false;
             for (int n = 0; n < c.Items.Count && Amount > 0; )
             {
                 ITEM_INFO i = c.Items[n];
-                if (i.ItemId != ItemId || i.Pos < 32)
+                if (i.ItemId != ItemId || i.Pos < Character.BagStart || i.Pos >= Character.BagEnd)
                 {
                     ++n;
                     continue;
@@ -186,19 +174,10 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>Adds Amount of item ItemId to its stack in the bag or a new one; the record goes to Changed.</summary>
+        /// <summary>Adds Amount of item ItemId to the bag (State.Inventory's AddToBag); the record goes to Changed.</summary>
         public static bool GiveItem(Character c, ushort ItemId, short Amount, List<ITEM_INFO> Changed)
         {
-            int n = c.Items.FindIndex(i => i.ItemId == ItemId && i.Pos >= 32);
-            if (n >= 0)
-            {
-                ITEM_INFO i = c.Items[n];
-                i.Amount += Amount;
-                c.Items[n] = i;
-                Changed.Add(i);
-                return true;
-            }
-            ITEM_INFO? added = c.NewItem(ItemId, Amount);
+            ITEM_INFO? added = c.AddToBag(ItemId, Amount);
             if (added == null)
                 return false;
             Changed.Add(added.Value);
@@ -392,7 +371,7 @@ namespace GameServer
             WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
             if (result == Rtn.SUCCESS && n < 0)
                 result = DONTEXIST_ITEM;
-            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ExtractToId == 0 || Req.InvenPos < 32))
+            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ExtractToId == 0 || Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd))
                 result = DONTEXTRACTING_ITEM;
             ANS_EXTRACTINGITEM ans = new ANS_EXTRACTINGITEM();
             if (result == Rtn.SUCCESS)
@@ -492,7 +471,7 @@ namespace GameServer
             foreach (ushort p in Positions)
             {
                 int n = c.FindItem(p);
-                if (n < 0 || p < 32)
+                if (n < 0 || p < Character.BagStart || p >= Character.BagEnd)
                     return DONTEXIST_ITEM;
                 WorkshopFacts? facts = FindFacts(c.Items[n].ItemId);
                 if (facts == null || facts.Value.DecomposeToId == 0)
@@ -510,7 +489,7 @@ namespace GameServer
 
         /// <summary>
         /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same kind, higher level) hands its level down to
-        /// the item and is used up.
+        /// the item and is used up, with the stones that its facts name.
         /// </summary>
         private void DescentItem(Link Link, REQ_DESCENTITEM Req)
         {
@@ -525,9 +504,16 @@ namespace GameServer
                 result = DIFFTYPE_DESCENTITEM;
             else if (result == Rtn.SUCCESS && c.Items[m].Enhanced <= c.Items[n].Enhanced)
                 result = TOOLOW_DESCENTMATITEM;
+            WorkshopFacts? facts = result == Rtn.SUCCESS ? FindFacts(c.Items[m].ItemId) : null;
+            if (result == Rtn.SUCCESS && (facts == null || facts.Value.DescentMatId == 0))
+                result = INVALID_DESCENTITEM;
+            else if (result == Rtn.SUCCESS && !TakeItem(c, facts.Value.DescentMatId, facts.Value.DescentMatAmount, changed))
+                result = NOTENOUGH_ITEM;
             ANS_DESCENTITEM ans = new ANS_DESCENTITEM();
             if (result == Rtn.SUCCESS)
             {
+                n = c.FindItem(Req.InvenPos);
+                m = c.FindItem(Req.MatInvenPos);
                 ITEM_INFO mat = c.Items[m];
                 ITEM_INFO item = c.Items[n];
                 item.Enhanced = mat.Enhanced;
