@@ -116,8 +116,6 @@ namespace GameServer
                     case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
-                    case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
-                    case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
                     case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
                     case CMD.REQ_INSERTFRIEND: InsertFriend(Link, reader.Read<REQ_INSERTFRIEND>()); break;
                     case CMD.ANS_INSERTFRIEND: InsertFriendAnswer(Link, reader.Read<ANS_INSERTFRIEND>()); break;
