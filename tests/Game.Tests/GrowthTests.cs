@@ -165,6 +165,7 @@ public class GrowthTests
     {
         GameServer.Character Hero = new GameServer.Character();
         ushort Cash = (ushort)EPOINT_TYPE.CASH;
+        Hero.Points[Cash] = 0;
         Assert.Equal(GameServer.GrowthRtn.INVALID_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 601, Cash));
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
         Hero.Points[Cash] = 10;
