@@ -136,9 +136,13 @@ namespace GameServer
                 writer.Write(i);
             foreach (KeyValuePair<ushort, long> p in points)
                 writer.Write(new POINT_INFO { Type = p.Key, Balance = p.Value });
+            if (c != null)
+                WriteGrowthBooty(writer, c);
             if (Ans.SkillNum > 0)
             {
                 WriteHeroSkills(writer);
+                foreach (ushort id in c.Skills)
+                    writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
             }
             Link.Send(writer);

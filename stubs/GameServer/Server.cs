@@ -420,8 +420,7 @@ namespace GameServer
             ans.CharacterInfo.szName = string.Empty;
             if (c != null)
             {
-                ans.RestExp = c.RestExp;
-                ans.RestExpRate = c.RestExpRate;
+                GrowthInfo(c, ref ans);
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
@@ -430,7 +429,7 @@ namespace GameServer
                 if (fighter.Dead)
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
                 ans.CharacterInfo.CurHp = fighter.Hp;
-                ans.SkillNum = 1;
+                ans.SkillNum = (ushort)(1 + c.Skills.Count);
                 ans.QuickSlotNum = 1;
             }
             AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
