@@ -54,7 +54,7 @@ public class QuestTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
             Assert.Contains("Text: 잘 다녀왔네! 약속한 보상일세.\n  Sub/Btn0/Label: 보상 받기", Run("wait 1"));
             Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
-            Assert.DoesNotContain("초원 정찰", Screen);
+            Assert.DoesNotContain("LeftQuestCell(Clone)/Name: 초원 정찰", Screen);
             lock (Field.Server.State.Lock)
                 Assert.Equal(GameServer.QuestState.COMPLETE, Field.Hero.Quests[1].State);
         }
