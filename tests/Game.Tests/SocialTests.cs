@@ -94,10 +94,19 @@ public class SocialTests
         EngineHost.RunFrames(30);
     }
 
+    /// <summary>Clicks the Index-th button of the open pop-up menu (they all bear the button prefab's name).</summary>
+    private static void ClickMenu(int Index)
+    {
+        Transform back = Player.FindPath("PopUpMenuWindow(Clone)/Back").transform;
+        UICamera.Notify(back.GetChild(Index).gameObject, "OnClick", null);
+        EngineHost.RunFrames(30);
+    }
+
     /// <summary>
     /// The hero says a line to everyone and the other player gets it; the other player whispers and the hero's
     /// chat shows it; the hero invites it to a party from its chat line, it accepts, the party list shows it and
-    /// party chat reaches the hero; the hero leaves the party; the hero blocks it from its chat line, its world
+    /// party chat reaches the hero; the hero leaves the party; the hero asks it to be a friend, it agrees, the
+    /// messenger lists it and the hero removes it; the hero blocks it from its chat line, its world
     /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back; a letter
     /// in the mailbox is listed, read and its items taken.
     /// </summary>
@@ -154,7 +163,28 @@ public class SocialTests
             Assert.True(EngineHost.RunUntil(() => !Global.PartyMgr.IsParty, 300));
             Assert.NotNull(other.Wait(EPAKCETCMD.ANS_QUITPARTY));
 
-            // Blocking: the other player's chat no longer shows; the list is saved and read back.
+            // A friend: asked from the chat line, the other player agrees; the messenger (opened as the hero menu's
+            // messenger button opens it) lists it; removed from its cell's menu (info, whisper, remove, ...).
+            ClickLine("[Mate]");
+            Click("ChatMsgCell(Clone)/Buttons/Friend");
+            Click("MsgBox(Clone)/Yes");
+            got = other.Wait(EPAKCETCMD.REQ_INSERTFRIEND);
+            Assert.NotNull(got);
+            REQ_INSERTFRIEND ask = got.Read<REQ_INSERTFRIEND>();
+            Assert.Equal("Walker", ask.FriendInfo.szName);
+            other.Send(new ANS_INSERTFRIEND { Header = new USERPACKET_HEADER { Cmd = (short)EPAKCETCMD.ANS_INSERTFRIEND, Rtn = 0 }, FriendInfo = ask.FriendInfo });
+            Assert.True(EngineHost.RunUntil(() => Global.FriendMgr.IsFriend(mate.Idx), 300));
+            Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("FriendList/Grid/FriendListCell(Clone)/Name: Mate"), 300), Screen());
+            Assert.Contains("FriendList/Grid/FriendListCell(Clone)/State: 접속", Screen());
+            Assert.Contains("FriendList/Count: 1/50", Screen());
+            Click("FriendListCell(Clone)");
+            ClickMenu(2);
+            Assert.True(EngineHost.RunUntil(() => !Global.FriendMgr.IsFriend(mate.Idx), 300));
+            Assert.DoesNotContain("FriendListCell(Clone)", Screen());
+
+            // Blocking: the other player's chat no longer shows; the messenger's block tab lists it; the list is
+            // saved and read back.
             ClickLine("[Mate]");
             Click("ChatMsgCell(Clone)/Buttons/Block");
             Click("MsgBox(Clone)/Yes");
@@ -163,6 +193,8 @@ public class SocialTests
             Player.Command("type ChatWindow(Clone)/Big/Input/Text 끝", TextWriter.Null);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("[일반] [Walker] 끝"), 300), Screen());
             Assert.DoesNotContain("들리나요", Screen());
+            Click("MessengerWindow(Clone)/Tab/Block");
+            Assert.Contains("FriendList/Grid/FriendListCell(Clone)/Name: Mate", Screen());
 
             Global.GameMgr.LoadServerData(F.Hero.GrpId);    // as the server select window does (InField goes round it)
             Global.FriendMgr.EndWriteBlockList();          // as CGameManager.OnApplicationQuit saves it
