@@ -1,8 +1,8 @@
 // The stand-in game server, the guild (job 13): creating a guild (the name rules: 2 to 16 characters, not taken; the
 // recruit line at most 30), its info and members, finding guilds by name, asking to join (at once or onto the wait
 // list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
-// disbanding, the recruit settings and the history. Guild chat goes to the members (Server.Social.cs). No points are
-// kept yet: creating costs nothing.
+// disbanding, the recruit settings and the history. Guild chat goes to the members (Server.Social.cs). Creating costs
+// the gold of the client's createguild row.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -27,6 +27,9 @@ namespace GameServer
         private const short EXISTS_GUILD_NAME = -2418;
         private const short INVALID_GUILD_NAME_SIZE = -2459;
         private const short INVALID_GUILD_RECRUIT_SIZE = -2460;
+
+        /// <summary>What creating a guild costs (the createguild row 1: gold).</summary>
+        private const long GuildCost = 500;
 
         /// <summary>Guild name length (REQ_CREATEGUILD holds 16 characters), recruit line length, members (guildlev row 1), list page.</summary>
         private const int GuildNameMin = 2, GuildNameMax = 16, RecruitMax = 30, GuildMemberMax = 30, GuildPage = 10;
@@ -108,7 +111,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_CREATEGUILD → ANS_CREATEGUILD: a character in a guild, a name of fewer than 2 or more than 16 characters,
-        /// a name taken or a recruit line of more than 30 characters is refused; else the character is its master.
+        /// a name taken, a recruit line of more than 30 characters or too little gold is refused; else the gold is paid and
+        /// the character is its master.
         /// </summary>
         private void CreateGuild(Link Link, REQ_CREATEGUILD Req)
         {
@@ -126,13 +130,18 @@ namespace GameServer
                 result = INVALID_GUILD_RECRUIT_SIZE;
             else if (m_State.Guilds.Exists(g => string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase)))
                 result = EXISTS_GUILD_NAME;
+            else if (c.Point(Gold) < GuildCost)
+                result = NOTENOUGH_POINT;
 
             ANS_CREATEGUILD ans = new ANS_CREATEGUILD();
             ans.Header = Head(CMD.ANS_CREATEGUILD, result);
             ans.szGuildName = string.Empty;
-            ans.PointType = (ushort)EPOINT_TYPE.GOLD;
+            ans.PointType = Gold;
+            if (c != null)
+                ans.PointBalance = c.Point(Gold);
             if (result == Rtn.SUCCESS)
             {
+                c.Points[Gold] = ans.PointBalance = c.Point(Gold) - GuildCost;
                 Guild guild = new Guild { Idx = m_NextGuildIdx++, Name = name, Master = c.Idx, Recruit = recruit };
                 guild.Members.Add(c);
                 guild.Positions[c.Idx] = MasterPosition;

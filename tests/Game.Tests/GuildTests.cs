@@ -23,7 +23,7 @@ public class GuildTests
 
     /// <summary>
     /// The guild window (opened as the hero menu's guild button opens it) offers creating a guild; a one-letter name is
-    /// refused by the window's own rule, a good one creates the guild and shows it with the hero as its only member;
+    /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
     /// the hero.
@@ -37,6 +37,7 @@ public class GuildTests
             bool inserted;
             mate = state.AddCharacter(state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted), hero.GrpId);
             mate.Name = "Mate";
+            hero.Points[GameServer.Server.Gold] = 800;
         }))
         using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
@@ -59,6 +60,8 @@ public class GuildTests
             Assert.Contains("  Name: 용사들", Screen());
             Assert.Contains("Tab/Tab6/Label: 길드 관리", Screen());
             Assert.Equal(1, Global.GuildMgr.MyPosition);
+            lock (F.Server.State.Lock)
+                Assert.Equal(300, F.Hero.Point(GameServer.Server.Gold));           // the createguild row's 500 gold
 
             // The other player finds the guild by name and asks to join it.
             other.Send(new REQ_GUILDLIST { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_GUILDLIST }, SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = "용사" });
