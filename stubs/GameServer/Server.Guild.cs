@@ -1,7 +1,8 @@
 // The stand-in game server, the guild (job 13): creating a guild (the name rules: 2 to 16 characters, not taken; the
 // recruit line at most 30), its info and members, finding guilds by name, asking to join (at once or onto the wait
 // list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
-// disbanding, the recruit settings and the history. Guild chat goes to the members (Server.Social.cs). Creating costs
+// disbanding, the recruit settings and the history; contributing once a day by type (the client's guildcontrib rows:
+// free, or for gold) for the guild's experience and the member's contribution. Guild chat goes to the members (Server.Social.cs). Creating costs
 // the gold of the client's createguild row.
 using System;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace GameServer
     public partial class Server
     {
         // EERROR_CODE's members as they cross the wire (see Rtn).
+        private const short INVALID_GUILD = -2400;
         private const short ALREADY_GUILD_IN = -2402;
         private const short CANNOT_FIND_GUILDINFO = -2403;
         private const short NOTENOUGH_JOIN_CONDITION = -2404;
@@ -30,6 +32,11 @@ namespace GameServer
 
         /// <summary>What creating a guild costs (the createguild row 1: gold).</summary>
         private const long GuildCost = 500;
+        private const short NOMORE_CONTRIB_TODAY = -2412;
+
+        /// <summary>The contribution types of the client's guildcontrib rows: their gold and the points they give.</summary>
+        private static readonly Dictionary<ushort, long> ContribGold = new Dictionary<ushort, long> { { 1, 0 }, { 2, 100 } };
+        private static readonly Dictionary<ushort, int> ContribPoints = new Dictionary<ushort, int> { { 1, 10 }, { 2, 30 } };
 
         /// <summary>Guild name length (REQ_CREATEGUILD holds 16 characters), recruit line length, members (guildlev row 1), list page.</summary>
         private const int GuildNameMin = 2, GuildNameMax = 16, RecruitMax = 30, GuildMemberMax = 30, GuildPage = 10;
@@ -54,6 +61,9 @@ namespace GameServer
             info.Race = c.Race;
             info.Gender = c.Gender;
             info.Lev = c.Lev;
+            int contrib;
+            info.Contrib = Guild.Contribs.TryGetValue(c.Idx, out contrib) ? contrib : 0;
+            info.LastConnect = (uint)(LinkOf(c) != null ? 0 : 60);
             return info;
         }
 
@@ -473,6 +483,70 @@ namespace GameServer
             }
             ToMembers(guild, null, Head(CMD.ANS_DELETEGUILD, Rtn.SUCCESS), "'" + guild.Name + "' disbanded");
             m_State.Guilds.Remove(guild);
+        }
+
+        /// <summary>REQ_GUILDCONTRIBSTATE → ANS_GUILDCONTRIBSTATE: the contribution types the hero has done today (bits).</summary>
+        private void GuildContribState(Link Link)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            ANS_GUILDCONTRIBSTATE ans = new ANS_GUILDCONTRIBSTATE();
+            ans.Header = Head(CMD.ANS_GUILDCONTRIBSTATE, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            int done;
+            if (guild != null && guild.ContribToday.TryGetValue(Link.Hero.Idx, out done))
+                ans.ContribState = done;
+            ans.LeftResetTime = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
+            Answer(Link, ans, "state " + ans.ContribState);
+        }
+
+        /// <summary>
+        /// REQ_GUILDCONTRIB → ANS_GUILDCONTRIB with the gold left: once a day per type, its gold paid; the member's
+        /// contribution and the guild's experience grow (SYN_GUILDMEMBERCONTRIB and SYN_GUILDEXP to the members).
+        /// </summary>
+        private void GuildContrib(Link Link, REQ_GUILDCONTRIB Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            int done = 0;
+            if (guild != null)
+                guild.ContribToday.TryGetValue(c.Idx, out done);
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (guild == null)
+                result = CANNOT_FIND_GUILDINFO;
+            else if (!ContribGold.ContainsKey(Req.ContribType))
+                result = INVALID_GUILD;
+            else if ((done & Req.ContribType) != 0)
+                result = NOMORE_CONTRIB_TODAY;
+            else if (c.Point(Gold) < ContribGold[Req.ContribType])
+                result = NOTENOUGH_POINT;
+            ANS_GUILDCONTRIB ans = new ANS_GUILDCONTRIB();
+            ans.Header = Head(CMD.ANS_GUILDCONTRIB, result);
+            ans.PointType = Gold;
+            ans.ContribType = Req.ContribType;
+            if (result == Rtn.SUCCESS)
+            {
+                c.Points[Gold] = c.Point(Gold) - ContribGold[Req.ContribType];
+                guild.ContribToday[c.Idx] = done | Req.ContribType;
+                int points = ContribPoints[Req.ContribType];
+                int had;
+                guild.Contribs[c.Idx] = (guild.Contribs.TryGetValue(c.Idx, out had) ? had : 0) + points;
+                guild.Exp += (uint)points;
+            }
+            if (c != null)
+                ans.PointBalance = c.Point(Gold);
+            Answer(Link, ans, "type " + Req.ContribType + " rtn " + result);
+            if (result != Rtn.SUCCESS)
+                return;
+            SYN_GUILDMEMBERCONTRIB member = new SYN_GUILDMEMBERCONTRIB();
+            member.Header = Head(CMD.SYN_GUILDMEMBERCONTRIB, Rtn.SUCCESS);
+            member.CharacterIdx = c.Idx;
+            member.AddContrib = ContribPoints[Req.ContribType];
+            ToMembers(guild, null, member, "'" + c.Name + "' +" + member.AddContrib);
+            SYN_GUILDEXP exp = new SYN_GUILDEXP();
+            exp.Header = Head(CMD.SYN_GUILDEXP, Rtn.SUCCESS);
+            exp.AddExp = ContribPoints[Req.ContribType];
+            ToMembers(guild, null, exp, "+" + exp.AddExp);
         }
     }
 }

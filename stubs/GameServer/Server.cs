@@ -142,6 +142,8 @@ namespace GameServer
                     case CMD.REQ_QUITGUILD: QuitGuild(Link); break;
                     case CMD.REQ_REJECTGUILDMEMBER: RejectGuildMember(Link, reader.Read<REQ_REJECTGUILDMEMBER>()); break;
                     case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
+                    case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
+                    case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
                     default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
                 }
             }

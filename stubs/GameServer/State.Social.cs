@@ -23,6 +23,8 @@ namespace GameServer
         public byte JoinState = 2;                              // EGUILD_JOIN_STATE: 0 closed, 1 at once, 2 on approval
         public ushort LimitLev = 1;
         public uint Exp;
+        public readonly Dictionary<ulong, int> Contribs = new Dictionary<ulong, int>();    // by character index
+        public readonly Dictionary<ulong, int> ContribToday = new Dictionary<ulong, int>(); // contribution types done today
     }
 
     /// <summary>A letter in a character's mailbox and what it carries.</summary>

@@ -26,7 +26,7 @@ public class GuildTests
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
-    /// the hero.
+    /// the hero; the hero contributes from the events tab and the guild's experience grows.
     /// </summary>
     [Fact]
     public void CreateFindAskAndAccept_WithASecondPlayer()
@@ -87,6 +87,20 @@ public class GuildTests
 
             other.Chat(ECHAT_TYPE.GUILD, "잘 부탁해요");
             Assert.True(EngineHost.RunUntil(() => Global.ChatMgr.GetGuildChatList().Any(c => c.ChatMsg == "잘 부탁해요" && c.SendInfo.szName == "Mate"), 300));
+
+            // Contribution from the events tab: the free one, with its reward; the guild's experience grows.
+            Click("GuildWindow(Clone)/Tab/Tab1");
+            Assert.True(Screen().Contains("Grid/GuildEventCell(Clone)/Title: 길드 기여"), Screen());
+            Click("GuildEventCell(Clone)/Ok");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildContribCell(Clone)/Name: 기본 기여"), 300), Screen());
+            Assert.Contains("GuildContribCell(Clone)/Grid/GuildContribRewardCell(Clone)/Amount: 10", Screen());
+            Click("GuildContribCell(Clone)/Contrib");
+            Assert.True(EngineHost.RunUntil(() => (Global.GuildMgr.ContribInfo.ContribState & 1) != 0, 300));
+            lock (F.Server.State.Lock)
+            {
+                Assert.Equal(10u, F.Server.State.Guilds[0].Exp);
+                Assert.Equal(10, F.Server.State.Guilds[0].Contribs[F.Hero.Idx]);
+            }
         }
     }
 }
