@@ -26,7 +26,7 @@ public class GuildTests
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
-    /// the hero; the hero contributes from the events tab and the guild's experience grows.
+    /// the hero; the rank tab lists it; the hero contributes from the events tab and the guild's experience grows.
     /// </summary>
     [Fact]
     public void CreateFindAskAndAccept_WithASecondPlayer()
@@ -87,6 +87,11 @@ public class GuildTests
 
             other.Chat(ECHAT_TYPE.GUILD, "잘 부탁해요");
             Assert.True(EngineHost.RunUntil(() => Global.ChatMgr.GetGuildChatList().Any(c => c.ChatMsg == "잘 부탁해요" && c.SendInfo.szName == "Mate"), 300));
+
+            // The rank tab lists the guilds by experience.
+            Click("GuildWindow(Clone)/Tab/Tab5");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사들"), 300), Screen());
+            Assert.Contains("Find/Grid/GuildInfoCell(Clone)/Rank: 1st", Screen());
 
             // Contribution from the events tab: the free one, with its reward; the guild's experience grows.
             Click("GuildWindow(Clone)/Tab/Tab1");
