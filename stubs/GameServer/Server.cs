@@ -87,18 +87,20 @@ namespace GameServer
                     case CMD.REQ_SERVERINFO: ServerInfo(Link, reader.Read<REQ_SERVERINFO>()); break;
                     case CMD.REQ_ENTERSERVER: EnterServer(Link, reader.Read<REQ_ENTERSERVER>()); break;
                     case CMD.REQ_LOGIN: Login(Link, reader); break;
-                    case CMD.REQ_LOGOUT: Logout(Link); break;
+                    case CMD.REQ_LOGOUT: DungeonLogout(Link); Logout(Link); break;
                     case CMD.REQ_SERVERINFOLIST: ServerInfoList(Link); break;
                     case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); break;
-                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
                     case CMD.REQ_QUESTREWARD: QuestReward(Link, reader.Read<REQ_QUESTREWARD>()); break;
+                    case CMD.REQ_ATTENDREWARD: AttendReward(Link, reader.Read<REQ_ATTENDREWARD>()); break;
+                    case CMD.REQ_RECVCOUPON: RecvCoupon(Link, reader.Read<REQ_RECVCOUPON>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
@@ -128,6 +130,9 @@ namespace GameServer
                     case CMD.REQ_GET_POSTITEM: GetPostItem(Link, reader.Read<REQ_GET_POSTITEM>()); break;
                     case CMD.REQ_DELETEPOST: DeletePost(Link, reader.Read<REQ_DELETEPOST>()); break;
                     case CMD.REQ_CLEARPOSTLIST: ClearPostList(Link); break;
+                    case CMD.REQ_INDUNLIST: IndunList(Link); break;
+                    case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
+                    case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
                     case CMD.REQ_CREATEGUILD: CreateGuild(Link, reader.Read<REQ_CREATEGUILD>()); break;
                     case CMD.REQ_GUILDINFO: GuildInfo(Link, reader.Read<REQ_GUILDINFO>()); break;
                     case CMD.REQ_GUILDLIST: GuildList(Link, reader.Read<REQ_GUILDLIST>()); break;
@@ -144,7 +149,10 @@ namespace GameServer
                     case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
                     case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
                     case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
-                    default: if (!WorkshopPacket(Link, cmd, reader)) Log.Write(Link.Name, "   not answered: " + cmd); break;
+                    default:
+                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                            Log.Write(Link.Name, "   not answered: " + cmd);
+                        break;
                 }
             }
         }
@@ -447,6 +455,7 @@ namespace GameServer
             info.MaxTp = 100;
             info.MaxExp = 100;
             info.Exp = c.Exp;
+            info.TransformId = c.TransformId;
             info.Options = c.Options;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
