@@ -1,5 +1,5 @@
 // The stand-in game server, the mailbox (job 12): the letters in the state listed a page at a time, read, their
-// items taken (the server keeps no inventory: taking only empties the letter) and deleted.
+// items taken (points onto the character's points, items into its bag, each told to the client) and deleted.
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -85,13 +85,52 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_POSTINFO " + Req.PostIdx + " rtn " + ans.Header.Rtn + ", " + ans.PostItemNum + " items");
         }
 
-        /// <summary>REQ_GET_POSTITEM → ANS_GETPOSTITEM: the letter's items are taken (none left: NOTFOUND_POSTITEM).</summary>
+        /// <summary>
+        /// REQ_GET_POSTITEM → ANS_GETPOSTITEM: the letter's items are taken (none left: NOTFOUND_POSTITEM): points
+        /// (SYN_UPDATEPOINT with the new balance) and items (SYN_ADDITEM with the bag's records; a full bag keeps the
+        /// rest in the letter); experience is not kept.
+        /// </summary>
         private void GetPostItem(Link Link, REQ_GET_POSTITEM Req)
         {
-            Post post = FindPost(Link.Hero, Req.PostIdx);
+            Character c = Link.Hero;
+            Post post = FindPost(c, Req.PostIdx);
             short result = post == null ? INVALID_POST : post.Items.Count == 0 ? NOTFOUND_POSTITEM : Rtn.SUCCESS;
             if (result == Rtn.SUCCESS)
-                post.Items.Clear();
+            {
+                List<ITEM_INFO> added = new List<ITEM_INFO>();
+                foreach (POST_ITEM item in post.Items.ToArray())
+                {
+                    if (item.Type == (ushort)EPOSTITEM_TYPE.POINT)
+                    {
+                        c.Points[item.ItemId] = c.Point(item.ItemId) + item.Amount;
+                        SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                        point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                        point.Type = item.ItemId;
+                        point.Balance = c.Point(item.ItemId);
+                        Answer(Link, point, "point " + item.ItemId + " " + point.Balance);
+                    }
+                    else if (item.Type == (ushort)EPOSTITEM_TYPE.ITEM)
+                    {
+                        ITEM_INFO? info = c.AddToBag(item.ItemId, (short)item.Amount);
+                        if (info == null)
+                            continue;
+                        added.Add(info.Value);
+                    }
+                    post.Items.Remove(item);
+                }
+                if (added.Count > 0)
+                {
+                    SYN_ADDITEM syn = new SYN_ADDITEM();
+                    syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
+                    syn.ItemNum = (ushort)added.Count;
+                    CPacketWriter writer = new CPacketWriter();
+                    writer.Write(syn);
+                    foreach (ITEM_INFO i in added)
+                        writer.Write(i);
+                    Link.Send(writer);
+                    Log.Write(Link.Name, "-> SYN_ADDITEM " + added.Count + " items");
+                }
+            }
             ANS_GETPOSTITEM ans = new ANS_GETPOSTITEM();
             ans.Header = Head(CMD.ANS_GETPOSTITEM, result);
             ans.PostIdx = Req.PostIdx;

@@ -211,8 +211,12 @@ public class SocialTests
             Click("MailBoxWIndow(Clone)/Post/Recv");
             Click("MsgBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
+            Assert.Equal(500, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             lock (F.Server.State.Lock)
+            {
                 Assert.Empty(F.Server.State.PostsOf(F.Hero));
+                Assert.Equal(500, F.Hero.Point(GameServer.Server.Gold));
+            }
         }
     }
 }
