@@ -39,6 +39,17 @@ namespace GameServer
 
         public const ushort ArenaId = 2100;
 
+        /// <summary>The boss event (its dungeon is not entered here: the event is shown closed, with its ranking).</summary>
+        public const ushort BossId = 2200;
+
+        /// <summary>The boss event's ranking (milliseconds the fight took, as the client divides them by 1000).</summary>
+        public static readonly INDUNEVENTRANK_INFO[] BossRanks =
+        {
+            new INDUNEVENTRANK_INFO { Rank = 1, szName = "Duelist", Score = 95000 },
+            new INDUNEVENTRANK_INFO { Rank = 2, szName = "Ranger", Score = 128000 },
+            new INDUNEVENTRANK_INFO { Rank = 3, szName = "Mage", Score = 143000 },
+        };
+
         /// <summary>The arena's stand-in fighters (a character's opponents besides the group's other characters).</summary>
         public static readonly Character[] ArenaFighters =
         {
@@ -97,6 +108,7 @@ namespace GameServer
                 case CMD.REQ_ARENAEVENTRANKING: ArenaRanking(Link, Reader.Read<REQ_ARENAEVENTRANKING>()); return true;
                 case CMD.REQ_ARENAEVENTMATCHING: ArenaMatching(Link, Reader.Read<REQ_ARENAEVENTMATCHING>()); return true;
                 case CMD.REQ_SELECTARENACHARACTER: SelectArenaCharacter(Link, Reader.Read<REQ_SELECTARENACHARACTER>()); return true;
+                case CMD.REQ_INDUNEVENTRANKING: BossRanking(Link, Reader.Read<REQ_INDUNEVENTRANKING>()); return true;
                 case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
                 case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
             }
@@ -168,6 +180,10 @@ namespace GameServer
             Character c = Link.Hero;
             if (c != null && FindDungeon(c.FieldId) == null)
             {
+                SYN_INDUNEVENTUPDATE boss = new SYN_INDUNEVENTUPDATE();
+                boss.Header = Head(CMD.SYN_INDUNEVENTUPDATE, Rtn.SUCCESS);
+                boss.IndunEventInfo = new INDUNEVENT_INFO { IndunId = BossId, State = 0 };
+                Answer(Link, boss, "boss " + BossId + " closed");
                 SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
                 syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
                 syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
@@ -348,6 +364,22 @@ namespace GameServer
             writer.Write(gold);
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
+        }
+
+        /// <summary>REQ_INDUNEVENTRANKING → ANS_INDUNEVENTRANKING: the boss event's ranking; the hero has no record (rank 0).</summary>
+        private void BossRanking(Link Link, REQ_INDUNEVENTRANKING Req)
+        {
+            ANS_INDUNEVENTRANKING ans = new ANS_INDUNEVENTRANKING();
+            ans.Header = Head(CMD.ANS_INDUNEVENTRANKING, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.IndunId != BossId ? (short)EERROR_CODE.INVALID_PORTALINFO : Rtn.SUCCESS);
+            ans.IndunId = Req.IndunId;
+            if (ans.Header.Rtn == Rtn.SUCCESS)
+                ans.RankInfoNum = (ushort)BossRanks.Length;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ans.RankInfoNum; ++i)
+                writer.Write(BossRanks[i]);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_INDUNEVENTRANKING boss " + Req.IndunId + " rtn " + ans.Header.Rtn + ", " + ans.RankInfoNum + " records");
         }
 
         /// <summary>Characters on one ranking page.</summary>

@@ -1,7 +1,8 @@
 // Job 14, dungeons and PvP, through the hero menu (the right top window's Home button): the dungeon enter window lists
 // the dungeon of the data rows; entering it matches at once on the stand-in server, the client moves to the dungeon's
 // server (logout, login, the dungeon's scene), its states show the timer, reaching its end clears it and the result
-// shows; leaving takes the hero back to the field. The rank window shows the characters' rankings; the arena window
+// shows; leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
+// characters' rankings; the arena window
 // shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
 // decides the bout at once, and the result leads back to the field.
 using System;
@@ -55,6 +56,14 @@ public class DungeonTests
             BackInField();
             Assert.Contains("Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Screen());
             Assert.DoesNotContain("DungeonWindow", Screen());
+
+            // The boss event (closed) on the right top window: its ranking.
+            Click("RightTopWindow(Clone)/Event");
+            Click("RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)");
+            Assert.Contains("BossRankingCell(Clone)/Rank: [FF0000]1st[-] :\n  Back/Scroll/Grid/BossRankingCell(Clone)/Name: Duelist\n  Back/Scroll/Grid/BossRankingCell(Clone)/Record: 95", Screen());
+            Assert.Contains("BossRankingCell(Clone)/Name: Mage\n  Back/Scroll/Grid/BossRankingCell(Clone)/Record: 143", Screen());
+            Click("BossRankingWindow(Clone)/Back/Close");
+            Assert.DoesNotContain("BossRankingWindow", Screen());
 
             // The rankings: the hero is the group's only character.
             Click("RightTopWindow(Clone)/Home");
