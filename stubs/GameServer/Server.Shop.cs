@@ -11,15 +11,10 @@ using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
-    /// <summary>How many of each product a character bought; a new character holds 100 diamonds (EPOINT_TYPE.CASH).</summary>
+    /// <summary>How many of each product a character bought.</summary>
     public partial class Character
     {
         public Dictionary<ushort, uint> ShopBought = new Dictionary<ushort, uint>();
-
-        public Character()
-        {
-            Points[(ushort)EPOINT_TYPE.CASH] = 100;
-        }
     }
 
     public partial class Server
@@ -41,12 +36,12 @@ namespace GameServer
         public static readonly ProductInfo[] Products =
         {
             new ProductInfo { Id = 1, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_SUPPLIES, PriceType = (ushort)EPROPERTY_TYPE.POINT,
-                PriceId = (ushort)EPOINT_TYPE.CASH, Price = 30, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
+                PriceId = (ushort)EPOINT_TYPE.GOLD, Price = 300, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
             new ProductInfo { Id = 2, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_DIAMOND_CASH, PriceType = (ushort)EPROPERTY_TYPE.BY_REAL,
                 Price = 1200, Code = "diamond_100", GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 100 },
-            new ProductInfo { Id = 3, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+            new ProductInfo { Id = 3, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.CASH,
                 Price = 5500, Code = "vip_month", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 300 },
-            new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+            new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.CASH,
                 Price = 33000, Code = "vip_permanent", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 1000 },
         };
 

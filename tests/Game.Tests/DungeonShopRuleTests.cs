@@ -20,8 +20,8 @@ public class DungeonShopRuleTests
         Server.ProductInfo? Points = Server.FindProduct(1), Real = Server.FindProduct(2);
         Assert.Equal((short)EERROR_CODE.NOTFOUND_CASHITEM, Server.BuyResult(Server.FindProduct(99), 1000, 0));
         Assert.Equal((short)EERROR_CODE.CANOTBUY_CASHITEM, Server.BuyResult(Real, 100000, 0));
-        Assert.Equal((short)EERROR_CODE.NOTENOUGH_POINT, Server.BuyResult(Points, 29, 0));
-        Assert.Equal(Rtn.SUCCESS, Server.BuyResult(Points, 30, 2));
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_POINT, Server.BuyResult(Points, 299, 0));
+        Assert.Equal(Rtn.SUCCESS, Server.BuyResult(Points, 300, 2));
         Assert.Equal((short)EERROR_CODE.CANOTBUY_CASHITEM, Server.BuyResult(Points, 1000, 3));
     }
 }

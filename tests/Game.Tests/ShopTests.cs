@@ -15,24 +15,24 @@ public class ShopTests
     [Fact]
     public void ShopCategories_BuyWithPoints_AndTheStorePurchaseStaysUnpaid()
     {
-        using (InField Field = new InField())
+        using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000))
         {
             // The right top window's shop button opens the window on all categories.
             Assert.True(Player.Command("click RightTopWindow(Clone)/CashShop", TextWriter.Null));
             Assert.Contains("Tab/Tab1/Label: 소모품\n  Tab/Tab2/Label: 다이아", Screen());
 
-            // A limited product sold for 30 diamonds of the hero's 100: bought once of three.
+            // A limited product sold for 300 of the hero's 1000 gold: bought once of three.
             Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab1", TextWriter.Null));
-            Assert.Contains("CashShopCell(Clone)/Buy/Price: 30\n  Scroll/Grid/CashShopCell(Clone)/Name: 마일리지 상자\n  Scroll/Grid/CashShopCell(Clone)/BuyCount: 구매 제한 3회 (0/3)", Screen());
+            Assert.Contains("CashShopCell(Clone)/Buy/Price: 300\n  Scroll/Grid/CashShopCell(Clone)/Name: 마일리지 상자\n  Scroll/Grid/CashShopCell(Clone)/BuyCount: 구매 제한 3회 (0/3)", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
             Assert.Contains("ProductName: 마일리지 상자", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("구매한 상품을 받았습니다."), 300));
-            Assert.Contains("BuyCount: 구매 제한 3회 (1/3)", Screen());
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("BuyCount: 구매 제한 3회 (1/3)"), 300));
+            Assert.Contains("MsgItemBox(Clone)]\n  Text: 획득한 아이템", Screen());
             Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
-            Assert.Equal(70, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
+            Assert.Equal(700, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             lock (Field.Server.State.Lock)
-                Assert.Equal(70, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
+                Assert.Equal(700, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
 
             // Diamonds sold for real money go to the Google store, whose stand-in never initialised: the client's
@@ -44,7 +44,7 @@ public class ShopTests
             Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
             Assert.False(Global.IAPManager.IsInit);
             lock (Field.Server.State.Lock)
-                Assert.Equal(70, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
+                Assert.Equal(700, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             Assert.True(Player.Command("click MsgBox(Clone)/OK", TextWriter.Null));
 
             // The monthly pay: its two passes, sold for real money the same way.
