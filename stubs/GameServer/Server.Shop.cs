@@ -1,6 +1,6 @@
 // The stand-in game server, the cash shop (job 15): the shop's category events, each category's products and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
-// monthly pay's two products are sold for real money only.
+// monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
 // its answers need. A product sold for real money is never sold here: the client's store purchase goes through
 // the store's stand-in, which answers unpaid.
@@ -78,6 +78,7 @@ namespace GameServer
                 case CMD.REQ_CASHITEMEVENTLIST: CashItemEventList(Link); return true;
                 case CMD.REQ_CASHITEMLIST: CashItemList(Link, Reader.Read<REQ_CASHITEMLIST>()); return true;
                 case CMD.REQ_BUYCASHITEM: BuyCashItem(Link, Reader.Read<REQ_BUYCASHITEM>()); return true;
+                case CMD.REQ_PAYMENTLOGLIST: PaymentLogList(Link, Reader.Read<REQ_PAYMENTLOGLIST>()); return true;
             }
             return false;
         }
@@ -158,6 +159,15 @@ namespace GameServer
             writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.Point(product.GivePoint) });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.Point(product.PriceId));
+        }
+
+        /// <summary>REQ_PAYMENTLOGLIST → ANS_PAYMENTLOGLIST: the log of real-money payments, empty (the store stand-ins take none).</summary>
+        private void PaymentLogList(Link Link, REQ_PAYMENTLOGLIST Req)
+        {
+            ANS_PAYMENTLOGLIST ans = new ANS_PAYMENTLOGLIST();
+            ans.Header = Head(CMD.ANS_PAYMENTLOGLIST, Link.Hero == null && Link.Account == null ? Rtn.INVALID_USER : Rtn.SUCCESS);
+            ans.PageSize = 10;
+            Answer(Link, ans, "from " + Req.PaymentIdx + ", 0 payments");
         }
     }
 }
