@@ -28,7 +28,7 @@ public class ShopTests
             Assert.Contains("ProductName: 마일리지 상자", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BuyCount: 구매 제한 3회 (1/3)"), 300));
-            Assert.Contains("MsgItemBox(Clone)]\n  Text: 획득한 아이템", Screen());
+            Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.", Screen());
             Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
             Assert.Equal(700, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             lock (Field.Server.State.Lock)
