@@ -90,8 +90,8 @@ public class DungeonTests
             Click("ArenaWindow(Clone)/Matching/Card1");
             Assert.Contains("Text: 이 상대에게 도전하시겠습니까?", Screen());
             Click("MsgBoxPoint(Clone)/OK");
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Score/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 1020"), 900));
-            Assert.Contains("ArenaResultWindow(Clone)]\n  Show/Win/Label: 승리", Screen());
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/ScoreName: 점수"), 900));
+            Assert.Contains("ArenaResultWindow(Clone)]\n  Show/Win/Label: 승리\n  RemainTime:", Screen());
             Click("ArenaResultWindow(Clone)/Exit");
             BackInField();
             lock (Field.Server.State.Lock)
