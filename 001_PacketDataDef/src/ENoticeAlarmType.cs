@@ -1,6 +1,5 @@
 public enum ENoticeAlarmType
 {
-	ALL,
 	MAIL,
 	Mail = MAIL,
 	PARTY,
@@ -13,6 +12,7 @@ public enum ENoticeAlarmType
 	System = SYSTEM,
 	WHISPER,
 	Whisper = WHISPER,
+	ALL,
 	Community,
 	DungeonInvite,
 	CHALLENGE,
@@ -24,7 +24,7 @@ public enum ENoticeAlarmType
 	ALARM_TYPE_360,
 	eNOTICE_ALARM_MENU,
 	AlarmTab,
-	CATEGORY_1,
+	CATEGORY_1 = WHISPER,
 	POST_ALARM,
 	FRIEND,
 	INVITE_REQUEST,

@@ -214,8 +214,6 @@ public enum EWINDOW_ID
     MarketItemRegi,
     Mission,
     MsgBoxForcedTermination,
-    NOTICE_ALARM_WINDOW,
-    NoticeAlarm,
     ODTOOLTIPQUICKSLOT,
     PARTY_TOWER_DEFENSE,
     ProfileInfoKFM,
@@ -247,6 +245,8 @@ public enum EWINDOW_ID
     ServerMissClient = MsgBox_UI_End,
     BaseInterface = BottomWindow,   // the field's HUD that ShowBaseWindow shows: joystick, quick slots, auto, exp
     BaseMenu = RightTopWindow,      // the field's menu buttons: hero menu, channel, system menu, post, shop, notice
+    NoticeAlarm = NoticeListWindow, // the alarm panel (CNoticeListWindow) that closing the hero menu or character info shows
+    NOTICE_ALARM_WINDOW = NoticeListWindow,
 }
 
 public enum EMainRightTopWindowResetType
