@@ -4,6 +4,7 @@
 // Player's touch command) walks it on the navigation map around the field's wall; touching the portal NPC takes it to
 // the second field, and the map window's field button brings it back; the bottom window's joystick walks it, the
 // right-top menu's channel button moves it to the second channel, and its system menu leads back to the login screen.
+// Job 16's notice list: another player's whisper waits as an alarm, shown in the alarm panel once the hero menu closes.
 using System;
 using System.IO;
 using UnityEngine;
@@ -21,7 +22,14 @@ public class FieldTests
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
     {
-        using (InField Field = new InField())
+        GameServer.Character Mate = null;
+        using (InField Field = new InField((State, Hero) =>
+        {
+            bool Inserted;
+            Mate = State.AddCharacter(State.GetAccount((ushort)PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out Inserted), Hero.GrpId);
+            Mate.Name = "Mate";
+        }))
+        using (OtherPlayer Other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", Mate.Idx))
         {
             GameServer.Host Server = Field.Server;
             GameServer.Character Walker = Field.Hero;
@@ -32,6 +40,20 @@ public class FieldTests
             Assert.Equal(Hero.x, Camera.main.transform.position.x, 3);
             Assert.NotNull(Global.MiniMap);
             Assert.Contains("[Game UI Root/Camera/BaseUI/MapWindow(Clone)]\n  Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Player.Screen().Replace("\r", ""));
+
+            // Job 16, the notice list: a whisper from another player waits as an alarm; closing the hero menu shows the
+            // alarm panel (NoticeAlarm), its whisper button lists the alarm, and the alarm opens the chat's whisper tab.
+            Other.Chat(ECHAT_TYPE.WHISPER, "Walker 반가워요");
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarms(), 300));
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/Home", "click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton",
+                "click NoticeListWindow(Clone)/Notice/Buttons/Whisper" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.Contains("NoticeListWindow(Clone)]\n  Notice/Buttons/Whisper/Label: 귓말\n  Notice/List/Close/Label: 닫기\n"
+                + "  Notice/List/Scroll/View/Grid/NoticeListCell(Clone)/Label: Mate님의 귓속말", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)", TextWriter.Null));
+            Assert.Contains("Big/Input/Whisper/Label: Mate", Player.Screen());
+            Assert.DoesNotContain("NoticeListWindow", Player.Screen());
+            Assert.True(Player.Command("click ChatWindow(Clone)/Big/Close", TextWriter.Null));
 
             float MaxX = 0f;
             Assert.True(Player.Command("touch 8 40", TextWriter.Null));
