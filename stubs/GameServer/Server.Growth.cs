@@ -15,7 +15,6 @@ namespace GameServer
 {
     public partial class Character
     {
-
         /// <summary>The skills learned (SSkillDEF ids), one step of each skill group.</summary>
         public List<ushort> Skills = new List<ushort>();
 
@@ -211,27 +210,24 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero's transforms and collected monsters, its points (a new character's first
-        /// skill points among them), stats and gear score.</summary>
+        /// <summary>ANS_CHARACTERINFO's growth part: the rest exp waiting and the count of booty records (WriteGrowthBooty);
+        /// a new character's first skill points go into its points (which the answer carries).</summary>
+        private static void GrowthInfo(Character c, ref ANS_CHARACTERINFO Ans)
+        {
+            if (!c.Points.ContainsKey(SkillPointType))
+                c.Points[SkillPointType] = StartSkillPoints;
+            Ans.RestExp = c.RestExp;
+            Ans.RestExpRate = c.RestExpRate;
+            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count);
+        }
+
+        /// <summary>After ANS_ENTERMAP (whose character info carries the points, transforms, collected monsters and learned
+        /// skills): the hero's stats and gear score.</summary>
         private void GrowthIn(Link Link)
         {
             Character c = Link.Hero;
             if (c == null)
                 return;
-            if (!c.Points.ContainsKey(SkillPointType))
-                c.Points[SkillPointType] = StartSkillPoints;
-            foreach (KeyValuePair<ushort, byte> b in c.Transforms)
-                BootyIn(Link, b.Key, b.Value);
-            foreach (KeyValuePair<ushort, byte> b in c.Collection)
-                BootyIn(Link, b.Key, b.Value);
-            foreach (KeyValuePair<ushort, long> p in c.Points)
-            {
-                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-                point.Type = p.Key;
-                point.Balance = p.Value;
-                Answer(Link, point, "point " + (EPOINT_TYPE)p.Key + " " + p.Value);
-            }
             SYN_CHARACTERSTAT stat = Stats(c);
             Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
             SYN_CHARACTERGEARSCORE score = GearScore(c);
@@ -374,12 +370,13 @@ namespace GameServer
             Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
         }
 
-        private static void BootyIn(Link Link, ushort BootyId, byte Lev)
+        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms and collected monsters.</summary>
+        private static void WriteGrowthBooty(CPacketWriter Writer, Character c)
         {
-            SYN_UPDATEBOOTY syn = new SYN_UPDATEBOOTY();
-            syn.Header = Head(CMD.SYN_UPDATEBOOTY, Rtn.SUCCESS);
-            syn.BootyInfo = new BOOTY_INFO { BootyId = BootyId, Amount = 1, Lev = Lev };
-            Answer(Link, syn, "booty " + BootyId + " lev " + Lev);
+            foreach (KeyValuePair<ushort, byte> b in c.Transforms)
+                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
+            foreach (KeyValuePair<ushort, byte> b in c.Collection)
+                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
         }
 
         /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>

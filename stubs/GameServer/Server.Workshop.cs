@@ -98,6 +98,13 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones.</summary>
+        private static void GiveWorkshopItems(Character c)
+        {
+            c.AddToBag(101, 1);
+            c.AddToBag(201, 2);
+        }
+
         /// <summary>The workshop's requests; false for a command that is not one.</summary>
         private bool WorkshopPacket(Link Link, CMD Cmd, CPacketReader Reader)
         {
@@ -129,9 +136,13 @@ namespace GameServer
                 writer.Write(i);
             foreach (KeyValuePair<ushort, long> p in points)
                 writer.Write(new POINT_INFO { Type = p.Key, Balance = p.Value });
+            if (c != null)
+                WriteGrowthBooty(writer, c);
             if (Ans.SkillNum > 0)
             {
                 WriteHeroSkills(writer);
+                foreach (ushort id in c.Skills)
+                    writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
             }
             Link.Send(writer);

@@ -148,6 +148,8 @@ namespace GameServer
                     case CMD.REQ_QUITGUILD: QuitGuild(Link); break;
                     case CMD.REQ_REJECTGUILDMEMBER: RejectGuildMember(Link, reader.Read<REQ_REJECTGUILDMEMBER>()); break;
                     case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
+                    case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
+                    case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
                     default:
                         if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
@@ -379,6 +381,7 @@ namespace GameServer
                 c.Hair = Req.Hair;
                 c.Face = (ushort)Req.Face;
                 GiveStarterItems(c);
+                GiveWorkshopItems(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
@@ -420,8 +423,7 @@ namespace GameServer
             ans.CharacterInfo.szName = string.Empty;
             if (c != null)
             {
-                ans.RestExp = c.RestExp;
-                ans.RestExpRate = c.RestExpRate;
+                GrowthInfo(c, ref ans);
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
                 ans.InvenMaxSize = 60;
@@ -430,7 +432,7 @@ namespace GameServer
                 if (fighter.Dead)
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
                 ans.CharacterInfo.CurHp = fighter.Hp;
-                ans.SkillNum = 1;
+                ans.SkillNum = (ushort)(1 + c.Skills.Count);
                 ans.QuickSlotNum = 1;
             }
             AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
