@@ -96,8 +96,8 @@ namespace GameServer
     }
 
     /// <summary>
-    /// The achievement rules: the daily achievement 1 ("오늘 접속하기", one step with target 1) is fulfilled by entering a
-    /// field; its reward is taken once, for the process that follows the last one taken, when the progress has reached
+    /// The achievement rules: the daily achievement 1 ("오늘 출석하기", one step with target 1) is fulfilled by taking the
+    /// day's attendance reward; its reward is taken once, for the process that follows the last one taken, when the progress has reached
     /// its target. A new day empties the daily achievements.
     /// </summary>
     public static class Achievements
@@ -131,8 +131,8 @@ namespace GameServer
                     c.Achieves.Remove(r.Id);
         }
 
-        /// <summary>Entering a field: the day's connect achievement reaches its target.</summary>
-        public static void Enter(Character c, DateTime Today)
+        /// <summary>The day's attendance taken: the day's attendance achievement reaches its target.</summary>
+        public static void Attend(Character c, DateTime Today)
         {
             NewDay(c, Today);
             SYN_ACHIEVE_INFO a;
@@ -194,14 +194,14 @@ namespace GameServer
 
     public partial class Server
     {
-        /// <summary>After ANS_ENTERMAP: the day's connect achievement is fulfilled, then ANS_ACHIEVELIST with the hero's
-        /// achievements and the seconds to the next day.</summary>
+        /// <summary>After ANS_ENTERMAP (and after the day's attendance): ANS_ACHIEVELIST with the hero's achievements and
+        /// the seconds to the next day.</summary>
         private void AchieveList(Link Link)
         {
             Character c = Link.Hero;
             if (c == null)
                 return;
-            Achievements.Enter(c, DateTime.Today);
+            Achievements.NewDay(c, DateTime.Today);
             ANS_ACHIEVELIST ans = new ANS_ACHIEVELIST();
             ans.Header = Head(CMD.ANS_ACHIEVELIST, Rtn.SUCCESS);
             ans.InitTime = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
@@ -275,6 +275,11 @@ namespace GameServer
             ans.Id = Req.Id;
             ans.Attend = attend;
             Answer(Link, ans, "book " + Req.Id + " day " + attend + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+            {
+                Achievements.Attend(c, DateTime.Today);
+                AchieveList(Link);
+            }
         }
 
         /// <summary>REQ_RECVCOUPON → ANS_RECVCOUPON (a bare header with the result).</summary>

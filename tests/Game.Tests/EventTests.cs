@@ -1,7 +1,7 @@
 // Job 11, attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
 // menu), whose daily and weekly books take the day's reward from the stand-in server, and whose coupon page sends a code
 // (a wrong one gets the code's own message); the hero menu's achievement button opens CAchieveWindow, whose daily list
-// takes the connect achievement's reward; and the server's attendance, coupon and achievement rules.
+// takes the attendance achievement's reward; and the server's attendance, coupon and achievement rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -55,13 +55,13 @@ public class EventTests
             Run("click MsgBox(Clone)/OK");
             Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 
-            // The achievements: the hero menu's achievement button opens the daily list, where entering the field has
-            // fulfilled the day's connect achievement; taking its reward gives its points.
+            // The achievements: the hero menu's achievement button opens the daily list, where taking the attendance has
+            // fulfilled the day's attendance achievement; taking its reward gives its points.
             Run("click RightTopWindow(Clone)/Home");
             Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/MissionButton");
             Screen = Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Mission/AchieveButton");
             Assert.Contains("AchieveWindow(Clone)]\n  Tabs/Daily/Label: 일일 업적\n  Tabs/Hero/Label: 영웅 업적\n"
-                + "  Daily/Grid/AchieveDailyListCell(Clone)/Name: 오늘 접속하기\n  Daily/Grid/AchieveDailyListCell(Clone)/Point: 10\n"
+                + "  Daily/Grid/AchieveDailyListCell(Clone)/Name: 오늘 출석하기\n  Daily/Grid/AchieveDailyListCell(Clone)/Point: 10\n"
                 + "  Daily/Grid/AchieveDailyListCell(Clone)/ExpLabel: 1 / 1\n", Screen);
             Assert.Contains("AchieveDailyListCell(Clone)/Move/Label: 보상 받기\n  Daily/Point: 0/100\n", Screen);
             Screen = Run("click AchieveWindow(Clone)/Daily/Grid/AchieveDailyListCell(Clone)/Move");
@@ -73,25 +73,25 @@ public class EventTests
     }
 }
 
-/// <summary>The stand-in server's achievement rules: entering fulfils the day's connect achievement, whose reward is
+/// <summary>The stand-in server's achievement rules: taking the day's attendance fulfils the day's attendance achievement, whose reward is
 /// taken once, and a new day empties it.</summary>
 public class AchievementRuleTests
 {
     [Fact]
-    public void TheConnectAchievementsRewardIsTakenOnceADay()
+    public void TheAttendanceAchievementsRewardIsTakenOnceADay()
     {
         GameServer.Character c = new GameServer.Character();
         DateTime Today = new DateTime(2026, 12, 13);
         ushort Id = GameServer.Achievements.CONNECT;
         Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 1, Today));
-        GameServer.Achievements.Enter(c, Today);
+        GameServer.Achievements.Attend(c, Today);
         Assert.Equal(GameServer.Achievements.INVALID_ACHIEVE, GameServer.Achievements.Reward(c, 99, 1, Today));
         Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 2, Today));
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, Id, 1, Today));
         Assert.Equal(10, c.Point(GameServer.Achievements.POINT_TYPE));
         Assert.Equal(100, c.Point(GameServer.Achievements.GOLD));
         Assert.Equal(GameServer.Achievements.ALREADYUPDATE_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 1, Today));
-        GameServer.Achievements.Enter(c, Today.AddDays(1));
+        GameServer.Achievements.Attend(c, Today.AddDays(1));
         Assert.Equal(0, c.Achieves[Id].ProcessId);
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, Id, 1, Today.AddDays(1)));
         Assert.Equal(20, c.Point(GameServer.Achievements.POINT_TYPE));
