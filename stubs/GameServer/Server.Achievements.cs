@@ -194,7 +194,7 @@ namespace GameServer
 
     public partial class Server
     {
-        /// <summary>After ANS_ENTERMAP (and after the day's attendance): ANS_ACHIEVELIST with the hero's achievements and
+        /// <summary>After the day's attendance: ANS_ACHIEVELIST with the hero's achievements and
         /// the seconds to the next day.</summary>
         private void AchieveList(Link Link)
         {
