@@ -1,6 +1,6 @@
 // The stand-in game server, the cash shop (job 15): the shop's category events, each category's products and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
-// monthly pay's two products are sold for real money only.
+// monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
 // its answers need. A product sold for real money is never sold here: the client's store purchase goes through
 // the store's stand-in, which answers unpaid.
@@ -11,15 +11,10 @@ using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
-    /// <summary>How many of each product a character bought; a new character holds 100 diamonds (EPOINT_TYPE.CASH).</summary>
+    /// <summary>How many of each product a character bought.</summary>
     public partial class Character
     {
         public Dictionary<ushort, uint> ShopBought = new Dictionary<ushort, uint>();
-
-        public Character()
-        {
-            Points[(ushort)EPOINT_TYPE.CASH] = 100;
-        }
     }
 
     public partial class Server
@@ -41,12 +36,12 @@ namespace GameServer
         public static readonly ProductInfo[] Products =
         {
             new ProductInfo { Id = 1, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_SUPPLIES, PriceType = (ushort)EPROPERTY_TYPE.POINT,
-                PriceId = (ushort)EPOINT_TYPE.CASH, Price = 30, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
+                PriceId = (ushort)EPOINT_TYPE.GOLD, Price = 300, Code = string.Empty, LimitCount = 3, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 50 },
             new ProductInfo { Id = 2, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_DIAMOND_CASH, PriceType = (ushort)EPROPERTY_TYPE.BY_REAL,
                 Price = 1200, Code = "diamond_100", GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 100 },
-            new ProductInfo { Id = 3, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+            new ProductInfo { Id = 3, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.CASH,
                 Price = 5500, Code = "vip_month", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 300 },
-            new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.USD,
+            new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.CASH,
                 Price = 33000, Code = "vip_permanent", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 1000 },
         };
 
@@ -83,6 +78,7 @@ namespace GameServer
                 case CMD.REQ_CASHITEMEVENTLIST: CashItemEventList(Link); return true;
                 case CMD.REQ_CASHITEMLIST: CashItemList(Link, Reader.Read<REQ_CASHITEMLIST>()); return true;
                 case CMD.REQ_BUYCASHITEM: BuyCashItem(Link, Reader.Read<REQ_BUYCASHITEM>()); return true;
+                case CMD.REQ_PAYMENTLOGLIST: PaymentLogList(Link, Reader.Read<REQ_PAYMENTLOGLIST>()); return true;
             }
             return false;
         }
@@ -163,6 +159,15 @@ namespace GameServer
             writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.Point(product.GivePoint) });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.Point(product.PriceId));
+        }
+
+        /// <summary>REQ_PAYMENTLOGLIST → ANS_PAYMENTLOGLIST: the log of real-money payments, empty (the store stand-ins take none).</summary>
+        private void PaymentLogList(Link Link, REQ_PAYMENTLOGLIST Req)
+        {
+            ANS_PAYMENTLOGLIST ans = new ANS_PAYMENTLOGLIST();
+            ans.Header = Head(CMD.ANS_PAYMENTLOGLIST, Link.Hero == null && Link.Account == null ? Rtn.INVALID_USER : Rtn.SUCCESS);
+            ans.PageSize = 10;
+            Answer(Link, ans, "from " + Req.PaymentIdx + ", 0 payments");
         }
     }
 }

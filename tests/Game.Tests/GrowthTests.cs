@@ -17,12 +17,27 @@ public class GrowthTests
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
     /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
-    /// goes to level 1 for 10 cash; the transform it has is registered.
+    /// goes to level 1 for 10 cash; the transform it has is registered; another character's info shows.
     /// </summary>
     [Fact]
     public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
     {
-        using (InField Field = new InField((State, Hero) => { Hero.Lev = 3; Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000; Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100; Hero.RestExp = 40; Hero.RestExpRate = 50; }))
+        ulong Other = 0;
+        using (InField Field = new InField((State, Hero) =>
+        {
+            Hero.Lev = 3;
+            Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
+            Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100;
+            Hero.RestExp = 40;
+            Hero.RestExpRate = 50;
+            bool Inserted;
+            GameServer.Character Friend = State.AddCharacter(State.GetAccount(State.Accounts[0].SId, "friend", out Inserted), 1);
+            Friend.Name = "Friend";
+            Friend.Race = 2;
+            Friend.Class = 3;
+            Friend.Lev = 7;
+            Other = Friend.Idx;
+        }))
         {
             GameServer.Character Hero = Field.Hero;
 
@@ -112,6 +127,14 @@ public class GrowthTests
             Assert.Contains("Grid/TransformCell(Clone)/Select/Label: 등록됨", Player.Screen());
             lock (Field.Server.State.Lock)
                 Assert.Equal(9601, Hero.TransformId);
+            Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow).SetActiveWindow(false);
+
+            // Another character's info (as the player view asks it): its name and level.
+            Assert.True(Global.NetworkMgr.ReqViewCharacterInfo(Other));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("CharacterInfoWindow(Clone)/Close") != null, 300));
+            Assert.Contains("Info: Friend / Lv.7", Player.Screen());
+            Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
+            Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
         }
     }
 
@@ -142,6 +165,7 @@ public class GrowthTests
     {
         GameServer.Character Hero = new GameServer.Character();
         ushort Cash = (ushort)EPOINT_TYPE.CASH;
+        Hero.Points[Cash] = 0;
         Assert.Equal(GameServer.GrowthRtn.INVALID_BOOTY, GameServer.Server.CheckCollectLevelUp(Hero, 601, Cash));
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_POINT, GameServer.Server.CheckCollectLevelUp(Hero, 9501, Cash));
         Hero.Points[Cash] = 10;
