@@ -52,7 +52,7 @@ public class FieldTests
                 + "  Notice/List/Scroll/View/Grid/NoticeListCell(Clone)/Label: Mate님의 귓속말", Player.Screen().Replace("\r", ""));
             Assert.True(Player.Command("click NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)", TextWriter.Null));
             Assert.Contains("Big/Input/Whisper/Label: Mate", Player.Screen());
-            Assert.DoesNotContain("NoticeListWindow", Player.Screen());
+            Assert.DoesNotContain("Mate님의 귓속말", Player.Screen());
             Assert.True(Player.Command("click ChatWindow(Clone)/Big/Close", TextWriter.Null));
 
             float MaxX = 0f;
