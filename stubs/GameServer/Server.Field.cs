@@ -79,18 +79,24 @@ namespace GameServer
             {
                 if (p.FieldId != c.FieldId)
                     continue;
-                SYN_NPCIN syn = new SYN_NPCIN();
-                syn.Header = Head(CMD.SYN_NPCIN, Rtn.SUCCESS);
-                syn.NpcInfo.Id = p.NpcId;
-                syn.NpcInfo.Race = p.NpcDefId;
-                syn.NpcInfo.FieldId = p.FieldId;
-                syn.NpcInfo.PosX = syn.NpcInfo.DestPosX = p.PosX;
-                syn.NpcInfo.PosY = syn.NpcInfo.DestPosY = p.PosY;
-                syn.NpcInfo.MoveSpeed = 10.0f;
-                syn.NpcInfo.DirY = -1.0f;
-                syn.NpcInfo.State = 1;           // alive (EOBJECT_STATE_DIE is 0)
-                Answer(Link, syn, "npc " + p.NpcId + " at " + p.PosX + ", " + p.PosY);
+                NpcIn(Link, p.NpcId, p.NpcDefId, p.FieldId, p.PosX, p.PosY);
             }
+        }
+
+        /// <summary>SYN_NPCIN: an NPC standing alive at its post.</summary>
+        private static void NpcIn(Link Link, uint NpcId, ushort NpcDefId, ushort FieldId, float PosX, float PosY)
+        {
+            SYN_NPCIN syn = new SYN_NPCIN();
+            syn.Header = Head(CMD.SYN_NPCIN, Rtn.SUCCESS);
+            syn.NpcInfo.Id = NpcId;
+            syn.NpcInfo.Race = NpcDefId;
+            syn.NpcInfo.FieldId = FieldId;
+            syn.NpcInfo.PosX = syn.NpcInfo.DestPosX = PosX;
+            syn.NpcInfo.PosY = syn.NpcInfo.DestPosY = PosY;
+            syn.NpcInfo.MoveSpeed = 10.0f;
+            syn.NpcInfo.DirY = -1.0f;
+            syn.NpcInfo.State = 1;           // alive (EOBJECT_STATE_DIE is 0)
+            Answer(Link, syn, "npc " + NpcId + " at " + PosX + ", " + PosY);
         }
 
         /// <summary>

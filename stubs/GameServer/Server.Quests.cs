@@ -156,17 +156,7 @@ namespace GameServer
             {
                 if (n.FieldId != c.FieldId)
                     continue;
-                SYN_NPCIN syn = new SYN_NPCIN();
-                syn.Header = Head(CMD.SYN_NPCIN, Rtn.SUCCESS);
-                syn.NpcInfo.Id = n.NpcId;
-                syn.NpcInfo.Race = n.NpcDefId;
-                syn.NpcInfo.FieldId = n.FieldId;
-                syn.NpcInfo.PosX = syn.NpcInfo.DestPosX = n.PosX;
-                syn.NpcInfo.PosY = syn.NpcInfo.DestPosY = n.PosY;
-                syn.NpcInfo.MoveSpeed = 10.0f;
-                syn.NpcInfo.DirY = -1.0f;
-                syn.NpcInfo.State = 1;           // alive (EOBJECT_STATE_DIE is 0)
-                Answer(Link, syn, "npc " + n.NpcId + " at " + n.PosX + ", " + n.PosY);
+                NpcIn(Link, n.NpcId, n.NpcDefId, n.FieldId, n.PosX, n.PosY);
             }
 
             // One page, shorter than PageSize, so the client takes it as the last one.
