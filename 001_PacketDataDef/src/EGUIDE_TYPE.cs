@@ -31,9 +31,9 @@ public enum EGUIDE_TYPE
 	/// </summary>
 	EGUIDE_TYPE_DESCENT,				///20 방어구 강림 버튼이벤트,
 	BASIC,
-	ENHANCE,
-	QUESTNAVI,
-	TRANS,
-	LINK,
-	QUEST,
+	ENHANCE = EGUIDE_TYPE_ITEM_ENHANCED,		// the guide window's names for the guides above
+	QUESTNAVI = EGUIDE_TYPE_QUEST_NAVIGATION,
+	TRANS = EGUIDE_TYPE_TRANS_BUTTON,
+	LINK = EGUIDE_TYPE_LINK_BUTTON,
+	QUEST = BASIC + 5,
 }
