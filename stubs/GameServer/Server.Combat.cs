@@ -1,8 +1,9 @@
 // The stand-in game server, combat (job 6): the monsters it places on a field when the hero enters it, the hero's
 // skill on a monster (damage from the skill and the hero's level against the monster's defence), the monster's
 // answer on the hero, a monster's death with its booty on the ground, picking the booty up, the hero's death and
-// revival, and a dead monster's return a few seconds later. It knows the client's data rows (monsterdef 601-602,
-// skilldef 601-602, bootydef 601) by the few facts its answers need; no other game rules.
+// revival, a dead monster's return a few seconds later, and a monster striking a hero that stands beside it. It
+// knows the client's data rows (monsterdef 601-602, skilldef 601-602, bootydef 601) by the few facts its answers
+// need; no other game rules.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -70,6 +71,19 @@ namespace GameServer
             return Math.Max(1, Attacker.Attack - HeroLev);
         }
 
+        /// <summary>Whether a hero standing at X, Y is near enough for the monster to strike it unasked.</summary>
+        public static bool InAggroRange(FieldMonster M, float X, float Y, float Range)
+        {
+            return (M.PosX - X) * (M.PosX - X) + (M.PosY - Y) * (M.PosY - Y) <= Range * Range;
+        }
+
+        /// <summary>What a revival of the client's EREVIVALSTATE type costs: cash (the pointuse row REVIVAL) or a revival stone; 0 for in place.</summary>
+        public static long RevivePrice(byte ReviveType, out ushort PointType)
+        {
+            PointType = ReviveType == (byte)EREVIVALSTATE.ITEM ? (ushort)EPOINT_TYPE.REVIVAL_STONE : (ushort)EPOINT_TYPE.CASH;
+            return ReviveType == (byte)EREVIVALSTATE.CURSE ? 10 : ReviveType == (byte)EREVIVALSTATE.ITEM ? 1 : 0;
+        }
+
         /// <summary>HP after a hit, never below 0.</summary>
         public static int Apply(int Hp, int Damage) { return Math.Max(0, Hp - Damage); }
     }
@@ -91,6 +105,10 @@ namespace GameServer
         private const float SkillReach = 6.0f;
         /// <summary>How long a dead monster lies before it is taken off and placed again.</summary>
         public int RespawnMs = 5000;
+        /// <summary>A living monster strikes a living hero standing this near it once each AggroMs, unasked.</summary>
+        private const float AggroRange = 3.0f;
+        public int AggroMs = 2000;
+        private Timer m_AggroTimer;
 
         private struct MonsterSpawn { public MonsterKind Kind; public ushort FieldId; public float PosX, PosY; }
 
@@ -154,6 +172,27 @@ namespace GameServer
                 f.Hp = Combat.HeroMaxHp;
             foreach (FieldMonster m in MonstersOn(c.FieldId))
                 MonsterIn(Link, m);
+            if (m_AggroTimer == null)
+            {
+                m_AggroTimer = new Timer(_ => Aggro(), null, AggroMs, AggroMs);
+                m_Timers.Add(m_AggroTimer);
+            }
+        }
+
+        /// <summary>Each living monster strikes the living heroes of its field within AggroRange (as after a hit).</summary>
+        private void Aggro()
+        {
+            lock (m_State.Lock)
+                foreach (Link link in m_Online)
+                {
+                    Character c = link.Hero;
+                    if (c == null)
+                        continue;
+                    Fighter f = FighterOf(c);
+                    foreach (FieldMonster m in m_Monsters)
+                        if (!f.Dead && !m.Dead && m.FieldId == c.FieldId && Combat.InAggroRange(m, c.PosX, c.PosY, AggroRange))
+                            StrikeBack(link, m, c, f);
+                }
         }
 
         private static void MonsterIn(Link Link, FieldMonster m)
@@ -336,12 +375,30 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_PICKITEM drop " + Req.Id + " rtn " + result);
         }
 
-        /// <summary>REQ_REVIVE → ANS_REVIVE: a dead hero stands up where it fell with full HP; a living one is refused.</summary>
+        /// <summary>
+        /// REQ_REVIVE → ANS_REVIVE: a dead hero stands up where it fell with full HP; a living one is refused. The cash
+        /// revival (EREVIVALSTATE.CURSE) takes the price of the client's pointuse row (REVIVAL: 10 cash), the item
+        /// revival (ITEM) one revival stone; either is refused when the hero lacks it, and the new balance follows
+        /// (SYN_UPDATEPOINT).
+        /// </summary>
         private void Revive(Link Link, REQ_REVIVE Req)
         {
             Character c = Link.Hero;
             Fighter f = c == null ? null : FighterOf(c);
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : !f.Dead ? DONT_REVIVECHARACTER : Rtn.SUCCESS;
+            ushort priceType;
+            long price = Combat.RevivePrice(Req.ReviveType, out priceType);
+            if (result == Rtn.SUCCESS && price > 0 && c.Point(priceType) < price)
+                result = Req.ReviveType == (byte)EREVIVALSTATE.ITEM ? NOTENOUGH_ITEM : NOTENOUGH_POINT;
+            if (result == Rtn.SUCCESS && price > 0)
+            {
+                c.Points[priceType] = c.Point(priceType) - price;
+                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                point.Type = priceType;
+                point.Balance = c.Point(priceType);
+                Answer(Link, point, "point " + priceType + " " + point.Balance);
+            }
             ANS_REVIVE ans = new ANS_REVIVE();
             ans.Header = Head(CMD.ANS_REVIVE, result);
             if (c != null)
