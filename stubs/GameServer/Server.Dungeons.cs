@@ -1,11 +1,12 @@
 // The stand-in game server, dungeons and the arena (job 14): the matching request of the dungeon enter window, the
-// move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states on
-// entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
+// move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states (and
+// its boss's cut scene) on entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
 // opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by
 // level (the higher wins, a tie is the hero's). It knows the dungeon and the arena of the client's data rows
 // (indundef, fielddef 2000 and 2100) by the few facts its answers need; no monsters, no fight.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -29,11 +30,12 @@ namespace GameServer
             public float EndX, EndY;
             public uint Exp, Gold;
             public bool Arena;
+            public ushort CutSceneId;   // the boss's cut scene on entering (the client's cutscenedef row), 0 for none
         }
 
         public static readonly DungeonInfo[] Dungeons =
         {
-            new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500 },
+            new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500, CutSceneId = 1 },
             new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
         };
 
@@ -197,6 +199,38 @@ namespace GameServer
             IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : 600.0f);        // STATE_RUN
             if (v.Dungeon.Arena)
                 ArenaBout(Link, c, v);
+            if (v.Dungeon.CutSceneId != 0)
+                CutScene(Link, v);
+        }
+
+        /// <summary>How long the boss's cut scene runs before the server ends it.</summary>
+        public int CutSceneMs = 4000;
+
+        /// <summary>SYN_INDUNSCENE with the dungeon's cut scene; CutSceneMs later one without (the client ends it then).</summary>
+        private void CutScene(Link Link, DungeonVisit v)
+        {
+            SYN_INDUNSCENE syn = new SYN_INDUNSCENE();
+            syn.Header = Head(CMD.SYN_INDUNSCENE, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.CutSceneId = v.Dungeon.CutSceneId;
+            syn.Round = 1;
+            Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene " + syn.CutSceneId);
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    if (Link.Hero != null && Link.Hero.FieldId == v.Dungeon.Id)
+                    {
+                        syn.CutSceneId = 0;
+                        Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene ends");
+                    }
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change(CutSceneMs, Timeout.Infinite);
         }
 
         /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
