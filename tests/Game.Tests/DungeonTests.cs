@@ -41,6 +41,8 @@ public class DungeonTests
             Click("DungeonEnterWindow(Clone)/Enter/OneEnter");
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 2000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
                 && Global.InDungeonMgr.IsInDun, 900));
+            Assert.True(EngineHost.RunUntil(() => Global.CutSceneManager.IsIndunCutScene, 300));       // the boss's cut scene first
+            Assert.True(EngineHost.RunUntil(() => !Global.CutSceneManager.IsIndunCutScene, 600));
             EngineHost.RunFrames(30);
             Assert.Contains("Minimap/Name: 어둠의 동굴", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());

@@ -30,6 +30,8 @@ public class EventTests
             // The day's rewards are waiting: the bottom window shows its attendance button, which opens the daily book;
             // opening a book takes its day's reward.
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("BottomWindow(Clone)/Attend") != null, 300));
+            Run("click GuideWindow(Clone)/Guid/Skip");      // the event window stays hidden while the tutorial runs
+            Run("click MsgBox(Clone)/Yes");
             string Screen = Run("click BottomWindow(Clone)/Attend");
             Assert.Contains("EventWindow(Clone)]\n  Title: 출석 체크", Screen);
             Assert.Contains("EventWindow(Clone)/Attendance]\n  Fixed/Day0/Day: 1\n", Screen);
