@@ -27,21 +27,9 @@ public class GuideTests
     {
         using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.CASH] = 10))
         {
-            // Taking quest 1 starts guide 1: its button, then its talk (two pages), then the quest's cell on the left list.
-            Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50002) != null, 600));
-            Run("touch 48 56");
-            Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
-            Run("click NpcWindow(Clone)/Sub/Btn0");
-            Assert.Contains("Guid/Top/Open/Label: 안내", Run("click NpcWindow(Clone)/Sub/Btn0"));
-            Assert.Contains("Guid/NpcTalk/Text: 모험 안내: 받은 퀘스트는 왼쪽 목록에 나타난다네.\n  Guid/NpcTalk/Next/Label: 다음",
-                Run("click GuideWindow(Clone)/Guid/Top/Open"));
-            Assert.Contains("Guid/NpcTalk/Next/Label: 확인", Run("click GuideWindow(Clone)/Guid/NpcTalk/Next"));
-            Assert.Contains("PopupBlockArea/LeftQuestCell(Clone)(Clone)/Name: 초원 정찰", Run("click GuideWindow(Clone)/Guid/NpcTalk/Next"));
-            Assert.DoesNotContain("Guid/", Run("click GuideWindow(Clone)/PopupBlockArea/LeftQuestCell(Clone)(Clone)"));
-            Assert.Equal(1, Global.GameMgr.m_GuideData.GuideDefComplteID);
-
             // Beside the golem the hero is struck unasked until it dies; the item revival lacks its stone, the cash one
             // takes its price.
+            Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50002) != null, 600));
             Run("touch 10 14");
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RevivalWindow(Clone)/Back0/Cash") != null, 600));
             Assert.Contains("Back0/Cash/Count: 10", Run("wait 1"));
@@ -52,6 +40,19 @@ public class GuideTests
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
             lock (Field.Server.State.Lock)
                 Assert.Equal(0L, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
+
+            // Away from it, taking quest 1 starts guide 1: its button, then its talk (two pages), then the quest's cell on
+            // the left list.
+            Run("touch 48 56");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
+            Run("click NpcWindow(Clone)/Sub/Btn0");
+            Assert.Contains("Guid/Top/Open/Label: 안내", Run("click NpcWindow(Clone)/Sub/Btn0"));
+            Assert.Contains("Guid/NpcTalk/Text: 모험 안내: 받은 퀘스트는 왼쪽 목록에 나타난다네.\n  Guid/NpcTalk/Next/Label: 다음",
+                Run("click GuideWindow(Clone)/Guid/Top/Open"));
+            Assert.Contains("Guid/NpcTalk/Next/Label: 확인", Run("click GuideWindow(Clone)/Guid/NpcTalk/Next"));
+            Assert.Contains("PopupBlockArea/LeftQuestCell(Clone)(Clone)/Name: 초원 정찰", Run("click GuideWindow(Clone)/Guid/NpcTalk/Next"));
+            Assert.DoesNotContain("Guid/", Run("click GuideWindow(Clone)/PopupBlockArea/LeftQuestCell(Clone)(Clone)"));
+            Assert.Equal(1, Global.GameMgr.m_GuideData.GuideDefComplteID);
 
             // Entering the dungeon shows its boss: the boss cut, then the golem with its texts; the server ends it.
             Run("click RightTopWindow(Clone)/Home");
