@@ -44,9 +44,13 @@ namespace GameServer
         public short DecomposeToAmount;
         public ushort ExtractToId;          // extracting: what the item gives; 0: not extractable
         public short ExtractToAmount;
-        public long ReforgeGold;            // reforge: gold per attempt; 0: not reforgeable
-        public long CraftGold;              // craft: gold per option; 0: no craft
-        public long PolishingGold;          // polishing: gold per attempt; 0: no polishing
+        public long ReforgeGold;            // reforge: gold per exp fed (itemreforge's PriceRate); 0: not reforgeable
+        public uint[] ReforgeCaps;          // itemreforge rows by level: the exp that fills the level
+        public uint ReforgeExp;             // the exp the item gives as a reforge material (itemdef Exp x MinItemAmount)
+        public long CraftGold;              // craft: gold per option (itemcraft's Price); 0: no craft
+        public byte CraftSlots;             // itemcraft's ItemCount: the option slots that open
+        public long PolishingGold;          // polishing: gold per attempt (itempolishingprice); 0: no polishing
+        public byte PolishingMax;           // itempolishing's last ability row: a slot's highest level
         public ushort DescentMatId;         // itemdescent: what handing a level down takes
         public short DescentMatAmount;
     }
@@ -76,7 +80,14 @@ namespace GameServer
         {
             new WorkshopFacts { ItemId = 101, EnhanceMax = 3, EnhanceGold = 1000, EnhanceMatId = 201, EnhanceMatAmount = 1,
                 DecomposeToId = 202, DecomposeToAmount = 2, ExtractToId = 203, ExtractToAmount = 1,
-                ReforgeGold = 500, CraftGold = 500, PolishingGold = 500, DescentMatId = 201, DescentMatAmount = 1 },
+                DescentMatId = 201, DescentMatAmount = 1 },
+            // guardian charm: itemreforge 1 (levels of 100, 200, 300 exp, 10 gold an exp), 50 exp as a material
+            new WorkshopFacts { ItemId = 102, ReforgeGold = 10, ReforgeCaps = new uint[] { 100, 200, 300 }, ReforgeExp = 50 },
+            // silver ring: itempolishing 1 (two levels), itempolishingprice 1 (300 gold)
+            new WorkshopFacts { ItemId = 103, PolishingGold = 300, PolishingMax = 2 },
+            // iron helm: itemcraft 1 (two slots, 200 gold); adventurer's costume: itemcraft 2 (one slot, 300 gold)
+            new WorkshopFacts { ItemId = 104, CraftGold = 200, CraftSlots = 2 },
+            new WorkshopFacts { ItemId = 105, CraftGold = 300, CraftSlots = 1 },
         };
 
         public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
@@ -98,11 +109,20 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones.</summary>
+        /// <summary>
+        /// A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones, two
+        /// guardian charms (reforge), a silver ring (polishing), an iron helm (craft), a costume and a ribbon for it.
+        /// </summary>
         private static void GiveWorkshopItems(Character c)
         {
             c.AddToBag(101, 1);
             c.AddToBag(201, 2);
+            c.AddToBag(102, 1);
+            c.AddToBag(102, 1);
+            c.AddToBag(103, 1);
+            c.AddToBag(104, 1);
+            c.AddToBag(105, 1);
+            c.AddToBag(205, 1);
         }
 
         /// <summary>The workshop's requests; false for a command that is not one.</summary>
@@ -247,9 +267,59 @@ namespace GameServer
         }
 
         /// <summary>
-        /// REQ_REFORGEITEM (then the material positions) → ANS_REFORGEITEM: each material item is used up and adds
-        /// one reforge level to the item; the gold is paid once.
+        /// The reforge rule: the item at InvenPos is reforgeable below its last level's full exp; each material
+        /// position holds another bag item that gives reforge exp; the points hold the fed exp times the gold per exp.
+        /// Then the materials go (records of amount 0 to Changed), the gold is paid and the exp fills the levels.
         /// </summary>
+        public static short Reforge(Character c, ushort InvenPos, List<short> Mats, List<ITEM_INFO> Changed, out ITEM_INFO Item)
+        {
+            Item = default(ITEM_INFO);
+            int n = c.FindItem(InvenPos);
+            if (n < 0)
+                return DONTEXIST_ITEM;
+            Item = c.Items[n];
+            WorkshopFacts? facts = FindFacts(Item.ItemId);
+            if (facts == null || facts.Value.ReforgeGold == 0 || facts.Value.ReforgeCaps == null)
+                return DONTREFORGE_ITEM;
+            uint[] caps = facts.Value.ReforgeCaps;
+            if (Item.Lev >= caps.Length - 1 && Item.Exp >= caps[caps.Length - 1])
+                return DONTREFORGE_ITEM;
+            if (Mats.Count == 0)
+                return NOTENOUGH_ITEM;
+            uint gain = 0;
+            for (int k = 0; k < Mats.Count; ++k)
+            {
+                int m = c.FindItem((ushort)Mats[k]);
+                if (m < 0 || Mats[k] == InvenPos || Mats.IndexOf(Mats[k]) != k || Mats[k] < Character.BagStart || Mats[k] >= Character.BagEnd)
+                    return NOTENOUGH_ITEM;
+                WorkshopFacts? mat = FindFacts(c.Items[m].ItemId);
+                if (mat == null || mat.Value.ReforgeExp == 0)
+                    return DONTREFORGE_ITEM;
+                gain += mat.Value.ReforgeExp;
+            }
+            long gold = gain * facts.Value.ReforgeGold;
+            if (c.Point(Gold) < gold)
+                return NOTENOUGH_POINT;
+            foreach (short p in Mats)
+            {
+                int m = c.FindItem((ushort)p);
+                ITEM_INFO mat = c.Items[m];
+                c.Items.RemoveAt(m);
+                mat.Amount = 0;
+                Changed.Add(mat);
+            }
+            c.Points[Gold] = c.Point(Gold) - gold;
+            n = c.FindItem(InvenPos);
+            Item = c.Items[n];
+            Item.Exp += gain;
+            while (Item.Lev < caps.Length - 1 && Item.Exp >= caps[Item.Lev])
+                Item.Exp -= caps[Item.Lev++];
+            Item.Exp = Math.Min(Item.Exp, caps[Item.Lev]);
+            c.Items[n] = Item;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_REFORGEITEM (then the material positions) → ANS_REFORGEITEM with the item's level and exp, the gold left and the used materials.</summary>
         private void ReforgeItem(Link Link, CPacketReader Reader)
         {
             REQ_REFORGEITEM req = Reader.Read<REQ_REFORGEITEM>();
@@ -258,105 +328,125 @@ namespace GameServer
                 mats.Add(Reader.Read<short>());
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
-            int n = c == null ? -1 : c.FindItem(req.InvenPos);
-            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
-            if (result == Rtn.SUCCESS && n < 0)
-                result = DONTEXIST_ITEM;
-            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.ReforgeGold == 0))
-                result = DONTREFORGE_ITEM;
-            else if (result == Rtn.SUCCESS && (mats.Count == 0 || mats.Exists(p => p == req.InvenPos || c.FindItem((ushort)p) < 0)))
-                result = NOTENOUGH_ITEM;
-            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.ReforgeGold)
-                result = NOTENOUGH_POINT;
+            ITEM_INFO item = default(ITEM_INFO);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Reforge(c, req.InvenPos, mats, changed, out item);
             ANS_REFORGEITEM ans = new ANS_REFORGEITEM();
             if (result == Rtn.SUCCESS)
             {
-                foreach (short p in mats)
-                {
-                    int m = c.FindItem((ushort)p);
-                    ITEM_INFO mat = c.Items[m];
-                    c.Items.RemoveAt(m);
-                    mat.Amount = 0;
-                    changed.Add(mat);
-                }
-                c.Points[Gold] = c.Point(Gold) - facts.Value.ReforgeGold;
-                n = c.FindItem(req.InvenPos);
-                ITEM_INFO item = c.Items[n];
-                item.Lev = (byte)(item.Lev + mats.Count);
-                c.Items[n] = item;
                 ans.ItemInfo = item;
                 ans.PointType = Gold;
                 ans.Point = c.Point(Gold);
-                ans.ItemExpRate = 1.0f;
                 ans.ItemNum = (ushort)changed.Count;
             }
             ans.Header = Head(CMD.ANS_REFORGEITEM, result);
-            SendWith(Link, ans, changed, "ANS_REFORGEITEM pos " + req.InvenPos + " rtn " + result);
+            SendWith(Link, ans, changed, "ANS_REFORGEITEM pos " + req.InvenPos + " rtn " + result + (result == Rtn.SUCCESS ? " level " + item.Lev + " exp " + item.Exp : ""));
         }
 
-        /// <summary>REQ_CRAFTITEM → ANS_CRAFTITEM: the material item is used up and its option goes to the item's option slot.</summary>
+        /// <summary>
+        /// The craft rule: the item at InvenPos has craft slots and OptionPos is an open, empty one; the material is
+        /// another bag item; the points hold the craft's gold. Then one material goes (its record to Changed), the gold
+        /// is paid and the material's item id fills the option slot.
+        /// </summary>
+        public static short Craft(Character c, ushort InvenPos, ushort MatInvenPos, ushort OptionPos, List<ITEM_INFO> Changed, out ITEM_INFO Item)
+        {
+            Item = default(ITEM_INFO);
+            int n = c.FindItem(InvenPos);
+            if (n < 0)
+                return DONTEXIST_ITEM;
+            Item = c.Items[n];
+            WorkshopFacts? facts = FindFacts(Item.ItemId);
+            if (facts == null || facts.Value.CraftGold == 0 || OptionPos >= facts.Value.CraftSlots || Option(Item, OptionPos) != 0)
+                return DONTCRAFT_ITEM;
+            int m = c.FindItem(MatInvenPos);
+            if (m < 0 || m == n || MatInvenPos < Character.BagStart || MatInvenPos >= Character.BagEnd)
+                return NOTENOUGH_ITEM;
+            if (c.Point(Gold) < facts.Value.CraftGold)
+                return NOTENOUGH_POINT;
+            ushort matId = c.Items[m].ItemId;
+            ITEM_INFO mat = c.Items[m];
+            mat.Amount--;
+            if (mat.Amount == 0)
+                c.Items.RemoveAt(m);
+            else
+                c.Items[m] = mat;
+            Changed.Add(mat);
+            c.Points[Gold] = c.Point(Gold) - facts.Value.CraftGold;
+            n = c.FindItem(InvenPos);
+            Item = c.Items[n];
+            if (OptionPos == 0) Item.Option0 = matId;
+            else if (OptionPos == 1) Item.Option1 = matId;
+            else if (OptionPos == 2) Item.Option2 = matId;
+            else Item.Option3 = matId;
+            c.Items[n] = Item;
+            return Rtn.SUCCESS;
+        }
+
+        private static ushort Option(ITEM_INFO Item, int Pos)
+        {
+            return Pos == 0 ? Item.Option0 : Pos == 1 ? Item.Option1 : Pos == 2 ? Item.Option2 : Item.Option3;
+        }
+
+        /// <summary>REQ_CRAFTITEM → ANS_CRAFTITEM (the equipment's and the costume's craft): the item with its options, the gold left, the used material.</summary>
         private void CraftItem(Link Link, REQ_CRAFTITEM Req)
         {
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
-            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
-            int m = c == null ? -1 : c.FindItem(Req.MatInvenPos);
-            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
-            if (result == Rtn.SUCCESS && n < 0)
-                result = DONTEXIST_ITEM;
-            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.CraftGold == 0 || Req.OptionPos > 3))
-                result = DONTCRAFT_ITEM;
-            else if (result == Rtn.SUCCESS && (m < 0 || m == n))
-                result = NOTENOUGH_ITEM;
-            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.CraftGold)
-                result = NOTENOUGH_POINT;
+            ITEM_INFO item = default(ITEM_INFO);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Craft(c, Req.InvenPos, Req.MatInvenPos, Req.OptionPos, changed, out item);
             ANS_CRAFTITEM ans = new ANS_CRAFTITEM();
             if (result == Rtn.SUCCESS)
             {
-                ITEM_INFO mat = c.Items[m];
-                TakeItem(c, mat.ItemId, 1, changed);
-                c.Points[Gold] = c.Point(Gold) - facts.Value.CraftGold;
-                n = c.FindItem(Req.InvenPos);
-                ITEM_INFO item = c.Items[n];
-                if (Req.OptionPos == 0) item.Option0 = mat.ItemId;
-                else if (Req.OptionPos == 1) item.Option1 = mat.ItemId;
-                else if (Req.OptionPos == 2) item.Option2 = mat.ItemId;
-                else item.Option3 = mat.ItemId;
-                c.Items[n] = item;
                 ans.ItemInfo = item;
                 ans.PointType = Gold;
                 ans.Point = c.Point(Gold);
                 ans.MatItemNum = (ushort)changed.Count;
             }
             ans.Header = Head(CMD.ANS_CRAFTITEM, result);
-            SendWith(Link, ans, changed, "ANS_CRAFTITEM pos " + Req.InvenPos + " rtn " + result);
+            SendWith(Link, ans, changed, "ANS_CRAFTITEM pos " + Req.InvenPos + " slot " + Req.OptionPos + " rtn " + result);
         }
 
-        /// <summary>REQ_POLISHINGITEM → ANS_POLISHINGITEM: the gold is paid (price records are points) and the ability slot turns.</summary>
+        /// <summary>
+        /// The polishing rule: the item at InvenPos polishes and the points hold its gold; then the gold is paid and
+        /// the chosen ability slot (AbilityPos 4: the first slot still at level 0, else the next in turn) rises one
+        /// level up to the last polishing row, and the count of polishings grows.
+        /// </summary>
+        public static short Polish(Character c, ushort InvenPos, ushort AbilityPos, out ITEM_INFO Item)
+        {
+            Item = default(ITEM_INFO);
+            int n = c.FindItem(InvenPos);
+            if (n < 0)
+                return DONTEXIST_ITEM;
+            Item = c.Items[n];
+            WorkshopFacts? facts = FindFacts(Item.ItemId);
+            if (facts == null || facts.Value.PolishingGold == 0)
+                return DONTPOLISHING_ITEM;
+            if (c.Point(Gold) < facts.Value.PolishingGold)
+                return NOTENOUGH_POINT;
+            int slot = AbilityPos < 4 ? AbilityPos : -1;
+            for (int k = 0; k < 4 && slot < 0; ++k)
+                if (((Item.Ability >> (k * 8)) & 0xFF) == 0)
+                    slot = k;
+            if (slot < 0)
+                slot = Item.AbilityCount % 4;
+            uint level = Math.Min(((Item.Ability >> (slot * 8)) & 0xFF) + 1u, facts.Value.PolishingMax);
+            c.Points[Gold] = c.Point(Gold) - facts.Value.PolishingGold;
+            Item.Ability = (Item.Ability & ~(0xFFu << (slot * 8))) | (level << (slot * 8));
+            Item.AbilityCount++;
+            c.Items[n] = Item;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_POLISHINGITEM → ANS_POLISHINGITEM with the item's abilities, then the gold left (its price record is a point).</summary>
         private void PolishingItem(Link Link, REQ_POLISHINGITEM Req)
         {
             Character c = Link.Hero;
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
-            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
-            WorkshopFacts? facts = n < 0 ? null : FindFacts(c.Items[n].ItemId);
-            if (result == Rtn.SUCCESS && n < 0)
-                result = DONTEXIST_ITEM;
-            else if (result == Rtn.SUCCESS && (facts == null || facts.Value.PolishingGold == 0))
-                result = DONTPOLISHING_ITEM;
-            else if (result == Rtn.SUCCESS && c.Point(Gold) < facts.Value.PolishingGold)
-                result = NOTENOUGH_POINT;
+            ITEM_INFO item = default(ITEM_INFO);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Polish(c, Req.InvenPos, Req.AbilityPos, out item);
             ANS_POLISHINGITEM ans = new ANS_POLISHINGITEM();
             ans.Header = Head(CMD.ANS_POLISHINGITEM, result);
             CPacketWriter writer = new CPacketWriter();
             if (result == Rtn.SUCCESS)
             {
-                c.Points[Gold] = c.Point(Gold) - facts.Value.PolishingGold;
-                ITEM_INFO item = c.Items[n];
-                item.Ability = item.Ability + (1u << (Math.Min((int)Req.AbilityPos, 3) * 8));
-                item.AbilityCount++;
-                c.Items[n] = item;
                 ans.ItemInfo = item;
                 ans.PriceType = 1;       // EPROPERTY_TYPE.POINT
                 ans.PriceNum = 1;
@@ -365,7 +455,7 @@ namespace GameServer
             if (result == Rtn.SUCCESS)
                 writer.Write(new POINT_INFO { Type = Gold, Balance = c.Point(Gold) });
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_POLISHINGITEM pos " + Req.InvenPos + " rtn " + result);
+            Log.Write(Link.Name, "-> ANS_POLISHINGITEM pos " + Req.InvenPos + " rtn " + result + (result == Rtn.SUCCESS ? " ability " + item.Ability.ToString("X8") : ""));
         }
 
         /// <summary>REQ_EXTRACTINGITEM → ANS_EXTRACTINGITEM: the item is gone and what it gives is in the bag.</summary>

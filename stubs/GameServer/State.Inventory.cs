@@ -30,6 +30,7 @@ namespace GameServer
             { 201, new ItemFact { Stack = 999, Price = 10, Equip = -1 } },      // enhance stone
             { 202, new ItemFact { Stack = 999, Price = 5, Equip = -1 } },       // iron piece
             { 203, new ItemFact { Stack = 999, Price = 20, Equip = -1 } },      // essence
+            { 205, new ItemFact { Stack = 99, Price = 5, Equip = -1 } },       // ribbon (the costume's craft material)
         };
 
         public static ItemFact Fact(ushort ItemId)
