@@ -81,10 +81,10 @@ namespace GameServer
             new WorkshopFacts { ItemId = 101, EnhanceMax = 3, EnhanceGold = 1000, EnhanceMatId = 201, EnhanceMatAmount = 1,
                 DecomposeToId = 202, DecomposeToAmount = 2, ExtractToId = 203, ExtractToAmount = 1,
                 DescentMatId = 201, DescentMatAmount = 1 },
-            // guardian charm: itemreforge 1 (levels of 100, 200, 300 exp, 10 gold an exp), 50 exp as a material
-            new WorkshopFacts { ItemId = 102, ReforgeGold = 10, ReforgeCaps = new uint[] { 100, 200, 300 }, ReforgeExp = 50 },
-            // silver ring: itempolishing 1 (two levels), itempolishingprice 1 (300 gold)
-            new WorkshopFacts { ItemId = 103, PolishingGold = 300, PolishingMax = 2 },
+            // guardian charm: itemreforge 1 (levels of 100, 200, 300 exp, 4 gold an exp), 50 exp as a material
+            new WorkshopFacts { ItemId = 102, ReforgeGold = 4, ReforgeCaps = new uint[] { 100, 200, 300 }, ReforgeExp = 50 },
+            // silver ring: itempolishing 1 (two levels), itempolishingprice 1 (200 gold)
+            new WorkshopFacts { ItemId = 103, PolishingGold = 200, PolishingMax = 2 },
             // iron helm: itemcraft 1 (two slots, 200 gold); adventurer's costume: itemcraft 2 (one slot, 300 gold)
             new WorkshopFacts { ItemId = 104, CraftGold = 200, CraftSlots = 2 },
             new WorkshopFacts { ItemId = 105, CraftGold = 300, CraftSlots = 1 },
