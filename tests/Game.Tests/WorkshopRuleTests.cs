@@ -1,5 +1,6 @@
 // Job 8's rules without the engine: the stand-in server's workshop checks (enhance's item, level, gold and stone;
-// decompose's items; a making recipe's materials) with the client's own codes, and what they take and give.
+// decompose's items; a making recipe's materials; reforge's materials, exp and gold; craft's slots, material and gold;
+// polishing's gold and slots) with the client's own codes, and what they take and give.
 using System.Collections.Generic;
 using GameServer;
 using PacketDataDef;
@@ -88,5 +89,105 @@ public class WorkshopRuleTests
         Assert.Equal(2, c.Items.Find(i => i.ItemId == 201).Amount);
         Assert.Equal(800, c.Point(Server.Gold));
         Assert.Equal(Server.DONTMAKING_ITEM, Server.Recipe(c, null, 1, Server.DONTMAKING_ITEM, Changed));
+    }
+
+    /// <summary>
+    /// Reforge feeds guardian charms (50 exp each, 4 gold an exp) into a charm: two fill its first level (100) and the
+    /// exp goes on into the next; the gold for all of them must be there; a missing, doubled or non-material position
+    /// or the item itself as its material are refused and nothing is taken.
+    /// </summary>
+    [Fact]
+    public void ReforgeFeedsTheMaterialsExp_PaysPerExp_AndRefusesWrongMaterials()
+    {
+        Character c = Hero(500, new ITEM_INFO { Pos = 32, ItemId = 102, Amount = 1 }, new ITEM_INFO { Pos = 33, ItemId = 102, Amount = 1 },
+            new ITEM_INFO { Pos = 34, ItemId = 102, Amount = 1 }, new ITEM_INFO { Pos = 35, ItemId = 102, Amount = 1 },
+            new ITEM_INFO { Pos = 36, ItemId = 201, Amount = 5 });
+        List<ITEM_INFO> Changed = new List<ITEM_INFO>();
+        ITEM_INFO Item;
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Reforge(c, 32, new List<short>(), Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Reforge(c, 32, new List<short> { 32 }, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Reforge(c, 32, new List<short> { 33, 33 }, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Reforge(c, 32, new List<short> { 40 }, Changed, out Item));
+        Assert.Equal(Server.DONTREFORGE_ITEM, Server.Reforge(c, 32, new List<short> { 36 }, Changed, out Item));
+        Assert.Equal(Server.DONTREFORGE_ITEM, Server.Reforge(c, 36, new List<short> { 33 }, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_POINT, Server.Reforge(c, 32, new List<short> { 33, 34, 35 }, Changed, out Item));
+        Assert.Empty(Changed);
+        Assert.Equal(5, c.Items.Count);
+
+        Assert.Equal(0, Server.Reforge(c, 32, new List<short> { 33, 34 }, Changed, out Item));
+        Assert.Equal(1, Item.Lev);
+        Assert.Equal(0u, Item.Exp);
+        Assert.Equal(100, c.Point(Server.Gold));
+        Assert.Equal(new ushort[] { 33, 34 }, Changed.ConvertAll(i => i.Pos).ToArray());
+        Assert.True(Changed.TrueForAll(i => i.Amount == 0));
+        Assert.Equal(-1, c.FindItem(33));
+
+        Changed.Clear();
+        c.Points[Server.Gold] = 200;
+        Assert.Equal(0, Server.Reforge(c, 32, new List<short> { 35 }, Changed, out Item));
+        Assert.Equal(1, Item.Lev);
+        Assert.Equal(50u, Item.Exp);
+        Assert.Equal(0, c.Point(Server.Gold));
+    }
+
+    /// <summary>
+    /// Craft puts one of the material's stack into an open, empty option slot of the helm (two slots, 200 gold); a
+    /// slot past the open ones or already filled, a missing material, the helm itself or too little gold are refused.
+    /// </summary>
+    [Fact]
+    public void CraftFillsAnOpenEmptySlot_TakesOneMaterialAndTheGold()
+    {
+        Character c = Hero(300, new ITEM_INFO { Pos = 32, ItemId = 104, Amount = 1 }, new ITEM_INFO { Pos = 33, ItemId = 7004, Amount = 3 },
+            new ITEM_INFO { Pos = 34, ItemId = 7003, Amount = 1 });
+        List<ITEM_INFO> Changed = new List<ITEM_INFO>();
+        ITEM_INFO Item;
+        Assert.Equal(Server.DONTCRAFT_ITEM, Server.Craft(c, 32, 33, 2, Changed, out Item));
+        Assert.Equal(Server.DONTCRAFT_ITEM, Server.Craft(c, 34, 33, 0, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Craft(c, 32, 40, 0, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_ITEM, Server.Craft(c, 32, 32, 0, Changed, out Item));
+        Assert.Empty(Changed);
+
+        Assert.Equal(0, Server.Craft(c, 32, 33, 0, Changed, out Item));
+        Assert.Equal(7004, Item.Option0);
+        Assert.Equal(2, Changed[0].Amount);
+        Assert.Equal(2, c.Items[c.FindItem(33)].Amount);
+        Assert.Equal(100, c.Point(Server.Gold));
+        Assert.Equal(Server.DONTCRAFT_ITEM, Server.Craft(c, 32, 33, 0, Changed, out Item));
+        Assert.Equal(Server.NOTENOUGH_POINT, Server.Craft(c, 32, 33, 1, Changed, out Item));
+        Assert.Equal(2, c.Items[c.FindItem(33)].Amount);
+
+        c.Points[Server.Gold] = 200;
+        Changed.Clear();
+        Assert.Equal(0, Server.Craft(c, 32, 34, 1, Changed, out Item));
+        Assert.Equal(7003, Item.Option1);
+        Assert.Equal(0, Changed[0].Amount);
+        Assert.Equal(-1, c.FindItem(34));
+    }
+
+    /// <summary>
+    /// Polishing the ring (200 gold, two levels) raises the first slot still at level 0, or the slot asked for, up to
+    /// the last level, counting each polish; without the gold, or for an item that does not polish, nothing changes.
+    /// </summary>
+    [Fact]
+    public void PolishingRaisesAnAbilitySlotUpToItsLastLevel_ForItsGold()
+    {
+        Character c = Hero(1000, new ITEM_INFO { Pos = 32, ItemId = 103, Amount = 1 }, new ITEM_INFO { Pos = 33, ItemId = 101, Amount = 1 });
+        ITEM_INFO Item;
+        Assert.Equal(Server.DONTPOLISHING_ITEM, Server.Polish(c, 33, 4, out Item));
+        Assert.Equal(Server.DONTEXIST_ITEM, Server.Polish(c, 40, 4, out Item));
+        Assert.Equal(0, Server.Polish(c, 32, 4, out Item));
+        Assert.Equal(0x00000001u, Item.Ability);
+        Assert.Equal(0, Server.Polish(c, 32, 4, out Item));
+        Assert.Equal(0x00000101u, Item.Ability);
+        Assert.Equal(0, Server.Polish(c, 32, 0, out Item));
+        Assert.Equal(0x00000102u, Item.Ability);
+        Assert.Equal(0, Server.Polish(c, 32, 0, out Item));
+        Assert.Equal(0x00000102u, Item.Ability);
+        Assert.Equal(4, Item.AbilityCount);
+        Assert.Equal(200, c.Point(Server.Gold));
+        c.Points[Server.Gold] = 199;
+        Assert.Equal(Server.NOTENOUGH_POINT, Server.Polish(c, 32, 4, out Item));
+        Assert.Equal(0x00000102u, c.Items[c.FindItem(32)].Ability);
+        Assert.Equal(4, c.Items[c.FindItem(32)].AbilityCount);
     }
 }
