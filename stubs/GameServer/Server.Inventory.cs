@@ -1,7 +1,7 @@
 // The stand-in game server, inventory and equipment (job 7): a new character's items and gold, equipping and taking
-// off, using an item, the warehouse (deposit and withdraw) and the NPC store (its list, buying, selling). Filled from
-// the request and the character's items (State.Inventory.cs); an invalid request gets the client's own code (full
-// bag, not enough gold, ...). No game rules beyond them.
+// off, the equipment window's show/hide options, using an item, the warehouse (deposit and withdraw) and the NPC store
+// (its list, buying, selling). Filled from the request and the character's items (State.Inventory.cs); an invalid
+// request gets the client's own code (full bag, not enough gold, ...). No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -23,14 +23,31 @@ namespace GameServer
             new SHOPITEM_INFO { Pos = 1, ItemId = 7001, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },
         };
 
-        /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores and 1000 gold.</summary>
+        /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores, a costume, a horse and 1000 gold.</summary>
         private static void GiveStarterItems(Character c)
         {
             c.AddToBag(7001, 1);
             c.AddToBag(7003, 5);
             c.AddToBag(7002, 1);
             c.AddToBag(7004, 3);
+            c.AddToBag(7005, 1);
+            c.AddToBag(7006, 1);
             c.Points[Gold] = 1000;
+        }
+
+        /// <summary>
+        /// REQ_UPDATECHARACTEROPTION → ANS_UPDATECHARACTEROPTION: the character keeps the options it sends (the equipment
+        /// window's show/hide flags, as ECHARACTER_OPTION bits) and gets them back.
+        /// </summary>
+        private void UpdateCharacterOption(Link Link, REQ_UPDATECHARACTEROPTION Req)
+        {
+            ANS_UPDATECHARACTEROPTION ans = new ANS_UPDATECHARACTEROPTION();
+            Character c = Link.Hero;
+            if (c != null)
+                c.Options = Req.Options;
+            ans.Options = c != null ? c.Options : (ushort)0;
+            ans.Header = Head(CMD.ANS_UPDATECHARACTEROPTION, c != null ? Rtn.SUCCESS : Rtn.NOTFOUND_CHARACTERINFO);
+            Answer(Link, ans, "options " + ans.Options + " rtn " + ans.Header.Rtn);
         }
 
         private static POINT_INFO GoldInfo(Character c)

@@ -54,7 +54,7 @@ namespace GameServer
     /// <summary>A making or alchemy recipe: what it gives for what it takes (per count).</summary>
     public struct WorkshopRecipe
     {
-        public ushort Id;                   // making id or alchemy result item id
+        public ushort Id;                   // making id, or the alchemy's material item id (as the client asks for it)
         public ushort ItemId;               // the item it gives
         public ushort MatId;
         public short MatAmount;
@@ -80,7 +80,7 @@ namespace GameServer
         };
 
         public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
-        public static readonly WorkshopRecipe[] Alchemy = { new WorkshopRecipe { Id = 203, ItemId = 203, MatId = 202, MatAmount = 3, Gold = 200 } };
+        public static readonly WorkshopRecipe[] Alchemy = { new WorkshopRecipe { Id = 202, ItemId = 203, MatId = 202, MatAmount = 3, Gold = 200 } };
 
         public static WorkshopFacts? FindFacts(ushort ItemId)
         {
@@ -98,11 +98,12 @@ namespace GameServer
             return null;
         }
 
-        /// <summary>A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones.</summary>
+        /// <summary>A new character's workshop items, after the inventory's: an apprentice sword, two enhance stones and five iron pieces.</summary>
         private static void GiveWorkshopItems(Character c)
         {
             c.AddToBag(101, 1);
             c.AddToBag(201, 2);
+            c.AddToBag(202, 5);
         }
 
         /// <summary>The workshop's requests; false for a command that is not one.</summary>
@@ -407,7 +408,7 @@ namespace GameServer
             SendWith(Link, ans, changed, "ANS_MAKINGITEM id " + Req.MakingId + " x" + Req.Count + " rtn " + result);
         }
 
-        /// <summary>REQ_ALCHEMYITEM → ANS_ALCHEMYITEM: as making, the recipe named by the item it gives.</summary>
+        /// <summary>REQ_ALCHEMYITEM → ANS_ALCHEMYITEM: as making, the recipe named by its material item.</summary>
         private void AlchemyItem(Link Link, REQ_ALCHEMYITEM Req)
         {
             ANS_ALCHEMYITEM ans = new ANS_ALCHEMYITEM();

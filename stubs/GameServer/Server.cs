@@ -111,6 +111,7 @@ namespace GameServer
                     case CMD.REQ_NPCSHOPITEMLIST: ShopItemList(Link, reader.Read<REQ_NPCSHOPITEMLIST>()); break;
                     case CMD.REQ_BUYITEM: BuyItem(Link, reader.Read<REQ_BUYITEM>()); break;
                     case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
+                    case CMD.REQ_UPDATECHARACTEROPTION: UpdateCharacterOption(Link, reader.Read<REQ_UPDATECHARACTEROPTION>()); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
                     case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;

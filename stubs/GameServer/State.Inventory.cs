@@ -26,6 +26,8 @@ namespace GameServer
             { 7002, new ItemFact { Stack = 1, Price = 80, Equip = 1 } },        // leather armour: body
             { 7003, new ItemFact { Stack = 99, Price = 10, Equip = -1 } },      // red potion
             { 7004, new ItemFact { Stack = 99, Price = 5, Equip = -1 } },       // iron ore
+            { 7005, new ItemFact { Stack = 1, Price = 50, Equip = -1 } },       // adventurer's clothes (a costume)
+            { 7006, new ItemFact { Stack = 1, Price = 200, Equip = -1 } },      // brown horse (a mount)
             { 101, new ItemFact { Stack = 1, Price = 100, Equip = 2 } },        // the workshop's apprentice sword
             { 201, new ItemFact { Stack = 999, Price = 10, Equip = -1 } },      // enhance stone
             { 202, new ItemFact { Stack = 999, Price = 5, Equip = -1 } },       // iron piece
