@@ -219,6 +219,7 @@ namespace GameServer
             Ans.RestExp = c.RestExp;
             Ans.RestExpRate = c.RestExpRate;
             Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count);
+            Ans.bWingInfo = 1;
         }
 
         /// <summary>After ANS_ENTERMAP (whose character info carries the points, transforms, collected monsters and learned

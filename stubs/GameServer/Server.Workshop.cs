@@ -145,6 +145,8 @@ namespace GameServer
                     writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
             }
+            if (c != null)
+                WriteGrowthWing(writer, c);
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }
