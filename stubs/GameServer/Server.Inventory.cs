@@ -49,7 +49,7 @@ namespace GameServer
             short result = Rtn.SUCCESS;
             if (c == null)
                 result = Rtn.NOTFOUND_CHARACTERINFO;
-            else if (Req.EquipPos >= Character.BagStart || Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd)
+            else if (Req.EquipPos >= Character.BagStart || Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd && !Character.InPetBag(Req.InvenPos))
                 result = INVALID_ITEMPOS;
             else
             {

@@ -258,6 +258,11 @@ namespace GameServer
             List<short> mats = new List<short>();
             for (int k = 0; k < req.ItemPosNum; ++k)
                 mats.Add(Reader.Read<short>());
+            if (Character.InPetBag(req.InvenPos) || req.InvenPos == Character.PetSlot)
+            {
+                PetReforgeItem(Link, req, mats);
+                return;
+            }
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
@@ -451,7 +456,7 @@ namespace GameServer
                 positions.Add(Reader.Read<ushort>());
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Decompose(c, positions, changed);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : positions.Exists(Character.InPetBag) ? PetDecompose(c, positions, changed) : Decompose(c, positions, changed);
             ANS_DECOMPOSEITEM ans = new ANS_DECOMPOSEITEM();
             ans.Header = Head(CMD.ANS_DECOMPOSEITEM, result);
             CPacketWriter writer = new CPacketWriter();

@@ -385,6 +385,7 @@ namespace GameServer
                 c.Face = (ushort)Req.Face;
                 GiveStarterItems(c);
                 GiveWorkshopItems(c);
+                GivePets(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }

@@ -30,6 +30,8 @@ namespace GameServer
             { 201, new ItemFact { Stack = 999, Price = 10, Equip = -1 } },      // enhance stone
             { 202, new ItemFact { Stack = 999, Price = 5, Equip = -1 } },       // iron piece
             { 203, new ItemFact { Stack = 999, Price = 20, Equip = -1 } },      // essence
+            { 9901, new ItemFact { Stack = 1, Price = 0, Equip = 30 } },        // wolf cub (pet)
+            { 9902, new ItemFact { Stack = 1, Price = 0, Equip = 30 } },        // fox cub (pet)
         };
 
         public static ItemFact Fact(ushort ItemId)
