@@ -33,6 +33,8 @@ namespace GameServer
             { 202, new ItemFact { Stack = 999, Price = 5, Equip = -1 } },       // iron piece
             { 203, new ItemFact { Stack = 999, Price = 20, Equip = -1 } },      // essence
             { 205, new ItemFact { Stack = 99, Price = 5, Equip = -1 } },       // ribbon (the costume's craft material)
+            { 9901, new ItemFact { Stack = 1, Price = 0, Equip = 30 } },        // wolf cub (pet)
+            { 9902, new ItemFact { Stack = 1, Price = 0, Equip = 30 } },        // fox cub (pet)
         };
 
         public static ItemFact Fact(ushort ItemId)
