@@ -1,4 +1,4 @@
 public enum ECHARACTER_ACHIEVE_CATEGORY
 {
-	EVENT,
+	EVENT = 10,
 }

@@ -1,6 +1,7 @@
-// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST) and
-// attendance books (ANS_ATTENDLIST) when it enters a field, taking an achievement's reward and the day's attendance
-// reward, and coupon codes. The achievements are the client's achievedef/achieveprocess/achievereward rows. The books are the client's attenddef rows
+// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST after
+// the day's attendance, SYN_ACHIEVEINFO when a coupon moves one) and attendance books (ANS_ATTENDLIST) when it enters a
+// field, taking an achievement's reward and the day's attendance reward, coupon codes, and exchanging achievement points
+// for gold. The achievements are the client's achievedef/achieveprocess/achievereward rows. The books are the client's attenddef rows
 // (1 daily, 2 weekly, seven rewards each); the rules are in Attendance and Coupons, the answers here.
 using System;
 using System.Collections.Generic;
@@ -77,15 +78,27 @@ namespace GameServer
         }
     }
 
-    /// <summary>What the server knows of an achievement row: its first process, that process's target, reward rows and
-    /// points (EPOINT_TYPE.EPOINT_POINT), and whether it is a daily one (emptied on a new day).</summary>
-    public class AchieveFacts
+    /// <summary>One step of an achievement (an achieveprocess row): its target, the achievement points it gives
+    /// (RewardPoint, EPOINT_TYPE.EPOINT_POINT) and its achievereward rows (points only: type and amount).</summary>
+    public class AchieveStep
     {
-        public ushort Id, ProcessId, NextProcessId;
+        public ushort ProcessId;
         public uint Progress, RewardPoint;
-        public bool Daily;
         public ushort[] RewardPointTypes = new ushort[0];
         public long[] RewardAmounts = new long[0];
+    }
+
+    /// <summary>Where an achievement's progress comes from in the server's state.</summary>
+    public enum AchieveSource { None, Level, Equipped, Friends, Coupons, DailyAttends }
+
+    /// <summary>What the server knows of an achievement row (achievedef): its steps in order (the process chain),
+    /// where its progress comes from, and whether it is a daily one (emptied on a new day).</summary>
+    public class AchieveFacts
+    {
+        public ushort Id;
+        public bool Daily;
+        public AchieveSource Source;
+        public AchieveStep[] Steps;
     }
 
     public partial class Character
@@ -97,27 +110,47 @@ namespace GameServer
 
     /// <summary>
     /// The achievement rules: the daily achievement 1 ("오늘 출석하기", one step with target 1) is fulfilled by taking the
-    /// day's attendance reward; its reward is taken once, for the process that follows the last one taken, when the progress has reached
-    /// its target. A new day empties the daily achievements.
+    /// day's attendance reward; the hero achievements (categories 0-4) and the attendance event achievement (category
+    /// 10) count what the state holds (level, worn items, friends, coupons used, days in the daily attendance book; the
+    /// combat one has no count here). A step's reward is taken once, in the chain's order, when the progress has
+    /// reached its target. A new day empties the daily achievements.
     /// </summary>
     public static class Achievements
     {
         public const short INVALID_ACHIEVE = -2700;
         public const short INVALID_ACHIEVEPROCESS = -2701;
         public const short ALREADYUPDATE_ACHIEVEPROCESS = -2702;
-        public const ushort CONNECT = 1;
+        public const ushort CONNECT = 1, LEVEL = 101, KILL = 111, EQUIP = 121, FRIEND = 131, COUPON = 141, ATTEND_EVENT = 201;
         public const ushort POINT_TYPE = 26;                  // EPOINT_TYPE.EPOINT_POINT, the daily tab's points
         public const ushort GOLD = 1;                         // EPOINT_TYPE.GOLD
 
+        private static AchieveStep Step(ushort ProcessId, uint Progress, ushort PointType, long Amount, uint RewardPoint = 0)
+        {
+            return new AchieveStep { ProcessId = ProcessId, Progress = Progress, RewardPoint = RewardPoint,
+                RewardPointTypes = new[] { PointType }, RewardAmounts = new[] { Amount } };
+        }
+
         public static readonly AchieveFacts[] Rows =
         {
-            new AchieveFacts { Id = CONNECT, ProcessId = 1, Progress = 1, RewardPoint = 10, Daily = true,
-                RewardPointTypes = new ushort[] { GOLD }, RewardAmounts = new long[] { 100 } },
+            new AchieveFacts { Id = CONNECT, Daily = true, Steps = new[] { Step(1, 1, GOLD, 100, 10) } },
+            new AchieveFacts { Id = LEVEL, Source = AchieveSource.Level, Steps = new[] { Step(101, 1, GOLD, 100), Step(102, 5, GOLD, 500) } },
+            new AchieveFacts { Id = KILL, Steps = new[] { Step(111, 10, GOLD, 200) } },
+            new AchieveFacts { Id = EQUIP, Source = AchieveSource.Equipped, Steps = new[] { Step(121, 1, GOLD, 100), Step(122, 2, GOLD, 200) } },
+            new AchieveFacts { Id = FRIEND, Source = AchieveSource.Friends, Steps = new[] { Step(131, 1, GOLD, 100) } },
+            new AchieveFacts { Id = COUPON, Source = AchieveSource.Coupons, Steps = new[] { Step(141, 1, POINT_TYPE, 90) } },
+            new AchieveFacts { Id = ATTEND_EVENT, Source = AchieveSource.DailyAttends,
+                Steps = new[] { Step(201, 1, GOLD, 100), Step(202, 3, GOLD, 300), Step(203, 7, GOLD, 700) } },
         };
 
         public static AchieveFacts Find(ushort Id)
         {
             return Array.Find(Rows, r => r.Id == Id);
+        }
+
+        public static AchieveStep FindStep(ushort Id, ushort ProcessId)
+        {
+            AchieveFacts r = Find(Id);
+            return r == null ? null : Array.Find(r.Steps, p => p.ProcessId == ProcessId);
         }
 
         /// <summary>A new day empties the daily achievements.</summary>
@@ -142,6 +175,43 @@ namespace GameServer
             c.Achieves[CONNECT] = a;
         }
 
+        /// <summary>What the state counts for an achievement's source.</summary>
+        public static uint Count(State s, Character c, AchieveSource Source, DateTime Today)
+        {
+            switch (Source)
+            {
+                case AchieveSource.Level: return c.Lev;
+                case AchieveSource.Equipped: return (uint)c.Items.FindAll(i => i.Pos < Character.BagStart).Count;
+                case AchieveSource.Friends: return s == null ? 0u : (uint)s.FriendsOf(c).Count;
+                case AchieveSource.Coupons: return (uint)c.Coupons.Count;
+                case AchieveSource.DailyAttends: return c.Attends.ContainsKey(Attendance.DAILY) ? c.Attends[Attendance.DAILY].Attend : 0u;
+            }
+            return 0;
+        }
+
+        /// <summary>Brings the counted achievements up to the state; the ones whose progress changed (a count that
+        /// is still 0 and has no record is left out).</summary>
+        public static List<ushort> Update(State s, Character c, DateTime Today)
+        {
+            NewDay(c, Today);
+            List<ushort> changed = new List<ushort>();
+            foreach (AchieveFacts r in Rows)
+            {
+                if (r.Source == AchieveSource.None)
+                    continue;
+                uint n = Count(s, c, r.Source, Today);
+                SYN_ACHIEVE_INFO a;
+                bool known = c.Achieves.TryGetValue(r.Id, out a);
+                if (a.Progress == n || (!known && n == 0))
+                    continue;
+                a.AchieveId = r.Id;
+                a.Progress = n;
+                c.Achieves[r.Id] = a;
+                changed.Add(r.Id);
+            }
+            return changed;
+        }
+
         /// <summary>Takes ProcessId's reward of achievement Id: the points it gives are added to the character.</summary>
         public static short Reward(Character c, ushort Id, ushort ProcessId, DateTime Today)
         {
@@ -149,20 +219,53 @@ namespace GameServer
             AchieveFacts r = Find(Id);
             if (r == null)
                 return INVALID_ACHIEVE;
-            if (ProcessId != r.ProcessId)
-                return INVALID_ACHIEVEPROCESS;
             SYN_ACHIEVE_INFO a;
             c.Achieves.TryGetValue(Id, out a);
-            if (a.ProcessId == ProcessId)
+            int taken = Array.FindIndex(r.Steps, p => p.ProcessId == a.ProcessId);     // -1: none taken yet
+            int asked = Array.FindIndex(r.Steps, p => p.ProcessId == ProcessId);
+            if (asked < 0)
+                return INVALID_ACHIEVEPROCESS;
+            if (asked <= taken)
                 return ALREADYUPDATE_ACHIEVEPROCESS;
-            if (a.Progress < r.Progress)
+            AchieveStep step = r.Steps[asked];
+            if (asked != taken + 1 || a.Progress < step.Progress)
                 return INVALID_ACHIEVEPROCESS;
             a.AchieveId = Id;
             a.ProcessId = ProcessId;
             c.Achieves[Id] = a;
-            c.Points[POINT_TYPE] = c.Point(POINT_TYPE) + r.RewardPoint;
-            for (int i = 0; i < r.RewardPointTypes.Length; ++i)
-                c.Points[r.RewardPointTypes[i]] = c.Point(r.RewardPointTypes[i]) + r.RewardAmounts[i];
+            if (step.RewardPoint > 0)
+                c.Points[POINT_TYPE] = c.Point(POINT_TYPE) + step.RewardPoint;
+            for (int i = 0; i < step.RewardPointTypes.Length; ++i)
+                c.Points[step.RewardPointTypes[i]] = c.Point(step.RewardPointTypes[i]) + step.RewardAmounts[i];
+            return Rtn.SUCCESS;
+        }
+    }
+
+    /// <summary>Exchanging points (pointdef's exchange columns): EPOINT_POINT for gold, one for one, at least 100 at a time;
+    /// EERROR_CODE's point group otherwise.</summary>
+    public static class Exchanges
+    {
+        public const short INVALID_POINT = -1700;
+        public const short NOTENOUGH_POINT = -1699;
+        public const short CANTEXCHANGE_POINT = -1698;
+
+        public struct Rule { public ushort Type, ExchangeType; public float Rate; public long MinPoint; }
+
+        public static readonly Rule[] Rules = { new Rule { Type = Achievements.POINT_TYPE, ExchangeType = Achievements.GOLD, Rate = 1.0f, MinPoint = 100 } };
+
+        /// <summary>Exchanges Point of Type: Type goes down by Point, its exchange type up by Point times the rate.</summary>
+        public static short Exchange(Character c, ushort Type, long Point, out ushort ExchangeType)
+        {
+            int n = Array.FindIndex(Rules, r => r.Type == Type);
+            ExchangeType = n < 0 ? (ushort)0 : Rules[n].ExchangeType;
+            if (n < 0)
+                return INVALID_POINT;
+            if (Point < Rules[n].MinPoint)
+                return CANTEXCHANGE_POINT;
+            if (c.Point(Type) < Point)
+                return NOTENOUGH_POINT;
+            c.Points[Type] = c.Point(Type) - Point;
+            c.Points[ExchangeType] = c.Point(ExchangeType) + (long)(Point * Rules[n].Rate);
             return Rtn.SUCCESS;
         }
     }
@@ -201,7 +304,7 @@ namespace GameServer
             Character c = Link.Hero;
             if (c == null)
                 return;
-            Achievements.NewDay(c, DateTime.Today);
+            Achievements.Update(m_State, c, DateTime.Today);
             ANS_ACHIEVELIST ans = new ANS_ACHIEVELIST();
             ans.Header = Head(CMD.ANS_ACHIEVELIST, Rtn.SUCCESS);
             ans.InitTime = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
@@ -226,9 +329,10 @@ namespace GameServer
             List<POINT_INFO> points = new List<POINT_INFO>();
             if (result == Rtn.SUCCESS)
             {
-                AchieveFacts r = Achievements.Find(Req.AchieveId);
-                points.Add(new POINT_INFO { Type = Achievements.POINT_TYPE, Balance = c.Point(Achievements.POINT_TYPE) });
-                foreach (ushort t in r.RewardPointTypes)
+                AchieveStep step = Achievements.FindStep(Req.AchieveId, Req.ProcessId);
+                if (step.RewardPoint > 0)
+                    points.Add(new POINT_INFO { Type = Achievements.POINT_TYPE, Balance = c.Point(Achievements.POINT_TYPE) });
+                foreach (ushort t in step.RewardPointTypes)
                     points.Add(new POINT_INFO { Type = t, Balance = c.Point(t) });
             }
             ans.PointNum = (ushort)points.Count;
@@ -290,6 +394,39 @@ namespace GameServer
             ANS_RECVCOUPON ans = new ANS_RECVCOUPON();
             ans.Header = Head(CMD.ANS_RECVCOUPON, result);
             Answer(Link, ans, "'" + Req.szSerial + "' rtn " + result);
+            if (result == Rtn.SUCCESS)
+                AchievesChanged(Link);
+        }
+
+        /// <summary>After a change of the state that achievements count: SYN_ACHIEVEINFO for each one whose progress moved.</summary>
+        private void AchievesChanged(Link Link)
+        {
+            Character c = Link.Hero;
+            foreach (ushort id in Achievements.Update(m_State, c, DateTime.Today))
+            {
+                SYN_ACHIEVEINFO syn = new SYN_ACHIEVEINFO();
+                syn.Header = Head(CMD.SYN_ACHIEVEINFO, Rtn.SUCCESS);
+                syn.AchieveInfo = c.Achieves[id];
+                Answer(Link, syn, "achieve " + id + " progress " + syn.AchieveInfo.Progress);
+            }
+        }
+
+        /// <summary>REQ_EXCHANGEPOINT → ANS_EXCHANGEPOINT with both balances (or the rule's code).</summary>
+        private void ExchangePoint(Link Link, REQ_EXCHANGEPOINT Req)
+        {
+            Character c = Link.Hero;
+            ushort exchangeType = 0;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Exchanges.Exchange(c, Req.Type, Req.Point, out exchangeType);
+            ANS_EXCHANGEPOINT ans = new ANS_EXCHANGEPOINT();
+            ans.Header = Head(CMD.ANS_EXCHANGEPOINT, result);
+            ans.Type = Req.Type;
+            ans.ExchangeType = exchangeType;
+            if (c != null)
+            {
+                ans.Balance = c.Point(Req.Type);
+                ans.ExchangeBalance = c.Point(exchangeType);
+            }
+            Answer(Link, ans, "point " + Req.Type + " x" + Req.Point + " rtn " + result);
         }
     }
 }

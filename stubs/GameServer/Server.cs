@@ -102,6 +102,7 @@ namespace GameServer
                     case CMD.REQ_ATTENDREWARD: AttendReward(Link, reader.Read<REQ_ATTENDREWARD>()); break;
                     case CMD.REQ_RECVCOUPON: RecvCoupon(Link, reader.Read<REQ_RECVCOUPON>()); break;
                     case CMD.REQ_REWARDACHIEVE: RewardAchieve(Link, reader.Read<REQ_REWARDACHIEVE>()); break;
+                    case CMD.REQ_EXCHANGEPOINT: ExchangePoint(Link, reader.Read<REQ_EXCHANGEPOINT>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
