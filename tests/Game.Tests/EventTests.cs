@@ -1,7 +1,9 @@
 // Job 11, attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
 // menu), whose daily and weekly books take the day's reward from the stand-in server, and whose coupon page sends a code
 // (a wrong one gets the code's own message); the hero menu's achievement button opens CAchieveWindow, whose daily list
-// takes the attendance achievement's reward; and the server's attendance, coupon and achievement rules.
+// takes the attendance achievement's reward, whose hero tab lists each category and takes a reward, and whose daily
+// exchange turns achievement points into gold; the next field shows the attendance event achievement's window, which
+// takes its first step; and the server's attendance, coupon, achievement and exchange rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -23,7 +25,7 @@ public class EventTests
     }
 
     [Fact]
-    public void AttendanceTakesTheDaysRewardInEachBook_AndAWrongCouponGetsItsMessage_AndAnAchievementsRewardIsTaken()
+    public void AttendanceTakesTheDaysRewardInEachBook_AndAWrongCouponGetsItsMessage_AndAchievementsAndEventAchievementsGiveTheirRewards()
     {
         using (InField Field = new InField())
         {
@@ -69,6 +71,49 @@ public class EventTests
             Assert.Contains("WindowBack/Top/Points/Gold: 100\n", Screen);
             lock (Field.Server.State.Lock)
                 Assert.Equal(10, Field.Hero.Point(GameServer.Achievements.POINT_TYPE));
+
+            // The hero tab: each category lists its achievements; the growth one (level 1) gives its reward and shows
+            // its next step, the event one (a coupon used) gives 90 achievement points.
+            Screen = Run("click AchieveWindow(Clone)/Tabs/Hero");
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 1 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 1\n"
+                + "  Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 보상 받기\n", Screen);
+            Screen = Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 5 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 5\n"
+                + "  Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 진행 중\n", Screen);
+            Assert.Contains("WindowBack/Top/Points/Gold: 200\n", Screen);
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 몬스터 10마리 처치하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 0 / 10\n",
+                Run("click AchieveWindow(Clone)/Hero/Tabs/Combat"));
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 쿠폰 1장 등록하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 1\n",
+                Run("click AchieveWindow(Clone)/Hero/Tabs/Event"));
+            Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
+
+            // The daily exchange: 100 achievement points held turn the exchange on; it gives 100 gold for them.
+            Assert.Contains("Daily/Point: 100/100\n", Run("click AchieveWindow(Clone)/Tabs/Daily"));
+            Screen = Run("click AchieveWindow(Clone)/Daily/Exchange");
+            Assert.Contains("WindowBack/Top/Points/Gold: 300\n", Screen);
+            Assert.Contains("Daily/Point: 0/100\n", Run("click AchieveWindow(Clone)/Tabs/Daily"));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(0, Field.Hero.Point(GameServer.Achievements.POINT_TYPE));
+            Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The attendance event achievement: the day's attendance fulfilled its first step; the next field entered
+            // shows the event achievement window (CSystemNoticePopupManager.ShowFirstPopup), whose step takes its reward.
+            Run("click MapWindow(Clone)/Minimap/Open");
+            Run("click MapWindow(Clone)/Tab/World");
+            Run("click MapWindow(Clone)/WorldMap/Field1001");
+            Run("click MsgBox3Btn(Clone)/Left");
+            Run("click MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("EventAchieveWindow(Clone)/Close") != null, 600));
+            Screen = Run("wait 30");
+            Assert.Contains("EventAchieveWindow(Clone)]\n  Title: 이벤트 업적\n  Explain: 목표를 이루고 보상을 받으세요.\n"
+                + "  Scroll/Grid/EventAchieveCell(Clone)/Title: 1일째\n  Scroll/Grid/EventAchieveCell(Clone)/Reward/Amount: 골드 / x100\n"
+                + "  Scroll/Grid/EventAchieveCell(Clone)/Recv/Label: 보상 받기\n  Scroll/Grid/EventAchieveCell(Clone)/Title: 3일째\n", Screen);
+            Screen = Run("click EventAchieveWindow(Clone)/Scroll/Grid/EventAchieveCell(Clone)/Recv");
+            Assert.Contains("EventAchieveCell(Clone)/Title: 1일째\n  Scroll/Grid/EventAchieveCell(Clone)/Reward/Amount: 골드 / x100\n"
+                + "  Scroll/Grid/EventAchieveCell(Clone)/Complete/Label: 수령 완료\n", Screen);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(201, Field.Hero.Achieves[GameServer.Achievements.ATTEND_EVENT].ProcessId);
+            Assert.DoesNotContain("EventAchieveWindow", Run("click EventAchieveWindow(Clone)/Close"));
         }
     }
 }
@@ -95,6 +140,60 @@ public class AchievementRuleTests
         Assert.Equal(0, c.Achieves[Id].ProcessId);
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, Id, 1, Today.AddDays(1)));
         Assert.Equal(20, c.Point(GameServer.Achievements.POINT_TYPE));
+    }
+}
+
+/// <summary>The stand-in server's counted achievements: progress follows the state, and a chain's steps are taken in order
+/// once each has reached its target; and the point exchange.</summary>
+public class AchievementChainRuleTests
+{
+    [Fact]
+    public void CountedAchievementsFollowTheState_AndTheirStepsAreTakenInOrder()
+    {
+        GameServer.Character c = new GameServer.Character();
+        DateTime Today = new DateTime(2026, 12, 13);
+        ushort Id = GameServer.Achievements.ATTEND_EVENT;
+        uint Day;
+        System.Collections.Generic.List<ushort> Moved = GameServer.Achievements.Update(null, c, Today);
+        Assert.Contains(GameServer.Achievements.LEVEL, Moved);                           // level 1
+        Assert.DoesNotContain(Id, Moved);                                                // nothing attended: no record
+        GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Today, out Day);
+        Assert.Equal(new[] { Id }, GameServer.Achievements.Update(null, c, Today).ToArray());
+        Assert.Equal(1u, c.Achieves[Id].Progress);
+        Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 202, Today));   // not the next step
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, Id, 201, Today));
+        Assert.Equal(100, c.Point(GameServer.Achievements.GOLD));
+        Assert.Equal(GameServer.Achievements.ALREADYUPDATE_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 201, Today));
+        Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, Id, 202, Today));   // 1 of 3 days
+        GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Today.AddDays(1), out Day);
+        GameServer.Attendance.Take(c, GameServer.Attendance.DAILY, Today.AddDays(2), out Day);
+        GameServer.Achievements.Update(null, c, Today.AddDays(2));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, Id, 202, Today.AddDays(2)));
+        Assert.Equal(400, c.Point(GameServer.Achievements.GOLD));
+        Assert.Equal(202, c.Achieves[Id].ProcessId);                                     // not a daily one: kept across days
+
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 101, Today));
+        Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 102, Today));
+        c.Lev = 5;
+        Assert.Equal(new[] { GameServer.Achievements.LEVEL }, GameServer.Achievements.Update(null, c, Today).ToArray());
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 102, Today));
+        Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.KILL, 111, Today));
+    }
+
+    [Fact]
+    public void AchievementPointsAreExchangedForGold_AtLeastTheLeastAmountAndNoMoreThanHeld()
+    {
+        GameServer.Character c = new GameServer.Character();
+        ushort Type = GameServer.Achievements.POINT_TYPE, To;
+        c.Points[Type] = 150;
+        Assert.Equal(GameServer.Exchanges.INVALID_POINT, GameServer.Exchanges.Exchange(c, GameServer.Achievements.GOLD, 100, out To));
+        Assert.Equal(GameServer.Exchanges.CANTEXCHANGE_POINT, GameServer.Exchanges.Exchange(c, Type, 99, out To));
+        Assert.Equal(GameServer.Exchanges.NOTENOUGH_POINT, GameServer.Exchanges.Exchange(c, Type, 200, out To));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Exchanges.Exchange(c, Type, 100, out To));
+        Assert.Equal(GameServer.Achievements.GOLD, To);
+        Assert.Equal(50, c.Point(Type));
+        Assert.Equal(100, c.Point(GameServer.Achievements.GOLD));
+        Assert.Equal(GameServer.Exchanges.NOTENOUGH_POINT, GameServer.Exchanges.Exchange(c, Type, 100, out To));
     }
 }
 
