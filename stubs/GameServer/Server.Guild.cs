@@ -165,7 +165,7 @@ namespace GameServer
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
 
-        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild, its position and the members; no skills or wars.</summary>
+        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild (its dungeon), its position, the members and the guild's skills; no wars.</summary>
         private void GuildInfo(Link Link, REQ_GUILDINFO Req)
         {
             Character c = Link.Hero;
@@ -179,17 +179,23 @@ namespace GameServer
                 ans.GuildInfo.Ranking = (uint)(m_State.Guilds.IndexOf(guild) + 1);
                 ans.GuildInfo.Idx = guild.Idx;
                 ans.GuildInfo.szGuildName = guild.Name;
-                ans.GuildInfo.Lev = 1;
+                ans.GuildInfo.Lev = GuildLev;
                 ans.GuildInfo.Exp = guild.Exp;
                 ans.GuildInfo.szNotice = guild.Notice;
                 ans.GuildInfo.MemberCnt = (ushort)guild.Members.Count;
+                ans.GuildInfo.IndunId = GuildDungeonId;
                 ans.Position = guild.Positions[c.Idx];
                 ans.MemberNum = (ushort)guild.Members.Count;
+                ans.SkillNum = (ushort)SkillsOf(guild).Count;
             }
             writer.Write(ans);
             if (guild != null)
+            {
                 foreach (Character m in guild.Members)
                     writer.Write(GuildMember(guild, m));
+                foreach (GUILDSKILL_INFO s in SkillsOf(guild))
+                    writer.Write(s);
+            }
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_GUILDINFO rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");
         }

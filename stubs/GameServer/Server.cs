@@ -151,7 +151,7 @@ namespace GameServer
                     case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
                     case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
                     default:
-                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader) && !OnGuildPartPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
                         break;
                 }
