@@ -29,22 +29,22 @@ namespace GameServer
 
         public static readonly GuildSkillRow[] GuildSkills =
         {
-            new GuildSkillRow { SkillId = 9401, Lev = 1, Price = 200 },
-            new GuildSkillRow { SkillId = 9402, Lev = 1, Price = 400 },
+            new GuildSkillRow { SkillId = 9401, Lev = 1, Price = 100 },
+            new GuildSkillRow { SkillId = 9402, Lev = 1, Price = 150 },
         };
 
-        /// <summary>The guild shop (GUILDSHOPITEM_INFO rows: a potion for 50 gold, the sword from guild level 2).</summary>
+        /// <summary>The guild shop (GUILDSHOPITEM_INFO rows: a potion for 20 gold, the sword from guild level 2).</summary>
         public static readonly GUILDSHOPITEM_INFO[] GuildShopItems =
         {
-            new GUILDSHOPITEM_INFO { Pos = 1, ItemId = 7003, Lev = 1, PriceType = Gold, Price = 50 },
+            new GUILDSHOPITEM_INFO { Pos = 1, ItemId = 7003, Lev = 1, PriceType = Gold, Price = 20 },
             new GUILDSHOPITEM_INFO { Pos = 2, ItemId = 7001, Lev = 2, PriceType = Gold, Price = 300 },
         };
 
         /// <summary>The guild dungeon (the client's indundef row of type EINDUN_TYPE_GUILD) and the guild war's (type EINDUN_TYPE_GUILDWAR).</summary>
         public const ushort GuildDungeonId = 2300, GuildWarId = 2400;
 
-        /// <summary>The guild bosses (the client's guildboss rows): the golem, for 300 gold.</summary>
-        public static readonly SGuildBoss[] GuildBosses = { new SGuildBoss { MonsterId = 602, PointType = Gold, PointBalance = 300 } };
+        /// <summary>The guild bosses (the client's guildboss rows): the golem, for 100 gold.</summary>
+        public static readonly SGuildBoss[] GuildBosses = { new SGuildBoss { MonsterId = 602, PointType = Gold, PointBalance = 100 } };
 
         /// <summary>Each guild's skills in their slots, by guild index.</summary>
         private readonly Dictionary<ulong, List<GUILDSKILL_INFO>> m_GuildSkills = new Dictionary<ulong, List<GUILDSKILL_INFO>>();
