@@ -29,12 +29,19 @@ namespace GameServer
             public float EndX, EndY;
             public uint Exp, Gold;
             public bool Arena;
+            public ushort Type;     // SIndunDEF.Type where the answers differ (EINDUN_TYPE: PvP, battle, mission)
+            public ushort Party;    // the party a group entry gathers (SIndunDEF.UserRecd); 0 for solo dungeons
         }
 
         public static readonly DungeonInfo[] Dungeons =
         {
             new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500 },
             new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
+            new DungeonInfo { Id = 2001, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 150, Gold = 600, Party = 2 },
+            new DungeonInfo { Id = SkirmishId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 300, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP },
+            new DungeonInfo { Id = BattleId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 300, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE },
+            new DungeonInfo { Id = 2500, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 200, Gold = 800, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_CHALLENGE },
+            new DungeonInfo { Id = MissionId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 100, Gold = 200, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_MISSION },
         };
 
         public const ushort ArenaId = 2100;
@@ -112,7 +119,7 @@ namespace GameServer
                 case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
                 case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
             }
-            return false;
+            return OnDungeonPartPacket(Link, Cmd, Reader);
         }
 
         /// <summary>
@@ -122,7 +129,7 @@ namespace GameServer
         private void MatchingIndun(Link Link, REQ_MATCHINGINDUN Req)
         {
             Character c = Link.Hero;
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c));
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c) || m_Gathers.ContainsKey(c));
             if (result == Rtn.SUCCESS && Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c))
                 result = (short)EERROR_CODE.INVALID_PORTALINFO;
             ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
@@ -133,18 +140,32 @@ namespace GameServer
                 Answer(Link, ans, "dungeon " + Req.FieldId + " rtn " + result);
                 return;
             }
+            if (Req.bParty != 0 && FindDungeon(Req.FieldId).Value.Party > 1)
+            {
+                GatherParty(Link, c, FindDungeon(Req.FieldId).Value, ans);
+                return;
+            }
+            EnterDungeon(Link, c, Req.FieldId);
+        }
+
+        /// <summary>The matched answer: the dungeon's server (this channel) with a token; the client logs out and in again there.</summary>
+        private void EnterDungeon(Link Link, Character c, ushort FieldId)
+        {
+            ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
+            ans.Header = Head(CMD.ANS_MATCHINGINDUN, Rtn.SUCCESS);
+            ans.FieldId = FieldId;
             Character opponent;
             m_ArenaChoice.TryGetValue(c, out opponent);
             m_ArenaChoice.Remove(c);
-            m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(Req.FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY,
-                Opponent = Req.FieldId == ArenaId ? opponent : null };
+            m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY,
+                Opponent = FieldId == ArenaId ? opponent : null };
             ans.ServerNum = 1;
             ans.Token = (uint)c.Idx;
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
             writer.Write(ans);
             writer.Write(Info(Link.Channel));
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_MATCHINGINDUN dungeon " + Req.FieldId + " rtn 0 server port " + Link.Channel.Port);
+            Log.Write(Link.Name, "-> ANS_MATCHINGINDUN dungeon " + FieldId + " rtn 0 server port " + Link.Channel.Port);
         }
 
         /// <summary>
@@ -197,6 +218,8 @@ namespace GameServer
             IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : 600.0f);        // STATE_RUN
             if (v.Dungeon.Arena)
                 ArenaBout(Link, c, v);
+            else
+                TeamsIn(Link, c, v);
         }
 
         /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
@@ -347,6 +370,9 @@ namespace GameServer
             if (Math.Sqrt(dx * dx + dy * dy) > ClearRange)
                 return;
             v.Cleared = true;
+            if (BoutWon(Link, c, v))
+                return;
+            MissionCleared(c, v);
 
             INDUNREWARD_INFO exp = new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.INDUN_REWARDTYPE_EXP, Amount = v.Dungeon.Exp };
             INDUNREWARD_INFO gold = new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.INDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold };

@@ -43,6 +43,11 @@ namespace GameServer
             new FieldInfo { Id = 1001, SizeX = 64, SizeY = 64, PosX = 8, PosY = 56 },
             new FieldInfo { Id = 2000, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // dungeon 2000 (Server.Dungeons.cs)
             new FieldInfo { Id = 2100, SizeX = 64, SizeY = 64, PosX = 32, PosY = 32 },     // the arena (Server.Dungeons.cs)
+            new FieldInfo { Id = 2001, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // the party dungeon, skirmish, battle zone, challenge
+            new FieldInfo { Id = 2300, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // and mission dungeons, in dungeon 2000's scene
+            new FieldInfo { Id = 2400, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // (Server.DungeonParts.cs)
+            new FieldInfo { Id = 2500, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
+            new FieldInfo { Id = 2600, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
         };
 
         private static readonly PortalInfo[] Portals =

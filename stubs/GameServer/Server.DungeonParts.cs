@@ -1,0 +1,324 @@
+// The stand-in game server, the rest of the dungeons and PvP (job 14): a group entry that gathers a party (the hero and
+// a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
+// matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
+// dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it).
+using System;
+using System.Collections.Generic;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    /// <summary>A character's missions of the mission dungeon.</summary>
+    public partial class Character
+    {
+        public ushort MissionRegen;     // the drawn mission (1-based step of indunregen), 0 while none is drawn
+        public uint MissionValue, MissionProgress;
+    }
+
+    public partial class Server
+    {
+        public const ushort SkirmishId = 2300, BattleId = 2400, MissionId = 2600;
+
+        /// <summary>Seconds the client's ready window waits for the hero.</summary>
+        public const float ReadyTimeout = 10.0f;
+
+        /// <summary>The mission dungeon's mission (indunmission 2600: three to fulfil; indunregen 2600 step 0: paid off with 100 gold).</summary>
+        public const uint MissionGoal = 3, MissionPoints = 100;
+        public const long MissionPrice = 100;
+
+        /// <summary>The party a group entry gathers, waiting for the hero to be ready.</summary>
+        private class Gather
+        {
+            public DungeonInfo Dungeon;
+        }
+
+        private readonly Dictionary<Character, Gather> m_Gathers = new Dictionary<Character, Gather>();
+
+        private bool OnDungeonPartPacket(Link Link, CMD Cmd, NetWork.Tcp.CPacketReader Reader)
+        {
+            switch (Cmd)
+            {
+                case CMD.REQ_READYMATCHINGINDUN: ReadyMatching(Link); return true;
+                case CMD.REQ_CANCELMATCHINGINDUN: CancelMatching(Link); return true;
+                case CMD.REQ_PVPEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_PVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
+                case CMD.REQ_BATTLEEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_BATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
+                case CMD.REQ_CANCELPVPEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELPVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
+                case CMD.REQ_CANCELBATTLEEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELBATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
+                case CMD.REQ_INDUNMISSION: Mission(Link, Reader.Read<REQ_INDUNMISSION>().IndunId, CMD.ANS_INDUNMISSION); return true;
+                case CMD.REQ_CONFIRMINDUNMISSION: Mission(Link, Reader.Read<REQ_CONFIRMINDUNMISSION>().IndunId, CMD.ANS_CONFIRMINDUNMISSION); return true;
+                case CMD.REQ_CLEARINDUNMISSION: ClearMission(Link, Reader.Read<REQ_CLEARINDUNMISSION>().IndunId); return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// A group entry: the matching goes on (ANS_MATCHINGINDUN with no server), the stand-in partner joins, and the
+        /// server asks the hero to be ready (REQ_READYMATCHINGINDUN with the party's size and the time to answer).
+        /// </summary>
+        private void GatherParty(Link Link, Character c, DungeonInfo d, ANS_MATCHINGINDUN Ans)
+        {
+            m_Gathers[c] = new Gather { Dungeon = d };
+            Answer(Link, Ans, "dungeon " + d.Id + " gathering a party of " + d.Party);
+            REQ_READYMATCHINGINDUN ask = new REQ_READYMATCHINGINDUN();
+            ask.Header.Cmd = (short)CMD.REQ_READYMATCHINGINDUN;
+            ask.FieldId = d.Id;
+            ask.UserNum = d.Party;
+            ask.bParty = 1;
+            ask.Timeout = ReadyTimeout;
+            Answer(Link, ask, "dungeon " + d.Id + ", " + d.Party + " members, " + ReadyTimeout + " s");
+        }
+
+        /// <summary>The result of the hero's ready answer: the client's own code when no party is gathering for it.</summary>
+        public static short ReadyResult(bool Gathering)
+        {
+            return Gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO;
+        }
+
+        /// <summary>REQ_READYMATCHINGINDUN → ANS_READYMATCHINGINDUN (the whole party is ready), then the dungeon's server.</summary>
+        private void ReadyMatching(Link Link)
+        {
+            Character c = Link.Hero;
+            Gather g = null;
+            bool gathering = c != null && m_Gathers.TryGetValue(c, out g);
+            ANS_READYMATCHINGINDUN ans = new ANS_READYMATCHINGINDUN();
+            ans.Header = Head(CMD.ANS_READYMATCHINGINDUN, ReadyResult(gathering));
+            if (!gathering)
+            {
+                Answer(Link, ans, "no party gathering, rtn " + ans.Header.Rtn);
+                return;
+            }
+            m_Gathers.Remove(c);
+            ans.ReadyUserNum = g.Dungeon.Party;
+            Answer(Link, ans, "ready " + ans.ReadyUserNum + " of " + g.Dungeon.Party);
+            if (Link.Channel != null)
+                EnterDungeon(Link, c, g.Dungeon.Id);
+        }
+
+        /// <summary>REQ_CANCELMATCHINGINDUN → ANS_CANCELMATCHINGINDUN: the party breaks up (0); the client's code when none was gathering.</summary>
+        private void CancelMatching(Link Link)
+        {
+            Character c = Link.Hero;
+            bool gathering = c != null && m_Gathers.Remove(c);
+            ANS_CANCELMATCHINGINDUN ans = new ANS_CANCELMATCHINGINDUN();
+            ans.Header = Head(CMD.ANS_CANCELMATCHINGINDUN, gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO);
+            Answer(Link, ans, gathering ? "party broken up" : "no party gathering");
+        }
+
+        /// <summary>The result of a skirmish or battle zone request: the dungeon must be of that kind, and the hero free and of its level.</summary>
+        public static short TeamMatchingResult(ushort IndunId, EINDUN_TYPE Type, ushort HeroLev, bool Busy)
+        {
+            DungeonInfo? d = FindDungeon(IndunId);
+            if (d == null || d.Value.Type != (ushort)Type)
+                return (short)(Type == EINDUN_TYPE.EINDUN_TYPE_PVP ? EERROR_CODE.CLOSED_MATCHINGPVP : EERROR_CODE.CLOSED_MATCHINGBATTLE);
+            return EnterResult(IndunId, HeroLev, Busy);
+        }
+
+        /// <summary>
+        /// REQ_PVPEVENTMATCHING / REQ_BATTLEEVENTMATCHING → their answer; the stand-in team is found at once, so the
+        /// dungeon's server follows (ANS_MATCHINGINDUN).
+        /// </summary>
+        private void TeamMatching(Link Link, ushort IndunId, EINDUN_TYPE Type)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : TeamMatchingResult(IndunId, Type, c.Lev, m_Visits.ContainsKey(c) || m_Gathers.ContainsKey(c));
+            if (Type == EINDUN_TYPE.EINDUN_TYPE_PVP)
+            {
+                ANS_PVPEVENTMATCHING ans = new ANS_PVPEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_PVPEVENTMATCHING, result);
+                ans.IndunId = IndunId;
+                Answer(Link, ans, "skirmish " + IndunId + " rtn " + result);
+            }
+            else
+            {
+                ANS_BATTLEEVENTMATCHING ans = new ANS_BATTLEEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_BATTLEEVENTMATCHING, result);
+                ans.IndunId = IndunId;
+                Answer(Link, ans, "battle zone " + IndunId + " rtn " + result);
+            }
+            if (result == Rtn.SUCCESS && Link.Channel != null)
+                EnterDungeon(Link, c, IndunId);
+        }
+
+        /// <summary>The cancel of a skirmish or battle zone request: it was matched at once, so nothing is waiting.</summary>
+        private void CancelTeamMatching(Link Link, ushort IndunId, EINDUN_TYPE Type)
+        {
+            short result = (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO;
+            if (Type == EINDUN_TYPE.EINDUN_TYPE_PVP)
+            {
+                ANS_CANCELPVPEVENTMATCHING ans = new ANS_CANCELPVPEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_CANCELPVPEVENTMATCHING, result);
+                Answer(Link, ans, "nothing waiting");
+            }
+            else
+            {
+                ANS_CANCELBATTLEEVENTMATCHING ans = new ANS_CANCELBATTLEEVENTMATCHING();
+                ans.Header = Head(CMD.ANS_CANCELBATTLEEVENTMATCHING, result);
+                Answer(Link, ans, "nothing waiting");
+            }
+        }
+
+        /// <summary>Points a team needs in the skirmish; the hero's team takes them all by reaching the end point.</summary>
+        public const ushort SkirmishMaxScore = 100;
+
+        /// <summary>After the dungeon's states: the skirmish's teams (the hero's is team 1) and scores, the battle zone's fighters.</summary>
+        private void TeamsIn(Link Link, Character c, DungeonVisit v)
+        {
+            if (v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP)
+            {
+                SYN_PVPTEAMMEMBER team = new SYN_PVPTEAMMEMBER();
+                team.Header = Head(CMD.SYN_PVPTEAMMEMBER, Rtn.SUCCESS);
+                team.TeamId = 1;
+                Answer(Link, team, "team 1");
+                SkirmishScore(Link, v.Dungeon.Id, 0);
+            }
+            else if (v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
+            {
+                SYN_INDUNSCORE syn = new SYN_INDUNSCORE();
+                syn.Header = Head(CMD.SYN_INDUNSCORE, Rtn.SUCCESS);
+                syn.FieldId = v.Dungeon.Id;
+                syn.InfoNum = 1;
+                NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+                writer.Write(syn);
+                writer.Write(new BATTLEINDUNSCORE_INFO { MemberCnt = (ushort)(1 + ArenaFighters.Length) });
+                Link.Send(writer);
+                Log.Write(Link.Name, "-> SYN_INDUNSCORE battle zone, " + (1 + ArenaFighters.Length) + " fighters");
+            }
+        }
+
+        private static void SkirmishScore(Link Link, ushort FieldId, ushort HeroScore)
+        {
+            SYN_INDUNSCORE syn = new SYN_INDUNSCORE();
+            syn.Header = Head(CMD.SYN_INDUNSCORE, Rtn.SUCCESS);
+            syn.FieldId = FieldId;
+            syn.InfoNum = 2;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(new PVPINDUNSCORE_INFO { TeamId = 1, Score = HeroScore, MaxScore = SkirmishMaxScore });
+            writer.Write(new PVPINDUNSCORE_INFO { TeamId = 2, Score = 0, MaxScore = SkirmishMaxScore });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNSCORE skirmish " + HeroScore + " : 0");
+        }
+
+        /// <summary>
+        /// Reaching the end point of the skirmish or the battle zone wins the bout: the score, then SYN_INDUNCLEAR with
+        /// the gold won and the teams (skirmish) or the fighters (battle zone). False for the other dungeons.
+        /// </summary>
+        private bool BoutWon(Link Link, Character c, DungeonVisit v)
+        {
+            bool pvp = v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP;
+            if (!pvp && v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
+                return false;
+            if (pvp)
+                SkirmishScore(Link, v.Dungeon.Id, SkirmishMaxScore);
+            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
+            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.bClear = 1;
+            syn.Timeout = 60.0f;
+            syn.ClearTime = Environment.TickCount - v.EnterTick;
+            syn.ClearGrade = 1;         // the first place (the skirmish's win is ClearGrade <= 1, the battle zone's ClearGrade != 0)
+            syn.RewardNum = 1;
+            syn.InfoNum = (ushort)(pvp ? 2 : 1 + ArenaFighters.Length);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold });
+            if (pvp)
+            {
+                writer.Write(new PVPINDUNTEAM_INFO { TeamId = 1, Ranking = 1, Score = SkirmishMaxScore });
+                writer.Write(new PVPINDUNTEAM_INFO { TeamId = 2, Ranking = 2, Score = 0 });
+            }
+            else
+            {
+                writer.Write(new BATTLEINDUNMEMBER_INFO { Idx = c.Idx, szName = c.Name, Kill = (uint)ArenaFighters.Length, Death = 0 });
+                foreach (Character o in ArenaFighters)
+                    writer.Write(new BATTLEINDUNMEMBER_INFO { Idx = o.Idx, szName = o.Name, Kill = 0, Death = 1 });
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNCLEAR " + (pvp ? "skirmish" : "battle zone") + " " + v.Dungeon.Id + " won, gold " + v.Dungeon.Gold);
+            return true;
+        }
+
+        /// <summary>Clearing the mission dungeon with a mission drawn fulfils it.</summary>
+        private static void MissionCleared(Character c, DungeonVisit v)
+        {
+            if (v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_MISSION || c.MissionRegen == 0)
+                return;
+            c.MissionRegen = 0;
+            c.MissionValue = 0;
+            c.MissionProgress++;
+        }
+
+        /// <summary>
+        /// REQ_INDUNMISSION → ANS_INDUNMISSION (the hero's mission state); REQ_CONFIRMINDUNMISSION →
+        /// ANS_CONFIRMINDUNMISSION (draws the mission when none is drawn and missions are left).
+        /// </summary>
+        private void Mission(Link Link, ushort IndunId, CMD AnsCmd)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : IndunId != MissionId ? (short)EERROR_CODE.NOTFOUND_INDUNMISSION : Rtn.SUCCESS;
+            if (result == Rtn.SUCCESS && AnsCmd == CMD.ANS_CONFIRMINDUNMISSION)
+            {
+                if (c.MissionRegen != 0 || c.MissionProgress >= MissionGoal)
+                    result = (short)EERROR_CODE.INVALID_MATCHINGSTATE;
+                else
+                {
+                    c.MissionRegen = 1;
+                    c.MissionValue = MissionPoints;
+                }
+            }
+            ANS_INDUNMISSION ans = new ANS_INDUNMISSION();
+            ans.Header = Head(AnsCmd, result);
+            ans.IndunId = IndunId;
+            if (c != null)
+            {
+                ans.RegenId = c.MissionRegen;
+                ans.Value = c.MissionValue;
+                ans.Progress = c.MissionProgress;
+            }
+            // ANS_CONFIRMINDUNMISSION has ANS_INDUNMISSION's layout.
+            Answer(Link, ans, "mission " + IndunId + " rtn " + result + ", drawn " + ans.RegenId + ", " + ans.Progress + "/" + MissionGoal);
+        }
+
+        /// <summary>The result of paying a mission off: a drawn mission and the gold for it.</summary>
+        public static short ClearMissionResult(ushort IndunId, ushort Regen, long Gold)
+        {
+            if (IndunId != MissionId)
+                return (short)EERROR_CODE.NOTFOUND_INDUNMISSION;
+            if (Regen == 0)
+                return (short)EERROR_CODE.INVALID_MATCHINGSTATE;
+            if (Gold < MissionPrice)
+                return (short)EERROR_CODE.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_CLEARINDUNMISSION → ANS_CLEARINDUNMISSION: the drawn mission paid off with gold, fulfilled, and its reward (exp).</summary>
+        private void ClearMission(Link Link, ushort IndunId)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : ClearMissionResult(IndunId, c.MissionRegen, c.Point((ushort)EPOINT_TYPE.GOLD));
+            ANS_CLEARINDUNMISSION ans = new ANS_CLEARINDUNMISSION();
+            ans.Header = Head(CMD.ANS_CLEARINDUNMISSION, result);
+            ans.IndunId = IndunId;
+            ans.PointType = (ushort)EPOINT_TYPE.GOLD;
+            if (result == Rtn.SUCCESS)
+            {
+                c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) - MissionPrice;
+                c.MissionRegen = 0;
+                c.MissionValue = 0;
+                c.MissionProgress++;
+                ans.PointBalance = c.Point((ushort)EPOINT_TYPE.GOLD);
+                ans.Progress = c.MissionProgress;
+                ans.RewardNum = 1;
+            }
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            if (ans.RewardNum > 0)
+                writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = 50 });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CLEARINDUNMISSION mission " + IndunId + " rtn " + result + ", " + ans.Progress + "/" + MissionGoal + ", gold " + ans.PointBalance);
+        }
+    }
+}
