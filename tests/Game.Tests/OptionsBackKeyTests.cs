@@ -1,0 +1,104 @@
+// Job 16, the back key and the options window: in the field the back key (Escape) closes the open window and, with
+// none open, opens the system menu, whose exit asks to quit; the system menu's options button opens the game options
+// window in the hero menu, whose tabs show the saved options; an option changed there is saved when the window
+// closes; its payment log tab asks the server, which answers with the log of real-money payments (empty: the store
+// stand-ins take none). The rules: which tabs and buttons each locale shows.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class OptionsBackKeyTests
+{
+    static string Screen() { return Player.Screen().Replace("\r", ""); }
+
+    [Fact]
+    public void BackKeyClosesAndOpensTheSystemMenu_OptionsTabsSaveAndThePaymentLogIsAsked()
+    {
+        using (InField Field = new InField())
+        {
+            // No window open: the back key opens the system menu, and closes it again.
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.Contains("SystemMenuWindow(Clone)]\n  WindowBack/Close/Label: 닫기", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
+
+            // The hero menu open: the back key closes it (and opens nothing else).
+            Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
+            Assert.Contains("HeroMenuWindow(Clone)]", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("HeroMenuWindow(Clone)]", Screen());
+            Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
+
+            // The system menu's options: the game tab with the saved sound and auto battle options.
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/GameOption", TextWriter.Null));
+            Assert.Contains("WindowBack/Top/Title: 게임 설정", Screen());
+            Assert.Contains("Option/Sound/BGMOnOff/Label: ON", Screen());
+            Assert.Contains("Option/AutoBattle/Text: 물약 사용 HP 70%", Screen());
+            Assert.Contains("(bar) Option/Sound/BGM: 0.80", Screen());
+
+            // The graphics tab: skill effects turned off.
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Option2", TextWriter.Null));
+            Assert.Contains("(toggle True) Option2/Detail/Effect/On", Screen());
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Option2/Detail/Effect/Off", TextWriter.Null));
+            Assert.Contains("(toggle False) Option2/Detail/Effect/On\n", Screen());
+            Assert.Contains("(toggle True) Option2/Detail/Effect/Off\n", Screen());
+            Assert.False(Global.GameMgr.m_Option.Effect);
+
+            // The account tab: the guest account and its link button.
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Account", TextWriter.Null));
+            Assert.Contains("Account/Account/Connect: 연결 계정 : 게스트", Screen());
+
+            // The payment log: asked of the server, which answers (the lock is free again) with no payment.
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/PaymentLog", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.CASH), 100));
+            Assert.Contains("(bar) PaymentLog/Bar", Screen());
+            Assert.DoesNotContain("PaymentLogCell", Screen());
+
+            // Closing saves: the next start loads the effects off, the others as they were.
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
+            Assert.DoesNotContain("GameOptionWindow(Clone)]", Screen());
+            Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.Effect.ToString(), 1));
+            Assert.Equal(1, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EffectMonster.ToString(), 1));
+
+            // The system menu's exit asks to quit; No keeps the game.
+            Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/Exit", TextWriter.Null));
+            Assert.Contains("MsgBox(Clone)]\n  Text: 게임을 종료하시겠습니까?", Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/No", TextWriter.Null));
+            Assert.DoesNotContain("MsgBox(Clone)]", Screen());
+        }
+    }
+
+    [Fact]
+    public void EachLocaleShowsItsOptionTabs()
+    {
+        ELOCAL Was = GlobalLocal.Loacle;
+        try
+        {
+            GlobalLocal.Loacle = ELOCAL.Korea_Test;
+            Assert.True(GlobalLocal.UsePaymentLog);
+            Assert.True(GlobalLocal.UseRestore);
+            Assert.False(GlobalLocal.OptionFacebookBtn);
+            Assert.False(GlobalLocal.UseSelectLanguage);
+
+            GlobalLocal.Loacle = ELOCAL.Korea_ELVELIA_ios;
+            Assert.False(GlobalLocal.UsePaymentLog);
+            Assert.False(GlobalLocal.UseRestore);
+
+            GlobalLocal.Loacle = ELOCAL.Japan;
+            Assert.True(GlobalLocal.UsePaymentLog);
+            Assert.False(GlobalLocal.UsePaymentLogWithdraw);
+
+            GlobalLocal.Loacle = ELOCAL.Western_ios;
+            Assert.False(GlobalLocal.UsePaymentLog);
+            Assert.False(GlobalLocal.UseRestore);
+            Assert.True(GlobalLocal.OptionFacebookBtn);
+            Assert.True(GlobalLocal.UseSelectLanguage);
+        }
+        finally
+        {
+            GlobalLocal.Loacle = Was;
+        }
+    }
+}
