@@ -48,6 +48,7 @@ namespace GameServer
             new FieldInfo { Id = 2400, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // (Server.DungeonParts.cs)
             new FieldInfo { Id = 2500, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
             new FieldInfo { Id = 2600, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
+            new FieldInfo { Id = 2700, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // the guild dungeon (Server.GuildParts.cs)
         };
 
         private static readonly PortalInfo[] Portals =

@@ -41,7 +41,7 @@ namespace GameServer
         };
 
         /// <summary>The guild dungeon (the client's indundef row of type EINDUN_TYPE_GUILD) and the guild war's (type EINDUN_TYPE_GUILDWAR).</summary>
-        public const ushort GuildDungeonId = 2300, GuildWarId = 2400;
+        public const ushort GuildDungeonId = 2700, GuildWarId = 2800;
 
         /// <summary>The guild bosses (the client's guildboss rows): the golem, for 100 gold.</summary>
         public static readonly SGuildBoss[] GuildBosses = { new SGuildBoss { MonsterId = 602, PointType = Gold, PointBalance = 100 } };
