@@ -58,7 +58,7 @@ namespace GameServer
     /// <summary>A making or alchemy recipe: what it gives for what it takes (per count).</summary>
     public struct WorkshopRecipe
     {
-        public ushort Id;                   // making id or alchemy result item id
+        public ushort Id;                   // making id, or the alchemy's material item id (as the client asks for it)
         public ushort ItemId;               // the item it gives
         public ushort MatId;
         public short MatAmount;
@@ -91,7 +91,7 @@ namespace GameServer
         };
 
         public static readonly WorkshopRecipe[] Making = { new WorkshopRecipe { Id = 1, ItemId = 201, MatId = 202, MatAmount = 2, Gold = 100 } };
-        public static readonly WorkshopRecipe[] Alchemy = { new WorkshopRecipe { Id = 203, ItemId = 203, MatId = 202, MatAmount = 3, Gold = 200 } };
+        public static readonly WorkshopRecipe[] Alchemy = { new WorkshopRecipe { Id = 202, ItemId = 203, MatId = 202, MatAmount = 3, Gold = 200 } };
 
         public static WorkshopFacts? FindFacts(ushort ItemId)
         {
@@ -111,7 +111,8 @@ namespace GameServer
 
         /// <summary>
         /// A new character's workshop items, after the inventory's: an apprentice sword and two enhance stones, two
-        /// guardian charms (reforge), a silver ring (polishing), an iron helm (craft), a costume and a ribbon for it.
+        /// guardian charms (reforge), a silver ring (polishing), an iron helm (craft), a costume and a ribbon for it,
+        /// and five iron pieces (making).
         /// </summary>
         private static void GiveWorkshopItems(Character c)
         {
@@ -123,6 +124,7 @@ namespace GameServer
             c.AddToBag(104, 1);
             c.AddToBag(105, 1);
             c.AddToBag(205, 1);
+            c.AddToBag(202, 5);
         }
 
         /// <summary>The workshop's requests; false for a command that is not one.</summary>
@@ -165,6 +167,8 @@ namespace GameServer
                     writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
             }
+            if (c != null)
+                WriteGrowthWing(writer, c);
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }
@@ -326,6 +330,11 @@ namespace GameServer
             List<short> mats = new List<short>();
             for (int k = 0; k < req.ItemPosNum; ++k)
                 mats.Add(Reader.Read<short>());
+            if (Character.InPetBag(req.InvenPos) || req.InvenPos == Character.PetSlot)
+            {
+                PetReforgeItem(Link, req, mats);
+                return;
+            }
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
             ITEM_INFO item = default(ITEM_INFO);
@@ -497,7 +506,7 @@ namespace GameServer
             SendWith(Link, ans, changed, "ANS_MAKINGITEM id " + Req.MakingId + " x" + Req.Count + " rtn " + result);
         }
 
-        /// <summary>REQ_ALCHEMYITEM → ANS_ALCHEMYITEM: as making, the recipe named by the item it gives.</summary>
+        /// <summary>REQ_ALCHEMYITEM → ANS_ALCHEMYITEM: as making, the recipe named by its material item.</summary>
         private void AlchemyItem(Link Link, REQ_ALCHEMYITEM Req)
         {
             ANS_ALCHEMYITEM ans = new ANS_ALCHEMYITEM();
@@ -539,7 +548,7 @@ namespace GameServer
                 positions.Add(Reader.Read<ushort>());
             Character c = Link.Hero;
             List<ITEM_INFO> changed = new List<ITEM_INFO>();
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Decompose(c, positions, changed);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : positions.Exists(Character.InPetBag) ? PetDecompose(c, positions, changed) : Decompose(c, positions, changed);
             ANS_DECOMPOSEITEM ans = new ANS_DECOMPOSEITEM();
             ans.Header = Head(CMD.ANS_DECOMPOSEITEM, result);
             CPacketWriter writer = new CPacketWriter();

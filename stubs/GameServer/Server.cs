@@ -102,6 +102,7 @@ namespace GameServer
                     case CMD.REQ_ATTENDREWARD: AttendReward(Link, reader.Read<REQ_ATTENDREWARD>()); break;
                     case CMD.REQ_RECVCOUPON: RecvCoupon(Link, reader.Read<REQ_RECVCOUPON>()); break;
                     case CMD.REQ_REWARDACHIEVE: RewardAchieve(Link, reader.Read<REQ_REWARDACHIEVE>()); break;
+                    case CMD.REQ_EXCHANGEPOINT: ExchangePoint(Link, reader.Read<REQ_EXCHANGEPOINT>()); break;
                     case CMD.REQ_MOVEMAP: MoveMap(Link, reader.Read<REQ_MOVEMAP>()); break;
                     case CMD.REQ_MOVEWORLDMAP: MoveWorldMap(Link, reader.Read<REQ_MOVEWORLDMAP>()); break;
                     case CMD.REQ_EXITMAP: ExitMap(Link); break;
@@ -111,6 +112,7 @@ namespace GameServer
                     case CMD.REQ_NPCSHOPITEMLIST: ShopItemList(Link, reader.Read<REQ_NPCSHOPITEMLIST>()); break;
                     case CMD.REQ_BUYITEM: BuyItem(Link, reader.Read<REQ_BUYITEM>()); break;
                     case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
+                    case CMD.REQ_UPDATECHARACTEROPTION: UpdateCharacterOption(Link, reader.Read<REQ_UPDATECHARACTEROPTION>()); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
                     case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
                     case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
@@ -134,6 +136,9 @@ namespace GameServer
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
+                    case CMD.REQ_GROWINGUP_WING: GrowingUpWing(Link, reader.Read<REQ_GROWINGUP_WING>()); break;
+                    case CMD.REQ_CHANGE_WING_COSTUME: ChangeWingCostume(Link, reader.Read<REQ_CHANGE_WING_COSTUME>()); break;
                     case CMD.REQ_CREATEGUILD: CreateGuild(Link, reader.Read<REQ_CREATEGUILD>()); break;
                     case CMD.REQ_GUILDINFO: GuildInfo(Link, reader.Read<REQ_GUILDINFO>()); break;
                     case CMD.REQ_GUILDLIST: GuildList(Link, reader.Read<REQ_GUILDLIST>()); break;
@@ -151,7 +156,7 @@ namespace GameServer
                     case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
                     case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
                     default:
-                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader))
+                        if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader) && !OnGuildPartPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
                         break;
                 }
@@ -382,6 +387,7 @@ namespace GameServer
                 c.Face = (ushort)Req.Face;
                 GiveStarterItems(c);
                 GiveWorkshopItems(c);
+                GivePets(c);
             }
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
