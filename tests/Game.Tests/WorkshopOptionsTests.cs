@@ -102,7 +102,8 @@ public class WorkshopOptionsTests
             Click("click ItemWorkshopWindow(Clone)/Polishing/Polish");
             Assert.True(EngineHost.RunUntil(() => Ring.GetPolishingAbility(EABILITY_NUM.EABILITY_NUM_SLOT0) == 1, 300));
             EngineHost.RunFrames(90);
-            Assert.Contains("ItemWorkshopWindow(Clone)/Polishing]\n  Name: 은 반지\n  Grid/PolishingAbilityCell(Clone)/Ability: 물리 공격력 +5\n", Screen());
+            Assert.Contains("ItemWorkshopWindow(Clone)/Polishing]\n  Name: 은 반지\n  Material/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 200\n"
+                + "  Grid/PolishingAbilityCell(Clone)/Ability: 물리 공격력 +5\n", Screen());
             Assert.Equal(500, Gold());
 
             // Craft: the first helm (bag tab) takes an iron ore into its first slot.
