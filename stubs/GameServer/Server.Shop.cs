@@ -43,6 +43,8 @@ namespace GameServer
                 Price = 5500, Code = "vip_month", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 300 },
             new ProductInfo { Id = 4, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_MONTHSUPPORT, PriceType = (ushort)EPROPERTY_TYPE.CASH,
                 Price = 33000, Code = "vip_permanent", LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.CASH, GiveAmount = 1000 },
+            new ProductInfo { Id = 5, Category = (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN, PriceType = (ushort)EPROPERTY_TYPE.POINT,
+                PriceId = (ushort)EPOINT_TYPE.GOLD, Price = 500, Code = string.Empty, LimitCount = 1, GivePoint = (ushort)EPOINT_TYPE.MILEAGE, GiveAmount = 200 },
         };
 
         public static ProductInfo? FindProduct(ushort Id)
