@@ -1,0 +1,162 @@
+// Job 9, growth's wings, pets and growth plan: the hero menu's wing button opens the wing window on the wing the character
+// info carries, which is put on and grows for its material and gold; the pet button opens the pet window on the pet bag,
+// where a pet is put on and reforged with another as its material; the shop's growth plan tab shows the plan, which is
+// bought for gold. The server refuses a wing at its highest grade or without the material, gold or cash, a pet reforge at
+// the hero's level or without a pet as material, and decomposes only pets of the pet bag.
+using System.Collections.Generic;
+using System.IO;
+using PacketDataDef;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GrowthPartsTests
+{
+    private static void Click(string Path)
+    {
+        Assert.True(Player.Command("click " + Path, TextWriter.Null), Path);
+    }
+
+    /// <summary>
+    /// A new character (three iron ores, 1000 gold, two pets): its wing (grade 1, 0/3) is put on and grows one step for an
+    /// ore and 100 gold; the wolf cub is put on and takes the fox cub's 50 exp for 50 gold; the growth plan costs 500 gold.
+    /// </summary>
+    [Fact]
+    public void TheWingIsWornAndGrows_APetIsWornAndReforged_AndTheGrowthPlanIsBought()
+    {
+        using (InField Field = new InField((State, Hero) =>
+        {
+            Hero.AddToBag(7004, 3);
+            Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
+            Hero.AddPet(9901);
+            Hero.AddPet(9902);
+        }))
+        {
+            GameServer.Character Hero = Field.Hero;
+
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Summon/WingButton");
+            string Screen = Player.Screen();
+            Assert.Contains("WindowBack/Grade: 1단계 (0/3)", Screen);
+            Assert.Contains("WindowBack/Ability/WingAbilityCell(Clone)/Label: 물리 공격력 10 → 20", Screen);
+            Assert.Contains("GrowingUpOnOffUI/Material/Count: 3/1", Screen);
+            Assert.Contains("WindowBack/BtnEquip/Label: 장착", Screen);
+            Click("WingWindow(Clone)/WindowBack/BtnEquip");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("WindowBack/BtnEquip/Label: 해제"), 300));
+            Click("WingWindow(Clone)/WindowBack/GrowingUpUI/GrowingUpOnOffUI/BtnGrowingUp");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("WindowBack/Grade: 1단계 (1/3)"), 300));
+            Screen = Player.Screen();
+            Assert.Contains("물리 공격력 12 → 20", Screen);
+            Assert.Contains("GrowingUpOnOffUI/Material/Count: 2/1", Screen);
+            Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(1, Hero.WingState);
+                Assert.Equal(1, Hero.WingExp);
+            }
+
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Summon/PetButton");
+            Screen = Player.Screen();
+            Assert.Contains("PetList/Count: 2 / 64", Screen);
+            Assert.Contains("Management/Info/Name: 아기 늑대", Screen);
+            Assert.Contains("Management/Info/Level: Lv.0", Screen);
+            Click("PetWindow(Clone)/Management/Btns/Equip");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Management/Btns/Equip/Label: 해제"), 300));
+            Click("PetWindow(Clone)/Management/Btns/Reforge");
+            Click("PetWindow(Clone)/PetList/Grid/PetCell(Clone)#2/Icon/ItemIcon2D(Clone)");
+            Assert.Contains("Reforge/Cost/Label: x50", Player.Screen());
+            Click("PetWindow(Clone)/Reforge/Send");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Reforge/Exp: 50 / 100"), 300));
+            Assert.Contains("PetList/Count: 1 / 65", Player.Screen());
+            Assert.Equal(850, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            lock (Field.Server.State.Lock)
+            {
+                ITEM_INFO Pet = Hero.Items[Hero.FindItem(GameServer.Character.PetSlot)];
+                Assert.Equal(9901, Pet.ItemId);
+                Assert.Equal(50u, Pet.Exp);
+                Assert.Equal(-1, Hero.FindItem(GameServer.Character.PetBagStart + 1));
+            }
+
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("RightTopWindow(Clone)/CashShop");
+            Click("ShopWindow(Clone)/Tab/Tab4");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("PriceBig: 500"), 300));
+            Assert.Contains("Tab/Tab4/Label: 성장 플랜", Player.Screen());
+            Click("ShopWindow(Clone)/GrowthPlan/Buy");
+            Assert.Contains("ProductName: 성장 플랜", Player.Screen());
+            Click("MsgCashShopBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE) == 200, 300));
+            Assert.Equal(350, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+        }
+    }
+}
+
+/// <summary>The rules the wings and pets rest on, without the engine.</summary>
+public class GrowthPartsRuleTests
+{
+    private static GameServer.Character NewHero()
+    {
+        GameServer.Character c = new GameServer.Character { Idx = 1, Class = 1, Lev = 5 };
+        c.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
+        return c;
+    }
+
+    [Fact]
+    public void AWingGrowsForItsMaterialAndGold_OrItsGoldAndCash_BelowItsHighestGrade()
+    {
+        GameServer.Character c = NewHero();
+        Assert.Equal(GameServer.WingRtn.NOTENOUGH_ITEM, GameServer.Server.CheckGrowingUpWing(c, false, 1));
+        c.AddToBag(7004, 1);
+        Assert.Equal(0, GameServer.Server.CheckGrowingUpWing(c, false, 1));
+        Assert.Equal(GameServer.WingRtn.NOTENOUGH_ITEM, GameServer.Server.CheckGrowingUpWing(c, false, 3));   // three steps take three ores
+        Assert.Equal(GameServer.WingRtn.NOTENOUGH_POINT, GameServer.Server.CheckGrowingUpWing(c, true, 1));     // no cash
+        c.Points[(ushort)EPOINT_TYPE.CASH] = 10;
+        Assert.Equal(0, GameServer.Server.CheckGrowingUpWing(c, true, 1));
+        c.Points[(ushort)EPOINT_TYPE.GOLD] = 99;
+        Assert.Equal(GameServer.WingRtn.NOTENOUGH_POINT, GameServer.Server.CheckGrowingUpWing(c, true, 1));
+        c.WingGrade = 3;
+        Assert.Equal(GameServer.WingRtn.NOMORE_GROWINGUP, GameServer.Server.CheckGrowingUpWing(c, false, 1));
+        c.WingGrade = 9;
+        Assert.Equal(GameServer.WingRtn.INVALID_WING, GameServer.Server.CheckGrowingUpWing(c, false, 1));
+    }
+
+    [Fact]
+    public void APetTakesOtherPetsExpUpItsLevels_ForAsMuchGold_BelowTheHerosLevel()
+    {
+        GameServer.Character c = NewHero();
+        ushort target = c.AddPet(9901).Value.Pos;
+        List<short> mats = new List<short>();
+        for (int i = 0; i < 5; ++i)
+            mats.Add((short)c.AddPet(9902).Value.Pos);
+        List<ITEM_INFO> changed = new List<ITEM_INFO>();
+        ITEM_INFO pet;
+        Assert.Equal(GameServer.Server.NOTENOUGH_ITEM, GameServer.Server.PetReforge(c, target, new List<short>(), changed, out pet));
+        Assert.Equal(GameServer.Server.NOTENOUGH_ITEM, GameServer.Server.PetReforge(c, target, new List<short> { (short)target }, changed, out pet));
+        Assert.Equal(0, GameServer.Server.PetReforge(c, target, mats, changed, out pet));     // 250 exp: level 0's 100, then 150 of level 1's 200
+        Assert.Equal(1, pet.Lev);
+        Assert.Equal(150u, pet.Exp);
+        Assert.Equal(5, changed.Count);
+        Assert.True(changed.TrueForAll(i => i.Amount == 0));
+        Assert.Equal(750, c.Point((ushort)EPOINT_TYPE.GOLD));
+        c.Lev = 1;
+        mats.Clear();
+        mats.Add((short)c.AddPet(9902).Value.Pos);
+        Assert.Equal(GameServer.Server.DONTREFORGE_ITEM, GameServer.Server.PetReforge(c, target, mats, changed, out pet));
+    }
+
+    [Fact]
+    public void OnlyPetsOfThePetBagAreDecomposed_EachIntoThreeIronPieces()
+    {
+        GameServer.Character c = NewHero();
+        ushort pet = c.AddPet(9901).Value.Pos;
+        ushort ore = c.AddToBag(7004, 1).Value.Pos;
+        List<ITEM_INFO> changed = new List<ITEM_INFO>();
+        Assert.Equal(GameServer.Server.DONTEXIST_ITEM, GameServer.Server.PetDecompose(c, new List<ushort> { pet, ore }, changed));
+        Assert.Equal(0, GameServer.Server.PetDecompose(c, new List<ushort> { pet }, changed));
+        Assert.Equal(-1, c.FindItem(pet));
+        Assert.Contains(changed, i => i.ItemId == GameServer.Server.PetDecomposeToId && i.Amount == 3);
+    }
+}
