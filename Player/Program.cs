@@ -79,6 +79,15 @@ public static class Player
                         sb.Append("  (").Append(c is UIButton ? "button" : c is UIToggle ? "toggle " + ((UIToggle)c).value : "input")
                           .Append(") ").Append(Path(c.transform, win.transform)).AppendLine();
             }
+        // The name cards over the field's units (CNameCard under the name card root): each one's name and bars.
+        foreach (GameObject root in EngineHost.Roots)
+            foreach (CNameCard card in root.GetComponentsInChildren<CNameCard>(false))
+            {
+                sb.Append("[NameCard] ").Append(card.m_NameLabel.text.Replace("\n", " / "));
+                foreach (UIProgressBar bar in card.GetComponentsInChildren<UIProgressBar>(false))
+                    sb.Append(" (bar) ").Append(bar.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+                sb.AppendLine();
+            }
         return sb.ToString();
     }
 

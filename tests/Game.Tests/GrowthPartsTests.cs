@@ -1,4 +1,4 @@
-// Job 9, growth's wings, pets and growth plan: the hero menu's wing button opens the wing window on the wing the character
+// Job 9, growth's name cards, wings, pets and growth plan: the hero's name card shows its name; the hero menu's wing button opens the wing window on the wing the character
 // info carries, which is put on and grows for its material and gold; the pet button opens the pet window on the pet bag,
 // where a pet is put on and reforged with another as its material; the shop's growth plan tab shows the plan, which is
 // bought for gold. The server refuses a wing at its highest grade or without the material, gold or cash, a pet reforge at
@@ -33,6 +33,7 @@ public class GrowthPartsTests
         }))
         {
             GameServer.Character Hero = Field.Hero;
+            Assert.Contains("[NameCard] [ABF200]Walker", Player.Screen());      // the hero's name card over it
 
             Click("RightTopWindow(Clone)/Home");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
