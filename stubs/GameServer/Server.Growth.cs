@@ -218,7 +218,7 @@ namespace GameServer
                 c.Points[SkillPointType] = StartSkillPoints;
             Ans.RestExp = c.RestExp;
             Ans.RestExpRate = c.RestExpRate;
-            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count);
+            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count);
             Ans.bWingInfo = 1;
         }
 
@@ -371,12 +371,14 @@ namespace GameServer
             Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
         }
 
-        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms and collected monsters.</summary>
+        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms, collected monsters and astras.</summary>
         private static void WriteGrowthBooty(CPacketWriter Writer, Character c)
         {
             foreach (KeyValuePair<ushort, byte> b in c.Transforms)
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
             foreach (KeyValuePair<ushort, byte> b in c.Collection)
+                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
+            foreach (KeyValuePair<ushort, byte> b in c.Astras)
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
         }
 

@@ -1,8 +1,10 @@
-// Job 9, growth's name cards, wings, pets and growth plan: the hero's name card shows its name; the hero menu's wing button opens the wing window on the wing the character
-// info carries, which is put on and grows for its material and gold; the pet button opens the pet window on the pet bag,
-// where a pet is put on and reforged with another as its material; the shop's growth plan tab shows the plan, which is
-// bought for gold. The server refuses a wing at its highest grade or without the material, gold or cash, a pet reforge at
-// the hero's level or without a pet as material, and decomposes only pets of the pet bag.
+// Job 9, growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
+// wing button opens the wing window on the wing the character info carries, which is put on and grows for its material
+// and gold; the pet button opens the pet window on the pet bag, where a pet is put on and reforged with another as its
+// material; the astra button opens the astras, one of which goes into a quick slot that the server registers; the
+// shop's growth plan tab shows the plan, which is bought for gold. The server refuses a wing at its highest grade or
+// without the material, gold or cash, a pet reforge at the hero's level or without a pet as material, and decomposes
+// only pets of the pet bag.
 using System.Collections.Generic;
 using System.IO;
 using PacketDataDef;
@@ -81,7 +83,23 @@ public class GrowthPartsTests
                 Assert.Equal(-1, Hero.FindItem(GameServer.Character.PetBagStart + 1));
             }
 
+            // The astra the character has goes into the first set's first slot; closing the menu registers the slots.
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Summon/AstraButton");
+            Assert.Contains("WindowBack/Grid/AstraCell(Clone)/Grade/Label: 1", Player.Screen());
+            Click("AstraWindow(Clone)/WindowBack/Grid/AstraCell(Clone)#1");
+            Screen = Player.Screen();
+            Assert.Contains("WindowBack/ToolTip/Name: 불꽃 별자리", Screen);
+            Assert.Contains("WindowBack/ToolTip/Grade: Lv.1", Screen);
+            Click("AstraWindow(Clone)/WindowBack/ToolTip/Equip");
+            Click("AstraWindow(Clone)/WindowBack/Slots/Slot0/Equip");
+            Assert.Contains("WindowBack/Slots/Slot0/Removal/Label: 해제", Player.Screen());
             Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Assert.True(EngineHost.RunUntil(() => { lock (Field.Server.State.Lock) return Hero.AstraSlots.ContainsKey(20); }, 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(9701, Hero.AstraSlots[20]);
+
             Click("RightTopWindow(Clone)/CashShop");
             Click("ShopWindow(Clone)/Tab/Tab4");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("PriceBig: 500"), 300));
@@ -146,6 +164,21 @@ public class GrowthPartsRuleTests
         mats.Clear();
         mats.Add((short)c.AddPet(9902).Value.Pos);
         Assert.Equal(GameServer.Server.DONTREFORGE_ITEM, GameServer.Server.PetReforge(c, target, mats, changed, out pet));
+    }
+
+    [Fact]
+    public void AstraSlotsHoldAstrasTheCharacterHas_OncePerSet()
+    {
+        GameServer.Character c = NewHero();
+        QUICKSLOT_INFO[] slots = { new QUICKSLOT_INFO { SlotId = 20, ObjectId = 9701 }, new QUICKSLOT_INFO { SlotId = 23, ObjectId = 9701 },
+            new QUICKSLOT_INFO { SlotId = 29, ObjectId = 23 } };
+        Assert.Equal(0, GameServer.Server.CheckAstraSlots(c, slots));
+        slots[1].SlotId = 21;
+        Assert.Equal(GameServer.Server.CANTREGISTER_ASTRA_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));   // twice in one set
+        slots[1].ObjectId = 9702;
+        Assert.Equal(GameServer.Server.CANTREGISTER_ASTRA_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));   // not had
+        slots[1] = new QUICKSLOT_INFO { SlotId = 5, ObjectId = 0 };
+        Assert.Equal(GameServer.Server.INVALID_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));
     }
 
     [Fact]
