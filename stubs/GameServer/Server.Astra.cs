@@ -50,6 +50,13 @@ namespace GameServer
             return Rtn.SUCCESS;
         }
 
+        /// <summary>ANS_CHARACTERINFO's astra quick slot records (after the strike's slot): the slots registered last.</summary>
+        private static void WriteAstraSlots(NetWork.Tcp.CPacketWriter Writer, Character c)
+        {
+            foreach (KeyValuePair<ushort, ushort> s in c.AstraSlots)
+                Writer.Write(new QUICKSLOT_INFO { SlotId = s.Key, ObjectId = s.Value });
+        }
+
         /// <summary>REQ_REGISTERQUICKSLOTLIST → ANS_REGISTERQUICKSLOTLIST: the astra slots as the window left them.</summary>
         private void RegisterQuickSlotList(Link Link, NetWork.Tcp.CPacketReader Reader)
         {

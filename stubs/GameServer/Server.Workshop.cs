@@ -166,6 +166,7 @@ namespace GameServer
                 foreach (ushort id in c.Skills)
                     writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
+                WriteAstraSlots(writer, c);
             }
             if (c != null)
                 WriteGrowthWing(writer, c);

@@ -440,7 +440,7 @@ namespace GameServer
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
                 ans.CharacterInfo.CurHp = fighter.Hp;
                 ans.SkillNum = (ushort)(1 + c.Skills.Count);
-                ans.QuickSlotNum = 1;
+                ans.QuickSlotNum = (ushort)(1 + c.AstraSlots.Count);
             }
             AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
         }
