@@ -1,0 +1,141 @@
+// Job 13's other parts (guild skills, shop, events, guild war, guild dungeon and boss) through the guild window as the
+// hero menu opens it, and the stand-in server's rules for them.
+using System.Collections.Generic;
+using System.IO;
+using PacketDataDef;
+using UnityEngine;
+using Xunit;
+using S = GameServer.Server;
+
+[Collection("Engine")]
+public class GuildPartsTests
+{
+    static string Screen() { return Player.Screen().Replace("\r", ""); }
+
+    static void Click(string Path)
+    {
+        StringWriter output = new StringWriter();
+        Player.Command("click " + Path, output);
+        Assert.Equal(string.Empty, output.ToString());
+    }
+
+    static void Until(string Text)
+    {
+        Assert.True(EngineHost.RunUntil(() => Screen().Contains(Text), 300), Screen());
+    }
+
+    /// <summary>
+    /// The master of a new guild puts a guild skill into the first slot and upgrades it there, buys a potion in the guild
+    /// shop (the sword waits for guild level 2), asks for a guild war match and calls it off, enters the guild dungeon
+    /// from the events tab and summons the guild boss there; each for its gold.
+    /// </summary>
+    [Fact]
+    public void SkillsShopWarDungeonAndBoss_FromTheGuildWindow()
+    {
+        using (InField F = new InField((state, hero) => hero.Points[S.Gold] = 1000))
+        {
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Player.Command("type GuildWindow(Clone)/Create/Name 용사들", TextWriter.Null);
+            Click("GuildWindow(Clone)/Create/Submit");
+            Until("Tab/Tab2/Label: 길드 스킬");
+
+            // Skills: the learnable skill's details, put into slot 0, then its second step over it.
+            Click("GuildWindow(Clone)/Tab/Tab2");
+            Assert.Contains("Slot2/Count: Lv.2", Screen());
+            Click("GuildWindow(Clone)/Skill/Learn0");
+            Assert.Contains("SkillName: 길드의 가호\n  Explain: 길드원 모두의 힘을 높인다.\n  Ability: 힘 +5\n  EquipLev: 길드 Lv.1\n  Price: 100", Screen());
+            Click("GuildWindow(Clone)/Skill/Equip");
+            Click("GuildWindow(Clone)/Skill/Slot0");
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.IsEquipSkill(9401), 300));
+            Click("GuildWindow(Clone)/Skill/Learn1");
+            Click("GuildWindow(Clone)/Skill/Equip");
+            Click("GuildWindow(Clone)/Skill/Slot0");
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.IsEquipSkill(9402), 300));
+            Assert.False(Global.GuildMgr.IsEquipSkill(9401));
+            Click("GuildWindow(Clone)/Skill/Slot0");
+            Assert.Contains("Ability: 힘 +10", Screen());
+            lock (F.Server.State.Lock)
+                Assert.Equal(250, F.Hero.Point(S.Gold));           // 1000 - 500 (guild) - 100 - 150
+
+            // The shop: the server's list in the hero menu's store; a potion for 20 gold.
+            Click("GuildWindow(Clone)/Tab/Tab3");
+            Until("Buy/Grid/StoreCell(Clone)/Name: 빨간 물약\n  Buy/Grid/StoreCell(Clone)/Price: 20");
+            Assert.Contains("Buy/Grid/StoreCell(Clone)/Name: 수련자의 검\n  Buy/Grid/StoreCell(Clone)/Limit: 길드 Lv.2부터", Screen());
+            Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#1/Buy");
+            Click("NumberBox(Clone)/OK");
+            Until("Text: 빨간 물약 1개를 얻었습니다.");
+            Assert.Contains("WindowBack/Top/Points/Gold: 230", Screen());
+
+            // Events: the guild war's match asked for and called off.
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Click("GuildWindow(Clone)/Tab/Tab1");
+            Assert.Contains("GuildEventCell(Clone)/Title: 길드 던전", Screen());
+            Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#3/Ok");
+            Assert.Contains("Text: 길드전 매칭을 신청하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            Until("Text: 매칭 신청을 완료하였습니다.");
+            Assert.True(Global.InDungeonMgr.GuildWar.IsGuildWarRequest);
+            Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#3/Ok");
+            Click("MsgBox(Clone)/Yes");
+            Until("Text: 매칭 신청을 취소하였습니다.");
+            Assert.False(Global.InDungeonMgr.GuildWar.IsGuildWarRequest);
+
+            // The guild dungeon, and the boss summoned there.
+            Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#2/Ok");
+            Assert.Contains("Text: 길드 던전에 입장하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == S.GuildDungeonId && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && Global.InDungeonMgr.IsInDun, 900));
+            EngineHost.RunFrames(30);
+            Assert.Contains("Minimap/Name: 길드 던전", Screen());
+            Click("DungeonWindow(Clone)/GuildSummon");
+            Until("GuildBossCell(Clone)/Name: 골렘\n  Back/Scroll/Grid/GuildBossCell(Clone)/Lev: Lv.5\n  Back/Scroll/Grid/GuildBossCell(Clone)/Point: 100");
+            Click("GuildBossWindow(Clone)/Back/Scroll/Grid/GuildBossCell(Clone)");
+            Click("GuildBossWindow(Clone)/Back/Summon");
+            Assert.Contains("Text: 100 골드을(를) 내고 골렘을(를) 소환하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            Until("Text: 길드 보스가 소환되었습니다.");
+            Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
+            lock (F.Server.State.Lock)
+                Assert.Equal(130, F.Hero.Point(S.Gold));
+        }
+    }
+}
+
+/// <summary>The stand-in server's rules for the guild's skills, shop and boss (no engine).</summary>
+public class GuildPartsRuleTests
+{
+    [Fact]
+    public void GuildSkill_TakesAFreeSlotOrReplacesOne_ForAMasterWithTheGold()
+    {
+        List<GUILDSKILL_INFO> none = new List<GUILDSKILL_INFO>();
+        List<GUILDSKILL_INFO> one = new List<GUILDSKILL_INFO> { new GUILDSKILL_INFO { SkillId = 9401 } };
+        List<GUILDSKILL_INFO> full = new List<GUILDSKILL_INFO> { new GUILDSKILL_INFO { SkillId = 9401 }, new GUILDSKILL_INFO { SkillId = 9999 } };
+        Assert.Equal(0, S.InsertSkillResult(1, none, 9401, 0, 100));
+        Assert.Equal(-1701, S.InsertSkillResult(1, none, 9401, 0, 99));              // NOTENOUGH_POINT
+        Assert.Equal(-2410, S.InsertSkillResult(5, none, 9401, 0, 1000));            // DONTHAVE_RIGHT: a plain member
+        Assert.Equal(-2462, S.InsertSkillResult(1, none, 601, 0, 1000));             // NOT_FOUNT_GUILDSKILL: not a guild skill
+        Assert.Equal(-2463, S.InsertSkillResult(1, one, 9401, 0, 1000));             // CANT_INSERT_GUILDSKILL: there already
+        Assert.Equal(0, S.InsertSkillResult(1, one, 9402, 9401, 1000));              // the upgrade over its first step
+        Assert.Equal(-2463, S.InsertSkillResult(1, one, 9402, 1234, 1000));          // over a skill the guild lacks
+        Assert.Equal(-2463, S.InsertSkillResult(2, full, 9402, 0, 1000));            // no free slot
+    }
+
+    [Fact]
+    public void GuildShopAndBoss_AskTheRowTheLevelAndTheGold()
+    {
+        Assert.Equal(0, S.BuyGuildShopResult(7003, 1, 2, 40));
+        Assert.Equal(-1701, S.BuyGuildShopResult(7003, 1, 3, 59));
+        Assert.Equal(-2464, S.BuyGuildShopResult(7001, 2, 1, 1000));                  // NOTENOUGH_GUILDLEV: the sword is for level 2
+        Assert.Equal(-1402, S.BuyGuildShopResult(7001, 1, 1, 1000));                  // INVALID_SHOPINFO: not that row
+        Assert.Equal(0, S.RecallBossResult(602, S.GuildDungeonId, false, 100));
+        Assert.Equal(-2420, S.RecallBossResult(602, S.GuildDungeonId, true, 100));   // ALEADY_EXISTS_GUILDBOSS
+        Assert.Equal(-2419, S.RecallBossResult(602, 1000, false, 100));              // CANNOT_FIND_GUILDBOSSINFO: outside the dungeon
+        Assert.Equal(-1701, S.RecallBossResult(602, S.GuildDungeonId, false, 99));
+    }
+}
