@@ -35,7 +35,8 @@ namespace GameServer
         {
             new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500 },
             new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
-            new DungeonInfo { Id = GuildDungeonId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },     // the guild's (Server.GuildParts.cs): no end
+            new DungeonInfo { Id = GuildDungeonId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },     // the guild's and the guild war's
+            new DungeonInfo { Id = GuildWarId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },         // (Server.GuildParts.cs): no end
         };
 
         public const ushort ArenaId = 2100;

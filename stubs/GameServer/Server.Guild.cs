@@ -165,7 +165,7 @@ namespace GameServer
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
 
-        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild (its dungeon), its position, the members and the guild's skills; no wars.</summary>
+        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild (its dungeon), its position, the members, the guild's skills and the guild war it was matched for.</summary>
         private void GuildInfo(Link Link, REQ_GUILDINFO Req)
         {
             Character c = Link.Hero;
@@ -188,6 +188,9 @@ namespace GameServer
                 ans.MemberNum = (ushort)guild.Members.Count;
                 ans.SkillNum = (ushort)SkillsOf(guild).Count;
             }
+            DungeonVisit war;
+            if (guild != null && m_Visits.TryGetValue(c, out war) && war.Dungeon.Id == GuildWarId && !war.Inside && Link.Channel != null)
+                ans.WarNum = 1;
             writer.Write(ans);
             if (guild != null)
             {
@@ -196,8 +199,10 @@ namespace GameServer
                 foreach (GUILDSKILL_INFO s in SkillsOf(guild))
                     writer.Write(s);
             }
+            if (ans.WarNum > 0)
+                writer.Write(new GUILDWAR_INFO { FieldId = GuildWarId, Token = (uint)c.Idx, ServerInfo = Info(Link.Channel) });
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_GUILDINFO rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");
+            Log.Write(Link.Name, "-> ANS_GUILDINFO rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members, " + ans.SkillNum + " skills, " + ans.WarNum + " wars");
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // The stand-in game server, the guild's other parts (job 13): guild skills put into the guild's slots and upgraded in
 // them (the client's guildskill rows: guild level, gold), the guild shop (its list and buying for gold), the guild
-// war's matching request and its cancel (the master, the client's guild war dungeon), and the guild dungeon (the
+// war's matching request and its cancel (the master, the client's guild war dungeon; two guilds that asked are matched
+// and their members may enter the war's field, where nothing more happens), and the guild dungeon (the
 // client's guild dungeon row, entered through job 14's dungeon move) with its boss list and the summoning of a boss
 // there (the client's guildboss rows, for gold; the boss stands in the dungeon as job 6's monsters do).
 using System;
@@ -216,6 +217,28 @@ namespace GameServer
                 Answer(Link, new ANS_GUILDWAREVENTMATCHING { Header = Head(CMD.ANS_GUILDWAREVENTMATCHING, result) }, "war " + IndunId + " rtn " + result);
             else
                 Answer(Link, new ANS_CANCELGUILDWAREVENTMATCHING { Header = Head(CMD.ANS_CANCELGUILDWAREVENTMATCHING, result) }, "war " + IndunId + " rtn " + result);
+            Guild other = result == Rtn.SUCCESS && Ask ? m_State.Guilds.Find(g => g != guild && m_GuildWarRequests.Contains(g.Idx)) : null;
+            if (other != null)
+                MatchGuildWar(guild, other);
+        }
+
+        /// <summary>
+        /// Two guilds that asked are matched: each connected member may enter the war's dungeon (its way in and back as
+        /// job 14's dungeons keep it) and learns so from the guild's info (ANS_GUILDINFO's war record with its token).
+        /// </summary>
+        private void MatchGuildWar(Guild A, Guild B)
+        {
+            m_GuildWarRequests.Remove(A.Idx);
+            m_GuildWarRequests.Remove(B.Idx);
+            foreach (Guild g in new[] { A, B })
+                foreach (Character m in g.Members)
+                {
+                    Link l = LinkOf(m);
+                    if (l == null || l.Channel == null || m_Visits.ContainsKey(m))
+                        continue;
+                    m_Visits[m] = new DungeonVisit { Dungeon = FindDungeon(GuildWarId).Value, ReturnFieldId = m.FieldId, ReturnX = m.PosX, ReturnY = m.PosY };
+                    GuildInfo(l, new REQ_GUILDINFO());
+                }
         }
 
         /// <summary>REQ_GUILDWAREVENTMATCHINGSTATE → its answer: 1 while the hero's guild waits for a match, else 0.</summary>

@@ -124,8 +124,9 @@ namespace GameServer
         }
 
         /// <summary>ANS_CHARACTERINFO followed by the character's item and point records (their counts in the answer).</summary>
-        private static void AnswerCharacterInfo(Link Link, ANS_CHARACTERINFO Ans, Character c, string Note)
+        private static void AnswerCharacterInfo(Link Link, ANS_CHARACTERINFO Ans, Character c, string Note, Guild Guild = null)
         {
+            Ans.bGuildInfo = (byte)(Guild != null ? 1 : 0);
             List<ITEM_INFO> items = c != null ? c.Items : new List<ITEM_INFO>();
             List<KeyValuePair<ushort, long>> points = c != null ? new List<KeyValuePair<ushort, long>>(c.Points) : new List<KeyValuePair<ushort, long>>();
             Ans.ItemNum = (ushort)items.Count;
@@ -145,6 +146,8 @@ namespace GameServer
                     writer.Write(new SKILL_INFO { SkillId = id });
                 WriteHeroQuickSlots(writer);
             }
+            if (Guild != null)
+                writer.Write(new CHARACTER_GUILDINFO { GuildIdx = Guild.Idx, szGuildName = Guild.Name });     // the hero's guild (job 13)
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }

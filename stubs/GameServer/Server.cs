@@ -435,7 +435,7 @@ namespace GameServer
                 ans.SkillNum = (ushort)(1 + c.Skills.Count);
                 ans.QuickSlotNum = 1;
             }
-            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""), c != null ? m_State.GuildOf(c) : null);
         }
 
         private static CHARACTER_INFO Info(Character c)

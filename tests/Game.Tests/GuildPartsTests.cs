@@ -27,12 +27,25 @@ public class GuildPartsTests
     /// <summary>
     /// The master of a new guild puts a guild skill into the first slot and upgrades it there, buys a potion in the guild
     /// shop (the sword waits for guild level 2), asks for a guild war match and calls it off, enters the guild dungeon
-    /// from the events tab and summons the guild boss there; each for its gold.
+    /// from the events tab and summons the guild boss there (each for its gold), leaves it, and asks for the war again
+    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field.
     /// </summary>
     [Fact]
     public void SkillsShopWarDungeonAndBoss_FromTheGuildWindow()
     {
-        using (InField F = new InField((state, hero) => hero.Points[S.Gold] = 1000))
+        GameServer.Character rival = null;
+        using (InField F = new InField((state, hero) =>
+        {
+            bool inserted;
+            hero.Points[S.Gold] = 1000;
+            rival = state.AddCharacter(state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "rival", out inserted), hero.GrpId);
+            rival.Name = "Rival";
+            GameServer.Guild wolves = new GameServer.Guild { Idx = 99, Name = "늑대들", Master = rival.Idx };
+            wolves.Members.Add(rival);
+            wolves.Positions[rival.Idx] = 1;
+            state.Guilds.Add(wolves);
+        }))
+        using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "rival", rival.Idx))
         {
             Click("RightTopWindow(Clone)/Home");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
@@ -103,6 +116,35 @@ public class GuildPartsTests
             Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
             lock (F.Server.State.Lock)
                 Assert.Equal(130, F.Hero.Point(S.Gold));
+            Click("DungeonWindow(Clone)/Exit/Button");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && !Global.InDungeonMgr.IsInDun, 900));
+            EngineHost.RunFrames(30);
+
+            // The guild war: the rival guild has asked; the hero's guild asks too, both are matched, and the war's
+            // button enters its field.
+            other.Send(new PacketDef.REQ_GUILDWAREVENTMATCHING { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_GUILDWAREVENTMATCHING }, IndunId = S.GuildWarId });
+            Assert.NotNull(other.Wait(PacketDef.EPAKCETCMD.ANS_GUILDWAREVENTMATCHING));
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Until("  Name: 용사들");             // the guild's info asked again after the move back
+            Click("GuildWindow(Clone)/Tab/Tab1");
+            Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#3/Ok");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.GuildWar.GetGuildWarInfo(S.GuildWarId) != null, 300));
+            Assert.NotNull(other.Wait(PacketDef.EPAKCETCMD.ANS_GUILDINFO));
+            Click("GuildWindow(Clone)/Tab/Tab1");
+            Assert.Contains("GuildEventCell(Clone)/Title: 길드전\n  Grid/GuildEventCell(Clone)/Explain: 다른 길드와 겨루는 길드전에 신청하세요.\n  Grid/GuildEventCell(Clone)/Ok/Label: 입장", Screen());
+            Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#3/Ok");
+            Assert.Contains("Text: 길드전 상대가 정해졌습니다. 입장하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == S.GuildWarId && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && Global.InDungeonMgr.IsInDun, 900));
+            EngineHost.RunFrames(30);
+            Assert.Contains("TopMapName: 길드전 전장", Screen());
+            Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
         }
     }
 }
