@@ -39,7 +39,8 @@ namespace GameServer
         {
             new DungeonInfo { Id = 2000, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 120, Gold = 500, CutSceneId = 1 },
             new DungeonInfo { Id = ArenaId, LevMin = 1, StartX = 32, StartY = 32, EndX = -100, EndY = -100, Exp = 50, Arena = true },
-            new DungeonInfo { Id = GuildDungeonId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },     // the guild's (Server.GuildParts.cs): no end
+            new DungeonInfo { Id = GuildDungeonId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },     // the guild's and the guild war's
+            new DungeonInfo { Id = GuildWarId, LevMin = 1, StartX = 8, StartY = 8, EndX = -100, EndY = -100 },         // (Server.GuildParts.cs): no end
             new DungeonInfo { Id = 2001, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 150, Gold = 600, Party = 2 },
             new DungeonInfo { Id = SkirmishId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 300, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP },
             new DungeonInfo { Id = BattleId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 300, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE },
