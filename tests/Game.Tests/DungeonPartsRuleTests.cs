@@ -1,0 +1,36 @@
+// The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
+// ready answer needs a party gathering for it, the skirmish and the battle zone take only their own kind of dungeon,
+// and a mission is paid off only when one is drawn and the gold is there.
+using GameServer;
+using Xunit;
+
+public class DungeonPartsRuleTests
+{
+    [Fact]
+    public void ReadyAnswer_NeedsAGatheringParty()
+    {
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO, Server.ReadyResult(false));
+        Assert.Equal(Rtn.SUCCESS, Server.ReadyResult(true));
+        Assert.Equal(2, Server.FindDungeon(2001).Value.Party);
+        Assert.Equal(0, Server.FindDungeon(2000).Value.Party);
+    }
+
+    [Fact]
+    public void SkirmishAndBattleZone_TakeTheirOwnDungeon_ItsLevel_AndAFreeHero()
+    {
+        Assert.Equal((short)EERROR_CODE.CLOSED_MATCHINGPVP, Server.TeamMatchingResult(Server.BattleId, EINDUN_TYPE.EINDUN_TYPE_PVP, 10, false));
+        Assert.Equal((short)EERROR_CODE.CLOSED_MATCHINGBATTLE, Server.TeamMatchingResult(2000, EINDUN_TYPE.EINDUN_TYPE_BATTLE, 10, false));
+        Assert.Equal((short)EERROR_CODE.INVALID_CHARACTER_LEVEL, Server.TeamMatchingResult(Server.SkirmishId, EINDUN_TYPE.EINDUN_TYPE_PVP, 0, false));
+        Assert.Equal((short)EERROR_CODE.ALREADY_MATCHINGINDUN, Server.TeamMatchingResult(Server.BattleId, EINDUN_TYPE.EINDUN_TYPE_BATTLE, 1, true));
+        Assert.Equal(Rtn.SUCCESS, Server.TeamMatchingResult(Server.SkirmishId, EINDUN_TYPE.EINDUN_TYPE_PVP, 1, false));
+    }
+
+    [Fact]
+    public void Mission_IsPaidOff_OnlyWhenDrawn_WithItsGold()
+    {
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_INDUNMISSION, Server.ClearMissionResult(2000, 1, 1000));
+        Assert.Equal((short)EERROR_CODE.INVALID_MATCHINGSTATE, Server.ClearMissionResult(Server.MissionId, 0, 1000));
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_POINT, Server.ClearMissionResult(Server.MissionId, 1, Server.MissionPrice - 1));
+        Assert.Equal(Rtn.SUCCESS, Server.ClearMissionResult(Server.MissionId, 1, Server.MissionPrice));
+    }
+}

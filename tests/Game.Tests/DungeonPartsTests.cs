@@ -1,0 +1,106 @@
+// Job 14's other parts through the hero menu: the party entry of dungeon 2001 gathers a party on the stand-in server,
+// whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
+// shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
+// dungeon draws a mission and pays it off with gold.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class DungeonPartsTests
+{
+    static string Screen() { return Player.Screen().Replace("\r", ""); }
+
+    static void Do(string Line)
+    {
+        Assert.True(Player.Command(Line, TextWriter.Null), Line);
+    }
+
+    static void InDungeon(ushort Id)
+    {
+        Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == Id && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+            && Global.InDungeonMgr.IsInDun, 900));
+        EngineHost.RunFrames(30);
+    }
+
+    static void BackInField()
+    {
+        Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+            && !Global.InDungeonMgr.IsInDun, 900));
+        EngineHost.RunFrames(30);
+    }
+
+    static void Challenge(string Button)
+    {
+        Do("click RightTopWindow(Clone)/Home");
+        Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ChallengeButton");
+        Do("click DungeonEnterWindow(Clone)/Challenge/Back01/" + Button);
+    }
+
+    [Fact]
+    public void ReadyWindow_Escape_Skirmish_BattleZone_AndMission()
+    {
+        using (InField Field = new InField())
+        {
+            // The party entry: the ready window, then the dungeon; the back key escapes it.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Do("click DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon2");
+            Assert.Contains("Enter/Name: 망각의 탑\n  Enter/OtherEnter/Label: 파티 입장", Screen());
+            Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
+            Do("click DungeonEnterWindow(Clone)/OtherEnter/Random");
+            Assert.Contains("DungeonReadyWindow(Clone)]\n  Title: 파티 던전 입장 준비\n  Name: 망각의 탑\n  Info: 준비 완료 0 / 2", Screen());
+            Do("click DungeonReadyWindow(Clone)/Ready");
+            InDungeon(2001);
+            Assert.Contains("Minimap/Name: 망각의 탑", Screen());
+            Do("key Escape");
+            Assert.Contains("Text: 던전에서 탈출하시겠습니까?", Screen());
+            Do("click MsgBox(Clone)/Yes");
+            BackInField();
+            Assert.Contains("Minimap/Name: 초원", Screen());
+
+            // The skirmish: the team scores, the end point won, the result and the way out.
+            Challenge("Challenge3");
+            Assert.Contains("Enter/Name: 쟁탈전\n  Enter/OneEnter/Label: 참가 신청", Screen());
+            Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
+            InDungeon(GameServer.Server.SkirmishId);
+            Assert.Contains("Back/Team1: 0 [sub]/ 100\n  Back/Team2: 0 [sub]/ 100", Screen());
+            Do("touch 56 56");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Victory/Label: 승리"), 900));
+            Assert.Contains("Back/Team1: 100 [sub]/ 100", Screen());
+            Assert.Contains("Result/Reward1/Name: 골드\n  Result/Reward1/Count: X300", Screen());
+            Do("click SkirmishWindow(Clone)/Result/Exit");
+            BackInField();
+
+            // The battle zone: its fighters, the end point won and the result.
+            Challenge("Challenge4");
+            Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
+            InDungeon(2400);
+            Assert.Contains("State/Count: 남은 인원 4명", Screen());
+            Do("touch 56 56");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Info: 배틀 존에서 살아남았습니다."), 900));
+            Assert.Contains("Result/MyRank: 내 기록 : 3킬 0데스", Screen());
+            Do("click BattleWindow(Clone)/Result/Exit");
+            BackInField();
+
+            // The mission dungeon: a mission drawn and paid off with 100 gold.
+            Challenge("Challenge2");
+            Assert.Contains("Enter/Mission/Progress: 0 / 3", Screen());
+            Do("click DungeonEnterWindow(Clone)/Enter/Mission/Random");
+            Assert.Contains("Enter/Mission/Monster: 슬라임\n  Enter/Mission/Count: 3\n  Enter/Mission/Point: 100", Screen());
+            long Gold;
+            lock (Field.Server.State.Lock)
+                Gold = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD);
+            Do("click DungeonEnterWindow(Clone)/Enter/Mission/Clear");
+            Assert.Contains("Text: 골드 100(으)로 임무를 완료하시겠습니까?", Screen());
+            Do("click MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Enter/Mission/Progress: 1 / 3"), 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(1u, Field.Hero.MissionProgress);
+                Assert.Equal(Gold - GameServer.Server.MissionPrice, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
+        }
+    }
+}
