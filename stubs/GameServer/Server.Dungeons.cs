@@ -119,7 +119,7 @@ namespace GameServer
                 case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
                 case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
             }
-            return OnDungeonPartPacket(Link, Cmd, Reader);
+            return OnDungeonPartPacket(Link, Cmd, Reader) || OnTerritoryPacket(Link, Cmd, Reader);
         }
 
         /// <summary>
