@@ -1,7 +1,8 @@
 // The stand-in game server, the rest of the dungeons and PvP (job 14): a group entry that gathers a party (the hero and
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
 // matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
-// dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it).
+// dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle
+// (indundef 2700), open for bids, held by a stand-in guild of the arena's three fighters.
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -49,6 +50,8 @@ namespace GameServer
                 case CMD.REQ_INDUNMISSION: Mission(Link, Reader.Read<REQ_INDUNMISSION>().IndunId, CMD.ANS_INDUNMISSION); return true;
                 case CMD.REQ_CONFIRMINDUNMISSION: Mission(Link, Reader.Read<REQ_CONFIRMINDUNMISSION>().IndunId, CMD.ANS_CONFIRMINDUNMISSION); return true;
                 case CMD.REQ_CLEARINDUNMISSION: ClearMission(Link, Reader.Read<REQ_CLEARINDUNMISSION>().IndunId); return true;
+                case CMD.REQ_SIEGEWAREVENTGUILD: SiegeGuild(Link, Reader.Read<REQ_SIEGEWAREVENTGUILD>().IndunId); return true;
+                case CMD.REQ_SIEGEWAREVENTMATCHINGSTATE: SiegeMatchingState(Link, Reader.Read<REQ_SIEGEWAREVENTMATCHINGSTATE>().IndunId); return true;
             }
             return false;
         }
@@ -319,6 +322,51 @@ namespace GameServer
                 writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP, Amount = 50 });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CLEARINDUNMISSION mission " + IndunId + " rtn " + result + ", " + ans.Progress + "/" + MissionGoal + ", gold " + ans.PointBalance);
+        }
+    
+        public const ushort SiegeId = 2700;
+        public const ulong SiegeGuildIdx = 900100;
+        public const string SiegeGuildName = "Keepers";
+
+        /// <summary>On entering a field: the siege event, open for bids for two hours, its tax rate and its owner guild.</summary>
+        private void SiegeEventIn(Link Link)
+        {
+            SYN_SIEGEWAREVENTUPDATE syn = new SYN_SIEGEWAREVENTUPDATE();
+            syn.Header = Head(CMD.SYN_SIEGEWAREVENTUPDATE, Rtn.SUCCESS);
+            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = SiegeGuildIdx, TaxRate = 5, State = 1, LeftTime = 7200 };
+            Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + SiegeGuildIdx);
+        }
+
+        /// <summary>REQ_SIEGEWAREVENTGUILD → ANS_SIEGEWAREVENTGUILD: the castle's guild and its members (the first is its master).</summary>
+        private void SiegeGuild(Link Link, ushort IndunId)
+        {
+            ANS_SIEGEWAREVENTGUILD ans = new ANS_SIEGEWAREVENTGUILD();
+            ans.Header = Head(CMD.ANS_SIEGEWAREVENTGUILD, IndunId == SiegeId ? Rtn.SUCCESS : (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR);
+            ans.IndunId = IndunId;
+            if (IndunId == SiegeId)
+            {
+                ans.GuildIdx = SiegeGuildIdx;
+                ans.szGuildName = SiegeGuildName;
+                ans.MemberNum = (ushort)ArenaFighters.Length;
+            }
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            for (int i = 0; i < ans.MemberNum; ++i)
+            {
+                Character o = ArenaFighters[i];
+                writer.Write(new GUILDMEMBER_INFO { Idx = o.Idx, Position = (ushort)(i == 0 ? 1 : 3), szName = o.Name, Class = o.Class, Race = o.Race, Lev = o.Lev });
+            }
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_SIEGEWAREVENTGUILD siege " + IndunId + " rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");
+        }
+
+        /// <summary>REQ_SIEGEWAREVENTMATCHINGSTATE → its answer: no bid of the hero's guild is registered (0).</summary>
+        private void SiegeMatchingState(Link Link, ushort IndunId)
+        {
+            ANS_SIEGEWAREVENTMATCHINGSTATE ans = new ANS_SIEGEWAREVENTMATCHINGSTATE();
+            ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHINGSTATE, IndunId == SiegeId ? Rtn.SUCCESS : (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR);
+            ans.IndunId = IndunId;
+            Answer(Link, ans, "siege " + IndunId + " no bid");
         }
     }
 }

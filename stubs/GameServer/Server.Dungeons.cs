@@ -209,6 +209,7 @@ namespace GameServer
                 syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
                 syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
                 Answer(Link, syn, "arena " + ArenaId + " open");
+                SiegeEventIn(Link);
             }
             if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || c.FieldId != v.Dungeon.Id)
                 return;
