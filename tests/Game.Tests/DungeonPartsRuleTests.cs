@@ -1,6 +1,7 @@
 // The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
 // ready answer needs a party gathering for it, the skirmish and the battle zone take only their own kind of dungeon,
-// and a mission is paid off only when one is drawn and the gold is there.
+// a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
+// day's yield.
 using GameServer;
 using Xunit;
 
@@ -32,5 +33,14 @@ public class DungeonPartsRuleTests
         Assert.Equal((short)EERROR_CODE.INVALID_MATCHINGSTATE, Server.ClearMissionResult(Server.MissionId, 0, 1000));
         Assert.Equal((short)EERROR_CODE.NOTENOUGH_POINT, Server.ClearMissionResult(Server.MissionId, 1, Server.MissionPrice - 1));
         Assert.Equal(Rtn.SUCCESS, Server.ClearMissionResult(Server.MissionId, 1, Server.MissionPrice));
+    }
+
+    [Fact]
+    public void TerritoryProduction_NeedsItsTerritory_ReadyAndWithinTheDay()
+    {
+        Assert.Equal((short)EERROR_CODE.INVALID_TERRITORY, Server.TerritoryResult(1, false, 0));
+        Assert.Equal((short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE, Server.TerritoryResult(Server.TerritoryType, true, 0));
+        Assert.Equal((short)EERROR_CODE.OVERFLOWYIELD_TERRITORY, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield));
+        Assert.Equal(Rtn.SUCCESS, Server.TerritoryResult(Server.TerritoryType, false, 2));
     }
 }

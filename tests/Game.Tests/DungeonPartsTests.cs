@@ -1,4 +1,5 @@
-// Job 14's other parts through the hero menu: the party entry of dungeon 2001 gathers a party on the stand-in server,
+// Job 14's other parts: the territory's herb garden and a production; the siege event's window with the castle's
+// guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
 // dungeon draws a mission and pays it off with gold.
@@ -39,10 +40,31 @@ public class DungeonPartsTests
     }
 
     [Fact]
-    public void ReadyWindow_Escape_Skirmish_BattleZone_AndMission()
+    public void Territory_Siege_ReadyWindow_Escape_Skirmish_BattleZone_AndMission()
     {
         using (InField Field = new InField())
         {
+            // The territory: the herb garden from the server's list, its information and a production started.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/TerritoryButton");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Map/Collection1/TimeObj/Name: 1단계 약초밭\n  Map/Collection1/TimeObj/Time: 생산 0 / 3"), 300));
+            Do("click TerritoryWindow(Clone)/Map/Collection1");
+            Assert.Contains("Info/Name: 1단계 약초밭", Screen());
+            Do("click TerritoryWindow(Clone)/Info/Produce");
+            Assert.Contains("Map/Collection1/TimeObj/Time: 00:00:5", Screen());
+            lock (Field.Server.State.Lock)
+                Assert.Equal(1, Field.Hero.TerritoryCount);
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The siege: its event (the third icon, after the boss and the arena), the castle's guild, a bid without a guild.
+            Do("click RightTopWindow(Clone)/Event");
+            Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
+            Assert.Contains("SiegeWindow(Clone)]\n  Title: 고성 공성전\n  Back1/GuildName: Keepers\n  Back1/Guild1/Name: Duelist", Screen());
+            Do("click SiegeWindow(Clone)/Back1/Bidding");
+            Assert.Contains("Text: 길드에 가입해야 입찰할 수 있습니다.", Screen());
+            Do("click MsgBox(Clone)/OK");
+            Do("click SiegeWindow(Clone)/Close");
+
             // The party entry: the ready window, then the dungeon; the back key escapes it.
             Do("click RightTopWindow(Clone)/Home");
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
