@@ -2,7 +2,7 @@
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
 // matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
 // dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle
-// (indundef 2700), open for bids, held by a stand-in guild of the arena's three fighters.
+// (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters.
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -324,7 +324,7 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_CLEARINDUNMISSION mission " + IndunId + " rtn " + result + ", " + ans.Progress + "/" + MissionGoal + ", gold " + ans.PointBalance);
         }
     
-        public const ushort SiegeId = 2700;
+        public const ushort SiegeId = 2900;
         public const ulong SiegeGuildIdx = 900100;
         public const string SiegeGuildName = "Keepers";
 
