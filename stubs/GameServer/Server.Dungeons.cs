@@ -123,7 +123,7 @@ namespace GameServer
                 case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
                 case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
             }
-            return OnDungeonPartPacket(Link, Cmd, Reader);
+            return OnDungeonPartPacket(Link, Cmd, Reader) || OnTerritoryPacket(Link, Cmd, Reader);
         }
 
         /// <summary>
@@ -213,6 +213,7 @@ namespace GameServer
                 syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
                 syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
                 Answer(Link, syn, "arena " + ArenaId + " open");
+                SiegeEventIn(Link);
             }
             if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || c.FieldId != v.Dungeon.Id)
                 return;
