@@ -43,7 +43,8 @@ public class WorkshopTests
             Click(string.Format(Slot, 1));
             CItem Sword = Global.ItemMgr.FindItem(32);
             string Screen = Player.Screen().Replace("\r", "");
-            Assert.Contains("[Game UI Root/Camera/SystemUI/ItemWorkshopWindow(Clone)/Enhanced]\n  Cost: 1000\n  Rate: 성공 확률: 100%\n"
+            Assert.Contains("[Game UI Root/Camera/SystemUI/ItemWorkshopWindow(Clone)/Enhanced]\n  NextItem/Icon2D(Clone)/Label_TopLeft: +1\n"
+                + "  Need0/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 2/1\n  Cost: 1000\n  Rate: 성공 확률: 100%\n"
                 + "  Current:  / [FFFFFF]강화 단계: 0/3\n  Next:  / [FFFFFF]강화 단계: 1/3", Screen);
 
             Click("click ItemWorkshopWindow(Clone)/Enhanced/Enhance");
