@@ -1,8 +1,8 @@
 // The stand-in game server, growth's pets (job 9): pets are items of the pet bag (positions 182..245; the worn pet in
 // equipment slot 30) that a new character finds two of; the pet window puts one on (the inventory's equip answer),
 // reforges one with others as its material (their exp, for as much gold, up the reforge levels, never to the hero's
-// level) and decomposes them into iron pieces. It knows the client's pet rows (itemdef, itemreforge, itemdecompose)
-// by the few facts its answers need. No game rules beyond them.
+// level), decomposes them into iron pieces and summons new ones for gold. It knows the client's pet rows (itemdef,
+// itemreforge, itemdecompose, itemgacha) by the few facts its answers need. No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -113,6 +113,55 @@ namespace GameServer
                 ans.ItemNum = (ushort)changed.Count;
             }
             SendWith(Link, ans, changed, "ANS_REFORGEITEM pet " + Req.InvenPos + " lev " + ans.ItemInfo.Lev + " exp " + ans.ItemInfo.Exp + " rtn " + result);
+        }
+
+        /// <summary>The pet summon (itemgacha 1, group 1): 100 gold a pet; the pets come in turn (no dice).</summary>
+        public const ushort PetGachaId = 1;
+        public const long PetGachaGold = 100;
+        private static readonly ushort[] PetGachaPets = { 9901, 9902 };
+        private int m_NextGachaPet;
+
+        /// <summary>
+        /// The pet summon rule: the pet gacha, the gold for Count pets and as many free pet bag positions; the pets go into the
+        /// pet bag (New) and the gold is paid.
+        /// </summary>
+        public short PetGacha(Character c, ushort GachaId, ushort Count, List<ITEM_INFO> New)
+        {
+            if (GachaId != PetGachaId || Count == 0)
+                return INVALID_ITEM;
+            if (c.Point(Gold) < PetGachaGold * Count)
+                return NOTENOUGH_POINT;
+            int free = 0;
+            for (ushort pos = Character.PetBagStart; pos < Character.PetBagEnd; ++pos)
+                if (c.FindItem(pos) < 0)
+                    ++free;
+            if (free < Count)
+                return NOTENOUGH_ITEMSLOT;
+            c.Points[Gold] = c.Point(Gold) - PetGachaGold * Count;
+            for (int i = 0; i < Count; ++i)
+                New.Add(c.AddPet(PetGachaPets[m_NextGachaPet++ % PetGachaPets.Length]).Value);
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_GACHAITEM → ANS_GACHAITEM with the summoned pets' records and the gold left.</summary>
+        private void GachaItem(Link Link, REQ_GACHAITEM Req)
+        {
+            Character c = Link.Hero;
+            List<ITEM_INFO> pets = new List<ITEM_INFO>();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : PetGacha(c, Req.GachaId, Req.Count, pets);
+            ANS_GACHAITEM ans = new ANS_GACHAITEM();
+            ans.Header = Head(CMD.ANS_GACHAITEM, result);
+            ans.GachaId = Req.GachaId;
+            ans.ItemNum = (ushort)pets.Count;
+            ans.PointNum = (ushort)(result == Rtn.SUCCESS ? 1 : 0);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            foreach (ITEM_INFO i in pets)
+                writer.Write(i);
+            if (result == Rtn.SUCCESS)
+                writer.Write(new POINT_INFO { Type = Gold, Balance = c.Point(Gold) });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_GACHAITEM gacha " + Req.GachaId + " x" + Req.Count + " rtn " + result);
         }
 
         /// <summary>The pet decompose rule: every position holds a pet of the pet bag; each goes and gives its iron pieces.</summary>

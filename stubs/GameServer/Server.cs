@@ -136,6 +136,7 @@ namespace GameServer
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_GACHAITEM: GachaItem(Link, reader.Read<REQ_GACHAITEM>()); break;
                     case CMD.REQ_REGISTERQUICKSLOTLIST: RegisterQuickSlotList(Link, reader); break;
                     case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
                     case CMD.REQ_GROWINGUP_WING: GrowingUpWing(Link, reader.Read<REQ_GROWINGUP_WING>()); break;

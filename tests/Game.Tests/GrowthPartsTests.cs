@@ -1,10 +1,10 @@
 // Job 9, growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
 // wing button opens the wing window on the wing the character info carries, which is put on and grows for its material
-// and gold; the pet button opens the pet window on the pet bag, where a pet is put on and reforged with another as its
-// material; the astra button opens the astras, one of which goes into a quick slot that the server registers; the
-// shop's growth plan tab shows the plan, which is bought for gold. The server refuses a wing at its highest grade or
-// without the material, gold or cash, a pet reforge at the hero's level or without a pet as material, and decomposes
-// only pets of the pet bag.
+// and gold; the pet button opens the pet window on the pet bag, where a pet is put on, reforged with another as its
+// material and summoned; the astra button opens the astras, one of which goes into a quick slot that the server
+// registers; the shop's growth plan tab shows the plan, which is bought for gold. The server refuses a wing at its
+// highest grade or without the material, gold or cash, a pet reforge at the hero's level or without a pet as material,
+// and decomposes only pets of the pet bag.
 using System.Collections.Generic;
 using System.IO;
 using PacketDataDef;
@@ -83,6 +83,13 @@ public class GrowthPartsTests
                 Assert.Equal(-1, Hero.FindItem(GameServer.Character.PetBagStart + 1));
             }
 
+            // A pet is summoned for 100 gold.
+            Click("PetWindow(Clone)/Tab/Summon");
+            Click("PetWindow(Clone)/Summon/Price0/Btn");
+            Click("MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Summon/Result/Name: 아기 늑대"), 300));
+            Assert.Equal(750, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+
             // The astra the character has goes into the first set's first slot; closing the menu registers the slots.
             Click("HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
@@ -108,7 +115,7 @@ public class GrowthPartsTests
             Assert.Contains("ProductName: 성장 플랜", Player.Screen());
             Click("MsgCashShopBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE) == 200, 300));
-            Assert.Equal(350, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            Assert.Equal(250, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
         }
     }
 }
@@ -179,6 +186,20 @@ public class GrowthPartsRuleTests
         Assert.Equal(GameServer.Server.CANTREGISTER_ASTRA_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));   // not had
         slots[1] = new QUICKSLOT_INFO { SlotId = 5, ObjectId = 0 };
         Assert.Equal(GameServer.Server.INVALID_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));
+    }
+
+    [Fact]
+    public void PetsAreSummonedInTurnForTheirGold_IntoFreePetBagPositions()
+    {
+        GameServer.Server server = new GameServer.Server(new GameServer.State(10100, 1, 1));
+        GameServer.Character c = NewHero();
+        List<ITEM_INFO> pets = new List<ITEM_INFO>();
+        Assert.Equal(GameServer.Server.INVALID_ITEM, server.PetGacha(c, 2, 1, pets));
+        Assert.Equal(0, server.PetGacha(c, GameServer.Server.PetGachaId, 2, pets));
+        Assert.Equal(new ushort[] { 9901, 9902 }, pets.ConvertAll(p => p.ItemId).ToArray());
+        Assert.True(pets.TrueForAll(p => GameServer.Character.InPetBag(p.Pos)));
+        Assert.Equal(800, c.Point((ushort)EPOINT_TYPE.GOLD));
+        Assert.Equal(GameServer.Server.NOTENOUGH_POINT, server.PetGacha(c, GameServer.Server.PetGachaId, 10, pets));
     }
 
     [Fact]
