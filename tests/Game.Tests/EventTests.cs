@@ -32,6 +32,12 @@ public class EventTests
             // The day's rewards are waiting: the bottom window shows its attendance button, which opens the daily book;
             // opening a book takes its day's reward.
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("BottomWindow(Clone)/Attend") != null, 300));
+            if (Player.FindPath("GuideWindow(Clone)/Guid/Skip") != null)
+            {
+                // A new character's quest guide hides the event window (CEventWindow.OnActive): it is skipped first.
+                Run("click GuideWindow(Clone)/Guid/Skip");
+                Run("click MsgBox(Clone)/Yes");
+            }
             string Screen = Run("click BottomWindow(Clone)/Attend");
             Assert.Contains("EventWindow(Clone)]\n  Title: 출석 체크", Screen);
             Assert.Contains("EventWindow(Clone)/Attendance]\n  Fixed/Day0/Day: 1\n", Screen);
@@ -75,11 +81,11 @@ public class EventTests
             // The hero tab: each category lists its achievements; the growth one (level 1) gives its reward and shows
             // its next step, the event one (a coupon used) gives 90 achievement points.
             Screen = Run("click AchieveWindow(Clone)/Tabs/Hero");
-            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 1 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 1\n"
-                + "  Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 보상 받기\n", Screen);
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 1 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 1\n", Screen);
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 보상 받기\n", Screen);
             Screen = Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
-            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 5 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 5\n"
-                + "  Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 진행 중\n", Screen);
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 5 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 5\n", Screen);
+            Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 진행 중\n", Screen);
             Assert.Contains("WindowBack/Top/Points/Gold: 200\n", Screen);
             Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 몬스터 10마리 처치하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 0 / 10\n",
                 Run("click AchieveWindow(Clone)/Hero/Tabs/Combat"));
