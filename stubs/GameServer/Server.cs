@@ -136,6 +136,7 @@ namespace GameServer
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_REGISTERQUICKSLOTLIST: RegisterQuickSlotList(Link, reader); break;
                     case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
                     case CMD.REQ_GROWINGUP_WING: GrowingUpWing(Link, reader.Read<REQ_GROWINGUP_WING>()); break;
                     case CMD.REQ_CHANGE_WING_COSTUME: ChangeWingCostume(Link, reader.Read<REQ_CHANGE_WING_COSTUME>()); break;
@@ -439,9 +440,9 @@ namespace GameServer
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole
                 ans.CharacterInfo.CurHp = fighter.Hp;
                 ans.SkillNum = (ushort)(1 + c.Skills.Count);
-                ans.QuickSlotNum = 1;
+                ans.QuickSlotNum = (ushort)(1 + c.AstraSlots.Count);
             }
-            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""));
+            AnswerCharacterInfo(Link, ans, c, "idx " + Req.CharacterIdx + " rtn " + result + (c != null ? " field " + c.FieldId : ""), c != null ? m_State.GuildOf(c) : null);
         }
 
         private static CHARACTER_INFO Info(Character c)
