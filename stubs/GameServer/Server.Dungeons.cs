@@ -217,7 +217,7 @@ namespace GameServer
             v.EnterTick = Environment.TickCount;
             IndunState(Link, 0, 0.0f);          // CInDungeonManager.ESTATE.STATE_WAIT
             IndunState(Link, 1, 3.0f);          // STATE_BEGIN
-            IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : 600.0f);        // STATE_RUN
+            IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP || v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE ? 300.0f : 600.0f);        // STATE_RUN (indundef's TimeLimit)
             if (v.Dungeon.Arena)
                 ArenaBout(Link, c, v);
             else
