@@ -1,4 +1,4 @@
 public enum EGUILD_POSITION_TYPE
 {
-	GUILD_MASTER,
+	GUILD_MASTER = 1,
 }

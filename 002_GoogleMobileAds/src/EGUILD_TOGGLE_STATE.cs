@@ -1,4 +1,4 @@
 public enum EGUILD_TOGGLE_STATE
 {
-	EVENT,
+	EVENT = 1,
 }

@@ -52,6 +52,7 @@ namespace GameServer
                 case CMD.REQ_CLEARINDUNMISSION: ClearMission(Link, Reader.Read<REQ_CLEARINDUNMISSION>().IndunId); return true;
                 case CMD.REQ_SIEGEWAREVENTGUILD: SiegeGuild(Link, Reader.Read<REQ_SIEGEWAREVENTGUILD>().IndunId); return true;
                 case CMD.REQ_SIEGEWAREVENTMATCHINGSTATE: SiegeMatchingState(Link, Reader.Read<REQ_SIEGEWAREVENTMATCHINGSTATE>().IndunId); return true;
+                case CMD.REQ_SIEGEWAREVENTMATCHING: SiegeBid(Link, Reader.Read<REQ_SIEGEWAREVENTMATCHING>()); return true;
             }
             return false;
         }
@@ -358,15 +359,6 @@ namespace GameServer
             }
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_SIEGEWAREVENTGUILD siege " + IndunId + " rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");
-        }
-
-        /// <summary>REQ_SIEGEWAREVENTMATCHINGSTATE → its answer: no bid of the hero's guild is registered (0).</summary>
-        private void SiegeMatchingState(Link Link, ushort IndunId)
-        {
-            ANS_SIEGEWAREVENTMATCHINGSTATE ans = new ANS_SIEGEWAREVENTMATCHINGSTATE();
-            ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHINGSTATE, IndunId == SiegeId ? Rtn.SUCCESS : (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR);
-            ans.IndunId = IndunId;
-            Answer(Link, ans, "siege " + IndunId + " no bid");
         }
     }
 }

@@ -179,7 +179,7 @@ namespace GameServer
                 ans.GuildInfo.Ranking = (uint)(m_State.Guilds.IndexOf(guild) + 1);
                 ans.GuildInfo.Idx = guild.Idx;
                 ans.GuildInfo.szGuildName = guild.Name;
-                ans.GuildInfo.Lev = GuildLev;
+                ans.GuildInfo.Lev = guild.Lev;
                 ans.GuildInfo.Exp = guild.Exp;
                 ans.GuildInfo.szNotice = guild.Notice;
                 ans.GuildInfo.MemberCnt = (ushort)guild.Members.Count;

@@ -22,6 +22,7 @@ namespace GameServer
         public string Notice = string.Empty;
         public byte JoinState = 2;                              // EGUILD_JOIN_STATE: 0 closed, 1 at once, 2 on approval
         public ushort LimitLev = 1;
+        public ushort Lev = 1;                                  // the guildlev row (5 may bid for the siege)
         public uint Exp;
         public readonly Dictionary<ulong, int> Contribs = new Dictionary<ulong, int>();    // by character index
         public readonly Dictionary<ulong, int> ContribToday = new Dictionary<ulong, int>(); // contribution types done today

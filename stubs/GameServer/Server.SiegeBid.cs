@@ -1,0 +1,85 @@
+// The stand-in game server, the siege bid (job 15): a guild's master, of a guild of level 5 or more, bids gold for the
+// siege of the castle (indundef 2900); the bid must be above the highest bid so far, each guild bids once.
+using System.Collections.Generic;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>The guild level a siege bid needs (CSiegeWindow.OnBidding, CGuildEventWindow.OpenGuildWarfare).</summary>
+        public const ushort SiegeGuildLev = 5;
+
+        private readonly Dictionary<ulong, int> m_SiegeBids = new Dictionary<ulong, int>();    // by guild index
+
+        private int SiegeHighestBid()
+        {
+            int highest = 0;
+            foreach (int p in m_SiegeBids.Values)
+                if (p > highest)
+                    highest = p;
+            return highest;
+        }
+
+        /// <summary>The result of a siege bid, with the client's own codes where it is invalid.</summary>
+        public static short SiegeBidResult(ushort IndunId, bool Master, ushort GuildLev, bool HasBid, int Price, int Highest, long Gold)
+        {
+            if (IndunId != SiegeId)
+                return (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR;
+            if (!Master)
+                return DONTHAVE_RIGHT;
+            if (GuildLev < SiegeGuildLev)
+                return (short)EERROR_CODE.NOTENOUGH_GUILDLEV;
+            if (HasBid)
+                return (short)EERROR_CODE.CANNOT_MATCHING_SIEGEWARGUILD;
+            if (Price <= Highest)
+                return (short)EERROR_CODE.TOOLOWPRICE_MATCHINGSIEGEWAR;
+            if (Gold < Price)
+                return NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_SIEGEWAREVENTMATCHING → the hero's gold goes down by the bid (SYN_UPDATEPOINT) and ANS_SIEGEWAREVENTMATCHING.</summary>
+        private void SiegeBid(Link Link, REQ_SIEGEWAREVENTMATCHING Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            ushort gold = (ushort)EPOINT_TYPE.GOLD;
+            int highest = SiegeHighestBid();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO
+                : SiegeBidResult(Req.IndunId, guild.Master == c.Idx, guild.Lev, m_SiegeBids.ContainsKey(guild.Idx), Req.Price, highest, c.Point(gold));
+            if (result == Rtn.SUCCESS)
+            {
+                m_SiegeBids[guild.Idx] = Req.Price;
+                c.Points[gold] = c.Point(gold) - Req.Price;
+                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                point.Type = gold;
+                point.Balance = c.Point(gold);
+                point.Log = (ushort)ENPOINT_TYPE.NPOINT_PVPREWARD + 1;  // none of the reward logs the client shows a box for
+                Answer(Link, point, "point " + gold + " " + point.Balance);
+            }
+            ANS_SIEGEWAREVENTMATCHING ans = new ANS_SIEGEWAREVENTMATCHING();
+            ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHING, result);
+            ans.IndunId = Req.IndunId;
+            ans.Price = result == Rtn.SUCCESS ? Req.Price : highest;
+            Answer(Link, ans, "siege " + Req.IndunId + " bid " + Req.Price + " rtn " + result);
+        }
+
+        /// <summary>REQ_SIEGEWAREVENTMATCHINGSTATE → its answer: the guild's bid (1) or none (0), with the highest bid as the least price.</summary>
+        private void SiegeMatchingState(Link Link, ushort IndunId)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            int bid;
+            bool hasBid = guild != null && m_SiegeBids.TryGetValue(guild.Idx, out bid);
+            ANS_SIEGEWAREVENTMATCHINGSTATE ans = new ANS_SIEGEWAREVENTMATCHINGSTATE();
+            ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHINGSTATE, IndunId != SiegeId ? (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR : hasBid ? (short)1 : Rtn.SUCCESS);
+            ans.IndunId = IndunId;
+            ans.Price = hasBid ? m_SiegeBids[guild.Idx] : SiegeHighestBid();
+            Answer(Link, ans, "siege " + IndunId + (hasBid ? " bid " : " no bid, highest ") + ans.Price);
+        }
+    }
+}
