@@ -75,14 +75,7 @@ namespace GameServer
                 add += PetExp[c.Items[c.FindItem((ushort)p)].ItemId];
             if (c.Point(Gold) < add)
                 return NOTENOUGH_POINT;
-            foreach (short p in Materials)
-            {
-                int m = c.FindItem((ushort)p);
-                ITEM_INFO mat = c.Items[m];
-                c.Items.RemoveAt(m);
-                mat.Amount = 0;
-                Changed.Add(mat);
-            }
+            TakeAt(c, Materials, Changed);
             c.Points[Gold] = c.Point(Gold) - add;
             n = c.FindItem(Pos);
             ITEM_INFO pet = c.Items[n];

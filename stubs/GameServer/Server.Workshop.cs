@@ -177,6 +177,19 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }
 
+        /// <summary>Takes the whole items at Positions out of the character's items; their records (amount 0: gone) go to Changed.</summary>
+        public static void TakeAt(Character c, List<short> Positions, List<ITEM_INFO> Changed)
+        {
+            foreach (short p in Positions)
+            {
+                int m = c.FindItem((ushort)p);
+                ITEM_INFO mat = c.Items[m];
+                c.Items.RemoveAt(m);
+                mat.Amount = 0;
+                Changed.Add(mat);
+            }
+        }
+
         /// <summary>
         /// Takes Amount of item ItemId from the bag (stack by stack); the changed records (amount 0: gone) go to
         /// Changed. False, and nothing taken, when the bag holds fewer.
@@ -308,14 +321,7 @@ namespace GameServer
             long gold = gain * facts.Value.ReforgeGold;
             if (c.Point(Gold) < gold)
                 return NOTENOUGH_POINT;
-            foreach (short p in Mats)
-            {
-                int m = c.FindItem((ushort)p);
-                ITEM_INFO mat = c.Items[m];
-                c.Items.RemoveAt(m);
-                mat.Amount = 0;
-                Changed.Add(mat);
-            }
+            TakeAt(c, Mats, Changed);
             c.Points[Gold] = c.Point(Gold) - gold;
             n = c.FindItem(InvenPos);
             Item = c.Items[n];
