@@ -2,7 +2,7 @@
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
 // matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
 // dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle
-// (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters.
+// (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters (the siege itself: Server.Siege.cs).
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -336,6 +336,7 @@ namespace GameServer
             syn.Header = Head(CMD.SYN_SIEGEWAREVENTUPDATE, Rtn.SUCCESS);
             syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = SiegeGuildIdx, TaxRate = 5, State = 1, LeftTime = 7200 };
             Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + SiegeGuildIdx);
+            SiegeStatus(Link);
         }
 
         /// <summary>REQ_SIEGEWAREVENTGUILD → ANS_SIEGEWAREVENTGUILD: the castle's guild and its members (the first is its master).</summary>

@@ -46,6 +46,7 @@ namespace GameServer
             new DungeonInfo { Id = BattleId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 300, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE },
             new DungeonInfo { Id = 2500, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 200, Gold = 800, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_CHALLENGE },
             new DungeonInfo { Id = MissionId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Exp = 100, Gold = 200, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_MISSION },
+            new DungeonInfo { Id = SiegeId, LevMin = 1, StartX = 8, StartY = 8, EndX = 56, EndY = 56, Gold = 500, Type = (ushort)EINDUN_TYPE.EINDUN_TYPE_SIEGEWAR },   // the castle's gate (Server.Siege.cs)
         };
 
         public const ushort ArenaId = 2100;
@@ -134,7 +135,7 @@ namespace GameServer
         {
             Character c = Link.Hero;
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c) || m_Gathers.ContainsKey(c));
-            if (result == Rtn.SUCCESS && Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c))
+            if (result == Rtn.SUCCESS && (Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c) || Req.FieldId == SiegeId))     // the siege: by its token only
                 result = (short)EERROR_CODE.INVALID_PORTALINFO;
             ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
             ans.Header = Head(CMD.ANS_MATCHINGINDUN, result);
@@ -407,7 +408,7 @@ namespace GameServer
             if (Math.Sqrt(dx * dx + dy * dy) > ClearRange)
                 return;
             v.Cleared = true;
-            if (BoutWon(Link, c, v))
+            if (BoutWon(Link, c, v) || SiegeWon(Link, c, v))
                 return;
             MissionCleared(c, v);
 

@@ -50,6 +50,7 @@ namespace GameServer
             new FieldInfo { Id = 2600, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },
             new FieldInfo { Id = 2700, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // the guild dungeon (Server.GuildParts.cs)
             new FieldInfo { Id = 2800, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // the guild war's (Server.GuildParts.cs)
+            new FieldInfo { Id = 2900, SizeX = 64, SizeY = 64, PosX = 8, PosY = 8 },       // the siege's (Server.Siege.cs)
         };
 
         private static readonly PortalInfo[] Portals =

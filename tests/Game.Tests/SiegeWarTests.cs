@@ -1,0 +1,97 @@
+// Job 14's siege: the master of the guild whose bid won (the stand-in server's State.SiegeWinner) learns on entering the
+// field that the siege is on, enters the castle's field from the guild window's siege event, takes the castle at its gate
+// (the field's end point) and sees the result and its score; back in the field, the siege is over.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SiegeWarTests
+{
+    static string Screen() { return Player.Screen().Replace("\r", ""); }
+
+    static void Do(string Line)
+    {
+        Assert.True(Player.Command(Line, TextWriter.Null), Line);
+    }
+
+    static void Until(string Text)
+    {
+        Assert.True(EngineHost.RunUntil(() => Screen().Contains(Text), 600), Screen());
+    }
+
+    [Fact]
+    public void WinningGuild_EntersTheSiege_TakesTheCastle()
+    {
+        using (var F = new InField((state, hero) =>
+        {
+            var guild = new GameServer.Guild { Idx = 77, Name = "Bidders", Master = hero.Idx, Lev = 5 };
+            guild.Members.Add(hero);
+            guild.Positions[hero.Idx] = 1;
+            state.Guilds.Add(guild);
+            state.SiegeWinner = guild.Idx;
+        }))
+        {
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetSiegeWarInfo(GameServer.Server.SiegeId) != null, 300));
+            Do("click GuideWindow(Clone)/Guid/Skip");
+            Do("click MsgBox(Clone)/Yes");
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.GuildInfo.HasValue, 300));
+            Do("click GuildWindow(Clone)/Tab/Tab1");
+            Assert.Contains("GuildEventCell(Clone)/Title: 공성전\n  Grid/GuildEventCell(Clone)/Explain: 입찰에서 이긴 길드가 성을 두고 겨루는 공성전입니다.\n  Grid/GuildEventCell(Clone)/Ok/Label: 입장", Screen());
+            Do("click GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#4/Ok");
+            Until("Text: 공성전이 시작되었습니다. 입장하시겠습니까?");
+            Do("click MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == GameServer.Server.SiegeId && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && Global.InDungeonMgr.IsInDun && Global.InDungeonMgr.SiegeWar.IsSiegeWar, 900));
+            EngineHost.RunFrames(30);
+            Assert.Contains("TopMapName: 고성 공성전", Screen());
+            Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
+
+            Do("touch 56 56");
+            Until("Result/Victory/Label: 승리");
+            Assert.Contains("Result/Guild/Name1: [00ff00]Bidders", Screen());
+            Assert.Contains("Result/Guild/Name2: [00ff00]Keepers", Screen());
+            Assert.Contains("Result/Reward1/Count: X500", Screen());
+            Until("Result/MyRank/Name: Walker");
+            Assert.Contains("Result/MyRank/Fighting: 0킬 0데스", Screen());
+            lock (F.Server.State.Lock)
+                Assert.True(F.Server.State.SiegeOver);
+
+            Do("click SkirmishWindow(Clone)/Result/Exit");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && !Global.InDungeonMgr.IsInDun, 900));
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetSiegeWarInfo(GameServer.Server.SiegeId).Value.Token == 0, 300));
+        }
+    }
+}
+
+/// <summary>The stand-in server's rules for the siege (no engine).</summary>
+public class SiegeWarRuleTests
+{
+    [Fact]
+    public void Siege_IsOpenOnlyToTheWinningGuild_UntilItIsOver()
+    {
+        var winner = new GameServer.Guild { Idx = 77, Name = "Bidders" };
+        var other = new GameServer.Guild { Idx = 78, Name = "Others" };
+        Assert.True(GameServer.Server.SiegeOpen(winner, 77, false, false));
+        Assert.False(GameServer.Server.SiegeOpen(other, 77, false, false));
+        Assert.False(GameServer.Server.SiegeOpen(null, 77, false, false));
+        Assert.False(GameServer.Server.SiegeOpen(winner, 0, false, false));
+        Assert.False(GameServer.Server.SiegeOpen(winner, 77, true, false));
+        Assert.False(GameServer.Server.SiegeOpen(winner, 77, false, true));
+    }
+
+    [Fact]
+    public void SiegeResult_GivesTheCastleToTheWinner()
+    {
+        var r = GameServer.Server.SiegeResult(new GameServer.Guild { Idx = 77, Name = "Bidders" });
+        Assert.Equal(2, r.Length);
+        Assert.Equal(77UL, r[0].GuildIdx);
+        Assert.Equal(GameServer.Server.SiegeWinGrade, r[0].Grade);
+        Assert.Equal(GameServer.Server.SiegeGuildIdx, r[1].GuildIdx);
+        Assert.True(r[1].Grade < 2);            // the client's win is grade 2 only
+    }
+}
