@@ -38,6 +38,33 @@ namespace GameServer
         private static readonly Dictionary<ushort, long> ContribGold = new Dictionary<ushort, long> { { 1, 0 }, { 2, 100 } };
         private static readonly Dictionary<ushort, int> ContribPoints = new Dictionary<ushort, int> { { 1, 10 }, { 2, 30 } };
 
+        /// <summary>The exp of the client's guildlev rows 1-5 (guildlev.bytes): what each level takes to the next.</summary>
+        public static readonly uint[] GuildLevExp = { 1000, 3000, 6000, 10000, 15000 };
+
+        /// <summary>Carries the guild's level from its exp as the client's CGuildManager.AddExp and CalcGuildLev do: each
+        /// whole row's exp is one level up, the rest stays; at the last row the level stays and the exp stops at the row's.</summary>
+        public static void CarryGuildLev(ref ushort Lev, ref uint Exp)
+        {
+            while (Lev >= 1 && Lev <= GuildLevExp.Length && Exp >= GuildLevExp[Lev - 1])
+            {
+                if (Lev == GuildLevExp.Length)
+                {
+                    Exp = GuildLevExp[Lev - 1];
+                    break;
+                }
+                Exp -= GuildLevExp[Lev - 1];
+                ++Lev;
+            }
+        }
+
+        /// <summary>The guild's exp from level 1, as the guild list's rows carry it (CGuildInfoCell: CalcGuildLev(1, Exp)).</summary>
+        public static uint GuildTotalExp(ushort Lev, uint Exp)
+        {
+            for (int l = 1; l < Lev && l <= GuildLevExp.Length; ++l)
+                Exp += GuildLevExp[l - 1];
+            return Exp;
+        }
+
         /// <summary>Guild name length (REQ_CREATEGUILD holds 16 characters), recruit line length, members (guildlev row 1), list page.</summary>
         private const int GuildNameMin = 2, GuildNameMax = 16, RecruitMax = 30, GuildMemberMax = 30, GuildPage = 10;
         private const ushort MasterPosition = 1, MemberPosition = 5;
@@ -73,7 +100,7 @@ namespace GameServer
             row.Ranking = Ranking;
             row.Idx = Guild.Idx;
             row.szGuildName = Guild.Name;
-            row.Exp = Guild.Exp;
+            row.Exp = GuildTotalExp(Guild.Lev, Guild.Exp);
             row.MemberCnt = (ushort)Guild.Members.Count;
             row.JoinState = Guild.JoinState;
             row.LimitLev = Guild.LimitLev;
@@ -216,7 +243,7 @@ namespace GameServer
                 ? m_State.Guilds.FindAll(g => g.Name.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
                 : new List<Guild>(m_State.Guilds);
             if (Req.SearchType == (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_RANKING)
-                found.Sort((a, b) => b.Exp.CompareTo(a.Exp));
+                found.Sort((a, b) => GuildTotalExp(b.Lev, b.Exp).CompareTo(GuildTotalExp(a.Lev, a.Exp)));
             int from = Math.Min(Req.Page * GuildPage, found.Count);
             List<Guild> page = found.GetRange(from, Math.Min(GuildPage, found.Count - from));
 
@@ -543,6 +570,7 @@ namespace GameServer
                 int had;
                 guild.Contribs[c.Idx] = (guild.Contribs.TryGetValue(c.Idx, out had) ? had : 0) + points;
                 guild.Exp += (uint)points;
+                CarryGuildLev(ref guild.Lev, ref guild.Exp);
             }
             if (c != null)
                 ans.PointBalance = c.Point(Gold);

@@ -1,6 +1,5 @@
 // The stand-in game server, the siege bid (job 15): a guild's master, of a guild of level 5 or more, bids gold for the
 // siege of the castle (indundef 2900); the bid must be above the highest bid so far, each guild bids once.
-using System.Collections.Generic;
 using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -12,14 +11,12 @@ namespace GameServer
         /// <summary>The guild level a siege bid needs (CSiegeWindow.OnBidding, CGuildEventWindow.OpenGuildWarfare).</summary>
         public const ushort SiegeGuildLev = 5;
 
-        private readonly Dictionary<ulong, int> m_SiegeBids = new Dictionary<ulong, int>();    // by guild index
-
         private int SiegeHighestBid()
         {
             int highest = 0;
-            foreach (int p in m_SiegeBids.Values)
-                if (p > highest)
-                    highest = p;
+            foreach (Guild g in m_State.Guilds)
+                if (g.SiegeBid > highest)
+                    highest = g.SiegeBid;
             return highest;
         }
 
@@ -29,7 +26,7 @@ namespace GameServer
             if (IndunId != SiegeId)
                 return (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR;
             if (!Master)
-                return DONTHAVE_RIGHT;
+                return (short)EERROR_CODE.DONTHAVE_RIGHT;
             if (GuildLev < SiegeGuildLev)
                 return (short)EERROR_CODE.NOTENOUGH_GUILDLEV;
             if (HasBid)
@@ -37,7 +34,7 @@ namespace GameServer
             if (Price <= Highest)
                 return (short)EERROR_CODE.TOOLOWPRICE_MATCHINGSIEGEWAR;
             if (Gold < Price)
-                return NOTENOUGH_POINT;
+                return (short)EERROR_CODE.NOTENOUGH_POINT;
             return Rtn.SUCCESS;
         }
 
@@ -48,11 +45,11 @@ namespace GameServer
             Guild guild = c == null ? null : m_State.GuildOf(c);
             ushort gold = (ushort)EPOINT_TYPE.GOLD;
             int highest = SiegeHighestBid();
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO
-                : SiegeBidResult(Req.IndunId, guild.Master == c.Idx, guild.Lev, m_SiegeBids.ContainsKey(guild.Idx), Req.Price, highest, c.Point(gold));
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? (short)EERROR_CODE.CANNOT_FIND_GUILDINFO
+                : SiegeBidResult(Req.IndunId, guild.Master == c.Idx, guild.Lev, guild.SiegeBid > 0, Req.Price, highest, c.Point(gold));
             if (result == Rtn.SUCCESS)
             {
-                m_SiegeBids[guild.Idx] = Req.Price;
+                guild.SiegeBid = Req.Price;
                 c.Points[gold] = c.Point(gold) - Req.Price;
                 SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
                 point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
@@ -73,12 +70,11 @@ namespace GameServer
         {
             Character c = Link.Hero;
             Guild guild = c == null ? null : m_State.GuildOf(c);
-            int bid;
-            bool hasBid = guild != null && m_SiegeBids.TryGetValue(guild.Idx, out bid);
+            bool hasBid = guild != null && guild.SiegeBid > 0;
             ANS_SIEGEWAREVENTMATCHINGSTATE ans = new ANS_SIEGEWAREVENTMATCHINGSTATE();
             ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHINGSTATE, IndunId != SiegeId ? (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR : hasBid ? (short)1 : Rtn.SUCCESS);
             ans.IndunId = IndunId;
-            ans.Price = hasBid ? m_SiegeBids[guild.Idx] : SiegeHighestBid();
+            ans.Price = hasBid ? guild.SiegeBid : SiegeHighestBid();
             Answer(Link, ans, "siege " + IndunId + (hasBid ? " bid " : " no bid, highest ") + ans.Price);
         }
     }

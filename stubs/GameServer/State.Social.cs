@@ -23,7 +23,8 @@ namespace GameServer
         public byte JoinState = 2;                              // EGUILD_JOIN_STATE: 0 closed, 1 at once, 2 on approval
         public ushort LimitLev = 1;
         public ushort Lev = 1;                                  // the guildlev row (5 may bid for the siege)
-        public uint Exp;
+        public uint Exp;                                        // within the level, as the client's guild info holds it
+        public int SiegeBid;                                    // the gold bid for the siege, 0 none
         public readonly Dictionary<ulong, int> Contribs = new Dictionary<ulong, int>();    // by character index
         public readonly Dictionary<ulong, int> ContribToday = new Dictionary<ulong, int>(); // contribution types done today
     }

@@ -1,6 +1,6 @@
-// Job 15's bidding: the master of a level-5 guild opens the siege's bid from the siege window, bids 500 of the hero's
-// 1000 gold on the stand-in server (the guild window opened first loads the guild's info), and the bidding window shows
-// the bid.
+// Job 15's bidding: the master of a level-5 guild opens the siege's bid from the siege window (the guild window opened
+// first loads the guild's info); a rival's bid of 600 comes in meanwhile, so the stand-in server refuses a bid of 500
+// (its error text shows, the least price becomes 600); 700 of the hero's 1000 gold then is the bid the window shows.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -36,14 +36,21 @@ public class SiegeBidTests
             Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
             Do("click SiegeWindow(Clone)/Back1/Bidding");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BiddingWindow(Clone)]\n  PointInfo: 보유 골드: 1000"), 300), Screen());
+            lock (F.Server.State.Lock)      // a rival guild bids 600 while the window is open
+                F.Server.State.Guilds.Add(new GameServer.Guild { Idx = 78, Name = "Rivals", Lev = 5, SiegeBid = 600 });
             Do("type BiddingWindow(Clone)/Count/Input 500");
             Do("click BiddingWindow(Clone)/Bidding");
             Do("click MsgBox(Clone)/Yes");
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("입찰한 골드: 500"), 300), Screen());
-            Assert.Contains("BiddingWindow(Clone)]\n  Info: 입찰한 골드: 500\n  PointInfo: 보유 골드: 500", Screen());
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("입찰 금액이 최고 입찰가보다 높아야 합니다."), 300), Screen());
+            Assert.Contains("PointInfo: 보유 골드: 1000\n  Warning: 입찰은 한 번만 할 수 있습니다.\n  MinInfo: 최소 입찰 골드: 600", Screen());
+            Do("type BiddingWindow(Clone)/Count/Input 700");
+            Do("click BiddingWindow(Clone)/Bidding");
+            Do("click MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("입찰한 골드: 700"), 300), Screen());
+            Assert.Contains("BiddingWindow(Clone)]\n  Info: 입찰한 골드: 700\n  PointInfo: 보유 골드: 300", Screen());
             Assert.Contains("Text: 입찰 신청을 완료 하였습니다.", Screen());
             lock (F.Server.State.Lock)
-                Assert.Equal(500, F.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+                Assert.Equal(300, F.Hero.Point((ushort)EPOINT_TYPE.GOLD));
         }
     }
 }
