@@ -1,7 +1,9 @@
 // Job 15, the cash shop: the shop window (the right top window's shop button) lists the categories of the data rows
 // and each category's products that the stand-in server sends; a product sold for points is bought through the
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
-// store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought.
+// store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought. A hero of
+// level 10 to 20 (the purchase guiding's data row) who comes back with rest exp gets the purchase guiding after it,
+// whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none.
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,14 +17,34 @@ public class ShopTests
     [Fact]
     public void ShopCategories_BuyWithPoints_AndTheStorePurchaseStaysUnpaid()
     {
-        using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000))
+        using (InField Field = new InField((State, Hero) =>
         {
-            // The right top window's shop button opens the window on all categories.
-            Assert.True(Player.Command("click RightTopWindow(Clone)/CashShop", TextWriter.Null));
+            Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
+            Hero.Lev = 10;
+            Hero.RestExp = 40;
+            Hero.RestExpRate = 50;
+        }))
+        {
+            // The rest exp comes first on entry (the client's own event list answer waits behind it); taken, its
+            // window hands on to the purchase guiding of the hero's level: the limited product, 20% off, and its item rows.
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Req/Option0/Button") != null, 300));
+            Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
+            Assert.True(Player.Command("click RestExpWindow(Clone)/Req/Option0/Button", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Ans/OK") != null, 300));
+            Assert.True(Player.Command("click RestExpWindow(Clone)/Ans/OK", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("CashShopEventWindow(Clone)/Move") != null, 300));
+            EngineHost.RunFrames(30);
+            Assert.Contains("CashShopEventWindow(Clone)]\n  Title: 마일리지 상자\n  Guiding/Sale/Value: 20\n  Guiding/Sale/Percent: % 할인", Screen());
+            Assert.NotNull(Player.FindPath("CashShopEventWindow(Clone)/Guiding/Scroll/Grid/PurchaseGuidingItemCell(Clone)"));
+            Assert.True(Global.CashShopMgr.bPurchaseGuiding);
+
+            // Its button opens the shop (in the hero menu) on the guided product's category.
+            Assert.True(Player.Command("click CashShopEventWindow(Clone)/Move", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Name: 마일리지 상자"), 300));
+            Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
             Assert.Contains("Tab/Tab1/Label: 소모품\n  Tab/Tab2/Label: 다이아", Screen());
 
             // A limited product sold for 300 of the hero's 1000 gold: bought once of three.
-            Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab1", TextWriter.Null));
             Assert.Contains("CashShopCell(Clone)/Buy/Price: 300\n  Scroll/Grid/CashShopCell(Clone)/Name: 마일리지 상자\n  Scroll/Grid/CashShopCell(Clone)/BuyCount: 구매 제한 3회 (0/3)", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
             Assert.Contains("ProductName: 마일리지 상자", Screen());
