@@ -77,7 +77,21 @@ public class ShopTests
             Assert.Contains("Title: 월정액 구매\n  ProductName: 30일 프리미엄", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.Contains("Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/OK", TextWriter.Null));
+
+            // VIP comes from a VIP ticket in the equipment's slot 31 (CItemManager → CVipManager.SetVipType); the server
+            // gives this hero none: VIP none, so the passes show their prices (above) and the bag has neither the VIP's
+            // store nor its warehouse button. Closing the hero menu ends the guiding chain (no candidate left).
             Assert.False(Global.VipMgr.IsVip());
+            Assert.Equal(EVIP_TYPE.NONE, Global.VipMgr.GetVipType());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => !Global.CashShopMgr.bPurchaseGuiding, 300));
+            Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
+            Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("InventoryWindow(Clone)/Tab/Tab0") != null, 300));
+            Assert.Null(Player.FindPath("InventoryWindow(Clone)/NpcStore"));
+            Assert.Null(Player.FindPath("InventoryWindow(Clone)/Warehouse"));
         }
     }
 }
