@@ -251,6 +251,7 @@ namespace GameServer
                     {
                         syn.CutSceneId = 0;
                         Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene ends");
+                        NoticeBossAppears(Link, v.Dungeon.CutSceneId);
                     }
                 }
                 timer.Dispose();

@@ -237,6 +237,7 @@ namespace GameServer
                 exp.Exp = Quests.Find(Req.QuestId).Value.RewardExp;
                 exp.CurExp = c.Exp;
                 Answer(Link, exp, "exp " + exp.Exp + " cur " + exp.CurExp);
+                NoticeQuestEnd(Link, Req.QuestId);
             }
         }
 
