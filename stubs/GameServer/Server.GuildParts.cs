@@ -318,6 +318,7 @@ namespace GameServer
             m_GuildBossOut[guild.Idx] = boss;
             MonsterIn(Link, boss);
             ToMembers(guild, null, new SYN_RECALLGUILDBOSS { Header = Head(CMD.SYN_RECALLGUILDBOSS, Rtn.SUCCESS), bIsRecall = 1 }, "boss " + Req.MonsterId);
+            NoticeGuildBoss(guild, Req.MonsterId, c);
         }
     }
 }

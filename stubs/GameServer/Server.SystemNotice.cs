@@ -3,7 +3,8 @@
 // (a data row) and adds it to the chat's system list; BOSS_APPEARACNE also shows as the pop-up notice.
 // - a quest's end at its reward NPC: QUESTEND with the NPC's npcdef row, to the hero (the text names no character);
 // - the boss of a dungeon's cut scene appearing: BOSS_APPEARACNE with the cut scene's monster, to the hero in the dungeon,
-// once the cut scene has ended (the cut scene hides every window, the pop-up notice too).
+// once the cut scene has ended (the cut scene hides every window, the pop-up notice too), and a guild boss summoned
+// in the guild's dungeon: BOSS_APPEARACNE with it, to the guild's members.
 using System.Collections.Generic;
 using PacketDataDef;
 using PacketDef;
@@ -41,6 +42,17 @@ namespace GameServer
             ushort boss;
             if (Link.Hero != null && CutSceneBoss.TryGetValue(CutSceneId, out boss))
                 SystemNotice(Link, ESYSTEMNOTICE_TYPE.BOSS_APPEARACNE, boss, Link.Hero);
+        }
+
+        /// <summary>After a guild boss is summoned in the guild's dungeon: BOSS_APPEARACNE with it, to the guild's connected members.</summary>
+        private void NoticeGuildBoss(Guild Guild, ushort MonsterId, Character By)
+        {
+            foreach (Character m in Guild.Members)
+            {
+                Link l = LinkOf(m);
+                if (l != null)
+                    SystemNotice(l, ESYSTEMNOTICE_TYPE.BOSS_APPEARACNE, MonsterId, By);
+            }
         }
     }
 }

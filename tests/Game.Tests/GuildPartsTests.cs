@@ -113,6 +113,7 @@ public class GuildPartsTests
             Assert.Contains("Text: 100 골드을(를) 내고 골렘을(를) 소환하시겠습니까?", Screen());
             Click("MsgBox(Clone)/Yes");
             Until("Text: 길드 보스가 소환되었습니다.");
+            Until("Notice/Pos/Template(Clone)/Text: 골렘이(가) 나타났습니다!");       // the server's system notice (BOSS_APPEARACNE)
             Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
             lock (F.Server.State.Lock)
                 Assert.Equal(130, F.Hero.Point(S.Gold));
