@@ -1,6 +1,7 @@
 // The stand-in game server, the territory (job 14): a character's one territory (the herb garden, territorydef type 0,
-// given at grade 1), its list with the time to the day's reset, and a production started when it is ready and the
-// day's yield is not used up.
+// given at grade 1), its list with the time to the day's reset, a production started when it is ready and the
+// day's yield is not used up, its reward (gold, territoryrewardlist 1) collected when it is done, and the upgrade to
+// grade 2 for its price (territorymateriallist 0: gold).
 using System;
 using PacketDataDef;
 using PacketDef;
@@ -21,6 +22,15 @@ namespace GameServer
         public const ushort TerritoryType = 0, TerritoryYield = 3;
         public const float TerritoryDuration = 60.0f;
 
+        /// <summary>Its grade 2 (territorydef, the top grade): from level 1 for 500 gold, 120 seconds a production, five a day.</summary>
+        public const ushort TerritoryMaxGrade = 2, TerritoryUpgradeLev = 1, TerritoryYield2 = 5;
+        public const float TerritoryDuration2 = 120.0f;
+        public const long TerritoryUpgradeGold = 500;
+
+        /// <summary>A production's reward (territoryrewardlist 1, both grades): 50 to 100 gold.</summary>
+        public const int TerritoryRewardMin = 50, TerritoryRewardMax = 100;
+        private static readonly Random TerritoryDraw = new Random();
+
         /// <summary>Seconds to the day's reset of the productions that the list shows.</summary>
         public const int TerritoryInitTime = 3600;
 
@@ -30,6 +40,8 @@ namespace GameServer
             {
                 case CMD.REQ_TERRITORYLIST: TerritoryList(Link); return true;
                 case CMD.REQ_TERRITORY: Territory(Link, Reader.Read<REQ_TERRITORY>()); return true;
+                case CMD.REQ_TERRITORYREWARD: TerritoryReward(Link, Reader.Read<REQ_TERRITORYREWARD>()); return true;
+                case CMD.REQ_UPGRADETERRITORY: UpgradeTerritory(Link, Reader.Read<REQ_UPGRADETERRITORY>()); return true;
             }
             return false;
         }
@@ -58,13 +70,13 @@ namespace GameServer
         }
 
         /// <summary>The result of a production: the client's own codes for an unknown territory, one still producing and a used-up day.</summary>
-        public static short TerritoryResult(ushort Type, bool Producing, ushort Count)
+        public static short TerritoryResult(ushort Type, bool Producing, ushort Count, ushort Yield = TerritoryYield)
         {
             if (Type != TerritoryType)
                 return (short)EERROR_CODE.INVALID_TERRITORY;
             if (Producing)
                 return (short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE;
-            if (Count >= TerritoryYield)
+            if (Count >= Yield)
                 return (short)EERROR_CODE.OVERFLOWYIELD_TERRITORY;
             return Rtn.SUCCESS;
         }
@@ -73,7 +85,8 @@ namespace GameServer
         private void Territory(Link Link, REQ_TERRITORY Req)
         {
             Character c = Link.Hero;
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : TerritoryResult(Req.Type, c.TerritoryEndTick != 0, c.TerritoryCount);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : TerritoryResult(Req.Type, c.TerritoryEndTick != 0, c.TerritoryCount,
+                c.TerritoryGrade >= TerritoryMaxGrade ? TerritoryYield2 : TerritoryYield);
             ANS_TERRITORY ans = new ANS_TERRITORY();
             ans.Header = Head(CMD.ANS_TERRITORY, result);
             ans.Type = Req.Type;
@@ -81,10 +94,111 @@ namespace GameServer
             if (result == Rtn.SUCCESS)
             {
                 c.TerritoryCount++;
-                c.TerritoryEndTick = Environment.TickCount + (int)(TerritoryDuration * 1000);
-                ans.DurationTime = TerritoryDuration;
+                ans.DurationTime = c.TerritoryGrade >= TerritoryMaxGrade ? TerritoryDuration2 : TerritoryDuration;
+                c.TerritoryEndTick = Environment.TickCount + (int)(ans.DurationTime * 1000);
             }
-            Answer(Link, ans, "territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", " + c.TerritoryCount + "/" + TerritoryYield : ""));
+            Answer(Link, ans, "territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", " + c.TerritoryCount + " made" : ""));
+            if (result == Rtn.SUCCESS)
+                TerritoryDone(Link, c, c.TerritoryEndTick);
+        }
+
+        /// <summary>SYN_NOTICETERRITORY when the production's time is up (the client then shows it collectable), if the
+        /// hero is still on and has not collected it.</summary>
+        private void TerritoryDone(Link Link, Character c, int EndTick)
+        {
+            System.Threading.Timer timer = null;
+            timer = new System.Threading.Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    if (Link.Hero == c && c.TerritoryEndTick == EndTick)
+                        Answer(Link, new SYN_NOTICETERRITORY { Header = Head(CMD.SYN_NOTICETERRITORY, Rtn.SUCCESS), Type = TerritoryType }, "territory " + TerritoryType + " done");
+                }
+                timer.Dispose();
+            }, null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change(Math.Max(0, EndTick - Environment.TickCount) + 100, System.Threading.Timeout.Infinite);
+        }
+
+        /// <summary>The result of collecting: the client's own codes for an unknown territory, no production and one not
+        /// yet done (the rows price no early collection, so bComplete changes nothing).</summary>
+        public static short TerritoryRewardResult(ushort Type, bool Produced, bool Done)
+        {
+            if (Type != TerritoryType)
+                return (short)EERROR_CODE.INVALID_TERRITORY;
+            if (!Produced)
+                return (short)EERROR_CODE.NOMORE_TERRITORY_REWARD;
+            if (!Done)
+                return (short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_TERRITORYREWARD → ANS_TERRITORYREWARD: the finished production's gold into the hero's points, the
+        /// territory ready again.</summary>
+        private void TerritoryReward(Link Link, REQ_TERRITORYREWARD Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : TerritoryRewardResult(Req.Type, c.TerritoryEndTick != 0, c.TerritoryEndTick != 0 && TerritoryInfo(c).State == 2);
+            ANS_TERRITORYREWARD ans = new ANS_TERRITORYREWARD();
+            ans.Header = Head(CMD.ANS_TERRITORYREWARD, result);
+            ans.Type = Req.Type;
+            int amount = 0;
+            if (result == Rtn.SUCCESS)
+            {
+                amount = TerritoryDraw.Next(TerritoryRewardMin, TerritoryRewardMax + 1);
+                c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + amount;
+                c.TerritoryEndTick = 0;
+                ans.PointNum = 1;
+            }
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            if (ans.PointNum > 0)
+                writer.Write(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point((ushort)EPOINT_TYPE.GOLD) });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_TERRITORYREWARD territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", gold +" + amount : ""));
+        }
+
+        /// <summary>The result of an upgrade: the client's own codes for an unknown territory, the top grade, a territory
+        /// producing or not yet collected, a hero under the grade's level and gold short of its price.</summary>
+        public static short UpgradeTerritoryResult(ushort Type, ushort Grade, bool Busy, ushort Lev, long Gold)
+        {
+            if (Type != TerritoryType)
+                return (short)EERROR_CODE.INVALID_TERRITORY;
+            if (Grade >= TerritoryMaxGrade)
+                return (short)EERROR_CODE.NOMORE_TERRITORY_UPDATE;
+            if (Busy)
+                return (short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE;
+            if (Lev < TerritoryUpgradeLev)
+                return (short)EERROR_CODE.NOTENOUGH_CHARACTERLEV;
+            if (Gold < TerritoryUpgradeGold)
+                return (short)EERROR_CODE.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_UPGRADETERRITORY → ANS_UPGRADETERRITORY: the next grade for its gold (the gold's balance follows).</summary>
+        private void UpgradeTerritory(Link Link, REQ_UPGRADETERRITORY Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : UpgradeTerritoryResult(Req.Type, c.TerritoryGrade, c.TerritoryEndTick != 0, c.Lev, c.Point((ushort)EPOINT_TYPE.GOLD));
+            ANS_UPGRADETERRITORY ans = new ANS_UPGRADETERRITORY();
+            ans.Header = Head(CMD.ANS_UPGRADETERRITORY, result);
+            ans.Type = Req.Type;
+            if (result == Rtn.SUCCESS)
+            {
+                c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) - TerritoryUpgradeGold;
+                c.TerritoryGrade++;
+                ans.Grade = c.TerritoryGrade;
+                ans.PointNum = 1;
+            }
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            if (ans.PointNum > 0)
+                writer.Write(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point((ushort)EPOINT_TYPE.GOLD) });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_UPGRADETERRITORY territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", grade " + ans.Grade : ""));
         }
     }
 }
