@@ -99,12 +99,12 @@ namespace GameServer
             }
             Answer(Link, ans, "territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", " + c.TerritoryCount + " made" : ""));
             if (result == Rtn.SUCCESS)
-                TerritoryDone(Link, c, c.TerritoryEndTick);
+                TerritoryDone(c, c.TerritoryEndTick);
         }
 
-        /// <summary>SYN_NOTICETERRITORY when the production's time is up (the client then shows it collectable), if the
-        /// hero is still on and has not collected it.</summary>
-        private void TerritoryDone(Link Link, Character c, int EndTick)
+        /// <summary>SYN_NOTICETERRITORY when the production's time is up (the client then shows it collectable), on the
+        /// hero's link then (a dungeon's way back logs in again) if it is on and has not collected it.</summary>
+        private void TerritoryDone(Character c, int EndTick)
         {
             System.Threading.Timer timer = null;
             timer = new System.Threading.Timer(_ =>
@@ -112,8 +112,9 @@ namespace GameServer
                 lock (m_State.Lock)
                 {
                     m_Timers.Remove(timer);
-                    if (Link.Hero == c && c.TerritoryEndTick == EndTick)
-                        Answer(Link, new SYN_NOTICETERRITORY { Header = Head(CMD.SYN_NOTICETERRITORY, Rtn.SUCCESS), Type = TerritoryType }, "territory " + TerritoryType + " done");
+                    Link now = LinkOf(c);
+                    if (now != null && c.TerritoryEndTick == EndTick)
+                        Answer(now, new SYN_NOTICETERRITORY { Header = Head(CMD.SYN_NOTICETERRITORY, Rtn.SUCCESS), Type = TerritoryType }, "territory " + TerritoryType + " done");
                 }
                 timer.Dispose();
             }, null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);

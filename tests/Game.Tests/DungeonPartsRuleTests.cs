@@ -1,7 +1,7 @@
 // The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
 // ready answer needs a party gathering for it, the skirmish and the battle zone take only their own kind of dungeon,
 // a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
-// day's yield.
+// day's yield, gives its reward only when a production is done, and rises a grade when ready, for its level and gold.
 using GameServer;
 using Xunit;
 
@@ -42,5 +42,27 @@ public class DungeonPartsRuleTests
         Assert.Equal((short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE, Server.TerritoryResult(Server.TerritoryType, true, 0));
         Assert.Equal((short)EERROR_CODE.OVERFLOWYIELD_TERRITORY, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield));
         Assert.Equal(Rtn.SUCCESS, Server.TerritoryResult(Server.TerritoryType, false, 2));
+    }
+
+    [Fact]
+    public void TerritoryReward_OnlyForADoneProduction()
+    {
+        Assert.Equal((short)EERROR_CODE.INVALID_TERRITORY, Server.TerritoryRewardResult(1, true, true));
+        Assert.Equal((short)EERROR_CODE.NOMORE_TERRITORY_REWARD, Server.TerritoryRewardResult(Server.TerritoryType, false, false));
+        Assert.Equal((short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE, Server.TerritoryRewardResult(Server.TerritoryType, true, false));
+        Assert.Equal(Rtn.SUCCESS, Server.TerritoryRewardResult(Server.TerritoryType, true, true));
+    }
+
+    [Fact]
+    public void TerritoryUpgrade_BelowTheTopGrade_WhenReady_ForItsLevelAndGold_ThenItsYield()
+    {
+        Assert.Equal((short)EERROR_CODE.INVALID_TERRITORY, Server.UpgradeTerritoryResult(1, 1, false, 1, 1000));
+        Assert.Equal((short)EERROR_CODE.NOMORE_TERRITORY_UPDATE, Server.UpgradeTerritoryResult(Server.TerritoryType, Server.TerritoryMaxGrade, false, 1, 1000));
+        Assert.Equal((short)EERROR_CODE.CANNOT_REWARD_TERRITORY_STATE, Server.UpgradeTerritoryResult(Server.TerritoryType, 1, true, 1, 1000));
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_CHARACTERLEV, Server.UpgradeTerritoryResult(Server.TerritoryType, 1, false, 0, 1000));
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_POINT, Server.UpgradeTerritoryResult(Server.TerritoryType, 1, false, 1, Server.TerritoryUpgradeGold - 1));
+        Assert.Equal(Rtn.SUCCESS, Server.UpgradeTerritoryResult(Server.TerritoryType, 1, false, 1, Server.TerritoryUpgradeGold));
+        Assert.Equal((short)EERROR_CODE.OVERFLOWYIELD_TERRITORY, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield2, Server.TerritoryYield2));
+        Assert.Equal(Rtn.SUCCESS, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield, Server.TerritoryYield2));
     }
 }

@@ -1,4 +1,5 @@
-// Job 14's other parts: the territory's herb garden and a production; the siege event's window with the castle's
+// Job 14's other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
+// the upgrade to grade 2 for gold; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
@@ -122,6 +123,38 @@ public class DungeonPartsTests
             {
                 Assert.Equal(1u, Field.Hero.MissionProgress);
                 Assert.Equal(Gold - GameServer.Server.MissionPrice, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The territory again: the production started at the walk's start is done (the server's list or its notice),
+            // collected for its gold; then the upgrade to grade 2 for 500 gold.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/TerritoryButton");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Map/Collection1/NameObj/Name: " + IGlobal.DataMgr.GetInterFaceText(7116)), 2400));
+            lock (Field.Server.State.Lock)
+                Gold = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD);
+            Do("click TerritoryWindow(Clone)/Map/Collection1");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("WindowEffectConsign(Clone)]\n  Title: 수확했습니다"), 300));
+            long Reward;
+            lock (Field.Server.State.Lock)
+            {
+                Reward = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD) - Gold;
+                Assert.Equal(0, Field.Hero.TerritoryEndTick);
+            }
+            Assert.InRange(Reward, GameServer.Server.TerritoryRewardMin, GameServer.Server.TerritoryRewardMax);
+            Assert.Contains("Count: x" + Reward, Screen());
+            Do("click WindowEffectConsign(Clone)/OK");
+            Assert.Contains("Map/Collection1/TimeObj/Name: 1단계 약초밭\n  Map/Collection1/TimeObj/Time: 생산 1 / 3\n  Map/Collection1/UpGrade/Label: 승급 가능", Screen());
+            Assert.Contains(string.Format("Gold: {0:n0}", Gold + Reward), Screen());
+            Do("click TerritoryWindow(Clone)/Map/Collection1");
+            Assert.Contains("Info/Material1/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 500", Screen());
+            Do("click TerritoryWindow(Clone)/Info/Upgrade");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Map/Collection1/TimeObj/Name: 2단계 약초밭\n  Map/Collection1/TimeObj/Time: 생산 1 / 5"), 300));
+            Assert.Contains("약초밭 2단계로 승급했습니다.", Screen());
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(2, Field.Hero.TerritoryGrade);
+                Assert.Equal(Gold + Reward - GameServer.Server.TerritoryUpgradeGold, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
         }
     }
