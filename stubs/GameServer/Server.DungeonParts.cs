@@ -16,6 +16,7 @@ namespace GameServer
     {
         public ushort MissionRegen;     // the drawn mission (1-based step of indunregen), 0 while none is drawn
         public uint MissionValue, MissionProgress;
+        public uint BattleRevives;      // the revivals left to the hero in the battle zone
     }
 
     public partial class Server
@@ -166,7 +167,13 @@ namespace GameServer
         /// <summary>Points a team needs in the skirmish; the hero's team takes them all by reaching the end point.</summary>
         public const ushort SkirmishMaxScore = 100;
 
-        /// <summary>After the dungeon's states: the skirmish's teams (the hero's is team 1) and scores, the battle zone's fighters.</summary>
+        /// <summary>Revivals the battle zone allows the hero.</summary>
+        public const uint BattleRevives = 2;
+
+        /// <summary>
+        /// After the dungeon's states: the skirmish's teams (the hero's is team 1, with the first stand-in fighter; the
+        /// others are team 2), scores and members' scores, the battle zone's fighters and the hero's revivals.
+        /// </summary>
         private void TeamsIn(Link Link, Character c, DungeonVisit v)
         {
             if (v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP)
@@ -174,11 +181,19 @@ namespace GameServer
                 SYN_PVPTEAMMEMBER team = new SYN_PVPTEAMMEMBER();
                 team.Header = Head(CMD.SYN_PVPTEAMMEMBER, Rtn.SUCCESS);
                 team.TeamId = 1;
-                Answer(Link, team, "team 1");
+                team.MemberInfoNum = 2;
+                NetWork.Tcp.CPacketWriter members = new NetWork.Tcp.CPacketWriter();
+                members.Write(team);
+                foreach (Character m in new[] { c, ArenaFighters[0] })
+                    members.Write(new PVPTEAMMEMBER_INFO { UserIdx = m.AccountIdx, Idx = m.Idx, szName = m.Name, Race = m.Race, Class = m.Class, Gender = m.Gender, Lev = m.Lev, bConnect = 1 });
+                Link.Send(members);
+                Log.Write(Link.Name, "-> SYN_PVPTEAMMEMBER team 1: " + c.Name + ", " + ArenaFighters[0].Name);
                 SkirmishScore(Link, v.Dungeon.Id, 0);
+                MemberScores(Link, c, v, false);
             }
             else if (v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
             {
+                c.BattleRevives = BattleRevives;
                 SYN_INDUNSCORE syn = new SYN_INDUNSCORE();
                 syn.Header = Head(CMD.SYN_INDUNSCORE, Rtn.SUCCESS);
                 syn.FieldId = v.Dungeon.Id;
@@ -188,7 +203,44 @@ namespace GameServer
                 writer.Write(new BATTLEINDUNSCORE_INFO { MemberCnt = (ushort)(1 + ArenaFighters.Length) });
                 Link.Send(writer);
                 Log.Write(Link.Name, "-> SYN_INDUNSCORE battle zone, " + (1 + ArenaFighters.Length) + " fighters");
+                MemberScores(Link, c, v, false);
             }
+        }
+
+        /// <summary>A fighter's kills and deaths in the skirmish or the battle zone: none until the hero wins the bout; then
+        /// the hero has killed each fighter of the other side once (the skirmish's team 2: all but the hero's teammate).</summary>
+        public static void KillsAndDeaths(bool Pvp, int Fighter, bool Won, out uint Kill, out uint Death)
+        {
+            int foes = Pvp ? ArenaFighters.Length - 1 : ArenaFighters.Length;
+            bool foe = Fighter >= 0 && (!Pvp || Fighter > 0);
+            Kill = Won && Fighter < 0 ? (uint)foes : 0;
+            Death = Won && foe ? 1u : 0;
+        }
+
+        /// <summary>
+        /// SYN_INDUNMEMBERSCORE: the skirmish's members (the hero and every stand-in fighter) with their kills and deaths;
+        /// the battle zone's hero with its lives (the client stores one less: the revivals left).
+        /// </summary>
+        private static void MemberScores(Link Link, Character c, DungeonVisit v, bool Won)
+        {
+            bool pvp = v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP;
+            SYN_INDUNMEMBERSCORE syn = new SYN_INDUNMEMBERSCORE();
+            syn.Header = Head(CMD.SYN_INDUNMEMBERSCORE, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.MemberInfoNum = (ushort)(pvp ? 1 + ArenaFighters.Length : 1);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            if (pvp)
+                for (int i = -1; i < ArenaFighters.Length; ++i)
+                {
+                    uint kill, death;
+                    KillsAndDeaths(true, i, Won, out kill, out death);
+                    writer.Write(new PVPINDUNMEMBERSCORE_INFO { Idx = i < 0 ? c.Idx : ArenaFighters[i].Idx, Kill = kill, Death = death });
+                }
+            else
+                writer.Write(new BATTLEINDUNMEMBERSCORE_INFO { Idx = c.Idx, Revive = c.BattleRevives + 1 });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_INDUNMEMBERSCORE " + (pvp ? syn.MemberInfoNum + " members" : "revivals " + c.BattleRevives) + (Won ? ", won" : ""));
         }
 
         private static void SkirmishScore(Link Link, ushort FieldId, ushort HeroScore)
@@ -235,13 +287,18 @@ namespace GameServer
                 writer.Write(new PVPINDUNTEAM_INFO { TeamId = 2, Ranking = 2, Score = 0 });
             }
             else
-            {
-                writer.Write(new BATTLEINDUNMEMBER_INFO { Idx = c.Idx, szName = c.Name, Kill = (uint)ArenaFighters.Length, Death = 0 });
-                foreach (Character o in ArenaFighters)
-                    writer.Write(new BATTLEINDUNMEMBER_INFO { Idx = o.Idx, szName = o.Name, Kill = 0, Death = 1 });
-            }
+                for (int i = -1; i < ArenaFighters.Length; ++i)
+                {
+                    uint kill, death;
+                    KillsAndDeaths(false, i, true, out kill, out death);
+                    Character o = i < 0 ? c : ArenaFighters[i];
+                    writer.Write(new BATTLEINDUNMEMBER_INFO { Idx = o.Idx, szName = o.Name, Kill = kill, Death = death });
+                }
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR " + (pvp ? "skirmish" : "battle zone") + " " + v.Dungeon.Id + " won, gold " + v.Dungeon.Gold);
+            // After the result (which clears the skirmish's list): the members' scores that fill it.
+            if (pvp)
+                MemberScores(Link, c, v, true);
             return true;
         }
 
