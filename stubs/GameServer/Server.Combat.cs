@@ -116,6 +116,7 @@ namespace GameServer
         {
             new MonsterSpawn { Kind = Combat.Slime, FieldId = 1000, PosX = 12, PosY = 8 },
             new MonsterSpawn { Kind = Combat.Golem, FieldId = 1000, PosX = 8, PosY = 16 },
+            new MonsterSpawn { Kind = Combat.Golem, FieldId = 2400, PosX = 24, PosY = 8 },      // the battle zone's, off the way to its end
         };
 
         private readonly List<FieldMonster> m_Monsters = new List<FieldMonster>();
@@ -385,7 +386,7 @@ namespace GameServer
         {
             Character c = Link.Hero;
             Fighter f = c == null ? null : FighterOf(c);
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : !f.Dead ? DONT_REVIVECHARACTER : Rtn.SUCCESS;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : !f.Dead || !CanReviveIn(c) ? DONT_REVIVECHARACTER : Rtn.SUCCESS;
             ushort priceType;
             long price = Combat.RevivePrice(Req.ReviveType, out priceType);
             if (result == Rtn.SUCCESS && price > 0 && c.Point(priceType) < price)
@@ -412,6 +413,8 @@ namespace GameServer
                 ans.PosY = c.PosY;
             }
             Answer(Link, ans, "type " + Req.ReviveType + " rtn " + result + " hp " + ans.CurHp);
+            if (result == Rtn.SUCCESS)
+                Revived(Link, c);
         }
 
         /// <summary>Stops the pending monster returns (the host's end).</summary>

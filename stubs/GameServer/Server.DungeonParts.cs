@@ -302,6 +302,23 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>The battle zone's revival needs one left to the hero; elsewhere a dead hero may always revive.</summary>
+        private bool CanReviveIn(Character c)
+        {
+            DungeonVisit v;
+            return !m_Visits.TryGetValue(c, out v) || !v.Inside || v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE || c.BattleRevives > 0;
+        }
+
+        /// <summary>After a revival in the battle zone: one revival fewer, and the hero's score with it (SYN_INDUNMEMBERSCORE).</summary>
+        private void Revived(Link Link, Character c)
+        {
+            DungeonVisit v;
+            if (!m_Visits.TryGetValue(c, out v) || !v.Inside || v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
+                return;
+            c.BattleRevives--;
+            MemberScores(Link, c, v, false);
+        }
+
         /// <summary>Clearing the mission dungeon with a mission drawn fulfils it.</summary>
         private static void MissionCleared(Character c, DungeonVisit v)
         {

@@ -1,8 +1,9 @@
 // Job 14's other parts: the territory's herb garden and a production; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
-// shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
-// dungeon draws a mission and pays it off with gold.
+// shows the team scores and, at its end point, the won result with the team's members' kills and deaths; the battle zone
+// its fighters and the hero's revivals (the golem beside its start kills the hero, the revival window stands it up with
+// one revival fewer) and the result; the mission dungeon draws a mission and pays it off with gold.
 using System;
 using System.IO;
 using UnityEngine;
@@ -82,7 +83,8 @@ public class DungeonPartsTests
             BackInField();
             Assert.Contains("Minimap/Name: 초원", Screen());
 
-            // The skirmish: the team scores, the end point won, the result and the way out.
+            // The skirmish: the team scores, the end point won, the result with the members' scores (the hero's team: the
+            // hero and its stand-in teammate, ranked by kills) and the way out.
             Challenge("Challenge3");
             Assert.Contains("Enter/Name: 쟁탈전\n  Enter/OneEnter/Label: 참가 신청", Screen());
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
@@ -92,14 +94,26 @@ public class DungeonPartsTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Victory/Label: 승리"), 900));
             Assert.Contains("Back/Team1: 100 [sub]/ 100", Screen());
             Assert.Contains("Result/Reward1/Name: 골드\n  Result/Reward1/Count: X300", Screen());
+            Assert.Contains("Result/Grid/SkirmishRankCell(Clone)/Rank: 1st\n  Result/Grid/SkirmishRankCell(Clone)/Level: Lv.1\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Name: Walker\n  Result/Grid/SkirmishRankCell(Clone)/Fighting: 2킬 0데스\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Rank: 2nd\n  Result/Grid/SkirmishRankCell(Clone)/Level: Lv.1\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Name: Duelist\n  Result/Grid/SkirmishRankCell(Clone)/Fighting: 0킬 0데스\n"
+                + "  Result/MyRank/Rank: 1st\n  Result/MyRank/Level: Lv.1\n  Result/MyRank/Name: Walker\n  Result/MyRank/Fighting: 2킬 0데스", Screen());
             Do("click SkirmishWindow(Clone)/Result/Exit");
             BackInField();
 
-            // The battle zone: its fighters, the end point won and the result.
+            // The battle zone: its fighters and the hero's revivals; beside the golem the hero dies, and the revival window
+            // (a revival is left) stands it up when its time runs out, with one revival fewer; the end point won and the result.
             Challenge("Challenge4");
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
             InDungeon(2400);
-            Assert.Contains("State/Count: 남은 인원 4명", Screen());
+            Assert.Contains("State/Count: 남은 인원 4명\n  State/Revive: 부활 2회", Screen());
+            Do("touch 21.5 8");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RevivalWindow(Clone)]\n  Back1/Sub: 9초 뒤 부활합니다."), 900));
+            Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie && Screen().Contains("State/Revive: 부활 1회"), 600));
+            Assert.Equal(1u, Global.InDungeonMgr.Battle.ReviveCount);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(GameServer.Server.BattleRevives - 1, Field.Hero.BattleRevives);
             Do("touch 56 56");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Info: 배틀 존에서 살아남았습니다."), 900));
             Assert.Contains("Result/MyRank: 내 기록 : 3킬 0데스", Screen());
