@@ -405,7 +405,10 @@ namespace GameServer
             if (c != null)
             {
                 if (result == Rtn.SUCCESS)
+                {
                     f.Hp = Combat.HeroMaxHp;
+                    Revived(Link, c);
+                }
                 ans.CurHp = f.Hp;
                 ans.CurMp = Combat.HeroMaxMp;
                 ans.FieldId = c.FieldId;
@@ -413,8 +416,6 @@ namespace GameServer
                 ans.PosY = c.PosY;
             }
             Answer(Link, ans, "type " + Req.ReviveType + " rtn " + result + " hp " + ans.CurHp);
-            if (result == Rtn.SUCCESS)
-                Revived(Link, c);
         }
 
         /// <summary>Stops the pending monster returns (the host's end).</summary>

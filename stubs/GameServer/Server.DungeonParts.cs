@@ -309,13 +309,18 @@ namespace GameServer
             return !m_Visits.TryGetValue(c, out v) || !v.Inside || v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE || c.BattleRevives > 0;
         }
 
-        /// <summary>After a revival in the battle zone: one revival fewer, and the hero's score with it (SYN_INDUNMEMBERSCORE).</summary>
+        /// <summary>
+        /// On a revival in the battle zone: the hero stands up at the zone's start, with one revival fewer, and its score
+        /// tells it (SYN_INDUNMEMBERSCORE).
+        /// </summary>
         private void Revived(Link Link, Character c)
         {
             DungeonVisit v;
             if (!m_Visits.TryGetValue(c, out v) || !v.Inside || v.Dungeon.Type != (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE)
                 return;
             c.BattleRevives--;
+            c.PosX = v.Dungeon.StartX;
+            c.PosY = v.Dungeon.StartY;
             MemberScores(Link, c, v, false);
         }
 
