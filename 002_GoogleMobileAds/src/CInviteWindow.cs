@@ -310,14 +310,14 @@ public class CInviteWindow : CWindow
 
     public void OnClose()
     {
-        SetActiveWindow(false);
-
         // The close callback is cleared after one call so it cannot run twice.
         if(m_CloseAction != null)
         {
             m_CloseAction();
             m_CloseAction = null;
         }       
+
+        SetActiveWindow(false);
     }
        
     public void OnInviteButton()

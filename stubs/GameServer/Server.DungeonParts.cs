@@ -33,6 +33,7 @@ namespace GameServer
         private class Gather
         {
             public DungeonInfo Dungeon;
+            public bool Recruiting;     // gathered by invitation (Server.DungeonInvite.cs): no ready check yet
         }
 
         private readonly Dictionary<Character, Gather> m_Gathers = new Dictionary<Character, Gather>();
@@ -43,6 +44,7 @@ namespace GameServer
             {
                 case CMD.REQ_READYMATCHINGINDUN: ReadyMatching(Link); return true;
                 case CMD.REQ_CANCELMATCHINGINDUN: CancelMatching(Link); return true;
+                case CMD.REQ_INVITEMATCHINGINDUN: InviteMatching(Link, Reader); return true;
                 case CMD.REQ_PVPEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_PVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
                 case CMD.REQ_BATTLEEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_BATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
                 case CMD.REQ_CANCELPVPEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELPVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
@@ -85,7 +87,7 @@ namespace GameServer
         {
             Character c = Link.Hero;
             Gather g = null;
-            bool gathering = c != null && m_Gathers.TryGetValue(c, out g);
+            bool gathering = c != null && m_Gathers.TryGetValue(c, out g) && !g.Recruiting;
             ANS_READYMATCHINGINDUN ans = new ANS_READYMATCHINGINDUN();
             ans.Header = Head(CMD.ANS_READYMATCHINGINDUN, ReadyResult(gathering));
             if (!gathering)

@@ -146,7 +146,10 @@ namespace GameServer
             }
             if (Req.bParty != 0 && FindDungeon(Req.FieldId).Value.Party > 1)
             {
-                GatherParty(Link, c, FindDungeon(Req.FieldId).Value, ans);
+                if (Req.bCreate != 0)
+                    RecruitParty(Link, c, FindDungeon(Req.FieldId).Value, ans);
+                else
+                    GatherParty(Link, c, FindDungeon(Req.FieldId).Value, ans);
                 return;
             }
             EnterDungeon(Link, c, Req.FieldId);
