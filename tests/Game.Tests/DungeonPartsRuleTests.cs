@@ -1,5 +1,6 @@
 // The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
-// ready answer needs a party gathering for it, the skirmish and the battle zone take only their own kind of dungeon,
+// ready answer needs a party gathering for it, an invitation a hero recruiting and an invited character on the server,
+// of the dungeon's level and free; the skirmish and the battle zone take only their own kind of dungeon,
 // a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
 // day's yield.
 using GameServer;
@@ -14,6 +15,16 @@ public class DungeonPartsRuleTests
         Assert.Equal(Rtn.SUCCESS, Server.ReadyResult(true));
         Assert.Equal(2, Server.FindDungeon(2001).Value.Party);
         Assert.Equal(0, Server.FindDungeon(2000).Value.Party);
+    }
+
+    [Fact]
+    public void Invitation_NeedsARecruitingHero_AnInvitedOneOnTheServer_OfTheLevel_AndFree()
+    {
+        Assert.Equal((short)EERROR_CODE.INVALID_MATCHINGSTATE, Server.InviteResult(false, true, 10, 1, false));
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_INVITEMATCHINGUSER, Server.InviteResult(true, false, 0, 1, false));
+        Assert.Equal((short)EERROR_CODE.INVALID_CHARACTER_LEVEL, Server.InviteResult(true, true, 4, 5, false));
+        Assert.Equal((short)EERROR_CODE.ALREADY_MATCHINGINDUN, Server.InviteResult(true, true, 5, 5, true));
+        Assert.Equal(Rtn.SUCCESS, Server.InviteResult(true, true, 5, 5, false));
     }
 
     [Fact]

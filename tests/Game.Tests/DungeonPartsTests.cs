@@ -1,10 +1,13 @@
 // Job 14's other parts: the territory's herb garden and a production; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
-// whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
+// whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
+// the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
+// invitation and the enter window counts its time down; the cancel and the invite window's close end the matching. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
 // dungeon draws a mission and pays it off with gold.
 using System;
 using System.IO;
+using PacketDef;
 using UnityEngine;
 using Xunit;
 
@@ -40,9 +43,18 @@ public class DungeonPartsTests
     }
 
     [Fact]
-    public void Territory_Siege_ReadyWindow_Escape_Skirmish_BattleZone_AndMission()
+    public void Territory_Siege_ReadyWindow_Escape_InviteWindow_Skirmish_BattleZone_AndMission()
     {
-        using (InField Field = new InField())
+        GameServer.Character mate = null;
+        using (InField Field = new InField((state, hero) =>
+        {
+            bool inserted;
+            mate = state.AddCharacter(state.GetAccount((ushort)PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted), hero.GrpId);
+            mate.Name = "Mate";
+            state.FriendsOf(hero).Add(mate.Idx);
+            state.FriendsOf(mate).Add(hero.Idx);
+        }))
+        using (OtherPlayer other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
             // The territory: the herb garden from the server's list, its information and a production started.
             Do("click RightTopWindow(Clone)/Home");
@@ -81,6 +93,41 @@ public class DungeonPartsTests
             Do("click MsgBox(Clone)/Yes");
             BackInField();
             Assert.Contains("Minimap/Name: 초원", Screen());
+
+            // The party by invitation: the friend (on the server since the field was entered again) listed and invited.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Do("click DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon2");
+            Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
+            Do("click DungeonEnterWindow(Clone)/OtherEnter/Invite");
+            Assert.Contains("InviteWindow(Clone)]\n  Title: 파티 모집", Screen());
+            Assert.Contains("Matching/Label: 함께할 모험가를 찾고 있습니다.", Screen());
+            Do("click InviteWindow(Clone)/Tab/Friend");
+            Assert.Contains("Community/Scroll/Grid/CommunityCell(Clone)/Name: Mate\n  Community/Scroll/Grid/CommunityCell(Clone)/Level: 1", Screen());
+            Do("click InviteWindow(Clone)/Community/Scroll/Grid/CommunityCell(Clone)/Invite");
+            Assert.Contains("Invite/Scroll/Grid/InviteCell(Clone)/Name: Mate", Screen());
+            Do("click InviteWindow(Clone)/InviteButton");
+            NetWork.Tcp.CPacketReader got = other.Wait(EPAKCETCMD.ANS_INVITEMATCHINGINDUN);
+            Assert.NotNull(got);
+            ANS_INVITEMATCHINGINDUN invite = got.Read<ANS_INVITEMATCHINGINDUN>();
+            Assert.Equal(1, invite.Header.Rtn);
+            Assert.Equal("Walker", invite.szCharacterName);
+            Assert.Equal(2001, invite.FieldId);
+            Assert.Equal(Field.Hero.AccountIdx, invite.UserIdx);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Label: 모집 중 1명 ("), 300), Screen());
+            Assert.DoesNotContain("InviteWindow(Clone)", Screen());
+            Do("click DungeonEnterWindow(Clone)/Matching/Cancel");
+            Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
+            Assert.DoesNotContain("Matching/Label", Screen());
+
+            // The invite window's close cancels the party it gathers.
+            Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
+            Do("click DungeonEnterWindow(Clone)/OtherEnter/Invite");
+            Assert.True(Global.InDungeonMgr.IsMatching);
+            Do("click InviteWindow(Clone)/Close");
+            Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
+            Assert.DoesNotContain("InviteWindow(Clone)", Screen());
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 
             // The skirmish: the team scores, the end point won, the result and the way out.
             Challenge("Challenge3");
