@@ -2,7 +2,9 @@
 // a party to be gathered by invitation (REQ_MATCHINGINDUN with bCreate), which the server keeps open, answering with
 // the members still wanted; the invitations (REQ_INVITEMATCHINGINDUN) go to the invited characters that are entered
 // on the server (ANS_INVITEMATCHINGINDUN with Rtn 1, the inviter's name), and the inviter's window counts down the
-// time they have to answer; the cancel (Server.DungeonParts.cs) breaks the party up.
+// time they have to answer; an invited character's join (REQ_JOINMATCHINGINDUN) fills the party, whose ready check
+// follows as the random party's does; the cancel (Server.DungeonParts.cs) breaks the party up.
+using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -16,6 +18,9 @@ namespace GameServer
         /// <summary>Seconds the invited characters have to answer (the inviter's enter window counts them down).</summary>
         public const float InviteTimeout = 30.0f;
 
+        /// <summary>The invited characters that joined each recruiting hero's party.</summary>
+        private readonly Dictionary<Character, List<Link>> m_Joined = new Dictionary<Character, List<Link>>();
+
         /// <summary>
         /// A group entry by invitation: the party stays open for invitations; the answer's Rtn is the members still
         /// wanted (above 0: the client opens its invite window).
@@ -23,6 +28,7 @@ namespace GameServer
         private void RecruitParty(Link Link, Character c, DungeonInfo d, ANS_MATCHINGINDUN Ans)
         {
             m_Gathers[c] = new Gather { Dungeon = d, Recruiting = true };
+            m_Joined[c] = new List<Link>();
             Ans.Header.Rtn = (short)(d.Party - 1);
             Answer(Link, Ans, "dungeon " + d.Id + " recruiting " + Ans.Header.Rtn + " more by invitation");
         }
@@ -87,6 +93,49 @@ namespace GameServer
                 ans.Timeout = InviteTimeout;
             }
             Answer(Link, ans, invited + " of " + req.UserNum + " invited, rtn " + ans.Header.Rtn);
+        }
+
+        /// <summary>The result of joining an invitation: the inviter's party must still be gathering and recruiting, the joiner free.</summary>
+        public static short JoinResult(bool Gathering, bool Recruiting, bool Busy)
+        {
+            if (!Gathering)
+                return (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO;
+            if (!Recruiting)
+                return (short)EERROR_CODE.INVALID_MATCHINGSTATE;
+            if (Busy)
+                return (short)EERROR_CODE.ALREADY_MATCHINGINDUN;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_JOINMATCHINGINDUN (the inviter's account, the dungeon) → ANS_JOINMATCHINGINDUN with the members still
+        /// wanted; when the party is full, the ready check to the inviter and every member.
+        /// </summary>
+        private void JoinMatching(Link Link, REQ_JOINMATCHINGINDUN Req)
+        {
+            Character c = Link.Hero;
+            Link from = c == null ? null : m_Online.Find(l => l.Hero != null && l.Hero.GrpId == c.GrpId && l.Hero.AccountIdx == Req.UserIdx);
+            Gather g = null;
+            bool gathering = from != null && m_Gathers.TryGetValue(from.Hero, out g) && g.Dungeon.Id == Req.FieldId;
+            ANS_JOINMATCHINGINDUN ans = new ANS_JOINMATCHINGINDUN();
+            ans.Header = Head(CMD.ANS_JOINMATCHINGINDUN, c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : JoinResult(gathering, gathering && g.Recruiting, m_Visits.ContainsKey(c) || m_Gathers.ContainsKey(c)));
+            ans.FieldId = Req.FieldId;
+            if (ans.Header.Rtn != Rtn.SUCCESS)
+            {
+                Answer(Link, ans, "not joined, rtn " + ans.Header.Rtn);
+                return;
+            }
+            List<Link> joined = m_Joined[from.Hero];
+            joined.Add(Link);
+            ans.UserNum = (ushort)Math.Max(0, g.Dungeon.Party - 1 - joined.Count);
+            Answer(Link, ans, "joined '" + from.Hero.Name + "' for dungeon " + g.Dungeon.Id + ", " + ans.UserNum + " more wanted");
+            if (ans.UserNum > 0)
+                return;
+            g.Recruiting = false;
+            AskReady(from, g.Dungeon);
+            foreach (Link l in joined)
+                AskReady(l, g.Dungeon);
         }
     }
 }

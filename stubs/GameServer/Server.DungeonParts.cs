@@ -46,6 +46,7 @@ namespace GameServer
                 case CMD.REQ_READYMATCHINGINDUN: ReadyMatching(Link); return true;
                 case CMD.REQ_CANCELMATCHINGINDUN: CancelMatching(Link); return true;
                 case CMD.REQ_INVITEMATCHINGINDUN: InviteMatching(Link, Reader); return true;
+                case CMD.REQ_JOINMATCHINGINDUN: JoinMatching(Link, Reader.Read<REQ_JOINMATCHINGINDUN>()); return true;
                 case CMD.REQ_PVPEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_PVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
                 case CMD.REQ_BATTLEEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_BATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
                 case CMD.REQ_CANCELPVPEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELPVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
@@ -68,6 +69,12 @@ namespace GameServer
         {
             m_Gathers[c] = new Gather { Dungeon = d };
             Answer(Link, Ans, "dungeon " + d.Id + " gathering a party of " + d.Party);
+            AskReady(Link, d);
+        }
+
+        /// <summary>The ready check of a full party: REQ_READYMATCHINGINDUN with the party's size and the time to answer.</summary>
+        private void AskReady(Link Link, DungeonInfo d)
+        {
             REQ_READYMATCHINGINDUN ask = new REQ_READYMATCHINGINDUN();
             ask.Header.Cmd = (short)CMD.REQ_READYMATCHINGINDUN;
             ask.FieldId = d.Id;

@@ -1,6 +1,6 @@
 // The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
 // ready answer needs a party gathering for it, an invitation a hero recruiting and an invited character on the server,
-// of the dungeon's level and free; the skirmish and the battle zone take only their own kind of dungeon,
+// of the dungeon's level and free, a join the inviter's party still gathering and recruiting and the joiner free; the skirmish and the battle zone take only their own kind of dungeon,
 // a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
 // day's yield, gives its reward only when a production is done, and rises a grade when ready, for its level and gold.
 using GameServer;
@@ -25,6 +25,15 @@ public class DungeonPartsRuleTests
         Assert.Equal((short)EERROR_CODE.INVALID_CHARACTER_LEVEL, Server.InviteResult(true, true, 4, 5, false));
         Assert.Equal((short)EERROR_CODE.ALREADY_MATCHINGINDUN, Server.InviteResult(true, true, 5, 5, true));
         Assert.Equal(Rtn.SUCCESS, Server.InviteResult(true, true, 5, 5, false));
+    }
+
+    [Fact]
+    public void Join_NeedsTheInvitersPartyGathering_Recruiting_AndAFreeJoiner()
+    {
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO, Server.JoinResult(false, false, false));
+        Assert.Equal((short)EERROR_CODE.INVALID_MATCHINGSTATE, Server.JoinResult(true, false, false));
+        Assert.Equal((short)EERROR_CODE.ALREADY_MATCHINGINDUN, Server.JoinResult(true, true, true));
+        Assert.Equal(Rtn.SUCCESS, Server.JoinResult(true, true, false));
     }
 
     [Fact]

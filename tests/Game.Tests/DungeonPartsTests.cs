@@ -3,7 +3,8 @@
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
 // the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
-// invitation and the enter window counts its time down; the cancel and the invite window's close end the matching. The challenge menu's skirmish
+// invitation and the enter window counts its time down; its join fills the party and opens the hero's ready window,
+// whose cancel breaks the party up (a later join finds none); the cancel and the invite window's close end the matching. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result with the team's members' kills and deaths; the battle zone
 // its fighters and the hero's revivals (the golem beside its start kills the hero, the revival window stands it up with
 // one revival fewer) and the result; the mission dungeon draws a mission and pays it off with gold.
@@ -118,9 +119,22 @@ public class DungeonPartsTests
             Assert.Equal(Field.Hero.AccountIdx, invite.UserIdx);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Label: 모집 중 1명 ("), 300), Screen());
             Assert.DoesNotContain("InviteWindow(Clone)", Screen());
-            Do("click DungeonEnterWindow(Clone)/Matching/Cancel");
+            // The friend accepts (its alarm's join): the party is full, the hero's ready window opens; its cancel ends it,
+            // and a join then finds no party.
+            other.Send(new REQ_JOINMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINMATCHINGINDUN }, UserIdx = invite.UserIdx, FieldId = invite.FieldId });
+            ANS_JOINMATCHINGINDUN join = other.Wait(EPAKCETCMD.ANS_JOINMATCHINGINDUN).Read<ANS_JOINMATCHINGINDUN>();
+            Assert.Equal(0, join.Header.Rtn);
+            Assert.Equal(0, join.UserNum);
+            Assert.NotNull(other.Wait(EPAKCETCMD.REQ_READYMATCHINGINDUN));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("DungeonReadyWindow(Clone)]\n  Title: 파티 던전 입장 준비\n  Name: 망각의 탑\n  Info: 준비 완료 0 / 2"), 300), Screen());
+            Do("click DungeonReadyWindow(Clone)/Cancel");
             Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
             Assert.DoesNotContain("Matching/Label", Screen());
+            other.Send(new REQ_JOINMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINMATCHINGINDUN }, UserIdx = invite.UserIdx, FieldId = invite.FieldId });
+            Assert.Equal((short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO, other.Wait(EPAKCETCMD.ANS_JOINMATCHINGINDUN).Read<ANS_JOINMATCHINGINDUN>().Header.Rtn);
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Do("click DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon2");
 
             // The invite window's close cancels the party it gathers.
             Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
