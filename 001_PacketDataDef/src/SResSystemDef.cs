@@ -122,9 +122,9 @@ public enum EVIP_TYPE
     UNIQUE,
     LEGEND,
     NONE,
-    GOLD_VIP,
-    PREMIUM_VIP,
-    VIP,
+    GOLD_VIP = 0,
+    PREMIUM_VIP = 1,
+    VIP = 7,
     PLATINUM,
     DIAMOND,
     GOLD,
@@ -132,8 +132,8 @@ public enum EVIP_TYPE
     VT_GENERAL,
     BRONZE,
     EVT_GOLD,
-    EVIP_TYPE_PERMANENT,
-    EVIP_TYPE_DATE,
+    EVIP_TYPE_PERMANENT = PREMIUM_VIP,
+    EVIP_TYPE_DATE = GOLD_VIP,
 }
 
 public enum ETRANSFORMBOX_RESULTTYPE

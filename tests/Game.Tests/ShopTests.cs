@@ -3,7 +3,8 @@
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
 // store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought. A hero of
 // level 10 to 20 (the purchase guiding's data row) who comes back with rest exp gets the purchase guiding after it,
-// whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none.
+// whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none. Each monthly pass shows
+// its tier's daily reward buttons (GOLD_VIP/PREMIUM_VIP, the character event reward rows of attrib 1/2).
 using System;
 using System.IO;
 using UnityEngine;
@@ -73,6 +74,15 @@ public class ShopTests
             Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab3", TextWriter.Null));
             Assert.Contains("ShopWindow(Clone)/MounthPay]\n  Date/Buy/PriceBig: 5,500\n  Date/Title: 30일 프리미엄", Screen());
             Assert.Contains("Permanent/Title: 영구 프리미엄", Screen());
+            // Each pass shows its reward buttons (the date pass the gold VIP's, the permanent one the premium's): the
+            // product's own item first, then the daily rewards of the character event reward rows of its tier (1, 2).
+            Assert.Contains("(button) Date/GoldReward/Reward1\n  (button) Permanent/Buy\n  (button) Permanent/PremiumReward/Reward0\n  (button) Permanent/PremiumReward/Reward1", Screen());
+            Assert.Null(Player.FindPath("ShopWindow(Clone)/MounthPay/Date/PremiumReward"));
+            Assert.Null(Player.FindPath("ShopWindow(Clone)/MounthPay/Permanent/GoldReward"));
+            Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/GoldReward/Reward1", TextWriter.Null));
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 골드", Screen());
+            Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Permanent/PremiumReward/Reward1", TextWriter.Null));
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 빨간 물약", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/Buy", TextWriter.Null));
             Assert.Contains("Title: 월정액 구매\n  ProductName: 30일 프리미엄", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
