@@ -1,10 +1,15 @@
-// Job 14's other parts: the territory's herb garden and a production; the siege event's window with the castle's
+// Job 14's other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
+// the upgrade to grade 2 for gold; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
-// whose ready window takes the hero in; the back key in the dungeon asks and escapes it. The challenge menu's skirmish
-// shows the team scores and, at its end point, the won result; the battle zone its fighters and result; the mission
-// dungeon draws a mission and pays it off with gold.
+// whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
+// the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
+// invitation and the enter window counts its time down; the cancel and the invite window's close end the matching. The challenge menu's skirmish
+// shows the team scores and, at its end point, the won result with the team's members' kills and deaths; the battle zone
+// its fighters and the hero's revivals (the golem beside its start kills the hero, the revival window stands it up with
+// one revival fewer) and the result; the mission dungeon draws a mission and pays it off with gold.
 using System;
 using System.IO;
+using PacketDef;
 using UnityEngine;
 using Xunit;
 
@@ -40,9 +45,18 @@ public class DungeonPartsTests
     }
 
     [Fact]
-    public void Territory_Siege_ReadyWindow_Escape_Skirmish_BattleZone_AndMission()
+    public void Territory_Siege_ReadyWindow_Escape_InviteWindow_Skirmish_BattleZone_AndMission()
     {
-        using (InField Field = new InField())
+        GameServer.Character mate = null;
+        using (InField Field = new InField((state, hero) =>
+        {
+            bool inserted;
+            mate = state.AddCharacter(state.GetAccount((ushort)PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted), hero.GrpId);
+            mate.Name = "Mate";
+            state.FriendsOf(hero).Add(mate.Idx);
+            state.FriendsOf(mate).Add(hero.Idx);
+        }))
+        using (OtherPlayer other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
             // The territory: the herb garden from the server's list, its information and a production started.
             Do("click RightTopWindow(Clone)/Home");
@@ -82,7 +96,43 @@ public class DungeonPartsTests
             BackInField();
             Assert.Contains("Minimap/Name: 초원", Screen());
 
-            // The skirmish: the team scores, the end point won, the result and the way out.
+            // The party by invitation: the friend (on the server since the field was entered again) listed and invited.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Do("click DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon2");
+            Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
+            Do("click DungeonEnterWindow(Clone)/OtherEnter/Invite");
+            Assert.Contains("InviteWindow(Clone)]\n  Title: 파티 모집", Screen());
+            Assert.Contains("Matching/Label: 함께할 모험가를 찾고 있습니다.", Screen());
+            Do("click InviteWindow(Clone)/Tab/Friend");
+            Assert.Contains("Community/Scroll/Grid/CommunityCell(Clone)/Name: Mate\n  Community/Scroll/Grid/CommunityCell(Clone)/Level: 1", Screen());
+            Do("click InviteWindow(Clone)/Community/Scroll/Grid/CommunityCell(Clone)/Invite");
+            Assert.Contains("Invite/Scroll/Grid/InviteCell(Clone)/Name: Mate", Screen());
+            Do("click InviteWindow(Clone)/InviteButton");
+            NetWork.Tcp.CPacketReader got = other.Wait(EPAKCETCMD.ANS_INVITEMATCHINGINDUN);
+            Assert.NotNull(got);
+            ANS_INVITEMATCHINGINDUN invite = got.Read<ANS_INVITEMATCHINGINDUN>();
+            Assert.Equal(1, invite.Header.Rtn);
+            Assert.Equal("Walker", invite.szCharacterName);
+            Assert.Equal(2001, invite.FieldId);
+            Assert.Equal(Field.Hero.AccountIdx, invite.UserIdx);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Label: 모집 중 1명 ("), 300), Screen());
+            Assert.DoesNotContain("InviteWindow(Clone)", Screen());
+            Do("click DungeonEnterWindow(Clone)/Matching/Cancel");
+            Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
+            Assert.DoesNotContain("Matching/Label", Screen());
+
+            // The invite window's close cancels the party it gathers.
+            Do("click DungeonEnterWindow(Clone)/Enter/OtherEnter");
+            Do("click DungeonEnterWindow(Clone)/OtherEnter/Invite");
+            Assert.True(Global.InDungeonMgr.IsMatching);
+            Do("click InviteWindow(Clone)/Close");
+            Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
+            Assert.DoesNotContain("InviteWindow(Clone)", Screen());
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The skirmish: the team scores, the end point won, the result with the members' scores (the hero's team: the
+            // hero and its stand-in teammate, ranked by kills) and the way out.
             Challenge("Challenge3");
             Assert.Contains("Enter/Name: 쟁탈전\n  Enter/OneEnter/Label: 참가 신청", Screen());
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
@@ -92,14 +142,26 @@ public class DungeonPartsTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Victory/Label: 승리"), 900));
             Assert.Contains("Back/Team1: 100 [sub]/ 100", Screen());
             Assert.Contains("Result/Reward1/Name: 골드\n  Result/Reward1/Count: X300", Screen());
+            Assert.Contains("Result/Grid/SkirmishRankCell(Clone)/Rank: 1st\n  Result/Grid/SkirmishRankCell(Clone)/Level: Lv.1\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Name: Walker\n  Result/Grid/SkirmishRankCell(Clone)/Fighting: 2킬 0데스\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Rank: 2nd\n  Result/Grid/SkirmishRankCell(Clone)/Level: Lv.1\n"
+                + "  Result/Grid/SkirmishRankCell(Clone)/Name: Duelist\n  Result/Grid/SkirmishRankCell(Clone)/Fighting: 0킬 0데스\n"
+                + "  Result/MyRank/Rank: 1st\n  Result/MyRank/Level: Lv.1\n  Result/MyRank/Name: Walker\n  Result/MyRank/Fighting: 2킬 0데스", Screen());
             Do("click SkirmishWindow(Clone)/Result/Exit");
             BackInField();
 
-            // The battle zone: its fighters, the end point won and the result.
+            // The battle zone: its fighters and the hero's revivals; beside the golem the hero dies, and the revival window
+            // (a revival is left) stands it up when its time runs out, with one revival fewer; the end point won and the result.
             Challenge("Challenge4");
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
             InDungeon(2400);
-            Assert.Contains("State/Count: 남은 인원 4명", Screen());
+            Assert.Contains("State/Count: 남은 인원 4명\n  State/Revive: 부활 2회", Screen());
+            Do("touch 21.5 8");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RevivalWindow(Clone)]\n  Back1/Sub: 9초 뒤 부활합니다.\n  Back1/Move/Label: 거절"), 900));
+            Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie && Screen().Contains("State/Revive: 부활 1회"), 600));
+            Assert.Equal(1u, Global.InDungeonMgr.Battle.ReviveCount);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(GameServer.Server.BattleRevives - 1, Field.Hero.BattleRevives);
             Do("touch 56 56");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Info: 배틀 존에서 살아남았습니다."), 900));
             Assert.Contains("Result/MyRank: 내 기록 : 3킬 0데스", Screen());
@@ -122,6 +184,38 @@ public class DungeonPartsTests
             {
                 Assert.Equal(1u, Field.Hero.MissionProgress);
                 Assert.Equal(Gold - GameServer.Server.MissionPrice, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The territory again: the production started at the walk's start is done (the server's list or its notice),
+            // collected for its gold; then the upgrade to grade 2 for 500 gold.
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/TerritoryButton");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Map/Collection1/NameObj/Name: " + IGlobal.DataMgr.GetInterFaceText(7116)), 2400));
+            lock (Field.Server.State.Lock)
+                Gold = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD);
+            Do("click TerritoryWindow(Clone)/Map/Collection1");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("WindowEffectConsign(Clone)]\n  Title: 수확했습니다"), 300));
+            long Reward;
+            lock (Field.Server.State.Lock)
+            {
+                Reward = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD) - Gold;
+                Assert.Equal(0, Field.Hero.TerritoryEndTick);
+            }
+            Assert.InRange(Reward, GameServer.Server.TerritoryRewardMin, GameServer.Server.TerritoryRewardMax);
+            Assert.Contains("Count: x" + Reward, Screen());
+            Do("click WindowEffectConsign(Clone)/OK");
+            Assert.Contains("Map/Collection1/TimeObj/Name: 1단계 약초밭\n  Map/Collection1/TimeObj/Time: 생산 1 / 3\n  Map/Collection1/UpGrade/Label: 승급 가능", Screen());
+            Assert.Contains(string.Format("Gold: {0:n0}", Gold + Reward), Screen());
+            Do("click TerritoryWindow(Clone)/Map/Collection1");
+            Assert.Contains("Info/Material1/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 500", Screen());
+            Do("click TerritoryWindow(Clone)/Info/Upgrade");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Map/Collection1/TimeObj/Name: 2단계 약초밭\n  Map/Collection1/TimeObj/Time: 생산 1 / 5"), 300));
+            Assert.Contains("약초밭 2단계로 승급했습니다.", Screen());
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(2, Field.Hero.TerritoryGrade);
+                Assert.Equal(Gold + Reward - GameServer.Server.TerritoryUpgradeGold, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
         }
     }
