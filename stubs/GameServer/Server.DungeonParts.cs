@@ -277,19 +277,8 @@ namespace GameServer
                 return false;
             if (pvp)
                 SkirmishScore(Link, v.Dungeon.Id, SkirmishMaxScore);
-            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
-            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
-            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
-            syn.FieldId = v.Dungeon.Id;
-            syn.bClear = 1;
-            syn.Timeout = 60.0f;
-            syn.ClearTime = Environment.TickCount - v.EnterTick;
-            syn.ClearGrade = 1;         // the first place (the skirmish's win is ClearGrade <= 1, the battle zone's ClearGrade != 0)
-            syn.RewardNum = 1;
-            syn.InfoNum = (ushort)(pvp ? 2 : 1 + ArenaFighters.Length);
-            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
-            writer.Write(syn);
-            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold });
+            // the first place (the skirmish's win is ClearGrade <= 1, the battle zone's ClearGrade != 0)
+            NetWork.Tcp.CPacketWriter writer = GoldClear(c, v, 1, (ushort)(pvp ? 2 : 1 + ArenaFighters.Length));
             if (pvp)
             {
                 writer.Write(new PVPINDUNTEAM_INFO { TeamId = 1, Ranking = 1, Score = SkirmishMaxScore });
@@ -309,6 +298,28 @@ namespace GameServer
             if (pvp)
                 MemberScores(Link, c, v, true);
             return true;
+        }
+
+        /// <summary>
+        /// A won bout's SYN_INDUNCLEAR (the skirmish, the battle zone, the siege): the dungeon's gold paid to the hero, the
+        /// clear with its grade and its one gold reward written; the caller writes the InfoNum infos and sends it.
+        /// </summary>
+        private static NetWork.Tcp.CPacketWriter GoldClear(Character c, DungeonVisit v, byte Grade, ushort InfoNum)
+        {
+            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
+            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+            syn.FieldId = v.Dungeon.Id;
+            syn.bClear = 1;
+            syn.Timeout = 60.0f;
+            syn.ClearTime = Environment.TickCount - v.EnterTick;
+            syn.ClearGrade = Grade;
+            syn.RewardNum = 1;
+            syn.InfoNum = InfoNum;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(syn);
+            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold });
+            return writer;
         }
 
         /// <summary>The battle zone's revival needs one left to the hero; elsewhere a dead hero may always revive.</summary>

@@ -4,7 +4,6 @@
 // states run as the dungeons' do, and reaching the castle's gate (the field's end point) takes the castle: SYN_INDUNCLEAR
 // with the two guilds' grades and the gold won, then the guild's members (ANS_GUILDINFO) and the member's score
 // (SYN_INDUNMEMBERSCORE). Then the siege is over (token 0). No fight: nobody is killed.
-using System;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -76,20 +75,9 @@ namespace GameServer
             if (v.Dungeon.Id != SiegeId || guild == null)
                 return false;
             m_State.SiegeOver = true;
-            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
             SIEGEWARINDUNGUILD_INFO[] guilds = SiegeResult(guild);
-            SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
-            syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
-            syn.FieldId = SiegeId;
-            syn.bClear = 1;
-            syn.Timeout = 60.0f;
-            syn.ClearTime = Environment.TickCount - v.EnterTick;
-            syn.ClearGrade = SiegeWinGrade;     // the client's siege is won at a grade above 1
-            syn.RewardNum = 1;
-            syn.InfoNum = (ushort)guilds.Length;
-            CPacketWriter writer = new CPacketWriter();
-            writer.Write(syn);
-            writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT, ItemId = (ushort)EPOINT_TYPE.POINT_GOLD, Amount = v.Dungeon.Gold });
+            // the client's siege is won at a grade above 1
+            CPacketWriter writer = GoldClear(c, v, SiegeWinGrade, (ushort)guilds.Length);
             foreach (SIEGEWARINDUNGUILD_INFO g in guilds)
                 writer.Write(g);
             Link.Send(writer);
