@@ -426,6 +426,9 @@ public class DynamicPoolManager : MonoBehaviour {
 
     private void Awake()
     {
+        if (null != Global.DynamicPoolMgr)
+            return;
+
         // One child is made per EDYNAMIC_POOL entry, named by the enum. CreatePool finds the child
         // by that same name, so the two must stay in step. Zero scale shrinks anything parented
         // under it to zero size.

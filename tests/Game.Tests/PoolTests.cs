@@ -52,6 +52,7 @@ public class PoolTests
         File.WriteAllText(Path.Combine(Dir, "Assets", "Resources", "fx_hit.prefab.json"),
             "{\"name\": \"fx_hit\", \"active\": true, \"components\": [{\"type\": \"DynamicPoolObject\", \"fields\": {}}]}");
         EngineHost.Configure(Path.Combine(Dir, "Assets"), Path.Combine(Dir, "Persistent"));
+        CharacterSelectScene.Empty();       // the first manager keeps its place: none left by an earlier test
         DynamicPoolManager Pools = new GameObject(GlobalValue.SZ_DynamicPoolManager).AddComponent<DynamicPoolManager>();
         try
         {
