@@ -114,6 +114,8 @@ public class CharactersTests
             CharacterSelectScene.Do("click CreateWindow(Clone)/Class/Class2");
             CharacterSelectScene.Do("click CreateWindow(Clone)/Gender/Female");
             Assert.Contains("Race/Text: 에이디아: 자연과 함께하는 종족.", Player.Screen());
+            CharacterSelectScene.Do("click CreateWindow(Clone)/Hair/Hair2");        // hair group 2, sub 1: hair 7
+            CharacterSelectScene.Do("click CreateWindow(Clone)/Hair/Sub1");
             CharacterSelectScene.CreateNamed("모험가");
 
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") != null, 300), Player.Screen());
@@ -125,6 +127,7 @@ public class CharactersTests
             Assert.Equal(2, Made.Race);
             Assert.Equal(3, Made.Class);
             Assert.Equal(1, Made.Gender);
+            Assert.Equal(7, Made.Hair);
 
             // Deleting asks for the word shown in the box; the emptied list opens the create window again.
             CharacterSelectScene.Do("click SelectWindow(Clone)/Delete");
@@ -134,12 +137,21 @@ public class CharactersTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CreateWindow(Clone)/Create") != null, 300), Player.Screen());
             Assert.DoesNotContain(Made, Scene.Server.State.Characters);
 
+            // Back to login and into the other server (the reloaded login scene's pool manager gives way to the
+            // first): a second character there enters the field.
             CharacterSelectScene.CreateNamed("용사");
+            CharacterSelectScene.Do("click SelectWindow(Clone)/Back");
+            CharacterSelectScene.Do("click Login/GameStart");
+            CharacterSelectScene.Do("click ServerSelectWindow(Clone)/Enter/Server");
+            CharacterSelectScene.Do("click List/Grid/ServerSelectCell(Clone)#2");
+            CharacterSelectScene.Do("click List/Connect");
+            CharacterSelectScene.CreateNamed("궁수");
             CharacterSelectScene.Do("click SelectWindow(Clone)/Start");
-            ulong Idx = Scene.Server.State.Characters.Find(c => c.Name == "용사").Idx;
+            ulong Idx = Scene.Server.State.Characters.Find(c => c.Name == "궁수").Idx;
             Assert.Equal(Idx, GlobalValue.CharacterIdx);
             // The server's answer to the request to enter is taken: the select data are cleared for the field.
             Assert.True(EngineHost.RunUntil(() => Global.SelectMgr.GetCharacterInfo(Idx) == null, 150));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO != null && Global.HERO.Unit != null, 900), Player.Screen());
         }
     }
 }
