@@ -1466,10 +1466,11 @@ public class CHero : CCharacter
             Global.InDungeonMgr.IsDieNotice = true;
         }
 
-        // With the revival window open, it is told whether auto hunting was on. Otherwise the PvP
-        // and battle modes are notified of the death.
+        // With the revival window open (shown again when a revival hid it), it is told whether auto
+        // hunting was on. Otherwise the PvP and battle modes are notified of the death.
         if (CRevivalWindow.IsOpen() == true)
         {
+            Global.WindowMgr.ShowWindow(EWINDOW_ID.RevivalWindow);
             CRevivalWindow Window = Global.WindowMgr.GetDynamicWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow);
 
             if (Window != null)
