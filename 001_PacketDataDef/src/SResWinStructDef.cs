@@ -181,7 +181,6 @@ public enum EWINDOW_ID
     DYNAMIC_AD_POSTBOX,
     DYNAMIC_EVENT_OFFERWALL,
     DempAstraRePackageBuy,
-    DialogBlock,
     DupStateCountDown,
     DupStateExit,
     DurabilityPopup,
@@ -247,6 +246,7 @@ public enum EWINDOW_ID
     BaseMenu = RightTopWindow,      // the field's menu buttons: hero menu, channel, system menu, post, shop, notice
     NoticeAlarm = NoticeListWindow, // the alarm panel (CNoticeListWindow) that closing the hero menu or character info shows
     NOTICE_ALARM_WINDOW = NoticeListWindow,
+    DialogBlock = HeroStateWindow,  // the hero's HP/MP bars, made by InitBaseWindow and shown by ShowBaseWindow (its PK picker closes on the back key)
 }
 
 public enum EMainRightTopWindowResetType
