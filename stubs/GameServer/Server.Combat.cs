@@ -49,20 +49,27 @@ namespace GameServer
     {
         public const int HeroMaxHp = 100, HeroMaxMp = 100;
 
-        /// <summary>The hero's skill (SSkillDEF 601) and what it does: Attack plus the hero's attack (10 + 2 a level).</summary>
+        /// <summary>The hero's own strike (SSkillDEF 601), which every hero has beside the skills it learns.</summary>
         public const ushort HeroSkillId = 601;
-        public const int HeroSkillAttack = 20;
 
         public static readonly MonsterKind Slime = new MonsterKind { Race = 601, Class = 5, Lev = 1, MaxHp = 60, Attack = 6, Defense = 0, SkillId = 602, BootyId = 601 };
         public static readonly MonsterKind Golem = new MonsterKind { Race = 602, Class = 5, Lev = 5, MaxHp = 400, Attack = 40, Defense = 5, SkillId = 602, BootyId = 0 };
 
         public static int HeroAttack(ushort Lev) { return 10 + 2 * Lev; }
 
-        /// <summary>Damage of the hero's skill on a monster: never below 1.</summary>
+        /// <summary>Damage of the hero's skill on a monster: the skill's Attack (its skilldef row; none for an unknown skill)
+        /// plus the hero's attack (10 + 2 a level) less the monster's defence, never below 1.</summary>
         public static int HeroDamage(ushort SkillId, ushort HeroLev, MonsterKind Target)
         {
-            int attack = SkillId == HeroSkillId ? HeroSkillAttack : 0;
+            SSkillDEF? skill = Data.Tables.GetSkillDef(SkillId);
+            int attack = skill != null ? skill.Value.Attack : 0;
             return Math.Max(1, attack + HeroAttack(HeroLev) - Target.Defense);
+        }
+
+        /// <summary>Whether the character can use the skill: its own strike or a skill it has learned.</summary>
+        public static bool HasSkill(Character c, ushort SkillId)
+        {
+            return SkillId == HeroSkillId || c.Skills.Contains(SkillId);
         }
 
         /// <summary>Damage of a monster's strike on the hero (a hero's defence is its level): never below 1.</summary>
@@ -221,7 +228,7 @@ namespace GameServer
         /// <summary>
         /// REQ_CHARACTERUSESKILL (and its TARGET_INFO records) → ANS_CHARACTERUSESKILL, SYN_MONSTERDAMAGE with the damage
         /// and the monster's state; a monster left alive strikes back (SYN_MONSTERUSESKILL, SYN_CHARACTERDAMAGE); a dead
-        /// one drops its booty (SYN_DROPITEMLIST) and returns later. An unknown skill, a target not on the field, a dead
+        /// one drops its booty (SYN_DROPITEMLIST) and returns later. A skill the hero lacks, a target not on the field, a dead
         /// or far one, or a dead hero is refused with its code.
         /// </summary>
         private void UseSkill(Link Link, CPacketReader Reader)
@@ -235,7 +242,7 @@ namespace GameServer
             short result = Rtn.SUCCESS;
             if (c == null)
                 result = Rtn.NOTFOUND_CHARACTERINFO;
-            else if (req.SkillId != Combat.HeroSkillId)
+            else if (!Combat.HasSkill(c, req.SkillId))
                 result = INVALID_SKILL;
             else if (f.Dead)
                 result = DEAD_CHARACTER;
