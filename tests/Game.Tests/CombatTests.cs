@@ -1,8 +1,10 @@
 // Job 6, combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
-// strikes it, the server's damage shows on the target's HP bar, auto battle (CAutoManager) finishes the slime, picks
-// its booty up (CDropObject, CBootyManager; the notice window tells it) and goes on to the golem, whose answers kill the hero; the revival window
-// (CRevivalWindow) stands it up again, and it hunts on. Beside it, the rules the fight rests on.
+// strikes it, the server's damage shows on the target's HP bar and the slime's answer on the hero's own (CHeroStateWindow);
+// a learned skill on W finishes the slime, whose booty flies to the hero (CDropObject, CBootyManager; the notice window
+// tells it); auto battle (CAutoManager) goes on to the golem, whose answers kill the hero; the revival window
+// (CRevivalWindow) stands it up when its countdown runs out, opens again at the next death, and stands it up again, and
+// it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,8 +15,13 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        // The hero holds the trainee's sword (auto battle needs a weapon in hand).
-        using (InField Field = new InField((State, Hero) => Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 })))
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand) and has learned 강타 (9101), registered on W.
+        using (InField Field = new InField((State, Hero) =>
+        {
+            Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 });
+            Hero.Skills.Add(9101);
+            Hero.AstraSlots[1] = 9101;     // quick slot 1: W
+        }))
         {
             // Both monsters stand where the server put them (they walk there from where the pool put them).
             Assert.True(EngineHost.RunUntil(() => Standing(70001, 12, 8) && Standing(70002, 8, 16), 600));
@@ -26,18 +33,35 @@ public class CombatTests
             Assert.True(Player.Command("click BottomWindow(Clone)/Skill/Q", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 28 && Player.Screen().Contains("(bar) Normal/Hp: 0.47"), 300));
             Assert.Equal(95, Global.HERO.ObjectStatus.m_HP);         // the slime's answer: 6 - level 1
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/HeroStateWindow(Clone)]\n  Level: Lv.1\n")
+                && Player.Screen().Contains("\n  (bar) Hp: " + (Global.HERO.ObjectStatus.m_HP / 100f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "\n"), 150));
 
-            // Auto battle: the slime dies and its jelly flies to the hero; then the golem, whose answers (39) kill it.
-            Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
-            Assert.Contains("Auto/State: 자동 전투 중", Player.Screen());
+            // W: 강타's 20 (its skilldef row) + 12 finish the slime, and its jelly flies to the hero.
+            EngineHost.RunFrames(15);
+            Assert.True(Player.Command("click BottomWindow(Clone)/Skill/W", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 0, 300));
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
             Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
+
+            // Auto battle: the golem, whose answers (39) kill the hero.
+            Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
+            Assert.Contains("Auto/State: 자동 전투 중", Player.Screen());
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsDie, 900));
             Assert.True(Monster(70002).ObjectStatus.m_HP < 400);
             EngineHost.RunFrames(10);
             string Dead = Player.Screen();
             Assert.Contains("[Game UI Root/Camera/BaseUI/RevivalWindow(Clone)]", Dead);
             Assert.Contains("Back0/Move/Label: 제자리 부활(", Dead);
+
+            // Its countdown runs out (frames unpaced for its 60 s): the hero stands up where it fell and hunts on; the golem
+            // kills it again, and the window opens again.
+            EngineHost.PaceFrames = false;
+            Assert.True(EngineHost.RunUntil(() => Global.WindowMgr.GetActiveWindow<CRevivalWindow>(EWINDOW_ID.RevivalWindow).RemainTime < 0, 2000));
+            EngineHost.PaceFrames = true;
+            Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsDie, 900));
+            EngineHost.RunFrames(10);
+            Assert.Contains("[Game UI Root/Camera/BaseUI/RevivalWindow(Clone)]\n  Back0/Title: 사망하였습니다.", Player.Screen());
 
             Assert.True(Player.Command("click RevivalWindow(Clone)/Back0/Move", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
@@ -58,7 +82,7 @@ public class CombatTests
         return Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_MONSTER, Id) as CMonster;
     }
 
-    /// <summary>The server's damage: the skill's attack plus the hero's (10 + 2 a level) less the target's defence, at
+    /// <summary>The server's damage: the skill's attack (its skilldef row) plus the hero's (10 + 2 a level) less the target's defence, at
     /// least 1; a monster's strike less the hero's level, at least 1; HP never below 0.</summary>
     [Fact]
     public void DamageComesFromSkillLevelAndDefence_AndHpStopsAtZero()
@@ -67,6 +91,7 @@ public class CombatTests
         Assert.Equal(27, GameServer.Combat.HeroDamage(601, 1, GameServer.Combat.Golem));
         Assert.Equal(45, GameServer.Combat.HeroDamage(601, 10, GameServer.Combat.Golem));
         Assert.Equal(7, GameServer.Combat.HeroDamage(0, 1, GameServer.Combat.Golem));       // an unknown skill adds nothing
+        Assert.Equal(52, GameServer.Combat.HeroDamage(9102, 1, GameServer.Combat.Slime));   // a learned skill's own Attack (40)
         Assert.Equal(1, GameServer.Combat.MonsterDamage(GameServer.Combat.Slime, 10));
         Assert.Equal(39, GameServer.Combat.MonsterDamage(GameServer.Combat.Golem, 1));
         Assert.Equal(28, GameServer.Combat.Apply(60, 32));

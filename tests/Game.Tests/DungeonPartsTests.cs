@@ -7,7 +7,7 @@
 // whose cancel breaks the party up (a later join finds none); the cancel and the invite window's close end the matching. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result with the team's members' kills and deaths; the battle zone
 // its fighters and the hero's revivals (the golem beside its start kills the hero, the revival window stands it up with
-// one revival fewer) and the result; the mission dungeon draws a mission and pays it off with gold.
+// one revival fewer, twice) and the result; the mission dungeon draws a mission and pays it off with gold.
 using System;
 using System.IO;
 using PacketDef;
@@ -165,7 +165,8 @@ public class DungeonPartsTests
             BackInField();
 
             // The battle zone: its fighters and the hero's revivals; beside the golem the hero dies, and the revival window
-            // (a revival is left) stands it up when its time runs out, with one revival fewer; the end point won and the result.
+            // (a revival is left) stands it up when its time runs out, with one revival fewer, and so at a second death; the
+            // end point won and the result.
             Challenge("Challenge4");
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
             InDungeon(2400);
@@ -176,6 +177,9 @@ public class DungeonPartsTests
             Assert.Equal(1u, Global.InDungeonMgr.Battle.ReviveCount);
             lock (Field.Server.State.Lock)
                 Assert.Equal(GameServer.Server.BattleRevives - 1, Field.Hero.BattleRevives);
+            Do("touch 21.5 8");     // a second death: the window opens again for the last revival
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RevivalWindow(Clone)]\n  Back1/Sub: 9초 뒤 부활합니다."), 900));
+            Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie && Screen().Contains("State/Revive: 부활 0회"), 600));
             Do("touch 56 56");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Info: 배틀 존에서 살아남았습니다."), 900));
             Assert.Contains("Result/MyRank: 내 기록 : 3킬 0데스", Screen());

@@ -174,7 +174,7 @@ public class GrowthPartsRuleTests
     }
 
     [Fact]
-    public void AstraSlotsHoldAstrasTheCharacterHas_OncePerSet()
+    public void SkillSlotsHoldSkillsTheCharacterHas_AstraSlotsAstrasItHas_OncePerSet()
     {
         GameServer.Character c = NewHero();
         QUICKSLOT_INFO[] slots = { new QUICKSLOT_INFO { SlotId = 20, ObjectId = 9701 }, new QUICKSLOT_INFO { SlotId = 23, ObjectId = 9701 },
@@ -186,6 +186,13 @@ public class GrowthPartsRuleTests
         Assert.Equal(GameServer.Server.CANTREGISTER_ASTRA_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));   // not had
         slots[1] = new QUICKSLOT_INFO { SlotId = 5, ObjectId = 0 };
         Assert.Equal(GameServer.Server.INVALID_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, slots));
+
+        // The skill slots (0..4, the skill learn window's): the hero's strike (601) or a skill it has learned, or empty.
+        QUICKSLOT_INFO[] skills = { new QUICKSLOT_INFO { SlotId = 0, ObjectId = 601 }, new QUICKSLOT_INFO { SlotId = 1, ObjectId = 9101 },
+            new QUICKSLOT_INFO { SlotId = 4, ObjectId = 0 } };
+        Assert.Equal(GameServer.Server.CANTREGISTER_SKILL_QUICKSLOT, GameServer.Server.CheckAstraSlots(c, skills));
+        c.Skills.Add(9101);
+        Assert.Equal(0, GameServer.Server.CheckAstraSlots(c, skills));
     }
 
     [Fact]

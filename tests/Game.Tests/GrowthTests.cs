@@ -1,7 +1,7 @@
 // Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
-// skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
+// skill points and gold of its row and registers it on the skill bar; the monster collection raises a monster's level for cash; the transform window
 // registers a transform the hero has. The server refuses a skill of another class, a step above the hero's level, a
 // learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
 // hero does not have.
@@ -16,7 +16,7 @@ public class GrowthTests
     /// <summary>
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
-    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold, and its slot registration puts it on W; the monster collection's first monster
     /// goes to level 1 for 10 cash; the transform it has is registered; another character's info shows.
     /// </summary>
     [Fact]
@@ -90,6 +90,12 @@ public class GrowthTests
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            // The learned skill registered on the skill bar's W (quick slot 1): the server keeps it.
+            foreach (string Button in new[] { "BuiltInBtn", "Active/Icon0", "BuiltIn/Slot1", "BuiltIn/OK" })
+                Assert.True(Player.Command("click SkilllearnWindow(Clone)/" + Button, TextWriter.Null), Button);
+            Assert.True(EngineHost.RunUntil(() => { lock (Field.Server.State.Lock) return Hero.AstraSlots.ContainsKey(1); }, 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(9101, Hero.AstraSlots[1]);
             Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
 
             // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
