@@ -354,7 +354,7 @@ public class CMapWindow : CWindow
         else
         {
             SetActiveMap(true);
-            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.EWINDOW_ID_MAP_BTN, null);
+            Global.WindowMgr.AddDisplayWindow(EWINDOW_ID.MapWindow, null);
             if (Global.MiniMap != null)
             {
                 Global.MiniMap.ChangeMode(EMinimpMode.EMM_CHANGE_CUR_MAP);
@@ -385,7 +385,7 @@ public class CMapWindow : CWindow
         {
             Global.WindowMgr.ActiveWindow(EWINDOW_ID.EWINDOW_ID_TUTORIAL_SHADE, false);
         }
-        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_MAP_BTN);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MapWindow);
 	}
 
     // 지도
@@ -460,7 +460,7 @@ public class CMapWindow : CWindow
                 {
                     if (bResult)
                     {
-                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_MAP_BTN);
+                        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MapWindow);
                         Global.WindowMgr.WaitingWindow.Play(false, true, false, null);
 
                         // Auto hunting is stopped before the move request so it does not keep
@@ -510,7 +510,7 @@ public class CMapWindow : CWindow
                                     {
                                         if (bResult2)
                                         {
-                                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_MAP_BTN);
+                                            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MapWindow);
                                             Global.WindowMgr.WaitingWindow.Play(false, true, false, null);
                                             Global.NetworkMgr.ReqMoveWorldMap((ushort)MapIdx);
                                             Close(false);
@@ -531,7 +531,7 @@ public class CMapWindow : CWindow
                                     Global.HERO.AutoManager.StopAutoHunting();
                                 }
                                 Global.HERO.AutoManager.MoveToField((ushort)MapIdx);
-                                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EWINDOW_ID_MAP_BTN);
+                                Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.MapWindow);
                                 Close(false);
                                 // 튜토리얼
                                 if (Global.GameMgr.m_GuideData != null)

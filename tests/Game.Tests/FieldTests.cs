@@ -2,7 +2,8 @@
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
 // camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the
 // Player's touch command) walks it on the navigation map around the field's wall; touching the portal NPC takes it to
-// the second field, and the map window's field button brings it back; the bottom window's joystick walks it, the
+// the second field, and the map window (the minimap's camera on the field map, off for the world map, the back key
+// closes it) and its field button bring it back; the bottom window's joystick walks it, the
 // right-top menu's channel button moves it to the second channel, and its system menu leads back to the login screen.
 // Job 16's notice list: another player's whisper waits as an alarm, shown in the alarm panel once the hero menu closes.
 using System;
@@ -83,14 +84,26 @@ public class FieldTests
             Assert.Equal(new Vector3(56f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 호숫가", Player.Screen());
 
+            // The map opens on the field map (the minimap's camera over the whole field) and the back key closes it, back to
+            // the minimap; its world tab turns the minimap's camera off.
+            Assert.True(Player.Command("click MapWindow(Clone)/Minimap/Open", TextWriter.Null));
+            Assert.Equal(EMinimpMode.Field_Map, Global.MiniMap.MinimapMode);
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.Equal(EMinimpMode.Minimap, Global.MiniMap.MinimapMode);
+            Assert.Contains("(button) Minimap/Open", Player.Screen());
+            Assert.DoesNotContain("SystemMenuWindow", Player.Screen());
+            Assert.True(Player.Command("click MapWindow(Clone)/Minimap/Open", TextWriter.Null));
+            Assert.True(Player.Command("click MapWindow(Clone)/Tab/World", TextWriter.Null));
+            Assert.Equal(EMinimpMode.None, Global.MiniMap.MinimapMode);
+
             // Back by the map window's world map: field 1000's button, teleport, confirm.
-            foreach (string Line in new[] { "click MapWindow(Clone)/Minimap/Open", "click MapWindow(Clone)/Tab/World",
-                "click MapWindow(Clone)/WorldMap/Field1000", "click MsgBox3Btn(Clone)/Left", "click MsgBoxPoint(Clone)/OK" })
+            foreach (string Line in new[] { "click MapWindow(Clone)/WorldMap/Field1000", "click MsgBox3Btn(Clone)/Left", "click MsgBoxPoint(Clone)/OK" })
                 Assert.True(Player.Command(Line, TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
             EngineHost.RunFrames(30);
             Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
+            Assert.Equal(EMinimpMode.Minimap, Global.MiniMap.MinimapMode);
 
             // The joystick of the bottom window (BaseInterface): pushed up for a second, the hero walks north.
             Assert.True(Player.Command("drag BottomWindow(Clone)/Joystick 0 100 30", TextWriter.Null));
