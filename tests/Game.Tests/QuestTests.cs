@@ -1,5 +1,6 @@
 // Job 10, quests and NPCs: the quest NPC beside field 1000's portal offers its quest in CNpcWindow, the quest shows on
-// CLeftQuestWindow, reaching its place fulfils it and the NPC gives its reward; and the stand-in server's quest rules.
+// CLeftQuestWindow (whose click walks the hero to its place) and in CQuestWindow with its reward, reaching its place
+// fulfils it and the NPC gives its reward; and the stand-in server's quest rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -45,8 +46,16 @@ public class QuestTests
             lock (Field.Server.State.Lock)
                 Assert.Equal(GameServer.QuestState.PROCESS, Field.Hero.Quests[1].State);
 
-            // Reaching 8, 40 fulfils it: the server's progress shows on the left list.
-            Run("touch 8 40");
+            // The hero menu's quest window shows the quest with its reward (100 exp).
+            Run("click RightTopWindow(Clone)/Home");
+            Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/MissionButton");
+            Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Mission/QuestButton");
+            Assert.Contains("Info/Reward/Pos0/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: x100", Run("click QuestWindow(Clone)/List/Grid/QuestCell(Clone)"));
+            Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The quest on the left list walks the hero to its place (8, 40), which fulfils it: the server's progress
+            // shows on the left list.
+            Run("click LeftQuestWindow(Clone)/Back/Grid/LeftQuestCell(Clone)");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Progress: [#1/1]"), 900));
             Run("wait 1");
 
