@@ -12,14 +12,15 @@ public enum EWEB_TYPE
     URL,
     Patch,
     WEB_CASHSHOPINFO,
-    WEB_EMBLEMNOTICE,
     WEB_LOGIN,
     WEB_ROULETTE,
-    WEB_TYPE_NO_JOIN,
     PATCH_X,
     GAME,
     ETYPE_GAMEBUG,
     GAME_CASH,
     // CLoginWindow's name for the login notice (its close starts the data load: CWebNoticeWindow.CloseWebView)
     NONE = WEB_LOGIN,
+    // The in-game notice, as CWebNoticeWindow names it; the options' web pages (notice, service centre, cafe, Facebook) open as it
+    WEB_EMBLEMNOTICE = Notice,
+    WEB_TYPE_NO_JOIN = Notice,
 }

@@ -1,8 +1,10 @@
 // Job 16, the back key and the options window: in the field the back key (Escape) closes the open window and, with
-// none open, opens the system menu, whose exit asks to quit; the system menu's options button opens the game options
+// none open, opens the system menu, whose exit asks to quit; the right-top menu's notice button opens the web notice,
+// whose Back closes it; the system menu's options button opens the game options
 // window in the hero menu, whose tabs show the saved options; an option changed there is saved when the window
 // closes; its payment log tab asks the server, which answers with the log of real-money payments (empty: the store
 // stand-ins take none). The rules: which tabs and buttons each locale shows.
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,6 +31,18 @@ public class OptionsBackKeyTests
             Assert.True(Player.Command("key Escape", TextWriter.Null));
             Assert.DoesNotContain("HeroMenuWindow(Clone)]", Screen());
             Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
+
+            // Job 16, the notice: the right-top menu's notice button opens the web notice (the web view stand-in opens
+            // nothing and says so), and its Back closes it.
+            List<string> Logs = new List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { lock (Logs) Logs.Add(Type + " " + Text); };
+            Application.logMessageReceivedThreaded += Keep;
+            try { Assert.True(Player.Command("click RightTopWindow(Clone)/Notice", TextWriter.Null)); }
+            finally { Application.logMessageReceivedThreaded -= Keep; }
+            Assert.Contains("Log CallOnError[No web view in this build: http://127.0.0.1/notice was not opened.]", Logs);
+            Assert.Contains("WebNoticeWindow(Clone)]\n  Title: 공지사항\n  (button) Back", Screen());
+            Assert.True(Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null));
+            Assert.DoesNotContain("WebNoticeWindow(Clone)]", Screen());
 
             // The system menu's options: the game tab with the saved sound and auto battle options.
             Assert.True(Player.Command("key Escape", TextWriter.Null));
