@@ -1,5 +1,6 @@
 // Job 11, attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
-// menu), whose daily and weekly books take the day's reward from the stand-in server, and whose coupon page sends a code
+// menu; the hero menu's event button opens it on its daily book), whose daily and weekly books take the day's reward from
+// the stand-in server, and whose coupon page sends a code
 // (a wrong one gets the code's own message); the hero menu's achievement button opens CAchieveWindow, whose daily list
 // takes the attendance achievement's reward, whose hero tab lists each category and takes a reward, and whose daily
 // exchange turns achievement points into gold; the next field shows the attendance event achievement's window, which
@@ -63,6 +64,11 @@ public class EventTests
             // fulfilled the day's attendance achievement; taking its reward gives its points.
             Run("click RightTopWindow(Clone)/Home");
             Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/MissionButton");
+            // (The hero menu's event button opens the event window on its first page, the daily book.)
+            Screen = Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Mission/EventButton");
+            Assert.Contains("EventWindow(Clone)]\n  Title: 출석 체크", Screen);
+            Assert.Contains("EventWindow(Clone)/Attendance]\n  Fixed/Day0/Day: 1\n", Screen);
+            Run("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
             Screen = Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Mission/AchieveButton");
             Assert.Contains("AchieveWindow(Clone)]\n  Tabs/Daily/Label: 일일 업적\n  Tabs/Hero/Label: 영웅 업적\n"
                 + "  Daily/Grid/AchieveDailyListCell(Clone)/Name: 오늘 출석하기\n  Daily/Grid/AchieveDailyListCell(Clone)/Point: 10\n"
