@@ -2,7 +2,7 @@
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
 // skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
-// registers a transform the hero has. The server refuses a skill of another class, a step above the hero's level, a
+// registers a transform the hero has, and the bottom window shows its transform button. The server refuses a skill of another class, a step above the hero's level, a
 // learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
 // hero does not have.
 using System;
@@ -128,6 +128,8 @@ public class GrowthTests
             lock (Field.Server.State.Lock)
                 Assert.Equal(9601, Hero.TransformId);
             Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow).SetActiveWindow(false);
+            // The transforms are open (no limit row holds them back): the bottom window shows its transform button.
+            Assert.Contains("(button) Transform/Button", Player.Screen());
 
             // Another character's info (as the player view asks it): its name and level.
             Assert.True(Global.NetworkMgr.ReqViewCharacterInfo(Other));
