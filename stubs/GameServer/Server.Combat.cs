@@ -55,6 +55,7 @@ namespace GameServer
 
         public static readonly MonsterKind Slime = new MonsterKind { Race = 601, Class = 5, Lev = 1, MaxHp = 60, Attack = 6, Defense = 0, SkillId = 602, BootyId = 601 };
         public static readonly MonsterKind Golem = new MonsterKind { Race = 602, Class = 5, Lev = 5, MaxHp = 400, Attack = 40, Defense = 5, SkillId = 602, BootyId = 0 };
+        public static readonly MonsterKind[] Kinds = { Slime, Golem };
 
         public static int HeroAttack(ushort Lev) { return 10 + 2 * Lev; }
 
@@ -112,12 +113,10 @@ namespace GameServer
 
         private struct MonsterSpawn { public MonsterKind Kind; public ushort FieldId; public float PosX, PosY; }
 
-        private static readonly MonsterSpawn[] Spawns =
-        {
-            new MonsterSpawn { Kind = Combat.Slime, FieldId = 1000, PosX = 12, PosY = 8 },
-            new MonsterSpawn { Kind = Combat.Golem, FieldId = 1000, PosX = 8, PosY = 16 },
-            new MonsterSpawn { Kind = Combat.Golem, FieldId = 2400, PosX = 24, PosY = 8 },      // the battle zone's, off the way to its end
-        };
+        /// <summary>The monsters that the regen data places (Data.Placed): on field 1000 a slime and a golem, in the battle
+        /// zone (2400) a golem off the way to its end.</summary>
+        private static readonly MonsterSpawn[] Spawns = Data.Placed(EOBJECT_TYPE.EOT_MONSTER).ConvertAll(r =>
+            new MonsterSpawn { Kind = Array.Find(Combat.Kinds, k => k.Race == r.ObjectId), FieldId = r.RegenFieldId, PosX = r.PosX, PosY = r.PosZ }).ToArray();
 
         private readonly List<FieldMonster> m_Monsters = new List<FieldMonster>();
         private readonly Dictionary<ulong, Fighter> m_Fighters = new Dictionary<ulong, Fighter>();

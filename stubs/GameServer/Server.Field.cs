@@ -1,7 +1,8 @@
 // The stand-in game server, the field (job 5): the portal NPCs that a field holds when the hero enters it, moving on
 // the field, talking to a portal NPC and the move to another field that a portal or the map's field buttons ask for.
 // It knows the fields and the portal of the client's data rows (fielddef, npcdef, npcportal) by the few facts its
-// answers need; no game rules beyond them (a move is taken as done at once).
+// answers need, and places the portal NPC where the client's regen data puts it; no game rules beyond them (a move is
+// taken as done at once).
 using System;
 using PacketDataDef;
 using PacketDef;
@@ -55,8 +56,19 @@ namespace GameServer
 
         private static readonly PortalInfo[] Portals =
         {
-            new PortalInfo { NpcId = 50001, NpcDefId = 1, FieldId = 1000, PosX = 56, PosY = 56, ToFieldId = 1001, ToPosX = 56, ToPosY = 8 },
+            Placed(new PortalInfo { NpcDefId = 1, ToFieldId = 1001, ToPosX = 56, ToPosY = 8 }),
         };
+
+        /// <summary>A portal where the regen data places its NPC (Data.Placed): its object id, field and position.</summary>
+        private static PortalInfo Placed(PortalInfo p)
+        {
+            SRegenDataDEF r = Data.Placed(EOBJECT_TYPE.EOT_NPC).Find(n => n.ObjectId == p.NpcDefId);
+            p.NpcId = Data.NpcObjectId(p.NpcDefId);
+            p.FieldId = r.RegenFieldId;
+            p.PosX = r.PosX;
+            p.PosY = r.PosZ;
+            return p;
+        }
 
         /// <summary>How near the hero must stand to talk to an NPC.</summary>
         private const float TalkRange = 10.0f;

@@ -21,6 +21,7 @@ namespace GameServer
         {
             new SHOPITEM_INFO { Pos = 0, ItemId = 7003, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 10 },
             new SHOPITEM_INFO { Pos = 1, ItemId = 7001, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },
+            new SHOPITEM_INFO { Pos = 2, ItemId = 201, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 50 },      // the enhance stone (the stone seller's)
         };
 
         /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores, a costume, a horse and 1000 gold.</summary>

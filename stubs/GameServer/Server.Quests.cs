@@ -131,11 +131,10 @@ namespace GameServer
             public float PosX, PosY;
         }
 
-        private static readonly TalkNpcInfo[] TalkNpcs =
-        {
-            new TalkNpcInfo { NpcId = 50002, NpcDefId = 2, FieldId = 1000, PosX = 48, PosY = 56 },
-            new TalkNpcInfo { NpcId = 50007, NpcDefId = 7, FieldId = 1000, PosX = 16, PosY = 8 },     // the merchant: store and warehouse (Server.Inventory.cs)
-        };
+        /// <summary>The NPCs that the regen data places (Data.Placed) and that are no portals: the elder (2), the merchant
+        /// (7: store and warehouse, Server.Inventory.cs) and the stone seller (203: store).</summary>
+        private static readonly TalkNpcInfo[] TalkNpcs = Data.Placed(EOBJECT_TYPE.EOT_NPC).FindAll(r => !Data.IsPortal(r.ObjectId)).ConvertAll(r =>
+            new TalkNpcInfo { NpcId = Data.NpcObjectId(r.ObjectId), NpcDefId = r.ObjectId, FieldId = r.RegenFieldId, PosX = r.PosX, PosY = r.PosZ }).ToArray();
 
         /// <summary>The talking NPC of the hero's field within talking range, as its SNpcDEF id (0 when none).</summary>
         private static ushort NearTalkNpc(Character c, uint NpcId)

@@ -1,8 +1,9 @@
 // Job 5, the field: after the character is chosen on the select window (job 4), CSceneManager loads field 1000 from
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
 // camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the
-// Player's touch command) walks it on the navigation map around the field's wall; touching the portal NPC takes it to
-// the second field, and the map window's field button brings it back; the bottom window's joystick walks it, the
+// Player's touch command) walks it on the navigation map around the field's wall; the map window lists the field's NPCs
+// and its world map walks the hero to the portal NPC, which takes it to the second field, and the map window's field
+// button brings it back; the bottom window's joystick walks it, the
 // right-top menu's channel button moves it to the second channel, and its system menu leads back to the login screen.
 // Job 16's notice list: another player's whisper waits as an alarm, shown in the alarm panel once the hero menu closes.
 using System;
@@ -16,8 +17,8 @@ public class FieldTests
     /// <summary>
     /// The hero spawns at the server's 8, 8 on field 1000 with the camera over it; touching 8, 40 on the far side of
     /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position;
-    /// touching the portal NPC takes it to field 1001 and the map window's world map back to 1000, each time where the
-    /// server puts it.
+    /// the map window lists the field's NPCs and its world map walks the hero to the portal NPC, which takes it to field
+    /// 1001, and the world map's teleport (for its price) back to 1000, each time where the server puts it.
     /// </summary>
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
@@ -28,6 +29,7 @@ public class FieldTests
             bool Inserted;
             Mate = State.AddCharacter(State.GetAccount((ushort)PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out Inserted), Hero.GrpId);
             Mate.Name = "Mate";
+            Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 100;       // the world map's teleport (pointuse MAP_BTN)
         }))
         using (OtherPlayer Other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", Mate.Idx))
         {
@@ -70,23 +72,30 @@ public class FieldTests
                 Assert.Equal(40f, Walker.PosY, 0);
             Assert.Contains("Minimap/Pos: 008, 040", Player.Screen());
 
-            // The portal NPC at 56, 56 (it walks to its post from where the pool put it): touching it walks the hero
-            // there and talks to it, and the portal takes it to field 1001.
+            // The portal NPC at 56, 56 (it walks to its post from where the pool put it). The map window lists the field's
+            // NPCs and monsters (the regen data); its world map's walk (`Right`) takes the hero to the portal NPC, talks to
+            // it, and the portal takes it to field 1001.
             Assert.True(EngineHost.RunUntil(() =>
             {
                 CNpc Portal = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_NPC, 50001) as CNpc;
                 return Portal != null && Portal.Unit != null && Vector3.Distance(Portal.Unit.UnitTransform.position, new Vector3(56f, 0f, 56f)) < 0.1f;
             }, 600));
-            Assert.True(Player.Command("touch 56 56", TextWriter.Null));
+            Assert.True(Player.Command("click MapWindow(Clone)/Minimap/Open", TextWriter.Null));
+            Assert.Contains("CurMap/NPCs/MapInfoCell(Clone)/Name: 이동 / 포탈\n  CurMap/NPCs/MapInfoCell(Clone)/Name: 촌장 / 엘린\n"
+                + "  CurMap/NPCs/MapInfoCell(Clone)/Name: 잡화 상인 / 로나\n  CurMap/NPCs/MapInfoCell(Clone)/Name: 강화석 상인 / 브론", Player.Screen().Replace("\r", ""));
+            foreach (string Line in new[] { "click MapWindow(Clone)/Tab/World", "click MapWindow(Clone)/WorldMap/Field1001", "click MsgBox3Btn(Clone)/Right" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1001 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
             EngineHost.RunFrames(30);
             Assert.Equal(new Vector3(56f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 호숫가", Player.Screen());
 
-            // Back by the map window's world map: field 1000's button, teleport, confirm.
+            // Back by the map window's world map: field 1000's button, teleport (for its price), confirm.
             foreach (string Line in new[] { "click MapWindow(Clone)/Minimap/Open", "click MapWindow(Clone)/Tab/World",
-                "click MapWindow(Clone)/WorldMap/Field1000", "click MsgBox3Btn(Clone)/Left", "click MsgBoxPoint(Clone)/OK" })
+                "click MapWindow(Clone)/WorldMap/Field1000", "click MsgBox3Btn(Clone)/Left" })
                 Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.Contains("MsgBoxPoint(Clone)]\n  Text: 100 포인트로 순간 이동하시겠습니까?", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click MsgBoxPoint(Clone)/OK", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
             EngineHost.RunFrames(30);
             Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);

@@ -1,5 +1,6 @@
 // Job 10, quests and NPCs: the quest NPC beside field 1000's portal offers its quest in CNpcWindow, the quest shows on
-// CLeftQuestWindow, reaching its place fulfils it and the NPC gives its reward; and the stand-in server's quest rules.
+// CLeftQuestWindow (whose cell walks the hero to the NPC), reaching its place fulfils it and the NPC gives its reward;
+// and the stand-in server's quest rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,10 +32,11 @@ public class QuestTests
     {
         using (InField Field = new InField())
         {
-            // The quest to take shows on the left list; touching the NPC walks the hero there and opens its talk.
+            // The quest to take shows on the left list; its cell walks the hero to the NPC (where the regen data places
+            // it) and opens its talk.
             Assert.Contains("LeftQuestCell(Clone)/Name: 초원 정찰", Player.Screen());
             Assert.True(EngineHost.RunUntil(NpcAtPost, 600));
-            Run("touch 48 56");
+            Run("click LeftQuestWindow(Clone)/Back/Grid/LeftQuestCell(Clone)");
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
             string Screen = Run("wait 1");
             Assert.Contains("Name: 촌장 엘린\n  Text: 초원 서쪽 끝에서 이상한 기운이 느껴진다네.\n  Sub/Btn0/Label: 다음", Screen);

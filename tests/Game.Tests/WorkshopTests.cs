@@ -2,7 +2,7 @@
 // in the tab's mode; a sword picked in the inventory goes into the enhance tab, the enhance button takes the level's
 // stone and gold and the stand-in server's answer raises the level, which the tab shows; with too little gold the tab
 // shows the code's own shortfall notice and sends nothing. Decompose, descent and extract each take their item and
-// show what came of it.
+// show what came of it; the enhance tab's stone button walks the hero to the stone seller's store.
 using System.IO;
 using PacketDataDef;
 using UnityEngine;
@@ -107,6 +107,15 @@ public class WorkshopTests
             Box = Box.Substring(Box.IndexOf("[PopUp Root/Camera/PopUpUI/MsgItemBox(Clone)]"));
             Assert.Contains("Scroll/Grid/MsgItemBoxCell(Clone)/Name: 정수\n", Box.Substring(0, Box.IndexOf("\n[")));
             Click("click MsgItemBox(Clone)/Yes");
+
+            // The enhance tab's stone button walks the hero to the stone seller (NPC 203), whose store sells the stone.
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "BlacksmithButton");
+            Click(Menu + "Blacksmith/EnhancedButton");
+            Click("click ItemWorkshopWindow(Clone)/Enhanced/BuyStone");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("NpcWindow(Clone)]\n  Name: 강화석 상인 브론"), 900), Player.Screen());
+            Click("click NpcWindow(Clone)/Main/Btn0");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Buy/Grid/StoreCell(Clone)/Name: 강화석"), 300));
         }
     }
 }
