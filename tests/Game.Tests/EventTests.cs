@@ -40,7 +40,7 @@ public class EventTests
             Assert.Contains("Fixed/Day0/Complete/Label: 출석 완료", Screen);
             Assert.DoesNotContain("Fixed/Day1/Complete", Screen);
             Screen = Run("click EventWindow(Clone)/Tabs/Btn1");
-            Assert.Contains("EventWindow(Clone)/WeekAttend]\n  Day0/Title: 1일째", Screen);
+            Assert.Contains("EventWindow(Clone)/WeekAttend]\n  Day0/Title: 1일째\n  Day0/Reward: 500 루나", Screen);
             Assert.Contains("Day0/Complete/Label: 출석 완료", Screen);
             lock (Field.Server.State.Lock)
             {

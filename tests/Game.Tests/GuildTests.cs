@@ -81,6 +81,10 @@ public class GuildTests
 
             Click("GuildWindow(Clone)/Tab/Tab0");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildMemberCell(Clone)/Name: Mate"), 300), Screen());
+            // The master's menu on the new member: its position and deporting it.
+            Click("List/View/Grid/GuildMemberCell(Clone)#2");
+            Assert.Contains("Back/PopUpButton(Clone)/Label: 길드원으로 강등\n  Back/PopUpButton(Clone)/Label: 길드 추방", Screen().Replace("\r", ""));
+            Player.Command("key Escape", TextWriter.Null);
             Click("GuildWindow(Clone)/Tab/Tab4");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Grid/GuildHistoryCell(Clone)/Text: Mate님이 길드에 가입했습니다."), 300), Screen());
             Assert.Contains("Grid/GuildHistoryCell(Clone)/Text: Walker님이 길드를 창설했습니다.", Screen());
@@ -101,6 +105,9 @@ public class GuildTests
             Assert.Contains("GuildContribCell(Clone)/Grid/GuildContribRewardCell(Clone)/Amount: 10", Screen());
             Click("GuildContribCell(Clone)/Contrib");
             Assert.True(EngineHost.RunUntil(() => (Global.GuildMgr.ContribInfo.ContribState & 1) != 0, 300));
+            // The reward box shows the reward rows' guild contribution.
+            Assert.Contains("MsgItemBox(Clone)]\n  Text: 길드 기여 보상\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 길드 기여도\n"
+                + "  Scroll/Grid/MsgItemBoxCell(Clone)/Count: x10", Screen().Replace("\r", ""));
             lock (F.Server.State.Lock)
             {
                 Assert.Equal(10u, F.Server.State.Guilds[0].Exp);

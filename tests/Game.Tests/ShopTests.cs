@@ -21,7 +21,7 @@ public class ShopTests
         using (InField Field = new InField((State, Hero) =>
         {
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
-            Hero.Lev = 10;
+            Hero.Lev = 2;       // the purchase guiding's lowest level (the level a new character reaches here)
             Hero.RestExp = 40;
             Hero.RestExpRate = 50;
         }))
@@ -83,6 +83,7 @@ public class ShopTests
             Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 골드", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Permanent/PremiumReward/Reward1", TextWriter.Null));
             Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 빨간 물약", Screen());
+            Assert.Contains("종류 : 회복약", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/Buy", TextWriter.Null));
             Assert.Contains("Title: 월정액 구매\n  ProductName: 30일 프리미엄", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
