@@ -38,11 +38,17 @@ public class DungeonTests
             Click("DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon1");
             Assert.Contains("Enter/Base/Level: 권장 레벨 1\n  Enter/Base/Info: 권장 인원 1", Screen());
             Assert.Contains("Enter/Name: 어둠의 동굴\n  Enter/OneEnter/Label: 입장", Screen());
+            // The boss cut scene's sound (file 9020, boss_appear) is a bundle of the patch list: no manifest error.
+            System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { if (Type == LogType.Error) Errors.Add(Text); };
+            Application.logMessageReceived += Keep;
             Click("DungeonEnterWindow(Clone)/Enter/OneEnter");
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 2000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
                 && Global.InDungeonMgr.IsInDun, 900));
             Assert.True(EngineHost.RunUntil(() => Global.CutSceneManager.IsIndunCutScene, 300));       // the boss's cut scene first
             Assert.True(EngineHost.RunUntil(() => !Global.CutSceneManager.IsIndunCutScene, 600));
+            Application.logMessageReceived -= Keep;
+            Assert.DoesNotContain(Errors, e => e.Contains("boss_appear"));
             // After the cut scene the server's system notice of the boss (BOSS_APPEARACNE) shows as the pop-up notice and on the chat.
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("PopUpNoticeWindow(Clone)]\n  Notice/Pos/Template(Clone)/Text: 골렘이(가) 나타났습니다!"), 300));
             Assert.Contains("SmallChatCell(Clone)/Text: [일반] 골렘이(가) 나타났습니다!", Screen());
@@ -89,6 +95,11 @@ public class DungeonTests
             Assert.Contains("ArenaRankCell(Clone)/Name: Walker\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Rank: 3rd\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Score: 1000점", s);
             Assert.Contains("Main/Time: 남은 시간 / 59분 ", s);
             Assert.Contains("Main/Hero/Score: 1000점\n  Main/Hero/RankRate: 상위 75%\n  Main/Hero/Rank: 3rd", s);
+            // The ranking rewards' tab (OnTab1) shows the reward tables in the ranking's place.
+            Click("ArenaWindow(Clone)/Main/Tab1");
+            Assert.DoesNotContain("ArenaRankCell(Clone)", Screen());
+            Assert.NotNull(Player.FindPath("ArenaWindow(Clone)/Main/Reward1"));
+            Assert.NotNull(Player.FindPath("ArenaWindow(Clone)/Main/Reward2"));
             Click("ArenaWindow(Clone)/Main/Start");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Card3/Name: [000000]Mage"), 300));
             Assert.Contains("Matching/Card1/Name: [000000]Duelist\n  Matching/Card1/Info: Lv.1", Screen());

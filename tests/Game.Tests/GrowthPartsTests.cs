@@ -1,8 +1,8 @@
 // Job 9, growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
-// wing button opens the wing window on the wing the character info carries, which is put on and grows for its material
-// and gold; the pet button opens the pet window on the pet bag, where a pet is put on, reforged with another as its
+// wing button opens the wing window on the wing the character info carries, which is put on, grows for its material
+// and gold and is taken off; the pet button opens the pet window on the pet bag, where a pet is put on, reforged with another as its
 // material and summoned; the astra button opens the astras, one of which goes into a quick slot that the server
-// registers; the shop's growth plan tab shows the plan, which is bought for gold. The server refuses a wing at its
+// registers; the shop's growth plan tab shows the plan and its rewards, and it is bought for gold. The server refuses a wing at its
 // highest grade or without the material, gold or cash, a pet reforge at the hero's level or without a pet as material,
 // and decomposes only pets of the pet bag.
 using System.Collections.Generic;
@@ -58,6 +58,11 @@ public class GrowthPartsTests
                 Assert.Equal(1, Hero.WingState);
                 Assert.Equal(1, Hero.WingExp);
             }
+            // Its model (the placeholder bundle of wingdef's model) loaded, `해제` takes it off.
+            Click("WingWindow(Clone)/WindowBack/BtnEquip");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("WindowBack/BtnEquip/Label: 장착"), 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(0, Hero.WingState);
 
             Click("HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
@@ -111,6 +116,9 @@ public class GrowthPartsTests
             Click("ShopWindow(Clone)/Tab/Tab4");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("PriceBig: 500"), 300));
             Assert.Contains("Tab/Tab4/Label: 성장 플랜", Player.Screen());
+            // The plan's rewards: the steps of the achievement that product 5's row names.
+            Assert.Contains("Grid/AchieveCashListCell(Clone)/Name: 성장 플랜: 레벨 2 달성\n  Grid/AchieveCashListCell(Clone)/Reward0/Amount: 50",
+                Player.Screen().Replace("\r", ""));
             Click("ShopWindow(Clone)/GrowthPlan/Buy");
             Assert.Contains("ProductName: 성장 플랜", Player.Screen());
             Click("MsgCashShopBox(Clone)/Yes");

@@ -22,5 +22,12 @@ public class StartTests
         Assert.Contains("Version: Ver_G_1.00_KAT_1", screen);
         Assert.Contains("Login/GameStart/Label: 게임 시작", screen);
         Assert.Contains("(button) Login/GameStart", screen);
+
+        // Job 16's debug window (opened so when the scene's CGameManager.m_DebugWindow is on): its log label and buttons.
+        Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow).AddLog("로그 한 줄");
+        EngineHost.RunFrames(2);
+        Assert.Contains("DebugWindow(Clone)]\n  Log: 로그 한 줄", Player.Screen().Replace("\r", ""));
+        Assert.True(Player.Command("click DebugWindow(Clone)/OnOff", TextWriter.Null));
+        Assert.DoesNotContain("Log: 로그 한 줄", Player.Screen());
     }
 }
