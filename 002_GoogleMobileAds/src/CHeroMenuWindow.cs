@@ -699,8 +699,8 @@ public class CHeroMenuWindow : CWindow
         if (Global.HERO == null)
             return;
 
-        if (Type == EPOINT_TYPE.MONEY)
-            SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MONEY));
+        if (Type == EPOINT_TYPE.CASH)
+            SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
 
         if (Type == EPOINT_TYPE.GOLD)
             SetPoint(m_Gold, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
@@ -759,7 +759,7 @@ public class CHeroMenuWindow : CWindow
         if (Global.HERO == null)
             return;
 
-        SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MONEY));
+        SetPoint(m_Cristal, Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH));
         SetPoint(m_Gold, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
 
         SetPoint(m_SkillPoint, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
@@ -778,7 +778,7 @@ public class CHeroMenuWindow : CWindow
     {
         if(Tween == m_Cristal)
         {
-            CCurrencyManager.ShowToolTip(EPOINT_TYPE.MONEY);
+            CCurrencyManager.ShowToolTip(EPOINT_TYPE.CASH);
         }
         else if(Tween == m_Gold)
         {

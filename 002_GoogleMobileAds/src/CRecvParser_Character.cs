@@ -1919,7 +1919,7 @@ public class CRecvParser_Character
 			Global.HERO.Money.SetCurrency((EPOINT_TYPE)packet.ExchangeType, packet.ExchangeBalance);
 		}
 
-		if (13 == packet.Type) // 공적
+		if ((ushort)EPOINT_TYPE.EPOINT_POINT == packet.Type) // 공적
 		{
 			CAchieveWindow achieveWindow = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
 			if(null != achieveWindow && achieveWindow.IsActive())

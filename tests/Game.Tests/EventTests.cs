@@ -89,11 +89,12 @@ public class EventTests
                 Run("click AchieveWindow(Clone)/Hero/Tabs/Event"));
             Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
 
-            // The daily exchange: 100 achievement points held turn the exchange on; it gives 100 gold for them.
+            // The daily exchange: 100 achievement points held turn the exchange on; it gives 100 gold for them, and the
+            // window shows the points left at once.
             Assert.Contains("Daily/Point: 100/100\n", Run("click AchieveWindow(Clone)/Tabs/Daily"));
             Screen = Run("click AchieveWindow(Clone)/Daily/Exchange");
             Assert.Contains("WindowBack/Top/Points/Gold: 300\n", Screen);
-            Assert.Contains("Daily/Point: 0/100\n", Run("click AchieveWindow(Clone)/Tabs/Daily"));
+            Assert.Contains("Daily/Point: 0/100\n", Screen);
             lock (Field.Server.State.Lock)
                 Assert.Equal(0, Field.Hero.Point(GameServer.Achievements.POINT_TYPE));
             Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
