@@ -1,6 +1,9 @@
 public enum ELOCAL
 {
 	Korea_Test,
+	Korean = Korea_Test,
+	ELOCAL_KOR = Korea_Test,
+	KOR = ELOCAL_KOR,
 	Korea_ELVELIA,
 	Korea_ELVELIA_ios_Test,
 	Korea_ELVELIA_ios,
@@ -12,8 +15,6 @@ public enum ELOCAL
 	Japan_ios_Test,
 	Japan,
 	Japan_ios,
-	ELOCAL_KOR,
-	KOR = ELOCAL_KOR,
 	ELOCAL_KOR_GOOGLE,
 	ELOCAL_CN,
 	ELOCAL_CN_GOOGLE,
@@ -25,7 +26,6 @@ public enum ELOCAL
 	ELOCAL_ID_GOOGLE,
 	ELOCAL_TW,
 	ELOCAL_TW_GOOGLE,
-	Korean,
 	Korean_TEST,
 	Korean_Real,
 	Korean_Real_TEST,

@@ -33,6 +33,9 @@ namespace GameServer
         /// <summary>Name length the client's create window allows (REQ_INSERTCHARACTER holds 16 characters).</summary>
         private const int NameMin = 2, NameMax = 16;
 
+        /// <summary>The game server's setting for its store, sent in ANS_SERVERINFO (a placeholder: no store answers here).</summary>
+        public const string StoreKey = "stand-in-store-key";
+
         private readonly State m_State;
 
         public Server(State State)
@@ -188,7 +191,7 @@ namespace GameServer
         private void ServerInfo(Link Link, REQ_SERVERINFO Req)
         {
             ANS_SERVERINFO ans = new ANS_SERVERINFO();
-            ans.szKey = string.Empty;
+            ans.szKey = StoreKey;
             ans.szToken = string.Empty;
             if (string.IsNullOrEmpty(Req.szUId) || Req.szPwd != Pwd(Req.szUId))
             {

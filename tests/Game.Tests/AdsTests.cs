@@ -54,7 +54,7 @@ public class AdsTests
 
     /// <summary>
     /// CGameManager.Awake starts the Igaworks and Tnk plug-ins only for a Korea or Western locale on the Google or
-    /// Apple store; the first scene's locale (Korean) starts none.
+    /// Apple store; the first scene's locale (Korean, one value with Korea_Test) starts them on the Google store.
     /// </summary>
     [Fact]
     public void PluginsStartOnlyForKoreaAndWesternLocalesOnGoogleOrApple()
@@ -67,7 +67,7 @@ public class AdsTests
             Assert.True(Starts(ELOCAL.Western_ios, EPAYMENT_STORE.EPAYMENT_STORE_APPLE));
             Assert.False(Starts(ELOCAL.Korea_Test, EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE));
             Assert.False(Starts(ELOCAL.Japan, EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE));
-            Assert.False(Starts(ELOCAL.Korean, EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE));
+            Assert.True(Starts(ELOCAL.Korean, EPAYMENT_STORE.EPAYMENT_STORE_GOOGLE));
         }
         finally
         {

@@ -50,6 +50,10 @@ public class OptionsBackKeyTests
             Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Account", TextWriter.Null));
             Assert.Contains("Account/Account/Connect: 연결 계정 : 게스트", Screen());
 
+            // The restore tab names the build's store (Google).
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Restore", TextWriter.Null));
+            Assert.Contains("Restore/Store: Google Play", Screen());
+
             // The payment log: asked of the server, which answers (the lock is free again) with no payment.
             Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/PaymentLog", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.CASH), 100));

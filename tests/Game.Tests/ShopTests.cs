@@ -21,6 +21,7 @@ public class ShopTests
         using (InField Field = new InField((State, Hero) =>
         {
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
+            Hero.Points[(ushort)EPOINT_TYPE.CASH] = 50;
             Hero.Lev = 10;
             Hero.RestExp = 40;
             Hero.RestExpRate = 50;
@@ -57,9 +58,13 @@ public class ShopTests
             lock (Field.Server.State.Lock)
                 Assert.Equal(700, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             Assert.True(Player.Command("click MsgItemBox(Clone)/Yes", TextWriter.Null));
+            // The hero menu's points: the gold after the purchase, the diamonds (cash) as the server sent them.
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Points/Cristal: 50\n  WindowBack/Top/Points/Gold: 700\n"), 150));
 
-            // Diamonds sold for real money go to the Google store, whose stand-in never initialised: the client's
-            // own message, and nothing reaches the server.
+            // Diamonds sold for real money go to the Google store, whose back-end the login created (CIAPGoogle, asked
+            // with the server's store key) and whose stand-in never initialised: the client's own message, and nothing
+            // reaches the server.
+            Assert.NotNull(GameObject.Find("GoogleIAP"));
             Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab2", TextWriter.Null));
             Assert.Contains("Name: 다이아 100개", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
