@@ -1451,7 +1451,7 @@ public class CInventoryWindow : CWindow, IMark
                 }
                 else
                 {
-                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.SELL);
+                    Global.ItemMgr.ShowToolTip(m_SelectItemIcon.m_Item, EITEM_TOOL_TIP_TYPE.REFORGE_TARGET);
                 }
             }
         }

@@ -79,12 +79,13 @@ public class WorkshopTests
             Assert.DoesNotContain("DecomposeResultCell(Clone)/Name", Player.Screen());
 
             // Descent: the enhanced sword (level 1) hands its level down to the third sword for one stone (itemdescent
-            // 101); the two are set as the item tool tip's descent buttons set them.
+            // 101); each is taken from the bag by its tool tip's descent buttons (Btn1 the material, Btn3 the target).
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
             Click(Menu + "Blacksmith/DescentButton");
-            CItemWorkshopWindow Workshop = Global.WindowMgr.GetActiveWindow<CItemWorkshopWindow>(EWINDOW_ID.ItemWorkshopWindow);
-            Workshop.Descent.SetMaterialItem(Sword);
-            Workshop.Descent.SetDescentItem(Global.ItemMgr.FindItem(35));
+            Click(string.Format(Slot, 1));
+            Click("click ItemToolTip(Clone)/Buttons/Btn1");
+            Click(string.Format(Slot, 2));
+            Click("click ItemToolTip(Clone)/Buttons/Btn3");
             EngineHost.RunFrames(5);
             Assert.Contains("ItemInfo: 견습 검\n  MaterialInfo: 견습 검", Player.Screen().Replace("\r", ""));
             Click("click ItemWorkshopWindow(Clone)/Descent/Descent");
