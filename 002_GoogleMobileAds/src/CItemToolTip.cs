@@ -231,7 +231,6 @@ public class CItemToolTip : CWindow
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
       case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
-      case (byte)EITEM_TYPE.ARTIFACT:
       // 코스튬
       case (byte)EITEM_TYPE.ITEM_TYPE_COSTUME:
         {
@@ -276,7 +275,6 @@ public class CItemToolTip : CWindow
       case (byte)EITEM_TYPE.DEFENCE:
       case (byte)EITEM_TYPE.ORNAMENTS:
       case (byte)EITEM_TYPE.ITEM_TYPE_WEAPON:
-      case (byte)EITEM_TYPE.ARTIFACT:
       // 코스튬
       case (byte)EITEM_TYPE.ITEM_TYPE_COSTUME:
         {

@@ -98,31 +98,44 @@ namespace GameServer
             return Item;
         }
 
-        /// <summary>REQ_USEITEM → ANS_USEITEM: a potion in the bag is used up by one (or Amount); other items are refused.</summary>
+        /// <summary>
+        /// REQ_USEITEM → ANS_USEITEM: a potion (an item row of subtype RESTORE_HP) in the bag is used up by one (or Amount)
+        /// and restores the HP its row's Value gives for each, up to the hero's most (SYN_CHARACTERHP); other items are refused.
+        /// </summary>
         private void UseItem(Link Link, REQ_USEITEM Req)
         {
             ANS_USEITEM ans = new ANS_USEITEM();
             Character c = Link.Hero;
             int n = c == null || Req.InvenPos < Character.BagStart ? -1 : c.FindItem(Req.InvenPos);
+            SItemDEF? def = n < 0 ? null : Data.Tables.GetItemDef(c.Items[n].ItemId);
             short result = Rtn.SUCCESS;
             if (c == null)
                 result = Rtn.NOTFOUND_CHARACTERINFO;
             else if (n < 0)
                 result = DONTEXIST_ITEM;
-            else if (c.Items[n].ItemId != 7003)
+            else if (def == null || def.Value.SubType != (ushort)EITEM_SUBTYPE.RESTORE_HP)
                 result = DONTUSE_ITEM;
             else
             {
                 ITEM_INFO item = c.Items[n];
-                item.Amount -= (short)Math.Min(item.Amount, Math.Max(1, (int)Req.Amount));
+                int used = Math.Min(item.Amount, Math.Max(1, (int)Req.Amount));
+                item.Amount -= (short)used;
                 if (item.Amount <= 0)
                     c.Items.RemoveAt(n);
                 else
                     c.Items[n] = item;
                 ans.ItemInfo = item;
+                Fighter f = FighterOf(c);
+                f.Hp = Math.Min(Combat.HeroMaxHp, f.Hp + used * def.Value.Value);
             }
             ans.Header = Head(CMD.ANS_USEITEM, result);
             Answer(Link, ans, "slot " + Req.InvenPos + " rtn " + result + (result == Rtn.SUCCESS ? " left " + ans.ItemInfo.Amount : ""));
+            if (result == Rtn.SUCCESS)
+            {
+                SYN_CHARACTERHP hp = new SYN_CHARACTERHP { Id = (uint)c.Idx, CurHp = FighterOf(c).Hp, MaxHp = Combat.HeroMaxHp };
+                hp.Header = Head(CMD.SYN_CHARACTERHP, Rtn.SUCCESS);
+                Answer(Link, hp, "hero " + c.Idx + " hp " + hp.CurHp);
+            }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Job 6, combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
-// strikes it, the server's damage shows on the target's HP bar, auto battle (CAutoManager) finishes the slime, picks
+// strikes it, the server's damage shows on the target's HP bar, a potion from the bag restores HP (its item row's
+// Value, as the server gives it), auto battle (CAutoManager) finishes the slime, picks
 // its booty up (CDropObject, CBootyManager; the notice window tells it) and goes on to the golem, whose answers kill the hero; the revival window
 // (CRevivalWindow) stands it up again, and it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
@@ -13,8 +14,12 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        // The hero holds the trainee's sword (auto battle needs a weapon in hand).
-        using (InField Field = new InField((State, Hero) => Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 })))
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand) and carries potions.
+        using (InField Field = new InField((State, Hero) =>
+        {
+            Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 });
+            Hero.AddToBag(7003, 5);
+        }))
         {
             // Both monsters stand where the server put them (they walk there from where the pool put them).
             Assert.True(EngineHost.RunUntil(() => Standing(70001, 12, 8) && Standing(70002, 8, 16), 600));
@@ -26,6 +31,17 @@ public class CombatTests
             Assert.True(Player.Command("click BottomWindow(Clone)/Skill/Q", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 28 && Player.Screen().Contains("(bar) Normal/Hp: 0.47"), 300));
             Assert.Equal(95, Global.HERO.ObjectStatus.m_HP);         // the slime's answer: 6 - level 1
+
+            // A potion from the bag: the server restores its row's 30 HP (up to 100) and tells the client (SYN_CHARACTERHP).
+            Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton", TextWriter.Null));
+            Assert.True(Player.Command("click InventoryWindow(Clone)/Tab/Tab3", TextWriter.Null));
+            Assert.True(Player.Command("click InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)", TextWriter.Null));
+            int Hurt = Global.HERO.ObjectStatus.m_HP;
+            Assert.True(Player.Command("click ItemToolTip(Clone)/Buttons/Btn3", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectStatus.m_HP > Hurt && Global.ItemMgr.GetItemCount_Inven(7003) == 4, 150));
+            Assert.Contains("Text: 빨간 물약을(를) 사용했습니다.", Player.Screen());
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
 
             // Auto battle: the slime dies and its jelly flies to the hero; then the golem, whose answers (39) kill it.
             Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));

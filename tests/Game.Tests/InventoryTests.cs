@@ -12,7 +12,7 @@ using Xunit;
 [Collection("Engine")]
 public class InventoryTests
 {
-    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004;
+    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004, Clothes = 7005, Ring = 103;
 
     private static void Click(string Path)
     {
@@ -27,11 +27,12 @@ public class InventoryTests
     }
 
     /// <summary>
-    /// From the hero menu's bag button: the bag lists the four items sorted (potion, ore, sword, armour by type rank)
-    /// and the equipment tab only the sword and armour; the sword's tool tip equips it into the right-weapon slot and
-    /// the equipment window's tool tip takes it off again; the potion is used (5 to 4); the warehouse takes the potion
-    /// and gives it back; the NPC store sells a potion for 10 gold, refuses the sword when the gold is short and buys
-    /// the ore back for 15.
+    /// From the hero menu's bag button: the bag lists the six items sorted (potion, ore, clothes, sword, armour, ring by
+    /// type rank) and the equipment tab the sword, armour and ring; the sword's tool tip equips it into the right-weapon
+    /// slot and the equipment window's tool tip takes it off again; the armour, the ring and the clothes go on into their
+    /// limit rows' slots and the ring comes off; at full HP the potion is refused (the combat walk uses one); the
+    /// warehouse takes the potion and gives it back; the NPC store sells nine potions for 90 gold, refuses the sword when the
+    /// gold is short and buys the ore back for 15.
     /// </summary>
     [Fact]
     public void BagListsSortsEquipsUsesStoresBuysAndSells()
@@ -42,6 +43,8 @@ public class InventoryTests
             Hero.AddToBag(Potion, 5);
             Hero.AddToBag(Armour, 1);
             Hero.AddToBag(Ore, 3);
+            Hero.AddToBag(Clothes, 1);
+            Hero.AddToBag(Ring, 1);
             Hero.Points[GameServer.Server.Gold] = 1000;
         }))
         {
@@ -49,11 +52,11 @@ public class InventoryTests
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton");
             CInventoryWindow Inven = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
             Assert.True(Inven.IsActive());
-            ushort[] Listed = new ushort[4];
-            for (int i = 0; i < 4; ++i)
+            ushort[] Listed = new ushort[6];
+            for (int i = 0; i < 6; ++i)
                 Listed[i] = Global.ItemMgr.FindItem(((CInvenSlotData)Inven.m_Grid.GetCellData(i)).m_ItemSlotPos).m_ItemDefID;
-            Assert.Equal(new[] { Potion, Ore, Sword, Armour }, Listed);
-            Assert.Contains("Page: 4 / 28", Player.Screen());
+            Assert.Equal(new[] { Potion, Ore, Clothes, Sword, Armour, Ring }, Listed);
+            Assert.Contains("Page: 6 / 28", Player.Screen());
 
             // The equipment tab: sword, then armour; the sword's tool tip equips it (REQ_EQUIPITEM into slot 2).
             Click("InventoryWindow(Clone)/Tab/Tab2");
@@ -74,12 +77,31 @@ public class InventoryTests
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(32) != null && Global.ItemMgr.FindItem(32).m_ItemDefID == Sword, 150));
             Assert.Equal(32, ServerItem(F, Sword).Pos);
 
-            // The consumables tab: the potion is used.
+            // The armour (Tab2's second) and then the ring go on into their limit rows' slots (body, ring), the clothes
+            // (Tab7) into the costume body; the equipment window's ring (its slot 8) comes off again.
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#2/Back/ItemIcon2D(Clone)");
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Armour).Pos == (ushort)EITEM_EQUIP.ITEM_EQUIP_BODY, 150));
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#2/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Info/Name: 은 반지", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Ring).Pos == (ushort)EITEM_EQUIP.ITEM_EQUIP_RING, 150));
+            Click("InventoryWindow(Clone)/Tab/Tab7");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Clothes).Pos == (ushort)EITEM_EQUIP.ITEM_EQUIP_COSTUME_BODY, 150));
+            Assert.Contains("(button) Slots/Slot1/ItemIcon2D(Clone)\n  (button) Slots/Slot9/ItemIcon2D(Clone)", Player.Screen().Replace("\r", ""));
+            Click("EquipmentWindow(Clone)/Slots/Slot9/ItemIcon2D(Clone)");
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Ring).Pos >= GameServer.Character.BagStart, 150));
+
+            // The consumables tab: at full HP the potion is refused with the code's own notice, and none is used.
             Click("InventoryWindow(Clone)/Tab/Tab3");
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
             Assert.Contains("Info/Name: 빨간 물약", Player.Screen());
             Click("ItemToolTip(Clone)/Buttons/Btn3");
-            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 4 && Player.Screen().Contains("Label_TR_BOTTOMINSIDE: 4"), 150));
+            Assert.Contains("Text: HP가 가득 차 있습니다.", Player.Screen());
+            Assert.Equal(5, ServerItem(F, Potion).Amount);
 
             // The warehouse (as an NPC's warehouse button opens it): the potion goes in and comes back.
             Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow).OnShowWarehouse(0);
@@ -94,12 +116,14 @@ public class InventoryTests
             Click("ItemToolTip(Clone)/Buttons/Btn2");
             Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos < 60 && Player.Screen().Contains("Page: 0 / 60"), 150));
 
-            // The NPC store (as an NPC's store button asks for its list): a potion for 10 gold.
+            // The NPC store (as an NPC's store button asks for its list): nine potions for 10 gold each.
             Global.NetworkMgr.ReqNpcShopItemList(0, 0);
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Buy/Grid/StoreCell(Clone)/Name: 수련자의 검"), 150));
             Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#1/Buy");
+            Assert.True(Player.Command("type NumberBox(Clone)/Count 9", TextWriter.Null));
+            Assert.Contains("Price/Total: 90", Player.Screen());
             Click("NumberBox(Clone)/OK");
-            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 5 && Player.Screen().Contains("Points/Gold: 990"), 150));
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 14 && Player.Screen().Contains("Points/Gold: 910"), 150));
 
             // Short of gold, the sword is refused (NOTENOUGH_POINT) and nothing changes.
             lock (F.Server.State.Lock)
@@ -188,6 +212,7 @@ public class InventoryTests
         Assert.Equal(99, Hero.AddToBag(Potion, 1).Value.Amount);       // onto the stack
         Assert.Equal(GameServer.Character.BagEnd - 1, Hero.AddToBag(Potion, 1).Value.Pos);  // the stack is full: the last slot
         Assert.Null(Hero.AddToBag(Ore, 1));                            // the bag is full
+        Assert.Equal((short)EITEM_EQUIP.ITEM_EQUIP_CHARM, GameServer.Character.Fact(102).Equip);   // the guardian charm's limit row
         Assert.Equal(-1, Hero.FreePos(GameServer.Character.BagStart, GameServer.Character.BagEnd));
         Assert.Equal(GameServer.Character.WarehouseStart, Hero.FreePos(GameServer.Character.WarehouseStart, GameServer.Character.WarehouseStart + 1));
     }
