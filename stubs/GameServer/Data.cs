@@ -31,6 +31,7 @@ namespace GameServer
                 if (fields.Add(r.FieldId))
                     Read(Path.Combine(Path.GetDirectoryName(dir), DynamicBundle), Path.GetFileNameWithoutExtension(tables.GetFieldDef(r.FieldId).Value.RegenFileName),
                         reader => tables.LoadRegenDataDef(reader));
+            Read(dir, "itemlimit", tables.LoadItemLimit);
             return tables;
         }
 

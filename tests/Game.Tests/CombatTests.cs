@@ -2,7 +2,8 @@
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
 // strikes it, the server's damage shows on the target's HP bar and the slime's answer on the hero's own (CHeroStateWindow);
 // a learned skill on W finishes the slime, whose booty flies to the hero (CDropObject, CBootyManager; the notice window
-// tells it); auto battle (CAutoManager) goes on to the golem, whose answers kill the hero; the revival window
+// tells it); a potion from the bag restores HP (its item row's Value, as the server gives it); auto battle
+// (CAutoManager) goes on to the golem, whose answers kill the hero; the revival window
 // (CRevivalWindow) stands it up when its countdown runs out, opens again at the next death, and stands it up again, and
 // it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
@@ -15,10 +16,12 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        // The hero holds the trainee's sword (auto battle needs a weapon in hand) and has learned 강타 (9101), registered on W.
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand), carries potions and has learned 강타
+        // (9101), registered on W.
         using (InField Field = new InField((State, Hero) =>
         {
             Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 });
+            Hero.AddToBag(7003, 5);
             Hero.Skills.Add(9101);
             Hero.AstraSlots[1] = 9101;     // quick slot 1: W
         }))
@@ -42,6 +45,17 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 0, 300));
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
             Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
+
+            // A potion from the bag: the server restores its row's 30 HP (up to 100) and tells the client (SYN_CHARACTERHP).
+            Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton", TextWriter.Null));
+            Assert.True(Player.Command("click InventoryWindow(Clone)/Tab/Tab3", TextWriter.Null));
+            Assert.True(Player.Command("click InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)", TextWriter.Null));
+            int Hurt = Global.HERO.ObjectStatus.m_HP;
+            Assert.True(Player.Command("click ItemToolTip(Clone)/Buttons/Btn3", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectStatus.m_HP > Hurt && Global.ItemMgr.GetItemCount_Inven(7003) == 4, 150));
+            Assert.Contains("Text: 빨간 물약을(를) 사용했습니다.", Player.Screen());
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
 
             // Auto battle: the golem, whose answers (39) kill the hero.
             Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
