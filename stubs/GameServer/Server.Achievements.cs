@@ -1,6 +1,7 @@
 // The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST after
 // the day's attendance, SYN_ACHIEVEINFO when a coupon moves one) and attendance books (ANS_ATTENDLIST) when it enters a
-// field, taking an achievement's reward and the day's attendance reward, coupon codes, and exchanging achievement points
+// field, taking an achievement's reward and the day's attendance reward (credited as its attendrewardlist row says),
+// coupon codes (their rewards sent to the mailbox), and exchanging achievement points
 // for gold. The achievements are the client's achievedef/achieveprocess/achievereward rows. The books are the client's attenddef rows
 // (1 daily, 2 weekly, seven rewards each); the rules are in Attendance and Coupons, the answers here.
 using System;
@@ -75,6 +76,14 @@ namespace GameServer
             a.Attend++;
             a.LastDay = Today.Date;
             return Rtn.SUCCESS;
+        }
+
+        /// <summary>The reward row of the day taken (the book's attendrewardlist rows in day order, wrapped at their count
+        /// as the client shows them).</summary>
+        public static SAttendReward? Reward(ushort Id, uint Attend)
+        {
+            int max = Data.Tables.GetAttendRewardMax(Id);
+            return max == 0 ? null : Data.Tables.GetAttendReward(Id, (ushort)(Attend % max));
         }
     }
 
@@ -270,21 +279,28 @@ namespace GameServer
         }
     }
 
-    /// <summary>Coupon codes: each known code once per character, EERROR_CODE's coupon group otherwise.</summary>
+    /// <summary>Coupon codes: each known code once per character, its reward sent to the mailbox; EERROR_CODE's coupon group
+    /// otherwise.</summary>
     public static class Coupons
     {
         public const short INVALID_COUPON = -3500;
         public const short ALREADYUSED_COUPON = -3502;
 
-        public static readonly string[] Codes = { "WELCOME2026" };
+        /// <summary>The known codes and what each one's letter carries.</summary>
+        public static readonly Dictionary<string, POST_ITEM[]> Codes = new Dictionary<string, POST_ITEM[]>
+        {
+            { "WELCOME2026", new[] { new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.POINT, ItemId = Achievements.GOLD, Amount = 500 },
+                                     new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = 7003, Amount = 5 } } },
+        };
 
-        public static short Use(Character c, string Code)
+        public static short Use(State s, Character c, string Code)
         {
             string code = (Code ?? string.Empty).Trim().ToUpperInvariant();
-            if (Array.IndexOf(Codes, code) < 0)
+            if (!Codes.ContainsKey(code))
                 return INVALID_COUPON;
             if (!c.Coupons.Add(code))
                 return ALREADYUSED_COUPON;
+            s.AddPost(c, "운영자", "쿠폰 보상", "쿠폰 " + code + "의 보상입니다.", Codes[code]);
             return Rtn.SUCCESS;
         }
     }
@@ -381,16 +397,38 @@ namespace GameServer
             Answer(Link, ans, "book " + Req.Id + " day " + attend + " rtn " + result);
             if (result == Rtn.SUCCESS)
             {
+                AttendRewardGiven(Link, Attendance.Reward(Req.Id, attend));
                 Achievements.Attend(c, DateTime.Today);
                 AchieveList(Link);
             }
         }
 
-        /// <summary>REQ_RECVCOUPON → ANS_RECVCOUPON (a bare header with the result).</summary>
+        /// <summary>The day's reward as its row says: points onto the hero's points (SYN_UPDATEPOINT), an item by mail.</summary>
+        private void AttendRewardGiven(Link Link, SAttendReward? Reward)
+        {
+            Character c = Link.Hero;
+            if (Reward == null)
+                return;
+            SAttendReward r = Reward.Value;
+            if (r.Type == (ushort)EPROPERTY_TYPE.POINT)
+            {
+                c.Points[r.ItemId] = c.Point(r.ItemId) + r.Amount;
+                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+                point.Type = r.ItemId;
+                point.Balance = c.Point(r.ItemId);
+                Answer(Link, point, "point " + r.ItemId + " " + point.Balance);
+            }
+            else if (r.Type == (ushort)EPROPERTY_TYPE.ITEM)
+                m_State.AddPost(c, "출석 체크", "출석 보상", (r.Attend + 1) + "일째 출석 보상입니다.",
+                    new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = r.ItemId, Amount = r.Amount });
+        }
+
+        /// <summary>REQ_RECVCOUPON → ANS_RECVCOUPON (a bare header with the result); the code's reward is in the mailbox.</summary>
         private void RecvCoupon(Link Link, REQ_RECVCOUPON Req)
         {
             Character c = Link.Hero;
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Coupons.Use(c, Req.szSerial);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Coupons.Use(m_State, c, Req.szSerial);
             ANS_RECVCOUPON ans = new ANS_RECVCOUPON();
             ans.Header = Head(CMD.ANS_RECVCOUPON, result);
             Answer(Link, ans, "'" + Req.szSerial + "' rtn " + result);

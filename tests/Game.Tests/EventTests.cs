@@ -1,6 +1,6 @@
 // Job 11, attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
-// menu), whose daily and weekly books take the day's reward from the stand-in server, and whose coupon page sends a code
-// (a wrong one gets the code's own message); the hero menu's achievement button opens CAchieveWindow, whose daily list
+// menu), whose daily and weekly books take the day's reward from the stand-in server (credited as its row says), and
+// whose coupon page sends a code (a wrong one gets the code's own message; a right one's reward goes to the mailbox); the hero menu's achievement button opens CAchieveWindow, whose daily list
 // takes the attendance achievement's reward, whose hero tab lists each category and takes a reward, and whose daily
 // exchange turns achievement points into gold; the next field shows the attendance event achievement's window, which
 // takes its first step; and the server's attendance, coupon, achievement and exchange rules.
@@ -46,7 +46,9 @@ public class EventTests
             {
                 Assert.Equal(1u, Field.Hero.Attends[GameServer.Attendance.DAILY].Attend);
                 Assert.Equal(1u, Field.Hero.Attends[GameServer.Attendance.WEEKLY].Attend);
+                Assert.Equal(100 + 500, Field.Hero.Point((ushort)EPOINT_TYPE.LUNA));     // the first day's rows: 100 and 500 of point 25
             }
+            Assert.Equal(600, Global.HERO.Money.GetCurrency(EPOINT_TYPE.LUNA));
 
             // A wrong coupon code: the server's INVALID_COUPON and its own text.
             Run("click EventWindow(Clone)/Tabs/Btn2");
@@ -55,6 +57,8 @@ public class EventTests
             Run("click MsgBox(Clone)/OK");
             Run("type EventWindow(Clone)/Coupon/Input WELCOME2026");
             Assert.Contains("Text: 쿠폰을 등록했습니다.", Run("click EventWindow(Clone)/Coupon/Send"));
+            lock (Field.Server.State.Lock)
+                Assert.Equal("쿠폰 보상", Assert.Single(Field.Server.State.PostsOf(Field.Hero)).Title);      // its reward: a letter
             Run("click MsgItemBox(Clone)/Yes");
             Run("click MsgBox(Clone)/OK");
             Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
@@ -199,7 +203,8 @@ public class AchievementChainRuleTests
     }
 }
 
-/// <summary>The stand-in server's attendance and coupon rules: which day's reward a book gives, and each code once.</summary>
+/// <summary>The stand-in server's attendance and coupon rules: which day's reward a book gives, and each code once, its reward
+/// sent to the mailbox.</summary>
 public class AttendanceRuleTests
 {
     [Fact]
@@ -225,11 +230,14 @@ public class AttendanceRuleTests
     }
 
     [Fact]
-    public void ACouponCodeIsTakenOnce_AndAnUnknownOneIsInvalid()
+    public void ACouponCodeIsTakenOnce_ItsRewardByMail_AndAnUnknownOneIsInvalid()
     {
+        GameServer.State s = new GameServer.State(0, 0, 0);
         GameServer.Character c = new GameServer.Character();
-        Assert.Equal(GameServer.Coupons.INVALID_COUPON, GameServer.Coupons.Use(c, "NOSUCHCODE"));
-        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Coupons.Use(c, " welcome2026 "));
-        Assert.Equal(GameServer.Coupons.ALREADYUSED_COUPON, GameServer.Coupons.Use(c, "WELCOME2026"));
+        Assert.Equal(GameServer.Coupons.INVALID_COUPON, GameServer.Coupons.Use(s, c, "NOSUCHCODE"));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Coupons.Use(s, c, " welcome2026 "));
+        Assert.Equal(GameServer.Coupons.ALREADYUSED_COUPON, GameServer.Coupons.Use(s, c, "WELCOME2026"));
+        GameServer.Post Letter = Assert.Single(s.PostsOf(c));
+        Assert.Equal(GameServer.Coupons.Codes["WELCOME2026"], Letter.Items.ToArray());
     }
 }

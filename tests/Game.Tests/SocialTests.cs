@@ -107,8 +107,8 @@ public class SocialTests
     /// chat shows it; the hero invites it to a party from its chat line, it accepts, the party list shows it and
     /// party chat reaches the hero; the hero leaves the party; the hero asks it to be a friend, it agrees, the
     /// messenger lists it and the hero removes it; the hero blocks it from its chat line, its world
-    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back; a letter
-    /// in the mailbox is listed, read and its items taken.
+    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back; a coupon's
+    /// letter in the mailbox is listed, read and its items taken.
     /// </summary>
     [Fact]
     public void ChatWhisperPartyAndBlock_WithASecondPlayer()
@@ -122,7 +122,7 @@ public class SocialTests
             mate.Name = "Mate";
             mate.Race = 2;
             mate.Class = 2;
-            state.AddPost(hero, "운영자", "환영합니다", "첫 선물입니다.", new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.POINT, ItemId = 1, Amount = 500 });
+            GameServer.Coupons.Use(state, hero, "WELCOME2026");       // its reward (500 gold, five potions) comes by mail
         }))
         using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
@@ -206,12 +206,13 @@ public class SocialTests
             // The mailbox (opened as the hero menu's post button opens it): the letter is listed and read, its
             // items taken, and then it is gone.
             Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Post/Contents: 첫 선물입니다."), 300), Screen());
-            Assert.Contains("List/Grid/MailCell(Clone)/Subject: 환영합니다", Screen());
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Post/Contents: 쿠폰 WELCOME2026의 보상입니다."), 300), Screen());
+            Assert.Contains("List/Grid/MailCell(Clone)/Subject: 쿠폰 보상", Screen());
             Click("MailBoxWIndow(Clone)/Post/Recv");
             Click("MsgBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
             Assert.Equal(500, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            Assert.Equal(5u, Global.ItemMgr.GetItemCount_Inven(7003));
             lock (F.Server.State.Lock)
             {
                 Assert.Empty(F.Server.State.PostsOf(F.Hero));
