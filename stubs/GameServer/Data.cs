@@ -1,5 +1,6 @@
 // The stand-in game server's view of the client's data tables: the data bundle's files under Assets/StreamingAssets,
-// read with the client's own loaders (CDataManager), so that the server's rules follow the same rows as the client.
+// read with the client's own loaders (CDataManager), so that the server's rules follow the same rows as the client
+// (and its name texts, for the texts that the server sends).
 using System;
 using System.IO;
 
@@ -8,6 +9,7 @@ namespace GameServer
     public static class Data
     {
         public const string Bundle = "StreamingAssets/Android/data/korea/datafile_kor.unity3d";
+        public const string Texts = "ddatafile_kor.unity3d";      // the text lists' bundle beside it
 
         public static readonly CDataManager Tables = Load();
 
@@ -17,6 +19,9 @@ namespace GameServer
             string dir = FindBundle();
             Read(dir, "itemdef", tables.LoadItemDef);
             Read(dir, "attendrewardlist", tables.LoadAttendRewardList);
+            Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);
+            using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
+                tables.LoadNameTextList(reader);
             return tables;
         }
 

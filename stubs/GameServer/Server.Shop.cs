@@ -1,4 +1,5 @@
-// The stand-in game server, the cash shop (job 15): the shop's category events, each category's products and the
+// The stand-in game server, the cash shop (job 15): the shop's category events (the data's cashshopcategoryevent rows),
+// each category's products (ALL and NON: every product) and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
 // monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
@@ -85,31 +86,75 @@ namespace GameServer
             return false;
         }
 
-        /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST: no category event runs.</summary>
-        private void CashItemEventList(Link Link)
+        /// <summary>
+        /// A category event of the data's event table (cashshopcategoryevent, one row each): its purchases are the
+        /// hero's buys of the category's products, up to their limits; its comment is the row's name text.
+        /// </summary>
+        public static CASHSHOPITEMEVENT CashEvent(Character c, uint Idx, SCashShopCategoryEvent Row)
         {
-            ANS_CASHITEMEVENTLIST ans = new ANS_CASHITEMEVENTLIST();
-            ans.Header = Head(CMD.ANS_CASHITEMEVENTLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
-            Answer(Link, ans, "0 events");
+            CASHSHOPITEMEVENT e = new CASHSHOPITEMEVENT { Idx = Idx, Category = Row.Category, szComment = Data.Tables.GetNameText(Row.NameId) ?? string.Empty };
+            foreach (ProductInfo p in Products)
+            {
+                if (p.Category != Row.Category)
+                    continue;
+                uint bought;
+                c.ShopBought.TryGetValue(p.Id, out bought);
+                e.Count += (int)bought;
+                e.MaxCount += (int)p.LimitCount;
+            }
+            return e;
         }
 
-        /// <summary>REQ_CASHITEMLIST → ANS_CASHITEMLIST with the category's products and how many of each the hero bought.</summary>
+        /// <summary>The character events that the category events name (ANS_CHARACTERINFO's records): each runs to the day's end.</summary>
+        public static List<CHARACTEREVENT_INFO> CharacterEvents(System.DateTime Now)
+        {
+            List<CHARACTEREVENT_INFO> events = new List<CHARACTEREVENT_INFO>();
+            foreach (List<SCashShopCategoryEvent> rows in Data.Tables.GetCashShopCategoryEventDic().Values)
+                foreach (SCashShopCategoryEvent row in rows)
+                    events.Add(new CHARACTEREVENT_INFO { EventId = row.CharacterEventId, InitTime = (int)(Now.Date.AddDays(1) - Now).TotalSeconds });
+            return events;
+        }
+
+        /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST with the category events of the data's event table.</summary>
+        private void CashItemEventList(Link Link)
+        {
+            List<CASHSHOPITEMEVENT> events = new List<CASHSHOPITEMEVENT>();
+            if (Link.Hero != null)
+                foreach (List<SCashShopCategoryEvent> rows in Data.Tables.GetCashShopCategoryEventDic().Values)
+                    foreach (SCashShopCategoryEvent row in rows)
+                        events.Add(CashEvent(Link.Hero, (uint)events.Count + 1, row));
+            ANS_CASHITEMEVENTLIST ans = new ANS_CASHITEMEVENTLIST();
+            ans.Header = Head(CMD.ANS_CASHITEMEVENTLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            ans.CashItemEventNum = (ushort)events.Count;
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            foreach (CASHSHOPITEMEVENT e in events)
+                writer.Write(e);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_CASHITEMEVENTLIST " + events.Count + " events");
+        }
+
+        /// <summary>A category's products (ALL and NON: every product) and how many of each the hero bought.</summary>
+        public static List<CASHSHOPITEM> CashItems(Character c, ushort Category)
+        {
+            List<CASHSHOPITEM> items = new List<CASHSHOPITEM>();
+            foreach (ProductInfo p in Products)
+            {
+                if (p.Category != Category && Category != (ushort)ECASHSHOP_CATEGORY_TYPE.ALL && Category != (ushort)ECASHSHOP_CATEGORY_TYPE.NON)
+                    continue;
+                uint bought;
+                c.ShopBought.TryGetValue(p.Id, out bought);
+                items.Add(new CASHSHOPITEM { ProductId = p.Id, Category = p.Category, PriceType = p.PriceType, PriceId = p.PriceId,
+                    Price = p.Price, PriceRate = 1.0f, szCode = p.Code, Count = bought });
+            }
+            return items;
+        }
+
+        /// <summary>REQ_CASHITEMLIST → ANS_CASHITEMLIST with the category's products (CashItems).</summary>
         private void CashItemList(Link Link, REQ_CASHITEMLIST Req)
         {
             Character c = Link.Hero;
-            List<CASHSHOPITEM> items = new List<CASHSHOPITEM>();
-            if (c != null)
-            {
-                foreach (ProductInfo p in Products)
-                {
-                    if (p.Category != Req.Category)
-                        continue;
-                    uint bought;
-                    c.ShopBought.TryGetValue(p.Id, out bought);
-                    items.Add(new CASHSHOPITEM { ProductId = p.Id, Category = p.Category, PriceType = p.PriceType, PriceId = p.PriceId,
-                        Price = p.Price, PriceRate = 1.0f, szCode = p.Code, Count = bought });
-                }
-            }
+            List<CASHSHOPITEM> items = c != null ? CashItems(c, Req.Category) : new List<CASHSHOPITEM>();
             ANS_CASHITEMLIST ans = new ANS_CASHITEMLIST();
             ans.Header = Head(CMD.ANS_CASHITEMLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
             ans.Category = Req.Category;

@@ -153,6 +153,8 @@ namespace GameServer
             List<KeyValuePair<ushort, long>> points = c != null ? new List<KeyValuePair<ushort, long>>(c.Points) : new List<KeyValuePair<ushort, long>>();
             Ans.ItemNum = (ushort)items.Count;
             Ans.PointNum = (ushort)points.Count;
+            List<CHARACTEREVENT_INFO> events = c != null ? CharacterEvents(DateTime.Now) : new List<CHARACTEREVENT_INFO>();
+            Ans.EventNum = (ushort)events.Count;
             CPacketWriter writer = new CPacketWriter();
             writer.Write(Ans);
             foreach (ITEM_INFO i in items)
@@ -169,6 +171,8 @@ namespace GameServer
                 WriteHeroQuickSlots(writer);
                 WriteAstraSlots(writer, c);
             }
+            foreach (CHARACTEREVENT_INFO e in events)
+                writer.Write(e);                                            // the cash shop's character events (job 15)
             if (c != null)
                 WriteGrowthWing(writer, c);
             if (Guild != null)

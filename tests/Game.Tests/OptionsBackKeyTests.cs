@@ -17,6 +17,11 @@ public class OptionsBackKeyTests
     {
         using (InField Field = new InField())
         {
+            // The first entry's shop event pop-up: the back key closes it first.
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("CashShopEventWindow(Clone)/Close") != null, 300));
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("CashShopEventWindow(Clone)]", Screen());
+
             // No window open: the back key opens the system menu, and closes it again.
             Assert.True(Player.Command("key Escape", TextWriter.Null));
             Assert.Contains("SystemMenuWindow(Clone)]\n  WindowBack/Close/Label: 닫기", Screen());

@@ -2,8 +2,8 @@
 // and each category's products that the stand-in server sends; a product sold for points is bought through the
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
 // store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought. A hero of
-// level 10 to 20 (the purchase guiding's data row) who comes back with rest exp gets the purchase guiding after it,
-// whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none. Each monthly pass shows
+// level 10 to 20 (the purchase guiding's data row) who comes back with rest exp gets the shop's category event (the
+// data's event table) and then the purchase guiding after it, whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none. Each monthly pass shows
 // its tier's daily reward buttons (GOLD_VIP/PREMIUM_VIP, the character event reward rows of attrib 1/2).
 using System;
 using System.IO;
@@ -26,13 +26,19 @@ public class ShopTests
             Hero.RestExpRate = 50;
         }))
         {
-            // The rest exp comes first on entry (the client's own event list answer waits behind it); taken, its
-            // window hands on to the purchase guiding of the hero's level: the limited product, 20% off, and its item rows.
+            // The rest exp comes first on entry (the event list's answer waits behind it); taken, its window hands on to
+            // the shop's category event, and that to the purchase guiding of the hero's level: the limited product, 20%
+            // off, and its item rows.
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Req/Option0/Button") != null, 300));
             Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
             Assert.True(Player.Command("click RestExpWindow(Clone)/Req/Option0/Button", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Ans/OK") != null, 300));
             Assert.True(Player.Command("click RestExpWindow(Clone)/Ans/OK", TextWriter.Null));
+            // First the shop's category event of the data's table (the growth plan's: none of its one purchase made).
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Event/Count"), 300));
+            Assert.Contains("CashShopEventWindow(Clone)]\n  Title: 구매 이벤트\n  Event/Bonus: 보상 1배\n  Event/Detail: 성장 플랜 구매 이벤트\n"
+                + "  Event/Count: 구매 0/1회", Screen());
+            Assert.True(Player.Command("click CashShopEventWindow(Clone)/Close", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CashShopEventWindow(Clone)/Move") != null, 300));
             EngineHost.RunFrames(30);
             Assert.Contains("CashShopEventWindow(Clone)]\n  Title: 마일리지 상자\n  Guiding/Sale/Value: 20\n  Guiding/Sale/Percent: % 할인", Screen());
@@ -103,5 +109,21 @@ public class ShopTests
             Assert.Null(Player.FindPath("InventoryWindow(Clone)/NpcStore"));
             Assert.Null(Player.FindPath("InventoryWindow(Clone)/Warehouse"));
         }
+    }
+}
+
+/// <summary>The stand-in server's cash shop lists: a category lists its own products; ALL (the shop's first page) and NON
+/// (the growth plan's second ask) list every product.</summary>
+public class CashShopListRuleTests
+{
+    [Fact]
+    public void ACategoryListsItsProducts_AllAndNonListEveryProduct()
+    {
+        GameServer.Character c = new GameServer.Character();
+        c.ShopBought[5] = 1;
+        Assert.Equal(new ushort[] { 5 }, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN).ConvertAll(i => i.ProductId));
+        Assert.Equal(1u, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN)[0].Count);
+        foreach (ECASHSHOP_CATEGORY_TYPE Every in new[] { ECASHSHOP_CATEGORY_TYPE.ALL, ECASHSHOP_CATEGORY_TYPE.NON })
+            Assert.Equal(GameServer.Server.Products.Length, GameServer.Server.CashItems(c, (ushort)Every).Count);
     }
 }
