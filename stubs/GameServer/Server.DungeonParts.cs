@@ -427,13 +427,14 @@ namespace GameServer
         public const ushort SiegeId = 2900;
         public const ulong SiegeGuildIdx = 900100;
         public const string SiegeGuildName = "Keepers";
+        public const ushort SiegeTaxRate = 5;             // percent, on the NPC store's gold prices (Server.Inventory.cs)
 
         /// <summary>On entering a field: the siege event, open for bids for two hours, its tax rate and its owner guild.</summary>
         private void SiegeEventIn(Link Link)
         {
             SYN_SIEGEWAREVENTUPDATE syn = new SYN_SIEGEWAREVENTUPDATE();
             syn.Header = Head(CMD.SYN_SIEGEWAREVENTUPDATE, Rtn.SUCCESS);
-            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = SiegeGuildIdx, TaxRate = 5, State = 1, LeftTime = 7200 };
+            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = SiegeGuildIdx, TaxRate = SiegeTaxRate, State = 1, LeftTime = 7200 };
             Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + SiegeGuildIdx);
             SiegeStatus(Link);
         }

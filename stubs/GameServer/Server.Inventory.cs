@@ -175,7 +175,19 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_NPCSHOPITEMLIST npc " + Req.NpcId + " func " + Req.FuncId + ", " + ans.ShopItemNum + " items");
         }
 
-        /// <summary>REQ_BUYITEM → ANS_BUYITEM with the bought item's record and the gold left.</summary>
+        /// <summary>
+        /// A store price with the siege's tax as the client's store cell shows it (CStoreCell.SetItem): on a gold price,
+        /// the price and the floor of TaxRate percent of it, reckoned in floats.
+        /// </summary>
+        public static long TaxedPrice(SHOPITEM_INFO Item, ushort TaxRate)
+        {
+            if (Item.PriceType != Gold || Item.PriceId != Gold)
+                return Item.Price;
+            return Item.Price + (long)Math.Floor(Item.Price * (TaxRate * 1e-2f));
+        }
+
+        /// <summary>REQ_BUYITEM → ANS_BUYITEM with the bought item's record and the gold left; the price is the one the store
+        /// shows, with the siege's tax.</summary>
         private void BuyItem(Link Link, REQ_BUYITEM Req)
         {
             ANS_BUYITEM ans = new ANS_BUYITEM();
@@ -188,12 +200,12 @@ namespace GameServer
                 result = Rtn.NOTFOUND_CHARACTERINFO;
             else if (shop < 0)
                 result = INVALID_SHOPINFO;
-            else if (ShopItems[shop].Price * amount > c.Point(Gold))
+            else if (TaxedPrice(ShopItems[shop], SiegeTaxRate) * amount > c.Point(Gold))
                 result = NOTENOUGH_POINT;
             else if ((bought = c.AddToBag(Req.ItemId, amount)) == null)
                 result = NOTENOUGH_ITEMSLOT;
             else
-                c.Points[Gold] = c.Point(Gold) - ShopItems[shop].Price * amount;
+                c.Points[Gold] = c.Point(Gold) - TaxedPrice(ShopItems[shop], SiegeTaxRate) * amount;
             ans.Header = Head(CMD.ANS_BUYITEM, result);
             ans.ItemNum = ans.PointNum = (ushort)(bought != null ? 1 : 0);
             CPacketWriter writer = new CPacketWriter();

@@ -30,8 +30,8 @@ public class InventoryTests
     /// From the hero menu's bag button: the bag lists the four items sorted (potion, ore, sword, armour by type rank)
     /// and the equipment tab only the sword and armour; the sword's tool tip equips it into the right-weapon slot and
     /// the equipment window's tool tip takes it off again; the potion is used (5 to 4); the warehouse takes the potion
-    /// and gives it back; the NPC store sells a potion for 10 gold, refuses the sword when the gold is short and buys
-    /// the ore back for 15.
+    /// and gives it back; the NPC store sells a potion for 10 gold, refuses the sword when the gold is short, sells it
+    /// for its price with the siege's tax (104) and buys the ore back for 15.
     /// </summary>
     [Fact]
     public void BagListsSortsEquipsUsesStoresBuysAndSells()
@@ -112,6 +112,17 @@ public class InventoryTests
                 Assert.Single(F.Hero.Items.FindAll(i => i.ItemId == Sword));
                 Assert.Equal(50, F.Hero.Point(GameServer.Server.Gold));
             }
+
+            // With the gold, the sword costs what the store shows: its 100 and the siege's 5% tax, 104 as the cell reckons it.
+            Assert.Contains("Buy/Grid/StoreCell(Clone)/Price: 104", Player.Screen());
+            lock (F.Server.State.Lock)
+                F.Hero.Points[GameServer.Server.Gold] = 154;
+            Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#2/Buy");
+            Click("NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(Sword) == 2, 150));
+            Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            lock (F.Server.State.Lock)
+                Assert.Equal(50, F.Hero.Point(GameServer.Server.Gold));
 
             // Selling the ore back: 3 at 5 gold.
             Click("NpcStoreWindow(Clone)/Tab/Sell");
