@@ -305,7 +305,7 @@ namespace GameServer
         private static ARENAEVENTRANK_INFO RankInfo(Character c, int Rank)
         {
             return new ARENAEVENTRANK_INFO { Rank = (uint)Rank, Idx = c.Idx, szName = c.Name, Gender = c.Gender, Country = c.Country,
-                Class = c.Class, Race = c.Race, GearScore = (uint)(c.Lev * 100), Score = c.ArenaScore };
+                Class = c.Class, Race = c.Race, GearScore = TotalGearScore(c), Score = c.ArenaScore };
         }
 
         /// <summary>REQ_ARENAEVENTSCORE → ANS_ARENAEVENTSCORE: the hero's rank, share, score, wins and bouts, and the first page of ranks.</summary>
@@ -365,7 +365,7 @@ namespace GameServer
                 writer.Write(ans);
                 foreach (Character o in opponents)
                     writer.Write(new ARENAEVENTCHARACTER_INFO { Idx = o.Idx, szName = o.Name, Gender = o.Gender, Country = o.Country, Class = o.Class,
-                        Race = o.Race, Lev = o.Lev, GearScore = (uint)(o.Lev * 100), Rank = (uint)(ranks.IndexOf(o) + 1) });
+                        Race = o.Race, Lev = o.Lev, GearScore = TotalGearScore(o), Rank = (uint)(ranks.IndexOf(o) + 1) });
                 Link.Send(writer);
                 Log.Write(Link.Name, "-> ANS_ARENAEVENTMATCHING " + opponents.Count + " opponents");
                 return;
@@ -453,15 +453,15 @@ namespace GameServer
         /// <summary>Characters on one ranking page.</summary>
         private const ushort RankingPageSize = 20;
 
-        /// <summary>The group's characters by level (type 0) or gear score (type 1, the stand-in's level times 100), then by index.</summary>
-        public static List<Character> CharacterRanks(IEnumerable<Character> Characters, int GrpId)
+        /// <summary>The group's characters by level (type 0) or gear score (type 1, TotalGearScore), then by index.</summary>
+        public static List<Character> CharacterRanks(IEnumerable<Character> Characters, int GrpId, int Type)
         {
             List<Character> all = new List<Character>();
             foreach (Character c in Characters)
                 if (c.GrpId == GrpId)
                     all.Add(c);
-            // Gear score is the level's hundredfold here, so both types order the same way.
-            all.Sort((a, b) => a.Lev != b.Lev ? b.Lev.CompareTo(a.Lev) : a.Idx.CompareTo(b.Idx));
+            Func<Character, uint> key = c => Type == 1 ? TotalGearScore(c) : c.Lev;
+            all.Sort((a, b) => key(a) != key(b) ? key(b).CompareTo(key(a)) : a.Idx.CompareTo(b.Idx));
             return all;
         }
 
@@ -473,7 +473,7 @@ namespace GameServer
             ans.Header = Head(CMD.ANS_CHARACTERRANKINGLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
             ans.Page = Req.Page;
             ans.PageSize = RankingPageSize;
-            List<Character> ranks = c == null ? new List<Character>() : CharacterRanks(m_State.Characters, c.GrpId);
+            List<Character> ranks = c == null ? new List<Character>() : CharacterRanks(m_State.Characters, c.GrpId, Req.RankingType);
             ans.Rank = (uint)(ranks.IndexOf(c) + 1);
             if (Req.Page == 0)
                 ans.RankingNum = (ushort)Math.Min(ranks.Count, RankingPageSize);
@@ -483,7 +483,7 @@ namespace GameServer
             {
                 Character o = ranks[i];
                 writer.Write(new CHARACTERRANKING { Rank = (uint)(i + 1), Idx = o.Idx, szName = o.Name, Race = o.Race, Class = o.Class, Lev = o.Lev,
-                    Gender = o.Gender, Country = o.Country, GearScore = (uint)(o.Lev * 100) });
+                    Gender = o.Gender, Country = o.Country, GearScore = TotalGearScore(o) });
             }
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERRANKINGLIST type " + Req.RankingType + " page " + Req.Page + ", " + ans.RankingNum + " characters, hero " + ans.Rank);

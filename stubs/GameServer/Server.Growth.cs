@@ -210,6 +210,14 @@ namespace GameServer
             return syn;
         }
 
+        /// <summary>A character's gear score as the hero menu adds it up from GearScore's parts; the one that character info
+        /// and the rankings show.</summary>
+        public static uint TotalGearScore(Character c)
+        {
+            SYN_CHARACTERGEARSCORE s = GearScore(c);
+            return s.LevScore + s.SkillScore + s.AstraScore + s.ItemScore + s.WingScore;
+        }
+
         /// <summary>ANS_CHARACTERINFO's growth part: the rest exp waiting and the count of booty records (WriteGrowthBooty);
         /// a new character's first skill points go into its points (which the answer carries).</summary>
         private static void GrowthInfo(Character c, ref ANS_CHARACTERINFO Ans)

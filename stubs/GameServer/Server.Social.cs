@@ -475,8 +475,8 @@ namespace GameServer
         //------------------------------------------------------------------ another player's info
 
         /// <summary>
-        /// REQ_VIEWCHARACTERINFO → ANS_VIEWCHARACTERINFO with the character's view record (no equipment or wings
-        /// kept); an unknown index is not found.
+        /// REQ_VIEWCHARACTERINFO → ANS_VIEWCHARACTERINFO with the character's view record (its gear score as the hero
+        /// menu's) and its worn items (no wings kept); an unknown index is not found.
         /// </summary>
         private void ViewCharacterInfo(Link Link, REQ_VIEWCHARACTERINFO Req)
         {
@@ -484,6 +484,8 @@ namespace GameServer
             ANS_VIEWCHARACTERINFO ans = new ANS_VIEWCHARACTERINFO();
             ans.Header = Head(CMD.ANS_VIEWCHARACTERINFO, t == null ? NOTFOUND_TARGETCHARACTER : Rtn.SUCCESS);
             ans.bCharacter = (byte)(t == null ? 0 : 1);
+            List<ITEM_INFO> worn = t == null ? new List<ITEM_INFO>() : t.Items.FindAll(i => i.Pos < Character.BagStart);
+            ans.EquipItemNum = (ushort)worn.Count;
             CPacketWriter writer = new CPacketWriter();
             writer.Write(ans);
             if (t != null)
@@ -501,8 +503,11 @@ namespace GameServer
                 info.Face = t.Face;
                 info.Lev = t.Lev;
                 info.Options = t.Options;
+                info.GearScore = TotalGearScore(t);
                 writer.Write(info);
             }
+            foreach (ITEM_INFO item in worn)
+                writer.Write(item);
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_VIEWCHARACTERINFO idx " + Req.CharacterIdx + " rtn " + ans.Header.Rtn);
         }

@@ -17,7 +17,8 @@ public class GrowthTests
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
     /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
-    /// goes to level 1 for 10 cash; the transform it has is registered; another character's info shows.
+    /// goes to level 1 for 10 cash; the transform it has is registered; another character's info shows with its gear
+    /// score and worn item.
     /// </summary>
     [Fact]
     public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
@@ -36,6 +37,8 @@ public class GrowthTests
             Friend.Race = 2;
             Friend.Class = 3;
             Friend.Lev = 7;
+            Friend.Skills.Add(9301);
+            Friend.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 99001, Pos = (ushort)GameServer.Character.Fact(7002).Equip, ItemId = 7002, Amount = 1 });
             Other = Friend.Idx;
         }))
         {
@@ -129,10 +132,12 @@ public class GrowthTests
                 Assert.Equal(9601, Hero.TransformId);
             Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow).SetActiveWindow(false);
 
-            // Another character's info (as the player view asks it): its name and level.
+            // Another character's info (as the player view asks it): its name, level and gear score.
             Assert.True(Global.NetworkMgr.ReqViewCharacterInfo(Other));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CharacterInfoWindow(Clone)/Close") != null, 300));
-            Assert.Contains("Info: Friend / Lv.7", Player.Screen());
+            // Its gear score is the hero menu's (10 a level and its skill's 10), and its worn armour shows in a slot.
+            Assert.Contains("Info: Friend / Lv.7 /  / [FFBB00]전투력 80\n", Player.Screen().Replace("\r", ""));
+            Assert.Contains("(button) Equip/", Player.Screen());
             Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
             Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
         }
