@@ -607,9 +607,17 @@ namespace GameServer
             return Rtn.SUCCESS;
         }
 
+        /// <summary>Whether two items are of one kind for a descent: the same type and subtype of their itemdef rows, as the
+        /// client's descent window asks (CDescentWindow).</summary>
+        public static bool SameKind(ushort ItemId, ushort OtherId)
+        {
+            SItemDEF? a = Data.Tables.GetItemDef(ItemId), b = Data.Tables.GetItemDef(OtherId);
+            return a != null && b != null && a.Value.Type == b.Value.Type && a.Value.SubType == b.Value.SubType;
+        }
+
         /// <summary>
-        /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same kind, higher level) hands its level down to
-        /// the item and is used up, with the stones that its facts name.
+        /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same type and subtype, higher level) hands its level
+        /// down to the item and is used up, with the stones that its facts name.
         /// </summary>
         private void DescentItem(Link Link, REQ_DESCENTITEM Req)
         {
@@ -620,7 +628,7 @@ namespace GameServer
             int m = c == null ? -1 : c.FindItem(Req.MatInvenPos);
             if (result == Rtn.SUCCESS && (n < 0 || m < 0 || n == m))
                 result = INVALID_DESCENTITEM;
-            else if (result == Rtn.SUCCESS && c.Items[n].ItemId != c.Items[m].ItemId)
+            else if (result == Rtn.SUCCESS && !SameKind(c.Items[n].ItemId, c.Items[m].ItemId))
                 result = DIFFTYPE_DESCENTITEM;
             else if (result == Rtn.SUCCESS && c.Items[m].Enhanced <= c.Items[n].Enhanced)
                 result = TOOLOW_DESCENTMATITEM;

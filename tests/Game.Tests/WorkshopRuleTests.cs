@@ -1,6 +1,6 @@
 // Job 8's rules without the engine: the stand-in server's workshop checks (enhance's item, level, gold and stone;
 // decompose's items; a making recipe's materials; reforge's materials, exp and gold; craft's slots, material and gold;
-// polishing's gold and slots) with the client's own codes, and what they take and give.
+// polishing's gold and slots; descent's kind of material) with the client's own codes, and what they take and give.
 using System.Collections.Generic;
 using GameServer;
 using PacketDataDef;
@@ -189,5 +189,16 @@ public class WorkshopRuleTests
         Assert.Equal(Server.NOTENOUGH_POINT, Server.Polish(c, 32, 4, out Item));
         Assert.Equal(0x00000102u, c.Items[c.FindItem(32)].Ability);
         Assert.Equal(4, c.Items[c.FindItem(32)].AbilityCount);
+    }
+
+    /// <summary>A descent takes a material of the item's type and subtype (itemdef), as the client's descent window
+    /// asks: the apprentice sword and the trainee's sword (different items) are both of type 10, subtype 100.</summary>
+    [Fact]
+    public void DescentTakesAMaterialOfTheSameTypeAndSubtype()
+    {
+        Assert.True(Server.SameKind(101, 101));
+        Assert.True(Server.SameKind(101, 7001));
+        Assert.False(Server.SameKind(101, 7002));        // another type (11)
+        Assert.False(Server.SameKind(7002, 104));        // the same type, another subtype (201, 200)
     }
 }
