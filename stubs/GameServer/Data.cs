@@ -1,5 +1,6 @@
 // The stand-in game server's view of the client's data tables: the data bundle's files under Assets/StreamingAssets,
-// read with the client's own loaders (CDataManager), so that the server's rules follow the same rows as the client.
+// read with the client's own loaders (CDataManager), so that the server's rules follow the same rows as the client
+// (and its name texts, for the texts that the server sends).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +12,7 @@ namespace GameServer
         public const string Bundle = "StreamingAssets/Android/data/korea/datafile_kor.unity3d";
         /// <summary>The dynamic data bundle beside it: the text lists and the fields' regen files.</summary>
         public const string DynamicBundle = "ddatafile_kor.unity3d";
+        public const string Texts = "ddatafile_kor.unity3d";      // the text lists' bundle beside it
 
         public static readonly CDataManager Tables = Load();
 
@@ -32,6 +34,10 @@ namespace GameServer
                     Read(Path.Combine(Path.GetDirectoryName(dir), DynamicBundle), Path.GetFileNameWithoutExtension(tables.GetFieldDef(r.FieldId).Value.RegenFileName),
                         reader => tables.LoadRegenDataDef(reader));
             Read(dir, "itemlimit", tables.LoadItemLimit);
+            Read(dir, "attendrewardlist", tables.LoadAttendRewardList);
+            Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);
+            using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
+                tables.LoadNameTextList(reader);
             return tables;
         }
 

@@ -153,6 +153,8 @@ namespace GameServer
             List<KeyValuePair<ushort, long>> points = c != null ? new List<KeyValuePair<ushort, long>>(c.Points) : new List<KeyValuePair<ushort, long>>();
             Ans.ItemNum = (ushort)items.Count;
             Ans.PointNum = (ushort)points.Count;
+            List<CHARACTEREVENT_INFO> events = c != null ? CharacterEvents(DateTime.Now) : new List<CHARACTEREVENT_INFO>();
+            Ans.EventNum = (ushort)events.Count;
             CPacketWriter writer = new CPacketWriter();
             writer.Write(Ans);
             foreach (ITEM_INFO i in items)
@@ -169,6 +171,8 @@ namespace GameServer
                 WriteHeroQuickSlots(writer);
                 WriteAstraSlots(writer, c);
             }
+            foreach (CHARACTEREVENT_INFO e in events)
+                writer.Write(e);                                            // the cash shop's character events (job 15)
             if (c != null)
                 WriteGrowthWing(writer, c);
             if (Guild != null)
@@ -603,9 +607,17 @@ namespace GameServer
             return Rtn.SUCCESS;
         }
 
+        /// <summary>Whether two items are of one kind for a descent: the same type and subtype of their itemdef rows, as the
+        /// client's descent window asks (CDescentWindow).</summary>
+        public static bool SameKind(ushort ItemId, ushort OtherId)
+        {
+            SItemDEF? a = Data.Tables.GetItemDef(ItemId), b = Data.Tables.GetItemDef(OtherId);
+            return a != null && b != null && a.Value.Type == b.Value.Type && a.Value.SubType == b.Value.SubType;
+        }
+
         /// <summary>
-        /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same kind, higher level) hands its level down to
-        /// the item and is used up, with the stones that its facts name.
+        /// REQ_DESCENTITEM → ANS_DESCENTITEM: the material item (same type and subtype, higher level) hands its level
+        /// down to the item and is used up, with the stones that its facts name.
         /// </summary>
         private void DescentItem(Link Link, REQ_DESCENTITEM Req)
         {
@@ -616,7 +628,7 @@ namespace GameServer
             int m = c == null ? -1 : c.FindItem(Req.MatInvenPos);
             if (result == Rtn.SUCCESS && (n < 0 || m < 0 || n == m))
                 result = INVALID_DESCENTITEM;
-            else if (result == Rtn.SUCCESS && c.Items[n].ItemId != c.Items[m].ItemId)
+            else if (result == Rtn.SUCCESS && !SameKind(c.Items[n].ItemId, c.Items[m].ItemId))
                 result = DIFFTYPE_DESCENTITEM;
             else if (result == Rtn.SUCCESS && c.Items[m].Enhanced <= c.Items[n].Enhanced)
                 result = TOOLOW_DESCENTMATITEM;
