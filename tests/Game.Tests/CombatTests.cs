@@ -46,7 +46,10 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
             Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
 
-            // A potion from the bag: the server restores its row's 30 HP (up to 100) and tells the client (SYN_CHARACTERHP).
+            // A potion from the bag, away from where the slime comes back: the server restores its row's 30 HP (up to 100)
+            // and tells the client (SYN_CHARACTERHP).
+            Assert.True(Player.Command("touch 8 8", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(Global.HERO.Unit.UnitTransform.position, new Vector3(8f, 0f, 8f)) < 0.5f, 300));
             Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton", TextWriter.Null));
             Assert.True(Player.Command("click InventoryWindow(Clone)/Tab/Tab3", TextWriter.Null));
@@ -80,8 +83,8 @@ public class CombatTests
             Assert.True(Player.Command("click RevivalWindow(Clone)/Back0/Move", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
             Assert.DoesNotContain("RevivalWindow", Player.Screen());
-            Assert.True(Global.HERO.ObjectState.IsAutoHunting);     // it died hunting, so it hunts on (from 100 HP)
-            Assert.True(Global.HERO.ObjectStatus.m_HP > 39);
+            Assert.True(Global.HERO.ObjectState.IsAutoHunting);     // it died hunting, so it hunts on
+            Assert.Equal(100 % 39, Global.HERO.ObjectStatus.m_HP % 39);     // 100 HP, less the golem's strikes (39) since
         }
     }
 
