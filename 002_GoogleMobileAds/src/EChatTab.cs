@@ -9,7 +9,7 @@ public enum EChatTab
 	whisper = WHISPER,
 	NOTICE,
 	TEAM,
-	TOTAL,
-	All_TYPE,
-	CHAT_TOTAL_WHISPER,
+	TOTAL = WHISPER,
+	All_TYPE = WHISPER,
+	CHAT_TOTAL_WHISPER = WHISPER,
 }

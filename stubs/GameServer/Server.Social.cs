@@ -95,8 +95,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// REQ_CHATTINGMSG (then MsgLen UTF-16 characters) → ANS_CHATTINGMSG to each listener of the type: world and
-        /// planet to every character of the group, guild and party to their members, a whisper ("name text") to the
+        /// REQ_CHATTINGMSG (then MsgLen UTF-16 characters) → ANS_CHATTINGMSG to each listener of the type: world
+        /// (planet) to every character of the group, guild and party to their members, a whisper ("name text") to the
         /// named character (the text without the name) and back to the sender (the text as sent). Refusals go to the
         /// sender alone.
         /// </summary>
@@ -119,7 +119,6 @@ namespace GameServer
             {
                 switch ((ECHAT_TYPE)req.Type)
                 {
-                    case ECHAT_TYPE.ECHATTYPE_WORLD:
                     case ECHAT_TYPE.ECHATTYPE_PLANET:
                         to = InGroup(c);
                         break;

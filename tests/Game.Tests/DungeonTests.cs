@@ -45,7 +45,7 @@ public class DungeonTests
             Assert.True(EngineHost.RunUntil(() => !Global.CutSceneManager.IsIndunCutScene, 600));
             // After the cut scene the server's system notice of the boss (BOSS_APPEARACNE) shows as the pop-up notice and on the chat.
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("PopUpNoticeWindow(Clone)]\n  Notice/Pos/Template(Clone)/Text: 골렘이(가) 나타났습니다!"), 300));
-            Assert.Contains("SmallChatCell(Clone)/Text: [일반] 골렘이(가) 나타났습니다!", Screen());
+            Assert.Contains("SmallChatCell(Clone)/Text: [시스템] 골렘이(가) 나타났습니다!", Screen());
             EngineHost.RunFrames(30);
             Assert.Contains("Minimap/Name: 어둠의 동굴", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());

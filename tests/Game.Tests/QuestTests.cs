@@ -63,7 +63,7 @@ public class QuestTests
             }
             Assert.Equal(100ul, Global.HERO.ObjectInfo.m_Exp);
             // The server's system notice of the quest's end (QUESTEND with the reward NPC) shows on the chat.
-            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("SmallChatCell(Clone)/Text: [일반] 촌장 엘린의 퀘스트를 완료했습니다."), 300));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("SmallChatCell(Clone)/Text: [시스템] 촌장 엘린의 퀘스트를 완료했습니다."), 300));
         }
     }
 }
