@@ -198,12 +198,30 @@ namespace GameServer
                 m_State.FriendsOf(b).Add(a.Idx);
         }
 
-        /// <summary>After ANS_ENTERMAP: ANS_FRIENDLIST with the hero's friends.</summary>
+        /// <summary>SYN_FRIENDINFO to each connected character who has c as a friend: c's level and whether it is connected.</summary>
+        private void FriendOnline(Character c)
+        {
+            SYN_FRIENDINFO syn = new SYN_FRIENDINFO();
+            syn.Header = Head(CMD.SYN_FRIENDINFO, Rtn.SUCCESS);
+            syn.CharacterIdx = c.Idx;
+            syn.Lev = c.Lev;
+            syn.bConnect = (byte)(LinkOf(c) != null ? 1 : 0);
+            foreach (ulong i in m_State.FriendsOf(c))
+            {
+                Character f = m_State.FindCharacter(i);
+                Link l = f == null ? null : LinkOf(f);
+                if (l != null)
+                    Answer(l, syn, "'" + c.Name + "' connected " + syn.bConnect);
+            }
+        }
+
+        /// <summary>After ANS_ENTERMAP: ANS_FRIENDLIST with the hero's friends; its friends learn that it is connected.</summary>
         private void FriendsIn(Link Link)
         {
             Character c = Link.Hero;
             if (c == null)
                 return;
+            FriendOnline(c);
             List<Character> friends = m_State.FriendsOf(c).ConvertAll(i => m_State.FindCharacter(i)).FindAll(f => f != null);
             ANS_FRIENDLIST ans = new ANS_FRIENDLIST();
             ans.Header = Head(CMD.ANS_FRIENDLIST, Rtn.SUCCESS);
@@ -284,7 +302,8 @@ namespace GameServer
                 AnswerInsertFriend(askerLink, FriendInfo(c), Rtn.SUCCESS);
         }
 
-        /// <summary>REQ_DELETEFRIEND (a friend's name) → ANS_DELETEFRIEND with its index; it leaves both lists.</summary>
+        /// <summary>REQ_DELETEFRIEND (a friend's name) → ANS_DELETEFRIEND with its index; it leaves both lists, and the
+        /// removed friend, if connected, gets ANS_DELETEFRIEND with the remover's index.</summary>
         private void DeleteFriend(Link Link, REQ_DELETEFRIEND Req)
         {
             Character c = Link.Hero;
@@ -299,6 +318,9 @@ namespace GameServer
                 ans.FriendIdx = f.Idx;
             }
             Answer(Link, ans, "'" + Req.szFriendName + "' rtn " + result);
+            Link other = result == Rtn.SUCCESS ? LinkOf(f) : null;
+            if (other != null)
+                Answer(other, new ANS_DELETEFRIEND { Header = Head(CMD.ANS_DELETEFRIEND, Rtn.SUCCESS), FriendIdx = c.Idx }, "by '" + c.Name + "'");
         }
 
         //------------------------------------------------------------------ party

@@ -70,7 +70,11 @@ namespace GameServer
         {
             Log.Write(Link.Name, "closed");
             lock (m_State.Lock)
+            {
                 m_Online.Remove(Link);
+                if (Link.Hero != null)
+                    FriendOnline(Link.Hero);
+            }
         }
 
         public void OnPacket(Link Link, byte[] Data, int Size)
@@ -295,7 +299,10 @@ namespace GameServer
         /// <summary>REQ_LOGOUT → ANS_LOGOUT (a bare header); the client then closes or changes channel.</summary>
         private void Logout(Link Link)
         {
+            Character c = Link.Hero;
             Link.Hero = null;
+            if (c != null)
+                FriendOnline(c);
             Answer(Link, Head(CMD.ANS_LOGOUT, Rtn.SUCCESS), "");
         }
 
@@ -494,13 +501,16 @@ namespace GameServer
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
         }
 
-        /// <summary>REQ_EXITMAP → ANS_EXITMAP: the hero leaves the field for the character select.</summary>
+        /// <summary>REQ_EXITMAP → ANS_EXITMAP: the hero leaves the field for the character select (its friends learn it).</summary>
         private void ExitMap(Link Link)
         {
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            Character c = Link.Hero;
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
+            if (c != null)
+                FriendOnline(c);
         }
     }
 }

@@ -94,6 +94,20 @@ public class SocialTests
         EngineHost.RunFrames(30);
     }
 
+    /// <summary>Shows the alarm panel as closing the hero menu does, lists the alarms of its Button, answers the one
+    /// that tells Text with the box's left button (수락) and opens the big chat again.</summary>
+    private static void AnswerAlarm(string Button, string Text)
+    {
+        Click("RightTopWindow(Clone)/Home");
+        Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+        Click("NoticeListWindow(Clone)/Notice/Buttons/" + Button);
+        Click("NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)");
+        Assert.Contains("MsgBox3Btn(Clone)]\n  Text: " + Text + "\n  Left/Label: 수락", Screen().Replace("\r", ""));
+        Click("MsgBox3Btn(Clone)/Left");
+        for (int i = 0; i < 3 && !Screen().Contains("(toggle True) Big/Tab/Tab0"); ++i)
+            Click("ChatWindow(Clone)/Small/ChatBtn");          // the big chat again, as the hero menu left it
+    }
+
     /// <summary>Clicks the Index-th button of the open pop-up menu (they all bear the button prefab's name).</summary>
     private static void ClickMenu(int Index)
     {
@@ -104,11 +118,15 @@ public class SocialTests
 
     /// <summary>
     /// The hero says a line to everyone and the other player gets it; the other player whispers and the hero's
-    /// chat shows it; the hero invites it to a party from its chat line, it accepts, the party list shows it and
-    /// party chat reaches the hero; the hero leaves the party; the hero asks it to be a friend, it agrees, the
-    /// messenger lists it and the hero removes it; the hero blocks it from its chat line, its world
-    /// chat no longer shows, and the block list is saved as the game saves it on quitting and read back; a letter
-    /// in the mailbox is listed, read and its items taken.
+    /// chat shows it; the big chat's 일반 tab keeps the world line, its 시스템 tab doesn't list it, and the other's chat
+    /// line's whisper button turns the input to a whisper to it; the hero invites it to a party from its chat line,
+    /// it accepts, the party list shows it and party chat reaches the hero; the hero leaves the party; the other
+    /// player's invitation waits on the alarm panel, is accepted there, and the hero leaves again; the hero asks it to
+    /// be a friend, it agrees, the messenger lists it and the hero removes it (the other's list is told); the other
+    /// player's request waits on the alarm panel and is accepted there, its leaving and entering again show in the
+    /// messenger, and it is removed again; the hero blocks it from its chat line, its world chat no longer shows,
+    /// and the block list is saved as the game saves it on quitting and read back; a letter in the mailbox is
+    /// listed, read and its items taken.
     /// </summary>
     [Fact]
     public void ChatWhisperPartyAndBlock_WithASecondPlayer()
@@ -139,8 +157,22 @@ public class SocialTests
             other.Chat(ECHAT_TYPE.WHISPER, "Walker 반가워요");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("[받음] [Mate] 반가워요"), 300), Screen());
 
-            // The party invitation from the other player's chat line, accepted.
+            // The big chat: the 일반 tab keeps the world line, the 시스템 tab lists none; a chat line's whisper button.
             Click("ChatWindow(Clone)/Small/ChatBtn");
+            Click("ChatWindow(Clone)/Big/Tab/Tab1");
+            Assert.Contains("ChatMsgCell(Clone)/Text: [일반] [Walker] 안녕하세요", Screen());
+            Click("ChatWindow(Clone)/Big/Tab/Tab5");
+            Assert.DoesNotContain("[일반]", Screen());
+            Click("ChatWindow(Clone)/Big/Tab/Tab1");
+            Assert.Contains("ChatMsgCell(Clone)/Text: [일반] [Walker] 안녕하세요", Screen());
+            Click("ChatWindow(Clone)/Big/Tab/Tab0");
+            ClickLine("[Mate]");
+            Click("ChatMsgCell(Clone)/Buttons/Whisper");
+            Assert.Contains("Big/Input/Whisper/Label: Mate", Screen());
+            Assert.Contains("(toggle True) Big/Tab/Tab4", Screen());
+            Click("ChatWindow(Clone)/Big/Tab/Tab0");
+
+            // The party invitation from the other player's chat line, accepted.
             ClickLine("[Mate]");
             Click("ChatMsgCell(Clone)/Buttons/Party");
             Assert.Contains("Mate님을 파티에 초대하시겠습니까?", Screen());
@@ -163,6 +195,15 @@ public class SocialTests
             Assert.True(EngineHost.RunUntil(() => !Global.PartyMgr.IsParty, 300));
             Assert.NotNull(other.Wait(EPAKCETCMD.ANS_QUITPARTY));
 
+            // The other player's invitation: the alarm panel (shown as the hero menu closes) lists it, and it is accepted.
+            other.Send(new REQ_JOINPARTY { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINPARTY }, MemberInfo = new PARTYMEMBER_INFO { Idx = F.Hero.Idx, szName = "Walker" } });
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.Party, ENoticeAlarmSubType.PartyInviteMember), 300));
+            AnswerAlarm("Party", "Mate님이 파티에 초대했습니다.");
+            Assert.True(EngineHost.RunUntil(() => Global.PartyMgr.IsParty && !Global.PartyMgr.IsPartyOwner, 300));
+            Click("LeftPartyWindow(Clone)/Back/Quit");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => !Global.PartyMgr.IsParty, 300));
+
             // A friend: asked from the chat line, the other player agrees; the messenger (opened as the hero menu's
             // messenger button opens it) lists it; removed from its cell's menu (info, whisper, remove, ...).
             ClickLine("[Mate]");
@@ -182,6 +223,22 @@ public class SocialTests
             ClickMenu(2);
             Assert.True(EngineHost.RunUntil(() => !Global.FriendMgr.IsFriend(mate.Idx), 300));
             Assert.DoesNotContain("FriendListCell(Clone)", Screen());
+            Assert.Equal(F.Hero.Idx, other.Wait(EPAKCETCMD.ANS_DELETEFRIEND).Read<ANS_DELETEFRIEND>().FriendIdx);
+
+            // The other player's request, accepted on the alarm panel; its leaving and entering again reach the list.
+            other.Send(new REQ_INSERTFRIEND { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_INSERTFRIEND }, FriendInfo = new FRIEND_INFO { szName = "Walker" } });
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.Community, ENoticeAlarmSubType.FriendRecommends), 300));
+            AnswerAlarm("Community", "Mate님이 친구 신청을 했습니다.");
+            Assert.True(EngineHost.RunUntil(() => Global.FriendMgr.IsFriend(mate.Idx), 300));
+            Global.WindowMgr.GetDynamicWindow<CMessengerWindow>(EWINDOW_ID.MessengerWindow);
+            other.Send(new REQ_LOGOUT { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_LOGOUT } });
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("FriendListCell(Clone)/State: 미접속"), 300), Screen());
+            other.Send(new REQ_CHARACTERINFO { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CHARACTERINFO }, CharacterIdx = mate.Idx });
+            other.Send(new REQ_ENTERMAP { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_ENTERMAP } });
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("FriendListCell(Clone)/State: 접속"), 300), Screen());
+            Click("FriendListCell(Clone)");
+            ClickMenu(2);
+            Assert.True(EngineHost.RunUntil(() => !Global.FriendMgr.IsFriend(mate.Idx), 300));
 
             // Blocking: the other player's chat no longer shows; the messenger's block tab lists it; the list is
             // saved and read back.
