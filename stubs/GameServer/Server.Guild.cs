@@ -15,24 +15,25 @@ namespace GameServer
 {
     public partial class Server
     {
-        // EERROR_CODE's members as they cross the wire (see Rtn).
-        private const short INVALID_GUILD = -2400;
-        private const short ALREADY_GUILD_IN = -2402;
-        private const short CANNOT_FIND_GUILDINFO = -2403;
-        private const short NOTENOUGH_JOIN_CONDITION = -2404;
-        private const short GUILDMEMBER_FULL = -2405;
-        private const short CANNOT_QUIT_MASTER = -2406;
-        private const short INVALID_JOINSTATE = -2408;
-        private const short DONTHAVE_RIGHT = -2410;
-        private const short CANNOT_FIND_MEMBERINFO = -2411;
-        private const short ALREADY_JOINWAIT_OTHERGUILD = -2416;
-        private const short EXISTS_GUILD_NAME = -2418;
-        private const short INVALID_GUILD_NAME_SIZE = -2459;
-        private const short INVALID_GUILD_RECRUIT_SIZE = -2460;
+        // EERROR_CODE's members as they cross the wire.
+        private const short INVALID_GUILD = (short)EERROR_CODE.INVALID_GUILD;
+        private const short ALREADY_GUILD_IN = (short)EERROR_CODE.ALREADY_GUILD_IN;
+        private const short CANNOT_FIND_GUILDINFO = (short)EERROR_CODE.CANNOT_FIND_GUILDINFO;
+        private const short NOTENOUGH_JOIN_CONDITION = (short)EERROR_CODE.NOTENOUGH_JOIN_CONDITION;
+        private const short GUILDMEMBER_FULL = (short)EERROR_CODE.GUILDMEMBER_FULL;
+        private const short CANNOT_QUIT_MASTER = (short)EERROR_CODE.CANNOT_QUIT_MASTER;
+        private const short INVALID_JOINSTATE = (short)EERROR_CODE.INVALID_JOINSTATE;
+        private const short DONTHAVE_RIGHT = (short)EERROR_CODE.DONTHAVE_RIGHT;
+        private const short CANNOT_FIND_MEMBERINFO = (short)EERROR_CODE.CANNOT_FIND_MEMBERINFO;
+        private const short ALREADY_JOINWAIT_OTHERGUILD = (short)EERROR_CODE.ALREADY_JOINWAIT_OTHERGUILD;
+        private const short EXISTS_GUILD_NAME = (short)EERROR_CODE.EXISTS_GUILD_NAME;
+        private const short INVALID_GUILD_NAME_SIZE = (short)EERROR_CODE.INVALID_GUILD_NAME_SIZE;
+        private const short INVALID_GUILD_RECRUIT_SIZE = (short)EERROR_CODE.INVALID_GUILD_RECRUIT_SIZE;
+        private const short ONLY_MASTER_RIGHT = (short)EERROR_CODE.ONLY_MASTER_RIGHT;
 
         /// <summary>What creating a guild costs (the createguild row 1: gold).</summary>
         private const long GuildCost = 500;
-        private const short NOMORE_CONTRIB_TODAY = -2412;
+        private const short NOMORE_CONTRIB_TODAY = (short)EERROR_CODE.NOMORE_CONTRIB_TODAY;
 
         /// <summary>The contribution types of the client's guildcontrib rows: their gold and the points they give.</summary>
         private static readonly Dictionary<ushort, long> ContribGold = new Dictionary<ushort, long> { { 1, 0 }, { 2, 100 } };

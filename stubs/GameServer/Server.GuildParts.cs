@@ -15,12 +15,12 @@ namespace GameServer
 {
     public partial class Server
     {
-        // EERROR_CODE's guild members as they cross the wire (see Rtn: the group base plus the member's place).
-        private const short CANNOT_FIND_GUILDBOSSINFO = -2419;
-        private const short ALEADY_EXISTS_GUILDBOSS = -2420;
-        private const short NOT_FOUNT_GUILDSKILL = -2462;
-        private const short CANT_INSERT_GUILDSKILL = -2463;
-        private const short NOTENOUGH_GUILDLEV = -2464;
+        // EERROR_CODE's guild members as they cross the wire.
+        private const short CANNOT_FIND_GUILDBOSSINFO = (short)EERROR_CODE.CANNOT_FIND_GUILDBOSSINFO;
+        private const short ALEADY_EXISTS_GUILDBOSS = (short)EERROR_CODE.ALEADY_EXISTS_GUILDBOSS;
+        private const short NOT_FOUNT_GUILDSKILL = (short)EERROR_CODE.NOT_FOUNT_GUILDSKILL;
+        private const short CANT_INSERT_GUILDSKILL = (short)EERROR_CODE.CANT_INSERT_GUILDSKILL;
+        private const short NOTENOUGH_GUILDLEV = (short)EERROR_CODE.NOTENOUGH_GUILDLEV;
 
         /// <summary>The guild's level (the client's guildlev row 1: its skill slots).</summary>
         public const ushort GuildLev = 1, GuildSkillSlots = 2;
@@ -197,7 +197,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_GUILDWAREVENTMATCHING / REQ_CANCELGUILDWAREVENTMATCHING → their answers: the master asks for (or calls
-        /// off) a match in the guild war's dungeon; asking twice or calling off what was not asked is refused.
+        /// off) a match in the guild war's dungeon; asking twice is refused, calling off what was not asked is no error
+        /// (the disband's first step).
         /// </summary>
         private void GuildWarMatching(Link Link, ushort IndunId, bool Ask)
         {
@@ -205,7 +206,7 @@ namespace GameServer
             Guild guild = c == null ? null : m_State.GuildOf(c);
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO
                 : guild.Master != c.Idx ? DONTHAVE_RIGHT : IndunId != GuildWarId ? (short)EERROR_CODE.INVALID_MATCHININDUN
-                : Ask == m_GuildWarRequests.Contains(guild.Idx) ? (short)EERROR_CODE.INVALID_MATCHINGSTATE : Rtn.SUCCESS;
+                : Ask && m_GuildWarRequests.Contains(guild.Idx) ? (short)EERROR_CODE.INVALID_MATCHINGSTATE : Rtn.SUCCESS;
             if (result == Rtn.SUCCESS)
             {
                 if (Ask)
