@@ -16,6 +16,7 @@ namespace GameServer
             CDataManager tables = new CDataManager();
             string dir = FindBundle();
             Read(dir, "itemdef", tables.LoadItemDef);
+            Read(dir, "guildpermit", tables.LoadGuildPermit);
             return tables;
         }
 

@@ -1,7 +1,8 @@
 // The stand-in game server, the guild (job 13): creating a guild (the name rules: 2 to 16 characters, not taken; the
 // recruit line at most 30), its info and members, finding guilds by name, asking to join (at once or onto the wait
 // list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
-// disbanding, the recruit settings and the history; contributing once a day by type (the client's guildcontrib rows:
+// disbanding, the recruit settings, the notice, members' positions and the master's hand-over (as the client's
+// guildpermit rows allow) and the history; contributing once a day by type (the client's guildcontrib rows:
 // free, or for gold) for the guild's experience and the member's contribution. Guild chat goes to the members (Server.Social.cs). Creating costs
 // the gold of the client's createguild row.
 using System;
@@ -193,13 +194,14 @@ namespace GameServer
             Answer(Link, ans, "'" + name + "' rtn " + result);
         }
 
-        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild (its dungeon), its position, the members, the guild's skills and the guild war it was matched for.</summary>
-        private void GuildInfo(Link Link, REQ_GUILDINFO Req)
+        /// <summary>REQ_GUILDINFO → ANS_GUILDINFO: the hero's guild (its dungeon), its position, the members, the guild's skills
+        /// and the guild war it was matched for; also the answer to a guild setting (with its refusal's code, if refused).</summary>
+        private void GuildInfo(Link Link, REQ_GUILDINFO Req, short Refusal = Rtn.SUCCESS)
         {
             Character c = Link.Hero;
             Guild guild = c == null ? null : m_State.GuildOf(c);
             ANS_GUILDINFO ans = new ANS_GUILDINFO();
-            ans.Header = Head(CMD.ANS_GUILDINFO, c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.Header = Head(CMD.ANS_GUILDINFO, c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : Refusal);
             ans.GuildInfo.szGuildName = ans.GuildInfo.szNotice = string.Empty;
             CPacketWriter writer = new CPacketWriter();
             if (guild != null)
@@ -406,12 +408,13 @@ namespace GameServer
                 Join(guild, asker);
         }
 
-        /// <summary>REQ_GUILDRECRUITINFO → ANS_GUILDRECRUITINFO: the guild's join state, level and recruit line.</summary>
-        private void GuildRecruitInfo(Link Link)
+        /// <summary>REQ_GUILDRECRUITINFO → ANS_GUILDRECRUITINFO: the guild's join state, level and recruit line; also the
+        /// answer to a recruit setting (with its refusal's code, if refused).</summary>
+        private void GuildRecruitInfo(Link Link, short Refusal = Rtn.SUCCESS)
         {
             Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
             ANS_GUILDRECRUITINFO ans = new ANS_GUILDRECRUITINFO();
-            ans.Header = Head(CMD.ANS_GUILDRECRUITINFO, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
+            ans.Header = Head(CMD.ANS_GUILDRECRUITINFO, guild == null ? CANNOT_FIND_GUILDINFO : Refusal);
             ans.GuildRecruitInfo.RecruitMsg = string.Empty;
             if (guild != null)
             {
@@ -422,13 +425,14 @@ namespace GameServer
             Answer(Link, ans, "state " + ans.GuildRecruitInfo.JoinState);
         }
 
-        /// <summary>REQ_SETGUILDRECRUIT → SYN_SETGUILDRECRUIT to the members: the join state and level (master and deputy).</summary>
+        /// <summary>REQ_SETGUILDRECRUIT → SYN_SETGUILDRECRUIT to the members: the join state and level (master and deputy);
+        /// the asker gets the recruit info (ANS_GUILDRECRUITINFO, the refusal's code if refused).</summary>
         private void SetGuildRecruit(Link Link, REQ_SETGUILDRECRUIT Req)
         {
             Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
             if (guild == null || !MayAccept(guild, Link.Hero) || Req.JoinState > 2)
             {
-                Log.Write(Link.Name, "   recruit not set");
+                GuildRecruitInfo(Link, guild != null && !MayAccept(guild, Link.Hero) ? DONTHAVE_RIGHT : INVALID_GUILD);
                 return;
             }
             guild.JoinState = Req.JoinState;
@@ -438,6 +442,121 @@ namespace GameServer
             syn.JoinState = guild.JoinState;
             syn.LimitLev = guild.LimitLev;
             ToMembers(guild, null, syn, "state " + syn.JoinState + " lev " + syn.LimitLev);
+            GuildRecruitInfo(Link);
+        }
+
+        /// <summary>The client's guildpermit row of the character's position in the guild, or null.</summary>
+        private static SGuildPermit? PermitOf(Guild Guild, Character c)
+        {
+            ushort pos;
+            return Guild.Positions.TryGetValue(c.Idx, out pos) ? Data.Tables.GetGuildPermit(pos) : null;
+        }
+
+        /// <summary>
+        /// REQ_SETGUILDNOTICE → SYN_SETGUILDNOTICE to the members, for a position whose guildpermit row allows the
+        /// notice; the asker gets the guild's info (ANS_GUILDINFO, the refusal's code if refused).
+        /// </summary>
+        private void SetGuildNotice(Link Link, REQ_SETGUILDNOTICE Req)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            SGuildPermit? permit = guild == null ? null : PermitOf(guild, Link.Hero);
+            if (permit == null || permit.Value.Notice == 0)
+            {
+                GuildInfo(Link, new REQ_GUILDINFO(), DONTHAVE_RIGHT);
+                return;
+            }
+            guild.Notice = Req.szNotice ?? string.Empty;
+            SYN_SETGUILDNOTICE syn = new SYN_SETGUILDNOTICE();
+            syn.Header = Head(CMD.SYN_SETGUILDNOTICE, Rtn.SUCCESS);
+            syn.szNotice = guild.Notice;
+            ToMembers(guild, null, syn, "'" + guild.Notice + "'");
+            GuildInfo(Link, new REQ_GUILDINFO());
+        }
+
+        /// <summary>
+        /// REQ_SETGUILDRECRUITMSG → SYN_SETGUILDRECRUITMSG to the members, for a position whose guildpermit row allows
+        /// recruiting (the line at most 30 characters); the asker gets the recruit info (ANS_GUILDRECRUITINFO, the
+        /// refusal's code if refused).
+        /// </summary>
+        private void SetGuildRecruitMsg(Link Link, REQ_SETGUILDRECRUITMSG Req)
+        {
+            Guild guild = Link.Hero == null ? null : m_State.GuildOf(Link.Hero);
+            SGuildPermit? permit = guild == null ? null : PermitOf(guild, Link.Hero);
+            string recruit = Req.szRecruit ?? string.Empty;
+            short result = permit == null || permit.Value.Recruit == 0 ? DONTHAVE_RIGHT : recruit.Length > RecruitMax ? INVALID_GUILD_RECRUIT_SIZE : Rtn.SUCCESS;
+            if (result == Rtn.SUCCESS)
+            {
+                guild.Recruit = recruit;
+                SYN_SET_GUILDRECRUITMSG syn = new SYN_SET_GUILDRECRUITMSG();
+                syn.Header = Head(CMD.SYN_SETGUILDRECRUITMSG, Rtn.SUCCESS);
+                syn.szRecruit = recruit;
+                ToMembers(guild, null, syn, "'" + recruit + "'");
+            }
+            GuildRecruitInfo(Link, result);
+        }
+
+        /// <summary>A refusal of a guild request that has no answer of its own: SYN_GUILDERROR with the code in its header.</summary>
+        private static void GuildError(Link Link, short Result)
+        {
+            Answer(Link, new SYN_GUILDERROR { Header = Head(CMD.SYN_GUILDERROR, Result) }, "rtn " + Result);
+        }
+
+        /// <summary>
+        /// The result of setting a member's position: the asker's guildpermit row allows position changes, the member
+        /// ranks below the asker, and the new position lies below the asker's and within the guild's (at most a member).
+        /// </summary>
+        public static short ChangePositionResult(ushort AskerPosition, ushort Target, ushort Position)
+        {
+            SGuildPermit? permit = Data.Tables.GetGuildPermit(AskerPosition);
+            if (permit == null || permit.Value.ChangePosition == 0 || Target <= AskerPosition)
+                return DONTHAVE_RIGHT;
+            if (Position <= AskerPosition || Position > MemberPosition)
+                return DONTHAVE_RIGHT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_CHANGEGUILDPOSITION → SYN_CHANGEGUILDPOSITION to the members (ChangePositionResult's rule).</summary>
+        private void ChangeGuildPosition(Link Link, REQ_CHANGEGUILDPOSITION Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            Character m = guild == null ? null : guild.Members.Find(x => x.Idx == Req.CharacterIdx);
+            short result = guild == null ? CANNOT_FIND_GUILDINFO : m == null ? CANNOT_FIND_MEMBERINFO
+                : ChangePositionResult(guild.Positions[c.Idx], guild.Positions[m.Idx], Req.Position);
+            if (result != Rtn.SUCCESS)
+            {
+                GuildError(Link, result);
+                return;
+            }
+            guild.Positions[m.Idx] = Req.Position;
+            SYN_CHANGEGUILDPOSITION syn = new SYN_CHANGEGUILDPOSITION();
+            syn.Header = Head(CMD.SYN_CHANGEGUILDPOSITION, Rtn.SUCCESS);
+            syn.CharacterIdx = m.Idx;
+            syn.Position = Req.Position;
+            ToMembers(guild, null, syn, "'" + m.Name + "' position " + Req.Position);
+        }
+
+        /// <summary>REQ_CHANGEGUILDMASTER → SYN_CHANGEGUILDMASTER to the members: the master hands the guild to another
+        /// member and takes that member's position.</summary>
+        private void ChangeGuildMaster(Link Link, REQ_CHANGEGUILDMASTER Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            Character m = guild == null ? null : guild.Members.Find(x => x.Idx == Req.CharacterIdx && x != c);
+            short result = guild == null ? CANNOT_FIND_GUILDINFO : guild.Master != c.Idx ? ONLY_MASTER_RIGHT : m == null ? CANNOT_FIND_MEMBERINFO : Rtn.SUCCESS;
+            if (result != Rtn.SUCCESS)
+            {
+                GuildError(Link, result);
+                return;
+            }
+            guild.Positions[c.Idx] = guild.Positions[m.Idx];
+            guild.Positions[m.Idx] = MasterPosition;
+            guild.Master = m.Idx;
+            SYN_CHANGEGUILDMASTER syn = new SYN_CHANGEGUILDMASTER();
+            syn.Header = Head(CMD.SYN_CHANGEGUILDMASTER, Rtn.SUCCESS);
+            syn.NewMasterIdx = m.Idx;
+            syn.OldMasterIdx = c.Idx;
+            ToMembers(guild, null, syn, "'" + m.Name + "' is master");
         }
 
         /// <summary>REQ_GUILDHISTORYLIST → ANS_GUILDHISTORYLIST: a page of the guild's history, newest first.</summary>

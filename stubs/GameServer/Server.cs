@@ -161,6 +161,10 @@ namespace GameServer
                     case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
                     case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
                     case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
+                    case CMD.REQ_SETGUILDNOTICE: SetGuildNotice(Link, reader.Read<REQ_SETGUILDNOTICE>()); break;
+                    case CMD.REQ_SETGUILDRECRUITMSG: SetGuildRecruitMsg(Link, reader.Read<REQ_SETGUILDRECRUITMSG>()); break;
+                    case CMD.REQ_CHANGEGUILDPOSITION: ChangeGuildPosition(Link, reader.Read<REQ_CHANGEGUILDPOSITION>()); break;
+                    case CMD.REQ_CHANGEGUILDMASTER: ChangeGuildMaster(Link, reader.Read<REQ_CHANGEGUILDMASTER>()); break;
                     default:
                         if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader) && !OnGuildPartPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);

@@ -114,6 +114,7 @@ public class GuildPartsTests
             Click("MsgBox(Clone)/Yes");
             Until("Text: 길드 보스가 소환되었습니다.");
             Until("Notice/Pos/Template(Clone)/Text: 골렘이(가) 나타났습니다!");       // the server's system notice (BOSS_APPEARACNE)
+            Until("SmallChatCell(Clone)/Text: [시스템] 길드 보스가 소환되었습니다.");    // SYN_RECALLGUILDBOSS's NOTIFY line
             Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
             lock (F.Server.State.Lock)
                 Assert.Equal(130, F.Hero.Point(S.Gold));
@@ -150,7 +151,7 @@ public class GuildPartsTests
     }
 }
 
-/// <summary>The stand-in server's rules for the guild's skills, shop and boss (no engine).</summary>
+/// <summary>The stand-in server's rules for the guild's skills, shop, boss and members' positions (no engine).</summary>
 public class GuildPartsRuleTests
 {
     [Fact]
@@ -161,12 +162,22 @@ public class GuildPartsRuleTests
         List<GUILDSKILL_INFO> full = new List<GUILDSKILL_INFO> { new GUILDSKILL_INFO { SkillId = 9401 }, new GUILDSKILL_INFO { SkillId = 9999 } };
         Assert.Equal(0, S.InsertSkillResult(1, none, 9401, 0, 100));
         Assert.Equal(-1701, S.InsertSkillResult(1, none, 9401, 0, 99));              // NOTENOUGH_POINT
-        Assert.Equal(-2410, S.InsertSkillResult(5, none, 9401, 0, 1000));            // DONTHAVE_RIGHT: a plain member
-        Assert.Equal(-2462, S.InsertSkillResult(1, none, 601, 0, 1000));             // NOT_FOUNT_GUILDSKILL: not a guild skill
-        Assert.Equal(-2463, S.InsertSkillResult(1, one, 9401, 0, 1000));             // CANT_INSERT_GUILDSKILL: there already
+        Assert.Equal((short)EERROR_CODE.DONTHAVE_RIGHT, S.InsertSkillResult(5, none, 9401, 0, 1000));   // a plain member
+        Assert.Equal((short)EERROR_CODE.NOT_FOUNT_GUILDSKILL, S.InsertSkillResult(1, none, 601, 0, 1000));   // not a guild skill
+        Assert.Equal((short)EERROR_CODE.CANT_INSERT_GUILDSKILL, S.InsertSkillResult(1, one, 9401, 0, 1000));   // there already
         Assert.Equal(0, S.InsertSkillResult(1, one, 9402, 9401, 1000));              // the upgrade over its first step
-        Assert.Equal(-2463, S.InsertSkillResult(1, one, 9402, 1234, 1000));          // over a skill the guild lacks
-        Assert.Equal(-2463, S.InsertSkillResult(2, full, 9402, 0, 1000));            // no free slot
+        Assert.Equal((short)EERROR_CODE.CANT_INSERT_GUILDSKILL, S.InsertSkillResult(1, one, 9402, 1234, 1000));          // over a skill the guild lacks
+        Assert.Equal((short)EERROR_CODE.CANT_INSERT_GUILDSKILL, S.InsertSkillResult(2, full, 9402, 0, 1000));            // no free slot
+    }
+
+    [Fact]
+    public void MemberPosition_IsSetBelowTheAskersOwn_AsItsGuildpermitRowAllows()
+    {
+        Assert.Equal(0, S.ChangePositionResult(1, 5, 2));                                          // the master makes a deputy
+        Assert.Equal(0, S.ChangePositionResult(2, 3, 5));                                          // the deputy (row 2) demotes an elder
+        Assert.Equal((short)EERROR_CODE.DONTHAVE_RIGHT, S.ChangePositionResult(3, 5, 4));         // an elder's row has no right
+        Assert.Equal((short)EERROR_CODE.DONTHAVE_RIGHT, S.ChangePositionResult(2, 2, 5));         // not below the asker
+        Assert.Equal((short)EERROR_CODE.DONTHAVE_RIGHT, S.ChangePositionResult(2, 5, 2));         // not to the asker's own rank
     }
 
     [Fact]
@@ -174,11 +185,11 @@ public class GuildPartsRuleTests
     {
         Assert.Equal(0, S.BuyGuildShopResult(7003, 1, 2, 40));
         Assert.Equal(-1701, S.BuyGuildShopResult(7003, 1, 3, 59));
-        Assert.Equal(-2464, S.BuyGuildShopResult(7001, 2, 1, 1000));                  // NOTENOUGH_GUILDLEV: the sword is for level 2
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_GUILDLEV, S.BuyGuildShopResult(7001, 2, 1, 1000));   // the sword is for level 2
         Assert.Equal(-1402, S.BuyGuildShopResult(7001, 1, 1, 1000));                  // INVALID_SHOPINFO: not that row
         Assert.Equal(0, S.RecallBossResult(602, S.GuildDungeonId, false, 100));
-        Assert.Equal(-2420, S.RecallBossResult(602, S.GuildDungeonId, true, 100));   // ALEADY_EXISTS_GUILDBOSS
-        Assert.Equal(-2419, S.RecallBossResult(602, 1000, false, 100));              // CANNOT_FIND_GUILDBOSSINFO: outside the dungeon
+        Assert.Equal((short)EERROR_CODE.ALEADY_EXISTS_GUILDBOSS, S.RecallBossResult(602, S.GuildDungeonId, true, 100));
+        Assert.Equal((short)EERROR_CODE.CANNOT_FIND_GUILDBOSSINFO, S.RecallBossResult(602, 1000, false, 100));   // outside the dungeon
         Assert.Equal(-1701, S.RecallBossResult(602, S.GuildDungeonId, false, 99));
     }
 }

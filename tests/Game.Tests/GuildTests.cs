@@ -26,7 +26,10 @@ public class GuildTests
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
-    /// the hero; the rank tab lists it; the hero contributes from the events tab and the guild's experience grows.
+    /// the hero; the rank tab lists it; the hero sets the guild's notice (the member hears it, the guild's lock is
+    /// released) and contributes from the events tab, and the guild's experience grows; from the member menu the hero
+    /// makes the member its deputy and puts it out; the hero disbands the guild (calling off the guild war that was
+    /// never asked is no error).
     /// </summary>
     [Fact]
     public void CreateFindAskAndAccept_WithASecondPlayer()
@@ -93,6 +96,12 @@ public class GuildTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사들"), 300), Screen());
             Assert.Contains("Find/Grid/GuildInfoCell(Clone)/Rank: 1st", Screen());
 
+            // The notice, typed in the member tab: the member hears it, and the guild's lock is released.
+            Click("GuildWindow(Clone)/Tab/Tab0");
+            Player.Command("type GuildWindow(Clone)/MyInfo/NoticeInput 함께해요", TextWriter.Null);
+            Assert.Equal("함께해요", other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
+            Assert.True(EngineHost.RunUntil(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.GUILD), 300));
+
             // Contribution from the events tab: the free one, with its reward; the guild's experience grows.
             Click("GuildWindow(Clone)/Tab/Tab1");
             Assert.True(Screen().Contains("Grid/GuildEventCell(Clone)/Title: 길드 기여"), Screen());
@@ -106,6 +115,23 @@ public class GuildTests
                 Assert.Equal(10u, F.Server.State.Guilds[0].Exp);
                 Assert.Equal(10, F.Server.State.Guilds[0].Contribs[F.Hero.Idx]);
             }
+
+            // The member menu: the member made deputy (부길드장 임명), then put out (길드 추방); the guild disbanded.
+            Click("GuildWindow(Clone)/Tab/Tab0");
+            Click("GuildWindow(Clone)/MyInfo/List/View/Grid/GuildMemberCell(Clone)#2");
+            Click("PopUpMenuWindow(Clone)/Back/PopUpButton(Clone)#3");
+            Click("MsgBox(Clone)/Yes");
+            Assert.Equal(2, other.Wait(EPAKCETCMD.SYN_CHANGEGUILDPOSITION).Read<SYN_CHANGEGUILDPOSITION>().Position);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildMemberCell(Clone)/Grade: 부길드장"), 300), Screen());
+            Click("GuildWindow(Clone)/MyInfo/List/View/Grid/GuildMemberCell(Clone)#2");
+            Click("PopUpMenuWindow(Clone)/Back/PopUpButton(Clone)#5");
+            Click("MsgBox(Clone)/Yes");
+            Assert.Equal(1, other.Wait(EPAKCETCMD.ANS_QUITGUILD).Read<ANS_QUITGUILD>().bReject);
+            Assert.True(EngineHost.RunUntil(() => !Screen().Contains("GuildMemberCell(Clone)/Name: Mate"), 300), Screen());
+            Click("GuildWindow(Clone)/Leave");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("길드가 해산되었습니다."), 300), Screen());
+            Assert.DoesNotContain("매칭 상태가 올바르지 않습니다.", Screen());
         }
     }
 }
