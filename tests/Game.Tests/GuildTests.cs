@@ -26,8 +26,8 @@ public class GuildTests
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
-    /// the hero; the rank tab lists it; the hero sets the guild's notice (the member hears it, the guild's lock is
-    /// released) and contributes from the events tab, and the guild's experience grows; from the member menu the hero
+    /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
+    /// lock is released) and contributes from the events tab, and the guild's experience grows; from the member menu the hero
     /// makes the member its deputy and puts it out; the hero disbands the guild (calling off the guild war that was
     /// never asked is no error).
     /// </summary>
@@ -96,11 +96,16 @@ public class GuildTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사들"), 300), Screen());
             Assert.Contains("Find/Grid/GuildInfoCell(Clone)/Rank: 1st", Screen());
 
-            // The notice, typed in the member tab: the member hears it, and the guild's lock is released.
+            // The notice (member tab) and the recruit line (management tab): the member hears each, and the guild's lock
+            // is released.
             Click("GuildWindow(Clone)/Tab/Tab0");
             Player.Command("type GuildWindow(Clone)/MyInfo/NoticeInput 함께해요", TextWriter.Null);
             Assert.Equal("함께해요", other.Wait(EPAKCETCMD.SYN_SETGUILDNOTICE).Read<SYN_SETGUILDNOTICE>().szNotice);
             Assert.True(EngineHost.RunUntil(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.GUILD), 300));
+            Click("GuildWindow(Clone)/Tab/Tab6");
+            Player.Command("type GuildWindow(Clone)/Manage/RecruitInput 모두 환영", TextWriter.Null);
+            Assert.Equal("모두 환영", other.Wait(EPAKCETCMD.SYN_SETGUILDRECRUITMSG).Read<SYN_SET_GUILDRECRUITMSG>().szRecruit);
+            Assert.True(EngineHost.RunUntil(() => !Global.NetworkMgr.IsNetLock(ENET_LOCK.GUILD) && !Global.WindowMgr.WaitingWindow.IsActive(), 300));
 
             // Contribution from the events tab: the free one, with its reward; the guild's experience grows.
             Click("GuildWindow(Clone)/Tab/Tab1");
