@@ -38,6 +38,7 @@ namespace GameServer
             Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);
             using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
                 tables.LoadNameTextList(reader);
+            Read(dir, "guildpermit", tables.LoadGuildPermit);
             return tables;
         }
 

@@ -73,7 +73,11 @@ namespace GameServer
         {
             Log.Write(Link.Name, "closed");
             lock (m_State.Lock)
+            {
                 m_Online.Remove(Link);
+                if (Link.Hero != null)
+                    FriendOnline(Link.Hero);
+            }
         }
 
         public void OnPacket(Link Link, byte[] Data, int Size)
@@ -160,6 +164,10 @@ namespace GameServer
                     case CMD.REQ_DELETEGUILD: DeleteGuild(Link); break;
                     case CMD.REQ_GUILDCONTRIBSTATE: GuildContribState(Link); break;
                     case CMD.REQ_GUILDCONTRIB: GuildContrib(Link, reader.Read<REQ_GUILDCONTRIB>()); break;
+                    case CMD.REQ_SETGUILDNOTICE: SetGuildNotice(Link, reader.Read<REQ_SETGUILDNOTICE>()); break;
+                    case CMD.REQ_SETGUILDRECRUITMSG: SetGuildRecruitMsg(Link, reader.Read<REQ_SETGUILDRECRUITMSG>()); break;
+                    case CMD.REQ_CHANGEGUILDPOSITION: ChangeGuildPosition(Link, reader.Read<REQ_CHANGEGUILDPOSITION>()); break;
+                    case CMD.REQ_CHANGEGUILDMASTER: ChangeGuildMaster(Link, reader.Read<REQ_CHANGEGUILDMASTER>()); break;
                     default:
                         if (!WorkshopPacket(Link, cmd, reader) && !OnDungeonPacket(Link, cmd, reader) && !OnShopPacket(Link, cmd, reader) && !OnGuildPartPacket(Link, cmd, reader))
                             Log.Write(Link.Name, "   not answered: " + cmd);
@@ -298,7 +306,10 @@ namespace GameServer
         /// <summary>REQ_LOGOUT → ANS_LOGOUT (a bare header); the client then closes or changes channel.</summary>
         private void Logout(Link Link)
         {
+            Character c = Link.Hero;
             Link.Hero = null;
+            if (c != null)
+                FriendOnline(c);
             Answer(Link, Head(CMD.ANS_LOGOUT, Rtn.SUCCESS), "");
         }
 
@@ -497,13 +508,16 @@ namespace GameServer
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
         }
 
-        /// <summary>REQ_EXITMAP → ANS_EXITMAP: the hero leaves the field for the character select.</summary>
+        /// <summary>REQ_EXITMAP → ANS_EXITMAP: the hero leaves the field for the character select (its friends learn it).</summary>
         private void ExitMap(Link Link)
         {
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            Character c = Link.Hero;
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
+            if (c != null)
+                FriendOnline(c);
         }
     }
 }
