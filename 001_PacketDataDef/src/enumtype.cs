@@ -393,8 +393,8 @@ public enum EINDUN_TYPE {
 	INDUN_HARD,
 	INDUN_QUICK,
 	BATTLEGROUND,
-	IN_CLASS,
-	IN_CLASS_HARD,
+	IN_CLASS = EINDUN_TYPE_NORMAL,	// the dungeon enter window's normal tab: the normal dungeons
+	IN_CLASS_HARD = 75,
 	EINDUN_TYPE_HARD,
 	HARD,
 	PROOF,
