@@ -39,8 +39,8 @@ public enum EPOINT_TYPE
 	MILEAGE,
 	ROYALTYPOINT,
 	GACHA,
-	SKILL_POINT,
-	LUNA,
+	SKILL_POINT = SKILL,	// the skill points (CSkillManager's name for them)
+	LUNA = 25,
 	EPOINT_POINT,
 	POINT_EXPBOOSTER,
 	EPOINT_ACORN,

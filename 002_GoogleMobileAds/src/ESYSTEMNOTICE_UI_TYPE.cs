@@ -9,5 +9,5 @@ public enum ESYSTEMNOTICE_UI_TYPE
 	CHALLENGEDUNGEON,
 	ACHIEVE,
 	GARDE_MARK,
-	SKILL,
+	SKILL = POPUP_SKILL_LOCK,	// a skill to learn (CSkillManager), shown by the box as its skill notice
 }
