@@ -16,6 +16,10 @@ namespace GameServer
             CDataManager tables = new CDataManager();
             string dir = FindBundle();
             Read(dir, "itemdef", tables.LoadItemDef);
+            Read(dir, "maxpointlist", tables.LoadMaxPointTable);
+            Read(dir, "monsterdef", tables.LoadMonsterDef);
+            Read(dir, "transformdef", tables.LoadTransformDef);
+            Read(dir, "indundef", tables.LoadIndunDef);
             return tables;
         }
 

@@ -302,9 +302,13 @@ namespace GameServer
             Answer(Link, dmg, "hero " + c.Idx + " -" + damage + " hp " + f.Hp + (f.Dead ? " (dies)" : ""));
         }
 
-        /// <summary>A dead monster drops its booty beside it; a few seconds later it is taken off and placed again.</summary>
+        /// <summary>A dead monster gives the hero its exp (its monsterdef row's) and drops its booty beside it; a few seconds
+        /// later it is taken off and placed again.</summary>
         private void MonsterDies(Link Link, FieldMonster m)
         {
+            SMonsterDEF? def = Data.Tables.GetMonsterDef(m.Kind.Race);
+            if (def != null && Link.Hero != null)
+                GainExp(Link, Link.Hero, def.Value.Exp);
             if (m.Kind.BootyId != 0)
             {
                 uint dropId = m_NextDropId++;

@@ -3,9 +3,15 @@
 // (the rest exp window), raising a monster of the collection (the monster collection window) and registering a
 // transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's
 // data tables (skilldef, skilllearn, characterexpprice, bootydef, bootyexptable, bootyexppricetable, transformdef) by
-// the few facts its answers need; the stats are the class's base plus its growth per level. No game rules beyond them.
+// the few facts its answers need; the stats are the class's base plus its growth per level. Its own rules (Levels): the
+// exp a hero gains raises its level at each level's need (the client's maxpointlist rows of the exp type), carries the
+// rest and gives a skill point a level (SYN_CHARACTERLEVELUP and the new stats follow); the exp gained fills the
+// transform points (TP), which a transform of the registered transform spends (REQ_TRANSFORM, for its transformdef
+// row's time); time spent logged out gives rest exp (10% of a full rest a minute, the rest rate's share of the level's
+// need).
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -32,6 +38,66 @@ namespace GameServer
         /// <summary>Rest exp waiting to be received, and how long the hero rested (percent of a full rest, 0-100).</summary>
         public long RestExp;
         public ushort RestExpRate;
+
+        /// <summary>When the hero last left the game (its rest exp is counted from it on its next entry); null while in it.</summary>
+        public DateTime? LeftAt;
+
+        /// <summary>Transform points (CHARACTER_INFO.CurTp), and whether the hero is transformed now.</summary>
+        public int Tp;
+        public bool Transformed;
+    }
+
+    /// <summary>The level rules: each level's exp need, the levels an exp gain makes, the TP it fills, the rest exp of
+    /// time spent logged out.</summary>
+    public static class Levels
+    {
+        public const long SkillPointsPerLevel = 1;
+        public const int MaxTp = 100;
+        /// <summary>Percent of a full rest for each whole minute spent logged out.</summary>
+        public const int RestRatePerMinute = 10;
+
+        /// <summary>The exp need of each level (the client's maxpointlist rows of the exp type, the row at the level's
+        /// place from level 0); the last row's level is the highest.</summary>
+        private static List<SMaxPoint> Rows
+        {
+            get { return Data.Tables.GetMaxPointTable((ushort)EPOINT_TYPE.Exp) ?? new List<SMaxPoint>(); }
+        }
+
+        public static long Need(ushort Lev)
+        {
+            List<SMaxPoint> rows = Rows;
+            return Lev < rows.Count ? rows[Lev].MaxPoint : 0;
+        }
+
+        /// <summary>Adds the exp: while it reaches the level's need and a next level has a row, the level rises and the
+        /// rest carries (at the highest level it stops at the need); a skill point a level; the TP fills by the exp.</summary>
+        public static void Gain(Character c, long Exp)
+        {
+            List<SMaxPoint> rows = Rows;
+            c.Exp += Exp;
+            while (c.Lev + 1 < rows.Count && c.Exp >= rows[c.Lev].MaxPoint)
+            {
+                c.Exp -= rows[c.Lev].MaxPoint;
+                c.Lev++;
+                c.Points[SkillPointType] = c.Point(SkillPointType) + SkillPointsPerLevel;
+            }
+            if (c.Lev + 1 >= rows.Count && c.Lev < rows.Count)
+                c.Exp = Math.Min(c.Exp, rows[c.Lev].MaxPoint);
+            c.Tp = (int)Math.Min(MaxTp, c.Tp + Exp);
+        }
+
+        /// <summary>Time spent logged out: RestRatePerMinute of a full rest a whole minute (up to 100%); the rest exp
+        /// waiting is the rest rate's share of the level's need.</summary>
+        public static void Rest(Character c, TimeSpan Away)
+        {
+            int minutes = (int)Math.Min(100, Math.Max(0, Away.TotalMinutes));
+            if (minutes == 0)
+                return;
+            c.RestExpRate = (ushort)Math.Min(100, c.RestExpRate + minutes * RestRatePerMinute);
+            c.RestExp = Need(c.Lev) * c.RestExpRate / 100;
+        }
+
+        private const ushort SkillPointType = (ushort)EPOINT_TYPE.SKILL;
     }
 
     /// <summary>EERROR_CODE's members that growth's answers use, as they cross the wire (see Rtn).</summary>
@@ -47,6 +113,8 @@ namespace GameServer
         public const short INVALID_POINT = -1700;
         public const short NOTENOUGH_POINT = -1701;
         public const short INVALID_TRANSFORM = -1900;
+        public const short NOTENOUGH_TRANSFORMPOINT = -1901;
+        public const short ALREADY_TRANSFORMED = -1902;
         public const short INVALID_BOOTY = -2900;
         public const short MAXLEVELUP_BOOTY = -2905;
     }
@@ -54,9 +122,6 @@ namespace GameServer
     public partial class Server
     {
         private const ushort GoldType = (ushort)EPOINT_TYPE.GOLD, SkillPointType = (ushort)EPOINT_TYPE.SKILL;
-
-        /// <summary>The skill points a character finds on first entering the field.</summary>
-        public const long StartSkillPoints = 3;
 
         /// <summary>A skill of the data tables: its SSkillDEF group and step and gear score, its SSkillLearn row.</summary>
         public struct SkillRow
@@ -210,12 +275,16 @@ namespace GameServer
             return syn;
         }
 
-        /// <summary>ANS_CHARACTERINFO's growth part: the rest exp waiting and the count of booty records (WriteGrowthBooty);
-        /// a new character's first skill points go into its points (which the answer carries).</summary>
+        /// <summary>ANS_CHARACTERINFO's growth part: the rest exp waiting (with that of the time since the hero left) and the
+        /// count of booty records (WriteGrowthBooty); a new character's first skill points, those of its level (a skill
+        /// point a level above the first), go into its points (which the answer carries).</summary>
         private static void GrowthInfo(Character c, ref ANS_CHARACTERINFO Ans)
         {
             if (!c.Points.ContainsKey(SkillPointType))
-                c.Points[SkillPointType] = StartSkillPoints;
+                c.Points[SkillPointType] = (c.Lev - 1) * Levels.SkillPointsPerLevel;
+            if (c.LeftAt != null)
+                Levels.Rest(c, DateTime.UtcNow - c.LeftAt.Value);
+            c.LeftAt = null;
             Ans.RestExp = c.RestExp;
             Ans.RestExpRate = c.RestExpRate;
             Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count);
@@ -322,10 +391,12 @@ namespace GameServer
                 : row == null ? GrowthRtn.NOTFOUND_CHARACTERRESTEXPPRICE : c.Point(GoldType) < price ? GrowthRtn.NOTENOUGH_POINT : Rtn.SUCCESS;
             ANS_CHARACTERRESTEXP ans = new ANS_CHARACTERRESTEXP();
             ans.Header = Head(CMD.ANS_CHARACTER_RESTEXP, result);
+            ushort lev = c != null ? c.Lev : (ushort)0;
+            int tp = c != null ? c.Tp : 0;
             if (result == Rtn.SUCCESS)
             {
                 ans.Exp = (uint)(c.RestExp * (1f + row.Value.ExpBonus));
-                c.Exp += ans.Exp;
+                Levels.Gain(c, ans.Exp);
                 c.Points[GoldType] = c.Point(GoldType) - price;
                 c.RestExp = 0;
                 c.RestExpRate = 0;
@@ -337,13 +408,66 @@ namespace GameServer
             }
             Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);
             if (result == Rtn.SUCCESS)
+                ExpGained(Link, c, 0, lev, tp);
+        }
+
+        /// <summary>The hero gains exp (Levels.Gain), and hears of it (ExpGained).</summary>
+        private void GainExp(Link Link, Character c, long Exp)
+        {
+            ushort lev = c.Lev;
+            int tp = c.Tp;
+            Levels.Gain(c, Exp);
+            ExpGained(Link, c, Exp, lev, tp);
+        }
+
+        /// <summary>
+        /// After an exp gain (Shown: the exp its notice shows): SYN_CHARACTEREXP with the hero's exp now, SYN_CHARACTERTP
+        /// when the TP changed, and when the level rose from WasLev, the new stats and gear score, the skill points
+        /// (SYN_UPDATEPOINT) and SYN_CHARACTERLEVELUP (the level, the exp in it, its need), whose checks see them.
+        /// </summary>
+        private static void ExpGained(Link Link, Character c, long Shown, ushort WasLev, int WasTp)
+        {
+            SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
+            exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
+            exp.Id = (uint)c.Idx;
+            exp.Exp = (uint)Shown;
+            exp.CurExp = c.Exp;
+            Answer(Link, exp, "exp " + exp.Exp + " cur " + exp.CurExp);
+            if (c.Tp != WasTp)
             {
-                SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
-                exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
-                exp.Id = (uint)c.Idx;
-                exp.CurExp = c.Exp;
-                Answer(Link, exp, "cur " + exp.CurExp);
+                SYN_CHARACTERTP tp = new SYN_CHARACTERTP();
+                tp.Header = Head(CMD.SYN_CHARACTERTP, Rtn.SUCCESS);
+                tp.Id = (uint)c.Idx;
+                tp.CurTp = c.Tp;
+                tp.MaxTp = Levels.MaxTp;
+                Answer(Link, tp, "tp " + tp.CurTp);
             }
+            if (c.Lev == WasLev)
+                return;
+            SYN_CHARACTERSTAT stat = Stats(c);
+            Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
+            SYN_CHARACTERGEARSCORE score = GearScore(c);
+            Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
+            SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+            point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+            point.Type = SkillPointType;
+            point.Balance = c.Point(SkillPointType);
+            point.Log = (ushort)ENPOINT_TYPE.NPOINT_PVPREWARD + 1;    // none of the reward logs the client shows a box for
+            Answer(Link, point, "skill points " + point.Balance);
+            SYN_CHARACTERLEVELUP up = new SYN_CHARACTERLEVELUP();
+            up.Header = Head(CMD.SYN_CHARACTERLEVELUP, Rtn.SUCCESS);
+            up.Id = (uint)c.Idx;
+            up.Lev = c.Lev;
+            up.Exp = (uint)c.Exp;
+            up.MaxExp = Levels.Need(c.Lev);
+            Answer(Link, up, "lev " + up.Lev + " exp " + up.Exp + "/" + up.MaxExp);
+        }
+
+        /// <summary>The hero leaves the game (logout, back to the select, the connection closed): its rest begins.</summary>
+        private static void HeroLeaves(Link Link)
+        {
+            if (Link.Hero != null)
+                Link.Hero.LeftAt = DateTime.UtcNow;
         }
 
         /// <summary>
@@ -387,6 +511,64 @@ namespace GameServer
         {
             byte lev;
             return c.Transforms.TryGetValue(TransformId, out lev) && lev > 0 ? Rtn.SUCCESS : GrowthRtn.INVALID_TRANSFORM;
+        }
+
+        /// <summary>Whether the hero may transform: a registered transform with a transformdef row at its level, not
+        /// transformed already, with full TP.</summary>
+        public static short CheckTransform(Character c)
+        {
+            byte lev;
+            if (c.TransformId == 0 || !c.Transforms.TryGetValue(c.TransformId, out lev) || Data.Tables.GetTransformDef(c.TransformId, lev) == null)
+                return GrowthRtn.INVALID_TRANSFORM;
+            if (c.Transformed)
+                return GrowthRtn.ALREADY_TRANSFORMED;
+            if (c.Tp < Levels.MaxTp)
+                return GrowthRtn.NOTENOUGH_TRANSFORMPOINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_TRANSFORM → ANS_TRANSFORM: the hero takes its registered transform for its row's time (LifeTime, ms) and
+        /// spends its TP; when the time is over, ANS_TRANSFORM without a transform ends it.
+        /// </summary>
+        private void Transform(Link Link)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckTransform(c);
+            ANS_TRANSFORM ans = new ANS_TRANSFORM();
+            ans.Header = Head(CMD.ANS_TRANSFORM, result);
+            ans.MaxTp = Levels.MaxTp;
+            if (c != null)
+                ans.CurTp = c.Tp;
+            if (result == Rtn.SUCCESS)
+            {
+                ans.TransformId = c.TransformId;
+                ans.TransformLev = c.Transforms[c.TransformId];
+                ans.TransformTime = Data.Tables.GetTransformDef(ans.TransformId, ans.TransformLev).Value.LifeTime;
+                ans.CurTp = c.Tp = 0;
+                c.Transformed = true;
+            }
+            Answer(Link, ans, "transform " + ans.TransformId + " lev " + ans.TransformLev + " for " + ans.TransformTime + " ms rtn " + result);
+            if (result != Rtn.SUCCESS || ans.TransformTime == 0)
+                return;
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    c.Transformed = false;
+                    ANS_TRANSFORM end = new ANS_TRANSFORM();
+                    end.Header = Head(CMD.ANS_TRANSFORM, Rtn.SUCCESS);
+                    end.CurTp = c.Tp;
+                    end.MaxTp = Levels.MaxTp;
+                    if (Link.Hero == c)
+                        Answer(Link, end, "transform ends");
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change((int)ans.TransformTime, Timeout.Infinite);
         }
 
         /// <summary>REQ_REGISTERTRANSFORM → ANS_REGISTERTRANSFORM: the transform the hero has becomes its registered one.</summary>

@@ -94,7 +94,8 @@ namespace GameServer
             return Rtn.SUCCESS;
         }
 
-        /// <summary>The reward of a quest whose goal is fulfilled, asked at its reward NPC (NpcDefId; 0 when none is near).</summary>
+        /// <summary>The reward of a quest whose goal is fulfilled, asked at its reward NPC (NpcDefId; 0 when none is near):
+        /// its exp, with the levels it makes.</summary>
         public static short Reward(Character c, ushort QuestId, ushort NpcDefId)
         {
             Def? d = Find(QuestId);
@@ -104,7 +105,7 @@ namespace GameServer
             if (q.State != QuestState.REWARDSTANDBY || NpcDefId != d.Value.RewardNpcDefId)
                 return DONTPROGESS_QUEST;
             q.State = QuestState.COMPLETE;
-            c.Exp += d.Value.RewardExp;
+            Levels.Gain(c, d.Value.RewardExp);
             return Rtn.SUCCESS;
         }
 
@@ -220,10 +221,13 @@ namespace GameServer
             Answer(Link, ans, "quest " + Req.QuestId + " rtn " + result);
         }
 
-        /// <summary>REQ_QUESTREWARD → ANS_QUESTREWARD, then SYN_QUESTINFO with the quest done and SYN_CHARACTEREXP with its exp.</summary>
+        /// <summary>REQ_QUESTREWARD → ANS_QUESTREWARD, then SYN_QUESTINFO with the quest done and SYN_CHARACTEREXP with its exp
+        /// (and the level-up it makes).</summary>
         private void QuestReward(Link Link, REQ_QUESTREWARD Req)
         {
             Character c = Link.Hero;
+            ushort lev = c != null ? c.Lev : (ushort)0;
+            int tp = c != null ? c.Tp : 0;
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Quests.Reward(c, Req.QuestId, NearTalkNpc(c, 0));
             ANS_QUESTREWARD ans = new ANS_QUESTREWARD();
             ans.Header = Head(CMD.ANS_QUESTREWARD, result);
@@ -231,12 +235,7 @@ namespace GameServer
             if (result == Rtn.SUCCESS)
             {
                 SyncQuest(Link, Req.QuestId);
-                SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
-                exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
-                exp.Id = (uint)c.Idx;
-                exp.Exp = Quests.Find(Req.QuestId).Value.RewardExp;
-                exp.CurExp = c.Exp;
-                Answer(Link, exp, "exp " + exp.Exp + " cur " + exp.CurExp);
+                ExpGained(Link, c, Quests.Find(Req.QuestId).Value.RewardExp, lev, tp);
                 NoticeQuestEnd(Link, Req.QuestId);
             }
         }

@@ -70,7 +70,10 @@ namespace GameServer
         {
             Log.Write(Link.Name, "closed");
             lock (m_State.Lock)
+            {
+                HeroLeaves(Link);
                 m_Online.Remove(Link);
+            }
         }
 
         public void OnPacket(Link Link, byte[] Data, int Size)
@@ -136,6 +139,7 @@ namespace GameServer
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_TRANSFORM: Transform(Link); break;
                     case CMD.REQ_GACHAITEM: GachaItem(Link, reader.Read<REQ_GACHAITEM>()); break;
                     case CMD.REQ_REGISTERQUICKSLOTLIST: RegisterQuickSlotList(Link, reader); break;
                     case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
@@ -295,6 +299,7 @@ namespace GameServer
         /// <summary>REQ_LOGOUT → ANS_LOGOUT (a bare header); the client then closes or changes channel.</summary>
         private void Logout(Link Link)
         {
+            HeroLeaves(Link);
             Link.Hero = null;
             Answer(Link, Head(CMD.ANS_LOGOUT, Rtn.SUCCESS), "");
         }
@@ -461,8 +466,9 @@ namespace GameServer
             info.Lev = c.Lev;
             info.CurHp = info.MaxHp = 100;
             info.CurMp = info.MaxMp = 100;
-            info.MaxTp = 100;
-            info.MaxExp = 100;
+            info.CurTp = c.Tp;
+            info.MaxTp = Levels.MaxTp;
+            info.MaxExp = Levels.Need(c.Lev);
             info.Exp = c.Exp;
             info.TransformId = c.TransformId;
             info.Options = c.Options;
@@ -499,6 +505,7 @@ namespace GameServer
         {
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            HeroLeaves(Link);
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
         }

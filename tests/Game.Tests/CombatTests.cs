@@ -1,7 +1,7 @@
 // Job 6, combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
 // strikes it, the server's damage shows on the target's HP bar, auto battle (CAutoManager) finishes the slime, picks
-// its booty up (CDropObject, CBootyManager; the notice window tells it) and goes on to the golem, whose answers kill the hero; the revival window
+// its booty up (CDropObject, CBootyManager; the notice window tells it; the slime's exp raises the hero's level) and goes on to the golem, whose answers kill the hero; the revival window
 // (CRevivalWindow) stands it up again, and it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
 using UnityEngine;
@@ -13,8 +13,12 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        // The hero holds the trainee's sword (auto battle needs a weapon in hand).
-        using (InField Field = new InField((State, Hero) => Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 })))
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand) and has 90 of level 1's 100 exp.
+        using (InField Field = new InField((State, Hero) =>
+        {
+            Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 });
+            Hero.Exp = 90;
+        }))
         {
             // Both monsters stand where the server put them (they walk there from where the pool put them).
             Assert.True(EngineHost.RunUntil(() => Standing(70001, 12, 8) && Standing(70002, 8, 16), 600));
@@ -27,11 +31,15 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 28 && Player.Screen().Contains("(bar) Normal/Hp: 0.47"), 300));
             Assert.Equal(95, Global.HERO.ObjectStatus.m_HP);         // the slime's answer: 6 - level 1
 
-            // Auto battle: the slime dies and its jelly flies to the hero; then the golem, whose answers (39) kill it.
+            // Auto battle: the slime dies, its exp (its monsterdef row's 20) takes the hero to level 2 with 10 over, and its
+            // jelly flies to the hero; then the golem, whose answers (38 at level 2) kill it.
             Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
             Assert.Contains("Auto/State: 자동 전투 중", Player.Screen());
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
             Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 2 && Global.HERO.ObjectInfo.m_Exp == 10, 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(2, Field.Hero.Lev);
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsDie, 900));
             Assert.True(Monster(70002).ObjectStatus.m_HP < 400);
             EngineHost.RunFrames(10);
@@ -43,7 +51,7 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
             Assert.DoesNotContain("RevivalWindow", Player.Screen());
             Assert.True(Global.HERO.ObjectState.IsAutoHunting);     // it died hunting, so it hunts on (from 100 HP)
-            Assert.True(Global.HERO.ObjectStatus.m_HP > 39);
+            Assert.True(Global.HERO.ObjectStatus.m_HP > 38);
         }
     }
 

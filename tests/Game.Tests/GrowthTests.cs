@@ -2,7 +2,7 @@
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
 // skill points and gold of its row; the monster collection raises a monster's level for cash; the transform window
-// registers a transform the hero has. The server refuses a skill of another class, a step above the hero's level, a
+// registers a transform the hero has, which the bottom window's transform takes once the exp gained has filled the TP. The server refuses a skill of another class, a step above the hero's level, a
 // learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
 // hero does not have.
 using System;
@@ -17,7 +17,8 @@ public class GrowthTests
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
     /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold; the monster collection's first monster
-    /// goes to level 1 for 10 cash; the transform it has is registered; another character's info shows.
+    /// goes to level 1 for 10 cash; the transform it has is registered and, the rest exp having filled its TP (60 + 40),
+    /// taken; another character's info shows.
     /// </summary>
     [Fact]
     public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
@@ -30,6 +31,7 @@ public class GrowthTests
             Hero.Points[(ushort)EPOINT_TYPE.CASH] = 100;
             Hero.RestExp = 40;
             Hero.RestExpRate = 50;
+            Hero.Tp = 60;
             bool Inserted;
             GameServer.Character Friend = State.AddCharacter(State.GetAccount(State.Accounts[0].SId, "friend", out Inserted), 1);
             Friend.Name = "Friend";
@@ -54,6 +56,7 @@ public class GrowthTests
             Assert.Contains("Ans/Exp: 40", Player.Screen());
             Assert.True(Player.Command("click RestExpWindow(Clone)/Ans/OK", TextWriter.Null));
             Assert.Equal(40ul, Global.HERO.ObjectInfo.m_Exp);
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectStatus.m_TP == 100, 300));      // the exp gained fills the TP
             lock (Field.Server.State.Lock)
                 Assert.Equal(0, Hero.RestExp);
 
@@ -62,7 +65,7 @@ public class GrowthTests
             EngineHost.RunFrames(2);
             Screen = Player.Screen();
             Assert.Contains("Level: 레벨 : 3", Screen);
-            Assert.Contains("Exp: 경험치 : 40 / 100", Screen);
+            Assert.Contains("Exp: 경험치 : 40 / 300", Screen);        // level 3's need
             Assert.Contains("Class: 직업 : 전사", Screen);
             Assert.Contains("Race: 종족 : 켄타우르", Screen);
             Assert.Contains("Text: 물리 공격력 28", Screen);
@@ -85,11 +88,11 @@ public class GrowthTests
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(new ushort[] { 9101 }, Hero.Skills.ToArray());
-                Assert.Equal(2, Hero.Point((ushort)EPOINT_TYPE.SKILL));
+                Assert.Equal(1, Hero.Point((ushort)EPOINT_TYPE.SKILL));          // level 3's two, less one
                 Assert.Equal(900, Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
             Assert.Equal(900, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
-            Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Assert.Equal(1, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
             Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
 
             // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
@@ -129,6 +132,14 @@ public class GrowthTests
                 Assert.Equal(9601, Hero.TransformId);
             Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow).SetActiveWindow(false);
 
+            // The bottom window's transform (its button, CBottomWindow.OnTransform) with full TP: the server's answer
+            // transforms the hero into the registered transform, and the TP is spent.
+            Global.WindowMgr.GetActiveWindow<CBottomWindow>(EWINDOW_ID.BottomWindow).OnTransform();
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsTransform, 300));
+            Assert.Equal(0, Global.HERO.ObjectStatus.m_TP);
+            lock (Field.Server.State.Lock)
+                Assert.True(Hero.Transformed);
+
             // Another character's info (as the player view asks it): its name and level.
             Assert.True(Global.NetworkMgr.ReqViewCharacterInfo(Other));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CharacterInfoWindow(Clone)/Close") != null, 300));
@@ -157,6 +168,40 @@ public class GrowthTests
         PacketDef.SYN_CHARACTERGEARSCORE Score = GameServer.Server.GearScore(Mage);
         Assert.Equal(20u, Score.LevScore);
         Assert.Equal(10u, Score.SkillScore);
+    }
+
+    /// <summary>
+    /// Exp raises the level at each level's need (100 a level, the maxpointlist rows), carries the rest and gives a skill
+    /// point a level, up to the highest level; it fills the TP up to 100. A whole minute logged out gives 10% of a full
+    /// rest: the rate's share of the level's need. A transform needs a registered one, full TP and none under way.
+    /// </summary>
+    [Fact]
+    public void ExpRaisesTheLevelAndFillsTheTp_RestComesOfTimeAway_ATransformNeedsFullTp()
+    {
+        GameServer.Character Hero = new GameServer.Character();
+        Assert.Equal(100, GameServer.Levels.Need(1));
+        GameServer.Levels.Gain(Hero, 350);
+        Assert.Equal(new long[] { 3, 50, 2, 100 }, new long[] { Hero.Lev, Hero.Exp, Hero.Point((ushort)EPOINT_TYPE.SKILL), Hero.Tp });
+        Hero.Lev = 30;
+        GameServer.Levels.Gain(Hero, 5000);
+        Assert.Equal(new long[] { 30, 3000 }, new long[] { Hero.Lev, Hero.Exp });      // the highest level stops at its need
+
+        GameServer.Character Rested = new GameServer.Character { Lev = 2 };
+        GameServer.Levels.Rest(Rested, TimeSpan.FromSeconds(50));
+        Assert.Equal(0, Rested.RestExp);
+        GameServer.Levels.Rest(Rested, TimeSpan.FromMinutes(5));
+        Assert.Equal(new long[] { 50, 100 }, new long[] { Rested.RestExpRate, Rested.RestExp });
+        GameServer.Levels.Rest(Rested, TimeSpan.FromHours(2));
+        Assert.Equal(new long[] { 100, 200 }, new long[] { Rested.RestExpRate, Rested.RestExp });
+
+        GameServer.Character Changer = new GameServer.Character();
+        Assert.Equal(GameServer.GrowthRtn.INVALID_TRANSFORM, GameServer.Server.CheckTransform(Changer));
+        Changer.TransformId = 9601;
+        Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_TRANSFORMPOINT, GameServer.Server.CheckTransform(Changer));
+        Changer.Tp = 100;
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckTransform(Changer));
+        Changer.Transformed = true;
+        Assert.Equal(GameServer.GrowthRtn.ALREADY_TRANSFORMED, GameServer.Server.CheckTransform(Changer));
     }
 
     /// <summary>A collected monster goes up a level at a time to its highest, for its price in cash.</summary>

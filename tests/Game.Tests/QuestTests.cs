@@ -1,5 +1,7 @@
 // Job 10, quests and NPCs: the quest NPC beside field 1000's portal offers its quest in CNpcWindow, the quest shows on
-// CLeftQuestWindow, reaching its place fulfils it and the NPC gives its reward; and the stand-in server's quest rules.
+// CLeftQuestWindow, reaching its place fulfils it and the NPC gives its reward, whose exp takes the hero to level 2 (the
+// level-up's system notice pop-up, CMsgSystemNoticeBox, tells of the skill it may learn now); and the stand-in server's
+// quest rules.
 using System;
 using System.IO;
 using UnityEngine;
@@ -29,7 +31,7 @@ public class QuestTests
     [Fact]
     public void QuestNpcOffersItsQuest_ReachingThePlaceFulfilsIt_AndTheNpcRewardsIt()
     {
-        using (InField Field = new InField())
+        using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000))
         {
             // The quest to take shows on the left list; touching the NPC walks the hero there and opens its talk.
             Assert.Contains("LeftQuestCell(Clone)/Name: 초원 정찰", Player.Screen());
@@ -50,7 +52,8 @@ public class QuestTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Progress: [#1/1]"), 900));
             Run("wait 1");
 
-            // The NPC's talk now ends the quest with its reward; the quest leaves the list.
+            // The NPC's talk now ends the quest with its reward; the quest leaves the list. Its 100 exp is level 1's need:
+            // the hero reaches level 2 (exp 0 of 200) with a skill point, and the skill it may learn now pops up.
             Run("touch 48 56");
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
             Assert.Contains("Text: 잘 다녀왔네! 약속한 보상일세.\n  Sub/Btn0/Label: 보상 받기", Run("wait 1"));
@@ -59,9 +62,14 @@ public class QuestTests
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(GameServer.QuestState.COMPLETE, Field.Hero.Quests[1].State);
-                Assert.Equal(100, Field.Hero.Exp);
+                Assert.Equal(2, Field.Hero.Lev);
+                Assert.Equal(0, Field.Hero.Exp);
             }
-            Assert.Equal(100ul, Global.HERO.ObjectInfo.m_Exp);
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 2, 300));
+            Assert.Equal(0ul, Global.HERO.ObjectInfo.m_Exp);
+            Assert.Equal(200ul, Global.HERO.ObjectInfo.m_MaxExp);
+            Assert.Equal(1, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Replace("\r", "").Contains("MsgSystemNoticeBox(Clone)]\n  Title: 새로운 스킬\n  Explain: 강타을(를) 배울 수 있습니다."), 300));
             // The server's system notice of the quest's end (QUESTEND with the reward NPC) shows on the chat.
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("SmallChatCell(Clone)/Text: [일반] 촌장 엘린의 퀘스트를 완료했습니다."), 300));
         }
@@ -107,7 +115,8 @@ public class QuestRuleTests
         Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 0));     // no reward NPC near
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Quests.Reward(c, 1, 2));
         Assert.True(GameServer.Quests.IsComplete(c, 1));
-        Assert.Equal(100, c.Exp);
+        Assert.Equal(2, c.Lev);         // its 100 exp is level 1's need
+        Assert.Equal(0, c.Exp);
         Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 2));
     }
 }

@@ -2,7 +2,8 @@
 // and each category's products that the stand-in server sends; a product sold for points is bought through the
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
 // store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought. A hero of
-// level 10 to 20 (the purchase guiding's data row) who comes back with rest exp gets the purchase guiding after it,
+// level 10 to 20 (the purchase guiding's data row) who comes back after five minutes away, with the rest exp the server
+// gives for them, gets the purchase guiding after it,
 // whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none. Each monthly pass shows
 // its tier's daily reward buttons (GOLD_VIP/PREMIUM_VIP, the character event reward rows of attrib 1/2).
 using System;
@@ -22,13 +23,14 @@ public class ShopTests
         {
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
             Hero.Lev = 10;
-            Hero.RestExp = 40;
-            Hero.RestExpRate = 50;
+            Hero.LeftAt = DateTime.UtcNow.AddMinutes(-5);
         }))
         {
-            // The rest exp comes first on entry (the client's own event list answer waits behind it); taken, its
-            // window hands on to the purchase guiding of the hero's level: the limited product, 20% off, and its item rows.
+            // The rest exp comes first on entry (the client's own event list answer waits behind it): five minutes away
+            // are half a full rest, half of level 10's need of 1000; taken, its window hands on to the purchase guiding of
+            // the hero's level: the limited product, 20% off, and its item rows.
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Req/Option0/Button") != null, 300));
+            Assert.Contains("Req/Exp: 500", Screen());
             Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
             Assert.True(Player.Command("click RestExpWindow(Clone)/Req/Option0/Button", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Ans/OK") != null, 300));
