@@ -224,7 +224,9 @@ namespace GameServer
             v.EnterTick = Environment.TickCount;
             IndunState(Link, 0, 0.0f);          // CInDungeonManager.ESTATE.STATE_WAIT
             IndunState(Link, 1, 3.0f);          // STATE_BEGIN
-            IndunState(Link, 2, v.Dungeon.Arena ? 180.0f : v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP || v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE ? 300.0f : 600.0f);        // STATE_RUN (indundef's TimeLimit)
+            IndunState(Link, 2, v.Dungeon.Id == GuildWarId ? GuildWarLeft(c) : v.Dungeon.Arena ? 180.0f : v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_PVP || v.Dungeon.Type == (ushort)EINDUN_TYPE.EINDUN_TYPE_BATTLE ? 300.0f : 600.0f);        // STATE_RUN (indundef's TimeLimit)
+            if (v.Dungeon.Id == GuildWarId)
+                GuildWarEntered(c);
             if (v.Dungeon.Arena)
                 ArenaBout(Link, c, v);
             else
@@ -256,12 +258,28 @@ namespace GameServer
                         syn.CutSceneId = 0;
                         Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene ends");
                         NoticeBossAppears(Link, v.Dungeon.CutSceneId);
+                        BossIn(Link, v);
                     }
                 }
                 timer.Dispose();
             }, null, Timeout.Infinite, Timeout.Infinite);
             m_Timers.Add(timer);
             timer.Change(CutSceneMs, Timeout.Infinite);
+        }
+
+        /// <summary>Where a dungeon's boss stands: off the way from its start to its end.</summary>
+        private const float BossX = 24, BossY = 8;
+
+        /// <summary>After the cut scene: the boss it shows (CutSceneBoss) stands in the dungeon as a monster (SYN_MONSTERIN),
+        /// unless it stands there already.</summary>
+        private void BossIn(Link Link, DungeonVisit v)
+        {
+            ushort id;
+            if (!CutSceneBoss.TryGetValue(v.Dungeon.CutSceneId, out id) || m_Monsters.Exists(m => m.FieldId == v.Dungeon.Id && m.Kind.Race == id))
+                return;
+            MonsterKind kind = Array.Find(new[] { Combat.Slime, Combat.Golem }, k => k.Race == id);
+            if (kind.Race == id)
+                MonsterIn(Link, Place(new MonsterSpawn { Kind = kind, FieldId = v.Dungeon.Id, PosX = BossX, PosY = BossY }));
         }
 
         /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
@@ -401,7 +419,8 @@ namespace GameServer
             Answer(Link, syn, "state " + State + " timeout " + Timeout);
         }
 
-        /// <summary>After a move in a dungeon: reaching its end clears it (SYN_INDUNCLEAR with the time, grade and rewards).</summary>
+        /// <summary>After a move in a dungeon: reaching its end clears it (SYN_INDUNCLEAR with the time, grade and rewards),
+        /// and the rewards are the hero's (its gold, and its exp with the level-up it makes).</summary>
         private void DungeonMoved(Link Link)
         {
             DungeonVisit v;
@@ -432,6 +451,8 @@ namespace GameServer
             writer.Write(gold);
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
+            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
+            GainExp(Link, c, v.Dungeon.Exp);
         }
 
         /// <summary>REQ_INDUNEVENTRANKING → ANS_INDUNEVENTRANKING: the boss event's ranking; the hero has no record (rank 0).</summary>

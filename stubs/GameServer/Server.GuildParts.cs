@@ -1,11 +1,14 @@
 // The stand-in game server, the guild's other parts (job 13): guild skills put into the guild's slots and upgraded in
 // them (the client's guildskill rows: guild level, gold), the guild shop (its list and buying for gold), the guild
 // war's matching request and its cancel (the master, the client's guild war dungeon; two guilds that asked are matched
-// and their members may enter the war's field, where nothing more happens), and the guild dungeon (the
-// client's guild dungeon row, entered through job 14's dungeon move) with its boss list and the summoning of a boss
-// there (the client's guildboss rows, for gold; the boss stands in the dungeon as job 6's monsters do).
+// and their members may enter the war's field until the war ends, its indundef row's TimeLimit after the match: the
+// members there get its result, each guild's score the count of its members there, and leave as the dungeons' heroes
+// do), and the guild dungeon (the client's guild dungeon row, entered through job 14's dungeon move) with its boss list
+// and the summoning of a boss there (the client's guildboss rows, for gold; the boss stands in the dungeon as job 6's
+// monsters do).
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -230,6 +233,9 @@ namespace GameServer
         {
             m_GuildWarRequests.Remove(A.Idx);
             m_GuildWarRequests.Remove(B.Idx);
+            A.WarFoe = B;
+            B.WarFoe = A;
+            A.WarEnds = B.WarEnds = DateTime.UtcNow.AddSeconds(Data.Tables.GetIndunDef(GuildWarId).Value.TimeLimit);
             foreach (Guild g in new[] { A, B })
                 foreach (Character m in g.Members)
                 {
@@ -238,6 +244,88 @@ namespace GameServer
                         continue;
                     m_Visits[m] = new DungeonVisit { Dungeon = FindDungeon(GuildWarId).Value, ReturnFieldId = m.FieldId, ReturnX = m.PosX, ReturnY = m.PosY };
                     GuildInfo(l, new REQ_GUILDINFO());
+                }
+        }
+
+        /// <summary>The seconds left of the hero's guild war (its run time in the war's field).</summary>
+        private float GuildWarLeft(Character c)
+        {
+            Guild guild = m_State.GuildOf(c);
+            return guild == null || guild.WarFoe == null ? 0f : (float)Math.Max(0, (guild.WarEnds - DateTime.UtcNow).TotalSeconds);
+        }
+
+        /// <summary>On entering the war's field: the war ends for the hero's guild at its time.</summary>
+        private void GuildWarEntered(Character c)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    Guild guild = m_State.GuildOf(c);
+                    if (guild != null && guild.WarFoe != null && DateTime.UtcNow >= guild.WarEnds)
+                        EndGuildWar(guild);
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change((int)(GuildWarLeft(c) * 1000) + 100, Timeout.Infinite);
+        }
+
+        /// <summary>A guild's score and grade in a war: its members in the war's field; 2 for the more (the win), 1 for
+        /// the fewer, 0 for a draw.</summary>
+        public static byte GuildWarGrade(uint Score, uint FoeScore)
+        {
+            return (byte)(Score > FoeScore ? 2 : Score < FoeScore ? 1 : 0);
+        }
+
+        /// <summary>
+        /// The war's end: each member of both guilds in the war's field gets SYN_INDUNCLEAR with both guilds' scores and
+        /// grades (the clear's grade its guild's); a member who has not entered can no longer.
+        /// </summary>
+        private void EndGuildWar(Guild A)
+        {
+            Guild[] guilds = { A, A.WarFoe };
+            guilds[0].WarFoe = guilds[1].WarFoe = null;
+            uint[] scores = new uint[2];
+            for (int i = 0; i < 2; ++i)
+                foreach (Character m in guilds[i].Members)
+                {
+                    DungeonVisit v;
+                    if (m_Visits.TryGetValue(m, out v) && v.Dungeon.Id == GuildWarId && v.Inside && m.FieldId == GuildWarId)
+                        scores[i]++;
+                }
+            for (int i = 0; i < 2; ++i)
+                foreach (Character m in guilds[i].Members)
+                {
+                    DungeonVisit v;
+                    if (!m_Visits.TryGetValue(m, out v) || v.Dungeon.Id != GuildWarId)
+                        continue;
+                    Link l = LinkOf(m);
+                    if (!v.Inside || l == null || m.FieldId != GuildWarId)
+                    {
+                        if (!v.Inside)
+                            m_Visits.Remove(m);
+                        continue;
+                    }
+                    v.Cleared = true;
+                    byte grade = GuildWarGrade(scores[i], scores[1 - i]);
+                    SYN_INDUNCLEAR syn = new SYN_INDUNCLEAR();
+                    syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
+                    syn.FieldId = GuildWarId;
+                    syn.bClear = (byte)(grade == 2 ? 1 : 0);
+                    syn.Timeout = 60.0f;
+                    syn.ClearTime = Environment.TickCount - v.EnterTick;
+                    syn.ClearGrade = grade;
+                    syn.InfoNum = 2;
+                    CPacketWriter writer = new CPacketWriter();
+                    writer.Write(syn);
+                    foreach (int k in new[] { i, 1 - i })
+                        writer.Write(new GUILDWARINDUNGUILD_INFO { GuildIdx = guilds[k].Idx, szGuildName = guilds[k].Name, Score = scores[k],
+                            Grade = GuildWarGrade(scores[k], scores[1 - k]) });
+                    l.Send(writer);
+                    Log.Write(l.Name, "-> SYN_INDUNCLEAR guild war " + guilds[i].Name + " " + scores[i] + " : " + scores[1 - i] + " " + guilds[1 - i].Name);
                 }
         }
 

@@ -1,7 +1,8 @@
 // Job 14, dungeons and PvP, through the hero menu (the right top window's Home button): the dungeon enter window lists
 // the dungeon of the data rows; entering it matches at once on the stand-in server, the client moves to the dungeon's
-// server (logout, login, the dungeon's scene), its states show the timer, reaching its end clears it and the result
-// shows; leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
+// server (logout, login, the dungeon's scene), its states show the timer and its boss stands in it; the boss kills the
+// hero, whose way out from the revival window opens the growth info window in the field; entered again, reaching its
+// end clears it, the result shows and its exp and gold are the hero's; leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
 // characters' rankings; the arena window
 // shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
 // decides the bout at once, and the result leads back to the field.
@@ -23,7 +24,7 @@ public class DungeonTests
     static void BackInField()
     {
         Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
-            && !Global.InDungeonMgr.IsInDun, 900));
+            && !Global.InDungeonMgr.IsInDun, 900), Screen());
         EngineHost.RunFrames(30);
     }
 
@@ -50,10 +51,40 @@ public class DungeonTests
             Assert.Contains("Minimap/Name: 어둠의 동굴", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
             Assert.Contains("DungeonWindow(Clone)]\n  Exit/Button/Label: 던전 나가기", Screen());
+
+            // The boss (the golem of the cut scene) stands at 24, 8, off the way; beside it, it kills the hero, and the
+            // revival window's way out of the dungeon leads to the growth info window in the field.
+            Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
+            Assert.True(Player.Command("touch 22 8", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RevivalWindow(Clone)/Back0/Move") != null, 900));
+            Click("RevivalWindow(Clone)/Back0/Move");
+            Assert.Contains("Text: 던전을 나가 마을에서 부활하시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            BackInField();
+            Assert.Contains("GrowthInfoWindow(Clone)]\n  Title: 성장 가이드", Screen());
+            Click("GrowthInfoWindow(Clone)/Close");
+
+            // Entered again: reaching the end clears it; its 120 exp and 500 gold are the hero's (level 2, 20 over).
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
+            Click("DungeonEnterWindow(Clone)/Dungeon/NormalBack/Dungeon1");
+            Click("DungeonEnterWindow(Clone)/Enter/OneEnter");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 2000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && Global.InDungeonMgr.IsInDun && !Global.HERO.ObjectState.IsDie, 900));
+            Assert.True(EngineHost.RunUntil(() => Global.CutSceneManager.IsIndunCutScene, 300));
+            Assert.True(EngineHost.RunUntil(() => !Global.CutSceneManager.IsIndunCutScene, 600));
+            EngineHost.RunFrames(30);
             Assert.True(Player.Command("touch 56 56", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Title: 클리어 성공"), 900));
             Assert.Contains("Result/Exp: 120\n  Result/Gold: 500", Screen());
             Assert.Equal(1u, Global.InDungeonMgr.GetClearCount(2000));
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 2, 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(2, Field.Hero.Lev);
+                Assert.Equal(20, Field.Hero.Exp);
+                Assert.Equal(500, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
             Click("DungeonWindow(Clone)/Result/Exit");
             Click("DungeonWindow(Clone)/Exit/Button");
             Assert.Contains("Text: 던전에서 나가시겠습니까?", Screen());
@@ -61,6 +92,8 @@ public class DungeonTests
             BackInField();
             Assert.Contains("Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Screen());
             Assert.DoesNotContain("DungeonWindow", Screen());
+            Assert.Contains("DungeonEnterWindow(Clone)]\n  Dungeon/Tab/Normal/Label: 일반", Screen());     // back from a normal dungeon, its list again
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 
             // The boss event (closed) on the right top window: its ranking.
             Click("RightTopWindow(Clone)/Event");
@@ -75,7 +108,7 @@ public class DungeonTests
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/RankButton");
             Assert.Contains("Title: 레벨 순위", Screen());
-            Assert.Contains("RankCell(Clone)/Rank: 1st\n  Scroll/Grid/RankCell(Clone)/Name: Walker\n  Scroll/Grid/RankCell(Clone)/Level: Lv.1", Screen());
+            Assert.Contains("RankCell(Clone)/Rank: 1st\n  Scroll/Grid/RankCell(Clone)/Name: Walker\n  Scroll/Grid/RankCell(Clone)/Level: Lv.2", Screen());
             Assert.Contains("MyRank: 내 순위: 1", Screen());
             Click("RankWindow(Clone)/Tab/Klein");
             Assert.Contains("MyRank: 내 순위: -", Screen());

@@ -28,7 +28,9 @@ public class GuildPartsTests
     /// The master of a new guild puts a guild skill into the first slot and upgrades it there, buys a potion in the guild
     /// shop (the sword waits for guild level 2), asks for a guild war match and calls it off, enters the guild dungeon
     /// from the events tab and summons the guild boss there (each for its gold), leaves it, and asks for the war again
-    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field.
+    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field, where
+    /// the war ends at its time (here cut to a few seconds): its result (the hero's guild, the only one there, wins) and
+    /// the way back to the field.
     /// </summary>
     [Fact]
     public void SkillsShopWarDungeonAndBoss_FromTheGuildWindow()
@@ -140,12 +142,25 @@ public class GuildPartsTests
             Assert.Contains("GuildEventCell(Clone)/Title: 길드전\n  Grid/GuildEventCell(Clone)/Explain: 다른 길드와 겨루는 길드전에 신청하세요.\n  Grid/GuildEventCell(Clone)/Ok/Label: 입장", Screen());
             Click("GuildWindow(Clone)/Event/Grid/GuildEventCell(Clone)#3/Ok");
             Assert.Contains("Text: 길드전 상대가 정해졌습니다. 입장하시겠습니까?", Screen());
+            lock (F.Server.State.Lock)
+            {
+                GameServer.Guild heroes = F.Server.State.GuildOf(F.Hero);
+                Assert.Equal("늑대들", heroes.WarFoe.Name);
+                heroes.WarEnds = heroes.WarFoe.WarEnds = System.DateTime.UtcNow.AddSeconds(15);     // the war's 600 s, cut short
+            }
             Click("MsgBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == S.GuildWarId && Global.WindowMgr.Win_Root.m_LoadingWindow == null
                 && Global.InDungeonMgr.IsInDun, 900));
             EngineHost.RunFrames(30);
             Assert.Contains("TopMapName: 길드전 전장", Screen());
-            Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
+            Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 00 : ", Screen());
+
+            // At its time the war ends: the result, 1 : 0 for the hero's guild, whose exit leads back to the field.
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Victory/Label:"), 900), Screen());
+            Assert.Contains("Result/Guild/Name1: [00ff00]용사들\n  Result/Guild/Score1: [ffff00]1\n  Result/Guild/Name2: [00ff00]늑대들\n  Result/Guild/Score2: [ffff00]0", Screen());
+            Click("SkirmishWindow(Clone)/Result/Exit");
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
+                && !Global.InDungeonMgr.IsInDun, 900));
         }
     }
 }
