@@ -74,6 +74,7 @@ namespace GameServer
             Log.Write(Link.Name, "closed");
             lock (m_State.Lock)
             {
+                HeroLeaves(Link);
                 m_Online.Remove(Link);
                 if (Link.Hero != null)
                     FriendOnline(Link.Hero);
@@ -143,6 +144,7 @@ namespace GameServer
                     case CMD.REQ_INDUNLIST: IndunList(Link); break;
                     case CMD.REQ_LEVELUP_BOOTY: LevelUpBooty(Link, reader.Read<REQ_LEVELUP_BOOTY>()); break;
                     case CMD.REQ_REGISTERTRANSFORM: RegisterTransform(Link, reader.Read<REQ_REGISTERTRANSFORM>()); break;
+                    case CMD.REQ_TRANSFORM: Transform(Link); break;
                     case CMD.REQ_GACHAITEM: GachaItem(Link, reader.Read<REQ_GACHAITEM>()); break;
                     case CMD.REQ_REGISTERQUICKSLOTLIST: RegisterQuickSlotList(Link, reader); break;
                     case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
@@ -306,6 +308,7 @@ namespace GameServer
         /// <summary>REQ_LOGOUT → ANS_LOGOUT (a bare header); the client then closes or changes channel.</summary>
         private void Logout(Link Link)
         {
+            HeroLeaves(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             if (c != null)
@@ -475,8 +478,9 @@ namespace GameServer
             info.Lev = c.Lev;
             info.CurHp = info.MaxHp = 100;
             info.CurMp = info.MaxMp = 100;
-            info.MaxTp = 100;
-            info.MaxExp = 100;
+            info.CurTp = c.Tp;
+            info.MaxTp = Levels.MaxTp;
+            info.MaxExp = Levels.Need(c.Lev);
             info.Exp = c.Exp;
             info.TransformId = c.TransformId;
             info.Options = c.Options;
@@ -513,6 +517,7 @@ namespace GameServer
         {
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            HeroLeaves(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);

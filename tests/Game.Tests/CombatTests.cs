@@ -2,8 +2,8 @@
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
 // strikes it, the server's damage shows on the target's HP bar and the slime's answer on the hero's own (CHeroStateWindow);
 // a learned skill on W finishes the slime, whose booty flies to the hero (CDropObject, CBootyManager; the notice window
-// tells it); a potion from the bag restores HP (its item row's Value, as the server gives it); auto battle
-// (CAutoManager) goes on to the golem, whose answers kill the hero; the revival window
+// tells it) and whose exp raises the hero's level; a potion from the bag restores HP (its item row's Value, as the
+// server gives it); auto battle (CAutoManager) goes on to the golem, whose answers kill the hero; the revival window
 // (CRevivalWindow) stands it up when its countdown runs out, opens again at the next death, and stands it up again, and
 // it hunts on. Beside it, the rules the fight rests on.
 using System.IO;
@@ -16,14 +16,15 @@ public class CombatTests
     [Fact]
     public void TargetStrikeAutoBattleBootyDeathAndRevival()
     {
-        // The hero holds the trainee's sword (auto battle needs a weapon in hand), carries potions and has learned 강타
-        // (9101), registered on W.
+        // The hero holds the trainee's sword (auto battle needs a weapon in hand), carries potions, has learned 강타
+        // (9101), registered on W, and has 90 of level 1's 100 exp.
         using (InField Field = new InField((State, Hero) =>
         {
             Hero.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 1, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_RWEAPON, ItemId = 7001, Amount = 1 });
             Hero.AddToBag(7003, 5);
             Hero.Skills.Add(9101);
             Hero.AstraSlots[1] = 9101;     // quick slot 1: W
+            Hero.Exp = 90;
         }))
         {
             // Both monsters stand where the server put them (they walk there from where the pool put them).
@@ -39,12 +40,16 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/HeroStateWindow(Clone)]\n  Level: Lv.1\n")
                 && Player.Screen().Contains("\n  (bar) Hp: " + (Global.HERO.ObjectStatus.m_HP / 100f).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "\n"), 150));
 
-            // W: 강타's 20 (its skilldef row) + 12 finish the slime, and its jelly flies to the hero.
+            // W: 강타's 20 (its skilldef row) + 12 finish the slime, and its jelly flies to the hero; its exp (its monsterdef
+            // row's 20) takes the hero to level 2 with 10 over.
             EngineHost.RunFrames(15);
             Assert.True(Player.Command("click BottomWindow(Clone)/Skill/W", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Monster(70001).ObjectStatus.m_HP == 0, 300));
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[Game UI Root/Camera/BaseUI/NoticeWindow(Clone)]\n  Item/Name: 슬라임 젤리 1개를 얻었습니다."), 600));
             Assert.Equal(1, Global.BootyMgr.GetBooty(601).GetAmount());
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 2 && Global.HERO.ObjectInfo.m_Exp == 10, 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(2, Field.Hero.Lev);
 
             // A potion from the bag, away from where the slime comes back: the server restores its row's 30 HP (up to 100)
             // and tells the client (SYN_CHARACTERHP).
@@ -60,7 +65,7 @@ public class CombatTests
             Assert.Contains("Text: 빨간 물약을(를) 사용했습니다.", Player.Screen());
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
 
-            // Auto battle: the golem, whose answers (39) kill the hero.
+            // Auto battle: the golem, whose answers (38 at level 2) kill the hero.
             Assert.True(Player.Command("click BottomWindow(Clone)/Auto", TextWriter.Null));
             Assert.Contains("Auto/State: 자동 전투 중", Player.Screen());
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsDie, 900));
@@ -84,7 +89,7 @@ public class CombatTests
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie, 150));
             Assert.DoesNotContain("RevivalWindow", Player.Screen());
             Assert.True(Global.HERO.ObjectState.IsAutoHunting);     // it died hunting, so it hunts on
-            Assert.Equal(100 % 39, Global.HERO.ObjectStatus.m_HP % 39);     // 100 HP, less the golem's strikes (39) since
+            Assert.Equal(100 % 38, Global.HERO.ObjectStatus.m_HP % 38);     // 100 HP, less the golem's strikes (38) since
         }
     }
 
