@@ -86,7 +86,9 @@ public class GuildTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildMemberCell(Clone)/Name: Mate"), 300), Screen());
             // The master's menu on the new member: its position and deporting it.
             Click("List/View/Grid/GuildMemberCell(Clone)#2");
-            Assert.Contains("Back/PopUpButton(Clone)/Label: 길드원으로 강등\n  Back/PopUpButton(Clone)/Label: 길드 추방", Screen().Replace("\r", ""));
+            Assert.Contains("Back/PopUpButton(Clone)/Label: 부길드장 임명", Screen());
+            Assert.Contains("Back/PopUpButton(Clone)/Label: 길드 추방", Screen());
+            Assert.DoesNotContain("Err-INTERFACE", Screen());
             Player.Command("key Escape", TextWriter.Null);
             Click("GuildWindow(Clone)/Tab/Tab4");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Grid/GuildHistoryCell(Clone)/Text: Mate님이 길드에 가입했습니다."), 300), Screen());
