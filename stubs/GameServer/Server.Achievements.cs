@@ -411,14 +411,7 @@ namespace GameServer
                 return;
             SAttendReward r = Reward.Value;
             if (r.Type == (ushort)EPROPERTY_TYPE.POINT)
-            {
-                c.Points[r.ItemId] = c.Point(r.ItemId) + r.Amount;
-                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-                point.Type = r.ItemId;
-                point.Balance = c.Point(r.ItemId);
-                Answer(Link, point, "point " + r.ItemId + " " + point.Balance);
-            }
+                AddPoint(Link, r.ItemId, r.Amount);
             else if (r.Type == (ushort)EPROPERTY_TYPE.ITEM)
                 m_State.AddPost(c, "출석 체크", "출석 보상", (r.Attend + 1) + "일째 출석 보상입니다.",
                     new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = r.ItemId, Amount = r.Amount });

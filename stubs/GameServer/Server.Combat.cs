@@ -402,14 +402,7 @@ namespace GameServer
             if (result == Rtn.SUCCESS && price > 0 && c.Point(priceType) < price)
                 result = Req.ReviveType == (byte)EREVIVALSTATE.ITEM ? NOTENOUGH_ITEM : NOTENOUGH_POINT;
             if (result == Rtn.SUCCESS && price > 0)
-            {
-                c.Points[priceType] = c.Point(priceType) - price;
-                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-                point.Type = priceType;
-                point.Balance = c.Point(priceType);
-                Answer(Link, point, "point " + priceType + " " + point.Balance);
-            }
+                AddPoint(Link, priceType, -price);
             ANS_REVIVE ans = new ANS_REVIVE();
             ans.Header = Head(CMD.ANS_REVIVE, result);
             if (c != null)

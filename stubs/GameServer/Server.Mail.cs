@@ -101,14 +101,7 @@ namespace GameServer
                 foreach (POST_ITEM item in post.Items.ToArray())
                 {
                     if (item.Type == (ushort)EPOSTITEM_TYPE.POINT)
-                    {
-                        c.Points[item.ItemId] = c.Point(item.ItemId) + item.Amount;
-                        SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-                        point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-                        point.Type = item.ItemId;
-                        point.Balance = c.Point(item.ItemId);
-                        Answer(Link, point, "point " + item.ItemId + " " + point.Balance);
-                    }
+                        AddPoint(Link, item.ItemId, item.Amount);
                     else if (item.Type == (ushort)EPOSTITEM_TYPE.ITEM)
                     {
                         ITEM_INFO? info = c.AddToBag(item.ItemId, (short)item.Amount);

@@ -185,6 +185,18 @@ namespace GameServer
             Log.Write(Link.Name, "-> " + (CMD)BitConverter.ToInt16(data, 0) + " " + Note);
         }
 
+        /// <summary>Adds Amount (less than 0: takes it) to one of the hero's points and sends the balance (SYN_UPDATEPOINT).</summary>
+        private static void AddPoint(Link Link, ushort Type, long Amount)
+        {
+            Character c = Link.Hero;
+            c.Points[Type] = c.Point(Type) + Amount;
+            SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
+            point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
+            point.Type = Type;
+            point.Balance = c.Point(Type);
+            Answer(Link, point, "point " + Type + " " + point.Balance);
+        }
+
         /// <summary>As CNetworkManager.GetPwd: the MD5 of the id as lower-case hex.</summary>
         private static string Pwd(string Id)
         {
