@@ -142,9 +142,9 @@ public class CCutSceneManager
         if (m_MonsterModel != null)
         {
             CBaseModelControl Model = m_MonsterModel;
-            // The layer goes back to the default model layer before deletion, so the instance does
-            // not keep the cut-scene layer.
-            m_MonsterModel.gameObject.layer = LayerMask.NameToLayer(ELayerName.DefaultModel.ToString());
+            // The layer goes back to the monster layer (the touch's mask) before deletion, so the
+            // pooled instance that a monster gets next does not keep the cut-scene layer.
+            m_MonsterModel.gameObject.layer = LayerMask.NameToLayer(ELayerName.Monster.ToString());
             GlobalUtill.SetChildLayer(m_MonsterModel.transform, m_MonsterModel.gameObject.layer);
             CViewModel.DeleteModel(ref Model);
             m_MonsterModel = null;
@@ -227,7 +227,7 @@ public class CCutSceneManager
     {
         if (m_MonsterModel != null)
         {
-            m_MonsterModel.gameObject.layer = LayerMask.NameToLayer(ELayerName.DefaultModel.ToString());
+            m_MonsterModel.gameObject.layer = LayerMask.NameToLayer(ELayerName.Monster.ToString());
             GlobalUtill.SetChildLayer(m_MonsterModel.transform, m_MonsterModel.gameObject.layer);
             CBaseModelControl Model = m_MonsterModel;
             CViewModel.DeleteModel(ref Model);

@@ -58,9 +58,12 @@ public class DungeonTests
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 09 : 5", Screen());
             Assert.Contains("DungeonWindow(Clone)]\n  Exit/Button/Label: 던전 나가기", Screen());
 
-            // The boss (the golem of the cut scene) stands at 24, 8, off the way; beside it, it kills the hero, and the
+            // The boss (the golem of the cut scene) stands at 24, 8, off the way; touched, it is the target (its model, the
+            // cut scene's from the pool, is back on the monster layer); beside it, it kills the hero, and the
             // revival window's way out of the dungeon leads to the growth info window in the field.
             Assert.True(EngineHost.RunUntil(() => Global.ObjectMgr.GetObjectByMonsterId(602) != null, 300));
+            Assert.True(Player.Command("touch 24 8", TextWriter.Null));
+            Assert.Contains("TargetWindow(Clone)]\n  Normal/Name: [FF9436]Lv.5 골렘", Screen());
             Assert.True(Player.Command("touch 22 8", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("RevivalWindow(Clone)/Back0/Move") != null, 900));
             Click("RevivalWindow(Clone)/Back0/Move");
