@@ -36,6 +36,7 @@ namespace GameServer
             Read(dir, "itemlimit", tables.LoadItemLimit);
             Read(dir, "attendrewardlist", tables.LoadAttendRewardList);
             Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);
+            Read(dir, "cashproductitemlist", tables.LoadCashProductItemList);
             using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
                 tables.LoadNameTextList(reader);
             Read(dir, "guildpermit", tables.LoadGuildPermit);

@@ -121,8 +121,8 @@ namespace GameServer
     /// The achievement rules: the daily achievement 1 ("오늘 출석하기", one step with target 1) is fulfilled by taking the
     /// day's attendance reward; the hero achievements (categories 0-4) and the attendance event achievement (category
     /// 10) count what the state holds (level, worn items, friends, coupons used, days in the daily attendance book; the
-    /// combat one has no count here). A step's reward is taken once, in the chain's order, when the progress has
-    /// reached its target. A new day empties the daily achievements.
+    /// combat one has no count here), the growth plan's (category 17) the level. A step's reward is taken once, in the
+    /// chain's order, when the progress has reached its target. A new day empties the daily achievements.
     /// </summary>
     public static class Achievements
     {
@@ -149,6 +149,8 @@ namespace GameServer
             new AchieveFacts { Id = COUPON, Source = AchieveSource.Coupons, Steps = new[] { Step(141, 1, POINT_TYPE, 90) } },
             new AchieveFacts { Id = ATTEND_EVENT, Source = AchieveSource.DailyAttends,
                 Steps = new[] { Step(201, 1, GOLD, 100), Step(202, 3, GOLD, 300), Step(203, 7, GOLD, 700) } },
+            new AchieveFacts { Id = 21, Source = AchieveSource.Level,         // the growth plan's (cashproductitemlist product 5)
+                Steps = new[] { Step(21, 2, (ushort)EPOINT_TYPE.CASH, 50), Step(22, 5, (ushort)EPOINT_TYPE.CASH, 100), Step(23, 10, (ushort)EPOINT_TYPE.CASH, 200) } },
         };
 
         public static AchieveFacts Find(ushort Id)

@@ -1,5 +1,5 @@
-// The stand-in game server, the cash shop (job 15): the shop's category events (the data's cashshopcategoryevent rows),
-// each category's products (ALL and NON: every product) and the
+// The stand-in game server, the cash shop (job 15): the shop's category events (the data's cashshopcategoryevent rows
+// that the hero can still take), each category's products (ALL: every product; NON: the growth plan's) and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
 // monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
@@ -115,14 +115,19 @@ namespace GameServer
             return events;
         }
 
-        /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST with the category events of the data's event table.</summary>
+        /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST with the category events of the data's event table that
+        /// the hero can still take (its purchases below their limits).</summary>
         private void CashItemEventList(Link Link)
         {
             List<CASHSHOPITEMEVENT> events = new List<CASHSHOPITEMEVENT>();
             if (Link.Hero != null)
                 foreach (List<SCashShopCategoryEvent> rows in Data.Tables.GetCashShopCategoryEventDic().Values)
                     foreach (SCashShopCategoryEvent row in rows)
-                        events.Add(CashEvent(Link.Hero, (uint)events.Count + 1, row));
+                    {
+                        CASHSHOPITEMEVENT e = CashEvent(Link.Hero, (uint)events.Count + 1, row);
+                        if (e.Count < e.MaxCount)
+                            events.Add(e);
+                    }
             ANS_CASHITEMEVENTLIST ans = new ANS_CASHITEMEVENTLIST();
             ans.Header = Head(CMD.ANS_CASHITEMEVENTLIST, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
             ans.CashItemEventNum = (ushort)events.Count;
@@ -134,13 +139,22 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_CASHITEMEVENTLIST " + events.Count + " events");
         }
 
-        /// <summary>A category's products (ALL and NON: every product) and how many of each the hero bought.</summary>
+        /// <summary>Whether a product gives an achievement (an ACHIEVE row of its cashproductitemlist rows): the growth plan.</summary>
+        public static bool GivesAchieve(ushort ProductId)
+        {
+            List<SCashProductitemList> rows = Data.Tables.GetCashProductItemList(ProductId);
+            return rows != null && rows.Exists(r => r.Type == (int)EPROPERTY_TYPE.ACHIEVE);
+        }
+
+        /// <summary>A category's products (ALL: every product; NON, the growth plan's ask after its purchase: the products
+        /// that give an achievement) and how many of each the hero bought.</summary>
         public static List<CASHSHOPITEM> CashItems(Character c, ushort Category)
         {
             List<CASHSHOPITEM> items = new List<CASHSHOPITEM>();
             foreach (ProductInfo p in Products)
             {
-                if (p.Category != Category && Category != (ushort)ECASHSHOP_CATEGORY_TYPE.ALL && Category != (ushort)ECASHSHOP_CATEGORY_TYPE.NON)
+                if (p.Category != Category && Category != (ushort)ECASHSHOP_CATEGORY_TYPE.ALL
+                    && (Category != (ushort)ECASHSHOP_CATEGORY_TYPE.NON || !GivesAchieve(p.Id)))
                     continue;
                 uint bought;
                 c.ShopBought.TryGetValue(p.Id, out bought);
@@ -150,26 +164,27 @@ namespace GameServer
             return items;
         }
 
-        /// <summary>REQ_CASHITEMLIST → ANS_CASHITEMLIST with the category's products (CashItems).</summary>
+        /// <summary>REQ_CASHITEMLIST → ANS_CASHITEMLIST with the category's products (CashItems); NON's under their category.</summary>
         private void CashItemList(Link Link, REQ_CASHITEMLIST Req)
         {
             Character c = Link.Hero;
             List<CASHSHOPITEM> items = c != null ? CashItems(c, Req.Category) : new List<CASHSHOPITEM>();
             ANS_CASHITEMLIST ans = new ANS_CASHITEMLIST();
             ans.Header = Head(CMD.ANS_CASHITEMLIST, c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
-            ans.Category = Req.Category;
+            ans.Category = Req.Category == (ushort)ECASHSHOP_CATEGORY_TYPE.NON && items.Count > 0 ? items[0].Category : Req.Category;
             ans.CashItemNum = (ushort)items.Count;
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
             writer.Write(ans);
             foreach (CASHSHOPITEM item in items)
                 writer.Write(item);
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_CASHITEMLIST category " + Req.Category + ", " + items.Count + " products");
+            Log.Write(Link.Name, "-> ANS_CASHITEMLIST category " + ans.Category + ", " + items.Count + " products");
         }
 
         /// <summary>
         /// REQ_BUYCASHITEM → ANS_BUYCASHITEM: the price is taken from the point it is paid with and the product's point
-        /// given; both new balances follow as POINT_INFO.
+        /// given; both new balances follow as POINT_INFO. A product that gives an achievement (the growth plan's) then sends
+        /// the hero's achievements that moved (SYN_ACHIEVEINFO), so the plan's progress reaches the client.
         /// </summary>
         private void BuyCashItem(Link Link, REQ_BUYCASHITEM Req)
         {
@@ -206,6 +221,8 @@ namespace GameServer
             writer.Write(new POINT_INFO { Type = product.GivePoint, Balance = c.Point(product.GivePoint) });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.Point(product.PriceId));
+            if (GivesAchieve(product.Id))
+                AchievesChanged(Link);
         }
 
         /// <summary>REQ_PAYMENTLOGLIST → ANS_PAYMENTLOGLIST: the log of real-money payments, empty (the store stand-ins take none).</summary>

@@ -32,6 +32,7 @@ public class GrowthPartsTests
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
             Hero.AddPet(9901);
             Hero.AddPet(9902);
+            Hero.Lev = 10;
         }))
         {
             GameServer.Character Hero = Field.Hero;
@@ -124,6 +125,21 @@ public class GrowthPartsTests
             Click("MsgCashShopBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE) == 200, 300));
             Assert.Equal(250, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            // Bought, the plan's list comes again with the plan bought out, and its steps (reached: the hero is at level 10)
+            // are taken in turn for 50, 100 and 200 diamonds.
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("LifeTime: 구매 완료"), 300));
+            for (int Step = 1; Step <= 3; ++Step)
+            {
+                Click("ShopWindow(Clone)/GrowthPlan/Grid/AchieveCashListCell(Clone)#" + Step + "/Recv");
+                Assert.True(EngineHost.RunUntil(() => Player.Screen().Split("Recv/Label: 받기 완료").Length == Step + 1, 300));
+            }
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH) == 350, 300));
+            lock (Field.Server.State.Lock)
+                Assert.Equal(350, Hero.Point((ushort)EPOINT_TYPE.CASH));
+            // Its event, bought out, is sent no more: the shop opened again holds none of its category.
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("RightTopWindow(Clone)/CashShop");
+            Assert.False(Global.CashShopMgr.IsEventInfo((ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN));
         }
     }
 }

@@ -119,18 +119,18 @@ public class ShopTests
     }
 }
 
-/// <summary>The stand-in server's cash shop lists: a category lists its own products; ALL (the shop's first page) and NON
-/// (the growth plan's second ask) list every product.</summary>
+/// <summary>The stand-in server's cash shop lists: a category lists its own products; ALL (the shop's first page) lists every
+/// product, NON (the growth plan's ask after its purchase) the products that give an achievement (the growth plan).</summary>
 public class CashShopListRuleTests
 {
     [Fact]
-    public void ACategoryListsItsProducts_AllAndNonListEveryProduct()
+    public void ACategoryListsItsProducts_AllEveryProduct_NonTheGrowthPlan()
     {
         GameServer.Character c = new GameServer.Character();
         c.ShopBought[5] = 1;
         Assert.Equal(new ushort[] { 5 }, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN).ConvertAll(i => i.ProductId));
         Assert.Equal(1u, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN)[0].Count);
-        foreach (ECASHSHOP_CATEGORY_TYPE Every in new[] { ECASHSHOP_CATEGORY_TYPE.ALL, ECASHSHOP_CATEGORY_TYPE.NON })
-            Assert.Equal(GameServer.Server.Products.Length, GameServer.Server.CashItems(c, (ushort)Every).Count);
+        Assert.Equal(GameServer.Server.Products.Length, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ALL).Count);
+        Assert.Equal(new ushort[] { 5 }, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.NON).ConvertAll(i => i.ProductId));
     }
 }
