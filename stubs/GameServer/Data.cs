@@ -39,6 +39,7 @@ namespace GameServer
             using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
                 tables.LoadNameTextList(reader);
             Read(dir, "guildpermit", tables.LoadGuildPermit);
+            Read(dir, "guildcontribreward", tables.LoadGuildContribReward);
             Read(dir, "maxpointlist", tables.LoadMaxPointTable);
             Read(dir, "monsterdef", tables.LoadMonsterDef);
             Read(dir, "transformdef", tables.LoadTransformDef);

@@ -1,5 +1,5 @@
-// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST after
-// the day's attendance, SYN_ACHIEVEINFO when a coupon moves one) and attendance books (ANS_ATTENDLIST) when it enters a
+// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST on
+// entering a field and after the day's attendance, SYN_ACHIEVEINFO when a coupon moves one) and attendance books (ANS_ATTENDLIST) when it enters a
 // field, taking an achievement's reward and the day's attendance reward (credited as its attendrewardlist row says),
 // coupon codes (their rewards sent to the mailbox), and exchanging achievement points
 // for gold. The achievements are the client's achievedef/achieveprocess/achievereward rows. The books are the client's attenddef rows
@@ -313,7 +313,7 @@ namespace GameServer
 
     public partial class Server
     {
-        /// <summary>After the day's attendance: ANS_ACHIEVELIST with the hero's achievements and
+        /// <summary>On entering a field and after the day's attendance: ANS_ACHIEVELIST with the hero's achievements and
         /// the seconds to the next day.</summary>
         private void AchieveList(Link Link)
         {

@@ -282,7 +282,7 @@ namespace GameServer
                 MonsterIn(Link, Place(new MonsterSpawn { Kind = kind, FieldId = v.Dungeon.Id, PosX = BossX, PosY = BossY }));
         }
 
-        /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10).</summary>
+        /// <summary>The arena's bout, decided at once by level; the result moves the hero's score (+20 / -10) and gives its exp.</summary>
         private void ArenaBout(Link Link, Character c, DungeonVisit v)
         {
             bool win = v.Opponent == null || c.Lev >= v.Opponent.Lev;
@@ -307,6 +307,7 @@ namespace GameServer
             writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EREWARDTYPE_EXP, Amount = v.Dungeon.Exp });
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR arena " + (win ? "won" : "lost") + " against " + (v.Opponent != null ? v.Opponent.Name : "-") + ", score " + c.ArenaScore);
+            GainExp(Link, c, v.Dungeon.Exp);
         }
 
         /// <summary>The arena's ranking: the group's characters and the stand-in fighters by score, then by index.</summary>

@@ -3,8 +3,9 @@
 // list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
 // disbanding, the recruit settings, the notice, members' positions and the master's hand-over (as the client's
 // guildpermit rows allow) and the history; contributing once a day by type (the client's guildcontrib rows:
-// free, or for gold) for the guild's experience and the member's contribution. Guild chat goes to the members (Server.Social.cs). Creating costs
-// the gold of the client's createguild row.
+// free, or for gold) for the guild's experience, the member's contribution and its guildcontribreward points; inviting a
+// character (its acceptance waits on the guild's list for the inviter's client to accept). Guild chat goes to the members
+// (Server.Social.cs). Creating costs the gold of the client's createguild row.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -92,6 +93,7 @@ namespace GameServer
             info.Lev = c.Lev;
             int contrib;
             info.Contrib = Guild.Contribs.TryGetValue(c.Idx, out contrib) ? contrib : 0;
+            info.GearScore = TotalGearScore(c);
             info.LastConnect = (uint)(LinkOf(c) != null ? 0 : 60);
             return info;
         }
@@ -211,6 +213,8 @@ namespace GameServer
                 ans.GuildInfo.szGuildName = guild.Name;
                 ans.GuildInfo.Lev = guild.Lev;
                 ans.GuildInfo.Exp = guild.Exp;
+                foreach (int contrib in guild.Contribs.Values)
+                    ans.GuildInfo.ContribPoint += contrib;
                 ans.GuildInfo.szNotice = guild.Notice;
                 ans.GuildInfo.MemberCnt = (ushort)guild.Members.Count;
                 ans.GuildInfo.IndunId = GuildDungeonId;
@@ -406,6 +410,58 @@ namespace GameServer
             Answer(Link, ans, "idx " + Req.CharacterIdx + " accept " + Req.bAccept + " rtn " + result);
             if (result == Rtn.SUCCESS && Req.bAccept != 0)
                 Join(guild, asker);
+        }
+
+        /// <summary>
+        /// REQ_INVITEGUILD (the character invited) → REQ_INVITEGUILD to that character with the inviter, its guild and name,
+        /// from a member who may accept; a character not connected or in a guild, or a full guild, is refused (ANS_INVITEGUILD).
+        /// </summary>
+        private void InviteGuild(Link Link, REQ_INVITEGUILD Req)
+        {
+            Character c = Link.Hero;
+            Guild guild = c == null ? null : m_State.GuildOf(c);
+            Character to = m_State.FindCharacter(Req.CharacterIdx);
+            Link other = to == null ? null : LinkOf(to);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : guild == null ? CANNOT_FIND_GUILDINFO : !MayAccept(guild, c) ? DONTHAVE_RIGHT
+                : other == null ? NOTFOUND_TARGETCHARACTER : m_State.GuildOf(to) != null ? ALREADY_GUILD_IN : guild.Members.Count >= GuildMemberMax ? GUILDMEMBER_FULL : Rtn.SUCCESS;
+            if (result != Rtn.SUCCESS)
+            {
+                Answer(Link, new ANS_INVITEGUILD { Header = Head(CMD.ANS_INVITEGUILD, result), CharacterIdx = Req.CharacterIdx, szName = string.Empty }, "idx " + Req.CharacterIdx + " rtn " + result);
+                return;
+            }
+            REQ_INVITEGUILD ask = new REQ_INVITEGUILD();
+            ask.Header.Cmd = (short)CMD.REQ_INVITEGUILD;
+            ask.CharacterIdx = c.Idx;
+            ask.GuildIdx = guild.Idx;
+            ask.szGuildName = guild.Name;
+            Answer(other, ask, "from '" + c.Name + "'");
+        }
+
+        /// <summary>
+        /// ANS_INVITEGUILD from the invited character (CharacterIdx: the inviter): accepted, it waits on the guild's list as
+        /// a join request does; the inviter gets the answer with the invited character, whose acceptance its client
+        /// confirms (REQ_ACCEPTJOINGUILD, which joins it).
+        /// </summary>
+        private void InviteGuildAnswer(Link Link, ANS_INVITEGUILD Ans)
+        {
+            Character c = Link.Hero;
+            Guild guild = m_State.Guilds.Find(g => g.Idx == Ans.GuildIdx);
+            Character inviter = m_State.FindCharacter(Ans.CharacterIdx);
+            Link other = inviter == null ? null : LinkOf(inviter);
+            if (c == null || guild == null || other == null)
+            {
+                Log.Write(Link.Name, "   no guild invitation to answer");
+                return;
+            }
+            if (Ans.bAccept != 0 && !guild.Waits.Contains(c))
+                guild.Waits.Add(c);
+            ANS_INVITEGUILD ans = new ANS_INVITEGUILD();
+            ans.Header = Head(CMD.ANS_INVITEGUILD, Rtn.SUCCESS);
+            ans.CharacterIdx = c.Idx;
+            ans.bAccept = Ans.bAccept;
+            ans.GuildIdx = guild.Idx;
+            ans.szName = c.Name;
+            Answer(other, ans, "'" + c.Name + "' accept " + Ans.bAccept);
         }
 
         /// <summary>REQ_GUILDRECRUITINFO → ANS_GUILDRECRUITINFO: the guild's join state, level and recruit line; also the
@@ -658,7 +714,9 @@ namespace GameServer
 
         /// <summary>
         /// REQ_GUILDCONTRIB → ANS_GUILDCONTRIB with the gold left: once a day per type, its gold paid; the member's
-        /// contribution and the guild's experience grow (SYN_GUILDMEMBERCONTRIB and SYN_GUILDEXP to the members).
+        /// contribution and the guild's experience grow (SYN_GUILDMEMBERCONTRIB and SYN_GUILDEXP to the members), and the
+        /// member gets the points of the type's guildcontribreward rows at its level (a row not of type 1, an item, is a point, as the
+        /// client's reward cell reads it).
         /// </summary>
         private void GuildContrib(Link Link, REQ_GUILDCONTRIB Req)
         {
@@ -706,6 +764,11 @@ namespace GameServer
             exp.Header = Head(CMD.SYN_GUILDEXP, Rtn.SUCCESS);
             exp.AddExp = ContribPoints[Req.ContribType];
             ToMembers(guild, null, exp, "+" + exp.AddExp);
+            List<SGuildContribReward> rewards = new List<SGuildContribReward>();
+            Data.Tables.GetGuildContribRewardList(c.Lev, Req.ContribType, ref rewards);
+            foreach (SGuildContribReward r in rewards)
+                if (r.Type != 1)
+                    AddPoint(Link, r.Id, r.Amount);
         }
     }
 }

@@ -170,6 +170,7 @@ namespace GameServer
             info.Class = c.Class;
             info.Gender = c.Gender;
             info.Lev = c.Lev;
+            info.GearScore = TotalGearScore(c);
             info.bConnect = (byte)(LinkOf(c) != null ? 1 : 0);
             return info;
         }
@@ -336,6 +337,7 @@ namespace GameServer
             info.Gender = c.Gender;
             info.Country = c.Country;
             info.Lev = c.Lev;
+            info.GearScore = TotalGearScore(c);
             info.bConnect = (byte)(LinkOf(c) != null ? 1 : 0);
             return info;
         }

@@ -101,7 +101,7 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); AchieveList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
                     case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
@@ -158,6 +158,8 @@ namespace GameServer
                     case CMD.REQ_CANCELJOINGUILD: CancelJoinGuild(Link, reader.Read<REQ_CANCELJOINGUILD>()); break;
                     case CMD.REQ_GUILDWAITLIST: GuildWaitList(Link, reader.Read<REQ_GUILDWAITLIST>()); break;
                     case CMD.REQ_ACCEPTJOINGUILD: AcceptJoinGuild(Link, reader.Read<REQ_ACCEPTJOINGUILD>()); break;
+                    case CMD.REQ_INVITEGUILD: InviteGuild(Link, reader.Read<REQ_INVITEGUILD>()); break;
+                    case CMD.ANS_INVITEGUILD: InviteGuildAnswer(Link, reader.Read<ANS_INVITEGUILD>()); break;
                     case CMD.REQ_GUILDRECRUITINFO: GuildRecruitInfo(Link); break;
                     case CMD.REQ_SETGUILDRECRUIT: SetGuildRecruit(Link, reader.Read<REQ_SETGUILDRECRUIT>()); break;
                     case CMD.REQ_GUILDHISTORYLIST: GuildHistoryList(Link, reader.Read<REQ_GUILDHISTORYLIST>()); break;

@@ -147,6 +147,7 @@ public class DungeonTests
             {
                 Assert.Equal(1020u, Field.Hero.ArenaScore);
                 Assert.Equal(1u, Field.Hero.ArenaWin);
+                Assert.Equal(70, Field.Hero.Exp);          // the bout's 50 exp
             }
         }
     }

@@ -35,6 +35,11 @@ public class EventTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("BottomWindow(Clone)/Attend") != null, 300));
             Run("click GuideWindow(Clone)/Guid/Skip");      // the event window stays hidden while the tutorial runs
             Run("click MsgBox(Clone)/Yes");
+            // Before any attendance, the achievement window's daily tab counts down to the day's reset.
+            Run("click RightTopWindow(Clone)/Home");
+            Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/MissionButton");
+            Assert.Contains("  InitTime: 초기화까지  ", Run("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Mission/AchieveButton"));
+            Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             string Screen = Run("click BottomWindow(Clone)/Attend");
             Assert.Contains("EventWindow(Clone)]\n  Title: 출석 체크", Screen);
             Assert.Contains("EventWindow(Clone)/Attendance]\n  Fixed/Day0/Day: 1\n", Screen);

@@ -45,13 +45,14 @@ public class FieldTests
             Assert.Contains("[Game UI Root/Camera/BaseUI/MapWindow(Clone)]\n  Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Player.Screen().Replace("\r", ""));
 
             // Job 16, the notice list: a whisper from another player waits as an alarm; closing the hero menu shows the
-            // alarm panel (NoticeAlarm), its whisper button lists the alarm, and the alarm opens the chat's whisper tab.
+            // alarm panel (NoticeAlarm; its mail button for the level achievement's reward, waiting since the entry), its whisper
+            // button lists the alarm, and the alarm opens the chat's whisper tab.
             Other.Chat(ECHAT_TYPE.WHISPER, "Walker 반가워요");
-            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarms(), 300));
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.WHISPER, ENoticeAlarmSubType.WhisperIn), 300));
             foreach (string Line in new[] { "click RightTopWindow(Clone)/Home", "click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton",
                 "click NoticeListWindow(Clone)/Notice/Buttons/Whisper" })
                 Assert.True(Player.Command(Line, TextWriter.Null));
-            Assert.Contains("NoticeListWindow(Clone)]\n  Notice/Buttons/Whisper/Label: 귓말\n  Notice/List/Close/Label: 닫기\n"
+            Assert.Contains("NoticeListWindow(Clone)]\n  Notice/Buttons/Mail/Label: 쪽지\n  Notice/Buttons/Whisper/Label: 귓말\n  Notice/List/Close/Label: 닫기\n"
                 + "  Notice/List/Scroll/View/Grid/NoticeListCell(Clone)/Label: Mate님의 귓속말", Player.Screen().Replace("\r", ""));
             Assert.True(Player.Command("click NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)", TextWriter.Null));
             Assert.Contains("Big/Input/Whisper/Label: Mate", Player.Screen());

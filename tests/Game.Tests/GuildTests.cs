@@ -27,9 +27,10 @@ public class GuildTests
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
     /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
-    /// lock is released) and contributes from the events tab, and the guild's experience grows; from the member menu the hero
-    /// makes the member its deputy and puts it out; the hero disbands the guild (calling off the guild war that was
-    /// never asked is no error).
+    /// lock is released) and contributes from the events tab: the guild's experience grows, the reward's guild points are the
+    /// hero's and the next guild info keeps the contribution; from the member menu the hero makes the member its deputy and
+    /// puts it out; the hero disbands the guild (calling off the guild war that was never asked is no error); the other
+    /// player's new guild invites the hero, who accepts from the alarm panel and joins.
     /// </summary>
     [Fact]
     public void CreateFindAskAndAccept_WithASecondPlayer()
@@ -41,6 +42,7 @@ public class GuildTests
             mate = state.AddCharacter(state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out inserted), hero.GrpId);
             mate.Name = "Mate";
             hero.Points[GameServer.Server.Gold] = 800;
+            mate.Points[GameServer.Server.Gold] = 500;
         }))
         using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
@@ -61,6 +63,7 @@ public class GuildTests
             Click("GuildWindow(Clone)/Create/Submit");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("  List/View/Grid/GuildMemberCell(Clone)/Name: Walker"), 300), Screen());
             Assert.Contains("  Name: 용사들", Screen());
+            Assert.Contains("GuildMemberCell(Clone)/Gearscore: 10\n", Screen());      // the hero menu's gear score
             Assert.Contains("Tab/Tab6/Label: 길드 관리", Screen());
             Assert.Equal(1, Global.GuildMgr.MyPosition);
             lock (F.Server.State.Lock)
@@ -129,6 +132,13 @@ public class GuildTests
                 Assert.Equal(10u, F.Server.State.Guilds[0].Exp);
                 Assert.Equal(10, F.Server.State.Guilds[0].Contribs[F.Hero.Idx]);
             }
+            // The reward row's point 20 (GUILD) x10 is the hero's; the next guild info (here the member's) keeps the
+            // guild's contribution and the members' gear scores.
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.GUILD) == 10, 300));
+            other.Send(new REQ_GUILDINFO { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_GUILDINFO } });
+            got = other.Wait(EPAKCETCMD.ANS_GUILDINFO);
+            Assert.Equal(10, got.Read<ANS_GUILDINFO>().GuildInfo.ContribPoint);
+            Assert.Equal(10u, got.Read<GUILDMEMBER_INFO>().GearScore);
 
             // The member menu: the member made deputy (부길드장 임명), then put out (길드 추방); the guild disbanded.
             Click("GuildWindow(Clone)/Tab/Tab0");
@@ -146,6 +156,25 @@ public class GuildTests
             Click("MsgBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("길드가 해산되었습니다."), 300), Screen());
             Assert.DoesNotContain("매칭 상태가 올바르지 않습니다.", Screen());
+
+            // The other player's new guild invites the hero, who accepts from the alarm panel; the inviter's client
+            // confirms the acceptance (REQ_ACCEPTJOINGUILD), and the hero joins.
+            other.Send(new REQ_CREATEGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_CREATEGUILD }, szGuildName = "늑대들", szRecruitMsg = string.Empty });
+            Assert.NotNull(other.Wait(EPAKCETCMD.ANS_CREATEGUILD));
+            other.Send(new REQ_INVITEGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_INVITEGUILD }, CharacterIdx = F.Hero.Idx });
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.GUILD, ENoticeAlarmSubType.INVITE), 300));
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("NoticeListWindow(Clone)/Notice/Buttons/Guild");
+            Click("NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)");
+            Click("MsgBox(Clone)/Yes");
+            ANS_INVITEGUILD answer = other.Wait(EPAKCETCMD.ANS_INVITEGUILD).Read<ANS_INVITEGUILD>();
+            Assert.Equal(F.Hero.Idx, answer.CharacterIdx);
+            Assert.Equal(1, answer.bAccept);
+            other.Send(new REQ_ACCEPTJOINGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_ACCEPTJOINGUILD }, CharacterIdx = answer.CharacterIdx, bAccept = 1 });
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.GuildId != 0, 300));
+            lock (F.Server.State.Lock)
+                Assert.Equal("늑대들", F.Server.State.GuildOf(F.Hero).Name);
         }
     }
 }
