@@ -14,10 +14,12 @@ public enum EWEB_TYPE
     WEB_CASHSHOPINFO,
     WEB_LOGIN,
     WEB_ROULETTE,
-    PATCH_X,
-    GAME,
-    ETYPE_GAMEBUG,
-    GAME_CASH,
+    // CLoginWindow's notice on a return to login (its close raises the camera, the data being loaded) and its page during
+    // the patch download (no back button, the bar left free); the purchase desk's and the payment FAQ's in-game notices
+    PATCH_X = WEB_ROULETTE,
+    GAME = WEB_CASHSHOPINFO,
+    ETYPE_GAMEBUG = WEB_EMBLEMNOTICE,
+    GAME_CASH = WEB_EMBLEMNOTICE,
     // CLoginWindow's name for the login notice (its close starts the data load: CWebNoticeWindow.CloseWebView)
     NONE = WEB_LOGIN,
     // The in-game notice, as CWebNoticeWindow names it; the options' web pages (notice, service centre, cafe, Facebook) open as it

@@ -750,7 +750,7 @@ public class CMyGuildInfoWindow : CWindow
             }
 
             ChatWindow.SetChatWin(ECAHTWIN_SIZE_TYPE.FULL);
-            ChatWindow.SetBigMode(EChatTab.WORLD, true);
+            ChatWindow.SetBigMode(EChatTab.WHISPER, true);
             ChatWindow.SetWhisperInput(m_szSelectMemberName);
 
             // The selection is only cleared when a chat window exists.

@@ -1092,7 +1092,7 @@ public class CRecvParser_Guild
                 case EGUILDMEMBER_POSITION.ELITE:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4351);
                     break;
-                case EGUILDMEMBER_POSITION.EGUILDMEMBER_SUBMASTER:
+                case EGUILDMEMBER_POSITION.EGUILDMEMBER_ELDER:
                     stPosition = IGlobal.DataMgr.GetInterFaceText(4352);
                     break;
                 case EGUILDMEMBER_POSITION.PRIVATE_LEADER:

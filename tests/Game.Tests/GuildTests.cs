@@ -28,8 +28,8 @@ public class GuildTests
     /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
     /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
     /// lock is released) and contributes from the events tab, and the guild's experience grows; from the member menu the hero
-    /// makes the member its deputy and puts it out; the hero disbands the guild (calling off the guild war that was
-    /// never asked is no error).
+    /// makes the member its deputy (the notice names the rank), whispers to it and puts it out; the hero disbands the guild
+    /// (calling off the guild war that was never asked is no error).
     /// </summary>
     [Fact]
     public void CreateFindAskAndAccept_WithASecondPlayer()
@@ -137,6 +137,13 @@ public class GuildTests
             Click("MsgBox(Clone)/Yes");
             Assert.Equal(2, other.Wait(EPAKCETCMD.SYN_CHANGEGUILDPOSITION).Read<SYN_CHANGEGUILDPOSITION>().Position);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("GuildMemberCell(Clone)/Grade: 부길드장"), 300), Screen());
+            Assert.Contains("Mate님의 직위가 부길드장(으)로 바뀌었습니다.", Screen());
+            // Its 귓속말 opens the big chat's whisper tab, the input a whisper to the member.
+            Click("GuildWindow(Clone)/MyInfo/List/View/Grid/GuildMemberCell(Clone)#2");
+            Click("PopUpMenuWindow(Clone)/Back/PopUpButton(Clone)#2");
+            Assert.Contains("(toggle True) Big/Tab/Tab4", Screen());
+            Assert.Contains("Big/Input/Whisper/Label: Mate", Screen());
+            Click("ChatWindow(Clone)/Big/Close");
             Click("GuildWindow(Clone)/MyInfo/List/View/Grid/GuildMemberCell(Clone)#2");
             Click("PopUpMenuWindow(Clone)/Back/PopUpButton(Clone)#5");
             Click("MsgBox(Clone)/Yes");

@@ -3,7 +3,8 @@
 // whose Back closes it; the system menu's options button opens the game options
 // window in the hero menu, whose tabs show the saved options; an option changed there is saved when the window
 // closes; its payment log tab asks the server, which answers with the log of real-money payments (empty: the store
-// stand-ins take none). The rules: which tabs and buttons each locale shows.
+// stand-ins take none); the server gone, the game goes back to login and its notice. The rules: which tabs and buttons
+// each locale shows.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -90,6 +91,23 @@ public class OptionsBackKeyTests
             Assert.Contains("MsgBox(Clone)]\n  Text: 게임을 종료하시겠습니까?", Screen());
             Assert.True(Player.Command("click MsgBox(Clone)/No", TextWriter.Null));
             Assert.DoesNotContain("MsgBox(Clone)]", Screen());
+
+            // The server gone: its box's Yes goes back to login, where the notice opens again without an exception, and
+            // its Back closes it.
+            Logs.Clear();
+            Application.logMessageReceivedThreaded += Keep;
+            try
+            {
+                Field.Server.Dispose();
+                Assert.True(EngineHost.RunUntil(() => Screen().Contains("Text: 서버와의 연결이 끊어졌습니다. 로그인 화면으로 돌아가시겠습니까?"), 300));
+                Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+                Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 900), Screen());
+                EngineHost.RunFrames(30);
+            }
+            finally { Application.logMessageReceivedThreaded -= Keep; }
+            Assert.DoesNotContain(Logs, L => L.StartsWith("Exception") || L.Contains("Out of Range"));
+            Assert.True(Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null));
+            Assert.DoesNotContain("WebNoticeWindow(Clone)]", Screen());
         }
     }
 

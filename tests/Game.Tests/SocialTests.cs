@@ -95,15 +95,15 @@ public class SocialTests
     }
 
     /// <summary>Shows the alarm panel as closing the hero menu does, lists the alarms of its Button, answers the one
-    /// that tells Text with the box's left button (수락) and opens the big chat again.</summary>
-    private static void AnswerAlarm(string Button, string Text)
+    /// that tells Text with the box's Answer button (left: 수락, right: 닫기) and opens the big chat again.</summary>
+    private static void AnswerAlarm(string Button, string Text, string Answer = "Left")
     {
         Click("RightTopWindow(Clone)/Home");
         Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
         Click("NoticeListWindow(Clone)/Notice/Buttons/" + Button);
         Click("NoticeListWindow(Clone)/Notice/List/Scroll/View/Grid/NoticeListCell(Clone)");
-        Assert.Contains("MsgBox3Btn(Clone)]\n  Text: " + Text + "\n  Left/Label: 수락", Screen().Replace("\r", ""));
-        Click("MsgBox3Btn(Clone)/Left");
+        Assert.Contains("MsgBox3Btn(Clone)]\n  Text: " + Text + "\n  Left/Label: 수락\n  Center/Label: 정보 보기\n  Right/Label: 닫기", Screen().Replace("\r", ""));
+        Click("MsgBox3Btn(Clone)/" + Answer);
         for (int i = 0; i < 3 && !Screen().Contains("(toggle True) Big/Tab/Tab0"); ++i)
             Click("ChatWindow(Clone)/Small/ChatBtn");          // the big chat again, as the hero menu left it
     }
@@ -121,7 +121,8 @@ public class SocialTests
     /// chat shows it; the big chat's 일반 tab keeps the world line, its 시스템 tab doesn't list it, and the other's chat
     /// line's whisper button turns the input to a whisper to it; the hero invites it to a party from its chat line,
     /// it accepts, the party list shows it and party chat reaches the hero; the hero leaves the party; the other
-    /// player's invitation waits on the alarm panel, is accepted there, and the hero leaves again; the hero asks it to
+    /// player's invitation waits on the alarm panel, is refused there (the inviter is told) and, sent again, accepted,
+    /// and the hero leaves again; the hero asks it to
     /// be a friend, it agrees, the messenger lists it and the hero removes it (the other's list is told); the other
     /// player's request waits on the alarm panel and is accepted there, its leaving and entering again show in the
     /// messenger, and it is removed again; the hero blocks it from its chat line, its world chat no longer shows,
@@ -195,7 +196,13 @@ public class SocialTests
             Assert.True(EngineHost.RunUntil(() => !Global.PartyMgr.IsParty, 300));
             Assert.NotNull(other.Wait(EPAKCETCMD.ANS_QUITPARTY));
 
-            // The other player's invitation: the alarm panel (shown as the hero menu closes) lists it, and it is accepted.
+            // The other player's invitation: the alarm panel (shown as the hero menu closes) lists it; refused (the box's
+            // third button), the inviter is told (NOT_OWERPARTY: 673) and no party is made; asked again, it is accepted.
+            other.Send(new REQ_JOINPARTY { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINPARTY }, MemberInfo = new PARTYMEMBER_INFO { Idx = F.Hero.Idx, szName = "Walker" } });
+            Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.Party, ENoticeAlarmSubType.PartyInviteMember), 300));
+            AnswerAlarm("Party", "Mate님이 파티에 초대했습니다.", "Right");
+            Assert.Equal((short)ENETWORK_FAIL.NOT_OWERPARTY, other.Wait(EPAKCETCMD.ANS_JOINPARTY).Read<ANS_JOINPARTY>().Header.Rtn);
+            Assert.False(Global.PartyMgr.IsParty);
             other.Send(new REQ_JOINPARTY { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINPARTY }, MemberInfo = new PARTYMEMBER_INFO { Idx = F.Hero.Idx, szName = "Walker" } });
             Assert.True(EngineHost.RunUntil(() => Global.NoticeMgr.IsNoticeAlarm(ENoticeAlarmType.Party, ENoticeAlarmSubType.PartyInviteMember), 300));
             AnswerAlarm("Party", "Mate님이 파티에 초대했습니다.");
