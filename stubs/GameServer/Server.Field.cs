@@ -176,14 +176,19 @@ namespace GameServer
             AnswerMoveMap(Link, result);
         }
 
-        /// <summary>REQ_MOVEWORLDMAP → ANS_MOVEMAP: to a known field, at the position asked for or else the field's own.</summary>
+        /// <summary>
+        /// REQ_MOVEWORLDMAP → ANS_MOVEMAP: to a known field, at the position asked for or else the field's own, for the
+        /// price of the client's pointuse row MAP_BTN (the new balance in SYN_UPDATEPOINT); a hero who lacks it is refused.
+        /// </summary>
         private void MoveWorldMap(Link Link, REQ_MOVEWORLDMAP Req)
         {
             Character c = Link.Hero;
             FieldInfo? field = FindField(Req.FieldId);
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : field == null ? INVALID_MAP : Rtn.SUCCESS;
+            SPointUse price = Data.Tables.GetPointUse(EPOINTUSE_TYPE.EPOINTUSE_MAP_BTN).Value;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : field == null ? INVALID_MAP : c.Point(price.PointType) < price.PointBalance ? NOTENOUGH_POINT : Rtn.SUCCESS;
             if (result == Rtn.SUCCESS)
             {
+                AddPoint(Link, price.PointType, -price.PointBalance);
                 bool asked = Req.PosX != 0 || Req.PosY != 0;
                 Arrive(c, field.Value.Id, asked ? Req.PosX : field.Value.PosX, asked ? Req.PosY : field.Value.PosY);
             }

@@ -75,6 +75,7 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 HeroLeaves(Link);
+                PlayerOut(Link);
                 m_Online.Remove(Link);
                 if (Link.Hero != null)
                     FriendOnline(Link.Hero);
@@ -101,8 +102,8 @@ namespace GameServer
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); DungeonEntered(Link); break;
-                    case CMD.REQ_MOVECHARACTER: MoveCharacter(Link, reader.Read<REQ_MOVECHARACTER>()); DungeonMoved(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); PlayersIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_MOVECHARACTER: { REQ_MOVECHARACTER req = reader.Read<REQ_MOVECHARACTER>(); MoveCharacter(Link, req); PlayerMoved(Link, req); DungeonMoved(Link); break; }
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
@@ -194,6 +195,7 @@ namespace GameServer
             point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
             point.Type = Type;
             point.Balance = c.Point(Type);
+            point.Log = (ushort)ENPOINT_TYPE.NPOINT_PVPREWARD + 1;    // none of the reward logs the client shows a box for
             Answer(Link, point, "point " + Type + " " + point.Balance);
         }
 
@@ -321,6 +323,7 @@ namespace GameServer
         private void Logout(Link Link)
         {
             HeroLeaves(Link);
+            PlayerOut(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             if (c != null)
@@ -530,6 +533,7 @@ namespace GameServer
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
             HeroLeaves(Link);
+            PlayerOut(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);

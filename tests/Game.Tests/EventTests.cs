@@ -50,6 +50,7 @@ public class EventTests
                 Assert.Equal(100 + 500, Field.Hero.Point((ushort)EPOINT_TYPE.LUNA));     // the first day's rows: 100 and 500 of point 25
             }
             Assert.Equal(600, Global.HERO.Money.GetCurrency(EPOINT_TYPE.LUNA));
+            Assert.DoesNotContain("MsgItemBox", Screen);        // a point update opens no item box (only the rewards' logs do)
 
             // A wrong coupon code: the server's INVALID_COUPON and its own text.
             Run("click EventWindow(Clone)/Tabs/Btn2");
@@ -60,7 +61,6 @@ public class EventTests
             Assert.Contains("Text: 쿠폰을 등록했습니다.", Run("click EventWindow(Clone)/Coupon/Send"));
             lock (Field.Server.State.Lock)
                 Assert.Equal("쿠폰 보상", Assert.Single(Field.Server.State.PostsOf(Field.Hero)).Title);      // its reward: a letter
-            Run("click MsgItemBox(Clone)/Yes");
             Run("click MsgBox(Clone)/OK");
             Run("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 

@@ -19,7 +19,8 @@ public class FieldTests
     /// The hero spawns at the server's 8, 8 on field 1000 with the camera over it; touching 8, 40 on the far side of
     /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position;
     /// the map window lists the field's NPCs and its world map walks the hero to the portal NPC, which takes it to field
-    /// 1001, and the world map's teleport (for its price) back to 1000, each time where the server puts it.
+    /// 1001, and the world map's teleport (for its price) back to 1000, each time where the server puts it; another
+    /// player entering the field shows there and walks, and is told when the hero leaves.
     /// </summary>
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
@@ -30,6 +31,8 @@ public class FieldTests
             bool Inserted;
             Mate = State.AddCharacter(State.GetAccount((ushort)PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST, "mate", out Inserted), Hero.GrpId);
             Mate.Name = "Mate";
+            Mate.Race = 2;
+            Mate.Class = 2;
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 100;       // the world map's teleport (pointuse MAP_BTN)
         }))
         using (OtherPlayer Other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", Mate.Idx))
@@ -57,6 +60,17 @@ public class FieldTests
             Assert.Contains("Big/Input/Whisper/Label: Mate", Player.Screen());
             Assert.DoesNotContain("Mate님의 귓속말", Player.Screen());
             Assert.True(Player.Command("click ChatWindow(Clone)/Big/Close", TextWriter.Null));
+
+            // Another player in the field: Mate enters it and the hero shows its name card, and Mate is told of the hero;
+            // Mate's move reaches the hero's field, and the hero's leaving the field reaches Mate (below, at the portal).
+            Other.Send(new PacketDef.REQ_ENTERMAP { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_ENTERMAP } });
+            Assert.Equal("Walker", Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTERIN).Read<PacketDef.SYN_CHARACTERIN>().CharacterInfo.szName);
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[NameCard] [ABF200]Mate"), 300), Player.Screen());
+            Other.Send(new PacketDef.REQ_MOVECHARACTER { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_MOVECHARACTER },
+                PosX = 8f, PosY = 8f, DestPosX = 4f, DestPosY = 12f, CellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(8f, 0f, 8f)).Index(),
+                DestCellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(4f, 0f, 12f)).Index() });
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(((CCharacter)Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, (uint)Mate.Idx)).Unit.UnitTransform.position,
+                new Vector3(4f, 0f, 12f)) < 0.1f, 300));
 
             float MaxX = 0f;
             Assert.True(Player.Command("touch 8 40", TextWriter.Null));
@@ -90,6 +104,7 @@ public class FieldTests
             EngineHost.RunFrames(30);
             Assert.Equal(new Vector3(56f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 호숫가", Player.Screen());
+            Assert.Equal((uint)Walker.Idx, Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTEROUT).Read<PacketDef.SYN_CHARACTEROUT>().Id);
 
             // The map opens on the field map (the minimap's camera over the whole field) and the back key closes it, back to
             // the minimap; its world tab turns the minimap's camera off.
@@ -113,6 +128,9 @@ public class FieldTests
             Assert.Equal(new Vector3(8f, 0f, 8f), Global.HERO.Unit.UnitTransform.position);
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
             Assert.Equal(EMinimpMode.Minimap, Global.MiniMap.MinimapMode);
+            Assert.Equal(0, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));        // the teleport's 100 gold paid
+            lock (Server.State.Lock)
+                Assert.Equal(0, Walker.Point((ushort)EPOINT_TYPE.GOLD));
 
             // The joystick of the bottom window (BaseInterface): pushed up for a second, the hero walks north.
             Assert.True(Player.Command("drag BottomWindow(Clone)/Joystick 0 100 30", TextWriter.Null));

@@ -1,0 +1,96 @@
+// The stand-in game server, the other players in the field (jobs 5 and 12): the heroes entered in one field of one channel
+// are told of each other (SYN_CHARACTERIN with the hero's worn items, guild and wing, as its own character info holds
+// them) when one enters the field, of its leaving (SYN_CHARACTEROUT: it enters another field, returns to the select,
+// logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER).
+using System.Collections.Generic;
+using NetWork.Tcp;
+using PacketDataDef;
+using PacketDef;
+using CMD = PacketDef.EPAKCETCMD;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>The field in which each link's hero was shown to the others, kept under the state's lock.</summary>
+        private readonly Dictionary<Link, ushort> m_Shown = new Dictionary<Link, ushort>();
+
+        /// <summary>The other links whose heroes are shown in the same field of the same channel as this link's.</summary>
+        private List<Link> InSight(Link Link)
+        {
+            List<Link> links = new List<Link>();
+            ushort field;
+            if (m_Shown.TryGetValue(Link, out field))
+                foreach (KeyValuePair<Link, ushort> s in m_Shown)
+                    if (s.Key != Link && s.Value == field && s.Key.Channel == Link.Channel)
+                        links.Add(s.Key);
+            return links;
+        }
+
+        /// <summary>After ANS_ENTERMAP: the hero leaves the field it was shown in; it and the heroes of its field are shown to each other.</summary>
+        private void PlayersIn(Link Link)
+        {
+            PlayerOut(Link);
+            if (Link.Hero == null)
+                return;
+            m_Shown[Link] = Link.Hero.FieldId;
+            foreach (Link l in InSight(Link))
+            {
+                PlayerIn(l, Link.Hero);
+                PlayerIn(Link, l.Hero);
+            }
+        }
+
+        /// <summary>SYN_CHARACTERIN: the hero c as another player sees it, with its guild, its worn items and its wing.</summary>
+        private void PlayerIn(Link To, Character c)
+        {
+            Guild guild = m_State.GuildOf(c);
+            List<ITEM_INFO> worn = c.Items.FindAll(i => i.Pos < Character.BagStart);
+            SYN_CHARACTERIN syn = new SYN_CHARACTERIN();
+            syn.Header = Head(CMD.SYN_CHARACTERIN, Rtn.SUCCESS);
+            syn.CharacterInfo = Info(c);
+            syn.CharacterInfo.CurHp = FighterOf(c).Hp;
+            syn.CharacterInfo.State = (byte)(FighterOf(c).Dead ? StateDie : StateAlive);
+            syn.bGuildInfo = (byte)(guild != null ? 1 : 0);
+            syn.EquipItemNum = (ushort)worn.Count;
+            syn.bWingInfo = 1;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(syn);
+            if (guild != null)
+                writer.Write(new CHARACTER_GUILDINFO { GuildIdx = guild.Idx, szGuildName = guild.Name });
+            foreach (ITEM_INFO i in worn)
+                writer.Write(new EQUIPITEM_INFO { ItemId = i.ItemId, Enhanced = i.Enhanced });
+            WriteGrowthWing(writer, c);
+            To.Send(writer);
+            Log.Write(To.Name, "-> SYN_CHARACTERIN '" + c.Name + "' at " + c.PosX + ", " + c.PosY + ", " + worn.Count + " worn");
+        }
+
+        /// <summary>The hero leaves the field it was shown in: SYN_CHARACTEROUT to the heroes there.</summary>
+        private void PlayerOut(Link Link)
+        {
+            foreach (Link l in InSight(Link))
+                Answer(l, new SYN_CHARACTEROUT { Header = Head(CMD.SYN_CHARACTEROUT, Rtn.SUCCESS), Id = (uint)Link.Hero.Idx }, "'" + Link.Hero.Name + "'");
+            m_Shown.Remove(Link);
+        }
+
+        /// <summary>After ANS_MOVECHARACTER: a move taken in the field where the hero is shown goes to the heroes there.</summary>
+        private void PlayerMoved(Link Link, REQ_MOVECHARACTER Req)
+        {
+            Character c = Link.Hero;
+            ushort field;
+            if (c == null || !m_Shown.TryGetValue(Link, out field) || field != c.FieldId || c.PosX != Req.DestPosX || c.PosY != Req.DestPosY)
+                return;
+            SYN_MOVECHARACTER syn = new SYN_MOVECHARACTER();
+            syn.Header = Head(CMD.SYN_MOVECHARACTER, Rtn.SUCCESS);
+            syn.Id = (uint)c.Idx;
+            syn.PosX = Req.PosX;
+            syn.PosY = Req.PosY;
+            syn.DestPosX = Req.DestPosX;
+            syn.DestPosY = Req.DestPosY;
+            syn.CellIdx = Req.CellIdx;
+            syn.DestCellIdx = Req.DestCellIdx;
+            foreach (Link l in InSight(Link))
+                Answer(l, syn, "'" + c.Name + "' to " + syn.DestPosX + ", " + syn.DestPosY);
+        }
+    }
+}
