@@ -68,7 +68,7 @@ public class CCharacterInfoWindow : CWindow
         m_NormalPos.Add((ushort)EHeroEquipment_Enum.HEROEQUIP_WEAR_BELT, (ushort)ECharacterInfo_Normal.BELT);
         m_NormalPos.Add((ushort)EHeroEquipment_Enum.HEROEQUIP_WEAR_BRACELET, (ushort)ECharacterInfo_Normal.LBEGUILE);
         m_NormalPos.Add((ushort)EHeroEquipment_Enum.HEROEQUIP_WEAR_BRACELET_R, (ushort)ECharacterInfo_Normal.RBEGUILE);
-        // Charm is not in the shoulder-to-right-bracelet range that SetItem loops over, so it is
+        // Charm is not in the normal equipment range that SetItem loops over, so it is
         // handled separately there.
         m_NormalPos.Add((ushort)EInvenTory.Charm, (ushort)ECharacterInfo_Normal.CHARM);
 
@@ -375,7 +375,7 @@ public class CCharacterInfoWindow : CWindow
         {
             m_ViweTab = ECHARACTERINFOTAB.NORMAL;
             // Walks every slot in this enum range; positions missing from m_NormalPos are skipped.
-            for (ushort i = (ushort)EHeroEquipment_Enum.HEROEQUIP_WEAR_SHOULDER; i <= (ushort)EHeroEquipment_Enum.HEROEQUIP_WEAR_BRACELET_R; i++)
+            for (ushort i = (ushort)EEQUIPMENT_POS.PEW_NORMAL_START; i <= (ushort)EEQUIPMENT_POS.PEW_NORMAL_END; i++)
             {
                 if (false == m_NormalPos.ContainsKey(i))
                 { // 내가 원하는 리스트가 아니라면 다음 리스트로

@@ -199,7 +199,8 @@ public class CGameManager : MonoBehaviour
             UnityEngine.Debug.LogWarning("--------------------------------------------------------------------");
             UnityEngine.Debug.LogWarning("[CHECK..............Enable -> Debug Window    ................CHECK]");
             UnityEngine.Debug.LogWarning("--------------------------------------------------------------------");
-            Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
+            CDebugWindow DebugWindow = Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
+            Application.logMessageReceived += (condition, stackTrace, type) => DebugWindow.AddLog(condition);
         }
 
         switch (m_StoreType)

@@ -717,7 +717,7 @@ public class CWindowManager : IMark
 
             CWindow Debug = Global.WindowMgr.GetActiveWindow<CDebugWindow>(EWINDOW_ID.DebugWindow);
             if (null != Debug)
-                Debug.gameObject.SetActive(true);
+                Debug.SetActiveWindow(true);
         }
     }
 

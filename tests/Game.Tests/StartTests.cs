@@ -12,6 +12,7 @@ public class StartTests
     {
         CharacterSelectScene.Empty();
         Player.Start(Player.FindAssets(), Path.Combine(Path.GetTempPath(), "StartTests-" + Path.GetRandomFileName()));
+        Global.GameMgr.m_DebugWindow = true;            // the scene's debug window on (Start reads it on the first frame)
 
         Assert.True(EngineHost.RunUntil(() => Player.FindPath("WebNoticeWindow(Clone)/Back") != null, 1000));
         Assert.True(Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null));
@@ -23,11 +24,17 @@ public class StartTests
         Assert.Contains("Login/GameStart/Label: 게임 시작", screen);
         Assert.Contains("(button) Login/GameStart", screen);
 
-        // Job 16's debug window (opened so when the scene's CGameManager.m_DebugWindow is on): its log label and buttons.
-        Global.WindowMgr.GetDynamicWindow<CDebugWindow>(EWINDOW_ID.DebugWindow).AddLog("로그 한 줄");
+        // Job 16's debug window (opened so when the scene's CGameManager.m_DebugWindow is on): the engine's last log line
+        // shows in its label; its buttons.
+        Debug.Log("로그 한 줄");
         EngineHost.RunFrames(2);
-        Assert.Contains("DebugWindow(Clone)]\n  Log: 로그 한 줄", Player.Screen().Replace("\r", ""));
+        Assert.Matches(@"DebugWindow\(Clone\)]\n  Log: .+ / 로그 한 줄 / \n", Player.Screen().Replace("\r", ""));
+        // A scene change's sweep (HideWindowAll) turns it back on, its log still running.
+        Global.WindowMgr.HideWindowAll(null);
+        Debug.Log("둘째 줄");
+        EngineHost.RunFrames(2);
+        Assert.Contains("로그 한 줄 / 둘째 줄 / ", Player.Screen());
         Assert.True(Player.Command("click DebugWindow(Clone)/OnOff", TextWriter.Null));
-        Assert.DoesNotContain("Log: 로그 한 줄", Player.Screen());
+        Assert.DoesNotContain("로그 한 줄", Player.Screen());
     }
 }
