@@ -1,6 +1,6 @@
 // The stand-in game server, the characters (job 4): beside the list, create, delete and enter answers in Server.cs,
 // the change of an entered character's race, hair, gender or name that a ticket item asks for (CRaceChangeWindow).
-// The server keeps no items yet: the ticket comes back used up (amount 0) at the position the request names.
+// The ticket at the position the request names is taken (one of it), and its record comes back.
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
 
@@ -10,13 +10,17 @@ namespace GameServer
     {
         /// <summary>
         /// REQ_UPDATECHARACTERSTATUS → ANS_UPDATECHARACTERSTATUS with the hero's status after the change: no entered
-        /// character is not found; a new name follows the create rules (length, taken in the group).
+        /// character is not found, nor a ticket at the request's position; a new name follows the create rules (length, taken
+        /// in the group).
         /// </summary>
         private void UpdateCharacterStatus(Link Link, REQ_UPDATECHARACTERSTATUS Req)
         {
             Character c = Link.Hero;
             string name = (Req.szName ?? string.Empty).Trim();
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS;
+            int ticket = c == null ? -1 : c.FindItem(Req.InvenPos);
+            if (result == Rtn.SUCCESS && ticket < 0)
+                result = DONTEXIST_ITEM;
             if (result == Rtn.SUCCESS && name.Length > 0 && name != c.Name)
             {
                 if (name.Length < NameMin || name.Length > NameMax)
@@ -37,7 +41,13 @@ namespace GameServer
                 c.Gender = Req.Gender;
                 if (Req.Country != 0)
                     c.Country = Req.Country;
-                ans.ItemInfo.Pos = Req.InvenPos;
+                PacketDataDef.ITEM_INFO item = c.Items[ticket];
+                item.Amount -= 1;
+                if (item.Amount <= 0)
+                    c.Items.RemoveAt(ticket);
+                else
+                    c.Items[ticket] = item;
+                ans.ItemInfo = item;
                 ans.szName = c.Name;
                 ans.Country = c.Country;
                 ans.Race = c.Race;

@@ -22,6 +22,8 @@ namespace GameServer
             new SHOPITEM_INFO { Pos = 0, ItemId = 7003, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 10 },
             new SHOPITEM_INFO { Pos = 1, ItemId = 7001, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },
             new SHOPITEM_INFO { Pos = 2, ItemId = 201, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 50 },      // the enhance stone (the stone seller's)
+            new SHOPITEM_INFO { Pos = 3, ItemId = 101, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },     // the apprentice sword (a second one for descent)
+            new SHOPITEM_INFO { Pos = 4, ItemId = 7007, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },    // the race change ticket
         };
 
         /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores, a costume, a horse and 1000 gold.</summary>

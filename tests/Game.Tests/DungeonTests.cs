@@ -128,11 +128,12 @@ public class DungeonTests
             Assert.Contains("ArenaRankCell(Clone)/Name: Walker\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Rank: 3rd\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Score: 1000점", s);
             Assert.Contains("Main/Time: 남은 시간 / 59분 ", s);
             Assert.Contains("Main/Hero/Score: 1000점\n  Main/Hero/RankRate: 상위 75%\n  Main/Hero/Rank: 3rd", s);
-            // The ranking rewards' tab (OnTab1) shows the reward tables in the ranking's place.
+            // The ranking rewards' tab (OnTab1) shows the reward tables in the ranking's place: by rank, and by rank rate.
             Click("ArenaWindow(Clone)/Main/Tab1");
             Assert.DoesNotContain("ArenaRankCell(Clone)", Screen());
-            Assert.NotNull(Player.FindPath("ArenaWindow(Clone)/Main/Reward1"));
-            Assert.NotNull(Player.FindPath("ArenaWindow(Clone)/Main/Reward2"));
+            Assert.Contains("Reward1/Grid/ArenaRewardCell(Clone)/Rank: 1st\n  Main/Reward1/Grid/ArenaRewardCell(Clone)/Name: 골드 x1000\n"
+                + "  Main/Reward1/Grid/ArenaRewardCell(Clone)/Rank: 2nd / ~ / 3rd", Screen());
+            Assert.Contains("Reward2/Grid/ArenaRewardCell(Clone)/Rank: 상위 10%\n  Main/Reward2/Grid/ArenaRewardCell(Clone)/Name: 강화석 x3", Screen());
             Click("ArenaWindow(Clone)/Main/Start");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Card3/Name: [000000]Mage"), 300));
             Assert.Contains("Matching/Card1/Name: [000000]Duelist\n  Matching/Card1/Info: Lv.1", Screen());

@@ -12,7 +12,7 @@ using Xunit;
 [Collection("Engine")]
 public class InventoryTests
 {
-    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004, Clothes = 7005, Ring = 103;
+    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004, Clothes = 7005, Ring = 103, Ticket = 7007;
 
     private static void Click(string Path)
     {
@@ -32,7 +32,8 @@ public class InventoryTests
     /// slot and the equipment window's tool tip takes it off again; the armour, the ring and the clothes go on into their
     /// limit rows' slots and the ring comes off; at full HP the potion is refused (the combat walk uses one); the
     /// warehouse takes the potion and gives it back; the NPC store sells nine potions for 90 gold, refuses the sword when the
-    /// gold is short, sells it for its price with the siege's tax (104) and buys the ore back for 15.
+    /// gold is short, sells it for its price with the siege's tax (104) and buys the ore back for 15; the race change
+    /// ticket that it sells changes the hero's race from the bag.
     /// </summary>
     [Fact]
     public void BagListsSortsEquipsUsesStoresBuysAndSells()
@@ -124,6 +125,9 @@ public class InventoryTests
             Assert.Contains("Price/Total: 90", Player.Screen());
             Click("NumberBox(Clone)/OK");
             Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Amount == 14 && Player.Screen().Contains("Points/Gold: 910"), 150));
+            Click("NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#5/Buy");          // the race change ticket, used below
+            Click("NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(Ticket) == 1, 150));
 
             // Short of gold, the sword is refused (NOTENOUGH_POINT) and nothing changes.
             lock (F.Server.State.Lock)
@@ -161,6 +165,21 @@ public class InventoryTests
                 Assert.DoesNotContain(F.Hero.Items, i => i.ItemId == Ore);
                 Assert.Equal(65, F.Hero.Point(GameServer.Server.Gold));
             }
+
+            // The race change ticket from the bag opens the race change window; the change (to 하이보리안) takes the ticket.
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton");
+            Click("InventoryWindow(Clone)/Tab/Tab0");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#3/Back/ItemIcon2D(Clone)");
+            Assert.Contains("Info/Name: 종족 변경권", Player.Screen());
+            Click("ItemToolTip(Clone)/Buttons/Btn3");
+            Click("RaceChangeWindow(Clone)/Race/Race2");
+            Click("RaceChangeWindow(Clone)/Send");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Race == 3 && Global.ItemMgr.GetItemCount_Inven(Ticket) == 0, 150));
+            lock (F.Server.State.Lock)
+                Assert.Equal(3, F.Hero.Race);
+            Assert.Equal(default(ITEM_INFO), ServerItem(F, Ticket));
         }
     }
 

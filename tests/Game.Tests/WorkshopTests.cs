@@ -117,6 +117,11 @@ public class WorkshopTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("NpcWindow(Clone)]\n  Name: 강화석 상인 브론"), 900), Player.Screen());
             Click("click NpcWindow(Clone)/Main/Btn0");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Buy/Grid/StoreCell(Clone)/Name: 강화석"), 300));
+            // It also sells the apprentice sword, a second item that descent takes (100 and the siege's tax).
+            Assert.Contains("StoreCell(Clone)/Name: 견습 검\n  Buy/Grid/StoreCell(Clone)/Price: 104", Player.Screen().Replace("\r", ""));
+            Click("click NpcStoreWindow(Clone)/Buy/Grid/StoreCell(Clone)#4/Buy");
+            Click("click NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.GetItemCount_Inven(101) == 1, 150));
         }
     }
 }
