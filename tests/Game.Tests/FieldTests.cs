@@ -84,6 +84,15 @@ public class FieldTests
             Assert.True(Player.Command("click MapWindow(Clone)/Minimap/Open", TextWriter.Null));
             Assert.Contains("CurMap/NPCs/MapInfoCell(Clone)/Name: 이동 / 포탈\n  CurMap/NPCs/MapInfoCell(Clone)/Name: 촌장 / 엘린\n"
                 + "  CurMap/NPCs/MapInfoCell(Clone)/Name: 잡화 상인 / 로나\n  CurMap/NPCs/MapInfoCell(Clone)/Name: 강화석 상인 / 브론", Player.Screen().Replace("\r", ""));
+            // The monsters' lines show level and name (text 1106). A cell marks its regions on the map (RegenGroupCol), and a
+            // tap on 촌장's region walks the hero there.
+            Assert.Contains("CurMap/Monsters/MapInfoCell(Clone)/Name: Lv.1 슬라임", Player.Screen());
+            Assert.True(Player.Command("click MapWindow(Clone)/CurMap/NPCs/MapInfoCell(Clone)#2/Button", TextWriter.Null));
+            Vector3 Region = Global.MiniMap.m_MinimapCamera.WorldToScreenPoint(Player.FindPath("RegenGroup: 2").transform.position);
+            EngineHost.SetMouse(0, true, Region);
+            EngineHost.RunFrames(1);
+            EngineHost.SetMouse(0, false, Region);
+            Assert.True(EngineHost.RunUntil(() => Vector3.Distance(Global.HERO.Unit.UnitTransform.position, new Vector3(48f, 0f, 56f)) < 2f, 900));
             foreach (string Line in new[] { "click MapWindow(Clone)/Tab/World", "click MapWindow(Clone)/WorldMap/Field1001", "click MsgBox3Btn(Clone)/Right" })
                 Assert.True(Player.Command(Line, TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1001 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));

@@ -117,13 +117,18 @@ public class GrowthPartsTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("PriceBig: 500"), 300));
             Assert.Contains("Tab/Tab4/Label: 성장 플랜", Player.Screen());
             // The plan's rewards: the steps of the achievement that product 5's row names.
-            Assert.Contains("Grid/AchieveCashListCell(Clone)/Name: 성장 플랜: 레벨 2 달성\n  Grid/AchieveCashListCell(Clone)/Reward0/Amount: 50",
+            Assert.Contains("Grid/AchieveCashListCell(Clone)/Name: 성장 플랜: 레벨 2 달성\n  Grid/AchieveCashListCell(Clone)/Reward0/Amount: 50\n"
+                + "  Grid/AchieveCashListCell(Clone)/Recv/Label: 미달성",
                 Player.Screen().Replace("\r", ""));
             Click("ShopWindow(Clone)/GrowthPlan/Buy");
             Assert.Contains("ProductName: 성장 플랜", Player.Screen());
             Click("MsgCashShopBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE) == 200, 300));
             Assert.Equal(250, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            // Bought, the plan's tab shows it so (ETEXT_ID.COMPLETE_BUY).
+            Click("ShopWindow(Clone)/Tab/Tab1");
+            Click("ShopWindow(Clone)/Tab/Tab4");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("LifeTime: 구매 완료"), 300));
         }
     }
 }

@@ -158,6 +158,13 @@ public class GrowthTests
             Assert.Contains("(button) Equip/", Player.Screen());
             Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
             Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
+
+            // A scene change after the learn, whose sound (9011) the scene's change releases by its file-list row: the
+            // channel change leaves the loading window for the field.
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/Channel", "click ChannelWindow(Clone)/Grid/ChannelCell(Clone)", "click ChannelWindow(Clone)/Move" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ChannelMgr.m_CurChannelNum == 2 && Global.HERO != null && Global.HERO.Unit != null
+                && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
         }
     }
 

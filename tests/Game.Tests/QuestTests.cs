@@ -66,6 +66,10 @@ public class QuestTests
             Run("touch 48 56");
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Sub/Btn0") != null, 900));
             Assert.Contains("Text: 잘 다녀왔네! 약속한 보상일세.\n  Sub/Btn0/Label: 보상 받기", Run("wait 1"));
+            // The level-up's sound (9012, level_up) is a bundle of the patch list: no manifest error.
+            System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { if (Type == LogType.Error) Errors.Add(Text); };
+            Application.logMessageReceived += Keep;
             Screen = Run("click NpcWindow(Clone)/Sub/Btn0");
             Assert.DoesNotContain("LeftQuestCell", Screen);
             lock (Field.Server.State.Lock)
@@ -75,6 +79,8 @@ public class QuestTests
                 Assert.Equal(0, Field.Hero.Exp);
             }
             Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 2, 300));
+            Application.logMessageReceived -= Keep;
+            Assert.DoesNotContain(Errors, e => e.Contains("level_up"));
             Assert.Equal(0ul, Global.HERO.ObjectInfo.m_Exp);
             Assert.Equal(200ul, Global.HERO.ObjectInfo.m_MaxExp);
             Assert.Equal(1, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
