@@ -159,6 +159,13 @@ public class GrowthTests
             Assert.Contains("(toggle True) Tab\n  (button) Equip/Top/ItemIcon2D(Clone)\n  (button) Close", Player.Screen().Replace("\r", ""));
             Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
             Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
+
+            // A scene change after the learn, whose sound (9011) the scene's change releases by its file-list row: the
+            // channel change leaves the loading window for the field.
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/Channel", "click ChannelWindow(Clone)/Grid/ChannelCell(Clone)", "click ChannelWindow(Clone)/Move" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.ChannelMgr.m_CurChannelNum == 2 && Global.HERO != null && Global.HERO.Unit != null
+                && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
         }
     }
 
