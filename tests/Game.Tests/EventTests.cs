@@ -193,7 +193,7 @@ public class AchievementChainRuleTests
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 101, Today));
         Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 102, Today));
         c.Lev = 5;
-        Assert.Equal(new[] { GameServer.Achievements.LEVEL }, GameServer.Achievements.Update(null, c, Today).ToArray());
+        Assert.Equal(new ushort[] { GameServer.Achievements.LEVEL, 21 }, GameServer.Achievements.Update(null, c, Today).ToArray());   // and the growth plan's
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.LEVEL, 102, Today));
         Assert.Equal(GameServer.Achievements.INVALID_ACHIEVEPROCESS, GameServer.Achievements.Reward(c, GameServer.Achievements.KILL, 111, Today));
     }
