@@ -172,7 +172,7 @@ public class DungeonPartsTests
             InDungeon(2400);
             Assert.Contains("State/Count: 남은 인원 4명\n  State/Revive: 부활 2회", Screen());
             Do("touch 21.5 8");
-            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RevivalWindow(Clone)]\n  Back1/Sub: 9초 뒤 부활합니다.\n  Back1/Move/Label: 거절"), 900));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RevivalWindow(Clone)]\n  Back1/Sub: 9초 뒤 부활합니다.\n  Back1/Move/Label: 닫기"), 900));
             Assert.True(EngineHost.RunUntil(() => !Global.HERO.ObjectState.IsDie && Screen().Contains("State/Revive: 부활 1회"), 600));
             Assert.Equal(1u, Global.InDungeonMgr.Battle.ReviveCount);
             lock (Field.Server.State.Lock)
