@@ -456,12 +456,7 @@ namespace GameServer
             Answer(Link, stat, "id " + stat.Id + " phy " + stat.PhyAttack + "/" + stat.PhyDefense + " mag " + stat.MagAttack + "/" + stat.MagDefense);
             SYN_CHARACTERGEARSCORE score = GearScore(c);
             Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
-            SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-            point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-            point.Type = SkillPointType;
-            point.Balance = c.Point(SkillPointType);
-            point.Log = (ushort)ENPOINT_TYPE.NPOINT_PVPREWARD + 1;    // none of the reward logs the client shows a box for
-            Answer(Link, point, "skill points " + point.Balance);
+            AddPoint(Link, SkillPointType, 0);     // the balance with the skill points that Levels.Gain gave
             SYN_CHARACTERLEVELUP up = new SYN_CHARACTERLEVELUP();
             up.Header = Head(CMD.SYN_CHARACTERLEVELUP, Rtn.SUCCESS);
             up.Id = (uint)c.Idx;
@@ -471,11 +466,13 @@ namespace GameServer
             Answer(Link, up, "lev " + up.Lev + " exp " + up.Exp + "/" + up.MaxExp);
         }
 
-        /// <summary>The hero leaves the game (logout, back to the select, the connection closed): its rest begins.</summary>
-        private static void HeroLeaves(Link Link)
+        /// <summary>The hero leaves the game (logout, back to the select, the connection closed): its rest begins, and the
+        /// heroes of its field are told (PlayerOut).</summary>
+        private void HeroLeaves(Link Link)
         {
             if (Link.Hero != null)
                 Link.Hero.LeftAt = DateTime.UtcNow;
+            PlayerOut(Link);
         }
 
         /// <summary>

@@ -50,13 +50,7 @@ namespace GameServer
             if (result == Rtn.SUCCESS)
             {
                 guild.SiegeBid = Req.Price;
-                c.Points[gold] = c.Point(gold) - Req.Price;
-                SYN_UPDATEPOINT point = new SYN_UPDATEPOINT();
-                point.Header = Head(CMD.SYN_UPDATEPOINT, Rtn.SUCCESS);
-                point.Type = gold;
-                point.Balance = c.Point(gold);
-                point.Log = (ushort)ENPOINT_TYPE.NPOINT_PVPREWARD + 1;  // none of the reward logs the client shows a box for
-                Answer(Link, point, "point " + gold + " " + point.Balance);
+                AddPoint(Link, gold, -Req.Price);
             }
             ANS_SIEGEWAREVENTMATCHING ans = new ANS_SIEGEWAREVENTMATCHING();
             ans.Header = Head(CMD.ANS_SIEGEWAREVENTMATCHING, result);

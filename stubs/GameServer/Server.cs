@@ -75,7 +75,6 @@ namespace GameServer
             lock (m_State.Lock)
             {
                 HeroLeaves(Link);
-                PlayerOut(Link);
                 m_Online.Remove(Link);
                 if (Link.Hero != null)
                     FriendOnline(Link.Hero);
@@ -325,7 +324,6 @@ namespace GameServer
         private void Logout(Link Link)
         {
             HeroLeaves(Link);
-            PlayerOut(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             if (c != null)
@@ -535,7 +533,6 @@ namespace GameServer
             ANS_EXITMAP ans = new ANS_EXITMAP();
             ans.Header = Head(CMD.ANS_EXITMAP, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
             HeroLeaves(Link);
-            PlayerOut(Link);
             Character c = Link.Hero;
             Link.Hero = null;
             Answer(Link, ans, "rtn " + ans.Header.Rtn);
