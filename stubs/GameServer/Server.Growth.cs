@@ -1,12 +1,12 @@
 // The stand-in game server, growth (job 9): the hero's points, stats and gear score that the status windows show (sent
-// when the hero enters a field and after each change), learning a skill (the skill learn window), receiving the rest exp
-// (the rest exp window), raising a monster of the collection (the monster collection window) and registering a
-// transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's
+// when the hero enters a field and after each change), learning a skill and resetting it for its steps' skill points (the
+// skill learn window), receiving the rest exp (the rest exp window), raising a monster of the collection (the monster
+// collection window) and registering a transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's
 // data tables (skilldef, skilllearn, characterexpprice, bootydef, bootyexptable, bootyexppricetable, transformdef) by
 // the few facts its answers need; the stats are the class's base plus its growth per level. Its own rules (Levels): the
 // exp a hero gains raises its level at each level's need (the client's maxpointlist rows of the exp type), carries the
-// rest and gives a skill point a level (SYN_CHARACTERLEVELUP and the new stats follow); the exp gained fills the
-// transform points (TP), which a transform of the registered transform spends (REQ_TRANSFORM, for its transformdef
+// rest and gives a skill point a level (SYN_CHARACTERLEVELUP, the new stats and the achievements it moves follow); the
+// exp gained fills the transform points (TP), which a transform of the registered transform spends (REQ_TRANSFORM, for its transformdef
 // row's time); time spent logged out gives rest exp (10% of a full rest a minute, the rest rate's share of the level's
 // need).
 using System;
@@ -380,7 +380,55 @@ namespace GameServer
                 Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
             }
         }
-    
+
+        /// <summary>
+        /// Resets a learned skill: it is forgotten, the skill points of its group's steps up to it come back, and the
+        /// skill slot that holds it is emptied (Slot: that slot, -1 none); a skill not learned gets the client's code.
+        /// </summary>
+        public static short ResetSkill(Character c, ushort SkillId, out int Slot)
+        {
+            Slot = -1;
+            SkillRow? skill = FindSkill(SkillId);
+            if (skill == null || !c.Skills.Contains(SkillId))
+                return GrowthRtn.INVALID_SKILL;
+            c.Skills.Remove(SkillId);
+            foreach (SkillRow s in SkillRows)
+                if (s.GroupId == skill.Value.GroupId && s.Step <= skill.Value.Step)
+                    c.Points[SkillPointType] = c.Point(SkillPointType) + s.SkillPoint;
+            foreach (KeyValuePair<ushort, ushort> q in c.AstraSlots)
+                if (q.Key <= SkillSlotLast && q.Value == SkillId)
+                    Slot = q.Key;
+            if (Slot >= 0)
+                c.AstraSlots[(ushort)Slot] = 0;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_INITSKILL → ANS_INITSKILL (ResetSkill) with the skill-point balance and the slot it emptied (and the new
+        /// gear score); a refused request gets its code and changes nothing.
+        /// </summary>
+        private void InitSkill(Link Link, REQ_INITSKILL Req)
+        {
+            Character c = Link.Hero;
+            int slot = -1;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : ResetSkill(c, Req.SkillId, out slot);
+            ANS_INITSKILL ans = new ANS_INITSKILL();
+            ans.Header = Head(CMD.ANS_INITSKILL, result);
+            ans.CurSkillId = Req.SkillId;
+            ans.QuickSlotId = slot >= 0 ? slot : byte.MaxValue;     // the slot emptied (NextSkillId 0), else none
+            ans.PointNum = (ushort)(result == Rtn.SUCCESS ? 1 : 0);
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            if (result == Rtn.SUCCESS)
+                writer.Write(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(SkillPointType) });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_INITSKILL " + Req.SkillId + " slot " + ans.QuickSlotId + " rtn " + result);
+            if (result == Rtn.SUCCESS)
+            {
+                SYN_CHARACTERGEARSCORE score = GearScore(c);
+                Answer(Link, score, "lev " + score.LevScore + " skill " + score.SkillScore);
+            }
+        }
 
         /// <summary>
         /// REQ_CHARACTERRESTEXP → ANS_CHARACTER_RESTEXP: the waiting rest exp, with the way's bonus, for the way's price
@@ -431,9 +479,10 @@ namespace GameServer
         /// <summary>
         /// After an exp gain (Shown: the exp its notice shows): SYN_CHARACTEREXP with the hero's exp now, SYN_CHARACTERTP
         /// when the TP changed, and when the level rose from WasLev, the new stats and gear score, the skill points
-        /// (SYN_UPDATEPOINT) and SYN_CHARACTERLEVELUP (the level, the exp in it, its need), whose checks see them.
+        /// (SYN_UPDATEPOINT), SYN_CHARACTERLEVELUP (the level, the exp in it, its need), whose checks see them, and the
+        /// achievements that the level moved (AchievesChanged).
         /// </summary>
-        private static void ExpGained(Link Link, Character c, long Shown, ushort WasLev, int WasTp)
+        private void ExpGained(Link Link, Character c, long Shown, ushort WasLev, int WasTp)
         {
             SYN_CHARACTEREXP exp = new SYN_CHARACTEREXP();
             exp.Header = Head(CMD.SYN_CHARACTEREXP, Rtn.SUCCESS);
@@ -464,6 +513,7 @@ namespace GameServer
             up.Exp = (uint)c.Exp;
             up.MaxExp = Levels.Need(c.Lev);
             Answer(Link, up, "lev " + up.Lev + " exp " + up.Exp + "/" + up.MaxExp);
+            AchievesChanged(Link);
         }
 
         /// <summary>The hero leaves the game (logout, back to the select, the connection closed): its rest begins, and the

@@ -126,6 +126,7 @@ namespace GameServer
                     case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
                     case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
+                    case CMD.REQ_INITSKILL: InitSkill(Link, reader.Read<REQ_INITSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
                     case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
                     case CMD.REQ_INSERTFRIEND: InsertFriend(Link, reader.Read<REQ_INSERTFRIEND>()); break;

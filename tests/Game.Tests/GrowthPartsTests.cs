@@ -20,7 +20,7 @@ public class GrowthPartsTests
     }
 
     /// <summary>
-    /// A new character (three iron ores, 1000 gold, two pets): its wing (grade 1, 0/3) is put on and grows one step for an
+    /// A new character (three iron ores, 1000 gold, two pets, rest exp up to level 10): its wing (grade 1, 0/3) is put on and grows one step for an
     /// ore and 100 gold; the wolf cub is put on and takes the fox cub's 50 exp for 50 gold; the growth plan costs 500 gold.
     /// </summary>
     [Fact]
@@ -32,10 +32,20 @@ public class GrowthPartsTests
             Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
             Hero.AddPet(9901);
             Hero.AddPet(9902);
-            Hero.Lev = 10;
+            Hero.Lev = 9;
+            Hero.RestExp = 900;         // level 9's need
+            Hero.RestExpRate = 50;
         }))
         {
             GameServer.Character Hero = Field.Hero;
+            // The rest exp taken raises the hero to level 10: the level's achievements (and the growth plan's, 21) move at once.
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Req/Option0/Button") != null, 300));
+            Click("RestExpWindow(Clone)/Req/Option0/Button");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RestExpWindow(Clone)/Ans/OK") != null, 300));
+            Click("RestExpWindow(Clone)/Ans/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectInfo.m_Lev == 10, 300));
+            Assert.True(EngineHost.RunUntil(() => Global.AchieveMgr.GetAchieve(21).Value.Progress == 10, 300));
+            Assert.Equal(10u, Global.AchieveMgr.GetAchieve(GameServer.Achievements.LEVEL).Value.Progress);
             Assert.Contains("[NameCard] [ABF200]Walker", Player.Screen());      // the hero's name card over it
 
             Click("RightTopWindow(Clone)/Home");

@@ -1,7 +1,7 @@
 // Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
-// skill points and gold of its row and registers it on the skill bar; the monster collection raises a monster's level for cash; the transform window
+// skill points and gold of its row and registers it on the skill bar, and its reset gives the points back; the monster collection raises a monster's level for cash; the transform window
 // registers a transform the hero has, which the bottom window's transform button takes once the exp gained has filled the TP. The server refuses a skill of another class, a step above the hero's level, a
 // learn without enough points or gold, a collection level past the highest or without the cash, and a transform the
 // hero does not have.
@@ -16,7 +16,8 @@ public class GrowthTests
     /// <summary>
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
-    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold, and its slot registration puts it on W; the monster collection's first monster
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold, and its slot registration puts it on W (its reset
+    /// gives the point back and empties W); the monster collection's first monster
     /// goes to level 1 for 10 cash; the transform it has is registered and, the rest exp having filled its TP (60 + 40),
     /// taken; another character's info shows with its gear score and worn item.
     /// </summary>
@@ -101,6 +102,26 @@ public class GrowthTests
             Assert.True(EngineHost.RunUntil(() => { lock (Field.Server.State.Lock) return Hero.AstraSlots.ContainsKey(1); }, 300));
             lock (Field.Server.State.Lock)
                 Assert.Equal(9101, Hero.AstraSlots[1]);
+            // Its reset (asked first): the server's answer forgets it, gives its skill point back, empties W and takes its
+            // gear score off; no waiting window stays.
+            Assert.True(Player.Command("click SkilllearnWindow(Clone)/Active/Icon0", TextWriter.Null));
+            Assert.True(Player.Command("click SkilllearnWindow(Clone)/Reset", TextWriter.Null));
+            Assert.Contains("Text: 스킬을 초기화하시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => !Global.SkillMgr.IsHeroSkillLearnList(9101), 300));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Active/Icon0/Count: 0/2", Screen);
+            Assert.DoesNotContain("WaitingWindow]", Screen);
+            Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Assert.False(Global.SlotMgr.IsAddSkillSlot(9101));
+            Assert.Equal(0u, Global.HERO.ObjectStatus.SkillScore);
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Empty(Hero.Skills);
+                Assert.Equal(2, Hero.Point((ushort)EPOINT_TYPE.SKILL));
+                Assert.Equal(0, Hero.AstraSlots[1]);
+            }
             Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
 
             // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
@@ -294,5 +315,18 @@ public class GrowthTests
         Assert.Equal(GameServer.GrowthRtn.NOTENOUGH_SKILLMONEY, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
         Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.CheckLearnSkill(Hero, 9101, 9102));
+    }
+
+    /// <summary>A reset gives back the skill points of every learned step of the skill's group; a skill not learned is refused.</summary>
+    [Fact]
+    public void SkillResetRefundsTheGroupsStepsUpToTheLearnedOne()
+    {
+        GameServer.Character Hero = new GameServer.Character { Class = 1, Lev = 5 };
+        Hero.Skills.Add(9102);
+        int Slot;
+        Assert.Equal(GameServer.GrowthRtn.INVALID_SKILL, GameServer.Server.ResetSkill(Hero, 9101, out Slot));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.ResetSkill(Hero, 9102, out Slot));
+        Assert.Equal(3, Hero.Point((ushort)EPOINT_TYPE.SKILL));         // step 1's one and step 2's two
+        Assert.Equal(-1, Slot);
     }
 }
