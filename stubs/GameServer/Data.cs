@@ -34,6 +34,7 @@ namespace GameServer
                     Read(Path.Combine(Path.GetDirectoryName(dir), DynamicBundle), Path.GetFileNameWithoutExtension(tables.GetFieldDef(r.FieldId).Value.RegenFileName),
                         reader => tables.LoadRegenDataDef(reader));
             Read(dir, "itemlimit", tables.LoadItemLimit);
+            Read(dir, "invenexpanddef", tables.LoadInvenExpandDef);
             Read(dir, "pointuse", tables.LoadPointUse);
             Read(dir, "attendrewardlist", tables.LoadAttendRewardList);
             Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);

@@ -1,7 +1,8 @@
 // The stand-in game server, inventory and equipment (job 7): a new character's items and gold, equipping and taking
-// off, the equipment window's show/hide options, using an item, the warehouse (deposit and withdraw) and the NPC store
-// (its list, buying, selling). Filled from the request and the character's items (State.Inventory.cs); an invalid
-// request gets the client's own code (full bag, not enough gold, ...). No game rules beyond them.
+// off, the equipment window's show/hide options, using and deleting an item, the warehouse (deposit and withdraw), the
+// bag's and warehouse's expansion (invenexpanddef) and the NPC store (its list, buying, selling). Filled from the
+// request and the character's items (State.Inventory.cs); an invalid request gets the client's own code (full bag,
+// not enough gold, ...). No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -14,7 +15,11 @@ namespace GameServer
     public partial class Server
     {
         // EERROR_CODE's members as they cross the wire (see Rtn); the item and point ones are in Server.Workshop.cs.
-        private const short INVALID_SHOPINFO = -1402, DONTUSE_ITEM = -1608, DONTEQUIP_ITEM = -1624, NOTENOUGH_WAREHOUSESLOT = -1633;
+        private const short INVALID_SHOPINFO = -1402, DONTUSE_ITEM = -1608, DONTEQUIP_ITEM = -1624, NOTENOUGH_WAREHOUSESLOT = -1633,
+            NOMORE_EXPAND_INVEN = -3101;
+
+        /// <summary>The slots one expansion step adds to the bag or the warehouse (invenexpanddef has a row for every step).</summary>
+        public const ushort ExpandSlots = 10;
 
         /// <summary>What the NPC store sells: its place in the list, the item and its price in gold.</summary>
         private static readonly SHOPITEM_INFO[] ShopItems =
@@ -158,8 +163,8 @@ namespace GameServer
                 bool deposit = Req.bDeposit != 0;
                 int n = deposit ? (Req.Item >= Character.BagStart && Req.Item < Character.BagEnd ? c.FindItem((ushort)Req.Item) : -1)
                                 : c.Items.FindIndex(i => i.Idx == (long)Req.Item && i.Pos >= Character.WarehouseStart);
-                int to = deposit ? c.FreePos(Character.WarehouseStart, Character.WarehouseStart + Character.WarehouseSize)
-                                 : c.FreePos(Character.BagStart, Character.BagEnd);
+                int to = deposit ? c.FreePos(Character.WarehouseStart, (ushort)(Character.WarehouseStart + c.WarehouseMaxSize))
+                                 : c.FreePos(Character.BagStart, c.InvenMaxSize);
                 if (n < 0)
                     result = DONTEXIST_ITEM;
                 else if (to < 0)
@@ -175,6 +180,67 @@ namespace GameServer
                 writer.Write(moved.Value);
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_MOVEITEM " + (Req.bDeposit != 0 ? "deposit slot " : "withdraw idx ") + Req.Item + " rtn " + result);
+        }
+
+        /// <summary>
+        /// REQ_REMOVEITEM → ANS_REMOVEITEM: the hero's item at a bag or pet bag position (not a worn one) is deleted with its
+        /// whole stack, for nothing, and its position answered.
+        /// </summary>
+        private void RemoveItem(Link Link, REQ_REMOVEITEM Req)
+        {
+            ANS_REMOVEITEM ans = new ANS_REMOVEITEM();
+            Character c = Link.Hero;
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd && !Character.InPetBag(Req.InvenPos))
+                result = INVALID_ITEMPOS;
+            else if (c.FindItem(Req.InvenPos) < 0)
+                result = DONTEXIST_ITEM;
+            else
+                c.Items.RemoveAt(c.FindItem(Req.InvenPos));
+            ans.Header = Head(CMD.ANS_REMOVEITEM, result);
+            ans.InvenPosNum = (ushort)(result == Rtn.SUCCESS ? 1 : 0);
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            if (result == Rtn.SUCCESS)
+                writer.Write(Req.InvenPos);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_REMOVEITEM slot " + Req.InvenPos + " rtn " + result);
+        }
+
+        /// <summary>
+        /// REQ_EXPANDINVEN → ANS_EXPANDINVEN: bInven 1 expands the bag, else the warehouse, by a step; the invenexpanddef row
+        /// of the next step (keyed as the client looks it up: the slots added so far and 1) gives the price, which is
+        /// taken. The answer has the new size (the bag's end or the warehouse's size) and the point's balance.
+        /// </summary>
+        private void ExpandInven(Link Link, REQ_EXPANDINVEN Req)
+        {
+            ANS_EXPANDINVEN ans = new ANS_EXPANDINVEN { bInven = Req.bInven };
+            Character c = Link.Hero;
+            bool inven = Req.bInven == 1;
+            SInvenExpandDef? row = c == null ? null : Data.Tables.GetInvenExpandDef((ushort)((inven ? c.InvenMaxSize - Character.BagStart - Character.BagCount
+                                                                                                 : c.WarehouseMaxSize - Character.WarehouseCount) + 1));
+            short result = Rtn.SUCCESS;
+            if (c == null)
+                result = Rtn.NOTFOUND_CHARACTERINFO;
+            else if (row == null)
+                result = NOMORE_EXPAND_INVEN;
+            else if (c.Point(row.Value.PointType) < row.Value.PointBalance)
+                result = NOTENOUGH_POINT;
+            else
+            {
+                c.Points[row.Value.PointType] = c.Point(row.Value.PointType) - row.Value.PointBalance;
+                if (inven)
+                    c.InvenMaxSize += ExpandSlots;
+                else
+                    c.WarehouseMaxSize += ExpandSlots;
+                ans.PointType = row.Value.PointType;
+                ans.PointBalance = c.Point(row.Value.PointType);
+                ans.InvenMaxSize = inven ? c.InvenMaxSize : c.WarehouseMaxSize;
+            }
+            ans.Header = Head(CMD.ANS_EXPANDINVEN, result);
+            Answer(Link, ans, (inven ? "bag " : "warehouse ") + ans.InvenMaxSize + " rtn " + result + " point " + ans.PointType + " " + ans.PointBalance);
         }
 
         /// <summary>REQ_NPCSHOPITEMLIST → ANS_NPCSHOPITEMLIST with the store's items.</summary>

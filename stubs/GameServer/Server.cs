@@ -117,6 +117,8 @@ namespace GameServer
                     case CMD.REQ_EQUIPITEM: EquipItem(Link, reader.Read<REQ_EQUIPITEM>()); break;
                     case CMD.REQ_USEITEM: UseItem(Link, reader.Read<REQ_USEITEM>()); break;
                     case CMD.REQ_MOVEITEM: MoveItem(Link, reader.Read<REQ_MOVEITEM>()); break;
+                    case CMD.REQ_REMOVEITEM: RemoveItem(Link, reader.Read<REQ_REMOVEITEM>()); break;
+                    case CMD.REQ_EXPANDINVEN: ExpandInven(Link, reader.Read<REQ_EXPANDINVEN>()); break;
                     case CMD.REQ_NPCSHOPITEMLIST: ShopItemList(Link, reader.Read<REQ_NPCSHOPITEMLIST>()); break;
                     case CMD.REQ_BUYITEM: BuyItem(Link, reader.Read<REQ_BUYITEM>()); break;
                     case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
@@ -466,8 +468,8 @@ namespace GameServer
                 GrowthInfo(c, ref ans);
                 Link.Hero = c;
                 ans.CharacterInfo = Info(c);
-                ans.InvenMaxSize = 60;
-                ans.WareHouseMaxSize = 60;
+                ans.InvenMaxSize = c.InvenMaxSize;
+                ans.WareHouseMaxSize = c.WarehouseMaxSize;
                 Fighter fighter = FighterOf(c);
                 if (fighter.Dead)
                     fighter.Hp = Combat.HeroMaxHp;      // a hero that left dead comes back whole

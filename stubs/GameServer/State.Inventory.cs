@@ -1,7 +1,8 @@
 // The stand-in game server's state, job 7: where a character's items lie (Items and Points are the workshop's part,
 // Server.Workshop.cs: equipment slots 0..31, bag slots from 32, and here the warehouse from 10000, as the client keeps
-// them apart), the bag's end that the client is told, and the few facts of the client's item rows (itemdef,
-// itemlimit: Data.Tables) that the inventory's answers need.
+// them apart), the bag's end and the warehouse's size that the client is told (characterdef's counts, raised by each
+// expansion), and the few facts of the client's item rows (itemdef, itemlimit: Data.Tables) that the inventory's
+// answers need.
 using System;
 using PacketDataDef;
 
@@ -17,8 +18,17 @@ namespace GameServer
 
     public partial class Character
     {
-        /// <summary>The first bag slot (below it: EITEM_EQUIP slots), the bag's end and the warehouse's first position.</summary>
-        public const ushort BagStart = 32, BagEnd = 60, WarehouseStart = 10000, WarehouseSize = 60;
+        /// <summary>The first bag slot (below it: EITEM_EQUIP slots), the end of the client's bag slots (the pet bag
+        /// follows) and the warehouse's first position.</summary>
+        public const ushort BagStart = 32, BagEnd = 182, WarehouseStart = 10000;
+
+        /// <summary>The bag's and the warehouse's slots before any expansion: characterdef's InvenMaxCnt and
+        /// WareHouseMaxCnt (40 in every row), from which the client reckons its expansion steps.</summary>
+        public const ushort BagCount = 40, WarehouseCount = 40;
+
+        /// <summary>The bag's end (ANS_CHARACTERINFO.InvenMaxSize, counted from slot 0) and the warehouse's size as the
+        /// client is told them; an expansion raises them.</summary>
+        public ushort InvenMaxSize = BagStart + BagCount, WarehouseMaxSize = WarehouseCount;
 
         /// <summary>The item's row (itemdef: Amount is its stack, Price its price) and its limit row's Equip slot; an
         /// unknown item stacks by one and is not worn.</summary>
@@ -54,7 +64,7 @@ namespace GameServer
                 Items[n] = stack;
                 return stack;
             }
-            int free = FreePos(BagStart, BagEnd);
+            int free = FreePos(BagStart, InvenMaxSize);
             if (free < 0)
                 return null;
             ITEM_INFO item = new ITEM_INFO { Idx = s_NextItemIdx++, Pos = (ushort)free, ItemId = ItemId, Amount = Amount };

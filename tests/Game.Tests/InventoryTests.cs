@@ -33,7 +33,9 @@ public class InventoryTests
     /// limit rows' slots and the ring comes off; at full HP the potion is refused (the combat walk uses one); the
     /// warehouse takes the potion and gives it back; the NPC store sells nine potions for 90 gold, refuses the sword when the
     /// gold is short, sells it for its price with the siege's tax (104) and buys the ore back for 15; the race change
-    /// ticket that it sells changes the hero's race from the bag.
+    /// ticket that it sells changes the hero's race from the bag. A locked bag cell and a locked warehouse cell each buy
+    /// a step of 10 slots for invenexpanddef's first row (500 gold); the next step (1000) is refused by the client for the
+    /// gold; the tool tip's Delete deletes the potions for nothing and releases the item lock.
     /// </summary>
     [Fact]
     public void BagListsSortsEquipsUsesStoresBuysAndSells()
@@ -46,7 +48,7 @@ public class InventoryTests
             Hero.AddToBag(Ore, 3);
             Hero.AddToBag(Clothes, 1);
             Hero.AddToBag(Ring, 1);
-            Hero.Points[GameServer.Server.Gold] = 1000;
+            Hero.Points[GameServer.Server.Gold] = 2000;      // 1000 for the two expansions, 1000 for the store
         }))
         {
             Click("RightTopWindow(Clone)/Home");
@@ -57,7 +59,16 @@ public class InventoryTests
             for (int i = 0; i < 6; ++i)
                 Listed[i] = Global.ItemMgr.FindItem(((CInvenSlotData)Inven.m_Grid.GetCellData(i)).m_ItemSlotPos).m_ItemDefID;
             Assert.Equal(new[] { Potion, Ore, Clothes, Sword, Armour, Ring }, Listed);
-            Assert.Contains("Page: 6 / 28", Player.Screen());
+            Assert.Contains("Page: 6 / 40", Player.Screen());
+
+            // The first locked cell (bag slot 72: characterdef's 40 after the 32 equipment slots) offers invenexpanddef's
+            // first step; its OK buys 10 slots for 500 gold.
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#41");
+            Assert.Contains("Text: 가방을 10칸 확장하시겠습니까?\n  Value: 500", Player.Screen().Replace("\r", ""));
+            Click("MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.InvenMaxSize == 82 && Player.Screen().Contains("Page: 6 / 50"), 150));
+            lock (F.Server.State.Lock)
+                Assert.Equal(1500, F.Hero.Point(GameServer.Server.Gold));
 
             // The equipment tab: sword, then armour; the sword's tool tip equips it (REQ_EQUIPITEM into slot 2).
             Click("InventoryWindow(Clone)/Tab/Tab2");
@@ -111,11 +122,17 @@ public class InventoryTests
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
             Assert.Contains("Buttons/Btn2/Label: 창고에 넣기", Player.Screen());
             Click("ItemToolTip(Clone)/Buttons/Btn2");
-            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos >= 10000 && Player.Screen().Contains("Page: 1 / 60"), 150));
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos >= 10000 && Player.Screen().Contains("Page: 1 / 40"), 150));
             Click("WarehouseWindow(Clone)/Grid/WarehouseSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
             Assert.Contains("Buttons/Btn2/Label: 꺼내기", Player.Screen());
             Click("ItemToolTip(Clone)/Buttons/Btn2");
-            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos < 60 && Player.Screen().Contains("Page: 0 / 60"), 150));
+            Assert.True(EngineHost.RunUntil(() => ServerItem(F, Potion).Pos < 60 && Player.Screen().Contains("Page: 0 / 40"), 150));
+            Click("WarehouseWindow(Clone)/Grid/WarehouseSlotCell(Clone)#41");
+            Assert.Contains("Text: 창고를 10칸 확장하시겠습니까?", Player.Screen());
+            Click("MsgBoxPoint(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Page: 0 / 50") && Player.Screen().Contains("Points/Gold: 1,000"), 150));
+            lock (F.Server.State.Lock)
+                Assert.Equal(50, F.Hero.WarehouseMaxSize);
 
             // The NPC store (as an NPC's store button asks for its list): nine potions for 10 gold each.
             Global.NetworkMgr.ReqNpcShopItemList(0, 0);
@@ -180,6 +197,26 @@ public class InventoryTests
             lock (F.Server.State.Lock)
                 Assert.Equal(3, F.Hero.Race);
             Assert.Equal(default(ITEM_INFO), ServerItem(F, Ticket));
+
+            // The bag's next step costs 1000: with 65 gold the client shows the shortage and asks nothing.
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#51");
+            Assert.Contains("Value: 1,000", Player.Screen());
+            Click("MsgBoxPoint(Clone)/OK");
+            Assert.Contains("Text: 골드이(가) 935 부족합니다.", Player.Screen());
+            lock (F.Server.State.Lock)
+                Assert.Equal(82, F.Hero.InvenMaxSize);
+
+            // The potions' Delete (after its question) deletes the stack for nothing; the answer releases the item lock.
+            Click("InventoryWindow(Clone)/Tab/Tab3");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Click("ItemToolTip(Clone)/Delete");
+            Assert.Contains("Text: 아이템을 버리시겠습니까?", Player.Screen());
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.Find_Inven_DefID(Potion) == null && !Global.NetworkMgr.IsNetLock(ENET_LOCK.ITEM), 150));
+            Assert.Contains("Text: 빨간 물약을(를) 버렸습니다.", Player.Screen());
+            Assert.Equal(default(ITEM_INFO), ServerItem(F, Potion));
+            lock (F.Server.State.Lock)
+                Assert.Equal(65, F.Hero.Point(GameServer.Server.Gold));
         }
     }
 
@@ -233,17 +270,17 @@ public class InventoryTests
     public void ServerStacksOrTakesTheFirstFreeSlot_AndRefusesAFullBag()
     {
         GameServer.Character Hero = new GameServer.Character();
-        for (ushort Pos = GameServer.Character.BagStart; Pos < GameServer.Character.BagEnd - 1; ++Pos)
+        for (ushort Pos = GameServer.Character.BagStart; Pos < Hero.InvenMaxSize - 1; ++Pos)
             Hero.Items.Add(new ITEM_INFO { Idx = Pos, Pos = Pos, ItemId = Sword, Amount = 1 });
         Hero.Items.RemoveAll(i => i.Pos == 40);
 
         ITEM_INFO? Potions = Hero.AddToBag(Potion, 98);
         Assert.Equal(40, Potions.Value.Pos);
         Assert.Equal(99, Hero.AddToBag(Potion, 1).Value.Amount);       // onto the stack
-        Assert.Equal(GameServer.Character.BagEnd - 1, Hero.AddToBag(Potion, 1).Value.Pos);  // the stack is full: the last slot
+        Assert.Equal(Hero.InvenMaxSize - 1, Hero.AddToBag(Potion, 1).Value.Pos);  // the stack is full: the last slot
         Assert.Null(Hero.AddToBag(Ore, 1));                            // the bag is full
         Assert.Equal((short)EITEM_EQUIP.ITEM_EQUIP_CHARM, GameServer.Character.Fact(102).Equip);   // the guardian charm's limit row
-        Assert.Equal(-1, Hero.FreePos(GameServer.Character.BagStart, GameServer.Character.BagEnd));
+        Assert.Equal(-1, Hero.FreePos(GameServer.Character.BagStart, Hero.InvenMaxSize));
         Assert.Equal(GameServer.Character.WarehouseStart, Hero.FreePos(GameServer.Character.WarehouseStart, GameServer.Character.WarehouseStart + 1));
     }
 }
