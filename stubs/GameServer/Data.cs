@@ -46,6 +46,7 @@ namespace GameServer
             Read(dir, "monsterdef", tables.LoadMonsterDef);
             Read(dir, "transformdef", tables.LoadTransformDef);
             Read(dir, "indundef", tables.LoadIndunDef);
+            Read(dir, "bootydef", tables.LoadBootyDef);
             return tables;
         }
 

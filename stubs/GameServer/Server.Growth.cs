@@ -295,7 +295,7 @@ namespace GameServer
             c.LeftAt = null;
             Ans.RestExp = c.RestExp;
             Ans.RestExpRate = c.RestExpRate;
-            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count);
+            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count + c.WingCostumes.Count);
             Ans.bWingInfo = 1;
         }
 
@@ -500,7 +500,7 @@ namespace GameServer
             Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
         }
 
-        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms, collected monsters and astras.</summary>
+        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms, collected monsters, astras and wing costumes.</summary>
         private static void WriteGrowthBooty(CPacketWriter Writer, Character c)
         {
             foreach (KeyValuePair<ushort, byte> b in c.Transforms)
@@ -509,6 +509,8 @@ namespace GameServer
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
             foreach (KeyValuePair<ushort, byte> b in c.Astras)
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
+            foreach (ushort b in c.WingCostumes)
+                Writer.Write(new BOOTY_INFO { BootyId = b, Amount = 1 });
         }
 
         /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>

@@ -1,7 +1,8 @@
 // The stand-in game server, the territory (job 14): a character's one territory (the herb garden, territorydef type 0,
 // given at grade 1), its list with the time to the day's reset, a production started when it is ready and the
 // day's yield is not used up, its reward (gold, territoryrewardlist 1) collected when it is done, and the upgrade to
-// grade 2 for its price (territorymateriallist 0: gold).
+// grade 2 for its price (territorymateriallist 0: gold), and its list's booty (bootydef Type 0: the slime's jelly) sold for
+// its row's price.
 using System;
 using PacketDataDef;
 using PacketDef;
@@ -42,6 +43,7 @@ namespace GameServer
                 case CMD.REQ_TERRITORY: Territory(Link, Reader.Read<REQ_TERRITORY>()); return true;
                 case CMD.REQ_TERRITORYREWARD: TerritoryReward(Link, Reader.Read<REQ_TERRITORYREWARD>()); return true;
                 case CMD.REQ_UPGRADETERRITORY: UpgradeTerritory(Link, Reader.Read<REQ_UPGRADETERRITORY>()); return true;
+                case CMD.REQ_SELL_BOOTY: SellBooty(Link, Reader.Read<REQ_SELL_BOOTY>()); return true;
             }
             return false;
         }
@@ -200,6 +202,42 @@ namespace GameServer
                 writer.Write(new POINT_INFO { Type = (ushort)EPOINT_TYPE.GOLD, Balance = c.Point((ushort)EPOINT_TYPE.GOLD) });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_UPGRADETERRITORY territory " + Req.Type + " rtn " + result + (result == Rtn.SUCCESS ? ", grade " + ans.Grade : ""));
+        }
+
+        /// <summary>The result of a sale: the client's codes for a booty that the territory's list does not hold (its
+        /// bootydef Type) and for none or more than the hero holds.</summary>
+        public static short SellBootyResult(SBootyDEF? Row, short Held, ushort Amount)
+        {
+            if (Row == null || Row.Value.Type != (ushort)EREWARD_TYPE.TERRITORY)
+                return (short)EERROR_CODE.INVALID_BOOTY;
+            if (Amount == 0 || Amount > Held)
+                return (short)EERROR_CODE.NOTENOUGH_BOOTY;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_SELL_BOOTY → ANS_SELL_BOOTY: the amount taken from the hero's booty, the row's price × amount paid
+        /// in its point (the booty's amount left and the point's balance follow).</summary>
+        private void SellBooty(Link Link, REQ_SELL_BOOTY Req)
+        {
+            Character c = Link.Hero;
+            SBootyDEF? row = Data.Tables.GetBootyDef(Req.BootyId);
+            short held = 0;
+            if (c != null)
+                FighterOf(c).Booty.TryGetValue(Req.BootyId, out held);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : SellBootyResult(row, held, Req.Amount);
+            ANS_SELL_BOOTY ans = new ANS_SELL_BOOTY();
+            ans.Header = Head(CMD.ANS_SELLBOOTY, result);
+            ans.BootyId = Req.BootyId;
+            if (result == Rtn.SUCCESS)
+            {
+                FighterOf(c).Booty[Req.BootyId] = held = (short)(held - Req.Amount);
+                ans.PointType = row.Value.PriceType;
+                c.Points[ans.PointType] = c.Point(ans.PointType) + row.Value.Price * Req.Amount;
+                ans.PointBalance = c.Point(ans.PointType);
+            }
+            ans.Amount = (ushort)held;
+            Answer(Link, ans, "booty " + Req.BootyId + " x" + Req.Amount + " rtn " + result
+                + (result == Rtn.SUCCESS ? ", " + held + " left, point " + ans.PointType + " " + ans.PointBalance : ""));
         }
     }
 }

@@ -1,7 +1,8 @@
 // The stand-in game server, growth's wings (job 9): every character has a wing (grade 1, taken off) that the character info
 // carries; the wing window puts it on and takes it off and grows it by one exp a step, for the grade's material and gold
-// or, without the material, for its gold and cash, to the next grade when its exp is full. It knows the client's
-// wingdef rows by the few facts its answers need. No game rules beyond them.
+// or, without the material, for its gold and cash, to the next grade when its exp is full; its costume tab sells a costume
+// (a bootydef row of BootyType.WING with a price) for the row's price, and one the character has is worn. It knows the
+// client's wingdef rows by the few facts its answers need. No game rules beyond them.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;
@@ -16,6 +17,8 @@ namespace GameServer
         /// <summary>The wing (WING_INFO): its grade, exp in the grade, worn (1) or not (0), costume (booty id, 0: none).</summary>
         public ushort WingGrade = 1, WingExp, WingCostume;
         public byte WingState;
+        /// <summary>The wing costumes bought (booty ids), which the character info carries among its booty.</summary>
+        public readonly HashSet<ushort> WingCostumes = new HashSet<ushort>();
     }
 
     /// <summary>EERROR_CODE's wing, item and point members as they cross the wire (see Rtn).</summary>
@@ -23,9 +26,11 @@ namespace GameServer
     {
         public const short INVALID_WING = -2800;
         public const short NOMORE_GROWINGUP = -2802;
+        public const short ALREADY_EXISTS_WING = -2803;
         public const short ALREADY_EQUIP_WING = -2804;
         public const short ALREADY_TAKEOFF_WING = -2805;
         public const short DONTHAVE_WING = -2806;
+        public const short CANNOT_BUY = -2807;
         public const short NOTENOUGH_ITEM = -1602;
         public const short NOTENOUGH_POINT = -1701;
     }
@@ -156,18 +161,60 @@ namespace GameServer
             Answer(Link, ans, "state " + ans.State + " rtn " + result);
         }
 
-        /// <summary>REQ_CHANGE_WING_COSTUME → ANS_CHANGEWINGCOSTUME: 0 takes the costume off; a costume the hero does not
-        /// have is refused (the stand-in sells none).</summary>
+        /// <summary>REQ_CHANGE_WING_COSTUME → ANS_CHANGEWINGCOSTUME: the costume worn, 0 takes it off; a costume the hero
+        /// does not have is refused.</summary>
         private void ChangeWingCostume(Link Link, REQ_CHANGE_WING_COSTUME Req)
         {
             Character c = Link.Hero;
-            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : Req.CostumeId != 0 ? WingRtn.DONTHAVE_WING : Rtn.SUCCESS;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : Req.CostumeId != 0 && !c.WingCostumes.Contains(Req.CostumeId) ? WingRtn.DONTHAVE_WING : Rtn.SUCCESS;
             if (result == Rtn.SUCCESS)
-                c.WingCostume = 0;
+                c.WingCostume = Req.CostumeId;
             ANS_CHANGE_WING_COSTUME ans = new ANS_CHANGE_WING_COSTUME();
             ans.Header = Head(CMD.ANS_CHANGEWINGCOSTUME, result);
-            ans.CostumeId = result == Rtn.SUCCESS ? (ushort)0 : Req.CostumeId;
+            ans.CostumeId = Req.CostumeId;
             Answer(Link, ans, "costume " + Req.CostumeId + " rtn " + result);
+        }
+
+        /// <summary>Whether the hero may buy a wing costume: a row that the costume tab lists (BootyType.WING, with a price),
+        /// of a grade its wing has reached, not had yet, for the row's points.</summary>
+        public static short CheckBuyWingCostume(Character c, SBootyDEF? Row)
+        {
+            if (Row == null || Row.Value.Type != (ushort)BootyType.WING || Row.Value.Price == 0)
+                return WingRtn.INVALID_WING;
+            if (c.WingGrade < Row.Value.Grade)
+                return WingRtn.CANNOT_BUY;
+            if (c.WingCostumes.Contains(Row.Value.Id))
+                return WingRtn.ALREADY_EXISTS_WING;
+            if (c.Point(Row.Value.PriceType) < Row.Value.Price)
+                return WingRtn.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_BUY_WING_COSTUME → ANS_BUYWINGCOSTUME: the row's price taken (its point's balance follows) and the
+        /// costume given (its booty record); a refused request gets its code and changes nothing.</summary>
+        private void BuyWingCostume(Link Link, REQ_BUY_WING_COSTUME Req)
+        {
+            Character c = Link.Hero;
+            SBootyDEF? row = Data.Tables.GetBootyDef(Req.CostumeId);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckBuyWingCostume(c, row);
+            ANS_BUY_WING_COSTUME ans = new ANS_BUY_WING_COSTUME();
+            ans.Header = Head(CMD.ANS_BUYWINGCOSTUME, result);
+            if (result == Rtn.SUCCESS)
+            {
+                c.Points[row.Value.PriceType] = c.Point(row.Value.PriceType) - row.Value.Price;
+                c.WingCostumes.Add(Req.CostumeId);
+                ans.PointType = row.Value.PriceType;
+                ans.PointBalance = c.Point(ans.PointType);
+                ans.BootyNum = 1;
+            }
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(ans);
+            if (ans.BootyNum > 0)
+                writer.Write(new BOOTY_INFO { BootyId = Req.CostumeId, Amount = 1 });
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_BUYWINGCOSTUME costume " + Req.CostumeId + " rtn " + result
+                + (result == Rtn.SUCCESS ? ", point " + ans.PointType + " " + ans.PointBalance : ""));
         }
     }
 }

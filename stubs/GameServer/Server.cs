@@ -150,6 +150,7 @@ namespace GameServer
                     case CMD.REQ_EQUIP_WING: EquipWing(Link, reader.Read<REQ_EQUIP_WING>()); break;
                     case CMD.REQ_GROWINGUP_WING: GrowingUpWing(Link, reader.Read<REQ_GROWINGUP_WING>()); break;
                     case CMD.REQ_CHANGE_WING_COSTUME: ChangeWingCostume(Link, reader.Read<REQ_CHANGE_WING_COSTUME>()); break;
+                    case CMD.REQ_BUY_WING_COSTUME: BuyWingCostume(Link, reader.Read<REQ_BUY_WING_COSTUME>()); break;
                     case CMD.REQ_CREATEGUILD: CreateGuild(Link, reader.Read<REQ_CREATEGUILD>()); break;
                     case CMD.REQ_GUILDINFO: GuildInfo(Link, reader.Read<REQ_GUILDINFO>()); break;
                     case CMD.REQ_GUILDLIST: GuildList(Link, reader.Read<REQ_GUILDLIST>()); break;

@@ -2,7 +2,8 @@
 // ready answer needs a party gathering for it, an invitation a hero recruiting and an invited character on the server,
 // of the dungeon's level and free, a join the inviter's party still gathering and recruiting and the joiner free; the skirmish and the battle zone take only their own kind of dungeon,
 // a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
-// day's yield, gives its reward only when a production is done, and rises a grade when ready, for its level and gold.
+// day's yield, gives its reward only when a production is done, rises a grade when ready, for its level and gold, and
+// sells the booty of its list, up to what the hero holds.
 using GameServer;
 using Xunit;
 
@@ -84,5 +85,14 @@ public class DungeonPartsRuleTests
         Assert.Equal(Rtn.SUCCESS, Server.UpgradeTerritoryResult(Server.TerritoryType, 1, false, 1, Server.TerritoryUpgradeGold));
         Assert.Equal((short)EERROR_CODE.OVERFLOWYIELD_TERRITORY, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield2, Server.TerritoryYield2));
         Assert.Equal(Rtn.SUCCESS, Server.TerritoryResult(Server.TerritoryType, false, Server.TerritoryYield, Server.TerritoryYield2));
+    }
+
+    [Fact]
+    public void BootySale_TakesTheTerritorysBooty_UpToWhatTheHeroHolds()
+    {
+        SBootyDEF? Jelly = Data.Tables.GetBootyDef(601);
+        Assert.Equal((short)EERROR_CODE.INVALID_BOOTY, Server.SellBootyResult(Data.Tables.GetBootyDef(9802), 1, 1));     // a wing costume
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_BOOTY, Server.SellBootyResult(Jelly, 2, 3));
+        Assert.Equal(Rtn.SUCCESS, Server.SellBootyResult(Jelly, 2, 2));
     }
 }

@@ -1,5 +1,5 @@
 // Job 14's other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
-// the upgrade to grade 2 for gold; the siege event's window with the castle's
+// the upgrade to grade 2 for gold, and its store's jelly (a slain slime's) sold for gold; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
 // the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
@@ -59,6 +59,18 @@ public class DungeonPartsTests
         }))
         using (OtherPlayer other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
+            // A slime slain (the hero's strike, twice) for its jelly, then away from where it comes back.
+            CMonster Slime = null;
+            Assert.True(EngineHost.RunUntil(() => (Slime = Global.ObjectMgr.GetObject(EOBJECT_TYPE.EOT_MONSTER, 70001) as CMonster) != null
+                && Slime.Unit != null && Vector3.Distance(Slime.Unit.UnitTransform.position, new Vector3(12f, 0f, 8f)) < 0.1f, 600));
+            Do("touch 12 8");
+            Do("click BottomWindow(Clone)/Skill/Q");
+            Assert.True(EngineHost.RunUntil(() => Slime.ObjectStatus.m_HP == 28, 300));
+            EngineHost.RunFrames(30);
+            Do("click BottomWindow(Clone)/Skill/Q");
+            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(601) != null, 600));
+            Do("touch 8 8");
+
             // The territory: the herb garden from the server's list, its information and a production started.
             Do("click RightTopWindow(Clone)/Home");
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/TerritoryButton");
@@ -69,6 +81,20 @@ public class DungeonPartsTests
             Assert.Contains("Map/Collection1/TimeObj/Time: 00:00:5", Screen());
             lock (Field.Server.State.Lock)
                 Assert.Equal(1, Field.Hero.TerritoryCount);
+            // Its store: the jelly (bootydef Type 0) sold for its row's 10 gold; the count typed over the one held is held to it.
+            Do("click TerritoryWindow(Clone)/InventoryButton");
+            Assert.Contains("Inventory/Grid/TerritorySlotCell(Clone)/Name: 슬라임 젤리\n  Inventory/Grid/TerritorySlotCell(Clone)/Money: 10", Screen());
+            Do("click TerritoryWindow(Clone)/Inventory/Grid/TerritorySlotCell(Clone)/Sell");
+            Do("type NumberBox(Clone)/Count 5");
+            Assert.Contains("NumberBox(Clone)]\n  Title: 판매\n  Name: 슬라임 젤리\n  Price: 판매 가격\n  Price/Total: 10\n", Screen());
+            long Gold;
+            lock (Field.Server.State.Lock)
+                Gold = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD);
+            Do("click NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(601) == null, 300));
+            Assert.DoesNotContain("TerritorySlotCell", Screen());
+            lock (Field.Server.State.Lock)
+                Assert.Equal(Gold + 10, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 
             // The siege: its event (the third icon, after the boss and the arena), the castle's guild, a bid without a guild.
@@ -191,7 +217,6 @@ public class DungeonPartsTests
             Assert.Contains("Enter/Mission/Progress: 0 / 3", Screen());
             Do("click DungeonEnterWindow(Clone)/Enter/Mission/Random");
             Assert.Contains("Enter/Mission/Monster: 슬라임\n  Enter/Mission/Count: 3\n  Enter/Mission/Point: 100", Screen());
-            long Gold;
             lock (Field.Server.State.Lock)
                 Gold = Field.Hero.Point((ushort)EPOINT_TYPE.GOLD);
             Do("click DungeonEnterWindow(Clone)/Enter/Mission/Clear");

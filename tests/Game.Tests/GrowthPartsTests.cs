@@ -2,9 +2,10 @@
 // wing button opens the wing window on the wing the character info carries, which is put on, grows for its material
 // and gold and is taken off; the pet button opens the pet window on the pet bag, where a pet is put on, reforged with another as its
 // material and summoned; the astra button opens the astras, one of which goes into a quick slot that the server
-// registers; the shop's growth plan tab shows the plan and its rewards, and it is bought for gold. The server refuses a wing at its
-// highest grade or without the material, gold or cash, a pet reforge at the hero's level or without a pet as material,
-// and decomposes only pets of the pet bag.
+// registers; the shop's growth plan tab shows the plan and its rewards, and it is bought for gold; the wing's costume tab
+// sells a costume for gold, worn once the wing is. The server refuses a wing at its highest grade or without the material,
+// gold or cash, a wing costume not sold, above the wing's grade, had or without its price, a pet reforge at the hero's
+// level or without a pet as material, and decomposes only pets of the pet bag.
 using System.Collections.Generic;
 using System.IO;
 using PacketDataDef;
@@ -21,7 +22,8 @@ public class GrowthPartsTests
 
     /// <summary>
     /// A new character (three iron ores, 1000 gold, two pets): its wing (grade 1, 0/3) is put on and grows one step for an
-    /// ore and 100 gold; the wolf cub is put on and takes the fox cub's 50 exp for 50 gold; the growth plan costs 500 gold.
+    /// ore and 100 gold; the wolf cub is put on and takes the fox cub's 50 exp for 50 gold; the growth plan costs 500 gold, the
+    /// wing costume 200.
     /// </summary>
     [Fact]
     public void TheWingIsWornAndGrows_APetIsWornAndReforged_AndTheGrowthPlanIsBought()
@@ -141,6 +143,33 @@ public class GrowthPartsTests
             Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             Click("RightTopWindow(Clone)/CashShop");
             Assert.False(Global.CashShopMgr.IsEventInfo((ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN));
+
+            // The wing's costume tab sells 천사의 날개 for 200 gold; bought, it is worn once the wing is (not before).
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/SummonButton");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Summon/WingButton");
+            Click("WingWindow(Clone)/WindowBack/Tab/Costume");
+            Assert.Contains("Grid/WingSlotCell(Clone)/Name: 천사의 날개\n  WindowBack/SelectCostumeUI/Grid/WingSlotCell(Clone)/Ability: 하얀 깃털로 꾸민 날개 코스튬.\n"
+                + "  WindowBack/SelectCostumeUI/Grid/WingSlotCell(Clone)/BuyCash/Cost: 200", Player.Screen().Replace("\r", ""));
+            Click("WingWindow(Clone)/WindowBack/SelectCostumeUI/Grid/WingSlotCell(Clone)/BuyCash");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Grid/WingSlotCell(Clone)/BuyCash/Label: 장착"), 300));
+            Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
+            Click("WingWindow(Clone)/WindowBack/SelectCostumeUI/Grid/WingSlotCell(Clone)/BuyCash");
+            Assert.Contains("Text: 날개를 장착해야 코스튬을 입을 수 있습니다.", Player.Screen());
+            Click("MsgBox(Clone)/OK");
+            Click("WingWindow(Clone)/WindowBack/Tab/Wing");
+            Click("WingWindow(Clone)/WindowBack/BtnEquip");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("WindowBack/BtnEquip/Label: 해제"), 300));
+            Click("WingWindow(Clone)/WindowBack/Tab/Costume");
+            Click("WingWindow(Clone)/WindowBack/SelectCostumeUI/Grid/WingSlotCell(Clone)/BuyCash");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Grid/WingSlotCell(Clone)/BuyCash/Label: 해제"), 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(9802, Hero.WingCostume);
+                Assert.Equal(50, Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
         }
     }
 }
@@ -172,6 +201,23 @@ public class GrowthPartsRuleTests
         Assert.Equal(GameServer.WingRtn.NOMORE_GROWINGUP, GameServer.Server.CheckGrowingUpWing(c, false, 1));
         c.WingGrade = 9;
         Assert.Equal(GameServer.WingRtn.INVALID_WING, GameServer.Server.CheckGrowingUpWing(c, false, 1));
+    }
+
+    [Fact]
+    public void AWingCostumeIsSoldOnce_ForItsPrice_AtItsGrade()
+    {
+        GameServer.Character c = NewHero();
+        SBootyDEF? Costume = GameServer.Data.Tables.GetBootyDef(9802);
+        Assert.Equal(GameServer.WingRtn.INVALID_WING, GameServer.Server.CheckBuyWingCostume(c, GameServer.Data.Tables.GetBootyDef(601)));   // the jelly
+        c.Points[(ushort)EPOINT_TYPE.GOLD] = 199;
+        Assert.Equal(GameServer.WingRtn.NOTENOUGH_POINT, GameServer.Server.CheckBuyWingCostume(c, Costume));
+        c.Points[(ushort)EPOINT_TYPE.GOLD] = 200;
+        Assert.Equal(0, GameServer.Server.CheckBuyWingCostume(c, Costume));
+        c.WingGrade = 0;
+        Assert.Equal(GameServer.WingRtn.CANNOT_BUY, GameServer.Server.CheckBuyWingCostume(c, Costume));
+        c.WingGrade = 1;
+        c.WingCostumes.Add(9802);
+        Assert.Equal(GameServer.WingRtn.ALREADY_EXISTS_WING, GameServer.Server.CheckBuyWingCostume(c, Costume));
     }
 
     [Fact]
