@@ -87,8 +87,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_GET_POSTITEM → ANS_GETPOSTITEM: the letter's items are taken (none left: NOTFOUND_POSTITEM): points
-        /// (SYN_UPDATEPOINT with the new balance) and items (SYN_ADDITEM with the bag's records; a full bag keeps the
-        /// rest in the letter); experience is not kept.
+        /// (SYN_UPDATEPOINT with the new balance) and items (SYN_ADDITEM with the bag's records, its Log ESTATE_POST; a full
+        /// bag keeps the rest in the letter); experience is not kept.
         /// </summary>
         private void GetPostItem(Link Link, REQ_GET_POSTITEM Req)
         {
@@ -115,6 +115,7 @@ namespace GameServer
                 {
                     SYN_ADDITEM syn = new SYN_ADDITEM();
                     syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
+                    syn.Log = (ushort)EITEM_LOG_STATE.ESTATE_POST;
                     syn.ItemNum = (ushort)added.Count;
                     CPacketWriter writer = new CPacketWriter();
                     writer.Write(syn);

@@ -100,6 +100,7 @@ namespace GameServer
                     case CMD.REQ_CHARACTERLIST: CharacterList(Link, reader.Read<REQ_SELECTCHARACTERLIST>()); break;
                     case CMD.REQ_INSERTCHARACTER: CreateCharacter(Link, reader.Read<REQ_INSERTCHARACTER>()); break;
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
+                    case CMD.REQ_DELETEUSER: DeleteUser(Link, reader.Read<REQ_DELETEUSER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
                     case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); AchieveList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); PlayersIn(Link); DungeonEntered(Link); break;
                     case CMD.REQ_MOVECHARACTER: { REQ_MOVECHARACTER req = reader.Read<REQ_MOVECHARACTER>(); MoveCharacter(Link, req); PlayerMoved(Link, req); DungeonMoved(Link); break; }
@@ -441,6 +442,23 @@ namespace GameServer
             ANS_DELETECHARACTER ans = new ANS_DELETECHARACTER();
             ans.Header = Head(CMD.ANS_DELETECHARACTER, result);
             Answer(Link, ans, "idx " + Req.Idx + " rtn " + result);
+        }
+
+        /// <summary>
+        /// REQ_DELETEUSER → ANS_DELETEUSER: the account and its characters in all groups are deleted when the request's
+        /// check value is the account id's (as REQ_SERVERINFO's); else INVALID_UIDORPWD.
+        /// </summary>
+        private void DeleteUser(Link Link, REQ_DELETEUSER Req)
+        {
+            short result = CheckSession(Link);
+            if (result == Rtn.SUCCESS && Req.szPwd != Pwd(Link.Account.UId))
+                result = Rtn.INVALID_UIDORPWD;
+            if (result == Rtn.SUCCESS)
+            {
+                m_State.Characters.RemoveAll(c => c.AccountIdx == Link.Account.Idx);
+                m_State.Accounts.Remove(Link.Account);
+            }
+            Answer(Link, Head(CMD.ANS_DELETEUSER, result), "rtn " + result);
         }
 
         /// <summary>

@@ -3,8 +3,8 @@
 // whose Back closes it; the system menu's options button opens the game options
 // window in the hero menu, whose tabs show the saved options; an option changed there is saved when the window
 // closes; its payment log tab asks the server, which answers with the log of real-money payments (empty: the store
-// stand-ins take none); the server gone, the game goes back to login and its notice. The rules: which tabs and buttons
-// each locale shows.
+// stand-ins take none); its account tab deletes the guest account and its characters on the server; the server gone,
+// the game goes back to login and its notice. The rules: which tabs and buttons each locale shows.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -80,9 +80,30 @@ public class OptionsBackKeyTests
             Assert.Contains("(bar) PaymentLog/Bar", Screen());
             Assert.DoesNotContain("PaymentLogCell", Screen());
 
+            // The account deleted: the guest's warning, then the word 삭제 typed to confirm (another word leaves Ok shut); the
+            // server deletes the account and its characters, the client forgets the guest (the box's OK would quit).
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Account", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Account/Account/Destroy", TextWriter.Null));
+            Assert.Contains("MsgBox(Clone)]\n  Text: 게스트 계정을 삭제하면 다시 찾을 수 없습니다. 계속하시겠습니까?", Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.Contains("MsgBoxEditCheck(Clone)]\n  Title: 계정 삭제", Screen());
+            Assert.True(Player.Command("type MsgBoxEditCheck(Clone)/Input 삭", TextWriter.Null));
+            Assert.True(Player.Command("click MsgBoxEditCheck(Clone)/Ok", TextWriter.Null));
+            Assert.Contains("MsgBoxEditCheck(Clone)]", Screen());
+            Assert.True(Player.Command("type MsgBoxEditCheck(Clone)/Input 삭제", TextWriter.Null));
+            Assert.True(Player.Command("click MsgBoxEditCheck(Clone)/Ok", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("MsgBox(Clone)]\n  Text: 계정이 삭제되었습니다. 게임을 종료합니다."), 300), Screen());
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Empty(Field.Server.State.Accounts);
+                Assert.Empty(Field.Server.State.Characters);
+            }
+            Assert.Equal(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_NONE, Global.GameMgr.m_Option.AccountType);
+
             // Closing saves: the next start loads the effects off, the others as they were.
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
             Assert.DoesNotContain("GameOptionWindow(Clone)]", Screen());
+            Assert.DoesNotContain("MsgBox(Clone)]", Screen());
             Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.Effect.ToString(), 1));
             Assert.Equal(1, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EffectMonster.ToString(), 1));
 

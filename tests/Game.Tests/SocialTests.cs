@@ -268,13 +268,14 @@ public class SocialTests
             Assert.Equal(mate.Idx, again.BlockList[0].CharacterIdx);
 
             // The mailbox (opened as the hero menu's post button opens it): the letter is listed and read, its
-            // items taken, and then it is gone.
+            // items taken (the post's items open the box), and then it is gone.
             Global.WindowMgr.GetDynamicWindow<CMailBoxWindow>(EWINDOW_ID.MailBoxWIndow);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Post/Contents: 쿠폰 WELCOME2026의 보상입니다."), 300), Screen());
             Assert.Contains("List/Grid/MailCell(Clone)/Subject: 쿠폰 보상", Screen());
             Click("MailBoxWIndow(Clone)/Post/Recv");
             Click("MsgBox(Clone)/Yes");
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
+            Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 빨간 물약\n  Scroll/Grid/MsgItemBoxCell(Clone)/Count: x5", Screen().Replace("\r", ""));
             Assert.Equal(500, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             Assert.Equal(5u, Global.ItemMgr.GetItemCount_Inven(7003));
             lock (F.Server.State.Lock)
