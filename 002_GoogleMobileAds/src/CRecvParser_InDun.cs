@@ -1747,6 +1747,8 @@ public class CRecvParser_InDun
 	
 	public bool AnsDistribSiegeWarEventTax(NetWork.Tcp.CBuffer PacketBuff)
 	{
+		Global.NetworkMgr.NetUnLock(ENET_LOCK.INDUNGEON);
+
         NetWork.Tcp.CPacketReader packetReader = new NetWork.Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 
 		// 수신 데이터

@@ -2,7 +2,8 @@
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
 // matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
 // dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle
-// (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters (the siege itself: Server.Siege.cs).
+// (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters until a guild takes it (the siege
+// itself and the owner's tax: Server.Siege.cs).
 using System;
 using System.Collections.Generic;
 using PacketDataDef;
@@ -57,6 +58,8 @@ namespace GameServer
                 case CMD.REQ_SIEGEWAREVENTGUILD: SiegeGuild(Link, Reader.Read<REQ_SIEGEWAREVENTGUILD>().IndunId); return true;
                 case CMD.REQ_SIEGEWAREVENTMATCHINGSTATE: SiegeMatchingState(Link, Reader.Read<REQ_SIEGEWAREVENTMATCHINGSTATE>().IndunId); return true;
                 case CMD.REQ_SIEGEWAREVENTMATCHING: SiegeBid(Link, Reader.Read<REQ_SIEGEWAREVENTMATCHING>()); return true;
+                case CMD.REQ_UPDATESIEGEWAREVENTTAX: SiegeTax(Link, Reader.Read<REQ_UPDATESIEGEWAREVENTTAX>()); return true;
+                case CMD.REQ_DISTRIBSIEGEWAREVENTTAX: SiegeDistrib(Link, Reader); return true;
             }
             return false;
         }
@@ -432,31 +435,34 @@ namespace GameServer
         /// <summary>On entering a field: the siege event, open for bids for two hours, its tax rate and its owner guild.</summary>
         private void SiegeEventIn(Link Link)
         {
+            Guild owner = SiegeOwner();
             SYN_SIEGEWAREVENTUPDATE syn = new SYN_SIEGEWAREVENTUPDATE();
             syn.Header = Head(CMD.SYN_SIEGEWAREVENTUPDATE, Rtn.SUCCESS);
-            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = SiegeGuildIdx, TaxRate = SiegeTaxRate, State = 1, LeftTime = 7200 };
-            Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + SiegeGuildIdx);
+            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = owner != null ? owner.Idx : SiegeGuildIdx, TaxRate = SiegeTaxRate, State = 1, LeftTime = 7200 };
+            Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + syn.SiegeWarEventInfo.GuildIdx);
             SiegeStatus(Link);
         }
 
         /// <summary>REQ_SIEGEWAREVENTGUILD → ANS_SIEGEWAREVENTGUILD: the castle's guild and its members (the first is its master).</summary>
         private void SiegeGuild(Link Link, ushort IndunId)
         {
+            Guild owner = SiegeOwner();
             ANS_SIEGEWAREVENTGUILD ans = new ANS_SIEGEWAREVENTGUILD();
             ans.Header = Head(CMD.ANS_SIEGEWAREVENTGUILD, IndunId == SiegeId ? Rtn.SUCCESS : (short)EERROR_CODE.CLOSED_MATCHINGSIEGEWAR);
             ans.IndunId = IndunId;
             if (IndunId == SiegeId)
             {
-                ans.GuildIdx = SiegeGuildIdx;
-                ans.szGuildName = SiegeGuildName;
-                ans.MemberNum = (ushort)ArenaFighters.Length;
+                ans.GuildIdx = owner != null ? owner.Idx : SiegeGuildIdx;
+                ans.szGuildName = owner != null ? owner.Name : SiegeGuildName;
+                ans.MemberNum = (ushort)(owner != null ? owner.Members.Count : ArenaFighters.Length);
             }
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
             writer.Write(ans);
             for (int i = 0; i < ans.MemberNum; ++i)
             {
-                Character o = ArenaFighters[i];
-                writer.Write(new GUILDMEMBER_INFO { Idx = o.Idx, Position = (ushort)(i == 0 ? 1 : 3), szName = o.Name, Class = o.Class, Race = o.Race, Lev = o.Lev });
+                Character o = owner != null ? owner.Members[i] : ArenaFighters[i];
+                writer.Write(owner != null ? GuildMember(owner, o)
+                    : new GUILDMEMBER_INFO { Idx = o.Idx, Position = (ushort)(i == 0 ? 1 : 3), szName = o.Name, Class = o.Class, Race = o.Race, Lev = o.Lev, GearScore = TotalGearScore(o) });
             }
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_SIEGEWAREVENTGUILD siege " + IndunId + " rtn " + ans.Header.Rtn + ", " + ans.MemberNum + " members");

@@ -375,14 +375,15 @@ namespace GameServer
             CPacketWriter writer = new CPacketWriter();
             writer.Write(ans);
             foreach (Character w in page)
-                writer.Write(new GUILD_WAIT { CharacterIdx = w.Idx, szName = w.Name, Race = w.Race, Class = w.Class, Gender = w.Gender, Lev = w.Lev });
+                writer.Write(new GUILD_WAIT { CharacterIdx = w.Idx, szName = w.Name, Race = w.Race, Class = w.Class, Gender = w.Gender, Lev = w.Lev, GearScore = TotalGearScore(w) });
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_GUILDWAITLIST " + page.Count + " requests");
         }
 
         /// <summary>
         /// REQ_ACCEPTJOINGUILD → ANS_ACCEPTJOINGUILD: a member who may accept takes a request off the wait list; when
-        /// accepted the character joins (ANS_JOINGUILD to it, SYN_JOINGUILD to the members).
+        /// accepted the character joins (ANS_JOINGUILD to it, SYN_JOINGUILD to the members); when refused it gets the
+        /// answer of a called-off request (ANS_CANCELJOINGUILD), which puts the guild back into its lists.
         /// </summary>
         private void AcceptJoinGuild(Link Link, REQ_ACCEPTJOINGUILD Req)
         {
@@ -410,6 +411,9 @@ namespace GameServer
             Answer(Link, ans, "idx " + Req.CharacterIdx + " accept " + Req.bAccept + " rtn " + result);
             if (result == Rtn.SUCCESS && Req.bAccept != 0)
                 Join(guild, asker);
+            Link other = result == Rtn.SUCCESS && Req.bAccept == 0 ? LinkOf(asker) : null;
+            if (other != null)
+                Answer(other, new ANS_CANCELJOINGUILD { Header = Head(CMD.ANS_CANCELJOINGUILD, Rtn.SUCCESS), GuildIdx = guild.Idx, CharacterIdx = asker.Idx }, "guild " + guild.Idx + " refused");
         }
 
         /// <summary>

@@ -203,7 +203,7 @@ namespace GameServer
         }
 
         /// <summary>REQ_BUYITEM → ANS_BUYITEM with the bought item's record and the gold left; the price is the one the store
-        /// shows, with the siege's tax.</summary>
+        /// shows, with the siege's tax, which goes to the castle's guild.</summary>
         private void BuyItem(Link Link, REQ_BUYITEM Req)
         {
             ANS_BUYITEM ans = new ANS_BUYITEM();
@@ -221,7 +221,10 @@ namespace GameServer
             else if ((bought = c.AddToBag(Req.ItemId, amount)) == null)
                 result = NOTENOUGH_ITEMSLOT;
             else
+            {
                 c.Points[Gold] = c.Point(Gold) - TaxedPrice(ShopItems[shop], SiegeTaxRate) * amount;
+                m_State.SiegeTax += (TaxedPrice(ShopItems[shop], SiegeTaxRate) - ShopItems[shop].Price) * amount;
+            }
             ans.Header = Head(CMD.ANS_BUYITEM, result);
             ans.ItemNum = ans.PointNum = (ushort)(bought != null ? 1 : 0);
             CPacketWriter writer = new CPacketWriter();

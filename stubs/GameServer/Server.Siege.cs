@@ -3,7 +3,11 @@
 // a token) and may enter it (the guild window's siege event, the client's IndunLogin; job 14's dungeon move); there its
 // states run as the dungeons' do, and reaching the castle's gate (the field's end point) takes the castle: SYN_INDUNCLEAR
 // with the two guilds' grades and the gold won, then the guild's members (ANS_GUILDINFO) and the member's score
-// (SYN_INDUNMEMBERSCORE). Then the siege is over (token 0). No fight: nobody is killed.
+// (SYN_INDUNMEMBERSCORE). Then the siege is over (token 0), and the winning guild holds the castle (State.SiegeOwner): the
+// siege window names it, and the NPC store's tax on gold prices (Server.Inventory.cs) is its to distribute. Its master asks
+// for the tax and reserves a rate (REQ_UPDATESIEGEWAREVENTTAX) and distributes the tax to the members by position
+// (REQ_DISTRIBSIEGEWAREVENTTAX). No fight: nobody is killed.
+using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -16,6 +20,12 @@ namespace GameServer
         /// <summary>The guild whose siege bid won (its index; 0 while none has won), and whether its siege is over.</summary>
         public ulong SiegeWinner;
         public bool SiegeOver;
+
+        /// <summary>The guild that holds the castle (its index; 0 while the stand-in guild holds it), the tax it has to
+        /// distribute and the tax rate its master reserved.</summary>
+        public ulong SiegeOwner;
+        public long SiegeTax;
+        public ushort SiegeTaxReserved;
     }
 
     public partial class Server
@@ -75,6 +85,8 @@ namespace GameServer
             if (v.Dungeon.Id != SiegeId || guild == null)
                 return false;
             m_State.SiegeOver = true;
+            m_State.SiegeOwner = guild.Idx;
+            m_State.SiegeTax = 0;
             SIEGEWARINDUNGUILD_INFO[] guilds = SiegeResult(guild);
             // the client's siege is won at a grade above 1
             CPacketWriter writer = GoldClear(c, v, SiegeWinGrade, (ushort)guilds.Length);
@@ -94,6 +106,107 @@ namespace GameServer
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNMEMBERSCORE siege " + SiegeId + ", " + c.Name + " 0 kills 0 deaths");
             return true;
+        }
+
+        /// <summary>The tax rate a master may reserve (CSiegeWindow.OnTexChange: 0 to 3 percent), the rate that only asks
+        /// (CSiegeWindow.OnReward), and the least tax that is distributed (CSiegeWindow.OnDivisionButton).</summary>
+        public const ushort SiegeTaxMax = 3, SiegeTaxAsk = 65535;
+        public const long SiegeDistribMin = 100;
+
+        /// <summary>The guild that holds the castle, or null while the stand-in guild holds it.</summary>
+        private Guild SiegeOwner()
+        {
+            return m_State.Guilds.Find(g => g.Idx == m_State.SiegeOwner);
+        }
+
+        /// <summary>The result of a tax request: only the master of the castle's guild; a rate to reserve at most 3 (or the ask).</summary>
+        public static short SiegeTaxResult(ushort IndunId, bool Owner, bool Master, ushort Rate)
+        {
+            if (IndunId != SiegeId)
+                return (short)EERROR_CODE.CANNOT_FIND_SIEGEWARINFO;
+            if (!Owner)
+                return (short)EERROR_CODE.CANNOT_UPDATE_SIEGEWARTAXRATE;
+            if (!Master)
+                return (short)EERROR_CODE.DONTHAVE_RIGHT;
+            if (Rate != SiegeTaxAsk && Rate > SiegeTaxMax)
+                return (short)EERROR_CODE.OUTOFRANGE_SIEGEWARTAXRATE;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// A distribution's shares as the client's window reckons them (CSiegeWindow.OnDivisionChange): each position's rate
+        /// percent of the tax, floored, split evenly in whole gold among the guild's members of that position (none, none
+        /// paid); by character index. Null when the rates add up to more than 100.
+        /// </summary>
+        public static Dictionary<ulong, long> SiegeShares(Guild Guild, long Tax, SIEGEWARDISTRIB_INFO[] Rows)
+        {
+            int rates = 0;
+            Dictionary<ulong, long> shares = new Dictionary<ulong, long>();
+            foreach (SIEGEWARDISTRIB_INFO row in Rows)
+            {
+                rates += row.Rate;
+                List<Character> members = Guild.Members.FindAll(m => Guild.Positions[m.Idx] == row.Position);
+                foreach (Character m in members)
+                    shares[m.Idx] = (long)System.Math.Floor(Tax * (row.Rate * 1e-2f)) / members.Count;
+            }
+            return rates > 100 ? null : shares;
+        }
+
+        /// <summary>REQ_UPDATESIEGEWAREVENTTAX → ANS_UPDATESIEGEWAREVENTTAX: the rate, the tax and the reserved rate; a rate
+        /// other than the ask is reserved.</summary>
+        private void SiegeTax(Link Link, REQ_UPDATESIEGEWAREVENTTAX Req)
+        {
+            Character c = Link.Hero;
+            Guild owner = SiegeOwner();
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : SiegeTaxResult(Req.IndunId, owner != null && owner == m_State.GuildOf(c), owner != null && owner.Master == c.Idx, Req.TaxRate);
+            if (result == Rtn.SUCCESS && Req.TaxRate != SiegeTaxAsk)
+                m_State.SiegeTaxReserved = Req.TaxRate;
+            ANS_UPDATESIEGEWAREVENTTAX ans = new ANS_UPDATESIEGEWAREVENTTAX();
+            ans.Header = Head(CMD.ANS_UPDATESIEGEWAREVENTTAX, result);
+            ans.IndunId = Req.IndunId;
+            ans.TaxRate = SiegeTaxRate;
+            ans.TotalTax = m_State.SiegeTax;
+            ans.TaxRateReserved = m_State.SiegeTaxReserved;
+            Answer(Link, ans, "siege " + Req.IndunId + " rate " + Req.TaxRate + " rtn " + result + ", tax " + ans.TotalTax + ", reserved " + ans.TaxRateReserved);
+        }
+
+        /// <summary>REQ_DISTRIBSIEGEWAREVENTTAX (and its SIEGEWARDISTRIB_INFO rows) → each member's share of the tax into its
+        /// gold (SYN_UPDATEPOINT to those connected) and ANS_DISTRIBSIEGEWAREVENTTAX with the tax left.</summary>
+        private void SiegeDistrib(Link Link, CPacketReader Reader)
+        {
+            REQ_DISTRIBSIEGEWAREVENTTAX req = Reader.Read<REQ_DISTRIBSIEGEWAREVENTTAX>();
+            SIEGEWARDISTRIB_INFO[] rows = new SIEGEWARDISTRIB_INFO[req.DistribInfoNum];
+            for (int i = 0; i < rows.Length; ++i)
+                rows[i] = Reader.Read<SIEGEWARDISTRIB_INFO>();
+            Character c = Link.Hero;
+            Guild owner = SiegeOwner();
+            Dictionary<ulong, long> shares = owner == null ? null : SiegeShares(owner, m_State.SiegeTax, rows);
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO
+                : SiegeTaxResult(req.IndunId, owner != null && owner == m_State.GuildOf(c), owner != null && owner.Master == c.Idx, SiegeTaxAsk);
+            if (result == Rtn.SUCCESS && m_State.SiegeTax < SiegeDistribMin)
+                result = (short)EERROR_CODE.TOOLOW_DISTRIB_SIEGEWARTAX;
+            else if (result == Rtn.SUCCESS && shares == null)
+                result = (short)EERROR_CODE.CANNOT_DISTRIB_SIEGEWARTAX;
+            if (result == Rtn.SUCCESS)
+            {
+                foreach (Character m in owner.Members)
+                {
+                    long share;
+                    if (!shares.TryGetValue(m.Idx, out share) || share == 0)
+                        continue;
+                    m_State.SiegeTax -= share;
+                    Link l = LinkOf(m);
+                    if (l != null)
+                        AddPoint(l, Gold, share);
+                    else
+                        m.Points[Gold] = m.Point(Gold) + share;
+                }
+            }
+            ANS_DISTRIBSIEGEWAREVENTTAX ans = new ANS_DISTRIBSIEGEWAREVENTTAX();
+            ans.Header = Head(CMD.ANS_DISTRIBSIEGEWAREVENTTAX, result);
+            ans.TatalTax = m_State.SiegeTax;
+            Answer(Link, ans, "siege " + req.IndunId + " rtn " + result + ", tax left " + ans.TatalTax);
         }
     }
 }

@@ -24,8 +24,8 @@ public class GuildTests
     /// <summary>
     /// The guild window (opened as the hero menu's guild button opens it) offers creating a guild; a one-letter name is
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
-    /// the other player finds it by name and asks to join; the hero sees the request in the management tab and
-    /// accepts it; the member list shows both, the history tells of both, and the new member's guild chat reaches
+    /// the other player finds it by name and asks to join; the hero sees the request in the management tab, refuses it
+    /// (the asker is told), and accepts the second request; the member list shows both, the history tells of both, and the new member's guild chat reaches
     /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
     /// lock is released) and contributes from the events tab: the guild's experience grows, the reward's guild points are the
     /// hero's and the next guild info keeps the contribution; from the member menu the hero makes the member its deputy (the
@@ -78,7 +78,18 @@ public class GuildTests
             other.Send(new REQ_JOINGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINGUILD }, GuildIdx = found.Idx });
             Assert.NotNull(other.Wait(EPAKCETCMD.ANS_JOINWAITGUILD));
 
-            // The hero accepts the request in the management tab.
+            // The hero refuses the request in the management tab (the cell shows the asker's gear score): the asker hears it
+            // as its own call-off (its lists show the guild again) and may ask again; the hero accepts that request.
+            Click("GuildWindow(Clone)/Tab/Tab6");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("  Grid/GuildJounRequestCell(Clone)/Name: Mate"), 300), Screen());
+            Assert.Contains("GuildJounRequestCell(Clone)/Gearscore: 10\n", Screen());
+            Click("GuildJounRequestCell(Clone)/Cancel");
+            Assert.Equal(found.Idx, other.Wait(EPAKCETCMD.ANS_CANCELJOINGUILD).Read<ANS_CANCELJOINGUILD>().GuildIdx);
+            lock (F.Server.State.Lock)
+                Assert.Empty(F.Server.State.Guilds[0].Waits);
+            other.Send(new REQ_JOINGUILD { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINGUILD }, GuildIdx = found.Idx });
+            Assert.NotNull(other.Wait(EPAKCETCMD.ANS_JOINWAITGUILD));
+            Click("GuildWindow(Clone)/Tab/Tab0");
             Click("GuildWindow(Clone)/Tab/Tab6");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("  Grid/GuildJounRequestCell(Clone)/Name: Mate"), 300), Screen());
             Click("GuildJounRequestCell(Clone)/Ok");
