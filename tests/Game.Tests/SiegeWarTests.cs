@@ -64,6 +64,42 @@ public class SiegeWarTests
             Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000 && Global.WindowMgr.Win_Root.m_LoadingWindow == null
                 && !Global.InDungeonMgr.IsInDun, 900));
             Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetSiegeWarInfo(GameServer.Server.SiegeId).Value.Token == 0, 300));
+
+            // The guild holds the castle: the siege window names it and its members (with their gear scores), and the
+            // master's Reward opens the tax: the rate reserved, half the store's tax (here 1000) distributed to the master (the
+            // guild window, opened once, has the members by position).
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetOwnerGuildId(GameServer.Server.SiegeId) == 77, 300));
+            Assert.Equal(10u, Global.InDungeonMgr.SiegeWar.GetOwnerGuildInfo(GameServer.Server.SiegeId).MemberInfo[0].GearScore);
+            long gold;
+            lock (F.Server.State.Lock)
+            {
+                F.Server.State.SiegeTax = 1000;
+                gold = F.Hero.Point(GameServer.Server.Gold);
+            }
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Do("click RightTopWindow(Clone)/Event");
+            Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
+            Assert.Contains("Back1/GuildName: Bidders\n  Back1/Guild1/Name: Walker", Screen());
+            Do("click SiegeWindow(Clone)/Back1/Reward");
+            Until("Back2/TotalTax: 1,000");
+            Assert.Contains("Back2/CurrentTax: 현재 세율 5%", Screen());
+            Do("type SiegeWindow(Clone)/Back2/Tax 2");
+            Do("click SiegeWindow(Clone)/Back2/TaxButton");
+            Until("세율을 예약했습니다.");
+            lock (F.Server.State.Lock)
+                Assert.Equal(2, F.Server.State.SiegeTaxReserved);
+            Do("type SiegeWindow(Clone)/Back2/Division0/Input 50");
+            Assert.Contains("Back2/Division0/Gold: 500\n  Back2/Division0/Sum: 500 / 1 =", Screen());
+            Assert.Contains("Back2/TotalRate: 남은 비율 50%", Screen());
+            Do("click SiegeWindow(Clone)/Back2/Division");
+            Do("click MsgBox(Clone)/Yes");
+            Until("Back2/TotalTax: 500");
+            lock (F.Server.State.Lock)
+                Assert.Equal(gold + 500, F.Hero.Point(GameServer.Server.Gold));
+            Assert.False(Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON));
         }
     }
 }
@@ -71,6 +107,34 @@ public class SiegeWarTests
 /// <summary>The stand-in server's rules for the siege (no engine).</summary>
 public class SiegeWarRuleTests
 {
+    [Fact]
+    public void SiegeTax_OnlyTheCastlesMaster_ReservesUpToThree()
+    {
+        Assert.Equal(0, GameServer.Server.SiegeTaxResult(GameServer.Server.SiegeId, true, true, GameServer.Server.SiegeTaxAsk));
+        Assert.Equal(0, GameServer.Server.SiegeTaxResult(GameServer.Server.SiegeId, true, true, 3));
+        Assert.True(GameServer.Server.SiegeTaxResult(GameServer.Server.SiegeId, true, true, 4) < 0);
+        Assert.True(GameServer.Server.SiegeTaxResult(GameServer.Server.SiegeId, false, true, 1) < 0);
+        Assert.True(GameServer.Server.SiegeTaxResult(GameServer.Server.SiegeId, true, false, 1) < 0);
+    }
+
+    [Fact]
+    public void SiegeShares_SplitAPositionsRateAmongItsMembers()
+    {
+        var guild = new GameServer.Guild { Idx = 77, Name = "Bidders" };
+        for (ulong i = 1; i <= 3; ++i)
+        {
+            guild.Members.Add(new GameServer.Character { Idx = i });
+            guild.Positions[i] = (ushort)(i == 1 ? 1 : 5);
+        }
+        var shares = GameServer.Server.SiegeShares(guild, 1001, new[] { new PacketDataDef.SIEGEWARDISTRIB_INFO { Position = 1, Rate = 50 },
+            new PacketDataDef.SIEGEWARDISTRIB_INFO { Position = 4, Rate = 10 }, new PacketDataDef.SIEGEWARDISTRIB_INFO { Position = 5, Rate = 30 } });
+        Assert.Equal(500, shares[1]);
+        Assert.Equal(150, shares[2]);
+        Assert.Equal(150, shares[3]);
+        Assert.Null(GameServer.Server.SiegeShares(guild, 1000, new[] { new PacketDataDef.SIEGEWARDISTRIB_INFO { Position = 1, Rate = 60 },
+            new PacketDataDef.SIEGEWARDISTRIB_INFO { Position = 5, Rate = 50 } }));
+    }
+
     [Fact]
     public void Siege_IsOpenOnlyToTheWinningGuild_UntilItIsOver()
     {
