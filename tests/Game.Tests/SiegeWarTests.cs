@@ -1,6 +1,7 @@
 // Job 14's siege: the master of the guild whose bid won (the stand-in server's State.SiegeWinner) learns on entering the
 // field that the siege is on, enters the castle's field from the guild window's siege event, takes the castle at its gate
-// (the field's end point) and sees the result and its score; back in the field, the siege is over.
+// (the field's end point) and sees the result and its score; back in the field, the siege is over and the guild holds the
+// castle, whose tax its master reserves a rate for and distributes.
 using System.IO;
 using UnityEngine;
 using Xunit;
