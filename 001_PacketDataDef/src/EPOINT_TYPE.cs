@@ -21,8 +21,8 @@ public enum EPOINT_TYPE
 	VP = 3,
 	ENCHANT_STONE,
 	RUNE,
-	OBEJCT_EXP,
-	FP,
+	OBEJCT_EXP = POINT_EXPBOOSTER,	// the exp booster's points (CCurrencyManager's name for them)
+	FP = 7,
 	BASECASH,
 	REVIVAL_STONE,
 	ARENA_COIN,

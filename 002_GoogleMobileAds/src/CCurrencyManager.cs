@@ -187,8 +187,8 @@ public class CCurrencyManager
 
     private void UpdateUI(EPOINT_TYPE Type)
     {
-        // Experience only drives the booster display on the hero state window. Every other type
-        // updates the main menu and rechecks territory upgrade badges.
+        // The exp booster's points only drive the booster display on the hero state window. Every
+        // other type updates the main menu and rechecks territory upgrade badges.
         if (Type == EPOINT_TYPE.OBEJCT_EXP)
         {
             CHeroStateWindow Win = Global.WindowMgr.GetActiveWindow<CHeroStateWindow>(EWINDOW_ID.HeroStateWindow);

@@ -38,6 +38,8 @@ namespace GameServer
             Read(dir, "attendrewardlist", tables.LoadAttendRewardList);
             Read(dir, "cashshopcategoryevent", tables.LoadCashShopCategoryEventList);
             Read(dir, "cashproductitemlist", tables.LoadCashProductItemList);
+            Read(dir, "characterevent", tables.LoadCharacterEvent);
+            Read(dir, "charactereventrewardlist", tables.LoadCharacterEventReward);
             using (StreamReader reader = new StreamReader(Path.Combine(dir, "..", Texts, "nametextlist_kor.txt")))
                 tables.LoadNameTextList(reader);
             Read(dir, "guildpermit", tables.LoadGuildPermit);

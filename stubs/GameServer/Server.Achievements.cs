@@ -292,7 +292,8 @@ namespace GameServer
         public static readonly Dictionary<string, POST_ITEM[]> Codes = new Dictionary<string, POST_ITEM[]>
         {
             { "WELCOME2026", new[] { new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.POINT, ItemId = Achievements.GOLD, Amount = 500 },
-                                     new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = 7003, Amount = 5 } } },
+                                     new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = 7003, Amount = 5 },
+                                     new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.POINT, ItemId = (ushort)EPOINT_TYPE.POINT_EXPBOOSTER, Amount = 100 } } },
         };
 
         public static short Use(State s, Character c, string Code)

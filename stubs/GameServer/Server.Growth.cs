@@ -8,7 +8,8 @@
 // rest and gives a skill point a level (SYN_CHARACTERLEVELUP and the new stats follow); the exp gained fills the
 // transform points (TP), which a transform of the registered transform spends (REQ_TRANSFORM, for its transformdef
 // row's time); time spent logged out gives rest exp (10% of a full rest a minute, the rest rate's share of the level's
-// need).
+// need); the exp booster's use (REQ_USEPOINT, the pointuse row EXP1000POINT) takes its cost of booster points and gives
+// 1000 exp.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -417,6 +418,42 @@ namespace GameServer
             Answer(Link, ans, "price " + Req.PriceId + " (" + price + " gold) exp " + ans.Exp + " rtn " + result);
             if (result == Rtn.SUCCESS)
                 ExpGained(Link, c, 0, lev, tp);
+        }
+
+        /// <summary>The exp that the exp booster's use (pointuse EXP1000POINT) buys.</summary>
+        public const long ExpBoosterExp = 1000;
+
+        /// <summary>Whether the hero may make a point use: only the exp booster's (EXP1000POINT), with its pointuse row's cost.</summary>
+        public static short CheckUsePoint(Character c, ushort Type)
+        {
+            SPointUse? use = Data.Tables.GetPointUse((EPOINTUSE_TYPE)Type);
+            if (use == null || Type != (ushort)EPOINTUSE_TYPE.EPOINTUSE_TYPE_EXP1000POINT)
+                return GrowthRtn.INVALID_POINT;
+            if (c.Point(use.Value.PointType) < use.Value.PointBalance)
+                return GrowthRtn.NOTENOUGH_POINT;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_USEPOINT → ANS_USEPOINT: the use's pointuse row's cost is taken from its point (the booster's balance in
+        /// the answer), and the hero gains the exp it buys (ExpBoosterExp); otherwise the client's codes.
+        /// </summary>
+        private void UsePoint(Link Link, REQ_USEPOINT Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckUsePoint(c, Req.Type);
+            ANS_USEPOINT ans = new ANS_USEPOINT();
+            ans.Header = Head(CMD.ANS_USEPOINT, result);
+            if (result == Rtn.SUCCESS)
+            {
+                SPointUse use = Data.Tables.GetPointUse((EPOINTUSE_TYPE)Req.Type).Value;
+                c.Points[use.PointType] = c.Point(use.PointType) - use.PointBalance;
+                ans.Type = use.PointType;
+                ans.Balance = c.Point(use.PointType);
+            }
+            Answer(Link, ans, "use " + Req.Type + " rtn " + result + ", point " + ans.Type + " now " + ans.Balance);
+            if (result == Rtn.SUCCESS)
+                GainExp(Link, c, ExpBoosterExp);
         }
 
         /// <summary>The hero gains exp (Levels.Gain), and hears of it (ExpGained).</summary>

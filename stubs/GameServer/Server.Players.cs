@@ -1,7 +1,9 @@
 // The stand-in game server, the other players in the field (jobs 5 and 12): the heroes entered in one field of one channel
 // are told of each other (SYN_CHARACTERIN with the hero's worn items, guild and wing, as its own character info holds
 // them) when one enters the field, of its leaving (SYN_CHARACTEROUT: it enters another field, returns to the select,
-// logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER).
+// logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER). In a field of fielddef PvpType 1 the hero
+// changes its PK mode (REQ_CHANGEPVPSTATE: ANS_CHANGEPVPSTATE to it, SYN_CHANGEPVPSTATE to the heroes there), which its
+// character info carries; fighting between players is not kept.
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -10,8 +12,16 @@ using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
+    public partial class Character
+    {
+        /// <summary>The PK mode (CHARACTER_INFO.PvpState, EOBJECT_PVPSTATE): 0, peace, until it is changed.</summary>
+        public byte PvpState;
+    }
+
     public partial class Server
     {
+        private const short INVALID_PVPSTATE = -2500;
+
         /// <summary>The field in which each link's hero was shown to the others, kept under the state's lock.</summary>
         private readonly Dictionary<Link, ushort> m_Shown = new Dictionary<Link, ushort>();
 
@@ -71,6 +81,29 @@ namespace GameServer
             foreach (Link l in InSight(Link))
                 Answer(l, new SYN_CHARACTEROUT { Header = Head(CMD.SYN_CHARACTEROUT, Rtn.SUCCESS), Id = (uint)Link.Hero.Idx }, "'" + Link.Hero.Name + "'");
             m_Shown.Remove(Link);
+        }
+
+        /// <summary>Whether the hero may change its PK mode: only in a field of fielddef PvpType 1.</summary>
+        public static short CheckChangePvpState(Character c)
+        {
+            SFieldDEF? field = Data.Tables.GetFieldDef(c.FieldId);
+            return field != null && field.Value.PvpType == 1 ? Rtn.SUCCESS : INVALID_PVPSTATE;
+        }
+
+        /// <summary>REQ_CHANGEPVPSTATE → ANS_CHANGEPVPSTATE with the new mode, and SYN_CHANGEPVPSTATE to the heroes shown in its
+        /// field; outside a PvP field the client's code.</summary>
+        private void ChangePvpState(Link Link, REQ_CHANGEPVPSTATE Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckChangePvpState(c);
+            if (result == Rtn.SUCCESS)
+                c.PvpState = Req.PvpState;
+            Answer(Link, new ANS_CHANGEPVPSTATE { Header = Head(CMD.ANS_CHANGEPVPSTATE, result), PvpState = Req.PvpState }, "mode " + Req.PvpState + " rtn " + result);
+            if (result != Rtn.SUCCESS)
+                return;
+            SYN_CHANGEPVPSTATE syn = new SYN_CHANGEPVPSTATE { Header = Head(CMD.SYN_CHANGEPVPSTATE, Rtn.SUCCESS), Id = (uint)c.Idx, PvpState = c.PvpState };
+            foreach (Link l in InSight(Link))
+                Answer(l, syn, "'" + c.Name + "' mode " + syn.PvpState);
         }
 
         /// <summary>After ANS_MOVECHARACTER: a move taken in the field where the hero is shown goes to the heroes there.</summary>

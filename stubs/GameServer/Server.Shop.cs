@@ -1,7 +1,9 @@
 // The stand-in game server, the cash shop (job 15): the shop's category events (the data's cashshopcategoryevent rows
 // that the hero can still take), each category's products (ALL: every product; NON: the growth plan's) and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
-// monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty.
+// monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty; a
+// category event's character event is ready until the hero takes its gift (REQ_CHARACTEREVENT: the charactereventrewardlist
+// rows of the event's Attrib, points at once, items by mail), then runs to the day's end.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
 // its answers need. A product sold for real money is never sold here: the client's store purchase goes through
 // the store's stand-in, which answers unpaid.
@@ -16,6 +18,8 @@ namespace GameServer
     public partial class Character
     {
         public Dictionary<ushort, uint> ShopBought = new Dictionary<ushort, uint>();
+        /// <summary>The day on which the hero last took each character event's gift.</summary>
+        public Dictionary<ushort, System.DateTime> EventTaken = new Dictionary<ushort, System.DateTime>();
     }
 
     public partial class Server
@@ -82,6 +86,7 @@ namespace GameServer
                 case CMD.REQ_CASHITEMLIST: CashItemList(Link, Reader.Read<REQ_CASHITEMLIST>()); return true;
                 case CMD.REQ_BUYCASHITEM: BuyCashItem(Link, Reader.Read<REQ_BUYCASHITEM>()); return true;
                 case CMD.REQ_PAYMENTLOGLIST: PaymentLogList(Link, Reader.Read<REQ_PAYMENTLOGLIST>()); return true;
+                case CMD.REQ_CHARACTEREVENT: CharacterEvent(Link, Reader.Read<REQ_CHARACTEREVENT>()); return true;
             }
             return false;
         }
@@ -105,14 +110,62 @@ namespace GameServer
             return e;
         }
 
-        /// <summary>The character events that the category events name (ANS_CHARACTERINFO's records): each runs to the day's end.</summary>
-        public static List<CHARACTEREVENT_INFO> CharacterEvents(System.DateTime Now)
+        /// <summary>The character events that the category events name (ANS_CHARACTERINFO's records): one whose gift the hero
+        /// took today runs to the day's end, the others are ready (0).</summary>
+        public static List<CHARACTEREVENT_INFO> CharacterEvents(Character c, System.DateTime Now)
         {
             List<CHARACTEREVENT_INFO> events = new List<CHARACTEREVENT_INFO>();
             foreach (List<SCashShopCategoryEvent> rows in Data.Tables.GetCashShopCategoryEventDic().Values)
                 foreach (SCashShopCategoryEvent row in rows)
-                    events.Add(new CHARACTEREVENT_INFO { EventId = row.CharacterEventId, InitTime = (int)(Now.Date.AddDays(1) - Now).TotalSeconds });
+                    events.Add(new CHARACTEREVENT_INFO { EventId = row.CharacterEventId, InitTime = EventTime(c, row.CharacterEventId, Now) });
             return events;
+        }
+
+        /// <summary>The seconds until a character event is ready: to the day's end when its gift was taken today, else 0.</summary>
+        public static int EventTime(Character c, ushort EventId, System.DateTime Now)
+        {
+            System.DateTime taken;
+            return c.EventTaken.TryGetValue(EventId, out taken) && taken == Now.Date ? (int)(Now.Date.AddDays(1) - Now).TotalSeconds : 0;
+        }
+
+        /// <summary>Whether the hero may take a character event's gift: an event of the data (characterevent) that is ready.</summary>
+        public static short CheckCharacterEvent(Character c, ushort EventId, System.DateTime Now)
+        {
+            if (Data.Tables.GetCharacterEvent(EventId) == null)
+                return (short)EERROR_CODE.INVALID_EVENT;
+            if (EventTime(c, EventId, Now) > 0)
+                return (short)EERROR_CODE.CANTRECV_EVENTREWARD;
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_CHARACTEREVENT → ANS_CHARACTEREVENT with the event's time to the day's end: its gift is given, the
+        /// charactereventrewardlist rows of the event's Attrib (points at once, SYN_UPDATEPOINT; items by mail).
+        /// </summary>
+        private void CharacterEvent(Link Link, REQ_CHARACTEREVENT Req)
+        {
+            Character c = Link.Hero;
+            System.DateTime now = System.DateTime.Now;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : CheckCharacterEvent(c, Req.EventId, now);
+            if (result == Rtn.SUCCESS)
+                c.EventTaken[Req.EventId] = now.Date;
+            ANS_CHARACTEREVENT ans = new ANS_CHARACTEREVENT();
+            ans.Header = Head(CMD.ANS_CHARACTEREVENT, result);
+            ans.EventId = Req.EventId;
+            ans.InitTime = c != null ? EventTime(c, Req.EventId, now) : 0;
+            Answer(Link, ans, "event " + Req.EventId + " rtn " + result + ", " + ans.InitTime + " s");
+            if (result != Rtn.SUCCESS)
+                return;
+            List<SCharacterEventReward> gift = null;
+            Data.Tables.GetCharacterEventRewardListByAttrib(Data.Tables.GetCharacterEvent(Req.EventId).Value.Attrib, ref gift);
+            foreach (SCharacterEventReward r in gift ?? new List<SCharacterEventReward>())
+            {
+                if (r.Type == (ushort)EPROPERTY_TYPE.POINT)
+                    AddPoint(Link, r.ItemId, r.MinAmount);
+                else if (r.Type == (ushort)EPROPERTY_TYPE.ITEM)
+                    m_State.AddPost(c, "운영자", "캐시샵 선물", "캐시샵 이벤트의 선물입니다.",
+                        new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = r.ItemId, Amount = r.MinAmount });
+            }
         }
 
         /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST with the category events of the data's event table that

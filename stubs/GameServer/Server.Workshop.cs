@@ -153,7 +153,7 @@ namespace GameServer
             List<KeyValuePair<ushort, long>> points = c != null ? new List<KeyValuePair<ushort, long>>(c.Points) : new List<KeyValuePair<ushort, long>>();
             Ans.ItemNum = (ushort)items.Count;
             Ans.PointNum = (ushort)points.Count;
-            List<CHARACTEREVENT_INFO> events = c != null ? CharacterEvents(DateTime.Now) : new List<CHARACTEREVENT_INFO>();
+            List<CHARACTEREVENT_INFO> events = c != null ? CharacterEvents(c, DateTime.Now) : new List<CHARACTEREVENT_INFO>();
             Ans.EventNum = (ushort)events.Count;
             CPacketWriter writer = new CPacketWriter();
             writer.Write(Ans);

@@ -122,11 +122,13 @@ namespace GameServer
                     case CMD.REQ_SELLITEM: SellItem(Link, reader); break;
                     case CMD.REQ_UPDATECHARACTEROPTION: UpdateCharacterOption(Link, reader.Read<REQ_UPDATECHARACTEROPTION>()); break;
                     case CMD.REQ_UPDATECHARACTERSTATUS: UpdateCharacterStatus(Link, reader.Read<REQ_UPDATECHARACTERSTATUS>()); break;
+                    case CMD.REQ_CHANGEPVPSTATE: ChangePvpState(Link, reader.Read<REQ_CHANGEPVPSTATE>()); break;
                     case CMD.REQ_CHARACTERUSESKILL: UseSkill(Link, reader); break;
                     case CMD.REQ_PICKITEM: PickItem(Link, reader.Read<REQ_PICKITEM>()); break;
                     case CMD.REQ_REVIVE: Revive(Link, reader.Read<REQ_REVIVE>()); break;
                     case CMD.REQ_LEARNSKILL: LearnSkill(Link, reader.Read<REQ_LEARNSKILL>()); break;
                     case CMD.REQ_CHARACTERRESTEXP: CharacterRestExp(Link, reader.Read<REQ_CHARACTERRESTEXP>()); break;
+                    case CMD.REQ_USEPOINT: UsePoint(Link, reader.Read<REQ_USEPOINT>()); break;
                     case CMD.REQ_CHATTINGMSG: Chatting(Link, reader); break;
                     case CMD.REQ_INSERTFRIEND: InsertFriend(Link, reader.Read<REQ_INSERTFRIEND>()); break;
                     case CMD.ANS_INSERTFRIEND: InsertFriendAnswer(Link, reader.Read<ANS_INSERTFRIEND>()); break;
@@ -499,6 +501,7 @@ namespace GameServer
             info.Exp = c.Exp;
             info.TransformId = c.TransformId;
             info.Options = c.Options;
+            info.PvpState = c.PvpState;
             info.FieldId = c.FieldId;
             info.MoveSpeed = 5.0f;
             info.AttackSpeed = 1.0f;

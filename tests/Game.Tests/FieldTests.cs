@@ -116,6 +116,23 @@ public class FieldTests
             Assert.Contains("Minimap/Name: 호숫가", Player.Screen());
             Assert.Equal((uint)Walker.Idx, Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTEROUT).Read<PacketDef.SYN_CHARACTEROUT>().Id);
 
+            // Field 1001 is a PvP field (fielddef PvpType 1): the hero state window shows the PK mode, peace. Mate enters
+            // the field; the hero picks 전체, which the server keeps and tells Mate; a second change within 30 s gets the
+            // window's own popup.
+            Assert.Contains("PkMode/Button/Label: 평화", Player.Screen());
+            lock (Server.State.Lock)
+                Mate.FieldId = 1001;
+            Other.Send(new PacketDef.REQ_ENTERMAP { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_ENTERMAP } });
+            Assert.NotNull(Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTERIN));
+            foreach (string Line in new[] { "click HeroStateWindow(Clone)/PkMode/Button", "click HeroStateWindow(Clone)/PkMode/Back/Mode2" })
+                Assert.True(Player.Command(Line, TextWriter.Null));
+            Assert.Contains("PkMode/Button/Label: 전체", Player.Screen());
+            lock (Server.State.Lock)
+                Assert.Equal((byte)EOBJECT_PVPSTATE.PVP_ALL, Walker.PvpState);
+            Assert.Equal((byte)EOBJECT_PVPSTATE.PVP_ALL, Other.Wait(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Read<PacketDef.SYN_CHANGEPVPSTATE>().PvpState);
+            Assert.True(Player.Command("click HeroStateWindow(Clone)/PkMode/Button", TextWriter.Null));
+            Assert.Contains("초 후에 바꿀 수 있습니다.", Player.Screen());
+
             // The map opens on the field map (the minimap's camera over the whole field) and the back key closes it, back to
             // the minimap; its world tab turns the minimap's camera off.
             Assert.True(Player.Command("click MapWindow(Clone)/Minimap/Open", TextWriter.Null));

@@ -32,6 +32,7 @@ public class GrowthTests
             Hero.RestExp = 40;
             Hero.RestExpRate = 50;
             Hero.Tp = 60;
+            Hero.Points[(ushort)EPOINT_TYPE.POINT_EXPBOOSTER] = 100;       // the exp booster's gauge full
             bool Inserted;
             GameServer.Character Friend = State.AddCharacter(State.GetAccount(State.Accounts[0].SId, "friend", out Inserted), 1);
             Friend.Name = "Friend";
@@ -166,6 +167,23 @@ public class GrowthTests
                 Assert.True(Player.Command(Line, TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Global.ChannelMgr.m_CurChannelNum == 2 && Global.HERO != null && Global.HERO.Unit != null
                 && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+
+            // The exp booster, its gauge full: its button asks (text 995), and the server takes the pointuse row's 100 booster
+            // points and gives the 1000 exp they buy (level 3 and 40 exp: level 5 and 340); empty, the button asks nothing.
+            EngineHost.RunFrames(30);
+            Assert.Contains("(bar) Bottom/ExpBooster: 1.00", Player.Screen());
+            Assert.True(Player.Command("click HeroStateWindow(Clone)/Bottom/ExpBooster", TextWriter.Null));
+            Assert.Contains("MsgBox(Clone)]\n  Text: 경험치 부스터를 사용하여 경험치를 받습니다.", Player.Screen().Replace("\r", ""));
+            Assert.True(Player.Command("click MsgBox(Clone)/OK", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Level: Lv.5"), 300), Player.Screen());
+            Assert.Contains("(bar) Bottom/ExpBooster: 0.00", Player.Screen());
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(0, Hero.Point((ushort)EPOINT_TYPE.POINT_EXPBOOSTER));
+                Assert.Equal(340, Hero.Exp);
+            }
+            Assert.True(Player.Command("click HeroStateWindow(Clone)/Bottom/ExpBooster", TextWriter.Null));
+            Assert.Null(Player.FindPath("MsgBox(Clone)/OK"));
         }
     }
 

@@ -59,7 +59,8 @@ public class ShopTests
             Assert.Contains("ProductName: 마일리지 상자", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BuyCount: 구매 제한 3회 (1/3)"), 300));
-            Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.", Screen());
+            Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 마일리지\n"
+                + "  Scroll/Grid/MsgItemBoxCell(Clone)/Count: x50", Screen());       // the product's point, by its pointdef row
             Assert.Equal(50, Global.HERO.Money.GetCurrency(EPOINT_TYPE.MILEAGE));
             Assert.Equal(700, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
             lock (Field.Server.State.Lock)
@@ -74,7 +75,17 @@ public class ShopTests
             Assert.NotNull(GameObject.Find("GoogleIAP"));
             Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab2", TextWriter.Null));
             Assert.Contains("Name: 다이아 100개", Screen());
+            // The diamonds' category holds a character event (its category event row), ready at once: its button takes
+            // its gift (the reward rows of its Attrib: five potions, by mail), and it runs again to the day's end.
+            Assert.Contains("Scroll/Grid/CashShopCell(Clone)/Buy/Full: 받기\n  Scroll/Grid/CashShopCell(Clone)/Name: 오늘의 선물\n", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Scroll/Grid/CashShopCell(Clone)/LifeTime: 남은 시간 : "), 300), Screen());
+            lock (Field.Server.State.Lock)
+            {
+                GameServer.Post Gift = Assert.Single(Field.Server.State.PostsOf(Field.Hero));
+                Assert.Equal(new[] { new PacketDataDef.POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = 7003, Amount = 5 } }, Gift.Items.ToArray());
+            }
+            Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)#2/Buy", TextWriter.Null));
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: 결제 서비스를 사용할 수 없습니다. (Google)", Screen());
             Assert.False(Global.IAPManager.IsInit);
@@ -132,5 +143,19 @@ public class CashShopListRuleTests
         Assert.Equal(1u, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ECSC_GROWTHPLAN)[0].Count);
         Assert.Equal(GameServer.Server.Products.Length, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.ALL).Count);
         Assert.Equal(new ushort[] { 5 }, GameServer.Server.CashItems(c, (ushort)ECASHSHOP_CATEGORY_TYPE.NON).ConvertAll(i => i.ProductId));
+    }
+
+    /// <summary>A character event's gift is taken once a day: an event of the data's rows, not again on the day it was taken.</summary>
+    [Fact]
+    public void ACharacterEventIsTakenOnceADay()
+    {
+        GameServer.Character c = new GameServer.Character();
+        DateTime Now = new DateTime(2026, 12, 14, 20, 0, 0);
+        Assert.Equal((short)EERROR_CODE.INVALID_EVENT, GameServer.Server.CheckCharacterEvent(c, 99, Now));
+        Assert.Equal(0, GameServer.Server.CheckCharacterEvent(c, 2, Now));
+        c.EventTaken[2] = Now.Date;
+        Assert.Equal((short)EERROR_CODE.CANTRECV_EVENTREWARD, GameServer.Server.CheckCharacterEvent(c, 2, Now));
+        Assert.Equal(4 * 3600, GameServer.Server.EventTime(c, 2, Now));
+        Assert.Equal(0, GameServer.Server.CheckCharacterEvent(c, 2, Now.AddDays(1)));
     }
 }
