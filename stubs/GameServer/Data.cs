@@ -46,6 +46,8 @@ namespace GameServer
             Read(dir, "monsterdef", tables.LoadMonsterDef);
             Read(dir, "transformdef", tables.LoadTransformDef);
             Read(dir, "indundef", tables.LoadIndunDef);
+            Read(dir, "indunreward", tables.LoadIndunRewardList);
+            Read(dir, "indunrewardprice", tables.LoadIndunRewardPriceList);
             return tables;
         }
 

@@ -1,6 +1,6 @@
 // The stand-in game server, the rest of the dungeons and PvP (job 14): a group entry that gathers a party (the hero and
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
-// matched at once against a stand-in team, where reaching the dungeon's end point wins the bout; the mission
+// their events open on entering a field, matched at once against a stand-in team (so the hero never waits for one), where reaching the dungeon's end point wins the bout; the mission
 // dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle
 // (indundef 2900), open for bids, held by a stand-in guild of the arena's three fighters (the siege itself: Server.Siege.cs).
 using System;
@@ -51,6 +51,8 @@ namespace GameServer
                 case CMD.REQ_BATTLEEVENTMATCHING: TeamMatching(Link, Reader.Read<REQ_BATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
                 case CMD.REQ_CANCELPVPEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELPVPEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
                 case CMD.REQ_CANCELBATTLEEVENTMATCHING: CancelTeamMatching(Link, Reader.Read<REQ_CANCELBATTLEEVENTMATCHING>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
+                case CMD.REQ_PVPEVENTMATCHINGSTATE: TeamMatchingState(Link, Reader.Read<REQ_PVPEVENTMATCHINGSTATE>().IndunId, EINDUN_TYPE.EINDUN_TYPE_PVP); return true;
+                case CMD.REQ_BATTLEEVENTMATCHINGSTATE: TeamMatchingState(Link, Reader.Read<REQ_BATTLEEVENTMATCHINGSTATE>().IndunId, EINDUN_TYPE.EINDUN_TYPE_BATTLE); return true;
                 case CMD.REQ_INDUNMISSION: Mission(Link, Reader.Read<REQ_INDUNMISSION>().IndunId, CMD.ANS_INDUNMISSION); return true;
                 case CMD.REQ_CONFIRMINDUNMISSION: Mission(Link, Reader.Read<REQ_CONFIRMINDUNMISSION>().IndunId, CMD.ANS_CONFIRMINDUNMISSION); return true;
                 case CMD.REQ_CLEARINDUNMISSION: ClearMission(Link, Reader.Read<REQ_CLEARINDUNMISSION>().IndunId); return true;
@@ -170,6 +172,49 @@ namespace GameServer
                 ANS_CANCELBATTLEEVENTMATCHING ans = new ANS_CANCELBATTLEEVENTMATCHING();
                 ans.Header = Head(CMD.ANS_CANCELBATTLEEVENTMATCHING, result);
                 Answer(Link, ans, "nothing waiting");
+            }
+        }
+
+        /// <summary>On entering a field: the skirmish's and the battle zone's events, open for an hour.</summary>
+        private void TeamEventsIn(Link Link)
+        {
+            SYN_PVPEVENTUPDATE pvp = new SYN_PVPEVENTUPDATE();
+            pvp.Header = Head(CMD.SYN_PVPEVENTUPDATE, Rtn.SUCCESS);
+            pvp.PvpEventInfo = new PVPEVENT_INFO { IndunId = SkirmishId, State = 1, LeftTime = 3600 };
+            Answer(Link, pvp, "skirmish " + SkirmishId + " open");
+            SYN_BATTLEEVENTUPDATE battle = new SYN_BATTLEEVENTUPDATE();
+            battle.Header = Head(CMD.SYN_BATTLEEVENTUPDATE, Rtn.SUCCESS);
+            battle.PvpEventInfo = new BATTLEEVENT_INFO { IndunId = BattleId, State = 1, LeftTime = 3600 };
+            Answer(Link, battle, "battle zone " + BattleId + " open");
+        }
+
+        /// <summary>The matching state of the skirmish or the battle zone: 0, the hero waits for none (each is matched at
+        /// once); the closed code for a dungeon not of that kind.</summary>
+        public static short TeamMatchingStateResult(ushort IndunId, EINDUN_TYPE Type)
+        {
+            DungeonInfo? d = FindDungeon(IndunId);
+            if (d == null || d.Value.Type != (ushort)Type)
+                return (short)(Type == EINDUN_TYPE.EINDUN_TYPE_PVP ? EERROR_CODE.CLOSED_MATCHINGPVP : EERROR_CODE.CLOSED_MATCHINGBATTLE);
+            return Rtn.SUCCESS;
+        }
+
+        /// <summary>REQ_PVPEVENTMATCHINGSTATE / REQ_BATTLEEVENTMATCHINGSTATE → their answer (TeamMatchingStateResult).</summary>
+        private void TeamMatchingState(Link Link, ushort IndunId, EINDUN_TYPE Type)
+        {
+            short result = TeamMatchingStateResult(IndunId, Type);
+            if (Type == EINDUN_TYPE.EINDUN_TYPE_PVP)
+            {
+                ANS_PVPEVENTMATCHINGSTATE ans = new ANS_PVPEVENTMATCHINGSTATE();
+                ans.Header = Head(CMD.ANS_PVPEVENTMATCHINGSTATE, result);
+                ans.IndunId = IndunId;
+                Answer(Link, ans, "skirmish " + IndunId + " rtn " + result);
+            }
+            else
+            {
+                ANS_BATTLEEVENTMATCHINGSTATE ans = new ANS_BATTLEEVENTMATCHINGSTATE();
+                ans.Header = Head(CMD.ANS_BATTLEEVENTMATCHINGSTATE, result);
+                ans.IndunId = IndunId;
+                Answer(Link, ans, "battle zone " + IndunId + " rtn " + result);
             }
         }
 

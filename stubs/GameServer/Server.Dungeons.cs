@@ -2,7 +2,9 @@
 // move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states (and
 // its boss's cut scene) on entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
 // opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by
-// level (the higher wins, a tie is the hero's). It knows the dungeon and the arena of the client's data rows
+// level (the higher wins, a tie is the hero's); a cleared dungeon's reward picks (its indundef RewardId's indunreward rows,
+// in turn, priced by its indunrewardprice rows) and the enter counts of the dungeons with an indundef EnterLimit (kept,
+// listed, refused past the limit, reset by the count ticket). It knows the dungeon and the arena of the client's data rows
 // (indundef, fielddef 2000 and 2100) by the few facts its answers need; no monsters, no fight.
 using System;
 using System.Collections.Generic;
@@ -17,6 +19,7 @@ namespace GameServer
     public partial class Character
     {
         public uint ArenaScore = 1000, ArenaWin, ArenaTotal;
+        public readonly Dictionary<ushort, INDUN_INFO> Induns = new Dictionary<ushort, INDUN_INFO>();    // the counts of the dungeons with an EnterLimit
     }
 
     public partial class Server
@@ -82,6 +85,7 @@ namespace GameServer
             public ushort ReturnFieldId;
             public float ReturnX, ReturnY;
             public int EnterTick;
+            public ushort Picks;                // the reward picks made after the clear
             public Character Opponent;          // the arena's
         }
 
@@ -123,6 +127,8 @@ namespace GameServer
                 case CMD.REQ_INDUNEVENTRANKING: BossRanking(Link, Reader.Read<REQ_INDUNEVENTRANKING>()); return true;
                 case CMD.REQ_CHARACTERRANKINGLIST: CharacterRanking(Link, Reader.Read<REQ_CHARACTERRANKINGLIST>()); return true;
                 case CMD.REQ_CHARACTERINDUNRANKINGLIST: CharacterIndunRanking(Link, Reader.Read<REQ_CHARACTERINDUNRANKINGLIST>()); return true;
+                case CMD.REQ_INDUNREWARD: IndunReward(Link, Reader.Read<REQ_INDUNREWARD>()); return true;
+                case CMD.REQ_INITINDUNCOUNT: InitIndunCount(Link, Reader.Read<REQ_INITINDUNCOUNT>()); return true;
             }
             return OnDungeonPartPacket(Link, Cmd, Reader) || OnTerritoryPacket(Link, Cmd, Reader);
         }
@@ -137,6 +143,8 @@ namespace GameServer
             short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : EnterResult(Req.FieldId, c.Lev, m_Visits.ContainsKey(c) || m_Gathers.ContainsKey(c));
             if (result == Rtn.SUCCESS && (Req.FieldId == ArenaId && !m_ArenaChoice.ContainsKey(c) || Req.FieldId == SiegeId))     // the siege: by its token only
                 result = (short)EERROR_CODE.INVALID_PORTALINFO;
+            if (result == Rtn.SUCCESS)
+                result = EnterCountResult(Req.FieldId, EnterCount(c, Req.FieldId));
             ANS_MATCHINGINDUN ans = new ANS_MATCHINGINDUN();
             ans.Header = Head(CMD.ANS_MATCHINGINDUN, result);
             ans.FieldId = Req.FieldId;
@@ -165,6 +173,7 @@ namespace GameServer
             Character opponent;
             m_ArenaChoice.TryGetValue(c, out opponent);
             m_ArenaChoice.Remove(c);
+            Count(c, FieldId, 1, 0);
             m_Visits[c] = new DungeonVisit { Dungeon = FindDungeon(FieldId).Value, ReturnFieldId = c.FieldId, ReturnX = c.PosX, ReturnY = c.PosY,
                 Opponent = FieldId == ArenaId ? opponent : null };
             ans.ServerNum = 1;
@@ -218,6 +227,7 @@ namespace GameServer
                 syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
                 Answer(Link, syn, "arena " + ArenaId + " open");
                 SiegeEventIn(Link);
+                TeamEventsIn(Link);
             }
             if (c == null || !m_Visits.TryGetValue(c, out v) || !v.Inside || c.FieldId != v.Dungeon.Id)
                 return;
@@ -445,6 +455,7 @@ namespace GameServer
             syn.Timeout = 60.0f;
             syn.ClearTime = Environment.TickCount - v.EnterTick;
             syn.ClearGrade = 3;
+            syn.bReward = (byte)(RewardRows(v.Dungeon.Id) != null ? 1 : 0);
             syn.RewardNum = 2;
             NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
             writer.Write(syn);
@@ -453,7 +464,164 @@ namespace GameServer
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
             c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
+            Count(c, v.Dungeon.Id, 0, 1);
             GainExp(Link, c, v.Dungeon.Exp);
+        }
+
+        /// <summary>The indunreward rows of a dungeon's RewardId (its reward picks draw from them), or null.</summary>
+        public static List<SIndunReward> RewardRows(ushort DungeonId)
+        {
+            SIndunDEF? def = Data.Tables.GetIndunDef(DungeonId);
+            return def == null || def.Value.RewardId == 0 ? null : Data.Tables.GetIndunRewardList(def.Value.RewardId);
+        }
+
+        /// <summary>
+        /// The result of a reward pick after Picks others, with the price it asks (0 for none): a cleared dungeon with reward
+        /// rows; where its RewardId has indunrewardprice rows, the one whose Count is Picks and the points it asks.
+        /// </summary>
+        public static short RewardPickResult(bool Cleared, ushort DungeonId, ushort Picks, Func<ushort, long> Balance, out ushort PriceType, out long Price)
+        {
+            PriceType = 0;
+            Price = 0;
+            if (!Cleared || RewardRows(DungeonId) == null)
+                return (short)EERROR_CODE.NOTFOUND_INDUNREWARD;
+            List<SIndunRewardPrice> prices = Data.Tables.GetIndunRewardPriceList(Data.Tables.GetIndunDef(DungeonId).Value.RewardId);
+            if (prices == null)
+                return Rtn.SUCCESS;
+            int row = prices.FindIndex(p => p.Count == Picks);
+            if (row < 0)
+                return (short)EERROR_CODE.NOTFOUND_INDUNREWARD;
+            PriceType = prices[row].PriceType;
+            Price = prices[row].Price;
+            return Balance(PriceType) < Price ? (short)EERROR_CODE.NOTENOUGH_INDUNREWARDPRICE : Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_INDUNREWARD → ANS_INDUNREWARD: the cleared dungeon's next reward row (in turn) is the hero's (exp, points,
+        /// or items to the bag: SYN_ADDITEM), its price paid first.
+        /// </summary>
+        private void IndunReward(Link Link, REQ_INDUNREWARD Req)
+        {
+            Character c = Link.Hero;
+            DungeonVisit v = null;
+            bool cleared = c != null && m_Visits.TryGetValue(c, out v) && v.Inside && v.Cleared && v.Dungeon.Id == Req.FieldId;
+            ushort priceType = 0;
+            long price = 0;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : RewardPickResult(cleared, Req.FieldId, cleared ? v.Picks : (ushort)0, c.Point, out priceType, out price);
+            ANS_INDUNREWARD ans = new ANS_INDUNREWARD();
+            ans.Header = Head(CMD.ANS_INDUNREWARD, result);
+            if (result == Rtn.SUCCESS)
+            {
+                List<SIndunReward> rows = RewardRows(Req.FieldId);
+                SIndunReward row = rows[v.Picks % rows.Count];
+                v.Picks++;
+                if (price > 0)
+                    AddPoint(Link, priceType, -price);
+                if (row.Type == (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_EXP)
+                    GainExp(Link, c, row.MinAmount);
+                else if (row.Type == (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_POINT)
+                    AddPoint(Link, row.ItemId, row.MinAmount);
+                else if (row.Type == (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM)
+                {
+                    ITEM_INFO? item = c.AddToBag(row.ItemId, (short)row.MinAmount);
+                    SYN_ADDITEM syn = new SYN_ADDITEM();
+                    syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
+                    syn.ItemNum = (ushort)(item != null ? 1 : 0);
+                    NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+                    writer.Write(syn);
+                    if (item != null)
+                        writer.Write(item.Value);
+                    Link.Send(writer);
+                    Log.Write(Link.Name, "-> SYN_ADDITEM " + syn.ItemNum + " items");
+                }
+                ans.Type = row.Type;
+                ans.ItemId = row.ItemId;
+                ans.Amount = row.MinAmount;
+            }
+            Answer(Link, ans, "dungeon " + Req.FieldId + " rtn " + result + ", type " + ans.Type + " " + ans.ItemId + " x" + ans.Amount + (price > 0 ? " for " + price : ""));
+        }
+
+        /// <summary>A dungeon's indundef EnterLimit, 0 for none.</summary>
+        public static uint EnterLimit(ushort DungeonId)
+        {
+            SIndunDEF? def = Data.Tables.GetIndunDef(DungeonId);
+            return def == null ? 0 : def.Value.EnterLimit;
+        }
+
+        private static uint EnterCount(Character c, ushort DungeonId)
+        {
+            INDUN_INFO info;
+            return c.Induns.TryGetValue(DungeonId, out info) ? info.EnterCount : 0;
+        }
+
+        /// <summary>Counts an entry or a clear of a dungeon with an EnterLimit (the counts ANS_INDUNLIST lists).</summary>
+        private static void Count(Character c, ushort DungeonId, uint Entries, uint Clears)
+        {
+            if (EnterLimit(DungeonId) == 0)
+                return;
+            INDUN_INFO info;
+            c.Induns.TryGetValue(DungeonId, out info);
+            info.IndunId = DungeonId;
+            info.EnterCount += Entries;
+            info.ClearCount += Clears;
+            c.Induns[DungeonId] = info;
+        }
+
+        /// <summary>The result of a matching request after EnterCount entries: refused once a dungeon's EnterLimit is reached.</summary>
+        public static short EnterCountResult(ushort DungeonId, uint EnterCount)
+        {
+            uint limit = EnterLimit(DungeonId);
+            return limit > 0 && EnterCount >= limit ? (short)EERROR_CODE.OVERFLOW_MATCHINGINDUNCOUNT : Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// The result of the count ticket's use: an item there, an EVENT item of sub-type 1004 (ITEM_SUBTYPE_TICKET_INITINDUN)
+        /// whose Value is a dungeon with an EnterLimit, and that limit reached (the tool tip asks only then).
+        /// </summary>
+        public static short InitIndunCountResult(ushort? ItemId, uint EnterCount)
+        {
+            if (ItemId == null)
+                return DONTEXIST_ITEM;
+            SItemDEF? def = Data.Tables.GetItemDef(ItemId.Value);
+            if (def == null || def.Value.SubType != (ushort)EITEM_SUBTYPE.ITEM_SUBTYPE_TICKET_INITINDUN)
+                return DONTUSE_ITEM;
+            uint limit = EnterLimit((ushort)def.Value.Value);
+            return limit == 0 || EnterCount < limit ? DONTUSE_ITEM : Rtn.SUCCESS;
+        }
+
+        /// <summary>
+        /// REQ_INITINDUNCOUNT → ANS_INITINDUNCOUNT: the ticket at the request's position (one of it) resets its dungeon's
+        /// enter count; the answer carries the count (its ClearCount uint.MaxValue: the client keeps its clears) and the
+        /// ticket's record (the client deletes it at 0).
+        /// </summary>
+        private void InitIndunCount(Link Link, REQ_INITINDUNCOUNT Req)
+        {
+            Character c = Link.Hero;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
+            ushort dungeon = 0;
+            if (n >= 0)
+            {
+                SItemDEF? def = Data.Tables.GetItemDef(c.Items[n].ItemId);
+                dungeon = def == null ? (ushort)0 : (ushort)def.Value.Value;
+            }
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : InitIndunCountResult(n < 0 ? (ushort?)null : c.Items[n].ItemId, EnterCount(c, dungeon));
+            ANS_INITINDUNCOUNT ans = new ANS_INITINDUNCOUNT();
+            ans.Header = Head(CMD.ANS_INITINDUNCOUNT, result);
+            if (result == Rtn.SUCCESS)
+            {
+                INDUN_INFO info = c.Induns[dungeon];
+                info.EnterCount = 0;
+                c.Induns[dungeon] = info;
+                ITEM_INFO item = c.Items[n];
+                item.Amount -= 1;
+                if (item.Amount <= 0)
+                    c.Items.RemoveAt(n);
+                else
+                    c.Items[n] = item;
+                ans.IndunInfo = new INDUN_INFO { IndunId = dungeon, EnterCount = 0, ClearCount = uint.MaxValue };
+                ans.ItemInfo = item;
+            }
+            Answer(Link, ans, "dungeon " + dungeon + " rtn " + result);
         }
 
         /// <summary>REQ_INDUNEVENTRANKING → ANS_INDUNEVENTRANKING: the boss event's ranking; the hero has no record (rank 0).</summary>

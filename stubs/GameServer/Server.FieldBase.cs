@@ -1,6 +1,6 @@
 // The stand-in game server, what the client asks for as the hero enters a field (issue 11's rest) and no other job
-// answers: the dungeon list with the time left to the daily reset (REQ_INDUNLIST). No dungeon records are kept here:
-// the answer lists none.
+// answers: the dungeon list with the time left to the daily reset (REQ_INDUNLIST) and the hero's counts of the dungeons
+// with an EnterLimit (kept in Server.Dungeons.cs).
 using System;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -9,15 +9,21 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// <summary>ANS_INDUNLIST: the seconds to the next daily reset (midnight; the client asks again at 0) and no
-        /// dungeon records.</summary>
+        /// <summary>ANS_INDUNLIST: the seconds to the next daily reset (midnight; the client asks again at 0) and the
+        /// hero's dungeon records (the dungeons with an EnterLimit).</summary>
         private static void IndunList(Link Link)
         {
             ANS_INDUNLIST ans = new ANS_INDUNLIST();
             ans.Header = Head(CMD.ANS_INDUNLIST, Rtn.SUCCESS);
             ans.LeftInitTime = Math.Max(1, (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds);
-            ans.IndunInfoNum = 0;
-            Answer(Link, ans, "reset in " + ans.LeftInitTime + " s, " + ans.IndunInfoNum + " dungeons");
+            ans.IndunInfoNum = (ushort)(Link.Hero == null ? 0 : Link.Hero.Induns.Count);
+            NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
+            writer.Write(ans);
+            if (ans.IndunInfoNum > 0)
+                foreach (PacketDataDef.INDUN_INFO info in Link.Hero.Induns.Values)
+                    writer.Write(info);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> ANS_INDUNLIST reset in " + ans.LeftInitTime + " s, " + ans.IndunInfoNum + " dungeons");
         }
     }
 }

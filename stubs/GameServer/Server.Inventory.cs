@@ -24,6 +24,7 @@ namespace GameServer
             new SHOPITEM_INFO { Pos = 2, ItemId = 201, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 50 },      // the enhance stone (the stone seller's)
             new SHOPITEM_INFO { Pos = 3, ItemId = 101, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },     // the apprentice sword (a second one for descent)
             new SHOPITEM_INFO { Pos = 4, ItemId = 7007, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },    // the race change ticket
+            new SHOPITEM_INFO { Pos = 5, ItemId = 7367, PriceType = (ushort)EPROPERTY_TYPE.POINT, PriceId = Gold, Price = 100 },    // the dungeon count ticket (dungeon 2500)
         };
 
         /// <summary>A new character's bag: a sword, five potions, leather armour, three iron ores, a costume, a horse and 1000 gold.</summary>

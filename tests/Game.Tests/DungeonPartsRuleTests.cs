@@ -1,6 +1,8 @@
 // The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
 // ready answer needs a party gathering for it, an invitation a hero recruiting and an invited character on the server,
 // of the dungeon's level and free, a join the inviter's party still gathering and recruiting and the joiner free; the skirmish and the battle zone take only their own kind of dungeon,
+// and no hero waits for them; a reward pick needs a cleared dungeon with reward rows and the price of its count; an entry stops at the
+// dungeon's EnterLimit, which the count ticket resets only there,
 // a mission is paid off only when one is drawn and the gold is there, and the territory produces when ready, up to the
 // day's yield, gives its reward only when a production is done, and rises a grade when ready, for its level and gold.
 using GameServer;
@@ -44,6 +46,44 @@ public class DungeonPartsRuleTests
         Assert.Equal((short)EERROR_CODE.INVALID_CHARACTER_LEVEL, Server.TeamMatchingResult(Server.SkirmishId, EINDUN_TYPE.EINDUN_TYPE_PVP, 0, false));
         Assert.Equal((short)EERROR_CODE.ALREADY_MATCHINGINDUN, Server.TeamMatchingResult(Server.BattleId, EINDUN_TYPE.EINDUN_TYPE_BATTLE, 1, true));
         Assert.Equal(Rtn.SUCCESS, Server.TeamMatchingResult(Server.SkirmishId, EINDUN_TYPE.EINDUN_TYPE_PVP, 1, false));
+    }
+
+    [Fact]
+    public void MatchingState_OfTheSkirmishAndBattleZone_IsNotWaiting_ForTheirOwnDungeon()
+    {
+        Assert.Equal((short)EERROR_CODE.CLOSED_MATCHINGPVP, Server.TeamMatchingStateResult(Server.BattleId, EINDUN_TYPE.EINDUN_TYPE_PVP));
+        Assert.Equal((short)EERROR_CODE.CLOSED_MATCHINGBATTLE, Server.TeamMatchingStateResult(2000, EINDUN_TYPE.EINDUN_TYPE_BATTLE));
+        Assert.Equal(Rtn.SUCCESS, Server.TeamMatchingStateResult(Server.SkirmishId, EINDUN_TYPE.EINDUN_TYPE_PVP));
+        Assert.Equal(Rtn.SUCCESS, Server.TeamMatchingStateResult(Server.BattleId, EINDUN_TYPE.EINDUN_TYPE_BATTLE));
+    }
+
+    [Fact]
+    public void RewardPick_NeedsAClear_AndThePriceOfItsCount()
+    {
+        ushort type;
+        long price;
+        System.Func<ushort, long> gold = t => t == (ushort)EPOINT_TYPE.GOLD ? 150 : 0;
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_INDUNREWARD, Server.RewardPickResult(false, 2000, 0, gold, out type, out price));
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_INDUNREWARD, Server.RewardPickResult(true, Server.ArenaId, 0, gold, out type, out price));
+        Assert.Equal(Rtn.SUCCESS, Server.RewardPickResult(true, 2000, 0, gold, out type, out price));
+        Assert.Equal(0, price);
+        Assert.Equal(Rtn.SUCCESS, Server.RewardPickResult(true, 2000, 1, gold, out type, out price));
+        Assert.Equal(100, price);
+        Assert.Equal((ushort)EPOINT_TYPE.GOLD, type);
+        Assert.Equal((short)EERROR_CODE.NOTENOUGH_INDUNREWARDPRICE, Server.RewardPickResult(true, 2000, 2, gold, out type, out price));
+        Assert.Equal((short)EERROR_CODE.NOTFOUND_INDUNREWARD, Server.RewardPickResult(true, 2000, 3, gold, out type, out price));
+    }
+
+    [Fact]
+    public void EnterCount_StopsAtTheLimit_AndTheTicketResetsItThere()
+    {
+        Assert.Equal(Rtn.SUCCESS, Server.EnterCountResult(2500, 0));
+        Assert.Equal((short)EERROR_CODE.OVERFLOW_MATCHINGINDUNCOUNT, Server.EnterCountResult(2500, 1));
+        Assert.Equal(Rtn.SUCCESS, Server.EnterCountResult(2000, 5));
+        Assert.Equal(-1607, Server.InitIndunCountResult(null, 1));      // DONTEXIST_ITEM, as the server sends it
+        Assert.Equal(-1608, Server.InitIndunCountResult(7007, 1));      // DONTUSE_ITEM
+        Assert.Equal(-1608, Server.InitIndunCountResult(7367, 0));
+        Assert.Equal(Rtn.SUCCESS, Server.InitIndunCountResult(7367, 1));
     }
 
     [Fact]

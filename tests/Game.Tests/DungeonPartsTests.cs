@@ -45,6 +45,18 @@ public class DungeonPartsTests
         Do("click DungeonEnterWindow(Clone)/Challenge/Back01/" + Button);
     }
 
+    /// <summary>The bag's count ticket, used from its tool tip (사용).</summary>
+    static void UseTicket()
+    {
+        Do("click RightTopWindow(Clone)/Home");
+        Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton");
+        Do("click InventoryWindow(Clone)/Tab/Tab0");
+        for (int i = 1; !Screen().Contains("Info/Name: 던전 입장 초기화권"); ++i)
+            Do("click InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#" + i + "/Back/ItemIcon2D(Clone)");
+        Assert.Contains("Buttons/Btn3/Label: 사용", Screen());
+        Do("click ItemToolTip(Clone)/Buttons/Btn3");
+    }
+
     [Fact]
     public void Territory_Siege_ReadyWindow_Escape_InviteWindow_Skirmish_BattleZone_AndMission()
     {
@@ -56,6 +68,7 @@ public class DungeonPartsTests
             mate.Name = "Mate";
             state.FriendsOf(hero).Add(mate.Idx);
             state.FriendsOf(mate).Add(hero.Idx);
+            hero.AddToBag(7367, 1);         // the dungeon count ticket (the NPC store's)
         }))
         using (OtherPlayer other = new OtherPlayer(Field.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
         {
@@ -163,6 +176,10 @@ public class DungeonPartsTests
                 + "  Result/MyRank/Rank: 1st\n  Result/MyRank/Level: Lv.1\n  Result/MyRank/Name: Walker\n  Result/MyRank/Fighting: 2킬 0데스", Screen());
             Do("click SkirmishWindow(Clone)/Result/Exit");
             BackInField();
+            // The skirmish's and the battle zone's events, pushed on entering the field, are open (their matching states, asked
+            // under the dungeons' net lock, are answered: the entries below go on).
+            Assert.Equal(1, Global.InDungeonMgr.GetEventDungeonInfo(GameServer.Server.SkirmishId).Value.State);
+            Assert.Equal(1, Global.InDungeonMgr.GetEventDungeonInfo(GameServer.Server.BattleId).Value.State);
 
             // The battle zone: its fighters and the hero's revivals; beside the golem the hero dies, and the revival window
             // (a revival is left) stands it up when its time runs out, with one revival fewer, and so at a second death; the
@@ -204,6 +221,40 @@ public class DungeonPartsTests
                 Assert.Equal(Gold - GameServer.Server.MissionPrice, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
             Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+
+            // The challenge 시련의 제단 (2500) counts its entries, one a day: the count ticket asks for the limit first; entered
+            // once, the next entry is refused (OVERFLOW_MATCHINGINDUNCOUNT); the ticket resets the count, and it is entered again.
+            UseTicket();
+            Assert.Contains("Text: 아직 입장 횟수가 남아 있습니다.", Screen());
+            Do("click MsgBox(Clone)/OK");
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Challenge("Challenge1");
+            Assert.Contains("0회[-] (일일 최대 1회)", Screen());
+            Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
+            InDungeon(2500);
+            Do("key Escape");
+            Do("click MsgBox(Clone)/Yes");
+            BackInField();
+            Challenge("Challenge1");
+            Assert.Contains("1회[-] (일일 최대 1회)", Screen());
+            Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
+            EngineHost.RunFrames(60);
+            Assert.False(Global.InDungeonMgr.IsInDun);
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            UseTicket();
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.GetEnterCount(2500) == 0 && Global.ItemMgr.GetItemCount_Inven(7367) == 0, 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(0u, Field.Hero.Induns[2500].EnterCount);
+                Assert.DoesNotContain(Field.Hero.Items, i => i.ItemId == 7367);
+            }
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Challenge("Challenge1");
+            Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
+            InDungeon(2500);
+            Do("key Escape");
+            Do("click MsgBox(Clone)/Yes");
+            BackInField();
 
             // The territory again: the production started at the walk's start is done (the server's list or its notice),
             // collected for its gold; then the upgrade to grade 2 for 500 gold.

@@ -2,7 +2,7 @@
 // the dungeon of the data rows; entering it matches at once on the stand-in server, the client moves to the dungeon's
 // server (logout, login, the dungeon's scene), its states show the timer and its boss stands in it; the boss kills the
 // hero, whose way out from the revival window opens the growth info window in the field; entered again, reaching its
-// end clears it, the result shows and its exp and gold are the hero's; leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
+// end clears it, the result shows and its exp and gold are the hero's, and its reward picks (one free, one for gold); leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
 // characters' rankings; the arena window
 // shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
 // decides the bout at once, and the result leads back to the field.
@@ -94,7 +94,23 @@ public class DungeonTests
                 Assert.Equal(20, Field.Hero.Exp);
                 Assert.Equal(500, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
             }
-            Click("DungeonWindow(Clone)/Result/Exit");
+            // Its reward pick (indunreward 2000, in turn): the box's exit waits for a pick; the first is free (60 exp), the
+            // second costs 100 gold (indunrewardprice 2000) for 300 gold.
+            Click("DungeonWindow(Clone)/Result/RewardBox/Exit");
+            Assert.Contains("Text: 보상을 먼저 받으세요.", Screen());
+            Click("MsgBox(Clone)/OK");
+            Click("DungeonWindow(Clone)/Result/RewardBox/Reward1");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RewardBox/Reward1/Icon/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 60"), 300));
+            Click("DungeonWindow(Clone)/Result/RewardBox/Reward2");
+            Assert.Contains("Text: 골드 100을(를) 사용하여 보상을 고르시겠습니까?", Screen());
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("RewardBox/Reward2/Icon/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 300"), 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(80, Field.Hero.Exp);
+                Assert.Equal(700, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+            }
+            Click("DungeonWindow(Clone)/Result/RewardBox/Exit");
             Click("DungeonWindow(Clone)/Exit/Button");
             Assert.Contains("Text: 던전에서 나가시겠습니까?", Screen());
             Click("MsgBox(Clone)/Yes");
@@ -151,7 +167,7 @@ public class DungeonTests
             {
                 Assert.Equal(1020u, Field.Hero.ArenaScore);
                 Assert.Equal(1u, Field.Hero.ArenaWin);
-                Assert.Equal(70, Field.Hero.Exp);          // the bout's 50 exp
+                Assert.Equal(30, Field.Hero.Exp);          // the bout's 50 exp (80 + 50: level 3, 30 over)
             }
         }
     }
