@@ -463,7 +463,7 @@ namespace GameServer
             writer.Write(gold);
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR dungeon " + syn.FieldId + " cleared in " + syn.ClearTime + " ms");
-            c.Points[(ushort)EPOINT_TYPE.GOLD] = c.Point((ushort)EPOINT_TYPE.GOLD) + v.Dungeon.Gold;
+            AddPoint(Link, (ushort)EPOINT_TYPE.GOLD, v.Dungeon.Gold);       // the balance the reward pick's price is checked on
             Count(c, v.Dungeon.Id, 0, 1);
             GainExp(Link, c, v.Dungeon.Exp);
         }

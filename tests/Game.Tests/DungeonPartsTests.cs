@@ -176,10 +176,14 @@ public class DungeonPartsTests
                 + "  Result/MyRank/Rank: 1st\n  Result/MyRank/Level: Lv.1\n  Result/MyRank/Name: Walker\n  Result/MyRank/Fighting: 2킬 0데스", Screen());
             Do("click SkirmishWindow(Clone)/Result/Exit");
             BackInField();
-            // The skirmish's and the battle zone's events, pushed on entering the field, are open (their matching states, asked
-            // under the dungeons' net lock, are answered: the entries below go on).
+            // The skirmish's and the battle zone's events, pushed on entering the field, are open; their matching state, asked
+            // under the dungeons' net lock, is answered (the hero waits for none, so the client offers the event).
             Assert.Equal(1, Global.InDungeonMgr.GetEventDungeonInfo(GameServer.Server.SkirmishId).Value.State);
             Assert.Equal(1, Global.InDungeonMgr.GetEventDungeonInfo(GameServer.Server.BattleId).Value.State);
+            Global.NetworkMgr.ReqPvpEventMatchingState(GameServer.Server.SkirmishId);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Text: 쟁탈전이(가) 열려 있습니다. ("), 300));     // not waiting: the client offers it
+            Assert.False(Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON));
+            Do("click MsgBox(Clone)/No");
 
             // The battle zone: its fighters and the hero's revivals; beside the golem the hero dies, and the revival window
             // (a revival is left) stands it up when its time runs out, with one revival fewer, and so at a second death; the
@@ -238,7 +242,7 @@ public class DungeonPartsTests
             Challenge("Challenge1");
             Assert.Contains("1회[-] (일일 최대 1회)", Screen());
             Do("click DungeonEnterWindow(Clone)/Enter/OneEnter");
-            EngineHost.RunFrames(60);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Template(Clone)/Text: 오늘 입장할 수 있는 횟수를 모두 사용했습니다."), 300));
             Assert.False(Global.InDungeonMgr.IsInDun);
             Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             UseTicket();
@@ -255,6 +259,7 @@ public class DungeonPartsTests
             Do("key Escape");
             Do("click MsgBox(Clone)/Yes");
             BackInField();
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");      // the challenges' list, open again on the way back
 
             // The territory again: the production started at the walk's start is done (the server's list or its notice),
             // collected for its gold; then the upgrade to grade 2 for 500 gold.

@@ -167,7 +167,7 @@ public class DungeonTests
             {
                 Assert.Equal(1020u, Field.Hero.ArenaScore);
                 Assert.Equal(1u, Field.Hero.ArenaWin);
-                Assert.Equal(30, Field.Hero.Exp);          // the bout's 50 exp (80 + 50: level 3, 30 over)
+                Assert.Equal(130, Field.Hero.Exp);         // the bout's 50 exp (after the pick's 60)
             }
         }
     }
