@@ -50,6 +50,8 @@ namespace GameServer
             Read(dir, "transformdef", tables.LoadTransformDef);
             Read(dir, "indundef", tables.LoadIndunDef);
             Read(dir, "bootydef", tables.LoadBootyDef);
+            Read(dir, "indunreward", tables.LoadIndunRewardList);
+            Read(dir, "indunrewardprice", tables.LoadIndunRewardPriceList);
             return tables;
         }
 
