@@ -56,7 +56,8 @@ public class ShopTests
             // A limited product sold for 300 of the hero's 1000 gold: bought once of three.
             Assert.Contains("CashShopCell(Clone)/Buy/Price: 300\n  Scroll/Grid/CashShopCell(Clone)/Name: 마일리지 상자\n  Scroll/Grid/CashShopCell(Clone)/BuyCount: 구매 제한 3회 (0/3)", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
-            Assert.Contains("ProductName: 마일리지 상자", Screen());
+            // The box lists what the product gives: its cashproductitemlist row's 50 mileage.
+            Assert.Contains("MsgCashShopBox(Clone)]\n  Scroll/Grid/MsgCashShopCell(Clone)/Amount: x50\n  Title: 상품 구매\n  ProductName: 마일리지 상자", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BuyCount: 구매 제한 3회 (1/3)"), 300));
             Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.", Screen());
