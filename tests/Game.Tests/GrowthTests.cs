@@ -40,6 +40,7 @@ public class GrowthTests
             Friend.Lev = 7;
             Friend.Skills.Add(9301);
             Friend.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 99001, Pos = (ushort)GameServer.Character.Fact(7002).Equip, ItemId = 7002, Amount = 1 });
+            Friend.Items.Add(new PacketDataDef.ITEM_INFO { Idx = 99002, Pos = GameServer.Character.PetSlot, ItemId = 9901, Amount = 1 });
             Other = Friend.Idx;
         }))
         {
@@ -153,10 +154,10 @@ public class GrowthTests
             // Another character's info (as the player view asks it): its name, level and gear score.
             Assert.True(Global.NetworkMgr.ReqViewCharacterInfo(Other));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CharacterInfoWindow(Clone)/Close") != null, 300));
-            // Its gear score is the hero menu's (10 a level and its skill's 10), and its worn armour (position 1, the body)
-            // shows in the body's slot, Top, and in no other.
+            // Its gear score is the hero menu's (10 a level and its skill's 10), its worn armour (position 1, the body)
+            // shows in the body's slot, Top, and its worn pet (position 30) in the Charm slot, and in no other.
             Assert.Contains("Info: Friend / Lv.7 /  / [FFBB00]전투력 80\n", Player.Screen().Replace("\r", ""));
-            Assert.Contains("(toggle True) Tab\n  (button) Equip/Top/ItemIcon2D(Clone)\n  (button) Close", Player.Screen().Replace("\r", ""));
+            Assert.Contains("(toggle True) Tab\n  (button) Equip/Top/ItemIcon2D(Clone)\n  (button) Equip/Charm/ItemIcon2D(Clone)\n  (button) Close", Player.Screen().Replace("\r", ""));
             Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
             Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
 
