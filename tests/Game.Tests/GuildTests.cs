@@ -69,6 +69,12 @@ public class GuildTests
             lock (F.Server.State.Lock)
                 Assert.Equal(300, F.Hero.Point(GameServer.Server.Gold));           // the createguild row's 500 gold
 
+            // The hero invites the other player (as a chat line's Buttons/Guild does), who refuses: the hero reads text 673.
+            Assert.True(Global.NetworkMgr.ReqInviteGuild(mate.Idx));
+            ulong guildIdx = other.Wait(EPAKCETCMD.REQ_INVITEGUILD).Read<REQ_INVITEGUILD>().GuildIdx;
+            other.Send(new ANS_INVITEGUILD { Header = new USERPACKET_HEADER { Cmd = (short)EPAKCETCMD.ANS_INVITEGUILD }, CharacterIdx = F.Hero.Idx, GuildIdx = guildIdx, szName = string.Empty });
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Mate님이 초대를 거절했습니다."), 300), Screen());
+
             // The other player finds the guild by name and asks to join it.
             other.Send(new REQ_GUILDLIST { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_GUILDLIST }, SearchType = (byte)EGUILD_SEARCHTYPE.EGUILD_SEARCHTYPE_KEYWORD, SearchKeyword = "용사" });
             NetWork.Tcp.CPacketReader got = other.Wait(EPAKCETCMD.ANS_GUILDLIST);
