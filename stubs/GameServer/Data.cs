@@ -25,6 +25,11 @@ namespace GameServer
             Read(dir, "fielddef", tables.LoadFieldDef);
             Read(dir, "npcdef", tables.LoadNpcDef);
             Read(dir, "npcfunclist", tables.LoadNpcFuncList);
+            Read(dir, "npcfriendship", tables.LoadNpcFriendship);
+            Read(dir, "npcfriendshipgift", tables.LoadNpcFriendshipGiftList);
+            Read(dir, "npcfriendshipreward", tables.LoadNpcFriendshipRewardList);
+            Read(dir, "bootydef", tables.LoadBootyDef);
+            Read(dir, "bootyexptable", tables.LoadBootyExpTable);
             Read(dir, "regendef", tables.LoadRegenDef);
             // The regen data of each field that has regen points, from the file its fielddef row names (as the client
             // loads it on entering the field: CSceneManager.LoadFieldRegenData).

@@ -508,7 +508,7 @@ namespace GameServer
             foreach (KeyValuePair<ushort, byte> b in c.Collection)
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
             foreach (KeyValuePair<ushort, byte> b in c.Astras)
-                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
+                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value, Exp = c.AstraExp.GetValueOrDefault(b.Key) });
         }
 
         /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>

@@ -133,7 +133,8 @@ namespace GameServer
         }
 
         /// <summary>The NPCs that the regen data places (Data.Placed) and that are no portals: the elder (2), the merchant
-        /// (7: store and warehouse, Server.Inventory.cs) and the stone seller (203: store).</summary>
+        /// (7: store and warehouse, Server.Inventory.cs), the stone seller (203: store) and the star keeper (9: friendship,
+        /// Server.QuestParts.cs).</summary>
         private static readonly TalkNpcInfo[] TalkNpcs = Data.Placed(EOBJECT_TYPE.EOT_NPC).FindAll(r => !Data.IsPortal(r.ObjectId)).ConvertAll(r =>
             new TalkNpcInfo { NpcId = Data.NpcObjectId(r.ObjectId), NpcDefId = r.ObjectId, FieldId = r.RegenFieldId, PosX = r.PosX, PosY = r.PosZ }).ToArray();
 
@@ -177,7 +178,8 @@ namespace GameServer
             return new SYN_QUEST_INFO { QuestId = QuestId, State = Q.State, Progress = Q.Progress };
         }
 
-        /// <summary>REQ_NPCTALK for a talking NPC → ANS_NPCTALK (false: not one of them, Server.Field.cs answers).</summary>
+        /// <summary>REQ_NPCTALK for a talking NPC → ANS_NPCTALK with the hero's friendship with it (false: not one of them,
+        /// Server.Field.cs answers).</summary>
         private bool QuestNpcTalk(Link Link, REQ_NPCTALK Req)
         {
             if (Array.FindIndex(TalkNpcs, n => n.NpcId == Req.NpcId) < 0)
@@ -187,6 +189,8 @@ namespace GameServer
             ANS_NPCTALK ans = new ANS_NPCTALK();
             ans.NpcId = Req.NpcId;
             ans.Header = Head(CMD.ANS_NPCTALK, result);
+            if (result == Rtn.SUCCESS)
+                ans.FriendshipInfo = FriendshipInfo(c, NearTalkNpc(c, Req.NpcId));     // a friendship NPC's (Server.QuestParts.cs)
             Answer(Link, ans, "npc " + Req.NpcId + " rtn " + result);
             return true;
         }

@@ -107,6 +107,9 @@ namespace GameServer
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;
                     case CMD.REQ_QUESTPROCESS: QuestProcess(Link, reader.Read<REQ_QUESTPROCESS>()); break;
                     case CMD.REQ_QUESTREWARD: QuestReward(Link, reader.Read<REQ_QUESTREWARD>()); break;
+                    case CMD.REQ_NPCFRIENDSHIP: NpcFriendship(Link, reader.Read<REQ_NPCFRIENDSHIP>()); break;
+                    case CMD.REQ_NPCFRIENDSHIPGIFT: NpcFriendshipGift(Link, reader.Read<REQ_NPCFRIENDSHIPGIFT>()); break;
+                    case CMD.REQ_NPCFRIENDSHIPREWARD: NpcFriendshipReward(Link, reader.Read<REQ_NPCFRIENDSHIPREWARD>()); break;
                     case CMD.REQ_ATTENDREWARD: AttendReward(Link, reader.Read<REQ_ATTENDREWARD>()); break;
                     case CMD.REQ_RECVCOUPON: RecvCoupon(Link, reader.Read<REQ_RECVCOUPON>()); break;
                     case CMD.REQ_REWARDACHIEVE: RewardAchieve(Link, reader.Read<REQ_REWARDACHIEVE>()); break;

@@ -31,7 +31,7 @@ public class QuestTests
     [Fact]
     public void QuestNpcOffersItsQuest_ReachingThePlaceFulfilsIt_AndTheNpcRewardsIt()
     {
-        using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000))
+        using (InField Field = new InField((State, Hero) => Hero.Points[(ushort)EPOINT_TYPE.GOLD] = 600))
         {
             // The quest to take shows on the left list; its cell walks the hero to the NPC (where the regen data places
             // it) and opens its talk.
@@ -87,11 +87,43 @@ public class QuestTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Replace("\r", "").Contains("MsgSystemNoticeBox(Clone)]\n  Title: 새로운 스킬\n  Explain: 강타을(를) 배울 수 있습니다."), 300));
             // The server's system notice of the quest's end (QUESTEND with the reward NPC) shows on the chat.
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("SmallChatCell(Clone)/Text: [시스템] 촌장 엘린의 퀘스트를 완료했습니다."), 300));
+
+            // The star keeper (where the regen data places it, 32, 8) offers 교감 (npcfunclist function 7): a talk raises
+            // the friendship by 10, then the gift list shows its gift (500 gold for 20..30), which fills it (30); its reward
+            // takes that and gives the astras a unit of exp each (10: 불꽃 별자리 10 of level 1's 20, 물결 별자리 from level
+            // 0 to 1). A second gift, with 100 gold left, is refused by the window itself.
+            Run("click MsgSystemNoticeBox(Clone)/OK");
+            foreach (Vector3 To in new[] { new Vector3(40f, 0f, 40f), new Vector3(32f, 0f, 24f) })     // in sight of the camera
+            {
+                Run("touch " + To.x + " " + To.z);
+                Assert.True(EngineHost.RunUntil(() => Vector3.Distance(Global.HERO.Unit.UnitTransform.position, To) < 1f, 900));
+            }
+            Run("touch 32 8");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Main/Btn0") != null, 900));
+            Assert.Contains("Name: 별지기 세라\n  Main/Btn0/Label: 교감", Run("wait 1"));
+            Assert.Contains("TypeName: 대화하기\n  CommScroll/Grid/NpcCommCell(Clone)/Explain02: 농담하기", Run("click NpcWindow(Clone)/Main/Btn0"));
+            Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)");
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Explain00: 골드"), 300));
+            Assert.Contains("TypeName: 선물하기\n  CommScroll/Grid/NpcCommCell(Clone)/Gift/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 600/500\n"
+                + "  CommScroll/Grid/NpcCommCell(Clone)/Explain00: 골드\n  CommScroll/Grid/NpcCommCell(Clone)/Explain01: 교감도 +20~30", Run("wait 1"));
+            Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)");
+            Run("click NumberBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(9702) != null, 300));
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(100, Field.Hero.Point((ushort)EPOINT_TYPE.GOLD));
+                Assert.InRange(Field.Hero.Friendship[9], 0, 10);
+                Assert.Equal(10, Field.Hero.AstraExp[9701]);
+                Assert.Equal(1, Field.Hero.Astras[9702]);
+            }
+            Assert.Equal(1, Global.BootyMgr.GetBooty(9702).GetLevel());
+            Assert.Contains("Text: 골드이(가) 400 부족합니다.", Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)"));
         }
     }
 }
 
-/// <summary>The stand-in server's quest rules (Quests): what a quest needs to be taken, fulfilled and rewarded.</summary>
+/// <summary>The stand-in server's quest rules (Quests): what a quest needs to be taken, fulfilled and rewarded; and its
+/// NPC friendship rules (Server.QuestParts.cs).</summary>
 public class QuestRuleTests
 {
     private static GameServer.Character Hero(ushort Lev = 1)
@@ -133,5 +165,26 @@ public class QuestRuleTests
         Assert.Equal(2, c.Lev);         // its 100 exp is level 1's need
         Assert.Equal(0, c.Exp);
         Assert.Equal(GameServer.Quests.DONTPROGESS_QUEST, GameServer.Quests.Reward(c, 1, 2));
+    }
+
+    [Fact]
+    public void TalksAndGiftsRaiseAFriendshipNpcsFriendship_WhoseFullRewardGivesItsAstrasExp()
+    {
+        GameServer.Character c = Hero();
+        c.Points[(ushort)EPOINT_TYPE.GOLD] = 600;
+        System.Collections.Generic.List<PacketDataDef.BOOTY_INFO> given = new System.Collections.Generic.List<PacketDataDef.BOOTY_INFO>();
+        Assert.Equal(GameServer.Server.NOTFOUND_FRIENDSHIP, GameServer.Server.FriendshipTalk(c, 2));              // the elder has none
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipTalk(c, 9));
+        Assert.Equal(10, c.Friendship[9]);
+        Assert.Equal(GameServer.Server.NOTENOUGH_FRIENDSHIP, GameServer.Server.FriendshipReward(c, 9, given));
+        Assert.Equal(GameServer.Server.NOTFOUND_FRIENDSHIPGIFT, GameServer.Server.FriendshipGift(c, 9, 1, 0));    // not on its list
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipGift(c, 9, 1, 1));                      // 500 gold
+        Assert.Equal(100, c.Point((ushort)EPOINT_TYPE.GOLD));
+        Assert.InRange(c.Friendship[9], 30, 40);
+        Assert.Equal(GameServer.Server.NOTENOUGH_FRIENDSHIPGIFT, GameServer.Server.FriendshipGift(c, 9, 1, 1));
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
+        Assert.InRange(c.Friendship[9], 0, 10);
+        Assert.Equal(new[] { (9701, 1, 10), (9702, 1, 0) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
+        Assert.Equal(GameServer.Server.NOTENOUGH_FRIENDSHIP, GameServer.Server.FriendshipReward(c, 9, given));
     }
 }
