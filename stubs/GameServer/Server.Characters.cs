@@ -41,13 +41,7 @@ namespace GameServer
                 c.Gender = Req.Gender;
                 if (Req.Country != 0)
                     c.Country = Req.Country;
-                PacketDataDef.ITEM_INFO item = c.Items[ticket];
-                item.Amount -= 1;
-                if (item.Amount <= 0)
-                    c.Items.RemoveAt(ticket);
-                else
-                    c.Items[ticket] = item;
-                ans.ItemInfo = item;
+                ans.ItemInfo = c.TakeAt(ticket, 1);
                 ans.szName = c.Name;
                 ans.Country = c.Country;
                 ans.Race = c.Race;

@@ -612,14 +612,8 @@ namespace GameServer
                 INDUN_INFO info = c.Induns[dungeon];
                 info.EnterCount = 0;
                 c.Induns[dungeon] = info;
-                ITEM_INFO item = c.Items[n];
-                item.Amount -= 1;
-                if (item.Amount <= 0)
-                    c.Items.RemoveAt(n);
-                else
-                    c.Items[n] = item;
                 ans.IndunInfo = new INDUN_INFO { IndunId = dungeon, EnterCount = 0, ClearCount = uint.MaxValue };
-                ans.ItemInfo = item;
+                ans.ItemInfo = c.TakeAt(n, 1);
             }
             Answer(Link, ans, "dungeon " + dungeon + " rtn " + result);
         }

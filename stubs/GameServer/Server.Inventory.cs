@@ -126,14 +126,8 @@ namespace GameServer
                 result = DONTUSE_ITEM;
             else
             {
-                ITEM_INFO item = c.Items[n];
-                int used = Math.Min(item.Amount, Math.Max(1, (int)Req.Amount));
-                item.Amount -= (short)used;
-                if (item.Amount <= 0)
-                    c.Items.RemoveAt(n);
-                else
-                    c.Items[n] = item;
-                ans.ItemInfo = item;
+                int used = Math.Min(c.Items[n].Amount, Math.Max(1, (int)Req.Amount));
+                ans.ItemInfo = c.TakeAt(n, used);
                 Fighter f = FighterOf(c);
                 f.Hp = Math.Min(Combat.HeroMaxHp, f.Hp + used * def.Value.Value);
             }
@@ -191,15 +185,16 @@ namespace GameServer
         {
             ANS_REMOVEITEM ans = new ANS_REMOVEITEM();
             Character c = Link.Hero;
+            int n = c == null ? -1 : c.FindItem(Req.InvenPos);
             short result = Rtn.SUCCESS;
             if (c == null)
                 result = Rtn.NOTFOUND_CHARACTERINFO;
             else if (Req.InvenPos < Character.BagStart || Req.InvenPos >= Character.BagEnd && !Character.InPetBag(Req.InvenPos))
                 result = INVALID_ITEMPOS;
-            else if (c.FindItem(Req.InvenPos) < 0)
+            else if (n < 0)
                 result = DONTEXIST_ITEM;
             else
-                c.Items.RemoveAt(c.FindItem(Req.InvenPos));
+                c.Items.RemoveAt(n);
             ans.Header = Head(CMD.ANS_REMOVEITEM, result);
             ans.InvenPosNum = (ushort)(result == Rtn.SUCCESS ? 1 : 0);
             CPacketWriter writer = new CPacketWriter();

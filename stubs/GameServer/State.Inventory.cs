@@ -71,5 +71,17 @@ namespace GameServer
             Items.Add(item);
             return item;
         }
+
+        /// <summary>Takes Amount of the stack at Items[n] (at 0 the record is gone); the changed record.</summary>
+        public ITEM_INFO TakeAt(int n, int Amount)
+        {
+            ITEM_INFO item = Items[n];
+            item.Amount -= (short)Amount;
+            if (item.Amount <= 0)
+                Items.RemoveAt(n);
+            else
+                Items[n] = item;
+            return item;
+        }
     }
 }
