@@ -498,7 +498,7 @@ namespace GameServer
 
         /// <summary>
         /// REQ_INDUNREWARD → ANS_INDUNREWARD: the cleared dungeon's next reward row (in turn) is the hero's (exp, points,
-        /// or items to the bag: SYN_ADDITEM), its price paid first.
+        /// or items to the bag: SYN_ADDITEM, its log ESTATE_INDUNREWARD), its price paid first.
         /// </summary>
         private void IndunReward(Link Link, REQ_INDUNREWARD Req)
         {
@@ -524,15 +524,7 @@ namespace GameServer
                 else if (row.Type == (ushort)EINDUN_REWARDTYPE.EINDUN_REWARDTYPE_ITEM)
                 {
                     ITEM_INFO? item = c.AddToBag(row.ItemId, (short)row.MinAmount);
-                    SYN_ADDITEM syn = new SYN_ADDITEM();
-                    syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
-                    syn.ItemNum = (ushort)(item != null ? 1 : 0);
-                    NetWork.Tcp.CPacketWriter writer = new NetWork.Tcp.CPacketWriter();
-                    writer.Write(syn);
-                    if (item != null)
-                        writer.Write(item.Value);
-                    Link.Send(writer);
-                    Log.Write(Link.Name, "-> SYN_ADDITEM " + syn.ItemNum + " items");
+                    ItemsAdded(Link, EITEM_LOG_STATE.ESTATE_INDUNREWARD, item != null ? new List<ITEM_INFO> { item.Value } : new List<ITEM_INFO>());
                 }
                 ans.Type = row.Type;
                 ans.ItemId = row.ItemId;

@@ -239,6 +239,22 @@ namespace GameServer
             Answer(Link, ans, (inven ? "bag " : "warehouse ") + ans.InvenMaxSize + " rtn " + result + " point " + ans.PointType + " " + ans.PointBalance);
         }
 
+        /// <summary>SYN_ADDITEM: the bag's records that a gain of items changed, with its source's item log (the client opens
+        /// its item box for some of them).</summary>
+        private static void ItemsAdded(Link Link, EITEM_LOG_STATE ItemLog, List<ITEM_INFO> Items)
+        {
+            SYN_ADDITEM syn = new SYN_ADDITEM();
+            syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
+            syn.Log = (ushort)ItemLog;
+            syn.ItemNum = (ushort)Items.Count;
+            CPacketWriter writer = new CPacketWriter();
+            writer.Write(syn);
+            foreach (ITEM_INFO i in Items)
+                writer.Write(i);
+            Link.Send(writer);
+            Log.Write(Link.Name, "-> SYN_ADDITEM " + Items.Count + " items");
+        }
+
         /// <summary>REQ_NPCSHOPITEMLIST → ANS_NPCSHOPITEMLIST with the store's items.</summary>
         private void ShopItemList(Link Link, REQ_NPCSHOPITEMLIST Req)
         {

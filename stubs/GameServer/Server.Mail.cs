@@ -112,18 +112,7 @@ namespace GameServer
                     post.Items.Remove(item);
                 }
                 if (added.Count > 0)
-                {
-                    SYN_ADDITEM syn = new SYN_ADDITEM();
-                    syn.Header = Head(CMD.SYN_ADDITEM, Rtn.SUCCESS);
-                    syn.Log = (ushort)EITEM_LOG_STATE.ESTATE_POST;
-                    syn.ItemNum = (ushort)added.Count;
-                    CPacketWriter writer = new CPacketWriter();
-                    writer.Write(syn);
-                    foreach (ITEM_INFO i in added)
-                        writer.Write(i);
-                    Link.Send(writer);
-                    Log.Write(Link.Name, "-> SYN_ADDITEM " + added.Count + " items");
-                }
+                    ItemsAdded(Link, EITEM_LOG_STATE.ESTATE_POST, added);
             }
             ANS_GETPOSTITEM ans = new ANS_GETPOSTITEM();
             ans.Header = Head(CMD.ANS_GETPOSTITEM, result);
