@@ -406,18 +406,23 @@ namespace GameServer
             }
         }
 
-        /// <summary>The day's reward as its row says: points onto the hero's points (SYN_UPDATEPOINT), an item by mail.</summary>
+        /// <summary>The day's reward as its row says (RewardGiven).</summary>
         private void AttendRewardGiven(Link Link, SAttendReward? Reward)
         {
-            Character c = Link.Hero;
             if (Reward == null)
                 return;
             SAttendReward r = Reward.Value;
-            if (r.Type == (ushort)EPROPERTY_TYPE.POINT)
-                AddPoint(Link, r.ItemId, r.Amount);
-            else if (r.Type == (ushort)EPROPERTY_TYPE.ITEM)
-                m_State.AddPost(c, "출석 체크", "출석 보상", (r.Attend + 1) + "일째 출석 보상입니다.",
-                    new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = r.ItemId, Amount = r.Amount });
+            RewardGiven(Link, r.Type, r.ItemId, r.Amount, "출석 체크", "출석 보상", (r.Attend + 1) + "일째 출석 보상입니다.");
+        }
+
+        /// <summary>A reward row's gift (its EPROPERTY_TYPE): points onto the hero's points (SYN_UPDATEPOINT), an item by
+        /// mail (a letter From, with its Title and Text).</summary>
+        private void RewardGiven(Link Link, ushort Type, ushort ItemId, uint Amount, string From, string Title, string Text)
+        {
+            if (Type == (ushort)EPROPERTY_TYPE.POINT)
+                AddPoint(Link, ItemId, Amount);
+            else if (Type == (ushort)EPROPERTY_TYPE.ITEM)
+                m_State.AddPost(Link.Hero, From, Title, Text, new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = ItemId, Amount = Amount });
         }
 
         /// <summary>REQ_RECVCOUPON → ANS_RECVCOUPON (a bare header with the result); the code's reward is in the mailbox.</summary>

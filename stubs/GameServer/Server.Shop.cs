@@ -159,13 +159,7 @@ namespace GameServer
             List<SCharacterEventReward> gift = null;
             Data.Tables.GetCharacterEventRewardListByAttrib(Data.Tables.GetCharacterEvent(Req.EventId).Value.Attrib, ref gift);
             foreach (SCharacterEventReward r in gift ?? new List<SCharacterEventReward>())
-            {
-                if (r.Type == (ushort)EPROPERTY_TYPE.POINT)
-                    AddPoint(Link, r.ItemId, r.MinAmount);
-                else if (r.Type == (ushort)EPROPERTY_TYPE.ITEM)
-                    m_State.AddPost(c, "운영자", "캐시샵 선물", "캐시샵 이벤트의 선물입니다.",
-                        new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = r.ItemId, Amount = r.MinAmount });
-            }
+                RewardGiven(Link, r.Type, r.ItemId, r.MinAmount, "운영자", "캐시샵 선물", "캐시샵 이벤트의 선물입니다.");
         }
 
         /// <summary>REQ_CASHITEMEVENTLIST → ANS_CASHITEMEVENTLIST with the category events of the data's event table that
