@@ -44,7 +44,7 @@ public class ShopTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("CashShopEventWindow(Clone)/Move") != null, 300));
             EngineHost.RunFrames(30);
             Assert.Contains("CashShopEventWindow(Clone)]\n  Title: 마일리지 상자\n  Guiding/Sale/Value: 20\n  Guiding/Sale/Percent: % 할인", Screen());
-            Assert.NotNull(Player.FindPath("CashShopEventWindow(Clone)/Guiding/Scroll/Grid/PurchaseGuidingItemCell(Clone)"));
+            Assert.Contains("PurchaseGuidingItemCell(Clone)/Name: 마일리지 [FFE400]x50", Screen());     // its point row, by name
             Assert.True(Global.CashShopMgr.bPurchaseGuiding);
 
             // Its button opens the shop (in the hero menu) on the guided product's category.
@@ -58,6 +58,8 @@ public class ShopTests
             Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)/Buy", TextWriter.Null));
             // The box lists what the product gives: its cashproductitemlist row's 50 mileage.
             Assert.Contains("MsgCashShopBox(Clone)]\n  Scroll/Grid/MsgCashShopCell(Clone)/Amount: x50\n  Title: 상품 구매\n  ProductName: 마일리지 상자", Screen());
+            Assert.True(Player.Command("click MsgCashShopBox(Clone)/Scroll/Grid/MsgCashShopCell(Clone)", TextWriter.Null));
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 마일리지", Screen());
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BuyCount: 구매 제한 3회 (1/3)"), 300));
             Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 마일리지\n"
@@ -103,6 +105,8 @@ public class ShopTests
             Assert.Contains("(button) Date/GoldReward/Reward1\n  (button) Permanent/Buy\n  (button) Permanent/PremiumReward/Reward0\n  (button) Permanent/PremiumReward/Reward1", Screen());
             Assert.Null(Player.FindPath("ShopWindow(Clone)/MounthPay/Date/PremiumReward"));
             Assert.Null(Player.FindPath("ShopWindow(Clone)/MounthPay/Permanent/GoldReward"));
+            Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/GoldReward/Reward0", TextWriter.Null));
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 다이아", Screen());        // the pass's own 300 diamonds
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/GoldReward/Reward1", TextWriter.Null));
             Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 골드", Screen());
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Permanent/PremiumReward/Reward1", TextWriter.Null));
