@@ -1,5 +1,7 @@
 /// <summary>
 /// Option bits of a character; the names each screen uses for hiding one costume piece share that piece's bit.
+/// CHARACTER_INFO.Options and REQ/ANS_UPDATECHARACTEROPTION carry 16 bits: the pet window's message options travel
+/// there beside the helmet and costume hiding, on the bits of OPTION_FORCE_ATTACK and OPTION_VENDOR (nothing sets those).
 /// </summary>
 [System.Flags]
 public enum ECHARACTER_OPTION : long
@@ -53,7 +55,7 @@ public enum ECHARACTER_OPTION : long
 	OPTION_EQUIP_BACKRIBBON2 = 1L << 30,
 	OPTION_EQUIP_DECO1 = 1L << 31,
 	OPTION_EQUIP_DECO2 = 1L << 32,
-	PET_PET_MSG_OFF = 1L << 33,
-	PET_ALL_PET_MSG_OFF = 1L << 34,
+	PET_PET_MSG_OFF = 1L << 4,
+	PET_ALL_PET_MSG_OFF = 1L << 5,
 	NOTLOADED_ALLPARTS = 1L << 35,
 }

@@ -46,7 +46,7 @@ namespace GameServer
 
         /// <summary>
         /// REQ_UPDATECHARACTEROPTION → ANS_UPDATECHARACTEROPTION: the character keeps the options it sends (the equipment
-        /// window's show/hide flags, as ECHARACTER_OPTION bits) and gets them back.
+        /// window's show/hide flags, the pet window's message options, as ECHARACTER_OPTION bits) and gets them back.
         /// </summary>
         private void UpdateCharacterOption(Link Link, REQ_UPDATECHARACTEROPTION Req)
         {
