@@ -1,7 +1,7 @@
 // Job 9, growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
 // wing button opens the wing window on the wing the character info carries, which is put on, grows for its material
-// and gold and is taken off; the pet button opens the pet window on the pet bag, where a pet is put on, reforged with another as its
-// material and summoned; the astra button opens the astras, one of which goes into a quick slot that the server
+// and gold and is taken off; the pet button opens the pet window on the pet bag, where a pet (its model shown) is put on, reforged with another as its
+// material, its message option kept, and summoned; the astra button opens the astras, one of which goes into a quick slot that the server
 // registers; the shop's growth plan tab shows the plan and its rewards, and it is bought for gold; the wing's costume tab
 // sells a costume for gold, worn once the wing is. The server refuses a wing at its highest grade or without the material,
 // gold or cash, a wing costume not sold, above the wing's grade, had or without its price, a pet reforge at the hero's
@@ -84,8 +84,16 @@ public class GrowthPartsTests
             Assert.Contains("PetList/Count: 2 / 64", Screen);
             Assert.Contains("Management/Info/Name: 아기 늑대", Screen);
             Assert.Contains("Management/Info/Level: Lv.0", Screen);
+            // Its model: itemdef's Value, monsterdef 9901's placeholder model.
+            Assert.True(EngineHost.RunUntil(() => Global.ViewCharacter.PetModelUnit != null, 300));
             Click("PetWindow(Clone)/Management/Btns/Equip");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Management/Btns/Equip/Label: 해제"), 300));
+            // The worn pet's message option travels in the character's 16 option bits and stays on.
+            Click("PetWindow(Clone)/Management/Info/Option/Msg");
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.PET_PET_MSG_OFF), 300));
+            Assert.Contains("(toggle True) Management/Info/Option/Msg", Player.Screen());
+            lock (Field.Server.State.Lock)
+                Assert.Equal((ushort)ECHARACTER_OPTION.PET_PET_MSG_OFF, Hero.Options);
             Click("PetWindow(Clone)/Management/Btns/Reforge");
             Click("PetWindow(Clone)/PetList/Grid/PetCell(Clone)#2/Icon/ItemIcon2D(Clone)");
             Assert.Contains("Reforge/Cost/Label: x50", Player.Screen());
