@@ -2,7 +2,8 @@
 // star keeper, NPC 9) keeps each hero's friendship with it; a talk (joke, listen, greeting) raises it, a gift of its
 // gift list raises it by the row's friendship for the row's price, and once it is full (its npcfriendship row) the
 // reward takes that much and gives the reward list's astras one unit of exp each (bootydef Exp, up the bootyexptable
-// levels). It reads the client's rows (npcfriendship, npcfriendshipgift, npcfriendshipreward, bootydef, bootyexptable).
+// levels to its last row's). It reads the client's rows (npcfriendship, npcfriendshipgift, npcfriendshipreward, bootydef,
+// bootyexptable).
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -73,8 +74,8 @@ namespace GameServer
 
         /// <summary>
         /// The reward of a full friendship: the row's Friendship is taken from it, and each astra of the reward list (Type 2,
-        /// a booty) gets its bootydef Exp, going up the levels of its bootyexptable rows whose exp it fills (Given: their
-        /// records); a friendship not yet full is refused.
+        /// a booty) gets its bootydef Exp, going up the levels of its bootyexptable rows whose exp it fills, up to the last
+        /// row's level, the client's top (Given: their records); a friendship not yet full is refused.
         /// </summary>
         public static short FriendshipReward(Character c, ushort NpcDefId, List<BOOTY_INFO> Given)
         {
@@ -89,7 +90,8 @@ namespace GameServer
                 SBootyDEF booty = Data.Tables.GetBootyDef(r.ItemId).Value;
                 byte lev = c.Astras.GetValueOrDefault(r.ItemId);
                 uint exp = (uint)c.AstraExp.GetValueOrDefault(r.ItemId) + booty.Exp;
-                for (SBootyExp? need = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev); need != null && exp >= need.Value.Exp; need = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev))
+                byte top = Data.Tables.GetBootyExpMaxLev(booty.ExpTableId);
+                for (SBootyExp? need = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev); need != null && lev < top && exp >= need.Value.Exp; need = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev))
                 {
                     exp -= need.Value.Exp;
                     ++lev;

@@ -91,7 +91,8 @@ public class QuestTests
             // The star keeper (where the regen data places it, 32, 8) offers 교감 (npcfunclist function 7): a talk raises
             // the friendship by 10, then the gift list shows its gift (500 gold for 20..30), which fills it (30); its reward
             // takes that and gives the astras a unit of exp each (10: 불꽃 별자리 10 of level 1's 20, 물결 별자리 from level
-            // 0 to 1). A second gift, with 100 gold left, is refused by the window itself.
+            // 0 to 1). A second gift, with 100 gold left, is refused by the window itself. She speaks her npcdef and
+            // npcfriendshipInfo texts.
             Run("click MsgSystemNoticeBox(Clone)/OK");
             foreach (Vector3 To in new[] { new Vector3(40f, 0f, 40f), new Vector3(32f, 0f, 24f) })     // in sight of the camera
             {
@@ -100,12 +101,15 @@ public class QuestTests
             }
             Run("touch 32 8");
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("NpcWindow(Clone)/Main/Btn0") != null, 900));
-            Assert.Contains("Name: 별지기 세라\n  Main/Btn0/Label: 교감", Run("wait 1"));
-            Assert.Contains("TypeName: 대화하기\n  CommScroll/Grid/NpcCommCell(Clone)/Explain02: 농담하기", Run("click NpcWindow(Clone)/Main/Btn0"));
+            Assert.Contains("Name: 별지기 세라\n  Text: 별을 보러 왔나요? 오늘 밤은 별자리가 유난히 밝네요.\n  Main/Btn0/Label: 교감", Run("wait 1"));
+            Screen = Run("click NpcWindow(Clone)/Main/Btn0");
+            Assert.Contains("AstraText: 저와 가까워지면 별자리의 은총을 나눠 드릴게요.", Screen);
+            Assert.Contains("TypeName: 대화하기\n  CommScroll/Grid/NpcCommCell(Clone)/Explain02: 농담하기", Screen);
             Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)");
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Explain00: 골드"), 300));
+            Assert.Contains("AstraText: 후후, 별똥별에 소원을 빌면 골드가 떨어질지도 몰라요.", Screen = Run("wait 1"));
             Assert.Contains("TypeName: 선물하기\n  CommScroll/Grid/NpcCommCell(Clone)/Gift/Icon2D(Clone)/Label_TR_BOTTOMINSIDE: 600/500\n"
-                + "  CommScroll/Grid/NpcCommCell(Clone)/Explain00: 골드\n  CommScroll/Grid/NpcCommCell(Clone)/Explain01: 교감도 +20~30", Run("wait 1"));
+                + "  CommScroll/Grid/NpcCommCell(Clone)/Explain00: 골드\n  CommScroll/Grid/NpcCommCell(Clone)/Explain01: 교감도 +20~30", Screen);
             Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)");
             Run("click NumberBox(Clone)/OK");
             Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(9702) != null, 300));
@@ -117,6 +121,13 @@ public class QuestTests
                 Assert.Equal(1, Field.Hero.Astras[9702]);
             }
             Assert.Equal(1, Global.BootyMgr.GetBooty(9702).GetLevel());
+            // The reward's effect (SetRecvAstraEffect plays it for a bootydef Type 20 reward; these astras are Type 1) shows
+            // its hidden name label at its tween's end.
+            CNpcWindow Npc = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
+            Npc.m_AstraLabel.gameObject.SetActive(false);
+            Npc.m_AstraEff.gameObject.SetActive(true);
+            Npc.m_AstraEff.Play(true);
+            Assert.True(EngineHost.RunUntil(() => Npc.m_AstraLabel.gameObject.activeSelf, 60));
             Assert.Contains("Text: 골드이(가) 400 부족합니다.", Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)"));
         }
     }
@@ -186,5 +197,9 @@ public class QuestRuleTests
         Assert.InRange(c.Friendship[9], 0, 10);
         Assert.Equal(new[] { (9701, 1, 10), (9702, 1, 0) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
         Assert.Equal(GameServer.Server.NOTENOUGH_FRIENDSHIP, GameServer.Server.FriendshipReward(c, 9, given));
+        c.Friendship[9] = 30;                                                                                     // a second fill
+        given.Clear();
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
+        Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 10) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());   // level 1 is its table's last
     }
 }
