@@ -1542,33 +1542,29 @@ public class CItemToolTip : CWindow
           {
             if (bResult == true)
             {
-              bool bRemove = true;
+              // 아이템 삭제: at once, or on the yes of the warning below
+              MsgBoxEvent Remove = (bool bRemove) =>
+              {
+                if (bRemove == true && Global.ItemMgr.ItemRemove(m_Item))
+                {
+                  m_ItemInfoWindow.Close();
+                }
+              };
               // 연마석일때
               if (0 < m_Item.GetOptionCount())
               {
                 Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText((UInt32)EINTERFACE_TEXT.OPTION_INCLUDED_ITEM_DELETE),
-                  EMSG_BOX_STYLE.BUTTON_2, this, (bool bOptionCheckResult) =>
-                {
-                  bRemove = bOptionCheckResult;
-                });
+                  EMSG_BOX_STYLE.BUTTON_2, this, Remove);
               }
               // 강화 에바 일때
               else if(0 < m_Item.GetEnhanced())
               {
                 Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText((UInt32)EINTERFACE_TEXT.ENHANCED_INCLUDED_ITEM_DELETE),
-                  EMSG_BOX_STYLE.BUTTON_2, this, (bool bOptionCheckResult) =>
-                {
-                  bRemove = bOptionCheckResult;
-                });
+                  EMSG_BOX_STYLE.BUTTON_2, this, Remove);
               }
-
-              if (bRemove == true)
+              else
               {
-                // 아이템 삭제
-                if (Global.ItemMgr.ItemRemove(m_Item))
-                {
-                  m_ItemInfoWindow.Close();
-                }
+                Remove(true);
               }
             }
           });

@@ -22,7 +22,8 @@ public class WorkshopTests
     /// <summary>
     /// Three swords (item 101, enhance rows 101: each level 1000 gold and one stone 201) in the bag with two stones and
     /// 1500 gold: enhancing the first once takes a stone and 1000 gold and shows level 1 of 3; a second try is refused
-    /// by the tab's own gold check with the shortfall (500). The second sword decomposes into two iron pieces, the
+    /// by the tab's own gold check with the shortfall (500); its Delete from the bag waits for the enhanced item's warning,
+    /// whose No keeps it. The second sword decomposes into two iron pieces, the
     /// enhanced one hands its level down to the third for the last stone, and the third is extracted into an essence.
     /// </summary>
     [Fact]
@@ -65,6 +66,18 @@ public class WorkshopTests
             Assert.Equal(1, Sword.GetEnhanced());
             lock (F.Server.State.Lock)
                 Assert.Equal(1, F.Hero.Items.Find(i => i.Pos == 32).Enhanced);
+
+            // The enhanced sword's Delete from the bag waits for the answer of its warning (text 7237): No keeps it.
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "BagButton");
+            Click("click InventoryWindow(Clone)/Tab/Tab2");
+            Click(string.Format(Slot, 1));
+            Click("click ItemToolTip(Clone)/Delete");
+            Click("click MsgBox(Clone)/Yes");
+            Assert.Contains("Text: 강화된 아이템입니다. 그래도 버리시겠습니까?", Player.Screen());
+            Click("click MsgBox(Clone)/No");
+            Assert.Same(Sword, Global.ItemMgr.FindItem(32));
+            Click("click ItemToolTip(Clone)/Close");
 
             // Decompose: the second sword shows what it gives (itemdecompose 101: two iron pieces 202) and goes.
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
