@@ -127,7 +127,7 @@ public class SocialTests
     /// player's request waits on the alarm panel and is accepted there, its leaving and entering again show in the
     /// messenger, and it is removed again; the hero blocks it from its chat line, its world chat no longer shows,
     /// and the block list is saved as the game saves it on quitting and read back; a coupon's letter in the mailbox is
-    /// listed, read and its items taken.
+    /// listed, read and its items taken, and 모두 받기 takes the other letter.
     /// </summary>
     [Fact]
     public void ChatWhisperPartyAndBlock_WithASecondPlayer()
@@ -141,6 +141,7 @@ public class SocialTests
             mate.Name = "Mate";
             mate.Race = 2;
             mate.Class = 2;
+            state.AddPost(hero, "운영자", "선물", "물약 하나", new POST_ITEM { Type = (ushort)EPOSTITEM_TYPE.ITEM, ItemId = 7003, Amount = 1 });
             GameServer.Coupons.Use(state, hero, "WELCOME2026");       // its reward (500 gold, five potions) comes by mail
         }))
         using (OtherPlayer other = new OtherPlayer(F.Server.State.Groups[0].Channels[0].Port, "mate", mate.Idx))
@@ -274,10 +275,18 @@ public class SocialTests
             Assert.Contains("List/Grid/MailCell(Clone)/Subject: 쿠폰 보상", Screen());
             Click("MailBoxWIndow(Clone)/Post/Recv");
             Click("MsgBox(Clone)/Yes");
-            Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("MsgItemBox(Clone)"), 300), Screen());
             Assert.Contains("MsgItemBox(Clone)]\n  Text: 아이템을 받았습니다.\n  Scroll/Grid/MsgItemBoxCell(Clone)/Name: 빨간 물약\n  Scroll/Grid/MsgItemBoxCell(Clone)/Count: x5", Screen().Replace("\r", ""));
+
+            // 모두 받기: after its wait, each letter's one-button box (text 1200) takes it.
+            Click("MsgItemBox(Clone)/Yes");
+            Click("MailBoxWIndow(Clone)/List/RemoveAll");
+            Click("MsgBox(Clone)/Yes");
+            Assert.True(EngineHost.RunUntil(() => Screen().Replace("\r", "").Contains("Text: 대기 시간이 지났습니다.\n  OK/Label: 확인"), 60), Screen());
+            Click("MsgBox(Clone)/OK");
+            Assert.True(EngineHost.RunUntil(() => !Screen().Contains("MailCell(Clone)"), 300), Screen());
             Assert.Equal(500, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));
-            Assert.Equal(5u, Global.ItemMgr.GetItemCount_Inven(7003));
+            Assert.Equal(6u, Global.ItemMgr.GetItemCount_Inven(7003));
             lock (F.Server.State.Lock)
             {
                 Assert.Empty(F.Server.State.PostsOf(F.Hero));
