@@ -130,6 +130,10 @@ public class DungeonPartsTests
             Do("click DungeonReadyWindow(Clone)/Ready");
             InDungeon(2001);
             Assert.Contains("Minimap/Name: 망각의 탑", Screen());
+            UseTicket();                    // the count ticket is not for a dungeon
+            Assert.Contains("Text: 던전에서는 사용할 수 없습니다.", Screen());
+            Do("click ItemToolTip(Clone)/Close");
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             Do("key Escape");
             Assert.Contains("Text: 던전에서 탈출하시겠습니까?", Screen());
             Do("click MsgBox(Clone)/Yes");

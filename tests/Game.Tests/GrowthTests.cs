@@ -147,6 +147,10 @@ public class GrowthTests
                 Assert.Equal(1, Hero.Collection[9501]);
             Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow).SetActiveWindow(false);
 
+            // None registered yet, the transform button gets the server's refusal and its text (1900).
+            Assert.True(Player.Command("click BottomWindow(Clone)/Transform/Button", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Text: 등록된 변신이 없습니다."), 300));
+
             // The transform the new character has (불의 정령, level 1) is registered; the other is not had.
             Assert.NotNull(Global.WindowMgr.GetDynamicWindow<CTransformWindow>(EWINDOW_ID.TransformWindow));
             EngineHost.RunFrames(2);
@@ -180,6 +184,10 @@ public class GrowthTests
             // shows in the body's slot, Top, and its worn pet (position 30) in the Charm slot, and in no other.
             Assert.Contains("Info: Friend / Lv.7 /  / [FFBB00]전투력 80\n", Player.Screen().Replace("\r", ""));
             Assert.Contains("(toggle True) Tab\n  (button) Equip/Top/ItemIcon2D(Clone)\n  (button) Equip/Charm/ItemIcon2D(Clone)\n  (button) Close", Player.Screen().Replace("\r", ""));
+            // The pet's tool tip names its type (text 7200 + its sub-type 1100).
+            Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Equip/Charm/ItemIcon2D(Clone)", TextWriter.Null));
+            Assert.Contains("Info/Type: 종류 : 펫", Player.Screen());
+            Assert.True(Player.Command("click ItemToolTip(Clone)/Close", TextWriter.Null));
             Assert.True(Player.Command("click CharacterInfoWindow(Clone)/Close", TextWriter.Null));
             Assert.Null(Player.FindPath("CharacterInfoWindow(Clone)/Close"));
 
