@@ -346,7 +346,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_LEARNSKILL → ANS_LEARNSKILL with the skill-point and gold balances after paying (and the new gear
-        /// score); a refused request gets its code and changes nothing.
+        /// score), and the skill slot that held the learned step, which now holds the next; a refused request gets its
+        /// code and changes nothing.
         /// </summary>
         private void LearnSkill(Link Link, REQ_LEARNSKILL Req)
         {
@@ -356,13 +357,16 @@ namespace GameServer
             ans.Header = Head(CMD.ANS_LEARNSKILL, result);
             ans.CurSkillId = Req.CurSkillId;
             ans.NextSkillId = Req.NextSkillId;
-            ans.QuickSlotId = byte.MaxValue;        // not put in a quick slot (the client takes ids under 22)
+            int slot = result == Rtn.SUCCESS && Req.CurSkillId != 0 ? SkillSlot(c, Req.CurSkillId) : -1;
+            ans.QuickSlotId = slot >= 0 ? slot : byte.MaxValue;     // the slot moved to the next step, else none (the client takes ids under 22)
             List<POINT_INFO> points = new List<POINT_INFO>();
             if (result == Rtn.SUCCESS)
             {
                 SkillRow next = FindSkill(Req.NextSkillId).Value;
                 c.Skills.Remove(Req.CurSkillId);
                 c.Skills.Add(Req.NextSkillId);
+                if (slot >= 0)
+                    c.AstraSlots[(ushort)slot] = Req.NextSkillId;
                 c.Points[SkillPointType] = c.Point(SkillPointType) - next.SkillPoint;
                 c.Points[GoldType] = c.Point(GoldType) - next.Money;
                 points.Add(new POINT_INFO { Type = (ushort)EPOINT_TYPE.SKILL, Balance = c.Point(SkillPointType) });
@@ -374,7 +378,7 @@ namespace GameServer
             foreach (POINT_INFO p in points)
                 writer.Write(p);
             Link.Send(writer);
-            Log.Write(Link.Name, "-> ANS_LEARNSKILL " + Req.CurSkillId + " -> " + Req.NextSkillId + " rtn " + result);
+            Log.Write(Link.Name, "-> ANS_LEARNSKILL " + Req.CurSkillId + " -> " + Req.NextSkillId + " slot " + ans.QuickSlotId + " rtn " + result);
             if (result == Rtn.SUCCESS)
             {
                 SYN_CHARACTERGEARSCORE score = GearScore(c);
@@ -396,12 +400,19 @@ namespace GameServer
             foreach (SkillRow s in SkillRows)
                 if (s.GroupId == skill.Value.GroupId && s.Step <= skill.Value.Step)
                     c.Points[SkillPointType] = c.Point(SkillPointType) + s.SkillPoint;
-            foreach (KeyValuePair<ushort, ushort> q in c.AstraSlots)
-                if (q.Key <= SkillSlotLast && q.Value == SkillId)
-                    Slot = q.Key;
+            Slot = SkillSlot(c, SkillId);
             if (Slot >= 0)
                 c.AstraSlots[(ushort)Slot] = 0;
             return Rtn.SUCCESS;
+        }
+
+        /// <summary>The skill slot (0..4) that holds the skill, -1 none.</summary>
+        private static int SkillSlot(Character c, ushort SkillId)
+        {
+            foreach (KeyValuePair<ushort, ushort> q in c.AstraSlots)
+                if (q.Key <= SkillSlotLast && q.Value == SkillId)
+                    return q.Key;
+            return -1;
         }
 
         /// <summary>

@@ -16,10 +16,10 @@ public class GrowthTests
     /// <summary>
     /// A level 3 warrior with 40 rest exp waiting takes it as it is; the status window shows its level, class, race, exp
     /// and stats (physical attack 20 + 4 a level, critical 5%); the skill learn window offers 강타 (step 1 of 2), its level-up button asks, and the server's answer makes it
-    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold, and its slot registration puts it on W (its reset
-    /// gives the point back and empties W); the monster collection's first monster
+    /// learned (1/2, the next step's costs) and takes 1 skill point and 100 gold, and its slot registration puts it on W; the monster collection's first monster
     /// goes to level 1 for 10 cash; the transform it has is registered and, the rest exp having filled its TP (60 + 40),
-    /// taken; another character's info shows with its gear score and worn item.
+    /// taken; another character's info shows with its gear score and worn item; at level 5 (the exp booster) the skill's
+    /// second step moves W to it, and its reset gives both steps' points back and empties W.
     /// </summary>
     [Fact]
     public void RestExpIsTaken_HeroStatusShowsTheStats_ASkillIsLearned_AMonsterCollected_AndATransformRegistered()
@@ -104,26 +104,6 @@ public class GrowthTests
             Assert.True(EngineHost.RunUntil(() => { lock (Field.Server.State.Lock) return Hero.AstraSlots.ContainsKey(1); }, 300));
             lock (Field.Server.State.Lock)
                 Assert.Equal(9101, Hero.AstraSlots[1]);
-            // Its reset (asked first): the server's answer forgets it, gives its skill point back, empties W and takes its
-            // gear score off; no waiting window stays.
-            Assert.True(Player.Command("click SkilllearnWindow(Clone)/Active/Icon0", TextWriter.Null));
-            Assert.True(Player.Command("click SkilllearnWindow(Clone)/Reset", TextWriter.Null));
-            Assert.Contains("Text: 스킬을 초기화하시겠습니까?", Player.Screen());
-            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
-            Assert.True(EngineHost.RunUntil(() => !Global.SkillMgr.IsHeroSkillLearnList(9101), 300));
-            EngineHost.RunFrames(2);
-            Screen = Player.Screen();
-            Assert.Contains("Active/Icon0/Count: 0/2", Screen);
-            Assert.DoesNotContain("WaitingWindow]", Screen);
-            Assert.Equal(2, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
-            Assert.False(Global.SlotMgr.IsAddSkillSlot(9101));
-            Assert.Equal(0u, Global.HERO.ObjectStatus.SkillScore);
-            lock (Field.Server.State.Lock)
-            {
-                Assert.Empty(Hero.Skills);
-                Assert.Equal(2, Hero.Point((ushort)EPOINT_TYPE.SKILL));
-                Assert.Equal(0, Hero.AstraSlots[1]);
-            }
             Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(false);
 
             // The monster collection of field 1000: 들쥐 from level 0 to 1 for 10 cash (the next level asks 20).
@@ -206,6 +186,35 @@ public class GrowthTests
             }
             Assert.True(Player.Command("click HeroStateWindow(Clone)/Bottom/ExpBooster", TextWriter.Null));
             Assert.Null(Player.FindPath("MsgBox(Clone)/OK"));
+
+            // At level 5 the skill's second step: the server's answer moves W to it. Its reset (asked first) forgets it,
+            // gives the points of both steps back, empties W and takes its gear score off; no waiting window stays.
+            Global.WindowMgr.GetDynamicWindow<CSkilllearnWindow>(EWINDOW_ID.SkilllearnWindow).SetActiveWindow(true);
+            EngineHost.RunFrames(2);
+            foreach (string Button in new[] { "Active/Icon0", "LvUp" })
+                Assert.True(Player.Command("click SkilllearnWindow(Clone)/" + Button, TextWriter.Null), Button);
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Global.SkillMgr.IsHeroSkillLearnList(9102), 300));
+            Assert.Equal(9102, Global.SlotMgr.GetQuickSkillSLotList()[(EQUICK_SLOT)1].m_SlotInfo.ObjectId);
+            lock (Field.Server.State.Lock)
+                Assert.Equal(9102, Hero.AstraSlots[1]);
+            Assert.True(Player.Command("click SkilllearnWindow(Clone)/Reset", TextWriter.Null));
+            Assert.Contains("Text: 스킬을 초기화하시겠습니까?", Player.Screen());
+            Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => !Global.SkillMgr.IsHeroSkillLearnList(9102), 300));
+            EngineHost.RunFrames(2);
+            Screen = Player.Screen();
+            Assert.Contains("Active/Icon0/Count: 0/2", Screen);
+            Assert.DoesNotContain("WaitingWindow]", Screen);
+            Assert.Equal(4, Global.HERO.Money.GetCurrency(EPOINT_TYPE.SKILL));
+            Assert.False(Global.SlotMgr.IsAddSkillSlot(9102));
+            Assert.Equal(0u, Global.HERO.ObjectStatus.SkillScore);
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Empty(Hero.Skills);
+                Assert.Equal(4, Hero.Point((ushort)EPOINT_TYPE.SKILL));      // level 5's four
+                Assert.Equal(0, Hero.AstraSlots[1]);
+            }
         }
     }
 
