@@ -643,6 +643,7 @@ namespace GameServer
         {
             Guild.Members.Remove(c);
             Guild.Positions.Remove(c.Idx);
+            Guild.Contribs.Remove(c.Idx);
             AddHistory(Guild, EGUILD_HISTORY.EGUILD_HISTORY_QUIT, c.Name);
             Link l = LinkOf(c);
             if (l != null)
@@ -703,6 +704,18 @@ namespace GameServer
             m_State.Guilds.Remove(guild);
         }
 
+        /// <summary>The contribution types each member has done on Today: a new day empties the guild's record (the day's
+        /// reset, at midnight).</summary>
+        public static Dictionary<ulong, int> ContribsOn(Guild Guild, DateTime Today)
+        {
+            if (Guild.ContribDay != Today.Date)
+            {
+                Guild.ContribToday.Clear();
+                Guild.ContribDay = Today.Date;
+            }
+            return Guild.ContribToday;
+        }
+
         /// <summary>REQ_GUILDCONTRIBSTATE → ANS_GUILDCONTRIBSTATE: the contribution types the hero has done today (bits).</summary>
         private void GuildContribState(Link Link)
         {
@@ -710,7 +723,7 @@ namespace GameServer
             ANS_GUILDCONTRIBSTATE ans = new ANS_GUILDCONTRIBSTATE();
             ans.Header = Head(CMD.ANS_GUILDCONTRIBSTATE, guild == null ? CANNOT_FIND_GUILDINFO : Rtn.SUCCESS);
             int done;
-            if (guild != null && guild.ContribToday.TryGetValue(Link.Hero.Idx, out done))
+            if (guild != null && ContribsOn(guild, DateTime.Today).TryGetValue(Link.Hero.Idx, out done))
                 ans.ContribState = done;
             ans.LeftResetTime = (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds;
             Answer(Link, ans, "state " + ans.ContribState);
@@ -728,7 +741,7 @@ namespace GameServer
             Guild guild = c == null ? null : m_State.GuildOf(c);
             int done = 0;
             if (guild != null)
-                guild.ContribToday.TryGetValue(c.Idx, out done);
+                ContribsOn(guild, DateTime.Today).TryGetValue(c.Idx, out done);
             short result = Rtn.SUCCESS;
             if (c == null)
                 result = Rtn.NOTFOUND_CHARACTERINFO;

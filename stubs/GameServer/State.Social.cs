@@ -27,6 +27,7 @@ namespace GameServer
         public int SiegeBid;                                    // the gold bid for the siege, 0 none
         public readonly Dictionary<ulong, int> Contribs = new Dictionary<ulong, int>();    // by character index
         public readonly Dictionary<ulong, int> ContribToday = new Dictionary<ulong, int>(); // contribution types done today
+        public System.DateTime ContribDay;                      // the day ContribToday holds
         public Guild WarFoe;                                    // the guild war's foe while matched, and when the war ends
         public System.DateTime WarEnds;
     }

@@ -166,7 +166,7 @@ public class GuildPartsTests
     }
 }
 
-/// <summary>The stand-in server's rules for the guild's skills, shop, boss and members' positions (no engine).</summary>
+/// <summary>The stand-in server's rules for the guild's skills, shop, boss, members' positions and the day's contributions (no engine).</summary>
 public class GuildPartsRuleTests
 {
     [Fact]
@@ -206,5 +206,15 @@ public class GuildPartsRuleTests
         Assert.Equal((short)EERROR_CODE.ALEADY_EXISTS_GUILDBOSS, S.RecallBossResult(602, S.GuildDungeonId, true, 100));
         Assert.Equal((short)EERROR_CODE.CANNOT_FIND_GUILDBOSSINFO, S.RecallBossResult(602, 1000, false, 100));   // outside the dungeon
         Assert.Equal(-1701, S.RecallBossResult(602, S.GuildDungeonId, false, 99));
+    }
+
+    [Fact]
+    public void ContributionsOfTheDay_AreEmptiedAtTheDaysReset()
+    {
+        GameServer.Guild Guild = new GameServer.Guild();
+        System.DateTime Night = new System.DateTime(2026, 3, 1, 23, 59, 0);
+        S.ContribsOn(Guild, Night)[7] = 1;
+        Assert.Equal(1, S.ContribsOn(Guild, Night.AddSeconds(30))[7]);      // the same day keeps it
+        Assert.Empty(S.ContribsOn(Guild, Night.AddMinutes(1)));              // midnight empties it
     }
 }

@@ -29,7 +29,7 @@ public class GuildTests
     /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
     /// lock is released) and contributes from the events tab: the guild's experience grows, the reward's guild points are the
     /// hero's and the next guild info keeps the contribution; from the member menu the hero makes the member its deputy (the
-    /// notice names the rank), whispers to it and puts it out; the hero disbands the guild (calling off the guild war that was
+    /// notice names the rank), whispers to it and puts it out (its own contribution leaves with it); the hero disbands the guild (calling off the guild war that was
     /// never asked is no error); the other player's new guild invites the hero, who accepts from the alarm panel and joins.
     /// </summary>
     [Fact]
@@ -156,6 +156,9 @@ public class GuildTests
             got = other.Wait(EPAKCETCMD.ANS_GUILDINFO);
             Assert.Equal(10, got.Read<ANS_GUILDINFO>().GuildInfo.ContribPoint);
             Assert.Equal(10u, got.Read<GUILDMEMBER_INFO>().GearScore);
+            // The member contributes too (its free type); put out below, its contribution leaves the guild with it.
+            other.Send(new REQ_GUILDCONTRIB { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_GUILDCONTRIB }, ContribType = 1 });
+            Assert.Equal(0, other.Wait(EPAKCETCMD.ANS_GUILDCONTRIB).Read<ANS_GUILDCONTRIB>().Header.Rtn);
 
             // The member menu: the member made deputy (부길드장 임명), then put out (길드 추방); the guild disbanded.
             Click("GuildWindow(Clone)/Tab/Tab0");
@@ -175,6 +178,8 @@ public class GuildTests
             Click("PopUpMenuWindow(Clone)/Back/PopUpButton(Clone)#5");
             Click("MsgBox(Clone)/Yes");
             Assert.Equal(1, other.Wait(EPAKCETCMD.ANS_QUITGUILD).Read<ANS_QUITGUILD>().bReject);
+            lock (F.Server.State.Lock)
+                Assert.Equal(new[] { F.Hero.Idx }, F.Server.State.Guilds[0].Contribs.Keys);
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains("GuildMemberCell(Clone)/Name: Mate"), 300), Screen());
             Click("GuildWindow(Clone)/Leave");
             Click("MsgBox(Clone)/Yes");
