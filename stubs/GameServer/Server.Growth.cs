@@ -287,7 +287,7 @@ namespace GameServer
         /// <summary>ANS_CHARACTERINFO's growth part: the rest exp waiting (with that of the time since the hero left) and the
         /// count of booty records (WriteGrowthBooty); a new character's first skill points, those of its level (a skill
         /// point a level above the first), go into its points (which the answer carries).</summary>
-        private static void GrowthInfo(Character c, ref ANS_CHARACTERINFO Ans)
+        private void GrowthInfo(Character c, ref ANS_CHARACTERINFO Ans)
         {
             if (!c.Points.ContainsKey(SkillPointType))
                 c.Points[SkillPointType] = (c.Lev - 1) * Levels.SkillPointsPerLevel;
@@ -296,7 +296,7 @@ namespace GameServer
             c.LeftAt = null;
             Ans.RestExp = c.RestExp;
             Ans.RestExpRate = c.RestExpRate;
-            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count + c.WingCostumes.Count);
+            Ans.BootyNum = (ushort)(c.Transforms.Count + c.Collection.Count + c.Astras.Count + c.WingCostumes.Count + FighterOf(c).Booty.Count);
             Ans.bWingInfo = 1;
         }
 
@@ -598,8 +598,9 @@ namespace GameServer
             Answer(Link, ans, "booty " + Req.BootyId + " lev " + ans.BootyInfo.Lev + " rtn " + result);
         }
 
-        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms, collected monsters, astras and wing costumes.</summary>
-        private static void WriteGrowthBooty(CPacketWriter Writer, Character c)
+        /// <summary>ANS_CHARACTERINFO's booty records (BootyNum of them): the hero's transforms, collected monsters, astras, wing
+        /// costumes and the booty picked up.</summary>
+        private void WriteGrowthBooty(CPacketWriter Writer, Character c)
         {
             foreach (KeyValuePair<ushort, byte> b in c.Transforms)
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value });
@@ -609,6 +610,8 @@ namespace GameServer
                 Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = 1, Lev = b.Value, Exp = c.AstraExp.GetValueOrDefault(b.Key) });
             foreach (ushort b in c.WingCostumes)
                 Writer.Write(new BOOTY_INFO { BootyId = b, Amount = 1 });
+            foreach (KeyValuePair<ushort, short> b in FighterOf(c).Booty)
+                Writer.Write(new BOOTY_INFO { BootyId = b.Key, Amount = b.Value });
         }
 
         /// <summary>Whether the hero may register this transform: one it has, above level 0.</summary>

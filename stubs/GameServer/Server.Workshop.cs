@@ -146,7 +146,7 @@ namespace GameServer
         }
 
         /// <summary>ANS_CHARACTERINFO followed by the character's item and point records (their counts in the answer).</summary>
-        private static void AnswerCharacterInfo(Link Link, ANS_CHARACTERINFO Ans, Character c, string Note, Guild Guild = null)
+        private void AnswerCharacterInfo(Link Link, ANS_CHARACTERINFO Ans, Character c, string Note, Guild Guild = null)
         {
             Ans.bGuildInfo = (byte)(Guild != null ? 1 : 0);
             List<ITEM_INFO> items = c != null ? c.Items : new List<ITEM_INFO>();

@@ -1,5 +1,5 @@
 // Job 14's other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
-// the upgrade to grade 2 for gold, and its store's jelly (a slain slime's) sold for gold; the siege event's window with the castle's
+// the upgrade to grade 2 for gold, and its store's jelly (a slain slime's, kept over a re-login) sold for gold; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
 // the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
@@ -83,6 +83,14 @@ public class DungeonPartsTests
             Do("click BottomWindow(Clone)/Skill/Q");
             Assert.True(EngineHost.RunUntil(() => Global.BootyMgr.GetBooty(601) != null, 600));
             Do("touch 8 8");
+            // A re-login (the system menu's character select, then Start): the character info brings the jelly back.
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select", "click MsgBox(Clone)/Yes" })
+                Do(Line);
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") != null, 900));
+            EngineHost.RunFrames(30);
+            Do("click SelectWindow(Clone)/Start");
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") == null, 300));
+            BackInField();
 
             // The territory: the herb garden from the server's list, its information and a production started.
             Do("click RightTopWindow(Clone)/Home");
