@@ -184,7 +184,6 @@ public enum EWINDOW_ID
     DupStateCountDown,
     DupStateExit,
     DurabilityPopup,
-    EVENT_SIEGE_WINDOW,
     EWINDOW_ID_BESTRANKING_WINDOW,
     EWINDOW_ID_DIALOGUE,
     EWINDOW_ID_FORMATION,

@@ -103,11 +103,11 @@ public class CSiegeWindow : CWindow
 
         if (bActive)
         {
-            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.EVENT_SIEGE_WINDOW, null);
+            Global.WindowMgr.AddDisplayPopup(EWINDOW_ID.SiegeWindow, null);
         }
         else
         {
-            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.EVENT_SIEGE_WINDOW);
+            Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.SiegeWindow);
         }
     }
 
@@ -123,7 +123,7 @@ public class CSiegeWindow : CWindow
         {
             // On close, the window is destroyed instead of being kept hidden, so its state does
             // not carry over to the next time it opens.
-            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.EVENT_SIEGE_WINDOW);
+            Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.SiegeWindow);
         }
     }
     #endregion

@@ -34,6 +34,8 @@ public class SiegeBidTests
             Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             Do("click RightTopWindow(Clone)/Event");
             Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
+            Do("click SiegeWindow(Clone)/Close");           // closed, it opens again
+            Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
             Do("click SiegeWindow(Clone)/Back1/Bidding");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("BiddingWindow(Clone)]\n  PointInfo: 보유 골드: 1000"), 300), Screen());
             lock (F.Server.State.Lock)      // a rival guild bids 600 while the window is open
