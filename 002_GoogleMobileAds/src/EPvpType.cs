@@ -1,5 +1,5 @@
 public enum EPvpType
 {
 	PT_NONE,
-	CHAMPIONSHIP,
+	CHAMPIONSHIP = 3,     // names hidden behind text 447, as CTargetWindow and CChatManager do at PvpType 3
 }

@@ -130,6 +130,10 @@ public class FieldTests
             lock (Server.State.Lock)
                 Assert.Equal((byte)EOBJECT_PVPSTATE.PVP_ALL, Walker.PvpState);
             Assert.Equal((byte)EOBJECT_PVPSTATE.PVP_ALL, Other.Wait(PacketDef.EPAKCETCMD.SYN_CHANGEPVPSTATE).Read<PacketDef.SYN_CHANGEPVPSTATE>().PvpState);
+            // Mate picks 전체 too: its name card turns to the PK colour.
+            Other.Send(new PacketDef.REQ_CHANGEPVPSTATE { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_CHANGEPVPSTATE },
+                PvpState = (byte)EOBJECT_PVPSTATE.PVP_ALL });
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[NameCard] [FF0000]Mate"), 300), Player.Screen());
             Assert.True(Player.Command("click HeroStateWindow(Clone)/PkMode/Button", TextWriter.Null));
             Assert.Contains("초 후에 바꿀 수 있습니다.", Player.Screen());
 
