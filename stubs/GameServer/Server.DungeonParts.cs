@@ -477,13 +477,13 @@ namespace GameServer
         public const string SiegeGuildName = "Keepers";
         public const ushort SiegeTaxRate = 5;             // percent, on the NPC store's gold prices (Server.Inventory.cs)
 
-        /// <summary>On entering a field: the siege event, open for bids for two hours, its tax rate and its owner guild.</summary>
+        /// <summary>On entering a field: the siege event, open for bids until the bidding's end (Server.SiegeBid.cs), its tax rate and its owner guild.</summary>
         private void SiegeEventIn(Link Link)
         {
             Guild owner = SiegeOwner();
             SYN_SIEGEWAREVENTUPDATE syn = new SYN_SIEGEWAREVENTUPDATE();
             syn.Header = Head(CMD.SYN_SIEGEWAREVENTUPDATE, Rtn.SUCCESS);
-            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = owner != null ? owner.Idx : SiegeGuildIdx, TaxRate = SiegeTaxRate, State = 1, LeftTime = 7200 };
+            syn.SiegeWarEventInfo = new SIEGEWAREVENT_INFO { IndunId = SiegeId, GuildIdx = owner != null ? owner.Idx : SiegeGuildIdx, TaxRate = SiegeTaxRate, State = 1, LeftTime = SiegeBidLeft() };
             Answer(Link, syn, "siege " + SiegeId + " open, held by guild " + syn.SiegeWarEventInfo.GuildIdx);
             SiegeStatus(Link);
         }

@@ -1,11 +1,24 @@
 // The stand-in game server, the siege bid (job 15): a guild's master, of a guild of level 5 or more, bids gold for the
-// siege of the castle (indundef 2900); the bid must be above the highest bid so far, each guild bids once.
+// siege of the castle (indundef 2900); the bid must be above the highest bid so far, each guild bids once. The bidding
+// ends at one time (State.SiegeBidTime after the first field entry); then the guild with the highest bid wins the siege,
+// the next bidding opens, and the heroes in a field are told (the siege event; the winner's members, its status).
+using System;
+using System.Collections.Generic;
+using System.Threading;
 using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
 
 namespace GameServer
 {
+    public partial class State
+    {
+        /// <summary>When the siege's bidding ends (UTC; MinValue until the first field entry opens it), and the seconds
+        /// one runs (the stand-in's, as the guild war's).</summary>
+        public DateTime SiegeBidEnds;
+        public int SiegeBidTime = 600;
+    }
+
     public partial class Server
     {
         /// <summary>The guild level a siege bid needs (CSiegeWindow.OnBidding, CGuildEventWindow.OpenGuildWarfare).</summary>
@@ -70,6 +83,45 @@ namespace GameServer
             ans.IndunId = IndunId;
             ans.Price = hasBid ? guild.SiegeBid : SiegeHighestBid();
             Answer(Link, ans, "siege " + IndunId + (hasBid ? " bid " : " no bid, highest ") + ans.Price);
+        }
+
+        /// <summary>The seconds left of the siege's bidding (the first call opens it).</summary>
+        private uint SiegeBidLeft()
+        {
+            if (m_State.SiegeBidEnds == DateTime.MinValue)
+                OpenSiegeBid();
+            return (uint)Math.Max(0, Math.Ceiling((m_State.SiegeBidEnds - DateTime.UtcNow).TotalSeconds));
+        }
+
+        /// <summary>A bidding of State.SiegeBidTime; at its end the guild with the highest bid wins the siege, the bids are
+        /// over and the next bidding opens, and each hero in a field (not a dungeon's) gets the siege event anew.</summary>
+        private void OpenSiegeBid()
+        {
+            m_State.SiegeBidEnds = DateTime.UtcNow.AddSeconds(m_State.SiegeBidTime);
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    int highest = SiegeHighestBid();
+                    Guild winner = m_State.Guilds.Find(g => highest > 0 && g.SiegeBid == highest);
+                    if (winner != null)
+                    {
+                        m_State.SiegeWinner = winner.Idx;
+                        m_State.SiegeOver = false;
+                    }
+                    foreach (Guild g in m_State.Guilds)
+                        g.SiegeBid = 0;
+                    OpenSiegeBid();
+                    foreach (Link l in new List<Link>(m_Shown.Keys))
+                        if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
+                            SiegeEventIn(l);
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change(m_State.SiegeBidTime * 1000, Timeout.Infinite);
         }
     }
 }

@@ -1,5 +1,6 @@
-// Job 14's siege: the master of the guild whose bid won (the stand-in server's State.SiegeWinner) learns on entering the
-// field that the siege is on, enters the castle's field from the guild window's siege event, takes the castle at its gate
+// Job 14's siege: the master of a level-5 guild bids for it, and once the bidding closes (the stand-in server's
+// State.SiegeBidTime, short here) its bid, the highest, has won: the master learns in the field that the siege is on,
+// enters the castle's field from the guild window's siege event, takes the castle at its gate
 // (the field's end point) and sees the result and its score; back in the field, the siege is over and the guild holds the
 // castle, whose tax its master reserves a rate for and distributes.
 using System.IO;
@@ -30,12 +31,31 @@ public class SiegeWarTests
             guild.Members.Add(hero);
             guild.Positions[hero.Idx] = 1;
             state.Guilds.Add(guild);
-            state.SiegeWinner = guild.Idx;
+            hero.Points[GameServer.Server.Gold] = 1000;
+            state.SiegeBidTime = 20;
         }))
         {
-            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetSiegeWarInfo(GameServer.Server.SiegeId) != null, 300));
             Do("click GuideWindow(Clone)/Guid/Skip");
             Do("click MsgBox(Clone)/Yes");
+            Do("click RightTopWindow(Clone)/Home");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
+            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
+            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.GuildInfo.HasValue, 300));
+            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Do("click RightTopWindow(Clone)/Event");
+            Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
+            Do("click SiegeWindow(Clone)/Back1/Bidding");
+            Do("type BiddingWindow(Clone)/Count/Input 500");
+            Do("click BiddingWindow(Clone)/Bidding");
+            Do("click MsgBox(Clone)/Yes");
+            Until("입찰한 골드: 500");
+            lock (F.Server.State.Lock)
+                F.Server.State.SiegeBidTime = 600;      // the next bidding runs long
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.SiegeWar.GetSiegeWarInfo(GameServer.Server.SiegeId) != null, 900));
+            lock (F.Server.State.Lock)
+                Assert.Equal(77UL, F.Server.State.SiegeWinner);
+            Do("click BiddingWindow(Clone)/Close");
+            Do("click SiegeWindow(Clone)/Close");
             Do("click RightTopWindow(Clone)/Home");
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
@@ -81,7 +101,6 @@ public class SiegeWarTests
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
             Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
             Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
-            Do("click RightTopWindow(Clone)/Event");
             Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
             Assert.Contains("Back1/GuildName: Bidders\n  Back1/Guild1/Name: Walker", Screen());
             Do("click SiegeWindow(Clone)/Back1/Reward");
