@@ -333,28 +333,20 @@ namespace GameServer
                 Log.Write(Link.Name, "-> SYN_DROPITEMLIST drop " + dropId + " booty " + m.Kind.BootyId);
             }
 
-            Timer timer = null;
-            timer = new Timer(_ =>
+            After(RespawnMs, () =>
             {
-                lock (m_State.Lock)
+                if (!m_Monsters.Remove(m))
+                    return;
+                SYN_MONSTEROUT outPacket = new SYN_MONSTEROUT();
+                outPacket.Header = Head(CMD.SYN_MONSTEROUT, Rtn.SUCCESS);
+                outPacket.Id = m.Id;
+                FieldMonster again = Place(new MonsterSpawn { Kind = m.Kind, FieldId = m.FieldId, PosX = m.PosX, PosY = m.PosY });
+                if (Link.Hero != null && Link.Hero.FieldId == m.FieldId)
                 {
-                    m_Timers.Remove(timer);
-                    if (!m_Monsters.Remove(m))
-                        return;
-                    SYN_MONSTEROUT outPacket = new SYN_MONSTEROUT();
-                    outPacket.Header = Head(CMD.SYN_MONSTEROUT, Rtn.SUCCESS);
-                    outPacket.Id = m.Id;
-                    FieldMonster again = Place(new MonsterSpawn { Kind = m.Kind, FieldId = m.FieldId, PosX = m.PosX, PosY = m.PosY });
-                    if (Link.Hero != null && Link.Hero.FieldId == m.FieldId)
-                    {
-                        Answer(Link, outPacket, "monster " + m.Id);
-                        MonsterIn(Link, again);
-                    }
+                    Answer(Link, outPacket, "monster " + m.Id);
+                    MonsterIn(Link, again);
                 }
-                timer.Dispose();
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change(RespawnMs, Timeout.Infinite);
+            });
         }
 
         /// <summary>REQ_PICKITEM → ANS_PICKITEM with the booty's new count; a drop that is not there is refused.</summary>
@@ -419,6 +411,23 @@ namespace GameServer
                 ans.PosY = c.PosY;
             }
             Answer(Link, ans, "type " + Req.ReviveType + " rtn " + result + " hp " + ans.CurHp);
+        }
+
+        /// <summary>Runs Do once, under the state's lock, Ms milliseconds from now (unless the host stops first).</summary>
+        private void After(int Ms, Action Do)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                lock (m_State.Lock)
+                {
+                    m_Timers.Remove(timer);
+                    Do();
+                }
+                timer.Dispose();
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            m_Timers.Add(timer);
+            timer.Change(Ms, Timeout.Infinite);
         }
 
         /// <summary>Stops the pending monster returns (the host's end).</summary>

@@ -8,7 +8,6 @@
 // (indundef, fielddef 2000 and 2100) by the few facts its answers need; no monsters, no fight.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -257,24 +256,16 @@ namespace GameServer
             syn.CutSceneId = v.Dungeon.CutSceneId;
             syn.Round = 1;
             Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene " + syn.CutSceneId);
-            Timer timer = null;
-            timer = new Timer(_ =>
+            After(CutSceneMs, () =>
             {
-                lock (m_State.Lock)
+                if (Link.Hero != null && Link.Hero.FieldId == v.Dungeon.Id)
                 {
-                    m_Timers.Remove(timer);
-                    if (Link.Hero != null && Link.Hero.FieldId == v.Dungeon.Id)
-                    {
-                        syn.CutSceneId = 0;
-                        Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene ends");
-                        NoticeBossAppears(Link, v.Dungeon.CutSceneId);
-                        BossIn(Link, v);
-                    }
+                    syn.CutSceneId = 0;
+                    Answer(Link, syn, "dungeon " + syn.FieldId + " cut scene ends");
+                    NoticeBossAppears(Link, v.Dungeon.CutSceneId);
+                    BossIn(Link, v);
                 }
-                timer.Dispose();
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change(CutSceneMs, Timeout.Infinite);
+            });
         }
 
         /// <summary>Where a dungeon's boss stands: off the way from its start to its end.</summary>

@@ -12,7 +12,6 @@
 // 1000 exp.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -659,24 +658,16 @@ namespace GameServer
             Answer(Link, ans, "transform " + ans.TransformId + " lev " + ans.TransformLev + " for " + ans.TransformTime + " ms rtn " + result);
             if (result != Rtn.SUCCESS || ans.TransformTime == 0)
                 return;
-            Timer timer = null;
-            timer = new Timer(_ =>
+            After((int)ans.TransformTime, () =>
             {
-                lock (m_State.Lock)
-                {
-                    m_Timers.Remove(timer);
-                    c.Transformed = false;
-                    ANS_TRANSFORM end = new ANS_TRANSFORM();
-                    end.Header = Head(CMD.ANS_TRANSFORM, Rtn.SUCCESS);
-                    end.CurTp = c.Tp;
-                    end.MaxTp = Levels.MaxTp;
-                    if (Link.Hero == c)
-                        Answer(Link, end, "transform ends");
-                }
-                timer.Dispose();
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change((int)ans.TransformTime, Timeout.Infinite);
+                c.Transformed = false;
+                ANS_TRANSFORM end = new ANS_TRANSFORM();
+                end.Header = Head(CMD.ANS_TRANSFORM, Rtn.SUCCESS);
+                end.CurTp = c.Tp;
+                end.MaxTp = Levels.MaxTp;
+                if (Link.Hero == c)
+                    Answer(Link, end, "transform ends");
+            });
         }
 
         /// <summary>REQ_REGISTERTRANSFORM → ANS_REGISTERTRANSFORM: the transform the hero has becomes its registered one.</summary>

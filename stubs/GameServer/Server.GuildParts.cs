@@ -8,7 +8,6 @@
 // monsters do).
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using NetWork.Tcp;
 using PacketDataDef;
 using PacketDef;
@@ -258,20 +257,12 @@ namespace GameServer
         /// <summary>On entering the war's field: the war ends for the hero's guild at its time.</summary>
         private void GuildWarEntered(Character c)
         {
-            Timer timer = null;
-            timer = new Timer(_ =>
+            After((int)(GuildWarLeft(c) * 1000) + 100, () =>
             {
-                lock (m_State.Lock)
-                {
-                    m_Timers.Remove(timer);
-                    Guild guild = m_State.GuildOf(c);
-                    if (guild != null && guild.WarFoe != null && DateTime.UtcNow >= guild.WarEnds)
-                        EndGuildWar(guild);
-                }
-                timer.Dispose();
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change((int)(GuildWarLeft(c) * 1000) + 100, Timeout.Infinite);
+                Guild guild = m_State.GuildOf(c);
+                if (guild != null && guild.WarFoe != null && DateTime.UtcNow >= guild.WarEnds)
+                    EndGuildWar(guild);
+            });
         }
 
         /// <summary>A guild's score and grade in a war: its members in the war's field; 2 for the more (the win), 1 for

@@ -4,7 +4,6 @@
 // the next bidding opens, and the heroes in a field are told (the siege event; the winner's members, its status).
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using PacketDataDef;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -98,30 +97,22 @@ namespace GameServer
         private void OpenSiegeBid()
         {
             m_State.SiegeBidEnds = DateTime.UtcNow.AddSeconds(m_State.SiegeBidTime);
-            Timer timer = null;
-            timer = new Timer(_ =>
+            After(m_State.SiegeBidTime * 1000, () =>
             {
-                lock (m_State.Lock)
+                int highest = SiegeHighestBid();
+                Guild winner = m_State.Guilds.Find(g => highest > 0 && g.SiegeBid == highest);
+                if (winner != null)
                 {
-                    m_Timers.Remove(timer);
-                    int highest = SiegeHighestBid();
-                    Guild winner = m_State.Guilds.Find(g => highest > 0 && g.SiegeBid == highest);
-                    if (winner != null)
-                    {
-                        m_State.SiegeWinner = winner.Idx;
-                        m_State.SiegeOver = false;
-                    }
-                    foreach (Guild g in m_State.Guilds)
-                        g.SiegeBid = 0;
-                    OpenSiegeBid();
-                    foreach (Link l in new List<Link>(m_Shown.Keys))
-                        if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
-                            SiegeEventIn(l);
+                    m_State.SiegeWinner = winner.Idx;
+                    m_State.SiegeOver = false;
                 }
-                timer.Dispose();
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change(m_State.SiegeBidTime * 1000, Timeout.Infinite);
+                foreach (Guild g in m_State.Guilds)
+                    g.SiegeBid = 0;
+                OpenSiegeBid();
+                foreach (Link l in new List<Link>(m_Shown.Keys))
+                    if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
+                        SiegeEventIn(l);
+            });
         }
     }
 }

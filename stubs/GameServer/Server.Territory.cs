@@ -108,20 +108,12 @@ namespace GameServer
         /// hero's link then (a dungeon's way back logs in again) if it is on and has not collected it.</summary>
         private void TerritoryDone(Character c, int EndTick)
         {
-            System.Threading.Timer timer = null;
-            timer = new System.Threading.Timer(_ =>
+            After(Math.Max(0, EndTick - Environment.TickCount) + 100, () =>
             {
-                lock (m_State.Lock)
-                {
-                    m_Timers.Remove(timer);
-                    Link now = LinkOf(c);
-                    if (now != null && c.TerritoryEndTick == EndTick)
-                        Answer(now, new SYN_NOTICETERRITORY { Header = Head(CMD.SYN_NOTICETERRITORY, Rtn.SUCCESS), Type = TerritoryType }, "territory " + TerritoryType + " done");
-                }
-                timer.Dispose();
-            }, null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-            m_Timers.Add(timer);
-            timer.Change(Math.Max(0, EndTick - Environment.TickCount) + 100, System.Threading.Timeout.Infinite);
+                Link now = LinkOf(c);
+                if (now != null && c.TerritoryEndTick == EndTick)
+                    Answer(now, new SYN_NOTICETERRITORY { Header = Head(CMD.SYN_NOTICETERRITORY, Rtn.SUCCESS), Type = TerritoryType }, "territory " + TerritoryType + " done");
+            });
         }
 
         /// <summary>The result of collecting: the client's own codes for an unknown territory, no production and one not
