@@ -249,7 +249,7 @@ public class CGameOptionWindow : CWindow
 		}
 		// Settings that reach the scene (frame rate, visible-user count, pool culling, terrain,
 		// hero auto settings) are applied only when m_ChangeOption is set; otherwise only
-		// view-time, auto-quality and resolution changes are written out.
+		// view-time, auto-quality, resolution and input changes are written out.
 		if (m_ChangeOption)
 		{
 			if (m_ChangeViewTimeNetwork)
@@ -296,6 +296,12 @@ public class CGameOptionWindow : CWindow
 			{
 				m_ChangeResolution = false;
 				Global.GameMgr.m_Option.SaveResolution(false);
+			}
+
+			if (m_ChangeInputSystem)
+			{
+				m_ChangeInputSystem = false;
+				Global.GameMgr.m_Option.SaveDataInput();
 			}
 
 			Global.GameMgr.m_Option.CalcFrameRate();
@@ -362,7 +368,7 @@ public class CGameOptionWindow : CWindow
 		else
 		{
 			// With no general option change, PlayerPrefs.Save is called only if at least one of
-			// the three separate saves below actually ran.
+			// the four separate saves below actually ran.
 			bool bSave = false;
 			if (m_ChangeViewTimeNetwork)
 			{
@@ -406,6 +412,12 @@ public class CGameOptionWindow : CWindow
 			{
 				m_ChangeResolution = false;
 				Global.GameMgr.m_Option.SaveResolution(false);
+				bSave = true;
+			}
+			if (m_ChangeInputSystem)
+			{
+				m_ChangeInputSystem = false;
+				Global.GameMgr.m_Option.SaveDataInput();
 				bSave = true;
 			}
 			if(bSave == true)

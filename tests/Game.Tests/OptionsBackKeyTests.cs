@@ -66,6 +66,11 @@ public class OptionsBackKeyTests
             Assert.Contains("(toggle True) Option2/Detail/Effect/Off\n", Screen());
             Assert.False(Global.GameMgr.m_Option.Effect);
 
+            // The input tab: the target button turned off.
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Input", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Input/TargetButton/Off", TextWriter.Null));
+            Assert.Contains("(toggle True) Input/TargetButton/Off\n", Screen());
+
             // The account tab: the guest account and its link button.
             Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Account", TextWriter.Null));
             Assert.Contains("Account/Account/Connect: 연결 계정 : 게스트", Screen());
@@ -100,12 +105,20 @@ public class OptionsBackKeyTests
             }
             Assert.Equal(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_NONE, Global.GameMgr.m_Option.AccountType);
 
-            // Closing saves: the next start loads the effects off, the others as they were.
+            // Closing saves: the next start loads the effects and the target button off, the others as they were.
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
             Assert.DoesNotContain("GameOptionWindow(Clone)]", Screen());
             Assert.DoesNotContain("MsgBox(Clone)]", Screen());
             Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.Effect.ToString(), 1));
             Assert.Equal(1, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EffectMonster.ToString(), 1));
+            Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EnableInputButton.ToString(), 1));
+
+            // The input tab alone changed (map touch move off) is saved too when the window closes.
+            Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/GameOption", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Input", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Input/MapTouch/Off", TextWriter.Null));
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
+            Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EnableMapTouchMove.ToString(), 1));
 
             // The system menu's exit asks to quit; No keeps the game.
             Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/Exit", TextWriter.Null));
