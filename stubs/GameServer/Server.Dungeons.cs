@@ -21,6 +21,14 @@ namespace GameServer
         public readonly Dictionary<ushort, INDUN_INFO> Induns = new Dictionary<ushort, INDUN_INFO>();    // the counts of the dungeons with an EnterLimit
     }
 
+    public partial class State
+    {
+        /// <summary>When the arena's event first opened (UTC; MinValue until the first field entry opens it), and the
+        /// seconds it is open, then closed, by turns.</summary>
+        public DateTime ArenaOpens;
+        public int ArenaTime = 3600;
+    }
+
     public partial class Server
     {
         /// <summary>A dungeon: its field (SIndunDEF.Id = SFieldDEF.Id), level gate, start, end and clear rewards.</summary>
@@ -223,8 +231,12 @@ namespace GameServer
                 Answer(Link, boss, "boss " + BossId + " closed");
                 SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
                 syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
-                syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = 1, LeftTime = 3600 };
-                Answer(Link, syn, "arena " + ArenaId + " open");
+                if (m_State.ArenaOpens == DateTime.MinValue)
+                    m_State.ArenaOpens = DateTime.UtcNow;
+                double turn = (DateTime.UtcNow - m_State.ArenaOpens).TotalSeconds % (2 * m_State.ArenaTime);
+                bool open = turn < m_State.ArenaTime;
+                syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = (ushort)(open ? 1 : 0), LeftTime = (uint)Math.Ceiling((open ? 1 : 2) * m_State.ArenaTime - turn) };
+                Answer(Link, syn, "arena " + ArenaId + (open ? " open " : " closed ") + syn.ArenaEventInfo.LeftTime + " s");
                 SiegeEventIn(Link);
                 TeamEventsIn(Link);
             }

@@ -5,7 +5,7 @@
 // end clears it, the result shows and its exp and gold are the hero's, and its reward picks (one free, one for gold); leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
 // characters' rankings; the arena window
 // shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
-// decides the bout at once, and the result leads back to the field.
+// decides the bout at once, and the result leads back to the field; closed, it counts down to its opening.
 using System;
 using System.IO;
 using UnityEngine;
@@ -31,8 +31,22 @@ public class DungeonTests
     [Fact]
     public void Dungeon_Rankings_AndArena_FromTheHeroMenu()
     {
-        using (InField Field = new InField())
+        using (InField Field = new InField((state, hero) => state.ArenaOpens = DateTime.UtcNow.AddSeconds(-state.ArenaTime)))
         {
+            // The arena's hour is over: closed, it counts down to its opening in the count-down box.
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ArenaButton");
+            string s = Screen();
+            Assert.Contains("MsgBoxTime(Clone)]\n  Text: 대결장이 열려 있지 않습니다. 다음 개장까지 남은 시간: / 59분 ", s);
+            int at = s.IndexOf("시간: / 59분 ");
+            string left = s.Substring(at, s.IndexOf('\n', at) - at);          // e.g. 시간: / 59분 57초
+            Assert.True(EngineHost.RunUntil(() => !Screen().Contains(left + "\n"), 300), Screen());
+            Assert.Contains("시간: / 59분 ", Screen());
+            Click("MsgBoxTime(Clone)/OK");
+            Assert.DoesNotContain("MsgBoxTime(Clone)", Screen());
+            lock (Field.Server.State.Lock)
+                Field.Server.State.ArenaOpens = DateTime.UtcNow;        // the next field entry finds it open
+
             // The dungeon: its row in the window, entering, the timer, the clear at its end, the result and the way out.
             Click("RightTopWindow(Clone)/Home");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/DungeonButton");
@@ -143,7 +157,7 @@ public class DungeonTests
             // The arena: record and ranking, three opponents, a won bout and the way back.
             Click("RightTopWindow(Clone)/Home");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ArenaButton");
-            string s = Screen();
+            s = Screen();
             Assert.Contains("ArenaRankCell(Clone)/Name: Walker\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Rank: 3rd\n  Main/Rank/Scroll/Grid/ArenaRankCell(Clone)/Score: 1000점", s);
             Assert.Contains("Main/Time: 남은 시간 / 59분 ", s);
             Assert.Contains("Main/Hero/Score: 1000점\n  Main/Hero/RankRate: 상위 75%\n  Main/Hero/Rank: 3rd", s);
