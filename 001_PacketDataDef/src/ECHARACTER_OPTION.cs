@@ -1,7 +1,8 @@
 /// <summary>
 /// Option bits of a character; the names each screen uses for hiding one costume piece share that piece's bit.
-/// CHARACTER_INFO.Options and REQ/ANS_UPDATECHARACTEROPTION carry 16 bits: the pet window's message options travel
-/// there beside the helmet and costume hiding, on the bits of OPTION_FORCE_ATTACK and OPTION_VENDOR (nothing sets those).
+/// CHARACTER_INFO.Options and REQ/ANS_UPDATECHARACTEROPTION carry 16 bits: the six costume pieces are the six bits that
+/// CObjectState.CheckChaOption tells apart (OPTION_TARGET .. OPTION_VENDOR, in the same order), and the pet window's
+/// message options travel beside them on bits 13 and 14.
 /// </summary>
 [System.Flags]
 public enum ECHARACTER_OPTION : long
@@ -20,22 +21,22 @@ public enum ECHARACTER_OPTION : long
 	NormalShield = 1L << 10,
 	NormalWeapon = 1L << 11,
 	EST_NORMAL = 1L << 12,
-	COSTUME_HELMET = 1L << 13,
+	COSTUME_HELMET = OPTION_TARGET,
 	ECO_COSTUME_HIDE_HELMET = COSTUME_HELMET,
 	ECO_NO_SHOW_HAT = COSTUME_HELMET,
 	ECharacterOption_COSTUME_HATHIDDEN = COSTUME_HELMET,
 	ECT_COS_HELM = COSTUME_HELMET,
-	COSTUME_ARMOR = 1L << 14,
+	COSTUME_ARMOR = OPTION_ATTACK,
 	ECharacterOption_COSTUME_JACKETHIDDEN = COSTUME_ARMOR,
 	ECT_COS_ARMOR = COSTUME_ARMOR,
-	COSTUME_GLOVES = 1L << 15,
+	COSTUME_GLOVES = OPTION_MOVE,
 	COSTUME_GAUNTLET = COSTUME_GLOVES,
 	ECT_COS_GLOVE = COSTUME_GLOVES,
-	COSTUME_SHOES = 1L << 16,
+	COSTUME_SHOES = OPTION_PARTY,
 	COSTUME_BOOTS = COSTUME_SHOES,
 	ECharacterOption_COSTUME_BOOTHIDDEN = COSTUME_SHOES,
 	ECT_COS_FOOT = COSTUME_SHOES,
-	TALIS_WEAPON = 1L << 17,
+	TALIS_WEAPON = OPTION_FORCE_ATTACK,
 	ECharacterOption_COSTUME_WEAPONHIDDEN = TALIS_WEAPON,
 	ECT_COS_RWEAPON = TALIS_WEAPON,
 	ECHARACTER_OPTION_ARMOR = 1L << 18,
@@ -44,7 +45,7 @@ public enum ECHARACTER_OPTION : long
 	ECHARACTER_OPTION_NECKLACE = 1L << 21,
 	ECHARACTER_OPTION_EARRING = 1L << 22,
 	ECHARACTER_OPTION_BELT = 1L << 23,
-	TALIS_SHIELD = 1L << 24,
+	TALIS_SHIELD = OPTION_VENDOR,
 	COSTUME_SHIELD = TALIS_SHIELD,
 	ECharacterOption_NAMEVISIBLE = 1L << 25,
 	COSTUME_THIGH = 1L << 26,
@@ -55,7 +56,7 @@ public enum ECHARACTER_OPTION : long
 	OPTION_EQUIP_BACKRIBBON2 = 1L << 30,
 	OPTION_EQUIP_DECO1 = 1L << 31,
 	OPTION_EQUIP_DECO2 = 1L << 32,
-	PET_PET_MSG_OFF = 1L << 4,
-	PET_ALL_PET_MSG_OFF = 1L << 5,
+	PET_PET_MSG_OFF = 1L << 13,
+	PET_ALL_PET_MSG_OFF = 1L << 14,
 	NOTLOADED_ALLPARTS = 1L << 35,
 }

@@ -16,7 +16,7 @@ public class MakingAlchemyTests
 {
     private const string Menu = "click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/";
     private const string Back = "click HeroMenuWindow(Clone)/WindowBack/Top/BackButton";
-    private const ushort Stone = 201, Piece = 202, Essence = 203, Clothes = 7005, Horse = 7006;
+    private const ushort Stone = 201, Piece = 202, Essence = 203, Clothes = 7005, Horse = 7006, Helm = 104;
 
     private static void Click(string Line)
     {
@@ -48,7 +48,8 @@ public class MakingAlchemyTests
     /// Seven iron pieces and 350 gold: making recipe 1 (two pieces, 100 gold) gives a stone; alchemy 202 (three pieces,
     /// 200 gold) an essence; with two pieces and 50 gold left the alchemy list shows the material short and the making
     /// window's own gold check refuses with the shortfall. The mount tab lists only the horse, the costume tab only
-    /// the clothes; the helmet toggle hides and shows the helmet through the server's answer.
+    /// the clothes; the helmet toggle hides and shows the helmet through the server's answer, the costume shoes' toggle
+    /// holds after it, and the hero menu's model follows the costume helm's.
     /// </summary>
     [Fact]
     public void MakingAndAlchemyTakeTheirMaterials_AndTheBagsMountCostumeTabsAndHelmetToggleWork()
@@ -58,6 +59,7 @@ public class MakingAlchemyTests
             Hero.AddToBag(Piece, 7);
             Hero.AddToBag(Clothes, 1);
             Hero.AddToBag(Horse, 1);
+            Hero.Items.Add(new ITEM_INFO { Idx = 9201, Pos = (ushort)EITEM_EQUIP.ITEM_EQUIP_HEAD, ItemId = Helm, Amount = 1 });
             Hero.Points[Server.Gold] = 350;
         }))
         {
@@ -139,6 +141,29 @@ public class MakingAlchemyTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("(toggle True) Visible/Helmet"), 150));
             lock (F.Server.State.Lock)
                 Assert.Equal(0, F.Hero.Options);
+
+            // The costume tab's toggles: the shoes' hiding travels in the 16 option bits and holds after the answer; the
+            // hero menu's model follows the costume helm's: shown again, the worn helm is loaded anew on it and on the
+            // hero (its row has no model, which each load logs).
+            Click("click EquipmentWindow(Clone)/Tab/Normal");
+            Click("click EquipmentWindow(Clone)/Visible/CosFoot");
+            Assert.True(EngineHost.RunUntil(() => Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.ECT_COS_FOOT), 150));
+            Assert.Contains("(toggle False) Visible/CosFoot", Screen());
+            lock (F.Server.State.Lock)
+                Assert.Equal((ushort)ECHARACTER_OPTION.ECT_COS_FOOT, F.Hero.Options);
+            Click("click EquipmentWindow(Clone)/Visible/CosHelmet");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("(toggle False) Visible/CosHelmet"), 150));
+            List<string> Logs = new List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { lock (Logs) Logs.Add(Text); };
+            Application.logMessageReceivedThreaded += Keep;
+            try
+            {
+                Click("click EquipmentWindow(Clone)/Visible/CosHelmet");
+                Assert.True(EngineHost.RunUntil(() => Screen().Contains("(toggle True) Visible/CosHelmet"), 150));
+            }
+            finally { Application.logMessageReceivedThreaded -= Keep; }
+            Assert.Equal(new[] { "Model ID is Zero Check -> equipment list", "Model ID is Zero Check -> equipment list" }, Logs);
+            Assert.Contains("(toggle False) Visible/CosFoot", Screen());
         }
     }
 }
