@@ -6,7 +6,7 @@
 // rows of the event's Attrib, points at once, items by mail), then runs to the day's end.
 // It knows the products of the client's data rows (cashshopdef, cashproduct, cashproductitemlist) by the few facts
 // its answers need. A product sold for real money is never sold here: the client's store purchase goes through
-// the store's stand-in, which answers unpaid.
+// the store's stand-in, which answers unpaid (the server gives the purchase its payload and takes its cancel).
 using System.Collections.Generic;
 using PacketDataDef;
 using PacketDef;
@@ -87,6 +87,8 @@ namespace GameServer
                 case CMD.REQ_BUYCASHITEM: BuyCashItem(Link, Reader.Read<REQ_BUYCASHITEM>()); return true;
                 case CMD.REQ_PAYMENTLOGLIST: PaymentLogList(Link, Reader.Read<REQ_PAYMENTLOGLIST>()); return true;
                 case CMD.REQ_CHARACTEREVENT: CharacterEvent(Link, Reader.Read<REQ_CHARACTEREVENT>()); return true;
+                case CMD.REQ_PAYMENTPAYLOAD: PaymentPayload(Link, Reader.Read<REQ_PAYMENTPAYLOAD>()); return true;
+                case CMD.REQ_CANCELPAYMENTPURCHASE: CancelPaymentPurchase(Link, Reader.Read<REQ_CANCELPAYMENTPURCHASE>()); return true;
             }
             return false;
         }
@@ -270,6 +272,29 @@ namespace GameServer
             Log.Write(Link.Name, "-> ANS_BUYCASHITEM product " + product.Id + " rtn 0, point " + product.PriceId + " now " + c.Point(product.PriceId));
             if (GivesAchieve(product.Id))
                 AchievesChanged(Link);
+        }
+
+        /// <summary>
+        /// REQ_PAYMENTPAYLOAD → ANS_PAYMENTPAYLOAD: the purchase's token for the build's store, the character's and
+        /// the product's ids; the store's stand-in then answers unpaid and the client cancels it.
+        /// </summary>
+        private void PaymentPayload(Link Link, REQ_PAYMENTPAYLOAD Req)
+        {
+            Character c = Link.Hero;
+            short result = c == null ? Rtn.NOTFOUND_CHARACTERINFO : FindProduct(Req.ProductId) == null ? (short)EERROR_CODE.NOTFOUND_CASHITEM : Rtn.SUCCESS;
+            ANS_PAYMENTPAYLOAD ans = new ANS_PAYMENTPAYLOAD();
+            ans.Header = Head(CMD.ANS_PAYMENTPAYLOAD, result);
+            ans.ProductId = Req.ProductId;
+            ans.szPayload = result == Rtn.SUCCESS ? c.Idx + "-" + Req.ProductId : string.Empty;
+            Answer(Link, ans, "product " + Req.ProductId + " rtn " + result + ", payload " + ans.szPayload);
+        }
+
+        /// <summary>REQ_CANCELPAYMENTPURCHASE → ANS_CANCELPAYMENTPURCHASE: the store's purchase is dropped (nothing was bought).</summary>
+        private void CancelPaymentPurchase(Link Link, REQ_CANCELPAYMENTPURCHASE Req)
+        {
+            ANS_CANCELPAYMENTPURCHASE ans = new ANS_CANCELPAYMENTPURCHASE();
+            ans.Header = Head(CMD.ANS_CANCELPAYMENTPURCHASE, Link.Hero == null ? Rtn.NOTFOUND_CHARACTERINFO : Rtn.SUCCESS);
+            Answer(Link, ans, "payload " + Req.szPayload);
         }
 
         /// <summary>REQ_PAYMENTLOGLIST → ANS_PAYMENTLOGLIST: the log of real-money payments, empty (the store stand-ins take none).</summary>

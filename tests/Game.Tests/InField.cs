@@ -12,6 +12,8 @@ public sealed class InField : IDisposable
 {
     public GameServer.Host Server;
     public GameServer.Character Hero;
+    /// <summary>The stand-in server's entry port (the client's server setting for a later login).</summary>
+    public ushort Port;
 
     /// <summary>Starts the program and the stand-in server and walks into field 1000 with a new character;
     /// Prepare (may be null) changes the character in the server's state before it is chosen.</summary>
@@ -24,7 +26,6 @@ public sealed class InField : IDisposable
         Player.Command("click WebNoticeWindow(Clone)/Back", TextWriter.Null);
         Assert.True(EngineHost.RunUntil(() => IGlobal.DataMgr.m_bIsLoad, 300));
 
-        ushort Port;
         Server = StartHost(out Port);
         Global.GameMgr.m_Option.SaveDataAccountType(PacketDataDef.EACCOUNT_TYPE.ACCOUNT_GUEST);
         Global.NetworkMgr.Connect(Port, "127.0.0.1");     // the entry server's list, then its first channel (CChannelManager keeps it)

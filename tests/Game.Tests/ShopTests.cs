@@ -1,7 +1,8 @@
 // Job 15, the cash shop: the shop window (the right top window's shop button) lists the categories of the data rows
 // and each category's products that the stand-in server sends; a product sold for points is bought through the
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
-// store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought. A hero of
+// store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought (a ONE store
+// build's, after the server's payload, answers unpaid and the purchase is cancelled). A hero of
 // level 2 to 20 (the purchase guiding's data row) who comes back after five minutes away, with the rest exp the server
 // gives for them, gets the shop's category event (the data's event table) and then the purchase guiding after it,
 // whose button opens the shop on the guided product. A hero without a VIP ticket is VIP none. Each monthly pass shows
@@ -131,6 +132,38 @@ public class ShopTests
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("InventoryWindow(Clone)/Tab/Tab0") != null, 300));
             Assert.Null(Player.FindPath("InventoryWindow(Clone)/NpcStore"));
             Assert.Null(Player.FindPath("InventoryWindow(Clone)/Warehouse"));
+
+            // A build for the ONE store (the scene's store setting, for the next login, at this test's server): the login
+            // creates its back-end, which initialises; the diamonds' purchase asks the server for its payload, the store's
+            // stand-in answers unpaid, the client cancels the purchase with the server and shows the store's answer, and
+            // the waiting window closes: nothing is bought.
+            Global.GameMgr.m_StoreType = EPAYMENT_STORE.EPAYMENT_STORE_ONESTORE;
+            Global.GameMgr.m_Addr = "127.0.0.1:" + Field.Port;
+            foreach (string Line in new[] { "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select", "click MsgBox(Clone)/Yes" })
+                Assert.True(Player.Command(Line, TextWriter.Null), Line);
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Back") != null, 300));
+            Assert.True(Player.Command("click SelectWindow(Clone)/Back", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("LoginWindow(Clone)/Login/GameStart") != null, 300));
+            Assert.True(Player.Command("click LoginWindow(Clone)/Login/GameStart", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("ServerSelectWindow(Clone)/Enter/Start") != null, 300));
+            Assert.True(Player.Command("click ServerSelectWindow(Clone)/Enter/Start", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Start") != null, 300));
+            Assert.True(Player.Command("click SelectWindow(Clone)/Start", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("RightTopWindow(Clone)/CashShop") != null && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+            Assert.True(Global.IAPManager.IsInit);
+            Assert.True(Player.Command("click RightTopWindow(Clone)/CashShop", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.FindPath("ShopWindow(Clone)/Tab/Tab2") != null, 300));
+            Assert.True(Player.Command("click ShopWindow(Clone)/Tab/Tab2", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Name: 다이아 100개"), 300));
+            Assert.True(Player.Command("click ShopWindow(Clone)/Scroll/Grid/CashShopCell(Clone)#2/Buy", TextWriter.Null));
+            Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => !Screen().Contains("PopUpUI/WaitingWindow]"), 300), Screen());
+            Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: ErrorCode:1 Not paid: no ONE store in this build.", Screen());
+            lock (Field.Server.State.Lock)
+            {
+                Assert.Equal(50, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
+                Assert.False(Field.Hero.ShopBought.ContainsKey(2));
+            }
         }
     }
 }
