@@ -121,7 +121,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_MOVECHARACTER → ANS_MOVECHARACTER: a destination on the field is taken as reached; one off the
-        /// field is refused with the hero's position, where the client puts it back.
+        /// field is refused with the hero's position, where the client puts it back. A hero that has left its field (for
+        /// the select) has no position to refuse: its move is dropped, unanswered.
         /// </summary>
         private void MoveCharacter(Link Link, REQ_MOVECHARACTER Req)
         {
@@ -129,7 +130,7 @@ namespace GameServer
             Character c = Link.Hero;
             short result = Rtn.SUCCESS;
             if (c == null)
-                result = Rtn.NOTFOUND_CHARACTERINFO;
+                return;
             else
             {
                 FieldInfo? field = FindField(c.FieldId);

@@ -181,13 +181,19 @@ public class FieldTests
             Assert.Contains("Channel/Label: 2채널", Player.Screen());
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
 
-            // Job 16, the system menu: character select (asked first) and, from the select window, back to the login
-            // screen (the login scene's second CSceneManager gives way to the first).
-            foreach (string Line in new[] { "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select" })
+            // Job 16, the system menu: character select (asked first; taken while the hero walks, whose stop after the
+            // field is left the server drops) and, from the select window, back to the login screen (the login scene's
+            // second CSceneManager gives way to the first).
+            foreach (string Line in new[] { "touch 8 40", "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select" })
                 Assert.True(Player.Command(Line, TextWriter.Null));
             Assert.Contains("Text: 캐릭터 선택 화면으로 이동하시겠습니까?", Player.Screen());
+            System.Collections.Generic.List<string> Exceptions = new System.Collections.Generic.List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { if (Type == LogType.Exception) Exceptions.Add(Text); };
+            Application.logMessageReceived += Keep;
             Assert.True(Player.Command("click MsgBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("SelectWindow(Clone)/Back") != null, 900));
+            Application.logMessageReceived -= Keep;
+            Assert.Empty(Exceptions);
             Assert.Contains("Hero/Name: Walker", Player.Screen());
             Assert.True(Player.Command("click SelectWindow(Clone)/Back", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("Login/GameStart") != null, 900), Player.Screen());
