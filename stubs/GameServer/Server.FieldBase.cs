@@ -1,6 +1,7 @@
 // The stand-in game server, what the client asks for as the hero enters a field (issue 11's rest) and no other job
 // answers: the dungeon list with the time left to the daily reset (REQ_INDUNLIST) and the hero's counts of the dungeons
-// with an EnterLimit (kept in Server.Dungeons.cs).
+// with an EnterLimit (kept in Server.Dungeons.cs); and, unasked, a guild member's guild info (ANS_GUILDINFO, as the guild
+// window's ask gets it), which the client clears at each character info and reads as held once in a field.
 using System;
 using PacketDef;
 using CMD = PacketDef.EPAKCETCMD;
@@ -24,6 +25,13 @@ namespace GameServer
                     writer.Write(info);
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_INDUNLIST reset in " + ans.LeftInitTime + " s, " + ans.IndunInfoNum + " dungeons");
+        }
+
+        /// <summary>After ANS_ENTERMAP: a guild member gets its guild's info.</summary>
+        private void GuildIn(Link Link)
+        {
+            if (Link.Hero != null && m_State.GuildOf(Link.Hero) != null)
+                GuildInfo(Link, new REQ_GUILDINFO());
         }
     }
 }

@@ -102,7 +102,7 @@ namespace GameServer
                     case CMD.REQ_DELETECHARACTER: DeleteCharacter(Link, reader.Read<REQ_DELETECHARACTER>()); break;
                     case CMD.REQ_DELETEUSER: DeleteUser(Link, reader.Read<REQ_DELETEUSER>()); break;
                     case CMD.REQ_CHARACTERINFO: CharacterInfo(Link, reader.Read<REQ_CHARACTERINFO>()); break;
-                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); AchieveList(Link); MonstersIn(Link); GrowthIn(Link); FriendsIn(Link); PlayersIn(Link); DungeonEntered(Link); break;
+                    case CMD.REQ_ENTERMAP: EnterMap(Link, reader.Read<REQ_ENTERMAP>()); NpcsIn(Link); QuestNpcsIn(Link); AttendList(Link); AchieveList(Link); MonstersIn(Link); GrowthIn(Link); GuildIn(Link); FriendsIn(Link); PlayersIn(Link); DungeonEntered(Link); break;
                     case CMD.REQ_MOVECHARACTER: { REQ_MOVECHARACTER req = reader.Read<REQ_MOVECHARACTER>(); MoveCharacter(Link, req); PlayerMoved(Link, req); DungeonMoved(Link); break; }
                     case CMD.REQ_NPCTALK: { REQ_NPCTALK req = reader.Read<REQ_NPCTALK>(); if (!QuestNpcTalk(Link, req)) NpcTalk(Link, req); break; }
                     case CMD.REQ_ADDQUEST: AddQuest(Link, reader.Read<REQ_ADDQUEST>()); break;

@@ -1,5 +1,5 @@
-// Job 15's bidding: the master of a level-5 guild opens the siege's bid from the siege window (the guild window opened
-// first loads the guild's info); a rival's bid of 600 comes in meanwhile, so the stand-in server refuses a bid of 500
+// Job 15's bidding: the master of a level-5 guild opens the siege's bid from the siege window (the guild's info came
+// with the field entry after the login; no guild window asked for it); a rival's bid of 600 comes in meanwhile, so the stand-in server refuses a bid of 500
 // (its error text shows, the least price becomes 600); 700 of the hero's 1000 gold then is the bid the window shows.
 using System.IO;
 using UnityEngine;
@@ -27,11 +27,6 @@ public class SiegeBidTests
             hero.Points[(ushort)EPOINT_TYPE.GOLD] = 1000;
         }))
         {
-            Do("click RightTopWindow(Clone)/Home");
-            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/CommunityButton");
-            Do("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/Community/GuildButton");
-            Assert.True(EngineHost.RunUntil(() => Global.GuildMgr.GuildInfo.HasValue, 300));
-            Do("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
             Do("click RightTopWindow(Clone)/Event");
             Do("click RightTopWindow(Clone)/EventIcons/EventIndunIcon(Clone)#3");
             Do("click SiegeWindow(Clone)/Close");           // closed, it opens again
