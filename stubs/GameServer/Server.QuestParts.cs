@@ -2,8 +2,8 @@
 // star keeper, NPC 9) keeps each hero's friendship with it; a talk (joke, listen, greeting) raises it, a gift of its
 // gift list raises it by the row's friendship for the row's price, and once it is full (its npcfriendship row) the
 // reward takes that much and gives the reward list's astras one unit of exp each (bootydef Exp, up the bootyexptable
-// levels to its last row's). It reads the client's rows (npcfriendship, npcfriendshipgift, npcfriendshipreward, bootydef,
-// bootyexptable).
+// levels to its last row's, whose exp stays at that row's need). It reads the client's rows (npcfriendship,
+// npcfriendshipgift, npcfriendshipreward, bootydef, bootyexptable).
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -75,7 +75,8 @@ namespace GameServer
         /// <summary>
         /// The reward of a full friendship: the row's Friendship is taken from it, and each astra of the reward list (Type 2,
         /// a booty) gets its bootydef Exp, going up the levels of its bootyexptable rows whose exp it fills, up to the last
-        /// row's level, the client's top (Given: their records); a friendship not yet full is refused.
+        /// row's level, the client's top, where the exp stays at that row's need (Given: their records); a friendship not yet
+        /// full is refused.
         /// </summary>
         public static short FriendshipReward(Character c, ushort NpcDefId, List<BOOTY_INFO> Given)
         {
@@ -96,6 +97,9 @@ namespace GameServer
                     exp -= need.Value.Exp;
                     ++lev;
                 }
+                SBootyExp? last = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev);
+                if (lev >= top && last != null)
+                    exp = System.Math.Min(exp, last.Value.Exp);
                 c.Astras[r.ItemId] = lev;
                 c.AstraExp[r.ItemId] = (ushort)exp;
                 Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = lev, Exp = (ushort)exp });

@@ -121,13 +121,11 @@ public class QuestTests
                 Assert.Equal(1, Field.Hero.Astras[9702]);
             }
             Assert.Equal(1, Global.BootyMgr.GetBooty(9702).GetLevel());
-            // The reward's effect (SetRecvAstraEffect plays it for a bootydef Type 20 reward; these astras are Type 1) shows
-            // its hidden name label at its tween's end.
+            // The reward's effect (the astras are bootydef Type 20, EBOOTY_TYPE_ASTRA) shows the first astra's name and its
+            // units of exp at its tween's end.
             CNpcWindow Npc = Global.WindowMgr.GetActiveWindow<CNpcWindow>(EWINDOW_ID.NpcWindow);
-            Npc.m_AstraLabel.gameObject.SetActive(false);
-            Npc.m_AstraEff.gameObject.SetActive(true);
-            Npc.m_AstraEff.Play(true);
-            Assert.True(EngineHost.RunUntil(() => Npc.m_AstraLabel.gameObject.activeSelf, 60));
+            Assert.True(EngineHost.RunUntil(() => Npc.m_AstraLabel.gameObject.activeInHierarchy, 60));
+            Assert.Contains("Comm/AstraUIEffect/Label: 불꽃 별자리 X1", Run("wait 1"));
             Assert.Contains("Text: 골드이(가) 400 부족합니다.", Run("click NpcWindow(Clone)/CommScroll/Grid/NpcCommCell(Clone)"));
         }
     }
@@ -201,5 +199,10 @@ public class QuestRuleTests
         given.Clear();
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
         Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 10) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());   // level 1 is its table's last
+        c.Friendship[9] = 30;                                                                                     // a third: at the top, the
+        given.Clear();                                                                                            // exp stays at its need
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
+        Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 20) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
+        Assert.Equal(20, c.AstraExp[9701]);
     }
 }
