@@ -11,6 +11,6 @@ public enum ELayerName
 	ELN_DropBox,
 	ELN_QuestPlace,
 	POINTER_HERO,
-	POINTER_CHARACTER,
 	RegenGroup,
+	POINTER_CHARACTER = Unit,
 }

@@ -1,9 +1,9 @@
 // The stand-in game server, combat (job 6): the monsters it places on a field when the hero enters it, the hero's
-// skill on a monster (damage from the skill and the hero's level against the monster's defence), the monster's
-// answer on the hero, a monster's death with its booty on the ground, picking the booty up, the hero's death and
-// revival, a dead monster's return a few seconds later, and a monster striking a hero that stands beside it. It
-// knows the client's data rows (monsterdef 601-602, skilldef 601-602, bootydef 601) by the few facts its answers
-// need; no other game rules.
+// skill on a monster (damage from the skill and the hero's level against the monster's defence) or, in a PvP field, on
+// another hero that the PK modes allow (against its level), the monster's answer on the hero, a monster's death with its
+// booty on the ground, picking the booty up, the hero's death and revival, a dead monster's return a few seconds later,
+// and a monster striking a hero that stands beside it. It knows the client's data rows (monsterdef 601-602, skilldef
+// 601-602, bootydef 601) by the few facts its answers need; no other game rules.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -58,13 +58,24 @@ namespace GameServer
 
         public static int HeroAttack(ushort Lev) { return 10 + 2 * Lev; }
 
-        /// <summary>Damage of the hero's skill on a monster: the skill's Attack (its skilldef row; none for an unknown skill)
-        /// plus the hero's attack (10 + 2 a level) less the monster's defence, never below 1.</summary>
-        public static int HeroDamage(ushort SkillId, ushort HeroLev, MonsterKind Target)
+        /// <summary>Damage of the hero's skill on a monster or another hero: the skill's Attack (its skilldef row; none for an
+        /// unknown skill) plus the hero's attack (10 + 2 a level) less the target's defence, never below 1.</summary>
+        public static int HeroDamage(ushort SkillId, ushort HeroLev, int Defense)
         {
             SSkillDEF? skill = Data.Tables.GetSkillDef(SkillId);
             int attack = skill != null ? skill.Value.Attack : 0;
-            return Math.Max(1, attack + HeroAttack(HeroLev) - Target.Defense);
+            return Math.Max(1, attack + HeroAttack(HeroLev) - Defense);
+        }
+
+        /// <summary>Whether the hero may strike another hero of its field, as the client's CSkillManager.CheckPvpState picks
+        /// it: only in a field of fielddef PvpType 1; a caster in peace by the target's PK mode, another by its own; no mode
+        /// strikes from peace, and the party and guild modes spare the caster's party and guild.</summary>
+        public static bool PkTarget(State s, Character Caster, Character Target)
+        {
+            byte mode = Caster.PvpState == (byte)EOBJECT_PVPSTATE.PVP_FREE ? Target.PvpState : Caster.PvpState;
+            return Server.CheckChangePvpState(Caster) == Rtn.SUCCESS && mode != (byte)EOBJECT_PVPSTATE.PVP_FREE
+                && !(mode == (byte)EOBJECT_PVPSTATE.PVP_PARTY && s.PartyOf(Caster) != null && s.PartyOf(Caster) == s.PartyOf(Target))
+                && !(mode == (byte)EOBJECT_PVPSTATE.PVP_GUILD && s.GuildOf(Caster) != null && s.GuildOf(Caster) == s.GuildOf(Target));
         }
 
         /// <summary>Whether the character can use the skill: its own strike or a skill it has learned.</summary>
@@ -227,8 +238,9 @@ namespace GameServer
         /// <summary>
         /// REQ_CHARACTERUSESKILL (and its TARGET_INFO records) → ANS_CHARACTERUSESKILL, SYN_MONSTERDAMAGE with the damage
         /// and the monster's state; a monster left alive strikes back (SYN_MONSTERUSESKILL, SYN_CHARACTERDAMAGE); a dead
-        /// one drops its booty (SYN_DROPITEMLIST) and returns later. A skill the hero lacks, a target not on the field, a dead
-        /// or far one, or a dead hero is refused with its code.
+        /// one drops its booty (SYN_DROPITEMLIST) and returns later. Another hero shown in the field (Combat.PkTarget) takes
+        /// the strike as a monster would, told to the heroes there (SYN_CHARACTERDAMAGE). A skill the hero lacks, a target not
+        /// on the field, a dead or far one, or a dead hero is refused with its code.
         /// </summary>
         private void UseSkill(Link Link, CPacketReader Reader)
         {
@@ -237,6 +249,7 @@ namespace GameServer
             Character c = Link.Hero;
             Fighter f = c == null ? null : FighterOf(c);
             FieldMonster m = c == null ? null : m_Monsters.Find(x => x.Id == target.Id && x.FieldId == c.FieldId);
+            Character t = c == null || m != null ? null : InSight(Link).ConvertAll(l => l.Hero).Find(x => (uint)x.Idx == target.Id);
 
             short result = Rtn.SUCCESS;
             if (c == null)
@@ -245,7 +258,8 @@ namespace GameServer
                 result = INVALID_SKILL;
             else if (f.Dead)
                 result = DEAD_CHARACTER;
-            else if (m == null || m.Dead || Distance(req.PosX, req.PosY, m.PosX, m.PosY) > SkillReach)
+            else if (t != null ? !Combat.PkTarget(m_State, c, t) || FighterOf(t).Dead || Distance(req.PosX, req.PosY, t.PosX, t.PosY) > SkillReach
+                : m == null || m.Dead || Distance(req.PosX, req.PosY, m.PosX, m.PosY) > SkillReach)
                 result = INVALID_SKILLTARGET;
 
             ANS_CHARACTERUSESKILL ans = new ANS_CHARACTERUSESKILL();
@@ -258,7 +272,18 @@ namespace GameServer
 
             c.PosX = req.PosX;
             c.PosY = req.PosY;
-            int damage = Combat.HeroDamage(req.SkillId, c.Lev, m.Kind);
+            if (t != null)
+            {
+                Fighter tf = FighterOf(t);
+                int hit = Combat.HeroDamage(req.SkillId, c.Lev, t.Lev);
+                tf.Hp = Combat.Apply(tf.Hp, hit);
+                List<Link> field = InSight(Link);
+                field.Add(Link);
+                foreach (Link l in field)
+                    CharacterDamage(l, t, tf, hit, req.SkillId, (uint)c.Idx, ByCharacter);
+                return;
+            }
+            int damage = Combat.HeroDamage(req.SkillId, c.Lev, m.Kind.Defense);
             m.Hp = Combat.Apply(m.Hp, damage);
 
             SYN_MONSTERDAMAGE dmg = new SYN_MONSTERDAMAGE();
@@ -297,15 +322,21 @@ namespace GameServer
 
             int damage = Combat.MonsterDamage(m.Kind, c.Lev);
             f.Hp = Combat.Apply(f.Hp, damage);
+            CharacterDamage(Link, c, f, damage, m.Kind.SkillId, m.Id, ByMonster);
+        }
+
+        /// <summary>SYN_CHARACTERDAMAGE: the hero c (its fighting state f) took the damage of the attacker's skill; at 0 HP it dies.</summary>
+        private static void CharacterDamage(Link To, Character c, Fighter f, int Damage, ushort SkillId, uint Attacker, ushort Type)
+        {
             SYN_CHARACTERDAMAGE dmg = new SYN_CHARACTERDAMAGE();
             dmg.Header = Head(CMD.SYN_CHARACTERDAMAGE, Rtn.SUCCESS);
             dmg.TargetId = (uint)c.Idx;
-            dmg.Damage = damage;
-            dmg.SkillId = m.Kind.SkillId;
-            dmg.Id = m.Id;
-            dmg.Type = ByMonster;
+            dmg.Damage = Damage;
+            dmg.SkillId = SkillId;
+            dmg.Id = Attacker;
+            dmg.Type = Type;
             dmg.TargetState = f.Dead ? StateDie : StateAlive;
-            Answer(Link, dmg, "hero " + c.Idx + " -" + damage + " hp " + f.Hp + (f.Dead ? " (dies)" : ""));
+            Answer(To, dmg, "hero " + c.Idx + " -" + Damage + " hp " + f.Hp + (f.Dead ? " (dies)" : ""));
         }
 
         /// <summary>A dead monster gives the hero its exp (its monsterdef row's) and drops its booty beside it; a few seconds

@@ -3,7 +3,7 @@
 // them) when one enters the field, of its leaving (SYN_CHARACTEROUT: it enters another field, returns to the select,
 // logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER). In a field of fielddef PvpType 1 the hero
 // changes its PK mode (REQ_CHANGEPVPSTATE: ANS_CHANGEPVPSTATE to it, SYN_CHANGEPVPSTATE to the heroes there), which its
-// character info carries; fighting between players is not kept.
+// character info carries; a strike on another hero there is combat's (Server.Combat.cs).
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;

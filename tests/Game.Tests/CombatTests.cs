@@ -109,15 +109,50 @@ public class CombatTests
     [Fact]
     public void DamageComesFromSkillLevelAndDefence_AndHpStopsAtZero()
     {
-        Assert.Equal(32, GameServer.Combat.HeroDamage(601, 1, GameServer.Combat.Slime));
-        Assert.Equal(27, GameServer.Combat.HeroDamage(601, 1, GameServer.Combat.Golem));
-        Assert.Equal(45, GameServer.Combat.HeroDamage(601, 10, GameServer.Combat.Golem));
-        Assert.Equal(7, GameServer.Combat.HeroDamage(0, 1, GameServer.Combat.Golem));       // an unknown skill adds nothing
-        Assert.Equal(52, GameServer.Combat.HeroDamage(9102, 1, GameServer.Combat.Slime));   // a learned skill's own Attack (40)
+        Assert.Equal(32, GameServer.Combat.HeroDamage(601, 1, GameServer.Combat.Slime.Defense));
+        Assert.Equal(27, GameServer.Combat.HeroDamage(601, 1, GameServer.Combat.Golem.Defense));
+        Assert.Equal(45, GameServer.Combat.HeroDamage(601, 10, GameServer.Combat.Golem.Defense));
+        Assert.Equal(7, GameServer.Combat.HeroDamage(0, 1, GameServer.Combat.Golem.Defense));       // an unknown skill adds nothing
+        Assert.Equal(52, GameServer.Combat.HeroDamage(9102, 1, GameServer.Combat.Slime.Defense));   // a learned skill's own Attack (40)
         Assert.Equal(1, GameServer.Combat.MonsterDamage(GameServer.Combat.Slime, 10));
         Assert.Equal(39, GameServer.Combat.MonsterDamage(GameServer.Combat.Golem, 1));
         Assert.Equal(28, GameServer.Combat.Apply(60, 32));
         Assert.Equal(0, GameServer.Combat.Apply(28, 32));
+    }
+
+    /// <summary>A hero strikes another hero (the strike's damage less its level) only in a field of fielddef PvpType 1 and as
+    /// the client's CSkillManager.CheckPvpState picks it: not from peace on peace, a caster in peace by the target's mode,
+    /// another by its own, whose party or guild mode spares the caster's party or guild.</summary>
+    [Fact]
+    public void AHeroStrikesAnother_OnlyInAPvpField_AsThePkModesAllow()
+    {
+        GameServer.State State = new GameServer.State(0, 1, 1);
+        GameServer.Character Caster = new GameServer.Character { Idx = 1, FieldId = 1001 }, Target = new GameServer.Character { Idx = 2, FieldId = 1001 };
+        GameServer.Party Party = new GameServer.Party { Owner = 1 };
+        Party.Members.AddRange(new[] { Caster, Target });
+        State.Parties.Add(Party);
+        System.Func<EOBJECT_PVPSTATE, EOBJECT_PVPSTATE, bool> Strikes = (Mine, Its) =>
+        {
+            Caster.PvpState = (byte)Mine;
+            Target.PvpState = (byte)Its;
+            return GameServer.Combat.PkTarget(State, Caster, Target);
+        };
+        Assert.Equal(31, GameServer.Combat.HeroDamage(601, 1, Target.Lev));
+        Assert.False(Strikes(EOBJECT_PVPSTATE.PVP_FREE, EOBJECT_PVPSTATE.PVP_FREE));
+        Assert.True(Strikes(EOBJECT_PVPSTATE.PVP_FREE, EOBJECT_PVPSTATE.PVP_ALL));
+        Assert.True(Strikes(EOBJECT_PVPSTATE.PVP_ALL, EOBJECT_PVPSTATE.PVP_FREE));
+        Assert.False(Strikes(EOBJECT_PVPSTATE.PVP_PARTY, EOBJECT_PVPSTATE.PVP_ALL));       // the same party
+        Assert.False(Strikes(EOBJECT_PVPSTATE.PVP_FREE, EOBJECT_PVPSTATE.PVP_PARTY));
+        Assert.True(Strikes(EOBJECT_PVPSTATE.PVP_GUILD, EOBJECT_PVPSTATE.PVP_FREE));       // no guild
+        State.Parties.Clear();
+        Assert.True(Strikes(EOBJECT_PVPSTATE.PVP_PARTY, EOBJECT_PVPSTATE.PVP_FREE));
+        GameServer.Guild Guild = new GameServer.Guild { Idx = 1 };
+        Guild.Members.AddRange(new[] { Caster, Target });
+        State.Guilds.Add(Guild);
+        Assert.False(Strikes(EOBJECT_PVPSTATE.PVP_GUILD, EOBJECT_PVPSTATE.PVP_FREE));
+        Assert.True(Strikes(EOBJECT_PVPSTATE.PVP_ALL, EOBJECT_PVPSTATE.PVP_ALL));
+        Caster.FieldId = Target.FieldId = 1000;                                             // fielddef PvpType 0
+        Assert.False(Strikes(EOBJECT_PVPSTATE.PVP_ALL, EOBJECT_PVPSTATE.PVP_ALL));
     }
 
     /// <summary>The client applies the damage it is told (CBaseObject.UpdateHp): down to 0, or 1 when the NO_DOWN bit is

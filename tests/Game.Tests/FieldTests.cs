@@ -20,7 +20,7 @@ public class FieldTests
     /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position;
     /// the map window lists the field's NPCs and its world map walks the hero to the portal NPC, which takes it to field
     /// 1001, and the world map's teleport (for its price) back to 1000, each time where the server puts it; another
-    /// player entering the field shows there and walks, and is told when the hero leaves.
+    /// player entering the field shows there and walks, is struck in PK mode in 1001, and is told when the hero leaves.
     /// </summary>
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
@@ -117,11 +117,15 @@ public class FieldTests
             Assert.Equal((uint)Walker.Idx, Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTEROUT).Read<PacketDef.SYN_CHARACTEROUT>().Id);
 
             // Field 1001 is a PvP field (fielddef PvpType 1): the hero state window shows the PK mode, peace. Mate enters
-            // the field; the hero picks 전체, which the server keeps and tells Mate; a second change within 30 s gets the
-            // window's own popup.
+            // the field (beside the hero); the hero picks 전체, which the server keeps and tells Mate; a second change within
+            // 30 s gets the window's own popup.
             Assert.Contains("PkMode/Button/Label: 평화", Player.Screen());
             lock (Server.State.Lock)
+            {
                 Mate.FieldId = 1001;
+                Mate.PosX = 52f;
+                Mate.PosY = 12f;
+            }
             Other.Send(new PacketDef.REQ_ENTERMAP { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_ENTERMAP } });
             Assert.NotNull(Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTERIN));
             foreach (string Line in new[] { "click HeroStateWindow(Clone)/PkMode/Button", "click HeroStateWindow(Clone)/PkMode/Back/Mode2" })
@@ -136,6 +140,13 @@ public class FieldTests
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[NameCard] [FF0000]Mate"), 300), Player.Screen());
             Assert.True(Player.Command("click HeroStateWindow(Clone)/PkMode/Button", TextWriter.Null));
             Assert.Contains("초 후에 바꿀 수 있습니다.", Player.Screen());
+            // Both in 전체, the skill bar's strike targets Mate (the target window shows it) and strikes it as a monster: the
+            // server tells Mate its damage (the strike's 32 less Mate's level).
+            Assert.True(Player.Command("click BottomWindow(Clone)/Skill/Q", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("(bar) Normal/Hp: 0.69"), 300), Player.Screen());
+            Assert.Contains("Normal/Name: [ABF200]Lv.1 Mate", Player.Screen());
+            PacketDef.SYN_CHARACTERDAMAGE Hit = Other.Wait(PacketDef.EPAKCETCMD.SYN_CHARACTERDAMAGE).Read<PacketDef.SYN_CHARACTERDAMAGE>();
+            Assert.Equal(((uint)Mate.Idx, (uint)Walker.Idx, 31), (Hit.TargetId, Hit.Id, Hit.Damage));
 
             // The map opens on the field map (the minimap's camera over the whole field) and the back key closes it, back to
             // the minimap; its world tab turns the minimap's camera off.
