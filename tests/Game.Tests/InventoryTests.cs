@@ -32,8 +32,9 @@ public class InventoryTests
     /// slot and the equipment window's tool tip takes it off again; the armour, the ring and the clothes go on into their
     /// limit rows' slots and the ring comes off; at full HP the potion is refused (the combat walk uses one); the
     /// warehouse takes the potion and gives it back; the NPC store sells nine potions for 90 gold, refuses the sword when the
-    /// gold is short, sells it for its price with the siege's tax (104) and buys the ore back for 15; the race change
-    /// ticket that it sells changes the hero's race from the bag. A locked bag cell and a locked warehouse cell each buy
+    /// gold is short, sells it for its price with the siege's tax (104), asks before the +1 sword goes into the sell basket
+    /// (No keeps it) and buys the ore back for 15; the race change ticket that it sells changes the hero's race from the
+    /// bag. A locked bag cell and a locked warehouse cell each buy
     /// a step of 10 slots for invenexpanddef's first row (500 gold); the next step (1000) is refused by the client for the
     /// gold; the tool tip's Delete deletes the potions for nothing and releases the item lock.
     /// </summary>
@@ -42,7 +43,7 @@ public class InventoryTests
     {
         using (InField F = new InField((State, Hero) =>
         {
-            Hero.AddToBag(Sword, 1);
+            Hero.Items.Add(new ITEM_INFO { Idx = 9101, Pos = 32, ItemId = Sword, Amount = 1, Enhanced = 1 });   // +1: the sell tab asks
             Hero.AddToBag(Potion, 5);
             Hero.AddToBag(Armour, 1);
             Hero.AddToBag(Ore, 3);
@@ -169,8 +170,12 @@ public class InventoryTests
             lock (F.Server.State.Lock)
                 Assert.Equal(50, F.Hero.Point(GameServer.Server.Gold));
 
-            // Selling the ore back: 3 at 5 gold.
+            // Selling the ore back: 3 at 5 gold. The +1 sword first asks (text 2496), and No keeps it out of the basket.
             Click("NpcStoreWindow(Clone)/Tab/Sell");
+            Click("InventoryWindow(Clone)/Tab/Tab2");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
+            Assert.Contains("MsgBox(Clone)]\n  Text: 강화된 아이템입니다. 그래도 판매하시겠습니까?", Player.Screen().Replace("\r", ""));
+            Click("MsgBox(Clone)/No");
             Click("InventoryWindow(Clone)/Tab/Tab4");
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
             Assert.Contains("Sell/Gold: 15", Player.Screen());

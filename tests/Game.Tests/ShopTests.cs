@@ -108,7 +108,7 @@ public class ShopTests
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/GoldReward/Reward0", TextWriter.Null));
             Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 다이아", Screen());        // the pass's own 300 diamonds
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Date/GoldReward/Reward1", TextWriter.Null));
-            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 골드", Screen());
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 골드 / [-]물건을 사고 장비를 강화할 때 쓰는 돈.", Screen());     // its pointdef row's tool tip
             Assert.True(Player.Command("click ShopWindow(Clone)/MounthPay/Permanent/PremiumReward/Reward1", TextWriter.Null));
             Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 빨간 물약", Screen());
             Assert.Contains("종류 : 회복약", Screen());
