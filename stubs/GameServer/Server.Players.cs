@@ -3,7 +3,8 @@
 // them) when one enters the field, of its leaving (SYN_CHARACTEROUT: it enters another field, returns to the select,
 // logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER). In a field of fielddef PvpType 1 the hero
 // changes its PK mode (REQ_CHANGEPVPSTATE: ANS_CHANGEPVPSTATE to it, SYN_CHANGEPVPSTATE to the heroes there), which its
-// character info carries; a strike on another hero there is combat's (Server.Combat.cs).
+// character info carries, and entering another field puts it back in peace; a strike on another hero there is combat's
+// (Server.Combat.cs).
 using System.Collections.Generic;
 using NetWork.Tcp;
 using PacketDataDef;
@@ -14,7 +15,7 @@ namespace GameServer
 {
     public partial class Character
     {
-        /// <summary>The PK mode (CHARACTER_INFO.PvpState, EOBJECT_PVPSTATE): 0, peace, until it is changed.</summary>
+        /// <summary>The PK mode (CHARACTER_INFO.PvpState, EOBJECT_PVPSTATE): 0, peace, until it is changed in a PvP field.</summary>
         public byte PvpState;
     }
 
@@ -37,12 +38,15 @@ namespace GameServer
             return links;
         }
 
-        /// <summary>After ANS_ENTERMAP: the hero leaves the field it was shown in; it and the heroes of its field are shown to each other.</summary>
+        /// <summary>After ANS_ENTERMAP: the hero leaves the field it was shown in; outside a PvP field it is back in peace
+        /// (ANS_CHANGEPVPSTATE, as the client reads its own mode); it and the heroes of its field are shown to each other.</summary>
         private void PlayersIn(Link Link)
         {
             PlayerOut(Link);
             if (Link.Hero == null)
                 return;
+            if (Link.Hero.PvpState != (byte)EOBJECT_PVPSTATE.PVP_FREE && CheckChangePvpState(Link.Hero) != Rtn.SUCCESS)
+                Answer(Link, new ANS_CHANGEPVPSTATE { Header = Head(CMD.ANS_CHANGEPVPSTATE, Rtn.SUCCESS), PvpState = Link.Hero.PvpState = (byte)EOBJECT_PVPSTATE.PVP_FREE }, "mode 0 outside a PvP field");
             m_Shown[Link] = Link.Hero.FieldId;
             foreach (Link l in InSight(Link))
             {

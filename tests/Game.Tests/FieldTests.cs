@@ -20,7 +20,8 @@ public class FieldTests
     /// the wall (z 24..32, x 0..48) takes it there around the wall's open end, and the server holds the new position;
     /// the map window lists the field's NPCs and its world map walks the hero to the portal NPC, which takes it to field
     /// 1001, and the world map's teleport (for its price) back to 1000, each time where the server puts it; another
-    /// player entering the field shows there and walks, is struck in PK mode in 1001, and is told when the hero leaves.
+    /// player entering the field shows there and walks, is struck in PK mode in 1001, and is told when the hero leaves;
+    /// back in 1000 the hero is in peace again.
     /// </summary>
     [Fact]
     public void HeroSpawnsAtTheServersPosition_WalksToATouchedPoint_TakesThePortal_AndReturnsByTheMap()
@@ -173,6 +174,18 @@ public class FieldTests
             Assert.Equal(0, Global.HERO.Money.GetCurrency(EPOINT_TYPE.GOLD));        // the teleport's 100 gold paid
             lock (Server.State.Lock)
                 Assert.Equal(0, Walker.Point((ushort)EPOINT_TYPE.GOLD));
+            // Out of the PvP field the hero is in peace again: with Mate entering beside it, Skill/Q picks the slime.
+            lock (Server.State.Lock)
+            {
+                Mate.FieldId = 1000;
+                Mate.PosX = 6f;
+                Mate.PosY = 8f;
+            }
+            Other.Send(new PacketDef.REQ_ENTERMAP { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_ENTERMAP } });
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("[NameCard] [ABF200]Mate"), 300), Player.Screen());
+            Assert.Equal(EOBJECT_PVPSTATE.PVP_FREE, Global.HERO.ObjectState.PVPState);
+            Assert.True(Player.Command("click BottomWindow(Clone)/Skill/Q", TextWriter.Null));
+            Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Normal/Name: [FF9436]Lv.1 슬라임"), 300), Player.Screen());
 
             // The joystick of the bottom window (BaseInterface): pushed up for a second, the hero walks north.
             Assert.True(Player.Command("drag BottomWindow(Clone)/Joystick 0 100 30", TextWriter.Null));
