@@ -102,6 +102,8 @@ public class EventTests
                 Run("click AchieveWindow(Clone)/Hero/Tabs/Combat"));
             Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 쿠폰 1장 등록하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 1\n",
                 Run("click AchieveWindow(Clone)/Hero/Tabs/Event"));
+            Assert.Contains("GameToolTip(Clone)]\n  Back/Text: 업적 포인트 / [-]업적을 이루면 쌓이고, 모으면 골드로 바꿀 수 있는 포인트. / 수량: 90",
+                Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Reward0/Icon2D(Clone)"));     // point 26's pointdef row
             Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
 
             // The daily exchange: 100 achievement points held turn the exchange on; it gives 100 gold for them, and the

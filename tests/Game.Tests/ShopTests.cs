@@ -159,6 +159,8 @@ public class ShopTests
             Assert.True(Player.Command("click MsgCashShopBox(Clone)/Yes", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains("PopUpUI/WaitingWindow]"), 300), Screen());
             Assert.Contains("[PopUp Root/Camera/PopUpUI/MsgBox(Clone)]\n  Text: ErrorCode:1 Not paid: no ONE store in this build.", Screen());
+            // (A product's second buy while its first payload is saved, under the ONE or the Culture store, asks to restore it.)
+            Assert.Equal("완료되지 않은 이전 구매가 있습니다. 복구하시겠습니까?", IGlobal.DataMgr.GetInterFaceText(12068));
             lock (Field.Server.State.Lock)
             {
                 Assert.Equal(50, Field.Hero.Point((ushort)EPOINT_TYPE.CASH));
