@@ -20,7 +20,7 @@ public enum ECHARACTER_OPTION : long
 	NormalGlove = 1L << 9,
 	NormalShield = 1L << 10,
 	NormalWeapon = 1L << 11,
-	EST_NORMAL = 1L << 12,
+	EST_NORMAL = NormalHat,
 	COSTUME_HELMET = OPTION_TARGET,
 	ECO_COSTUME_HIDE_HELMET = COSTUME_HELMET,
 	ECO_NO_SHOW_HAT = COSTUME_HELMET,

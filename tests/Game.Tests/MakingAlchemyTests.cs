@@ -48,8 +48,9 @@ public class MakingAlchemyTests
     /// Seven iron pieces and 350 gold: making recipe 1 (two pieces, 100 gold) gives a stone; alchemy 202 (three pieces,
     /// 200 gold) an essence; with two pieces and 50 gold left the alchemy list shows the material short and the making
     /// window's own gold check refuses with the shortfall. The mount tab lists only the horse, the costume tab only
-    /// the clothes; the helmet toggle hides and shows the helmet through the server's answer, the costume shoes' toggle
-    /// holds after it, and the hero menu's model follows the costume helm's.
+    /// the clothes; the helmet toggle hides and shows the helmet through the server's answer (the hero's model leaves the
+    /// hidden helm off after a re-entry and, shown again, loads it at the next), the costume shoes' toggle holds after it, and
+    /// the hero menu's model follows the costume helm's.
     /// </summary>
     [Fact]
     public void MakingAndAlchemyTakeTheirMaterials_AndTheBagsMountCostumeTabsAndHelmetToggleWork()
@@ -137,10 +138,36 @@ public class MakingAlchemyTests
             lock (F.Server.State.Lock)
                 Assert.Equal((ushort)ECHARACTER_OPTION.EST_NORMAL, F.Hero.Options);
             Assert.True(Global.HERO.ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.EST_NORMAL));
+            // Re-entering the field (the other channel) the hero's model leaves the hidden helm unloaded (its row has no
+            // model, which each load logs); shown again, the next re-entry loads it.
+            List<string> Logs = new List<string>();
+            Application.LogCallback Keep = (Text, Stack, Type) => { lock (Logs) Logs.Add(Text); };
+            System.Action<int> Reenter = Channel =>
+            {
+                lock (Logs) Logs.Clear();
+                Application.logMessageReceivedThreaded += Keep;
+                try
+                {
+                    foreach (string Line in new[] { "click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", "click RightTopWindow(Clone)/Channel",
+                        "click ChannelWindow(Clone)/Grid/ChannelCell(Clone)", "click ChannelWindow(Clone)/Move" })
+                        Click(Line);
+                    Assert.True(EngineHost.RunUntil(() => Global.ChannelMgr.m_CurChannelNum == Channel && Global.HERO != null
+                        && Global.HERO.Unit != null && Global.WindowMgr.Win_Root.m_LoadingWindow == null, 900));
+                    EngineHost.RunFrames(30);
+                }
+                finally { Application.logMessageReceivedThreaded -= Keep; }
+                Click("click RightTopWindow(Clone)/Home");
+                Click(Menu + "BagButton");
+            };
+            Reenter(2);
+            Assert.DoesNotContain("Model ID is Zero Check -> equipment list", Logs);
+            Assert.Contains("(toggle False) Visible/Helmet", Screen());
             Click("click EquipmentWindow(Clone)/Visible/Helmet");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("(toggle True) Visible/Helmet"), 150));
             lock (F.Server.State.Lock)
                 Assert.Equal(0, F.Hero.Options);
+            Reenter(1);
+            Assert.Single(Logs, "Model ID is Zero Check -> equipment list");
 
             // The costume tab's toggles: the shoes' hiding travels in the 16 option bits and holds after the answer; the
             // hero menu's model follows the costume helm's: shown again, the worn helm is loaded anew on it and on the
@@ -153,8 +180,7 @@ public class MakingAlchemyTests
                 Assert.Equal((ushort)ECHARACTER_OPTION.ECT_COS_FOOT, F.Hero.Options);
             Click("click EquipmentWindow(Clone)/Visible/CosHelmet");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("(toggle False) Visible/CosHelmet"), 150));
-            List<string> Logs = new List<string>();
-            Application.LogCallback Keep = (Text, Stack, Type) => { lock (Logs) Logs.Add(Text); };
+            lock (Logs) Logs.Clear();
             Application.logMessageReceivedThreaded += Keep;
             try
             {
