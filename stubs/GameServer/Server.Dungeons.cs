@@ -229,14 +229,7 @@ namespace GameServer
                 boss.Header = Head(CMD.SYN_INDUNEVENTUPDATE, Rtn.SUCCESS);
                 boss.IndunEventInfo = new INDUNEVENT_INFO { IndunId = BossId, State = 0 };
                 Answer(Link, boss, "boss " + BossId + " closed");
-                SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
-                syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
-                if (m_State.ArenaOpens == DateTime.MinValue)
-                    m_State.ArenaOpens = DateTime.UtcNow;
-                double turn = (DateTime.UtcNow - m_State.ArenaOpens).TotalSeconds % (2 * m_State.ArenaTime);
-                bool open = turn < m_State.ArenaTime;
-                syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = (ushort)(open ? 1 : 0), LeftTime = (uint)Math.Ceiling((open ? 1 : 2) * m_State.ArenaTime - turn) };
-                Answer(Link, syn, "arena " + ArenaId + (open ? " open " : " closed ") + syn.ArenaEventInfo.LeftTime + " s");
+                ArenaEventIn(Link);
                 SiegeEventIn(Link);
                 TeamEventsIn(Link);
             }
@@ -254,6 +247,33 @@ namespace GameServer
                 TeamsIn(Link, c, v);
             if (v.Dungeon.CutSceneId != 0)
                 CutScene(Link, v);
+        }
+
+        private bool m_ArenaTurns;          // the timer of the arena's next change of turn runs
+
+        /// <summary>On entering a field, and at each change of the arena's turn (one timer, as the siege's bidding end) to
+        /// each hero in a field (not a dungeon's): the arena's event, open or closed, and the time to its change.</summary>
+        private void ArenaEventIn(Link Link)
+        {
+            SYN_ARENAEVENTUPDATE syn = new SYN_ARENAEVENTUPDATE();
+            syn.Header = Head(CMD.SYN_ARENAEVENTUPDATE, Rtn.SUCCESS);
+            if (m_State.ArenaOpens == DateTime.MinValue)
+                m_State.ArenaOpens = DateTime.UtcNow;
+            double turn = (DateTime.UtcNow - m_State.ArenaOpens).TotalSeconds % (2 * m_State.ArenaTime);
+            bool open = turn < m_State.ArenaTime;
+            double left = (open ? 1 : 2) * m_State.ArenaTime - turn;
+            syn.ArenaEventInfo = new ARENAEVENT_INFO { IndunId = ArenaId, State = (ushort)(open ? 1 : 0), LeftTime = (uint)Math.Ceiling(left) };
+            Answer(Link, syn, "arena " + ArenaId + (open ? " open " : " closed ") + syn.ArenaEventInfo.LeftTime + " s");
+            if (m_ArenaTurns)
+                return;
+            m_ArenaTurns = true;
+            After((int)Math.Ceiling(left * 1000), () =>
+            {
+                m_ArenaTurns = false;
+                foreach (Link l in new List<Link>(m_Shown.Keys))
+                    if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
+                        ArenaEventIn(l);
+            });
         }
 
         /// <summary>How long the boss's cut scene runs before the server ends it.</summary>

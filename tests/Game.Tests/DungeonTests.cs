@@ -31,21 +31,24 @@ public class DungeonTests
     [Fact]
     public void Dungeon_Rankings_AndArena_FromTheHeroMenu()
     {
-        using (InField Field = new InField((state, hero) => state.ArenaOpens = DateTime.UtcNow.AddSeconds(-state.ArenaTime)))
+        using (InField Field = new InField((state, hero) => state.ArenaOpens = DateTime.UtcNow.AddSeconds(10 - 2 * state.ArenaTime)))
         {
-            // The arena's hour is over: closed, it counts down to its opening in the count-down box.
+            // The arena's hour is over, its closed hour nearly: closed, it counts down to its opening in the count-down box.
             Click("RightTopWindow(Clone)/Home");
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ArenaButton");
             string s = Screen();
-            Assert.Contains("MsgBoxTime(Clone)]\n  Text: 대결장이 열려 있지 않습니다. 다음 개장까지 남은 시간: / 59분 ", s);
-            int at = s.IndexOf("시간: / 59분 ");
-            string left = s.Substring(at, s.IndexOf('\n', at) - at);          // e.g. 시간: / 59분 57초
+            Assert.Contains("MsgBoxTime(Clone)]\n  Text: 대결장이 열려 있지 않습니다. 다음 개장까지 남은 시간: / ", s);
+            int at = s.IndexOf("시간: / ");
+            string left = s.Substring(at, s.IndexOf('\n', at) - at);          // e.g. 시간: / 9초
             Assert.True(EngineHost.RunUntil(() => !Screen().Contains(left + "\n"), 300), Screen());
-            Assert.Contains("시간: / 59분 ", Screen());
             Click("MsgBoxTime(Clone)/OK");
             Assert.DoesNotContain("MsgBoxTime(Clone)", Screen());
-            lock (Field.Server.State.Lock)
-                Field.Server.State.ArenaOpens = DateTime.UtcNow;        // the next field entry finds it open
+            // At its opening the server tells the hero in the field: the button opens the arena for its hour.
+            Assert.True(EngineHost.RunUntil(() => Global.InDungeonMgr.Arena.IsActiveArena, 900));
+            Click("RightTopWindow(Clone)/Home");
+            Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/ArenaButton");
+            Assert.Contains("Main/Time: 남은 시간 / 59분 ", Screen());
+            Click("HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
 
             // The dungeon: its row in the window, entering, the timer, the clear at its end, the result and the way out.
             Click("RightTopWindow(Clone)/Home");
