@@ -46,7 +46,8 @@ namespace GameServer
 
         /// <summary>
         /// REQ_UPDATECHARACTEROPTION → ANS_UPDATECHARACTEROPTION: the character keeps the options it sends (the equipment
-        /// window's show/hide flags, the pet window's message options, as ECHARACTER_OPTION bits) and gets them back.
+        /// window's show/hide flags, the pet window's message options, as ECHARACTER_OPTION bits) and gets them back; the
+        /// heroes shown in its field are told them (SYN_UPDATECHARACTEROPTION).
         /// </summary>
         private void UpdateCharacterOption(Link Link, REQ_UPDATECHARACTEROPTION Req)
         {
@@ -57,6 +58,9 @@ namespace GameServer
             ans.Options = c != null ? c.Options : (ushort)0;
             ans.Header = Head(CMD.ANS_UPDATECHARACTEROPTION, c != null ? Rtn.SUCCESS : Rtn.NOTFOUND_CHARACTERINFO);
             Answer(Link, ans, "options " + ans.Options + " rtn " + ans.Header.Rtn);
+            if (c != null)
+                foreach (Link l in InSight(Link))
+                    Answer(l, new SYN_UPDATECHARACTEROPTION { Header = Head(CMD.SYN_UPDATECHARACTEROPTION, Rtn.SUCCESS), Id = (uint)c.Idx, Options = c.Options }, "'" + c.Name + "' options " + c.Options);
         }
 
         private static POINT_INFO GoldInfo(Character c)

@@ -75,8 +75,8 @@ namespace GameServer
         /// <summary>
         /// The reward of a full friendship: the row's Friendship is taken from it, and each astra of the reward list (Type 2,
         /// a booty) gets its bootydef Exp, going up the levels of its bootyexptable rows whose exp it fills, up to the last
-        /// row's level, the client's top, where the exp stays at that row's need (Given: their records); a friendship not yet
-        /// full is refused.
+        /// row's level, the client's top, where the exp stays at that row's need (Given: the records of those that gained); a
+        /// friendship not yet full is refused.
         /// </summary>
         public static short FriendshipReward(Character c, ushort NpcDefId, List<BOOTY_INFO> Given)
         {
@@ -100,6 +100,8 @@ namespace GameServer
                 SBootyExp? last = Data.Tables.GetBootyExpTable(booty.ExpTableId, lev);
                 if (lev >= top && last != null)
                     exp = System.Math.Min(exp, last.Value.Exp);
+                if (lev == c.Astras.GetValueOrDefault(r.ItemId) && exp == c.AstraExp.GetValueOrDefault(r.ItemId))
+                    continue;
                 c.Astras[r.ItemId] = lev;
                 c.AstraExp[r.ItemId] = (ushort)exp;
                 Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = lev, Exp = (ushort)exp });

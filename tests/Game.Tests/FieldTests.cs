@@ -72,6 +72,10 @@ public class FieldTests
                 DestCellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(4f, 0f, 12f)).Index() });
             Assert.True(EngineHost.RunUntil(() => Vector3.Distance(((CCharacter)Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, (uint)Mate.Idx)).Unit.UnitTransform.position,
                 new Vector3(4f, 0f, 12f)) < 0.1f, 300));
+            // Mate hides its costume helm: the server tells the hero's client, whose model of Mate takes the option.
+            Other.Send(new PacketDef.REQ_UPDATECHARACTEROPTION { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_UPDATECHARACTEROPTION },
+                Options = (ushort)ECHARACTER_OPTION.COSTUME_HELMET });
+            Assert.True(EngineHost.RunUntil(() => ((CCharacter)Global.ObjectMgr.GetObject(EOBJECT_TYPE.CHARACTER, (uint)Mate.Idx)).ObjectState.IsCharacterOptionFlag(ECHARACTER_OPTION.COSTUME_HELMET), 300));
 
             float MaxX = 0f;
             Assert.True(Player.Command("touch 8 40", TextWriter.Null));

@@ -200,9 +200,9 @@ public class QuestRuleTests
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
         Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 10) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());   // level 1 is its table's last
         c.Friendship[9] = 30;                                                                                     // a third: at the top, the
-        given.Clear();                                                                                            // exp stays at its need
-        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));
-        Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 20) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
+        given.Clear();                                                                                            // exp stays at its need, and
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));                    // 9701, gaining nothing, is left out
+        Assert.Equal(new[] { (9702, 1, 20) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
         Assert.Equal(20, c.AstraExp[9701]);
     }
 }
