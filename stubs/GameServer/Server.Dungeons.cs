@@ -1,6 +1,6 @@
 // The stand-in game server, dungeons and the arena (job 14): the matching request of the dungeon enter window, the
 // move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states (and
-// its boss's cut scene) on entering it and its clear when the hero reaches the dungeon's end; the arena event, its scores and ranking, the
+// its boss's cut scene) on entering it and its clear when the hero reaches the dungeon's end (its destroy state, the client's way out, at the clear's time-out); the arena event, its scores and ranking, the
 // opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by
 // level (the higher wins, a tie is the hero's); a cleared dungeon's reward picks (its indundef RewardId's indunreward rows,
 // in turn, priced by its indunrewardprice rows) and the enter counts of the dungeons with an indundef EnterLimit (kept,
@@ -320,6 +320,7 @@ namespace GameServer
             writer.Write(new INDUNREWARD_INFO { Type = (byte)EINDUN_REWARDTYPE.EREWARDTYPE_EXP, Amount = v.Dungeon.Exp });
             Link.Send(writer);
             Log.Write(Link.Name, "-> SYN_INDUNCLEAR arena " + (win ? "won" : "lost") + " against " + (v.Opponent != null ? v.Opponent.Name : "-") + ", score " + c.ArenaScore);
+            DestroyAfter(Link, v, syn.Timeout);
             GainExp(Link, c, v.Dungeon.Exp);
         }
 
@@ -433,6 +434,17 @@ namespace GameServer
             Answer(Link, syn, "state " + State + " timeout " + Timeout);
         }
 
+        /// <summary>A clear's time-out later: STATE_DESTROY to the hero still on that visit (the client leaves the dungeon then).</summary>
+        private void DestroyAfter(Link Link, DungeonVisit v, float Timeout)
+        {
+            After((int)(Timeout * 1000), () =>
+            {
+                DungeonVisit now;
+                if (Link.Hero != null && m_Visits.TryGetValue(Link.Hero, out now) && now == v)
+                    IndunState(Link, 4, 0.0f);      // CInDungeonManager.ESTATE.STATE_DESTROY
+            });
+        }
+
         /// <summary>After a move in a dungeon: reaching its end clears it (SYN_INDUNCLEAR with the time, grade and rewards),
         /// and the rewards are the hero's (its gold, and its exp with the level-up it makes).</summary>
         private void DungeonMoved(Link Link)
@@ -445,6 +457,7 @@ namespace GameServer
             if (Math.Sqrt(dx * dx + dy * dy) > ClearRange)
                 return;
             v.Cleared = true;
+            DestroyAfter(Link, v, 60.0f);       // each clear's Timeout below (GoldClear's too)
             if (BoutWon(Link, c, v) || SiegeWon(Link, c, v))
                 return;
             MissionCleared(c, v);

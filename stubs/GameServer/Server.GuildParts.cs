@@ -318,6 +318,7 @@ namespace GameServer
                             Grade = GuildWarGrade(scores[k], scores[1 - k]) });
                     l.Send(writer);
                     Log.Write(l.Name, "-> SYN_INDUNCLEAR guild war " + guilds[i].Name + " " + scores[i] + " : " + scores[1 - i] + " " + guilds[1 - i].Name);
+                    DestroyAfter(l, v, syn.Timeout);
                 }
         }
 

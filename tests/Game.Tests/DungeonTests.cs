@@ -5,7 +5,7 @@
 // end clears it, the result shows and its exp and gold are the hero's, and its reward picks (one free, one for gold); leaving takes the hero back to the field. The boss event's icon shows its ranking; the rank window shows the
 // characters' rankings; the arena window
 // shows the hero's record and the ranking, a chosen opponent takes the hero to the arena, where the stand-in server
-// decides the bout at once, and the result leads back to the field; closed, it counts down to its opening.
+// decides the bout at once, and the result's time-out leads back to the field; closed, it counts down to its opening.
 using System;
 using System.IO;
 using UnityEngine;
@@ -175,7 +175,8 @@ public class DungeonTests
             Click("MsgBoxPoint(Clone)/OK");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/ScoreName: 점수"), 900));
             Assert.Contains("ArenaResultWindow(Clone)]\n  Show/Win/Label: 승리\n  RemainTime:", Screen());
-            Click("ArenaResultWindow(Clone)/Exit");
+            // Left alone, the result's time-out (30 s) ends it: the server's STATE_DESTROY takes the hero back.
+            Assert.True(EngineHost.RunUntil(() => Global.SceneMgr.CurrentFieldID == 1000, 1500), Screen());
             BackInField();
             lock (Field.Server.State.Lock)
             {
