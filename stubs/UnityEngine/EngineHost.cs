@@ -35,7 +35,9 @@ namespace UnityEngine
             {
                 long wait = s_lastFrame + TimeSpan.TicksPerSecond / 30 - DateTime.UtcNow.Ticks;
                 if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromTicks(wait));
-                s_lastFrame = DateTime.UtcNow.Ticks;
+                // On time, the next frame is due 1/30 s after this one was (a sleep is cut to whole ms): game time never
+                // runs ahead of real time, and the server's timers.
+                s_lastFrame = wait > 0 ? s_lastFrame + TimeSpan.TicksPerSecond / 30 : DateTime.UtcNow.Ticks;
             }
             Application.s_mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Networking.OpWatch.Poll();
