@@ -12,7 +12,7 @@ using Xunit;
 [Collection("Engine")]
 public class InventoryTests
 {
-    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004, Clothes = 7005, Ring = 103, Ticket = 7007;
+    private const ushort Sword = 7001, Armour = 7002, Potion = 7003, Ore = 7004, Clothes = 7005, Ring = 103, Ticket = 7007, Charm = 102;
 
     private static void Click(string Path)
     {
@@ -27,12 +27,12 @@ public class InventoryTests
     }
 
     /// <summary>
-    /// From the hero menu's bag button: the bag lists the six items sorted (potion, ore, clothes, sword, armour, ring by
-    /// type rank) and the equipment tab the sword, armour and ring; the sword's tool tip equips it into the right-weapon
+    /// From the hero menu's bag button: the bag lists the seven items sorted (potion, ore, clothes, sword, charm, armour, ring by
+    /// type rank) and the equipment tab the sword, charm, armour and ring; the sword's tool tip equips it into the right-weapon
     /// slot and the equipment window's tool tip takes it off again; the armour, the ring and the clothes go on into their
     /// limit rows' slots and the ring comes off; at full HP the potion is refused (the combat walk uses one); the
     /// warehouse takes the potion and gives it back; the NPC store sells nine potions for 90 gold, refuses the sword when the
-    /// gold is short, sells it for its price with the siege's tax (104), asks before the +1 sword goes into the sell basket
+    /// gold is short, sells it for its price with the siege's tax (104), asks before the +1 sword or the charm goes into the sell basket
     /// (No keeps it) and buys the ore back for 15; the race change ticket that it sells changes the hero's race from the
     /// bag. A locked bag cell and a locked warehouse cell each buy
     /// a step of 10 slots for invenexpanddef's first row (500 gold); the next step (1000) is refused by the client for the
@@ -49,6 +49,7 @@ public class InventoryTests
             Hero.AddToBag(Ore, 3);
             Hero.AddToBag(Clothes, 1);
             Hero.AddToBag(Ring, 1);
+            Hero.AddToBag(Charm, 1);
             Hero.Points[GameServer.Server.Gold] = 2000;      // 1000 for the two expansions, 1000 for the store
         }))
         {
@@ -56,18 +57,18 @@ public class InventoryTests
             Click("HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton");
             CInventoryWindow Inven = Global.WindowMgr.GetActiveWindow<CInventoryWindow>(EWINDOW_ID.InventoryWindow);
             Assert.True(Inven.IsActive());
-            ushort[] Listed = new ushort[6];
-            for (int i = 0; i < 6; ++i)
+            ushort[] Listed = new ushort[7];
+            for (int i = 0; i < 7; ++i)
                 Listed[i] = Global.ItemMgr.FindItem(((CInvenSlotData)Inven.m_Grid.GetCellData(i)).m_ItemSlotPos).m_ItemDefID;
-            Assert.Equal(new[] { Potion, Ore, Clothes, Sword, Armour, Ring }, Listed);
-            Assert.Contains("Page: 6 / 40", Player.Screen());
+            Assert.Equal(new[] { Potion, Ore, Clothes, Sword, Charm, Armour, Ring }, Listed);
+            Assert.Contains("Page: 7 / 40", Player.Screen());
 
             // The first locked cell (bag slot 72: characterdef's 40 after the 32 equipment slots) offers invenexpanddef's
             // first step; its OK buys 10 slots for 500 gold.
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#41");
             Assert.Contains("Text: 가방을 10칸 확장하시겠습니까?\n  Value: 500", Player.Screen().Replace("\r", ""));
             Click("MsgBoxPoint(Clone)/OK");
-            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.InvenMaxSize == 82 && Player.Screen().Contains("Page: 6 / 50"), 150));
+            Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.InvenMaxSize == 82 && Player.Screen().Contains("Page: 7 / 50"), 150));
             lock (F.Server.State.Lock)
                 Assert.Equal(1500, F.Hero.Point(GameServer.Server.Gold));
 
@@ -90,12 +91,12 @@ public class InventoryTests
             Assert.True(EngineHost.RunUntil(() => Global.ItemMgr.FindItem(32) != null && Global.ItemMgr.FindItem(32).m_ItemDefID == Sword, 150));
             Assert.Equal(32, ServerItem(F, Sword).Pos);
 
-            // The armour (Tab2's second) and then the ring go on into their limit rows' slots (body, ring), the clothes
+            // The armour (Tab2's third) and then the ring go on into their limit rows' slots (body, ring), the clothes
             // (Tab7) into the costume body; the equipment window's ring (its slot 8) comes off again.
-            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#2/Back/ItemIcon2D(Clone)");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#3/Back/ItemIcon2D(Clone)");
             Click("ItemToolTip(Clone)/Buttons/Btn3");
             Assert.True(EngineHost.RunUntil(() => ServerItem(F, Armour).Pos == (ushort)EITEM_EQUIP.ITEM_EQUIP_BODY, 150));
-            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#2/Back/ItemIcon2D(Clone)");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#3/Back/ItemIcon2D(Clone)");
             Assert.Contains("Info/Name: 은 반지", Player.Screen());
             Click("ItemToolTip(Clone)/Buttons/Btn3");
             Assert.True(EngineHost.RunUntil(() => ServerItem(F, Ring).Pos == (ushort)EITEM_EQUIP.ITEM_EQUIP_RING, 150));
@@ -170,11 +171,15 @@ public class InventoryTests
             lock (F.Server.State.Lock)
                 Assert.Equal(50, F.Hero.Point(GameServer.Server.Gold));
 
-            // Selling the ore back: 3 at 5 gold. The +1 sword first asks (text 2496), and No keeps it out of the basket.
+            // Selling the ore back: 3 at 5 gold. The +1 sword first asks (text 2496), the charm too (2493, a talisman),
+            // and No keeps each out of the basket.
             Click("NpcStoreWindow(Clone)/Tab/Sell");
             Click("InventoryWindow(Clone)/Tab/Tab2");
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");
             Assert.Contains("MsgBox(Clone)]\n  Text: 강화된 아이템입니다. 그래도 판매하시겠습니까?", Player.Screen().Replace("\r", ""));
+            Click("MsgBox(Clone)/No");
+            Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#3/Back/ItemIcon2D(Clone)");
+            Assert.Contains("MsgBox(Clone)]\n  Text: 부적입니다. 그래도 판매하시겠습니까?", Player.Screen().Replace("\r", ""));
             Click("MsgBox(Clone)/No");
             Click("InventoryWindow(Clone)/Tab/Tab4");
             Click("InventoryWindow(Clone)/Grid/InvenSlotCell(Clone)#1/Back/ItemIcon2D(Clone)");

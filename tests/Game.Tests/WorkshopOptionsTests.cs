@@ -1,5 +1,5 @@
 // Job 8, the workshop's other four parts: reforge, polishing, craft and craft costume, each from the hero menu's
-// blacksmith or factory buttons with the inventory beside it in the tab's mode. Reforge takes its charm from the item
+// blacksmith or factory buttons with the inventory beside it in the tab's mode. Reforge takes its charm from the bag's item
 // tool tip's equipment menu and a second charm as material, polishing takes the ring picked in the inventory, craft and
 // craft costume an item's option slot and a material's tool tip; each pays its gold and shows what came of it, and with
 // the gold spent each shows the code's own message and sends nothing.
@@ -77,10 +77,10 @@ public class WorkshopOptionsTests
             CItem Charm = Global.ItemMgr.FindItem(32), Ring = Global.ItemMgr.FindItem(35), Helm = Global.ItemMgr.FindItem(36),
                 Costume = Global.ItemMgr.FindItem(38);
 
-            // Reforge: the charm goes in through its tool tip's equipment menu, a second charm is its material.
+            // Reforge: the charm goes in through the bag's tool tip's equipment menu (reforge's own list shows a talisman's
+            // tool tip without buttons), a second charm is its material.
             Click("click RightTopWindow(Clone)/Home");
-            Click(Menu + "BlacksmithButton");
-            Click(Menu + "Blacksmith/ReforgeButton");
+            Click(Menu + "BagButton");
             ClickItem(i => i == Charm);
             Click("click ItemToolTip(Clone)/Buttons/Btn0");
             Click("click ItemWorkshopMenuWindow(Clone)/Back/Reforge");
@@ -97,6 +97,8 @@ public class WorkshopOptionsTests
 
             // Polishing: the ring's first polish gives its first ability row.
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
+            Click(Menu + "BlacksmithButton");
             Click(Menu + "Blacksmith/PolishingButton");
             ClickItem(103);
             Click("click ItemWorkshopWindow(Clone)/Polishing/Polish");
@@ -173,8 +175,9 @@ public class WorkshopOptionsTests
             Assert.Contains("PopUpNoticeWindow(Clone)]\n  Notice/Pos/Template(Clone)/Text: 골드이(가) 200 부족합니다.", Screen());
             // ...and the charm's second reforge.
             EngineHost.RunFrames(90);
-            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
-            Click(Menu + "Blacksmith/ReforgeButton");
+            Click("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton");
+            Click("click RightTopWindow(Clone)/Home");
+            Click(Menu + "BagButton");
             ClickItem(i => i == Charm);
             Click("click ItemToolTip(Clone)/Buttons/Btn0");
             Click("click ItemWorkshopMenuWindow(Clone)/Back/Reforge");
