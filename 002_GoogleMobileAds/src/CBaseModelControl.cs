@@ -276,6 +276,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 		switch (m_BaseObject.ObjectIdentity.m_Type)
 		{
 		case EOBJECT_TYPE.eOBJECT_TYPE_CHARACTER:
+		case EOBJECT_TYPE.eOBJ_CHARACTER:
 			m_BaseObject.Update();
 			// A nonzero count means part loads are still outstanding, so the object checks on
 			// their progress.

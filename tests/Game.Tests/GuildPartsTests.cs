@@ -28,8 +28,8 @@ public class GuildPartsTests
     /// The master of a new guild puts a guild skill into the first slot and upgrades it there, buys a potion in the guild
     /// shop (the sword waits for guild level 2), asks for a guild war match and calls it off, enters the guild dungeon
     /// from the events tab and summons the guild boss there (each for its gold), leaves it, and asks for the war again
-    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field, where
-    /// the war ends at its time (here cut to a few seconds): its result (the hero's guild, the only one there, wins) and
+    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field (the
+    /// rival, entering too, shows and moves on the hero's minimap until it leaves), where the war ends at its time (here cut to a few seconds): its result (the hero's guild, the only one there, wins) and
     /// the way back to the field.
     /// </summary>
     [Fact]
@@ -42,6 +42,8 @@ public class GuildPartsTests
             hero.Points[S.Gold] = 1000;
             rival = state.AddCharacter(state.GetAccount((ushort)EACCOUNT_TYPE.ACCOUNT_GUEST, "rival", out inserted), hero.GrpId);
             rival.Name = "Rival";
+            rival.Race = 2;             // a characterdef row, as the client shows a hero in the war's field
+            rival.Class = 2;
             GameServer.Guild wolves = new GameServer.Guild { Idx = 99, Name = "늑대들", Master = rival.Idx };
             wolves.Members.Add(rival);
             wolves.Positions[rival.Idx] = 1;
@@ -155,6 +157,22 @@ public class GuildPartsTests
             EngineHost.RunFrames(30);
             Assert.Contains("TopMapName: 길드전 전장", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 00 : ", Screen());
+
+            // The rival enters the war's field too (its client's logout, then its character there): the foe's icon shows
+            // on the hero's minimap, moves with it, and goes when the rival leaves (before the end, which counts the hero alone).
+            other.Send(new PacketDef.REQ_LOGOUT { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_LOGOUT } });
+            other.Send(new PacketDef.REQ_CHARACTERINFO { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_CHARACTERINFO }, CharacterIdx = rival.Idx });
+            Assert.NotNull(other.Wait(PacketDef.EPAKCETCMD.ANS_CHARACTERINFO));
+            other.Send(new PacketDef.REQ_ENTERMAP { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_ENTERMAP } });
+            Assert.True(EngineHost.RunUntil(() => Global.MiniMap.m_Characters.childCount == 1, 300));
+            Transform icon = Global.MiniMap.m_Characters.GetChild(0);
+            Assert.Equal(Global.MiniMap.ConvertUnitMapPos(new Vector3(8f, 0f, 8f)), icon.localPosition);
+            other.Send(new PacketDef.REQ_MOVECHARACTER { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_MOVECHARACTER },
+                PosX = 8f, PosY = 8f, DestPosX = 12f, DestPosY = 12f, CellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(8f, 0f, 8f)).Index(),
+                DestCellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(12f, 0f, 12f)).Index() });
+            Assert.True(EngineHost.RunUntil(() => icon.localPosition == Global.MiniMap.ConvertUnitMapPos(new Vector3(12f, 0f, 12f)), 300), icon.localPosition.ToString());
+            other.Send(new PacketDef.REQ_LOGOUT { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_LOGOUT } });
+            Assert.True(EngineHost.RunUntil(() => Global.MiniMap.m_Characters.childCount == 0, 300));
 
             // At its time the war ends: the result, 1 : 0 for the hero's guild, whose exit leads back to the field.
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Result/Victory/Label:"), 900), Screen());
