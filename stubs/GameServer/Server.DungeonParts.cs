@@ -359,7 +359,7 @@ namespace GameServer
             syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
             syn.FieldId = v.Dungeon.Id;
             syn.bClear = 1;
-            syn.Timeout = 60.0f;
+            syn.Timeout = ClearTimeout;
             syn.ClearTime = Environment.TickCount - v.EnterTick;
             syn.ClearGrade = Grade;
             syn.RewardNum = 1;

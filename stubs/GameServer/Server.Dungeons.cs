@@ -270,9 +270,8 @@ namespace GameServer
             After((int)Math.Ceiling(left * 1000), () =>
             {
                 m_ArenaTurns = false;
-                foreach (Link l in new List<Link>(m_Shown.Keys))
-                    if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
-                        ArenaEventIn(l);
+                foreach (Link l in InFields())
+                    ArenaEventIn(l);
             });
         }
 
@@ -454,6 +453,9 @@ namespace GameServer
             Answer(Link, syn, "state " + State + " timeout " + Timeout);
         }
 
+        /// <summary>The time-out of a dungeon's clear (SYN_INDUNCLEAR), the dungeon's and GoldClear's, after which it ends.</summary>
+        public const float ClearTimeout = 60.0f;
+
         /// <summary>A clear's time-out later: STATE_DESTROY to the hero still on that visit (the client leaves the dungeon then).</summary>
         private void DestroyAfter(Link Link, DungeonVisit v, float Timeout)
         {
@@ -477,7 +479,7 @@ namespace GameServer
             if (Math.Sqrt(dx * dx + dy * dy) > ClearRange)
                 return;
             v.Cleared = true;
-            DestroyAfter(Link, v, 60.0f);       // each clear's Timeout below (GoldClear's too)
+            DestroyAfter(Link, v, ClearTimeout);
             if (BoutWon(Link, c, v) || SiegeWon(Link, c, v))
                 return;
             MissionCleared(c, v);
@@ -488,7 +490,7 @@ namespace GameServer
             syn.Header = Head(CMD.SYN_INDUNCLEAR, Rtn.SUCCESS);
             syn.FieldId = v.Dungeon.Id;
             syn.bClear = 1;
-            syn.Timeout = 60.0f;
+            syn.Timeout = ClearTimeout;
             syn.ClearTime = Environment.TickCount - v.EnterTick;
             syn.ClearGrade = 3;
             syn.bReward = (byte)(RewardRows(v.Dungeon.Id) != null ? 1 : 0);

@@ -26,6 +26,12 @@ namespace GameServer
         /// <summary>The field in which each link's hero was shown to the others, kept under the state's lock.</summary>
         private readonly Dictionary<Link, ushort> m_Shown = new Dictionary<Link, ushort>();
 
+        /// <summary>The links whose heroes are shown in a field (not a dungeon's).</summary>
+        private List<Link> InFields()
+        {
+            return new List<Link>(m_Shown.Keys).FindAll(l => l.Hero != null && FindDungeon(l.Hero.FieldId) == null);
+        }
+
         /// <summary>The other links whose heroes are shown in the same field of the same channel as this link's.</summary>
         private List<Link> InSight(Link Link)
         {

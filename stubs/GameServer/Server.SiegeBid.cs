@@ -109,9 +109,8 @@ namespace GameServer
                 foreach (Guild g in m_State.Guilds)
                     g.SiegeBid = 0;
                 OpenSiegeBid();
-                foreach (Link l in new List<Link>(m_Shown.Keys))
-                    if (l.Hero != null && FindDungeon(l.Hero.FieldId) == null)
-                        SiegeEventIn(l);
+                foreach (Link l in InFields())
+                    SiegeEventIn(l);
             });
         }
     }
