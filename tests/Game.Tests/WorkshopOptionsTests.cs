@@ -1,8 +1,8 @@
 // Job 8, the workshop's other four parts: reforge, polishing, craft and craft costume, each from the hero menu's
-// blacksmith or factory buttons with the inventory beside it in the tab's mode. Reforge takes its charm from the bag's item
-// tool tip's equipment menu and a second charm as material, polishing takes the ring picked in the inventory, craft and
-// craft costume an item's option slot and a material's tool tip; each pays its gold and shows what came of it, and with
-// the gold spent each shows the code's own message and sends nothing.
+// blacksmith or factory buttons with the inventory beside it in the tab's mode. Reforge takes its charm from its list's tool
+// tip (the second time from the bag's item tool tip's equipment menu) and a second charm as material, polishing takes the
+// ring picked in the inventory, craft and craft costume an item's option slot and a material's tool tip; each pays its
+// gold and shows what came of it, and with the gold spent each shows the code's own message and sends nothing.
 using System;
 using System.IO;
 using PacketDataDef;
@@ -77,14 +77,12 @@ public class WorkshopOptionsTests
             CItem Charm = Global.ItemMgr.FindItem(32), Ring = Global.ItemMgr.FindItem(35), Helm = Global.ItemMgr.FindItem(36),
                 Costume = Global.ItemMgr.FindItem(38);
 
-            // Reforge: the charm goes in through the bag's tool tip's equipment menu (reforge's own list shows a talisman's
-            // tool tip without buttons), a second charm is its material.
+            // Reforge: the charm goes in through its tool tip's 재련 in reforge's own list, a second charm is its material.
             Click("click RightTopWindow(Clone)/Home");
-            Click(Menu + "BagButton");
+            Click(Menu + "BlacksmithButton");
+            Click(Menu + "Blacksmith/ReforgeButton");
             ClickItem(i => i == Charm);
-            Click("click ItemToolTip(Clone)/Buttons/Btn0");
-            Click("click ItemWorkshopMenuWindow(Clone)/Back/Reforge");
-            Click("click ItemWorkshopMenuWindow(Clone)/Back/Close");
+            Click("click ItemToolTip(Clone)/Buttons/Btn2");
             Assert.Contains("ItemWorkshopWindow(Clone)/Reforge]\n  Name: 수호 부적\n  Exp: [FFFFFF]0 / 100\n", Screen());
             ClickItem(102);
             Assert.Contains("  Exp: [FFFFFF]0[00ff00]+50[FFFFFF] / 100\n  Cost: 200\n", Screen());
@@ -97,8 +95,6 @@ public class WorkshopOptionsTests
 
             // Polishing: the ring's first polish gives its first ability row.
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
-            Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
-            Click(Menu + "BlacksmithButton");
             Click(Menu + "Blacksmith/PolishingButton");
             ClickItem(103);
             Click("click ItemWorkshopWindow(Clone)/Polishing/Polish");
