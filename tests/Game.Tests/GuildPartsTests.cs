@@ -28,7 +28,7 @@ public class GuildPartsTests
     /// The master of a new guild puts a guild skill into the first slot and upgrades it there, buys a potion in the guild
     /// shop (the sword waits for guild level 2), asks for a guild war match and calls it off, enters the guild dungeon
     /// from the events tab and summons the guild boss there (each for its gold), leaves it, and asks for the war again
-    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field (the
+    /// beside a rival guild (a second player) that has asked: both are matched and the hero enters the war's field, its simple minimap on at once (the
     /// rival, entering too, shows and moves on the hero's minimap until it leaves), where the war ends at its time (here cut to a few seconds): its result (the hero's guild, the only one there, wins) and
     /// the way back to the field.
     /// </summary>
@@ -157,6 +157,8 @@ public class GuildPartsTests
             EngineHost.RunFrames(30);
             Assert.Contains("TopMapName: 길드전 전장", Screen());
             Assert.Contains("TimerWindow(Clone)]\n  Back1/Time: 00 : ", Screen());
+            Assert.Equal(EMinimpMode.SimpleMinimap, Global.MiniMap.MinimapMode);        // the war's simple map: the minimap's camera and map on
+            Assert.True(Global.MiniMap.m_MinimapCamera.gameObject.activeSelf && Global.MiniMap.m_2DSprMap.gameObject.activeSelf);
 
             // The rival enters the war's field too (its client's logout, then its character there): the foe's icon shows
             // on the hero's minimap, moves with it, and goes when the rival leaves (before the end, which counts the hero alone).
@@ -171,6 +173,7 @@ public class GuildPartsTests
                 PosX = 8f, PosY = 8f, DestPosX = 12f, DestPosY = 12f, CellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(8f, 0f, 8f)).Index(),
                 DestCellIdx = Global.NaviMap.m_NaviMesh.FindCell(new Vector3(12f, 0f, 12f)).Index() });
             Assert.True(EngineHost.RunUntil(() => icon.localPosition == Global.MiniMap.ConvertUnitMapPos(new Vector3(12f, 0f, 12f)), 300), icon.localPosition.ToString());
+            Assert.True(icon.gameObject.activeSelf);
             other.Send(new PacketDef.REQ_LOGOUT { Header = new PacketDef.PACKET_HEADER { Cmd = (short)PacketDef.EPAKCETCMD.REQ_LOGOUT } });
             Assert.True(EngineHost.RunUntil(() => Global.MiniMap.m_Characters.childCount == 0, 300));
 
