@@ -75,8 +75,8 @@ namespace GameServer
         /// <summary>
         /// The reward of a full friendship: the row's Friendship is taken from it, and each astra of the reward list (Type 2,
         /// a booty) gets its bootydef Exp, going up the levels of its bootyexptable rows whose exp it fills, up to the last
-        /// row's level, the client's top, where the exp stays at that row's need (Given: the records of those that gained); a
-        /// friendship not yet full is refused.
+        /// row's level, the client's top, where the exp stays at that row's need (Given: the records of those that gained, or of
+        /// all as they are when none did, which the client needs to redraw its window); a friendship not yet full is refused.
         /// </summary>
         public static short FriendshipReward(Character c, ushort NpcDefId, List<BOOTY_INFO> Given)
         {
@@ -106,6 +106,9 @@ namespace GameServer
                 c.AstraExp[r.ItemId] = (ushort)exp;
                 Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = lev, Exp = (ushort)exp });
             }
+            if (Given.Count == 0)
+                foreach (SNpcFriendshipReward r in Data.Tables.GetNpcFriendshipRewardList(def.Value.GiftId) ?? new List<SNpcFriendshipReward>())
+                    Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = c.Astras.GetValueOrDefault(r.ItemId), Exp = c.AstraExp.GetValueOrDefault(r.ItemId) });
             return Rtn.SUCCESS;
         }
 

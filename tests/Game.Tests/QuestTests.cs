@@ -204,5 +204,10 @@ public class QuestRuleTests
         Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));                    // 9701, gaining nothing, is left out
         Assert.Equal(new[] { (9702, 1, 20) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
         Assert.Equal(20, c.AstraExp[9701]);
+        c.Friendship[9] = 30;                                                                                     // a fourth: none gains, so
+        given.Clear();                                                                                            // both are listed as they
+        Assert.Equal(GameServer.Rtn.SUCCESS, GameServer.Server.FriendshipReward(c, 9, given));                    // are (the client redraws)
+        Assert.Equal(new[] { (9701, 1, 20), (9702, 1, 20) }, given.ConvertAll(b => ((int)b.BootyId, (int)b.Lev, (int)b.Exp)).ToArray());
+        Assert.Equal(0, c.Friendship[9]);
     }
 }
