@@ -3,7 +3,8 @@
 // the members still wanted; the invitations (REQ_INVITEMATCHINGINDUN) go to the invited characters that are entered
 // on the server (ANS_INVITEMATCHINGINDUN with Rtn 1, the inviter's name), and the inviter's window counts down the
 // time they have to answer; an invited character's join (REQ_JOINMATCHINGINDUN) fills the party, whose ready check
-// follows as the random party's does; the cancel (Server.DungeonParts.cs) breaks the party up.
+// counts each member's ready, tells every member and moves each into the dungeon once all are ready; the inviter's or
+// a member's cancel (Server.DungeonParts.cs) breaks the party up.
 using System;
 using System.Collections.Generic;
 using NetWork.Tcp;

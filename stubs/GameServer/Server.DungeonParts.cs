@@ -36,6 +36,7 @@ namespace GameServer
         {
             public DungeonInfo Dungeon;
             public bool Recruiting;     // gathered by invitation (Server.DungeonInvite.cs): no ready check yet
+            public ushort Ready;        // the members ready (the stand-in partner at once)
         }
 
         private readonly Dictionary<Character, Gather> m_Gathers = new Dictionary<Character, Gather>();
@@ -72,7 +73,7 @@ namespace GameServer
         /// </summary>
         private void GatherParty(Link Link, Character c, DungeonInfo d, ANS_MATCHINGINDUN Ans)
         {
-            m_Gathers[c] = new Gather { Dungeon = d };
+            m_Gathers[c] = new Gather { Dungeon = d, Ready = (ushort)(d.Party - 1) };
             Answer(Link, Ans, "dungeon " + d.Id + " gathering a party of " + d.Party);
             AskReady(Link, d);
         }
@@ -95,10 +96,19 @@ namespace GameServer
             return Gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO;
         }
 
-        /// <summary>REQ_READYMATCHINGINDUN → ANS_READYMATCHINGINDUN (the whole party is ready), then the dungeon's server.</summary>
+        /// <summary>The hero whose party the link's hero gathers or joined (Server.DungeonInvite.cs).</summary>
+        private Character GatherOf(Link Link)
+        {
+            foreach (KeyValuePair<Character, List<Link>> j in m_Joined)
+                if (j.Value.Contains(Link))
+                    return j.Key;
+            return Link.Hero;
+        }
+
+        /// <summary>REQ_READYMATCHINGINDUN → ANS_READYMATCHINGINDUN to every member (the members ready), then, all ready, the dungeon's server to each.</summary>
         private void ReadyMatching(Link Link)
         {
-            Character c = Link.Hero;
+            Character c = GatherOf(Link);
             Gather g = null;
             bool gathering = c != null && m_Gathers.TryGetValue(c, out g) && !g.Recruiting;
             ANS_READYMATCHINGINDUN ans = new ANS_READYMATCHINGINDUN();
@@ -108,18 +118,29 @@ namespace GameServer
                 Answer(Link, ans, "no party gathering, rtn " + ans.Header.Rtn);
                 return;
             }
+            ans.ReadyUserNum = ++g.Ready;
+            List<Link> party = m_Online.FindAll(l => l.Hero == c);
+            List<Link> joined;
+            if (m_Joined.TryGetValue(c, out joined))
+                party.AddRange(joined);
+            foreach (Link l in party)
+                Answer(l, ans, "ready " + ans.ReadyUserNum + " of " + g.Dungeon.Party);
+            if (g.Ready < g.Dungeon.Party)
+                return;
             m_Gathers.Remove(c);
-            ans.ReadyUserNum = g.Dungeon.Party;
-            Answer(Link, ans, "ready " + ans.ReadyUserNum + " of " + g.Dungeon.Party);
-            if (Link.Channel != null)
-                EnterDungeon(Link, c, g.Dungeon.Id);
+            m_Joined.Remove(c);
+            foreach (Link l in party)
+                if (l.Channel != null)
+                    EnterDungeon(l, l.Hero, g.Dungeon.Id);
         }
 
         /// <summary>REQ_CANCELMATCHINGINDUN → ANS_CANCELMATCHINGINDUN: the party breaks up (0); the client's code when none was gathering.</summary>
         private void CancelMatching(Link Link)
         {
-            Character c = Link.Hero;
+            Character c = GatherOf(Link);
             bool gathering = c != null && m_Gathers.Remove(c);
+            if (gathering)
+                m_Joined.Remove(c);
             ANS_CANCELMATCHINGINDUN ans = new ANS_CANCELMATCHINGINDUN();
             ans.Header = Head(CMD.ANS_CANCELMATCHINGINDUN, gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO);
             Answer(Link, ans, gathering ? "party broken up" : "no party gathering");

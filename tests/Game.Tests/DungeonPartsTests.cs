@@ -4,7 +4,8 @@
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens
 // the invite window, whose friend tab lists a friend on the server (a second player), invited: the friend gets the
 // invitation and the enter window counts its time down; its join fills the party and opens the hero's ready window,
-// whose cancel breaks the party up (a later join finds none); the cancel and the invite window's close end the matching. The challenge menu's skirmish
+// which counts the friend's ready (one of two, told to both), and whose cancel breaks the party up (a later join finds
+// none); the cancel and the invite window's close end the matching. The challenge menu's skirmish
 // shows the team scores and, at its end point, the won result with the team's members' kills and deaths; the battle zone
 // its fighters and the hero's revivals (the golem beside its start kills the hero, the revival window stands it up with
 // one revival fewer, twice) and the result; the mission dungeon draws a mission and pays it off with gold.
@@ -170,14 +171,19 @@ public class DungeonPartsTests
             Assert.Equal(Field.Hero.AccountIdx, invite.UserIdx);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Label: 모집 중 1명 ("), 300), Screen());
             Assert.DoesNotContain("InviteWindow(Clone)", Screen());
-            // The friend accepts (its alarm's join): the party is full, the hero's ready window opens; its cancel ends it,
-            // and a join then finds no party.
+            // The friend accepts (its alarm's join): the party is full, the hero's ready window opens; the friend's ready
+            // is one of two on both; the hero's cancel ends it, and a join then finds no party.
             other.Send(new REQ_JOINMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINMATCHINGINDUN }, UserIdx = invite.UserIdx, FieldId = invite.FieldId });
             ANS_JOINMATCHINGINDUN join = other.Wait(EPAKCETCMD.ANS_JOINMATCHINGINDUN).Read<ANS_JOINMATCHINGINDUN>();
             Assert.Equal(0, join.Header.Rtn);
             Assert.Equal(0, join.UserNum);
             Assert.NotNull(other.Wait(EPAKCETCMD.REQ_READYMATCHINGINDUN));
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("DungeonReadyWindow(Clone)]\n  Title: 파티 던전 입장 준비\n  Name: 망각의 탑\n  Info: 준비 완료 0 / 2"), 300), Screen());
+            other.Send(new REQ_READYMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_READYMATCHINGINDUN } });
+            ANS_READYMATCHINGINDUN ready = other.Wait(EPAKCETCMD.ANS_READYMATCHINGINDUN).Read<ANS_READYMATCHINGINDUN>();
+            Assert.Equal(0, ready.Header.Rtn);
+            Assert.Equal(1, ready.ReadyUserNum);
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Info: 준비 완료 1 / 2"), 300), Screen());
             Do("click DungeonReadyWindow(Clone)/Cancel");
             Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
             Assert.DoesNotContain("Matching/Label", Screen());
