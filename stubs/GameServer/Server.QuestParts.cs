@@ -86,7 +86,8 @@ namespace GameServer
             if (c.Friendship.GetValueOrDefault(NpcDefId) < def.Value.Friendship)
                 return NOTENOUGH_FRIENDSHIP;
             c.Friendship[NpcDefId] -= def.Value.Friendship;
-            foreach (SNpcFriendshipReward r in Data.Tables.GetNpcFriendshipRewardList(def.Value.GiftId) ?? new List<SNpcFriendshipReward>())
+            List<SNpcFriendshipReward> rewards = Data.Tables.GetNpcFriendshipRewardList(def.Value.GiftId) ?? new List<SNpcFriendshipReward>();
+            foreach (SNpcFriendshipReward r in rewards)
             {
                 SBootyDEF booty = Data.Tables.GetBootyDef(r.ItemId).Value;
                 byte lev = c.Astras.GetValueOrDefault(r.ItemId);
@@ -107,7 +108,7 @@ namespace GameServer
                 Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = lev, Exp = (ushort)exp });
             }
             if (Given.Count == 0)
-                foreach (SNpcFriendshipReward r in Data.Tables.GetNpcFriendshipRewardList(def.Value.GiftId) ?? new List<SNpcFriendshipReward>())
+                foreach (SNpcFriendshipReward r in rewards)
                     Given.Add(new BOOTY_INFO { BootyId = r.ItemId, Amount = 1, Lev = c.Astras.GetValueOrDefault(r.ItemId), Exp = c.AstraExp.GetValueOrDefault(r.ItemId) });
             return Rtn.SUCCESS;
         }
