@@ -134,16 +134,19 @@ namespace GameServer
                     EnterDungeon(l, l.Hero, g.Dungeon.Id);
         }
 
-        /// <summary>REQ_CANCELMATCHINGINDUN → ANS_CANCELMATCHINGINDUN: the party breaks up (0); the client's code when none was gathering.</summary>
+        /// <summary>REQ_CANCELMATCHINGINDUN → ANS_CANCELMATCHINGINDUN: the party breaks up (0, to every member); the client's code, to the canceller, when none was gathering.</summary>
         private void CancelMatching(Link Link)
         {
             Character c = GatherOf(Link);
             bool gathering = c != null && m_Gathers.Remove(c);
-            if (gathering)
-                m_Joined.Remove(c);
+            List<Link> party = gathering ? m_Online.FindAll(l => l.Hero == c) : new List<Link> { Link };
+            List<Link> joined;
+            if (gathering && m_Joined.Remove(c, out joined))
+                party.AddRange(joined);
             ANS_CANCELMATCHINGINDUN ans = new ANS_CANCELMATCHINGINDUN();
             ans.Header = Head(CMD.ANS_CANCELMATCHINGINDUN, gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO);
-            Answer(Link, ans, gathering ? "party broken up" : "no party gathering");
+            foreach (Link l in party)
+                Answer(l, ans, gathering ? "party broken up" : "no party gathering");
         }
 
         /// <summary>The result of a skirmish or battle zone request: the dungeon must be of that kind, and the hero free and of its level.</summary>

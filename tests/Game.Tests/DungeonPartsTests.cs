@@ -172,7 +172,7 @@ public class DungeonPartsTests
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Matching/Label: 모집 중 1명 ("), 300), Screen());
             Assert.DoesNotContain("InviteWindow(Clone)", Screen());
             // The friend accepts (its alarm's join): the party is full, the hero's ready window opens; the friend's ready
-            // is one of two on both; the hero's cancel ends it, and a join then finds no party.
+            // is one of two on both; the hero's cancel ends it on both, and a join then finds no party.
             other.Send(new REQ_JOINMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINMATCHINGINDUN }, UserIdx = invite.UserIdx, FieldId = invite.FieldId });
             ANS_JOINMATCHINGINDUN join = other.Wait(EPAKCETCMD.ANS_JOINMATCHINGINDUN).Read<ANS_JOINMATCHINGINDUN>();
             Assert.Equal(0, join.Header.Rtn);
@@ -185,6 +185,7 @@ public class DungeonPartsTests
             Assert.Equal(1, ready.ReadyUserNum);
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Info: 준비 완료 1 / 2"), 300), Screen());
             Do("click DungeonReadyWindow(Clone)/Cancel");
+            Assert.Equal(0, other.Wait(EPAKCETCMD.ANS_CANCELMATCHINGINDUN).Read<ANS_CANCELMATCHINGINDUN>().Header.Rtn);
             Assert.True(EngineHost.RunUntil(() => !Global.InDungeonMgr.IsMatching, 300));
             Assert.DoesNotContain("Matching/Label", Screen());
             other.Send(new REQ_JOINMATCHINGINDUN { Header = new PACKET_HEADER { Cmd = (short)EPAKCETCMD.REQ_JOINMATCHINGINDUN }, UserIdx = invite.UserIdx, FieldId = invite.FieldId });
