@@ -105,6 +105,16 @@ namespace GameServer
             return Link.Hero;
         }
 
+        /// <summary>The links of the party the hero gathers: its own and those of the members who joined it.</summary>
+        private List<Link> PartyOf(Character c)
+        {
+            List<Link> party = m_Online.FindAll(l => l.Hero == c);
+            List<Link> joined;
+            if (m_Joined.TryGetValue(c, out joined))
+                party.AddRange(joined);
+            return party;
+        }
+
         /// <summary>REQ_READYMATCHINGINDUN → ANS_READYMATCHINGINDUN to every member (the members ready), then, all ready, the dungeon's server to each.</summary>
         private void ReadyMatching(Link Link)
         {
@@ -119,10 +129,7 @@ namespace GameServer
                 return;
             }
             ans.ReadyUserNum = ++g.Ready;
-            List<Link> party = m_Online.FindAll(l => l.Hero == c);
-            List<Link> joined;
-            if (m_Joined.TryGetValue(c, out joined))
-                party.AddRange(joined);
+            List<Link> party = PartyOf(c);
             foreach (Link l in party)
                 Answer(l, ans, "ready " + ans.ReadyUserNum + " of " + g.Dungeon.Party);
             if (g.Ready < g.Dungeon.Party)
@@ -139,10 +146,9 @@ namespace GameServer
         {
             Character c = GatherOf(Link);
             bool gathering = c != null && m_Gathers.Remove(c);
-            List<Link> party = gathering ? m_Online.FindAll(l => l.Hero == c) : new List<Link> { Link };
-            List<Link> joined;
-            if (gathering && m_Joined.Remove(c, out joined))
-                party.AddRange(joined);
+            List<Link> party = gathering ? PartyOf(c) : new List<Link> { Link };
+            if (gathering)
+                m_Joined.Remove(c);
             ANS_CANCELMATCHINGINDUN ans = new ANS_CANCELMATCHINGINDUN();
             ans.Header = Head(CMD.ANS_CANCELMATCHINGINDUN, gathering ? Rtn.SUCCESS : (short)EERROR_CODE.NOTFOUND_MATCHINGUSERINFO);
             foreach (Link l in party)
