@@ -613,6 +613,9 @@ public class CAssetBundleManager : MonoBehaviour
 			{
 				Debug.LogWarning( string.Format( "{0} assetName:{1} ABR.isLoadAsync:{2}", www.error, assetName, ABR.isLoadAsync ) );
 
+				ABR.isLoadAsync = false;
+				m_DicAssetBundles[assetName] = ABR;
+
 				if( www.error == "Unable to write data" )
 					m_ErrorText = IGlobal.DataMgr.GetPatchText( 10007 );
 
@@ -870,11 +873,15 @@ public class CAssetBundleManager : MonoBehaviour
 						// order through LoadSetCache, which then finds the bundle loaded.
 						StartCoroutine( Co_LoadSet( bundleName, delegate( Object obj )
 								{
-									// A non-null obj is the error marker from Co_LoadSet, and it
-									// goes to the first caller's callback as is.
+									// A non-null obj is the error marker from Co_LoadSet, and
+									// every queued caller is then told null.
 									if( obj != null )
 									{
-										onLoadCacheComplete( obj );
+										List<SAssetBundleSetAsync> failedList = m_DicPreloadAssetBundleSet[bundleName];
+										m_DicPreloadAssetBundleSet.Remove( bundleName );
+										for( int i = 0 ; i < failedList.Count ; ++i )
+											if( failedList[i].callback != null )
+												failedList[i].callback( null );
 										return;
 									}
 
@@ -1048,6 +1055,14 @@ public class CAssetBundleManager : MonoBehaviour
 									List<SAssetBundleSetAsync> preloadList = m_DicPreloadAssetBundleSet[bundleName];
 									m_DicPreloadAssetBundleSet.Remove( bundleName );
 									
+									if( obj != null )
+									{
+										for( int i = 0 ; i < preloadList.Count ; ++i )
+											if( preloadList[i].callback != null )
+												preloadList[i].callback( null );
+										return;
+									}
+
 									for( int i = 0 ; i < preloadList.Count ; ++i )
 									{
 										Debug.Log( string.Format( "{0} {1}", bundleName, preloadList[i].inAssetName ) );
@@ -1155,14 +1170,14 @@ public class CAssetBundleManager : MonoBehaviour
 			if( TC.task != null )
 			{
 				// Finished is cleared before Stop so EventLoadSetCacheAsyncFinished does not run.
-				// The entry stays in the dictionary with no task and no callbacks.
+				// The entry is then removed from the dictionary.
 				TC.task.Finished = null;
 				TC.task.Stop();
 				TC.task = null;
 				TC.callBacks.Clear();
 				TC.callBacks = null;
 
-				m_DicCallbackSetAsync[inAssetName] = TC;
+				m_DicCallbackSetAsync.Remove( inAssetName );
 			}
 		}
 		else
@@ -1385,10 +1400,11 @@ public class CAssetBundleManager : MonoBehaviour
 
 		SAssetBundleTaskCallback _TaskCallback;
 		// Unlike LoadCache, a second request while the sound is loading is not queued. It gets
-		// null at once, and this call does not check onLoadCacheComplete for null.
+		// null at once.
 		if( m_DicCallback.TryGetValue( assetName, out _TaskCallback ) )
 		{
-			onLoadCacheComplete( null );
+			if( onLoadCacheComplete != null )
+				onLoadCacheComplete( null );
 		}
 		else
 		{
@@ -1667,6 +1683,15 @@ public class CAssetBundleManager : MonoBehaviour
 									List<SAssetBundleSetAsync> preloadList = m_DicPreloadAssetBundleSet[bundleName];
 									m_DicPreloadAssetBundleSet.Remove( bundleName );
 									
+									SAssetBundleSet loadedSet;
+									if( !m_DicAssetBundleSets.TryGetValue( bundleName, out loadedSet ) || loadedSet.assetBundle == null )
+									{
+										for( int i = 0 ; i < preloadList.Count ; ++i )
+											if( preloadList[i].callback != null )
+												preloadList[i].callback( null );
+										return;
+									}
+
 									for( int i = 0 ; i < preloadList.Count ; ++i )
 										LoadSetType( bundleName, preloadList[i].inAssetName, type, preloadList[i].callback );
 								}
@@ -1726,9 +1751,9 @@ public class CAssetBundleManager : MonoBehaviour
 		SAssetBundleSet _AssetBundleSet;
 		if( m_DicAssetBundleSets.TryGetValue( bundleName, out _AssetBundleSet ))
 		{
-			// The path here is URL, a slash and the bundle name, with no download base in front.
-			// For example URL "unit/a/" and "b.unity3d" give "unit/a//b.unity3d".
-			string path = string.Format( "{0}/{1}", _AssetBundleSet.URL, bundleName );
+			// For example, URLDownload "base", URL "unit/a/" and name "b.unity3d" give
+			// "base/unit/a/b.unity3d".
+			string path = string.Format( "{0}/{1}{2}", GlobalValue.URLDownload, _AssetBundleSet.URL, bundleName );
 			UnityWebRequest www = UnityWebRequest.GetAssetBundle( path, _AssetBundleSet.version, _AssetBundleSet.crc );
 			yield return www.Send();
 
