@@ -313,6 +313,10 @@ public class CDataManager
 			m_CharacterExpPriceList.Clear();
 			m_CountryList.Clear();
 			m_ItemGachaList.Clear();
+			m_NpcFriendshipInfoList.Clear();
+			m_ItemAbilityDic.Clear();
+			m_InvenExpandDefList.Clear();
+			m_ArenaEventDef.Clear();
 			
 			MultiplexClear(m_CharacterDef);
 			MultiplexClear(m_CharacterDefault);
@@ -361,6 +365,12 @@ public class CDataManager
 			MultiplexClear(m_CashShopList);
 			MultiplexClear(m_CashProducItemList);
 			MultiplexClear(m_CharacterEventRewardList);
+			MultiplexClear(m_ItemEnhanceMaterial);
+			MultiplexClear(m_MaxPointList);
+			MultiplexClear(m_TransformExDefList);
+			MultiplexClear(m_TransformSkillList);
+			MultiplexClear(m_FieldPortalDef);
+			MultiplexClear(m_ArenaEventRankingReward);
 			
 			Dictionary<ushort, Dictionary<ushort, List<SItemMakingGroup>>>.Enumerator it = m_ItemMakingGroup.GetEnumerator();
 			while( it.MoveNext() )
