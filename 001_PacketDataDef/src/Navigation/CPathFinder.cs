@@ -255,6 +255,12 @@ namespace Navigation
 					// start callback. Update will then skip it and fire the end callback.
 					if(Vector3.Distance(Position.Position, MovePosition.Position) >= _MOVEMENT_THRESHOLD) //< 계산오차때문에, 아주 가까운 거리도 움직이는 상황이 존재함.
 						StartMoveToCallBack(MoveToPositionCallBack);
+					else
+					{
+						if (m_MoveToPositionCallBack != null)
+							m_MoveToPositionCallBack(false);
+						m_MoveToPositionCallBack = MoveToPositionCallBack;
+					}
 
                     return MovePosition;
                 }
@@ -296,6 +302,10 @@ namespace Navigation
 
             m_AdjustPosition.Position = Position;
             m_AdjustPosition.pCell = pCell;
+            // Both legs form one move, so the start callback fires at most once.
+            Action StartCallBack = m_MoveStartCallBack;
+            bool bStarted = false;
+            m_MoveStartCallBack = () => { if (!bStarted && StartCallBack != null) StartCallBack(); bStarted = true; };
             //< 1. 현재위치 to Dest
             _Position? ResultModel = MoveToPosition(m_Position, ref m_AdjustPosition, true, MoveToPositionCallBack);
             if (ResultModel.HasValue)
@@ -306,7 +316,11 @@ namespace Navigation
                 //< 2. Dest to 이동위치
                 m_MovePosition.Position = MovePosition;
                 m_MovePosition.pCell = pMoveCell;
+                // The first leg already holds this same callback; take it back so the second leg
+                // does not report false to it, and give it back if the second leg fails.
+                Action<bool> FirstCallBack = DetachMovePositionCallBack();
                 _Position? ResultAdjust = MoveToPosition(m_AdjustPosition, ref m_MovePosition, false, MoveToPositionCallBack);
+                m_MoveStartCallBack = StartCallBack;
                 if (ResultAdjust.HasValue)
                 {
                     if (Distance > _MOVEMENT_THRESHOLD)
@@ -326,8 +340,10 @@ namespace Navigation
 
                     return m_MovePosition;
                 }
+                AttachMovePositionCallBack(FirstCallBack);
             }
 
+            m_MoveStartCallBack = StartCallBack;
             return null;
         }
         /// <summary>
