@@ -66,10 +66,9 @@ namespace Navigation
             Vector2 zMove = PointB - PointA;
             float zA = zMove[0] * zMove[0] + zMove[1] * zMove[1];
             Vector2 zBMinusC = PointA - m_Point;
-            // zB divides by sqrt(zA) before zA is checked against Epsilon. When the points
-            // coincide, that produces NaN, and both the zA test and the Discriminant test reject
-            // it.
-            float zB = Vector2.Dot(zBMinusC, zMove / (float)Math.Sqrt(zA));
+            // zB is computed before zA is checked against Epsilon. When the points coincide,
+            // zA and zB are zero, and the zA test rejects it.
+            float zB = 2.0f * Vector2.Dot(zBMinusC, zMove);
             float zC = Vector2.Dot(zBMinusC, zBMinusC) - (m_Radius * m_Radius);
 
             // Quadratic in t along PointA + t*(PointB - PointA). Below, t is applied to the
