@@ -235,8 +235,13 @@ namespace NetWork.Tcp
             {
                 this.m_LastError = ex.Message;
             }
-            // Zero bytes means the peer closed, and an exception leaves num at 0, so both paths
-            // close the socket.
+            catch (ObjectDisposedException ex)
+            {
+                this.m_LastError = ex.Message;
+                return;
+            }
+            // Zero bytes means the peer closed, and a SocketException leaves num at 0, so both
+            // paths close the socket.
             if (num > 0)
             {
                 bool flag = true;
