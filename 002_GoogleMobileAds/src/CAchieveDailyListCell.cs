@@ -297,7 +297,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
             }
 
             // Most Move cases act only while both the achievement window and the hero menu are
-            // open. The dungeon cases further down use menuwindow without that check.
+            // open. The dungeon cases further down check only menuwindow.
             CAchieveWindow wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
             CHeroMenuWindow menuwindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
@@ -500,13 +500,13 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                      // dungeon's own type, and that dungeon is preselected.
                      SIndunDEF? indunData = IGlobal.DataMgr.GetIndunDef((ushort)m_AchieveData.Value.Value);
 
-                     if (indunData.HasValue)
+                     if (indunData.HasValue && null != menuwindow)
                      {
                         switch ((EINDUN_TYPE)indunData.Value.Type)
                         {
                         case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
-                              // Unlike the cases above, this path never checks menuwindow for
-                              // null.
+                              // Unlike the cases above, this path checks menuwindow but not
+                              // wnd.
                               menuwindow.OnShowDungeon();
 
                                  CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
@@ -618,7 +618,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    }
    /// <summary>
    /// Shows a tooltip for the reward in the clicked slot. The list is fetched again, not cached. A
-   /// null list, or a slot index beyond the list, throws here; empty slots can still receive
+   /// null list, or a slot index beyond the list, is ignored; empty slots can still receive
    /// clicks.
    /// </summary>
    public void OnRwdClick(CBaseIcon Icon)
@@ -627,6 +627,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
       SAchieveProcess? achieveprocess = IGlobal.DataMgr.GetAchieveProcess(m_Data.m_ProcessId);
       if (!achieveprocess.HasValue)          return;
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(achieveprocess.Value.RewardId);
+      if (list == null || idx < 0 || idx >= list.Count) return;
       if (list[idx].Type == (ushort)EPROPERTY_TYPE.ITEM)
       {
          var itemdef = IGlobal.DataMgr.GetItemDef(list[idx].ItemId);
