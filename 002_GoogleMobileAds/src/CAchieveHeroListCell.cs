@@ -83,6 +83,8 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
    void SetReward()
    {
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(m_ProcessData.Value.RewardId);
+      for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
+         GlobalUtill.GameObjectActive(m_AchieveRwdIcons[i].gameObject, list != null && i < list.Count);
       if (list == null) return;
       for (int i = 0; i < list.Count; i++)
       {
@@ -131,8 +133,8 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
          {
             if (m_Data.m_AchieveCurExp == m_Data.m_AchieveMaxExp)
             {
-               // m_AchieveValue is read with .Value without a null check when the flag is not 1.
-               if (m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
+               // m_AchieveValue is only read with .Value when it has a value.
+               if (m_AchieveValue.HasValue && m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
                {
                   if (m_ProcessData.Value.NextProcessId == 0)
                   {
@@ -223,7 +225,7 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
       }
    }
    /// <summary>
-   /// Tooltip for the clicked reward slot. A null list, or an index beyond the list, throws here.
+   /// Tooltip for the clicked reward slot. A null list, or an index beyond the list, shows nothing.
    /// </summary>
    public void OnRwdClick(CBaseIcon Icon)
    {
@@ -231,6 +233,7 @@ public class CAchieveHeroListCell : UIReuseScrollViewCell
       SAchieveProcess? achieveprocess = IGlobal.DataMgr.GetAchieveProcess(m_Data.m_ProcessId);
       if (!achieveprocess.HasValue)          return;
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(achieveprocess.Value.RewardId);
+      if (list == null || idx < 0 || idx >= list.Count) return;
       if (list[idx].Type == (ushort)EPROPERTY_TYPE.ITEM)
       {
          var itemdef = IGlobal.DataMgr.GetItemDef(list[idx].ItemId);
