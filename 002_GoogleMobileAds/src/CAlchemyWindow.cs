@@ -601,7 +601,7 @@ public class CAlchemyWindow : CWindow
         // 가격 체크
         if (Global.HERO != null)
         {
-            if (Global.HERO.Money.CheckPoint((EPOINT_TYPE)Alchemy.Value.PriceType, Alchemy.Value.Price, false) == false)
+            if (Global.HERO.Money.CheckPoint((EPOINT_TYPE)Alchemy.Value.PriceType, m_ItemAlcheyCnt * Alchemy.Value.Price, false) == false)
                 return false;
         }
 
