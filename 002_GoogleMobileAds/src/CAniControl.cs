@@ -558,8 +558,16 @@ public class CAniControl : MonoBehaviour
             float accumulateTime = CastingTime;
             // Adds Count - 1 extra return events, since the first hit is expected from the
             // definition's ReturnEventTime. Times are in milliseconds: CastingTime 500, delay 200,
-            // Count 3 gives events at 0.7 s and 0.9 s. These events are added on every call
-            // without a duplicate check, unlike AddEndEvent and AddReturnEvent.
+            // Count 3 gives events at 0.7 s and 0.9 s. Extra events left on the clip by an
+            // earlier call are removed before these are added.
+            AnimationClip multiClip = m_Animation[animationDef.Value.AniName].clip;
+            List<AnimationEvent> keptEvents = new List<AnimationEvent>();
+            foreach (AnimationEvent clipEvent in multiClip.events)
+            {
+                if (clipEvent.functionName != "CallBackMultiAniReturn")
+                    keptEvents.Add(clipEvent);
+            }
+            multiClip.events = keptEvents.ToArray();
             for (uint i = 1 ; i < Count ; ++i)
             {
                 accumulateTime = accumulateTime + CountDelayTime;
@@ -793,6 +801,7 @@ public class CAniControl : MonoBehaviour
     //무조건 EndCallBack Event .. 루핑 옵션 없는것만
     public void SetUnconditionalEndAniamtionCallBack(AniEndEvent AniEndEvent)
     {
+        StopCoroutine("Co_UnconditionalEndAnimation");
         m_AniUnconditionalEndEvent = AniEndEvent;
         StartCoroutine("Co_UnconditionalEndAnimation");
     }
