@@ -175,6 +175,7 @@ public class CArenaWindow : CWindow
     IEnumerator Coroutine_ArenaLifeTime()
     {
         WaitForSeconds Wait = new WaitForSeconds(1.0f);
+        m_Days = m_Hours = m_Minutes = m_Seconds = -1;
 
         while(m_CoolTime != 0.0f)
         {
@@ -190,8 +191,8 @@ public class CArenaWindow : CWindow
             SB.Append(IGlobal.DataMgr.GetInterFaceText(716));
             if (Days != 0)
             {
-                // The cached fields persist across runs, so a reactivation that yields the same
-                // shown values leaves the label as it was.
+                // The cached fields are reset at the start of each run, so a reactivation always
+                // rewrites the label once.
                 if(m_Days != Days || m_Hours != Hours)
                 {
                     m_Days = Days;
