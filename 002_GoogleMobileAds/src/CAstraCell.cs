@@ -102,11 +102,15 @@ public class CAstraCell : UIReuseScrollViewCell
 		{
 			this.m_front.color = new Color(0.25f, 0.25f, 0.25f, 1f);
 		}
+		else
+		{
+			this.m_front.color = Color.white;
+		}
 	}
 
 	private void SetSlider()
 	{
-		if (this.m_CurLev > 0)
+		if (this.m_CurLev > 0 && this.m_BootyExp.HasValue)
 		{
 			this.m_ExpSlider.gameObject.SetActive(true);
 			// Fill ratio is current over required experience, e.g. 30 of 120 gives 0.25.
@@ -126,6 +130,7 @@ public class CAstraCell : UIReuseScrollViewCell
 		IGlobal.DataMgr.SetAtlasSprite((uint)(150 + this.m_Data.m_BootyDef.Value.Grade), this.m_GradeSprite);
 		if (this.m_CurLev > 0)
 		{
+			this.m_GradeSprite.color = Color.white;
 			this.m_GradeLabel.text = string.Format("{0}", this.m_CurLev);
 		}
 		else
