@@ -111,6 +111,8 @@ public class CAstraToolTip : MonoBehaviour
     /// </summary>
     void SetNpcDef()
     {
+        m_NpcDef = null;
+        m_FriendshipInfoData = null;
         Dictionary<ushort, SNpcDEF> NpcDef = IGlobal.DataMgr.GetNpcDef();
         Dictionary<ushort, SNpcDEF>.Enumerator Enumerator = NpcDef.GetEnumerator();
         while (Enumerator.MoveNext())
@@ -288,9 +290,10 @@ public class CAstraToolTip : MonoBehaviour
             }
 
             // 2. 다음 레벨에서 추가되는 스킬 출력
-            if (null != nextList && null != m_Bty && 0 < m_Bty.GetAmount() && nextList.Count > activeList.Count)
+            int activeCount = null == activeList ? 0 : activeList.Count;
+            if (null != nextList && null != m_Bty && 0 < m_Bty.GetAmount() && nextList.Count > activeCount)
             {
-                for (int i = activeList.Count; i < nextList.Count; ++i)
+                for (int i = activeCount; i < nextList.Count; ++i)
                 {
                     SSkillDEF? skill = IGlobal.DataMgr.GetSkillDef(nextList[i].SkillId);
                     if (skill.HasValue)
