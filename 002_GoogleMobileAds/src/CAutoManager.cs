@@ -60,6 +60,7 @@ public class CAutoManager : MonoBehaviour
 
     uint m_MovetoNpcId = 0;
     Action<bool> m_MoveToNpcCallBack = null;
+    Coroutine m_MoveToNpcCoroutine = null;
 
     bool m_bMoveToVip = false;
     bool m_bMoveToVipLock = false;
@@ -1708,7 +1709,11 @@ public class CAutoManager : MonoBehaviour
     private void MoveToNpc(uint DefID, Action<bool> CallBack = null)
     {
         // Any pending wait from an earlier call is cancelled, so only the latest NPC move runs.
-        StopCoroutine("Co_MoveToNpc");
+        if (m_MoveToNpcCoroutine != null)
+        {
+            StopCoroutine(m_MoveToNpcCoroutine);
+            m_MoveToNpcCoroutine = null;
+        }
 
         SNpcDEF? NpcDef = IGlobal.DataMgr.GetNpcDef((ushort)DefID);
         if (NpcDef == null)
@@ -1756,7 +1761,7 @@ public class CAutoManager : MonoBehaviour
             // 히어로의 움직일수 있는 상태인지?(씬 오브젝트 로드 체크)
             if (Global.HERO.CheckStateMove() == false)
             {
-                StartCoroutine(Co_MoveToNpc(DefID, CallBack));
+                m_MoveToNpcCoroutine = StartCoroutine(Co_MoveToNpc(DefID, CallBack));
             }
             else
             {
