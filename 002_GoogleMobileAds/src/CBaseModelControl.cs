@@ -331,6 +331,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 			m_PushPullEffect = null;
 		}
 		m_eMoveState = EMOVE_STATE.Def;
+		StopCoroutine("Co_WaitEndPushPullEffect");
 		if (m_AttachTransform != null)
 		{
 			CEffect[] componentsInChildren = m_AttachTransform.GetComponentsInChildren<CEffect>();
@@ -759,6 +760,7 @@ public abstract class CBaseModelControl : MonoBehaviour
 			}
 			}
 			m_eMoveState = EMOVE_STATE.PushPull;
+			StopCoroutine("Co_WaitEndPushPullEffect");
 			// The path finder is moved to the target straight away. The transform then catches up
 			// over _PUSHPULL_DELAY seconds: 5 units of distance gives a starting speed of 20
 			// units/s, and the 10% per-frame growth in Update shortens the real travel time.
