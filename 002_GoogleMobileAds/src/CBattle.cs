@@ -128,7 +128,7 @@ public class CBattle
         Global.MiniMap.MapSprCircle(false);
 
         //자동 사냥 종료.
-        Global.HERO.AutoManager.StopAutoHunting();
+        if (Global.HERO != null) Global.HERO.AutoManager.StopAutoHunting();
 
         if (Global.HERO != null)
         {
@@ -248,9 +248,14 @@ public class CBattle
         }
 
         // If the effect for this id has not finished loading, the stored value is still null and
-        // this access throws.
+        // the update is skipped.
         if (m_BattleRegen.ContainsKey(Info.Id))
         {
+            if (m_BattleRegen[Info.Id] == null)
+            {
+                return;
+            }
+
             m_BattleRegen[Info.Id].transform.localPosition = new Vector3(Info.PosX, 0.2f, Info.PosY);
             m_BattleRegen[Info.Id].transform.localScale = new Vector3(Info.Size * 2.0f, 1.0f, Info.Size * 2.0f);
 
