@@ -748,6 +748,7 @@ public class CBottomWindow : CWindow
                 {
                     m_PotionNotice.SetActive(false);
                 }
+                m_bPotionNoticeCheck = true;
                 m_bPotionNoticeReOpenCheck = true;
                 if(isPopupOpen)
                 {
