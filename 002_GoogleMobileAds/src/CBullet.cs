@@ -114,6 +114,10 @@ public class CBullet : MonoBehaviour
 		if(Trigger)
 		{
 			m_Type = ETARGET_TYPE.MeteoTrigger;
+			if(m_BoxCollider != null)
+			{
+				m_BoxCollider.enabled = true;
+			}
 		}
 		else
 		{
@@ -243,9 +247,9 @@ public class CBullet : MonoBehaviour
 		// DirVec becomes the launch direction: horizontal distance d and rise d*tan(angle), i.e.
 		// the requested angle above horizontal.
 		DirVec.y = target_distance * Mathf.Tan(Rad);
-		// Shifts the range by height/tan(angle) to account for the target not being level with the
-		// start.
-		target_distance += height / Mathf.Tan( Rad );
+		// Converts the horizontal distance to the equivalent level range, to account for the target
+		// not being level with the start.
+		target_distance = target_distance * DirVec.y / ( DirVec.y - height );
 		
 		// Range formula R = v^2*sin(2a)/g solved for v; with a = 45 degrees, R = 10 and g = 9.81,
 		// v is about 9.9.
@@ -282,6 +286,7 @@ public class CBullet : MonoBehaviour
 					var RotValue = Quaternion.RotateTowards(m_Transform.rotation, MissileRot, 20f);
 					
 					m_Rigidbody.MoveRotation(RotValue);
+					m_Rigidbody.velocity = RotValue * Vector3.forward * m_Force;
 				}
 			}
 			break;
