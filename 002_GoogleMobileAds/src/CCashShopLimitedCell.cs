@@ -72,11 +72,11 @@ public class CCashShopLimitedCell : UIReuseScrollViewCell
 
     void SetIconImage()
     {
-        // Loads into the price sprite and uses IconWidth for both width and height, so the icon is
+        // Loads into the icon sprite and uses IconWidth for both width and height, so the icon is
         // always square.
-        IGlobal.DataMgr.SetAtlasSprite2D( m_Data.m_ProductData.Value.AtlasId, m_PriceSprite, true );
-        m_PriceSprite.width = (int)m_Data.m_ProductData.Value.IconWidth;
-        m_PriceSprite.height = (int)m_Data.m_ProductData.Value.IconWidth;
+        IGlobal.DataMgr.SetAtlasSprite2D( m_Data.m_ProductData.Value.AtlasId, m_IconSprite, true );
+        m_IconSprite.width = (int)m_Data.m_ProductData.Value.IconWidth;
+        m_IconSprite.height = (int)m_Data.m_ProductData.Value.IconWidth;
 
     }
     void SetPrice()
