@@ -283,6 +283,7 @@ public class CCollection : MonoBehaviour
 			NewTerritory.LeftTime = 0;
 			NewTerritory.State = (int)ETERRITORY_STATE.COMPLETE;
 			Global.TerritoryMgr.Set(NewTerritory);
+			m_Territory = NewTerritory;
 
 			UpdateUIName();
 
