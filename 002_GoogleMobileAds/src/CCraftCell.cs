@@ -204,13 +204,13 @@ public class CCraftCell : UIReuseScrollViewCell
 				m_CraftSlotIcon[i].SetSelect(false);
 			
 			// A negative panel SlotIdx means nothing is chosen yet, so slot 0 is selected by
-			// default. SlotIdx 0 matches neither branch and leaves all icons deselected.
+			// default. Otherwise the panel's chosen slot is selected again.
 			if ( 0 > kWindow.Craft.SlotIdx )
 			{
 				if ( m_CraftSlotIcon[0].Data != null )
 					kWindow.Craft.OnSelectItem(m_CraftSlotIcon[0], m_Data.Index, (int)m_CraftSlotIcon[0].Data);
 			}
-			else if ( 0 < kWindow.Craft.SlotIdx && m_CraftSlotIcon[kWindow.Craft.SlotIdx].Data != null )
+			else if ( 0 <= kWindow.Craft.SlotIdx && m_CraftSlotIcon[kWindow.Craft.SlotIdx].Data != null )
 			{
 				kWindow.Craft.OnSelectItem(m_CraftSlotIcon[kWindow.Craft.SlotIdx], m_Data.Index, (int)m_CraftSlotIcon[kWindow.Craft.SlotIdx].Data);
 			}
