@@ -650,6 +650,7 @@ public class CCraftWindow : CWindow
         // value sent for a detach, as in ReqCraftDetach; an attach sends the option item's own
         // slot position there instead.
         Global.NetworkMgr.ReqCraftItem(m_DetachAllItem.m_SlotPos, (ushort)EHERO_VAR_CNT.EHERO_VAR_CNT_INVEN + (ushort)EHERO_VAR_CNT.EHERO_VAR_CNT_BAG, iNum);
+        m_bAttach = false;
     }
 
     private void ReqCraftAttach(bool bResult)
