@@ -332,9 +332,10 @@ public class CDescentWindow : CWindow
 				}
 				else
 				{
-					// Unlike SetDescent, only Type is compared here, not SubType, and the mismatch
+					// Like SetDescent, Type and SubType are compared here, but the mismatch
 					// returns without a notice.
-					if (m_Item.ItemDef.Value.Type != Item.ItemDef.Value.Type)
+					if (m_Item.ItemDef.Value.Type != Item.ItemDef.Value.Type
+						|| m_Item.ItemDef.Value.SubType != Item.ItemDef.Value.SubType)
 					{
 						return;
 					}
@@ -408,8 +409,9 @@ public class CDescentWindow : CWindow
 			return false;
 		}
 		// Relies on SetDescentNeedItem having filled m_NeedItemDef and m_ItemDescent; if the table
-		// lookup failed they stay null and reading Value throws.
-		if (Global.ItemMgr.GetItemCount_Inven(m_NeedItemDef.Value.Id) < m_ItemDescent.Value.Amount)
+		// lookup failed they stay null and the transfer is refused.
+		if (null == m_NeedItemDef || null == m_ItemDescent
+			|| Global.ItemMgr.GetItemCount_Inven(m_NeedItemDef.Value.Id) < m_ItemDescent.Value.Amount)
 		{
 			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(Math.Abs((short)(-1602))));
 			return false;
