@@ -151,6 +151,7 @@ public class CDirectorWindow : CWindow {
 		
 		// Started by name so OnActive can stop it with StopCoroutine("WorkEffectTimer"); a
 		// string-based stop only matches string-based starts.
+		StopCoroutine("WorkEffectTimer");
 		StartCoroutine("WorkEffectTimer");	
 	}
 	
@@ -176,6 +177,7 @@ public class CDirectorWindow : CWindow {
 		
 		IGlobal.SoundAction.PlaySFX(9029, false);
 		
+		StopCoroutine("WorkEffectTimer");
 		StartCoroutine("WorkEffectTimer");
 	}
 	
@@ -689,6 +691,7 @@ public class CDirectorWindow : CWindow {
 		m_SlotSuccessPos.localPosition = Pos;
 		
 		SlotSuccessParticle(true);
+		StopCoroutine("SlotSuccessCheck");
 		StartCoroutine("SlotSuccessCheck");
 	}
 	
