@@ -175,8 +175,8 @@ public class CEffect : MonoBehaviour
 
         if (m_LifeType == EEFFECT_LIFE_TYPE.FADE_IN_FADE_OUT && m_ListEffectControl != null)
         {
-            // Count starts at the number of controls and the check is below zero, so the pool or
-            // destroy step runs only after one more End callback than there are controls.
+            // Count starts at the number of controls and the check is zero or below, so the pool or
+            // destroy step runs once every control has sent its End callback.
             int EndCnt = m_ListEffectControl.Count;
             for (int i = 0; i < m_ListEffectControl.Count; i++)
             {
@@ -184,7 +184,7 @@ public class CEffect : MonoBehaviour
                 {
                     // Each control's End calls back once; the shared counter decides when the last
                     // one has reported.
-                    if ((--EndCnt) < 0)
+                    if ((--EndCnt) <= 0)
                     {
                         if (m_DynamicPoolObject)
                         {
@@ -332,8 +332,8 @@ public class CEffect : MonoBehaviour
         m_RevertParticle = true;
 
         int index = 0;
-        // Uses vector length, so a uniform scale of 1 gives about 1.732 rather than 1.
-        float finalScale = transform.localScale.magnitude;
+        // Scale is uniform, so one axis gives the factor; a uniform scale of 1 gives 1.
+        float finalScale = transform.localScale.x;
         for (int i = 0; i < m_Particles.Count; ++i)
         {
             if (m_Particles[i] == null)
