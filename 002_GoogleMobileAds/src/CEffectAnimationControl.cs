@@ -10,6 +10,9 @@ public class CEffectAnimationControl : CEffectControl
 {
     public float m_AnimationDelayTime;
 
+    private Vector3 m_OriginalScale;
+    private bool m_OriginalScaleSaved;
+
     IEnumerator Co_UpdateDelayTimer(Vector3 localScale)
     {
   
@@ -39,9 +42,14 @@ public class CEffectAnimationControl : CEffectControl
         if (m_AnimationDelayTime != 0)
         {
             GetComponent<Animation>().playAutomatically = false;
-            // Scale is passed to the coroutine before being zeroed, so the original size comes
+            // The original scale is kept once and passed to the coroutine, so the original size comes
             // back when the animation starts.
-            StartCoroutine("Co_UpdateDelayTimer", transform.localScale);
+            if (!m_OriginalScaleSaved)
+            {
+                m_OriginalScale = transform.localScale;
+                m_OriginalScaleSaved = true;
+            }
+            StartCoroutine("Co_UpdateDelayTimer", m_OriginalScale);
             transform.localScale = Vector3.zero;
         }
     }
