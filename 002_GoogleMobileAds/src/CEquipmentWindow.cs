@@ -384,15 +384,11 @@ public class CEquipmentWindow : CWindow, IMark
 
     public void MarkCollect()
     { 
-        // These loops pass the slot index (the map value) to FindItem, not the equipment position,
-        // and skip index 0. They mark the icon textures of whatever items FindItem returns.
+        // These loops pass the equipment position (the map key) to FindItem and mark the icon
+        // textures of the items worn there.
         foreach(var item in m_NormalPos)
         {   
-            if(item.Value == 0)
-            {   
-                continue;
-            }
-            CItem itemData = Global.ItemMgr.FindItem(item.Value);
+            CItem itemData = Global.ItemMgr.FindItem(item.Key);
             if(null == itemData)
             {   
                 continue;
@@ -402,11 +398,7 @@ public class CEquipmentWindow : CWindow, IMark
 
         foreach (var item in m_CostumePos)
         {   
-            if(item.Value == 0)
-            {   
-                continue;
-            }
-            CItem itemData = Global.ItemMgr.FindItem(item.Value);
+            CItem itemData = Global.ItemMgr.FindItem(item.Key);
             if(null == itemData)
             {   
                 continue;
