@@ -123,6 +123,7 @@ public class CEventManager : System.Object
     // 이벤트가 끝나서 대기중
     public bool IsCharacterEventRecvStandby(ushort EventId)
     {
+        if (null == m_CharacterEventList) return false;
         if(m_CharacterEventList.ContainsKey(EventId))
         {
             SCharacterEventInfo Info = m_CharacterEventList[EventId];
@@ -144,6 +145,7 @@ public class CEventManager : System.Object
     public bool IsCashShopCharacterEventRecvStandby()
     {
         // True if any character event tied to a cash shop category has reached its end time.
+        if (null == m_CharacterEventList) return false;
         Dictionary<ushort, List<SCashShopCategoryEvent>> Category = IGlobal.DataMgr.GetCashShopCategoryEventDic();
         foreach(var iter in Category)
         {
@@ -163,6 +165,7 @@ public class CEventManager : System.Object
 
     public SCharacterEventInfo? GetCharacterEventInfo(ushort EventId)
     {
+        if (null == m_CharacterEventList) return null;
         if(m_CharacterEventList.ContainsKey(EventId))
         {
             return m_CharacterEventList[EventId];
@@ -370,6 +373,8 @@ public class CEventManager : System.Object
         // Lines are joined with newlines only between messages; events of unknown type add
         // nothing.
         System.Text.StringBuilder szReturnString = new System.Text.StringBuilder();
+
+        if (null == m_ServerEvent) return szReturnString.ToString();
 
         foreach (var Iter in m_ServerEvent.Values)
         {
