@@ -44,6 +44,7 @@ public class CEventWindow : CWindow
 
     private void Clear()
     {
+        m_eUIType = EEVENT_WIN_TYPE.NONE;
         ClearWindow();
         ClearBtn();
         ClearNewMark();
