@@ -419,6 +419,7 @@ public class CGameManager : MonoBehaviour
                     }
                     else
                     {
+                        m_bExit = false;
                         if (!Global.WindowMgr.IsActiveWindow(EWINDOW_ID.WND_MENU_INDUN_OPTION))
                         {
                             // A back press first leaves screenshot mode, then quick-battle UI
