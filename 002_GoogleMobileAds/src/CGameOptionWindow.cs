@@ -1325,7 +1325,7 @@ public class CGameOptionWindow : CWindow
 
 	/// <summary>
 	/// Resets the options and character options, then turns background music back on if it had been
-	/// disabled. Only the graphic-quality controls are refreshed here; the sound controls are
+	/// disabled. All detail controls are refreshed through LoadDetail; the sound controls are
 	/// refreshed through LoadNormal.
 	/// </summary>
 	public void OnDefaultSetting()
@@ -1361,7 +1361,7 @@ public class CGameOptionWindow : CWindow
 		}
 
 		LoadNormal();
-		LoadDetail(ELoadDetailType.RefreshGraphicQuality);
+		LoadDetail(ELoadDetailType.RefreshAll);
 
 		m_ChangeOption = true;
 		// Both flags are set so OnDestroy saves everything and applies the default auto-quality
@@ -2285,13 +2285,13 @@ public class CGameOptionWindow : CWindow
 		}
 		if (PaymentLog == null)
 		{
-			_mbPaymentLogLastPage = false;
+			_mbPaymentLogLastPage = true;
 			return;
 		}
 
-		if (PaymentLog.Length-1 < PageSize)
+		if (PaymentLog.Length < PageSize)
 		{
-			_mbPaymentLogLastPage = false;
+			_mbPaymentLogLastPage = true;
 		}
 
 		for (int i = 0; i < PaymentLog.Length; i++)
