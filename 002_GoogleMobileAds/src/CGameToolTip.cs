@@ -129,6 +129,7 @@ public class CGameToolTip : CWindow
 		StartCoroutine("Coroutine_InuptClose");
 		if (CloseTime <= 0f)
 		{
+			SetTip(tooltipText, bInputClose);
 			return;
 		}
 		m_bTimeClose = true;
@@ -170,6 +171,7 @@ public class CGameToolTip : CWindow
 		StartCoroutine("Coroutine_InuptClose");
 		if (CloseTime <= 0f)
 		{
+			SetTip(tooltipText, AtlasID, bInputClose: true);
 			return;
 		}
 		m_bTimeClose = true;
