@@ -173,7 +173,7 @@ public class CGrowthPlanWindow : CWindow
 				CAchieveCashListData sData = new CAchieveCashListData();
 				sData.m_AchieveDef			= AchieveDefList[i];
 				sData.m_AchieveProcess		= AchieveProcessList[k];
-				sData.m_AchieveReward		= IGlobal.DataMgr.GetAchieveRewardList(AchieveProcessList[k].ProcessId);
+				sData.m_AchieveReward		= IGlobal.DataMgr.GetAchieveRewardList(AchieveProcessList[k].RewardId);
 				sData.m_AchieveInfo			= Global.AchieveMgr.GetAchieve(AchieveDefList[i].Id, 0);
 				sData.m_iBeforeId			= IGlobal.DataMgr.GetBeforeAchieveProcessId(AchieveProcessList[k].ProcessId);
 				// A cell is in ahead state only when the plan has already been bought at least
@@ -266,18 +266,10 @@ public class CGrowthPlanWindow : CWindow
 			m_PriteTypeSprite.gameObject.SetActive(false);
 			m_ProductionPriceLabel.gameObject.SetActive(false);
 		}
-		else
+		// While a reload is pending, its countdown takes the place of the completed text.
+		if (0 < m_ShopItem.LeftTime && 0 != m_ProductData.Value.LimitCount && m_ShopItem.Count >= m_ProductData.Value.LimitCount)
 		{
-			if (0 < m_ShopItem.LeftTime)
-			{
-				if (0 != m_ProductData.Value.LimitCount)
-				{
-					if (m_ShopItem.Count >= m_ProductData.Value.LimitCount)
-					{
-						SetInitTime();
-					}
-				}
-			}
+			SetInitTime();
 		}
 	}
 
