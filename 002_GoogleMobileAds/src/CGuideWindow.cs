@@ -78,8 +78,8 @@ public class CGuideWindow : CWindow
 	/// </summary>
 	private uint m_NextGameTextId;
 	/// <summary>
-	/// Panel depth saved in SKILL_MSGBOX and restored in SKILL_SLOT_TAB after the guide was raised
-	/// above the message box.
+	/// Panel depth saved in SKILL_MSGBOX, or in SKILL_SELECT when the learn steps are skipped, and
+	/// restored in SKILL_SLOT_TAB after the guide was raised above the message box.
 	/// </summary>
 	private int m_OldDepth;
 	/// <summary>
@@ -1717,6 +1717,7 @@ public class CGuideWindow : CWindow
 					// No skill left to learn among the first three, so the learn steps are
 					// skipped. Setting SKILL_MSGBOX and then advancing resumes at the step after
 					// it.
+					m_OldDepth = GetComponent<UIPanel>().depth;
 					m_CurStep = EGUIDE_STEP.SKILL_MSGBOX;
 					NextStep(true);
 				}
