@@ -104,6 +104,7 @@ public class CGuildFindWindow : CWindow
 		m_Grid.ClearItem(true);
 
 		Global.WindowMgr.WaitingWindow.Play(true, true, false, null);				
+		m_bLastPage						= false;
 		Global.NetworkMgr.ReqGuildList( 0, 2, GuildName );
 
 		m_eType							= EGUILD_FIND_TYPE.EFIND_TYPE_FIND;
