@@ -330,7 +330,7 @@ public class CGuildManagementWindow : CWindow
 	{
 		Global.WindowMgr.WaitingWindow.PlayWaitTime(null, EMSG_BOX_STYLE.EMSG_BOX_NOENTER, 1f);
 
-		Global.NetworkMgr.ReqSetGuildRecruitMsg(m_GuildRecruitInput.label.text );
+		Global.NetworkMgr.ReqSetGuildRecruitMsg(m_GuildRecruitInput.value );
 		// The input is cleared right after sending; the label is refreshed by SetRecruit once the
 		// reply arrives.
 		m_GuildRecruitInput.value = string.Empty;
