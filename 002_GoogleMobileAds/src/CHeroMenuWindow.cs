@@ -1112,7 +1112,7 @@ public class CHeroMenuWindow : CWindow
                     break;
             }
         }
-        return false;
+        return true;
     }
     //----------------------------------------------------------------
     public void OnBack()
