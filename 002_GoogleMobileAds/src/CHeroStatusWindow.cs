@@ -72,7 +72,7 @@ public class CHeroStatusWindow : CWindow
             float value = Global.HERO.ObjectStatusEx.m_Status[i];
             // Each status type has a scale factor stored as interface text 3220 + i, and its
             // format string at 3120 + i. Convert.ToSingle throws if the text is not numeric.
-            float Adjust = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3220 + i)));
+            float Adjust = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3220 + i)), System.Globalization.CultureInfo.InvariantCulture);
             
             value *= Adjust;
 
