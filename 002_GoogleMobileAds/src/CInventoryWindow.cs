@@ -2001,12 +2001,14 @@ public class CInventoryWindow : CWindow, IMark
 
     /// <summary>
     /// Undoes the callback EnableGuide added by removing index 1, which is where EnableGuide put
-    /// it. These two cases clean up the Tab2 toggle handler instead of a button.
+    /// it. These cases clean up the Tab2 toggle handler instead of a button.
     /// </summary>
     public void DisableGuide(EGUIDE_STEP curStep, ref UIButton UB)
     {
         switch (curStep)
         {
+            case EGUIDE_STEP.EGUIDE_ITEM_COMPOSE_2_UI_INVENTORY_3:
+            case EGUIDE_STEP.EGUIDE_ITEM_POLISHING_2_UI_INVEN_USE_4:
             case EGUIDE_STEP.EGUIDE_ITEM_POLISHING_4_UI_INVENTORY_USE_6:
             case EGUIDE_STEP.EGUIDE_ITEM_QUICK_ITEM_SHOP_2_REFORGE_4:
             {
