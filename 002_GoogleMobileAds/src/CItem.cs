@@ -503,10 +503,12 @@ public class CItem : IDisposable
 			if (m_Option[j].OptionItemAbility == null)
 				continue;
 
-			// Every option's ability table must contain all types, or the indexer throws.
+			// Types missing from an option's ability table add nothing.
 			for (int abilityNumber = 0; abilityNumber < (int)EITEMABILITY_TYPE.EITEMABILITY_TYPE_MAX; ++abilityNumber)
 			{
-				m_CraftAbility[(EITEMABILITY_TYPE)abilityNumber] += m_Option[j].OptionItemAbility[(EITEMABILITY_TYPE)abilityNumber];
+				float OptionValue;
+				if (m_Option[j].OptionItemAbility.TryGetValue((EITEMABILITY_TYPE)abilityNumber, out OptionValue))
+					m_CraftAbility[(EITEMABILITY_TYPE)abilityNumber] += OptionValue;
 			}
 		}
 	}
