@@ -536,13 +536,13 @@ public class CItemInfoWindow : CWindow
 
     /// <summary>
     /// Removes the guide callback added at index 1 after the default handler. Button 1, used by
-    /// STEP_3011, is not cleaned up here.
+    /// STEP_3011, is cleaned up here as well as button 3.
     /// </summary>
     public void DisableGuide()
     {
-        if (CToolTip.m_TipButtons[2].m_Button.onClick.Count != 1)
+        if (CToolTip.m_TipButtons[1].m_Button.onClick.Count != 1)
         {
-            CToolTip.m_TipButtons[2].m_Button.onClick.RemoveAt(1);
+            CToolTip.m_TipButtons[1].m_Button.onClick.RemoveAt(1);
         }
 
         if (CToolTip.m_TipButtons[3].m_Button.onClick.Count != 1)
