@@ -2699,7 +2699,7 @@ public class CItemManager
 				{
 					Amount = ItemInfo[i].Amount;
 					NewItem = Global.ItemMgr.CreatItem(ItemInfo[i]);
-					Def = NewItem.ItemDef;
+					Def = (null != NewItem) ? NewItem.ItemDef : null;
 				}
 				if (0 < Amount && null != NewItem)		// 들어가는 부분 Notic & UpdateBox
 				{
