@@ -13,7 +13,7 @@ public class CItemWorkshopMenuWindow : CWindow
     {
         // Pops the stack on destroy as well, so a destroyed menu does not stay on the display
         // stack.
-        Global.WindowMgr.PopDisplayStack(false);
+        Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ItemWorkshopMenuWindow);
     }
 
     protected override void InitWindow()
