@@ -152,8 +152,9 @@ public class CLeftPartyWindow : CWindow
                 SkirmishWindow.MoveWindow(false);
 
 
-            // Unlike the parameterless overload, this does not reactivate m_WindowBack, so it
-            // relies on the object already being active.
+            // Like the parameterless overload, this reactivates m_WindowBack, since a finished
+            // close tween deactivates it.
+            m_WindowBack.gameObject.SetActive(true);
             m_bOnOff = true;
             m_WindowBack.PlayForward();
         }
