@@ -20,7 +20,16 @@ public class CMapInfoCell : UIReuseScrollViewCell
         NpcSprite.gameObject.SetActive(false);
         MonSprite.gameObject.SetActive(false);
 
-        m_Data = CellData as CMapInfoData;
+        CMapInfoData _NewData = CellData as CMapInfoData;
+        if (_NewData != m_Data)
+        {
+            // A reused cell drops the selection and gray state it held for its previous object.
+            CMapWindow Script = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
+            if (Script != null && Script.SelectMapInfoCell == this)
+                Script.SelectMapInfoCell = null;
+            OnBtnCancel();
+        }
+        m_Data = _NewData;
 
         switch ((EOBJECT_TYPE)m_Data.m_ObjectType)
         {
