@@ -51,6 +51,9 @@ public class CMessengerWindow : CWindow
             // callback works on a hidden window; the waiting window is closed in case a login was
             // still open.
             StopAllCoroutines();
+            m_ReqFriends = false;
+            m_StartLoadPictUrl = false;
+            m_StopLoadPictUrl = false;
             Global.WindowMgr.WaitingWindow.Stop( 0.0f );
 			Global.FacebookMgr.ReqFriendCallBackReset();
         }
@@ -388,8 +391,8 @@ public class CMessengerWindow : CWindow
             yield return null;
         }
 
-        // Both flags are reset here only; a coroutine stopped by StopCoroutine or
-        // StopAllCoroutines never reaches these lines, leaving them as they were.
+        // A coroutine stopped by StopCoroutine or StopAllCoroutines never reaches these lines;
+        // hiding the window resets both flags itself.
         m_StartLoadPictUrl = false;
         m_StopLoadPictUrl = false;
     }
