@@ -617,6 +617,10 @@ public class CMinimap : MonoBehaviour
                         m_CharacterObjects.Add(unitModelData.m_Id, obj.transform);
                     }
                 }
+                else
+                {
+                    IGlobal.PoolMgr.Despawn(obj);
+                }
 				break;
 
 			case EOBJECT_TYPE.UNIT_MONSTER:
