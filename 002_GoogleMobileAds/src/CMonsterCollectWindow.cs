@@ -45,8 +45,8 @@ public class CMonsterCollectWindow : CWindow
     }
 
     /// <summary>
-    /// Back button closes the level-up popup (popping its display entry) and always reports the
-    /// press as handled.
+    /// Back button closes the level-up popup, whose display entry the window manager has already
+    /// popped, and always reports the press as handled.
     /// </summary>
     public override bool AndroidBackBtn()
     {
@@ -287,6 +287,7 @@ public class CMonsterCollectWindow : CWindow
             return;
         }
 
+        m_CurBootyExpPrice = null;
         List<SBootyExpPrice> ExpPrice = IGlobal.DataMgr.GetBootyExpPrice(Def.Value.ExpTableId);
         if (ExpPrice != null)
         {
