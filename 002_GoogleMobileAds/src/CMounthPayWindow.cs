@@ -76,6 +76,9 @@ public class CMounthPayWindow : CWindow
                         Global.NetworkMgr.ReqCashItemList(2, 4);
                         return;
                     }
+
+                    m_MounthPayInfo[i].UpdateCellInfo();
+                    return;
                 }
                 else
                 {
