@@ -125,17 +125,18 @@ public class CMsgBoxCheckBox : CWindow
     }
 
     /// <summary>
-    /// Only the checked transition flips the stored flag. The unchecked event returns early, and
+    /// The stored flag follows the toggle's current value. The unchecked event clears it and returns early, and
     /// writing the toggle value back keeps the widget in step with the flag.
     /// </summary>
     public void OnChangeValueCheckBox()
     {
         if (UIToggle.current.value == false)
         {
+            m_bCheckBox = false;
             return;
         }
 
-        m_bCheckBox = !m_bCheckBox;
+        m_bCheckBox = true;
         m_CheckBoxToggle.value = m_bCheckBox;
     }
 
