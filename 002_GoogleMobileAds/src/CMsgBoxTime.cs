@@ -82,7 +82,10 @@ public class CMsgBoxTime : CWindow
         if (IsActive() == true)
         { 
             StopCoroutine("Coroutine_Time");
-            StartCoroutine("Coroutine_Time");
+            if (m_CoolTime != 0.0f)
+            {
+                StartCoroutine("Coroutine_Time");
+            }
         }
     }
 
