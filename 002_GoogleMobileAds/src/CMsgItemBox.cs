@@ -31,7 +31,7 @@ public class CMsgItemBox : CWindow
 		{
 			Global.WindowMgr.DecPopupCount(this);
 			Global.WindowMgr.DecPopupCount(this);
-			Global.WindowMgr.PopDisplayStack(false, default(EWINDOW_ID));
+			Global.WindowMgr.PopDisplayStack(false, EWINDOW_ID.ITEM_BOX);
 		}
 		else
 		{
