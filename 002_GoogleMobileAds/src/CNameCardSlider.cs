@@ -249,6 +249,12 @@ public class CNameCardSlider : MonoBehaviour
     /// </summary>
     public void SetTimeEvent(int IDX, float RemainTime_sec, float TotalTime_sec)
     {
+        if (m_bInit == false)
+        {
+            m_bInit = true;
+            Init();
+        }
+
         STimeEvent TimeEvent;
         TimeEvent.IDX            = IDX;
         TimeEvent.RemainTime     = RemainTime_sec;
