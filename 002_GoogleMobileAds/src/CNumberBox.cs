@@ -523,7 +523,7 @@ public class CNumberBox : CWindow
         if (m_BoxStyle == ENUMBER_BOX_STYLE.BOX_STYLE_SELL_BOOTY)
         {
             if (m_BoxEventBooty != null)
-                m_BoxEventBooty(m_Count, long.Parse(m_CountInput.value));
+                m_BoxEventBooty(m_Count, m_Price * (long)m_Count);
         }
         else
         {
