@@ -11,8 +11,8 @@ public class CObjectParts
 		int ClassSize = 3;
 		// The maximum assumes 15 parts per race, class and gender pair, so every model list and
 		// single part must tick the counter once, whether loaded, skipped as a duplicate or left
-		// out; a part that fails its bundle-name check never ticks, and the counter then stops
-		// short.
+		// out; a part that fails its bundle-name check ticks as well, so the counter can still
+		// reach its maximum.
 		IGlobal.LoadCounter.LoadCntMax = RaceSize * ClassSize * 15 * 2;
 		IGlobal.LoadCounter.Complete = endCallBack;
 
@@ -27,9 +27,11 @@ public class CObjectParts
 				if(CDef == null)
 				{
 					Debug.LogError("Def == null");
-					// Returning here leaves the counter short of LoadCntMax, so the completion
-					// callback never fires.
-					return;
+					// Every part this pair would have loaded is ticked, so the counter can still
+					// reach LoadCntMax and the completion callback fires.
+					for(int n = 0; n < 15 * 2; n++)
+						EndCallBack();
+					continue;
 				}
 				// i is the gender index cast to ECHARACTER_GENDER; two genders give the factor of
 				// 2 in LoadCntMax.
@@ -53,6 +55,7 @@ public class CObjectParts
 							if(string.IsNullOrEmpty(BundleName))
 							{
 								Debug.LogError("Unsupport Hair");
+								EndCallBack();
 								continue;
 							}
 							// A model shared by several races or classes is loaded once, but still
@@ -95,6 +98,7 @@ public class CObjectParts
 							if(string.IsNullOrEmpty(BundleName))
 							{
 								Debug.LogError("Unsupport Face");
+								EndCallBack();
 								continue;
 							}
 							if(m_DicParts.ContainsKey(new KeyValuePair<uint, int>(ModelList[k].ModelFileId, i)) == true)
@@ -122,6 +126,7 @@ public class CObjectParts
 					if(string.IsNullOrEmpty(BundleName))
 					{
 						Debug.LogError("Unsupport");
+						EndCallBack();
 					}
 					else if(m_DicParts.ContainsKey(new KeyValuePair<uint, int>(CDef.Value.BodyModelId, i)) == true)
 					{
@@ -148,6 +153,7 @@ public class CObjectParts
 					if(string.IsNullOrEmpty(BundleName))
 					{
 						Debug.LogError("Unsupport");
+						EndCallBack();
 					}
 					else if(m_DicParts.ContainsKey(new KeyValuePair<uint, int>(CDef.Value.HandModelId, i)) == true)
 					{
@@ -174,6 +180,7 @@ public class CObjectParts
 					if(string.IsNullOrEmpty(BundleName))
 					{
 						Debug.LogError("Unsupport");
+						EndCallBack();
 					}
 					else if(m_DicParts.ContainsKey(new KeyValuePair<uint, int>(CDef.Value.FootModelId, i)) == true)
 					{
