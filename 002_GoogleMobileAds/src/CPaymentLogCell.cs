@@ -294,6 +294,8 @@ public class CPaymentLogCell : UIReuseScrollViewCell
                                                 m_Data.m_PaymentLog.RegDt.Hour, m_Data.m_PaymentLog.RegDt.Min, m_Data.m_PaymentLog.RegDt.Sec);
 
         string szMailUseTextInterface = string.Empty;
+        if (!m_CashProductData.HasValue)
+            return;
         if(0 < (m_CashProductData.Value.Attrib & (uint)SCashProduct.ATTRIB.E_CASHPRODUCT_ATTRIB_DELETEITEM))
         {
             szMailUseTextInterface = m_szDeleteItemIntfo;
