@@ -399,19 +399,22 @@ public class CPetWindow : CWindow
 
 	/// <summary>
 	/// Order rules: slot 30 first, empty cells last, then higher reforge level, then higher grade,
-	/// then lower slot number. The slot 30 and empty-cell checks look only at P1 before P2, so
-	/// these cases depend on argument order.
+	/// then lower slot number. Empty cells are ordered among themselves by slot number.
 	/// </summary>
 	private int SetSort(IReuseCellData D1, IReuseCellData D2)
 	{
 		CPetCellData P1 = D1 as CPetCellData;
 		CPetCellData P2 = D2 as CPetCellData;
 
-		if (P1.UIPos == 30)
+		if (P1.UIPos == 30 || P2.UIPos == 30)
 		{
-			return -1;
+			return (P1.UIPos == P2.UIPos) ? 0 : ((P1.UIPos == 30) ? -1 : 1);
 		}
 
+		if (P1.m_PetItem == null && P2.m_PetItem == null)
+		{
+			return P1.UIPos.CompareTo(P2.UIPos);
+		}
 		if (P1.m_PetItem == null)
 		{
 			return 1;
