@@ -85,12 +85,11 @@ public class CPlayerViewWindow : CWindow
         {
             this.m_ViewCount = 0;
         }
-        bool flag = false;
+        bool flag = true;
         for (int i = this.m_ViewCount; i < this.m_ViewIdx.Count; i++)
         {
             ulong num = this.m_ViewIdx[i];
-            // Zero entries are skipped without setting the flag, so a tail of only zeros leaves
-            // the cursor unchanged.
+            // Zero entries are skipped; if no target is found after the cursor, it resets to the start.
             if ((long)num != 0L)
             {
                 CCharacter objectByCharacterIdx = Global.ObjectMgr.GetObjectByCharacterIdx(num);
