@@ -70,6 +70,9 @@ public class CPolishingWindow : CWindow {
 
 		m_MaterialIcon.Data = null;
 
+        m_Grid.ClearItem( false );
+        m_Grid.UpdateAllCellData();
+
         m_iSelectPolishingIdx = -1;
 	}
 
