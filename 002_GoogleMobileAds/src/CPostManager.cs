@@ -165,9 +165,9 @@ public class CPostManager
             {
                 SPostInfo pPost = m_PostList[i];
                 // LiftTime is taken as an absolute point on the Time.time clock. If LiftTime is
-                // below the current time, the difference is negative and its uint cast is
-                // undefined; in practice it wraps to a very large number instead of 0.
-                return (uint)(pPost.Info.LiftTime - UnityEngine.Time.time);
+                // below the current time, 0 is returned.
+                var remain = pPost.Info.LiftTime - UnityEngine.Time.time;
+                return remain > 0 ? (uint)remain : 0;
             }
         }
 
