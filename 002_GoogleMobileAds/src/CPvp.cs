@@ -451,8 +451,9 @@ public class CPvp
         {
             PlayerView.SetText(IGlobal.DataMgr.GetInterFaceText(943));
 
-            // This loop throws if no teammate has ever been added, since m_TeamMember is then
+            // The loop is skipped if no teammate has ever been added, since m_TeamMember is then
             // null.
+            if (m_TeamMember != null)
             foreach (KeyValuePair<ulong, PacketDataDef.PVPTEAMMEMBER_INFO> TeamMember in m_TeamMember)
             {
                 PacketDataDef.PVPTEAMMEMBER_INFO Member = TeamMember.Value;
