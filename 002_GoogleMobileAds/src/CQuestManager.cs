@@ -102,6 +102,7 @@ public class CQuestManager
         for (int i = 0; i < DailyList.Count; ++i)
         {
             if (LeftWindow != null) LeftWindow.RemoveWindQuest(DailyList[i].m_QuestID);
+            DeleteQuestPos(DailyList[i].m_QuestID);
 
             RemoveCompleteQuest(DailyList[i].m_QuestID);
             RemoveAnsAutoQUest(DailyList[i].m_QuestID);
@@ -201,7 +202,7 @@ public class CQuestManager
             if (Q.QuestDef.Value.GroupId != 0)
             {
                 SCompleteQuest DefQuest = m_CompleteQuest[i];
-                if (DefQuest.QuestDef.Value.GroupId != GroupId) return true;
+                if (DefQuest.QuestDef.Value.GroupId == GroupId) return true;
             }
         }
 
@@ -211,7 +212,7 @@ public class CQuestManager
             {
                 if (m_QuestList[i][j].m_QuestDef.Value.GroupId != 0)
                 {
-                    if (m_QuestList[i][j].m_QuestDef.Value.GroupId != GroupId) return true;
+                    if (m_QuestList[i][j].m_QuestDef.Value.GroupId == GroupId) return true;
                 }
             }
         }
@@ -810,11 +811,11 @@ public class CQuestManager
         {
             SYN_QUEST_INFO Data = m_TempQuestDataList[i];
             SQuestDEF? DefQuest = IGlobal.DataMgr.GetQuestDef(Data.QuestId);
-            if (!DefQuest.HasValue) return;
+            if (!DefQuest.HasValue) continue;
             if (Data.State == (int)EQUEST_STATE.EQUEST_STATE_PROCESS)
             {
                 SQuestProcess? pro = IGlobal.DataMgr.GetQuestProcess(DefQuest.Value.ProcessId);
-                if (!pro.HasValue) return;
+                if (!pro.HasValue) continue;
 
                 // A quest whose progress has reached its target is treated as waiting for its
                 // reward. With SubjectValue 10, progress 10 moves it to reward standby, while
