@@ -422,9 +422,9 @@ public class CRaceChangeWindow : CWindow
                 }
                 this.DeleteAll();
                 Global.ViewCharacter.ShowModel(NGUITools.FindCameraForLayer(base.gameObject.layer), this.m_ViewLeft.transform, this.m_ViewRight.transform);
-                // Base parts receive the hero's stored hair, not m_Hair. The selected hair is
-                // applied by SetHair.
-                Global.ViewCharacter.SetDefaultParts(this.m_Gender, this.m_Race, this.m_Class, Global.HERO.ObjectInfo.m_Face, Global.HERO.ObjectInfo.m_Hair);
+                // Base parts receive the selected hair, m_Hair. Later hair picks are applied by
+                // SetHair.
+                Global.ViewCharacter.SetDefaultParts(this.m_Gender, this.m_Race, this.m_Class, Global.HERO.ObjectInfo.m_Face, this.m_Hair);
                 Global.ViewCharacter.SetSelectAni((ECHARACTER_CLASS) Global.HERO.ObjectInfo.m_Class);
                 if (Global.HERO != null)
                 {
