@@ -79,12 +79,12 @@ public class CRankCell : UIReuseScrollViewCell
         {
             stb.AppendFormat(IGlobal.DataMgr.GetInterFaceText(477), m_Data.ClearRound);
             stb.Append(" ");
-            // Only Minutes and Seconds are shown, so hours are dropped. For example, 3,725,000 ms
-            // is shown as 2 minutes 5 seconds.
+            // Total minutes and seconds are shown, so hours are folded into minutes. For example,
+            // 3,725,000 ms is shown as 62 minutes 5 seconds.
             System.TimeSpan span = System.TimeSpan.FromMilliseconds(m_Data.RunningTime);
-            if (0 != span.Minutes)
+            if (0 != (int)span.TotalMinutes)
             {
-                stb.AppendFormat(IGlobal.DataMgr.GetInterFaceText(322), span.Minutes, span.Seconds);
+                stb.AppendFormat(IGlobal.DataMgr.GetInterFaceText(322), (int)span.TotalMinutes, span.Seconds);
             }
             else
             {
@@ -95,9 +95,9 @@ public class CRankCell : UIReuseScrollViewCell
         else if (0 != m_Data.RunningTime)
         {
             System.TimeSpan span = System.TimeSpan.FromMilliseconds(m_Data.RunningTime);
-            if (0 != span.Minutes)
+            if (0 != (int)span.TotalMinutes)
             {
-                stb.AppendFormat(IGlobal.DataMgr.GetInterFaceText(322), span.Minutes, span.Seconds);
+                stb.AppendFormat(IGlobal.DataMgr.GetInterFaceText(322), (int)span.TotalMinutes, span.Seconds);
             }
             else
             {
