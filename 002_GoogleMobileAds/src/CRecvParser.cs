@@ -1280,9 +1280,9 @@ public class CRecvParser
         }
         if (sYN_EVENTLIST.ArenaEventInfoNum > 0)
         {
-            // Only the first arena entry is read and used, and the loop breaks after it. With more
-            // than one arena entry, the rest stay unread, and the PvP entries and every block
-            // after them are read from the wrong place.
+            // Only the first arena entry is used, and the loop breaks after it. Any further arena
+            // entries are read and skipped first, so the PvP entries and every block after them
+            // are read from the right place.
             for (int j = 0; j < sYN_EVENTLIST.ArenaEventInfoNum; j++)
             {
                 PacketDataDef.ARENAEVENT_INFO aRENAEVENT_INFO = cPacketReader.Read<PacketDataDef.ARENAEVENT_INFO>();
@@ -1306,6 +1306,10 @@ public class CRecvParser
                         Global.InDungeonMgr.Arena.ArenaId = 0;
                         Global.InDungeonMgr.Arena.IsActiveArena = false;
                         Global.InDungeonMgr.Arena.ArenaLifeTime = aRENAEVENT_INFO.LeftTime;
+                    }
+                    for (int r = j + 1; r < sYN_EVENTLIST.ArenaEventInfoNum; r++)
+                    {
+                        cPacketReader.Read<PacketDataDef.ARENAEVENT_INFO>();
                     }
                     break;
                 }
