@@ -137,8 +137,8 @@ public class CRecvParser_Party
 		
 		Global.PartyMgr.UIReset();
 
-		// CurrentDef.Value is read without a HasValue check here, unlike in SynPartyMember.
-		if (Global.SceneMgr.CurrentDef.Value.PvpType != 0)
+		// CurrentDef.Value is read only after a HasValue check, as in SynPartyMember.
+		if (Global.SceneMgr.CurrentDef.HasValue && Global.SceneMgr.CurrentDef.Value.PvpType != 0)
         {
 			Global.ObjectMgr.ResetCharacterName();
 		}
