@@ -286,9 +286,9 @@ public class CRestExpWindow : CWindow
         if (null == BtnCtrl)
             return;
 
-        // The cast throws if m_TempData is null or not a price entry, so the null check below is
-        // not reached for an unset button.
-        SCharacterExpPrice? ExpPriceData = (SCharacterExpPrice)BtnCtrl.m_TempData;
+        // The cast yields null if m_TempData is null or not a price entry, so an unset button
+        // returns at the null check below.
+        SCharacterExpPrice? ExpPriceData = BtnCtrl.m_TempData as SCharacterExpPrice?;
         if (ExpPriceData == null)
             return;
 
