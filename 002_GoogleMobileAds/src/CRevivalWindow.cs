@@ -28,6 +28,7 @@ public class CRevivalWindow : CWindow
 
     public float  m_ShowTime = 60f;
     private bool  m_bMoveActive = true;   // 현위치 버튼 비활성여부.
+    private float? m_BaseShowTime;        // configured countdown length
     
     private bool  m_IsAutoHero;    // 자동재시작 중인지
     private float m_Time;           // 표시 흐른 시간
@@ -116,6 +117,8 @@ public class CRevivalWindow : CWindow
             // The coroutine is started and stopped by name, so renaming Co_ShowTime breaks both
             // calls.
             StopCoroutine("Co_ShowTime");
+            if (m_BaseShowTime != null)
+                m_ShowTime = m_BaseShowTime.Value;
 
             Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.eWINDOW_TOP_INFO);
         }
@@ -123,11 +126,14 @@ public class CRevivalWindow : CWindow
 
     /// <summary>
     /// Picks the revive mode, subtitle text and countdown length from the current content. Guild
-    /// war, siege and battle overwrite m_ShowTime permanently, so later openings keep the shorter
-    /// time.
+    /// war, siege and battle shorten m_ShowTime for this opening only: closing the window sets it
+    /// back to the configured time.
     /// </summary>
     public void SetUI()
     {
+        if (m_BaseShowTime == null)
+            m_BaseShowTime = m_ShowTime;
+        m_bMoveActive = true;
         SPointUse? RevivalInfo = IGlobal.DataMgr.GetPointUse(EPOINTUSE_TYPE.REVIVAL);
         if(RevivalInfo != null)
         {
@@ -167,8 +173,8 @@ public class CRevivalWindow : CWindow
                 m_TypeUI = EREVIVAL_TYPE_UI.REVIVAL_DOUBLE;
                 m_ShowTime = 15;    // 공성전은 60초 -> 15초로.
                 m_SubStrIDX = 140;
-                // Siege war disables the revive-in-place button. The flag is never set back to
-                // true, so it stays off for later openings of this window.
+                // Siege war disables the revive-in-place button. The flag is set back to true
+                // at the start of each opening of this window.
                 m_bMoveActive = false;
             }
             else if (Global.InDungeonMgr.Battle.IsBattle == true)
