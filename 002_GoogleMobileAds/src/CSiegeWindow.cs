@@ -469,10 +469,11 @@ public class CSiegeWindow : CWindow
         //--
         // 2. 총합 처리 ----
         //--
-        ushort PrResult = ushort.Parse(m_DivisionInput[Index].value);
+        int ParsedInput = int.Parse(m_DivisionInput[Index].value);
+        ushort PrResult = (ushort)Mathf.Clamp(ParsedInput, 0, ushort.MaxValue);
 
         // 가. 음수면 0으로 만들어준다.
-        if (PrResult < 0)
+        if (ParsedInput < 0)
         {
             m_DivisionInput[Index].value = "0";
             PrResult = 0;
@@ -558,12 +559,12 @@ public class CSiegeWindow : CWindow
             return;
         }
 
-        // The callback ignores its bool argument, so the request is sent on either button. The
+        // The request is sent only when the user confirms. The
         // shared Info array is captured as it is at the moment the button is pressed.
         Global.WindowMgr.CreateMsgBox(IGlobal.DataMgr.GetInterFaceText(1049), EMSG_BOX_STYLE.MB_OKCANCLE, this, (bool br) =>
                 {
 
-                   if (!Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON))
+                   if (br && !Global.NetworkMgr.IsNetLock(ENET_LOCK.INDUNGEON))
                        Global.NetworkMgr.ReqDistribSiegeWarEventTax(m_EventDungeon.Value.Id, m_TotalTax, Info);
 
                 });
