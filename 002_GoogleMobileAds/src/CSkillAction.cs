@@ -45,6 +45,7 @@ public class CSkillAction : MonoBehaviour
         {
             // Only C_UNIT objects get the per-frame loop; for other types nothing here drives
             // OnUpdate.
+            StopCoroutine("Co_Update");
             StartCoroutine("Co_Update");
         }
     }
