@@ -584,9 +584,8 @@ public abstract class CSkillActionNode
             return;
         }
 
-        // Bullets aim at this node's own stored position, while SetSkillRush uses the shared
-        // TargetStartActionPos.
-        Vector3 EndPos = m_TargetStartActionPos;
+        // Bullets aim at the shared TargetStartActionPos, as SetSkillRush does.
+        Vector3 EndPos = TargetStartActionPos;
         Vector3 StartPos = GetBulletStartPos(SkillDef.Value, EndPos);
 
         Global.EffectMgr.CreateBullet(BulletFileID, (CBullet bullet) =>
