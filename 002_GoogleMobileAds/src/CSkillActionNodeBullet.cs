@@ -290,9 +290,10 @@ public class CSkillActionNodeBullet : CSkillActionNode
                 }
                 else
                 {
-                    // The next node gets no callback. The chain-end callback stays held here and
-                    // is not passed along.
-                    m_NextNode.ActionStart(null, m_NextNodeCnt += 1);
+                    // The chain-end callback is handed to the next node and no longer held here.
+                    SkillActionCallback nextCallback = m_SkillActCallback;
+                    m_SkillActCallback = null;
+                    m_NextNode.ActionStart(nextCallback, m_NextNodeCnt += 1);
                 }
             }
             else
