@@ -234,7 +234,7 @@ public class CSkillIcon : CIconEx2D
     {
         // Only the first save counts, so later calls cannot overwrite the original with a skill
         // sprite.
-        if (m_DefaultSprite == true)
+        if (m_DefaultSprite == true || m_Background == null)
             return;
 
         m_DefaultSpriteName = m_Background.spriteName;
