@@ -425,11 +425,11 @@ public class CSkilllearnWindow : CWindow
 
                     float acceleRate = Global.HERO.ObjectStatusEx.GetStatus(ESTATUS_TYPE.DELAY_RATE);
 
-                    uint coolTerm = kLearnList.Value.m_SkillDef.Value.CoolTime;
+                    uint coolTerm = kNextLearnList.Value.m_SkillDef.Value.CoolTime;
                     if(acceleRate > 0)
                     {
                         // This applies the same percentage reduction as the current-step cooldown,
-                        // and it starts from the current step's cooldown value.
+                        // and it starts from the next step's cooldown value.
                         coolTerm -= (uint)(coolTerm * (acceleRate / 100));
 
                         string strCoolTime = string.Format("{0:0.##}", CSyncTimer.ConvertMillisecondsToSeconds(coolTerm));
