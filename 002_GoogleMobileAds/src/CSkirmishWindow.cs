@@ -78,8 +78,8 @@ public class CSkirmishWindow : CWindow
             m_Icon[i].SetSize(45, 45);
         }
 
-        // Reward slots start hidden and SetReward shows them; nothing shown here hides them again
-        // between results.
+        // Reward slots start hidden; SetReward hides them again before showing a new result's
+        // slots.
         for (int i = 0; i < m_Reward.Length; ++i) if (m_Reward[i].activeSelf) m_Reward[i].SetActive(false);
         for (int i = 0; i < m_GuildResultLabel.Length; ++i) m_GuildResultLabel[i].gameObject.SetActive(false);
         for (int i = 0; i < m_GuildScoreLabel.Length; ++i) m_GuildScoreLabel[i].gameObject.SetActive(false);
@@ -162,6 +162,7 @@ public class CSkirmishWindow : CWindow
 
     private void SetReward(PacketDataDef.INDUNREWARD_INFO[] Info)
     {
+        for (int i = 0; i < m_Reward.Length; ++i) if (m_Reward[i].activeSelf) m_Reward[i].SetActive(false);
         if (Info != null)
         {
             for (int i = 0; i < Info.Length; ++i)
@@ -510,6 +511,7 @@ public class CSkirmishWindow : CWindow
                 if (Global.HERO.ObjectIdentity.m_Idx == data.Idx)
                     m_MyRankCell.UpdateData(data);
             }
+            m_Grid.gameObject.SetActive(true);
             m_Grid.UpdateAllCellData();
         }
     }
