@@ -41,7 +41,7 @@ public class CSyncTimer
             m_EndTime    = DateTime.Now;
             // The UInt32 wraps after about 49.7 days of milliseconds; the fractional part of each
             // interval is truncated.
-            m_SystemTime += (UInt32)(m_EndTime - m_BeginTime).TotalMilliseconds;
+            m_SystemTime += (UInt32)Math.Max(0.0, (m_EndTime - m_BeginTime).TotalMilliseconds);
 		    
             return m_SystemTime;
         }
@@ -57,7 +57,7 @@ public class CSyncTimer
             m_BeginTime = m_EndTime;
             m_EndTime   = DateTime.Now;
         
-            UInt32 Timeing = (UInt32)(m_EndTime - m_BeginTime).TotalMilliseconds;
+            UInt32 Timeing = (UInt32)Math.Max(0.0, (m_EndTime - m_BeginTime).TotalMilliseconds);
             m_SystemTime += Timeing;
 
             return Timeing;
