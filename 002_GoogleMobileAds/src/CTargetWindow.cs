@@ -47,6 +47,8 @@ public class CTargetWindow : CWindow
     protected CBaseObject m_Target = null;
     private string m_TargetUserName = null;
     private ulong m_TargetCharacterIdx = 0;
+    private ushort m_TargetClass = 0;
+    private ushort m_TargetRace = 0;
 
     protected StringBuilder SB = new StringBuilder();
 
@@ -616,6 +618,8 @@ public class CTargetWindow : CWindow
         // target changes or clears before they are clicked.
         m_TargetCharacterIdx = m_Target.ObjectIdentity.m_Idx;
         m_TargetUserName = m_Target.ObjectIdentity.m_Name;
+        m_TargetClass = m_Target.ObjectInfo.m_Class;
+        m_TargetRace = m_Target.ObjectInfo.m_Race;
 
         CPopUpMenuWindow window = Global.WindowMgr.GetDynamicWindow<CPopUpMenuWindow>(EWINDOW_ID.PopUpMenuWindow);
 
@@ -767,13 +771,7 @@ public class CTargetWindow : CWindow
 
     public void BlocUser() // 유저 차단
     {
-        if (m_Target == null)
-        {
-            Debug.LogWarning("check");
-            return;
-        }
-
-        Global.FriendMgr.InsertBlock(m_Target.ObjectInfo.m_Class, m_Target.ObjectInfo.m_Race, m_TargetUserName, m_Target.ObjectIdentity.m_Idx);
+        Global.FriendMgr.InsertBlock(m_TargetClass, m_TargetRace, m_TargetUserName, m_TargetCharacterIdx);
         SB.Clear();
         SB.AppendFormat(IGlobal.DataMgr.GetInterFaceText(688), m_TargetUserName);
         Global.NoticeMgr.AddPopUpNotice(SB.ToString());
