@@ -711,7 +711,7 @@ public class CTerritoryWindow : CWindow
                 // Only collecting territories are ticked; the loop ends once no collection's timer
                 // reports it still needs updates, and the flag is cleared so CheckTimer can start
                 // it again.
-                if (Global.TerritoryMgr.Get(i).Value.State == 1)
+                if (Global.TerritoryMgr.Get(i) != null && Global.TerritoryMgr.Get(i).Value.State == 1)
                 {
                     if(m_Collections[i].UpdateUITimer())
                         End = false;
