@@ -172,10 +172,11 @@ public class CTransformManager
 		if (m_TransformExDef.Value.WeaponId != 0)
 		{
 			// Race and class 0 mean a shared definition whose weapon list is indexed by class
-			// minus one, e.g. class 2 takes entry 1; when no entry matches, no weapon is equipped,
-			// though it was counted in m_LoadMax.
+			// minus one, e.g. class 2 takes entry 1; when no entry matches, no weapon is equipped
+			// and its counted load is settled here.
 			if (m_TransformExDef.Value.Race == 0 && m_TransformExDef.Value.Class == 0)
 			{
+				bool bWeaponEquipped = false;
 				List<SModelList> ModelList = IGlobal.DataMgr.GetModelList(m_TransformExDef.Value.WeaponId);
 				if (ModelList != null)
 				{
@@ -184,9 +185,15 @@ public class CTransformManager
 						if ((int)m_BaseObject.ObjectInfo.m_Class - 1 == i)
 						{
 							m_BaseObject.TransformEquip(ECHAR_PARTS.R_Weapon_Dummy, ModelList[i].ModelFileId);
+							bWeaponEquipped = true;
 							break;
 						}
 					}
+				}
+				if (bWeaponEquipped == false)
+				{
+					m_BaseObject.Unit.LoadModelCnt -= 1;
+					HideTransformEquip();
 				}
 			}
 			else
