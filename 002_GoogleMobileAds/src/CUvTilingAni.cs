@@ -74,9 +74,9 @@ public class CUvTilingAni : MonoBehaviour
                 // 0.75.
                 m_XPos = m_XScale * (m_TimeCnt1 - 1);
 
-                // Row offset is derived from m_XCount, not m_YCount, so it matches the sheet rows
-                // only when the grid is square.
-                m_YPos = m_YScale * (m_XCount - m_TimeCnt2);
+                // Row offset is derived from m_YCount, so it matches the sheet rows for any grid
+                // shape.
+                m_YPos = m_YScale * (m_YCount - m_TimeCnt2);
 
                 // Checked again because the wrap above may just have finished the last allowed
                 // pass.
