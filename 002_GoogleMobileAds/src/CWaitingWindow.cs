@@ -133,6 +133,7 @@ public class	CWaitingWindow : CWindow
 		}
 		else
 		{
+			StopWaitingTime();
 			m_WaitingTime = ( Time.time + WaitingTime );
 			StartCoroutine( "Co_Stop_WaitingTime" );
 		}
