@@ -58,6 +58,7 @@ public class	CWindowEffectConsign : CWindow
 				if( pItemDef != null )
 				{
 					IGlobal.DataMgr.SetAtlasSprite2D( pItemDef.Value.IconId, m_Icon2D );
+					uiNameIndex = pItemDef.Value.NameId;
 				}
 			}break;
 		case EPROPERTY_TYPE.EPROPERTY_TYPE_BOOTY:
