@@ -240,8 +240,8 @@ public class CWindowManager : IMark
                         break;
                     default:
                         {
-                            // Here the window is hidden but the stack entry is not popped, so it
-                            // stays on top.
+                            // Here the window is hidden and the stack entry is popped.
+                            m_DisplayStack.Pop();
                             HideWindow(pdStack.Win.WinID);
                         }
                         break;
