@@ -474,7 +474,7 @@ public class CWing {
 
     public bool IsPriceEx()
     {
-        if (this.m_WingDef.Value.PriceEx < Global.HERO.Money.GetCurrency((EPOINT_TYPE)this.m_WingDef.Value.PriceTypeEx))
+        if (Global.HERO.Money.GetCurrency((EPOINT_TYPE)this.m_WingDef.Value.PriceTypeEx) < this.m_WingDef.Value.PriceEx)
         {
             return false;
         }
