@@ -454,11 +454,11 @@ public class CDungeonWindow : CWindow
         {
             GlobalUtill.GameObjectActive(m_ResultTweenCount.gameObject, true);
 
-            // With 5 sprites, grade 7 gives div 1 and quo 2. Sprite 0 is full, and sprite 1 is
-            // filled 2/fillDeno while later sprites are hidden. Sprite index div is drawn with the
+            // With fillDeno 2, grade 7 gives div 3 and quo 1. Sprites 0 to 2 are full, and sprite 3
+            // is filled 1/fillDeno while later sprites are hidden. Sprite index div is drawn with the
             // remainder, so an exact multiple leaves it shown at zero fill.
-            int div = ClearGrade / m_ResultTween.Length;
-            int quo = ClearGrade % m_ResultTween.Length;
+            int div = ClearGrade / fillDeno;
+            int quo = ClearGrade % fillDeno;
             m_ResultBox.SetActive(true);
 
             
