@@ -64,6 +64,7 @@ public class Eff_MaterialDealyFadeMulti : CEffectControl
 		delayTime = 0f;
 		timeElapsed = 0f;
 		timeElapsedLast = 0f;
+		stateFlag = ESTATE.None;
 		maxAlpha = myColor.a;
 		_material.SetColor("_TintColor", new Color(myColor.r, myColor.g, myColor.b, 0f));
 		for (int i = 0; i < _renderer.Length; i++)
