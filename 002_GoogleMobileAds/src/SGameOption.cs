@@ -959,7 +959,7 @@ public struct SGameOption
 		}
 
 		string LoginedString = PlayerPrefs.GetString( EPREF_NAME.SocialLink.ToString(), null);
-		if( LoginedString.Equals(sb.ToString () ) )	 
+		if( string.Equals( LoginedString, sb.ToString () ) )	 
 		{
 			return false;
 		}
