@@ -53,9 +53,9 @@ public struct SPatchFileData
             Global.GameMgr.DownView = m_DownViewUrl;
         }
         
-        // float.Parse uses the current culture, so a decimal separator that does not match it
-        // fails or misreads the version.
-        m_ServerAppVersion = float.Parse(kData["App Version"]["Ver"]);
+        // float.Parse uses the invariant culture, so the version is read with a dot as the
+        // decimal separator on every device.
+        m_ServerAppVersion = float.Parse(kData["App Version"]["Ver"], System.Globalization.CultureInfo.InvariantCulture);
         m_AppURL = new string[2];
         m_AppURL[0] = kData["App URL"]["0"];
         m_AppURL[1] = kData["App URL"]["1"];
