@@ -680,9 +680,12 @@ public class CNpcCommCell : UIReuseScrollViewCell
                             if( m_Data.m_GiftData != null)
                             {
 
-                                // FriendshipInfo is read here without a null check, unlike in the
-                                // TALK branch.
-                                m_NpcWin.SetCommAnser(FriendshipInfo.Value.GiftTalkId);
+                                // The answer line is set only when friendship info exists, as in
+                                // the TALK branch.
+                                if (FriendshipInfo != null)
+                                {
+                                    m_NpcWin.SetCommAnser(FriendshipInfo.Value.GiftTalkId);
+                                }
                                 SendGift();
                             }
                         }                        
