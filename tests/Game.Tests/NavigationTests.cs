@@ -85,4 +85,34 @@ public class NavigationTests
         Assert.False(Finder.IsMovement());
         Assert.Equal(Before, Finder.Position());
     }
+
+    /// <summary>
+    /// A two-leg move (MoveToPositionEx, as a refused move's retry in CRecvParser_Character runs it) is one
+    /// move: the start callback fires once and the caller's callback gets one result, true on arrival; when
+    /// the second leg cannot be reached, the first leg still reports true to it.
+    /// </summary>
+    [Fact]
+    public void TwoLegMoveStartsOnce_AndAnswersItsCallbackOnce()
+    {
+        NavMeshTriangulation Tri = UMap();
+        Global.NaviMap.Clear();
+        Global.NaviMap.Load(ref Tri);
+        int Starts = 0;
+        CPathFinder Finder = new CPathFinder(() => ++Starts, null, null);
+        Finder.SetSpeed(2f);
+        Assert.True(Finder.Set(Global.NaviMap.MaviMash(), new Vector3(0.5f, 0f, 2.5f), null));
+
+        List<bool> Results = new List<bool>();
+        Assert.True(Finder.MoveToPositionEx(new Vector3(0.5f, 0f, 0.5f), new Vector3(2.5f, 0f, 0.5f), null, null, Results.Add).HasValue);
+        for (int Frame = 0; Frame < 1000 && Finder.IsMovement(); ++Frame)
+            Finder.Update(0.05f);
+        Assert.Equal(new[] { true }, Results);
+        Assert.Equal(1, Starts);
+
+        Results.Clear();
+        Assert.False(Finder.MoveToPositionEx(new Vector3(2.5f, 0f, 2.5f), new Vector3(5.5f, 0f, 5.5f), null, null, Results.Add).HasValue);
+        for (int Frame = 0; Frame < 1000 && Finder.IsMovement(); ++Frame)
+            Finder.Update(0.05f);
+        Assert.Equal(new[] { true }, Results);
+    }
 }
