@@ -78,4 +78,22 @@ public class DataTableTests
         Assert.False(Data.IsFilter("xGMx"));
         Assert.False(Data.IsFilter("TheAdmin"));
     }
+
+    /// <summary>
+    /// A second LoadAsset (CLoginWindow.EnableLoginGUI again) clears the tables and reads them anew: a keyed
+    /// table (NPC friendship) takes its rows again, and a grouped one (enhance materials) holds each row once.
+    /// </summary>
+    [Fact]
+    public void TablesReadAgainAfterClear_HoldEachRowOnce()
+    {
+        CDataManager Data = new CDataManager();
+        for (int Load = 0; Load < 2; ++Load)
+        {
+            Data.Clear();       // as LoadAsset does before it reads the tables again
+            Data.LoadNpcFriendshipInfo(Table(new SNpcFriendshipInfo { Id = 4, JokeId = 41 }));
+            Data.LoadItemEnhanceMaterial(Table(new SItemEnhanceMaterial { Id = 9, ObjectId = 90, Amount = 3 }));
+        }
+        Assert.Equal(41u, Data.GetNpcFriendshipInfo(4).Value.JokeId);
+        Assert.Single(Data.GetItemEnhanceMaterial(9));
+    }
 }
