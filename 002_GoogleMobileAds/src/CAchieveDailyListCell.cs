@@ -102,14 +102,16 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    }
    /// <summary>
    /// Fills the reward icons from the step's reward list in order. Rewards beyond the number of
-   /// icon slots are dropped. Slots with no reward, or whose definition is not found, keep the
-   /// content they had before.
+   /// icon slots are dropped. Slots with no reward are hidden; slots whose definition is not
+   /// found keep the content they had before.
    /// </summary>
    void SetReward()
    {      
       if (null == m_ProcessData)
          return;
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(m_ProcessData.Value.RewardId);
+      for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
+         GlobalUtill.GameObjectActive(m_AchieveRwdIcons[i].gameObject, list != null && i < list.Count);
       if (list == null) return;
       for(int i=0; i< list.Count; i++)
       {
@@ -148,9 +150,8 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    {      
       if (m_Data.m_AchieveCurExp >= m_Data.m_AchieveMaxExp)
       {
-         // m_AchieveValue is read with .Value without a null check, so GetAchieve must return a
-         // value for this definition whenever the target is reached.
-         if (m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
+         // With no server record for this definition the reward can still be claimed.
+         if (m_AchieveValue.HasValue && m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
          {
             if (m_ProcessData.Value.NextProcessId == 0)
             {
