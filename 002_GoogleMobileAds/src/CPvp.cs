@@ -162,10 +162,8 @@ public class CPvp
 
     public void EndState(SIndunDEF? Def, bool Result, float TimeOut, PacketDataDef.INDUNREWARD_INFO[] Info, PacketDataDef.PVPINDUNTEAM_INFO[] TeamInfo)
     {
-        Global.HERO.AutoManager.StopAutoHunting();
+        if (Global.HERO != null) Global.HERO.AutoManager.StopAutoHunting();
 
-        // The null check comes after Global.HERO has already been used above, so it only guards
-        // this line.
         if (Global.HERO != null) Global.HERO.ObjectState.IsPlayerView = false;
 
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
