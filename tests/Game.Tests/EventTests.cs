@@ -83,6 +83,7 @@ public class EventTests
                 + "  Daily/Grid/AchieveDailyListCell(Clone)/Name: 오늘 출석하기\n  Daily/Grid/AchieveDailyListCell(Clone)/Point: 10\n"
                 + "  Daily/Grid/AchieveDailyListCell(Clone)/ExpLabel: 1 / 1\n", Screen);
             Assert.Contains("AchieveDailyListCell(Clone)/Move/Label: 보상 받기\n  Daily/Point: 0/100\n", Screen);
+            Assert.DoesNotContain("AchieveDailyListCell(Clone)/Reward1/", Screen);      // one reward: its second slot is hidden
             Screen = Run("click AchieveWindow(Clone)/Daily/Grid/AchieveDailyListCell(Clone)/Move");
             Assert.Contains("AchieveDailyListCell(Clone)/Move/Label: 완료\n  Daily/Point: 10/100\n", Screen);
             Assert.Contains("WindowBack/Top/Points/Gold: 100\n", Screen);
@@ -97,6 +98,7 @@ public class EventTests
             Screen = Run("click AchieveWindow(Clone)/Hero/Grid/AchieveHeroListCell(Clone)/Recv");
             Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 레벨 5 달성하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 1 / 5\n", Screen);
             Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Recv/Label: 진행 중\n", Screen);
+            Assert.DoesNotContain("AchieveHeroListCell(Clone)/Reward1/", Screen);
             Assert.Contains("WindowBack/Top/Points/Gold: 200\n", Screen);
             Assert.Contains("Hero/Grid/AchieveHeroListCell(Clone)/Name: 몬스터 10마리 처치하기\n  Hero/Grid/AchieveHeroListCell(Clone)/ExpLabel: 0 / 10\n",
                 Run("click AchieveWindow(Clone)/Hero/Tabs/Combat"));
