@@ -898,6 +898,7 @@ public class CCraftCostumeWindow : CWindow
 
         // The same slot value 182 is used by ReqCraftItem for single detach.
         Global.NetworkMgr.ReqCraftItem(DetachAllItem.m_SlotPos, 182, iMaxSlotCount);
+        m_bAttach = false;
 
         DetachAllCount--;
     }
