@@ -38,6 +38,16 @@ public class OptionsBackKeyTests
             Assert.DoesNotContain("HeroMenuWindow(Clone)]", Screen());
             Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
 
+            // The alarm panel's list open (its mail button): the back key closes it, and the next opens the system menu.
+            Assert.True(Player.Command("click NoticeListWindow(Clone)/Notice/Buttons/Mail", TextWriter.Null));
+            Assert.Contains("NoticeListCell(Clone)/Label: 레벨 1 달성하기", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("NoticeListCell(Clone)", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.Contains("SystemMenuWindow(Clone)]", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
+
             // Job 16, the notice: the right-top menu's notice button opens the web notice (the web view stand-in opens
             // nothing and says so), and its Back closes it.
             List<string> Logs = new List<string>();
