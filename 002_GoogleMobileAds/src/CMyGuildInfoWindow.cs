@@ -153,8 +153,7 @@ public class CMyGuildInfoWindow : CWindow
 
     public void ChangeGuildNoticeSUbmit()
     {
-        // The text is read from the input's label, not from its value.
-        string szNotice = m_GuildNoticeInput.label.text;
+        string szNotice = m_GuildNoticeInput.value;
 
         //공지 필터링
         if (!IGlobal.DataMgr.IsFilter(szNotice))
