@@ -766,6 +766,7 @@ public class CGuildManager
                 Memberinfo.GearScore = m_OfflineMemberList[i].GearScore;
                 Memberinfo.Gender = m_OfflineMemberList[i].Gender;
                 Memberinfo.Race = Race;
+                Memberinfo.LastConnect = m_OfflineMemberList[i].LastConnect;
 
                 m_OfflineMemberList.Remove(m_OfflineMemberList[i]);
                 m_OfflineMemberList.Add(Memberinfo);
