@@ -347,7 +347,7 @@ public class CReforgeWindow : CWindow
                     // A per-type scale is parsed from interface text 0xdac plus the type index.
                     // Text ids 0xce4 and 0xd48 plus the index give the current-value and
                     // next-level formats.
-                    float num5 = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint) (0xdac + i)));
+                    float num5 = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint) (0xdac + i)), System.Globalization.CultureInfo.InvariantCulture);
                     if (builder.Length != 0)
                     {
                         builder.Append("\n");
