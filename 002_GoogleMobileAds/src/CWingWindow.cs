@@ -607,7 +607,7 @@ public class CWingWindow : CWindow
 
                     // Interface text 3500 + i holds a display scale factor for ability i, and 3600
                     // + i holds its format string.
-                    float vstratio = System.Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500 + i)));
+                    float vstratio = System.Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
                     CWingAbilityCellData WingAbilityCellData = new CWingAbilityCellData();
                     WingAbilityCellData.m_szAbility = string.Format(IGlobal.DataMgr.GetInterFaceText((uint)(3600 + i)), (AbilityValue * vstratio), (NextAbilityValue * vstratio));
