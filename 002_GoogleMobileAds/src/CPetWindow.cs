@@ -811,7 +811,7 @@ public class CPetWindow : CWindow
 
 			if (value != 0f)
 			{
-				float multipleValue = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText(3500 + (uint)i));
+				float multipleValue = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText(3500 + (uint)i), System.Globalization.CultureInfo.InvariantCulture);
 				if (bonus != 0f)
 				{
 					SB.AppendFormat(IGlobal.DataMgr.GetInterFaceText(3300 + (uint)i), (value + bonus) * multipleValue);
