@@ -120,7 +120,7 @@ public class CPetToolTip : MonoBehaviour
             {
                 // Text 3500+i is parsed as a number and scales both values for display; e.g. a
                 // value of 0.05 with a scale of 100 shows as 5.
-                float fPrefix = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500 + i)));
+                float fPrefix = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500 + i)), System.Globalization.CultureInfo.InvariantCulture);
 
                 // With a reforge bonus the line shows the total first, then the polishing part in
                 // white and the reforge part in cyan.
