@@ -375,7 +375,7 @@ public class CPetReforge : MonoBehaviour
 			float TargetLevel = Global.ItemMgr.Calculate_Ability( (EITEMABILITY_TYPE)i, cTargetLevel, m_ReforgeItem.GetItemPolishingAbility() );
 			if( 0 != TargetAbility )
 			{
-				float Add = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500+i)));
+				float Add = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(3500+i)), System.Globalization.CultureInfo.InvariantCulture);
 				
 				if( 0 < Str.Length )
 					Str.Append('\n');
