@@ -191,7 +191,7 @@ public class CPolishingWindow : CWindow {
 
             // The display factor comes from interface text at ARTIFACT_ATT0 + i, parsed as a
             // number. For example, a value of 12 with factor 0.1 displays as 1.2.
-            float fFactor = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(UInt32.Parse(((UInt32)EINTERFACE_TEXT.ARTIFACT_ATT0.GetHashCode()).ToString()) + i)));
+            float fFactor = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint)(UInt32.Parse(((UInt32)EINTERFACE_TEXT.ARTIFACT_ATT0.GetHashCode()).ToString()) + i)), System.Globalization.CultureInfo.InvariantCulture);
 
             CPolishingAbilityCellData CellData = new CPolishingAbilityCellData ();
             CellData.Index = iCellIdx;
