@@ -321,7 +321,7 @@ public class CEnhancedWindow : CWindow
                 // Each ability's display multiplier is stored as interface text at 0xdac plus the
                 // ability index and parsed as a float. Non-numeric text there throws
                 // FormatException.
-                float num2 = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint) (0xdac + eitemability_type)));
+                float num2 = Convert.ToSingle(IGlobal.DataMgr.GetInterFaceText((uint) (0xdac + eitemability_type)), System.Globalization.CultureInfo.InvariantCulture);
                 if (currentMessageText == null)
                 {
                     // The format string for each ability is at 0xce4 plus the ability index. The
