@@ -520,10 +520,10 @@ public class CItemToolTip : CWindow
         if (fAbility != 0)
         {
           // The display multiplier for each ability is stored as text and parsed with
-          // Convert.ToSingle. The text must parse as a number in the current culture, or this
+          // Convert.ToSingle. The text must parse as a number in the invariant culture, or this
           // throws.
           float fAbilityRate = Convert.ToSingle(
-            IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)));
+            IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)), System.Globalization.CultureInfo.InvariantCulture);
 
           // The shown value is the raw value times the rate. Example: 15 with a rate of 0.1
           // formats as 1.5.
@@ -568,7 +568,7 @@ public class CItemToolTip : CWindow
       if (fDefault != 0)
       {
         float fAbilityRate = Convert.ToSingle(
-          IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)));
+          IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)), System.Globalization.CultureInfo.InvariantCulture);
 
         if (fEnhance != 0)
         {
@@ -623,7 +623,7 @@ public class CItemToolTip : CWindow
       if (fDefault != 0)
       {
         float fAbilityRate = Convert.ToSingle(
-          IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)));
+          IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)), System.Globalization.CultureInfo.InvariantCulture);
 
         if (fPolishing != 0)
         {
@@ -715,7 +715,7 @@ public class CItemToolTip : CWindow
         if (fOption != 0)
         {
           float fAbilityRate = Convert.ToSingle(
-            IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)));
+            IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)), System.Globalization.CultureInfo.InvariantCulture);
 
           SB.AppendFormat(
             IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_BEGIN + idx)),
@@ -767,7 +767,7 @@ public class CItemToolTip : CWindow
     {
       float fAbility = Item.GetItemAllAbility((EITEMABILITY_TYPE)idx);
       float fAbilityRate = Convert.ToSingle(
-        IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)));
+        IGlobal.DataMgr.GetInterFaceText((UInt32)(EINTERFACE_TEXT.ABILITY_RATE_BEGIN + idx)), System.Globalization.CultureInfo.InvariantCulture);
 
       if (fAbility != 0)
       {
