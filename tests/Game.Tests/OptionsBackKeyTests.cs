@@ -130,6 +130,14 @@ public class OptionsBackKeyTests
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
             Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EnableMapTouchMove.ToString(), 1));
 
+            // The graphics tab's default button shows the default effects (on) at once.
+            Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/GameOption", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Option2", TextWriter.Null));
+            Assert.Contains("(toggle True) Option2/Detail/Effect/Off\n", Screen());
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Option2/Detail/Default", TextWriter.Null));
+            Assert.Contains("(toggle True) Option2/Detail/Effect/On\n", Screen());
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
+
             // The system menu's exit asks to quit; No keeps the game.
             Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/Exit", TextWriter.Null));
             Assert.Contains("MsgBox(Clone)]\n  Text: 게임을 종료하시겠습니까?", Screen());
