@@ -115,6 +115,11 @@ public class SiegeWarTests
             Assert.Contains("Back2/Division0/Gold: 500\n  Back2/Division0/Sum: 500 / 1 =", Screen());
             Assert.Contains("Back2/TotalRate: 남은 비율 50%", Screen());
             Do("click SiegeWindow(Clone)/Back2/Division");
+            Do("click MsgBox(Clone)/No");       // cancelled: nothing is distributed
+            EngineHost.RunFrames(30);
+            lock (F.Server.State.Lock)
+                Assert.Equal(gold, F.Hero.Point(GameServer.Server.Gold));
+            Do("click SiegeWindow(Clone)/Back2/Division");
             Do("click MsgBox(Clone)/Yes");
             Until("Back2/TotalTax: 500");
             lock (F.Server.State.Lock)
