@@ -263,8 +263,8 @@ public class CLeftQuestWindow : CWindow
 			if( wnd != null )
 				wnd.MoveWindow(false);
 				
-			// Unlike the toggle, this does not reactivate m_WindowBack, so it relies on the slide
-			// object still being active.
+			// Like the toggle, this shows the slide object again, since closing hides it.
+			m_WindowBack.gameObject.SetActive( true );
 			m_bOnOff = true;
 			m_WindowBack.PlayForward();		
 		}
