@@ -127,6 +127,16 @@ public class GrowthTests
                 Assert.Equal(1, Hero.Collection[9501]);
             Global.WindowMgr.GetDynamicWindow<CMonsterCollectWindow>(EWINDOW_ID.MonsterCollectWindow).SetActiveWindow(false);
 
+            // Its sell box (as the territory's sell button opens it), the count cleared and OK pressed: one is sold at its price.
+            ushort SoldCount = 0;
+            long SoldPrice = -1;
+            CNumberBox SellBox = Global.WindowMgr.CreateNumberBox(9501, null, (Count, Price) => { SoldCount = Count; SoldPrice = Price; });
+            SellBox.m_CountInput.value = string.Empty;
+            Assert.True(Player.Command("click NumberBox(Clone)/OK", TextWriter.Null));
+            Assert.Equal(1, SoldCount);
+            Assert.Equal(Global.BootyMgr.GetBooty(9501).Def.Value.Price, SoldPrice);
+            Assert.DoesNotContain("NumberBox(Clone)", Player.Screen());
+
             // None registered yet, the transform button gets the server's refusal and its text (1900).
             Assert.True(Player.Command("click BottomWindow(Clone)/Transform/Button", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.Screen().Contains("Text: 등록된 변신이 없습니다."), 300));
