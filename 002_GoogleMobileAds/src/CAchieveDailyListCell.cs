@@ -102,14 +102,16 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    }
    /// <summary>
    /// Fills the reward icons from the step's reward list in order. Rewards beyond the number of
-   /// icon slots are dropped. Slots with no reward, or whose definition is not found, keep the
-   /// content they had before.
+   /// icon slots are dropped. Slots with no reward are hidden; slots whose definition is not
+   /// found keep the content they had before.
    /// </summary>
    void SetReward()
    {      
       if (null == m_ProcessData)
          return;
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(m_ProcessData.Value.RewardId);
+      for (int i = 0; i < m_AchieveRwdIcons.Length; ++i)
+         GlobalUtill.GameObjectActive(m_AchieveRwdIcons[i].gameObject, list != null && i < list.Count);
       if (list == null) return;
       for(int i=0; i< list.Count; i++)
       {
@@ -148,9 +150,8 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    {      
       if (m_Data.m_AchieveCurExp >= m_Data.m_AchieveMaxExp)
       {
-         // m_AchieveValue is read with .Value without a null check, so GetAchieve must return a
-         // value for this definition whenever the target is reached.
-         if (m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
+         // With no server record for this definition the reward can still be claimed.
+         if (m_AchieveValue.HasValue && m_AchieveValue.Value.ProcessId == m_ProcessData.Value.ProcessId)
          {
             if (m_ProcessData.Value.NextProcessId == 0)
             {
@@ -297,7 +298,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
             }
 
             // Most Move cases act only while both the achievement window and the hero menu are
-            // open. The dungeon cases further down use menuwindow without that check.
+            // open. The dungeon cases further down check only menuwindow.
             CAchieveWindow wnd = Global.WindowMgr.GetActiveWindow<CAchieveWindow>(EWINDOW_ID.AchieveWindow);
             CHeroMenuWindow menuwindow = Global.WindowMgr.GetActiveWindow<CHeroMenuWindow>(EWINDOW_ID.HeroMenuWindow);
 
@@ -500,13 +501,13 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
                      // dungeon's own type, and that dungeon is preselected.
                      SIndunDEF? indunData = IGlobal.DataMgr.GetIndunDef((ushort)m_AchieveData.Value.Value);
 
-                     if (indunData.HasValue)
+                     if (indunData.HasValue && null != menuwindow)
                      {
                         switch ((EINDUN_TYPE)indunData.Value.Type)
                         {
                         case EINDUN_TYPE.EINDUN_TYPE_NORMAL:
-                              // Unlike the cases above, this path never checks menuwindow for
-                              // null.
+                              // Unlike the cases above, this path checks menuwindow but not
+                              // wnd.
                               menuwindow.OnShowDungeon();
 
                                  CDungeonEnterWindow normalEnterDungeonWnd = Global.WindowMgr.GetActiveWindow<CDungeonEnterWindow>(EWINDOW_ID.DungeonEnterWindow);
@@ -618,7 +619,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
    }
    /// <summary>
    /// Shows a tooltip for the reward in the clicked slot. The list is fetched again, not cached. A
-   /// null list, or a slot index beyond the list, throws here; empty slots can still receive
+   /// null list, or a slot index beyond the list, is ignored; empty slots can still receive
    /// clicks.
    /// </summary>
    public void OnRwdClick(CBaseIcon Icon)
@@ -627,6 +628,7 @@ public class CAchieveDailyListCell : UIReuseScrollViewCell
       SAchieveProcess? achieveprocess = IGlobal.DataMgr.GetAchieveProcess(m_Data.m_ProcessId);
       if (!achieveprocess.HasValue)          return;
       List<SAchieveReward> list = IGlobal.DataMgr.GetAchieveRewardList(achieveprocess.Value.RewardId);
+      if (list == null || idx < 0 || idx >= list.Count) return;
       if (list[idx].Type == (ushort)EPROPERTY_TYPE.ITEM)
       {
          var itemdef = IGlobal.DataMgr.GetItemDef(list[idx].ItemId);

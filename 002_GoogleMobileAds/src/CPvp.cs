@@ -162,10 +162,8 @@ public class CPvp
 
     public void EndState(SIndunDEF? Def, bool Result, float TimeOut, PacketDataDef.INDUNREWARD_INFO[] Info, PacketDataDef.PVPINDUNTEAM_INFO[] TeamInfo)
     {
-        Global.HERO.AutoManager.StopAutoHunting();
+        if (Global.HERO != null) Global.HERO.AutoManager.StopAutoHunting();
 
-        // The null check comes after Global.HERO has already been used above, so it only guards
-        // this line.
         if (Global.HERO != null) Global.HERO.ObjectState.IsPlayerView = false;
 
         Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.DungeonEnterWindow);
@@ -451,8 +449,9 @@ public class CPvp
         {
             PlayerView.SetText(IGlobal.DataMgr.GetInterFaceText(943));
 
-            // This loop throws if no teammate has ever been added, since m_TeamMember is then
+            // The loop is skipped if no teammate has ever been added, since m_TeamMember is then
             // null.
+            if (m_TeamMember != null)
             foreach (KeyValuePair<ulong, PacketDataDef.PVPTEAMMEMBER_INFO> TeamMember in m_TeamMember)
             {
                 PacketDataDef.PVPTEAMMEMBER_INFO Member = TeamMember.Value;

@@ -38,6 +38,16 @@ public class OptionsBackKeyTests
             Assert.DoesNotContain("HeroMenuWindow(Clone)]", Screen());
             Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
 
+            // The alarm panel's list open (its mail button): the back key closes it, and the next opens the system menu.
+            Assert.True(Player.Command("click NoticeListWindow(Clone)/Notice/Buttons/Mail", TextWriter.Null));
+            Assert.Contains("NoticeListCell(Clone)/Label: 레벨 1 달성하기", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("NoticeListCell(Clone)", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.Contains("SystemMenuWindow(Clone)]", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
+
             // Job 16, the notice: the right-top menu's notice button opens the web notice (the web view stand-in opens
             // nothing and says so), and its Back closes it.
             List<string> Logs = new List<string>();
@@ -119,6 +129,14 @@ public class OptionsBackKeyTests
             Assert.True(Player.Command("click GameOptionWindow(Clone)/Input/MapTouch/Off", TextWriter.Null));
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
             Assert.Equal(0, PlayerPrefs.GetInt(SGameOption.EPREF_NAME.EnableMapTouchMove.ToString(), 1));
+
+            // The graphics tab's default button shows the default effects (on) at once.
+            Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/GameOption", TextWriter.Null));
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Tabs/Option2", TextWriter.Null));
+            Assert.Contains("(toggle True) Option2/Detail/Effect/Off\n", Screen());
+            Assert.True(Player.Command("click GameOptionWindow(Clone)/Option2/Detail/Default", TextWriter.Null));
+            Assert.Contains("(toggle True) Option2/Detail/Effect/On\n", Screen());
+            Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/Top/CloseButton", TextWriter.Null));
 
             // The system menu's exit asks to quit; No keeps the game.
             Assert.True(Player.Command("click SystemMenuWindow(Clone)/WindowBack/Container/Exit", TextWriter.Null));
