@@ -1,4 +1,4 @@
-// The stand-in game server, achievements, attendance and events (job 11): the hero's achievements (ANS_ACHIEVELIST on
+// The stand-in game server, achievements, attendance and events: the hero's achievements (ANS_ACHIEVELIST on
 // entering a field and after the day's attendance, SYN_ACHIEVEINFO when a coupon or a level-up moves one) and attendance books (ANS_ATTENDLIST) when it enters a
 // field, taking an achievement's reward and the day's attendance reward (credited as its attendrewardlist row says),
 // coupon codes (their rewards sent to the mailbox), and exchanging achievement points

@@ -1,4 +1,4 @@
-// The stand-in game server, growth's astras (job 9): a new character has the first astra (booty 9701 at level 1) among its
+// The stand-in game server, growth's astras: a new character has the first astra (booty 9701 at level 1) among its
 // booty records; the astra window puts astras into the astra quick slots (EQUICK_SLOT 20..28, three sets of three; slot
 // 29 keeps the set shown) and registers them when it closes; the skill learn window registers the skill slots (0..4) the
 // same way, each with a skill the character has. It knows the client's astra rows (bootydef 9701, 9702) by

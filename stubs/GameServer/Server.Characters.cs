@@ -1,4 +1,4 @@
-// The stand-in game server, the characters (job 4): beside the list, create, delete and enter answers in Server.cs,
+// The stand-in game server, the characters: beside the list, create, delete and enter answers in Server.cs,
 // the change of an entered character's race, hair, gender or name that a ticket item asks for (CRaceChangeWindow).
 // The ticket at the position the request names is taken (one of it), and its record comes back.
 using PacketDef;

@@ -1,4 +1,4 @@
-// The stand-in game server, combat (job 6): the monsters it places on a field when the hero enters it, the hero's
+// The stand-in game server, combat: the monsters it places on a field when the hero enters it, the hero's
 // skill on a monster (damage from the skill and the hero's level against the monster's defence) or, in a PvP field, on
 // another hero that the PK modes allow (against its level), the monster's answer on the hero, a monster's death with its
 // booty on the ground, picking the booty up, the hero's death and revival, a dead monster's return a few seconds later,

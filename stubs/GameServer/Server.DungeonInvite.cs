@@ -1,4 +1,4 @@
-// The stand-in game server, the party dungeon's invitations (job 14): the enter window's "recruit a party" asks for
+// The stand-in game server, the party dungeon's invitations: the enter window's "recruit a party" asks for
 // a party to be gathered by invitation (REQ_MATCHINGINDUN with bCreate), which the server keeps open, answering with
 // the members still wanted; the invitations (REQ_INVITEMATCHINGINDUN) go to the invited characters that are entered
 // on the server (ANS_INVITEMATCHINGINDUN with Rtn 1, the inviter's name), and the inviter's window counts down the

@@ -1,4 +1,4 @@
-// The stand-in game server, the rest of the dungeons and PvP (job 14): a group entry that gathers a party (the hero and
+// The stand-in game server, the rest of the dungeons and PvP: a group entry that gathers a party (the hero and
 // a stand-in partner, who is ready at once) and asks the hero to be ready; the skirmish (PvP) and the battle zone,
 // their events open on entering a field, matched at once against a stand-in team (so the hero never waits for one), where reaching the dungeon's end point wins the bout; the mission
 // dungeon's missions (draw one, pay it off with gold, or clear the dungeon to fulfil it); the siege of the castle

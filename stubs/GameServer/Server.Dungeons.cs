@@ -1,4 +1,4 @@
-// The stand-in game server, dungeons and the arena (job 14): the matching request of the dungeon enter window, the
+// The stand-in game server, dungeons and the arena: the matching request of the dungeon enter window, the
 // move to the dungeon "server" (this same channel) and back by the client's logout and login, the dungeon's states (and
 // its boss's cut scene) on entering it and its clear when the hero reaches the dungeon's end (its destroy state, the client's way out, at the clear's time-out); the arena event, its scores and ranking, the
 // opponents offered (three stand-in fighters beside the group's other characters) and a bout, decided at once by

@@ -1,4 +1,4 @@
-// The stand-in game server, the field (job 5): the portal NPCs that a field holds when the hero enters it, moving on
+// The stand-in game server, the field: the portal NPCs that a field holds when the hero enters it, moving on
 // the field, talking to a portal NPC and the move to another field that a portal or the map's field buttons ask for.
 // It knows the fields and the portal of the client's data rows (fielddef, npcdef, npcportal) by the few facts its
 // answers need, and places the portal NPC where the client's regen data puts it; no game rules beyond them (a move is

@@ -1,4 +1,4 @@
-// The stand-in game server, what the client asks for as the hero enters a field (issue 11's rest) and no other job
+// The stand-in game server, what the client asks for as the hero enters a field and no other part
 // answers: the dungeon list with the time left to the daily reset (REQ_INDUNLIST) and the hero's counts of the dungeons
 // with an EnterLimit (kept in Server.Dungeons.cs); and, unasked, a guild member's guild info (ANS_GUILDINFO, as the guild
 // window's ask gets it), which the client clears at each character info and reads as held once in a field.

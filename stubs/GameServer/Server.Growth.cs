@@ -1,4 +1,4 @@
-// The stand-in game server, growth (job 9): the hero's points, stats and gear score that the status windows show (sent
+// The stand-in game server, growth: the hero's points, stats and gear score that the status windows show (sent
 // when the hero enters a field and after each change), learning a skill and resetting it for its steps' skill points (the
 // skill learn window), receiving the rest exp (the rest exp window), raising a monster of the collection (the monster
 // collection window) and registering a transform (the transform window). It knows the skill, rest exp price, collection and transform rows of the client's

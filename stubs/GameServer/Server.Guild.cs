@@ -1,4 +1,4 @@
-// The stand-in game server, the guild (job 13): creating a guild (the name rules: 2 to 16 characters, not taken; the
+// The stand-in game server, the guild: creating a guild (the name rules: 2 to 16 characters, not taken; the
 // recruit line at most 30), its info and members, finding guilds by name, asking to join (at once or onto the wait
 // list, as the guild's join state says), the master accepting or refusing a request, leaving, putting out and
 // disbanding, the recruit settings, the notice, members' positions and the master's hand-over (as the client's

@@ -1,10 +1,10 @@
-// The stand-in game server, the guild's other parts (job 13): guild skills put into the guild's slots and upgraded in
+// The stand-in game server, the guild's other parts: guild skills put into the guild's slots and upgraded in
 // them (the client's guildskill rows: guild level, gold), the guild shop (its list and buying for gold), the guild
 // war's matching request and its cancel (the master, the client's guild war dungeon; two guilds that asked are matched
 // and their members may enter the war's field until the war ends, its indundef row's TimeLimit after the match: the
 // members there get its result, each guild's score the count of its members there, and leave as the dungeons' heroes
-// do), and the guild dungeon (the client's guild dungeon row, entered through job 14's dungeon move) with its boss list
-// and the summoning of a boss there (the client's guildboss rows, for gold; the boss stands in the dungeon as job 6's
+// do), and the guild dungeon (the client's guild dungeon row, entered through the dungeons' move, Server.Dungeons.cs) with its boss list
+// and the summoning of a boss there (the client's guildboss rows, for gold; the boss stands in the dungeon as the field's
 // monsters do).
 using System;
 using System.Collections.Generic;
@@ -227,7 +227,7 @@ namespace GameServer
 
         /// <summary>
         /// Two guilds that asked are matched: each connected member may enter the war's dungeon (its way in and back as
-        /// job 14's dungeons keep it) and learns so from the guild's info (ANS_GUILDINFO's war record with its token).
+        /// the other dungeons keep it) and learns so from the guild's info (ANS_GUILDINFO's war record with its token).
         /// </summary>
         private void MatchGuildWar(Guild A, Guild B)
         {
@@ -331,7 +331,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// REQ_INDUNENTER → ANS_INDUNENTER: a member enters the guild's dungeon, matched at once as job 14's dungeons are
+        /// REQ_INDUNENTER → ANS_INDUNENTER: a member enters the guild's dungeon, matched at once as the other dungeons are
         /// (ANS_MATCHINGINDUN and the move to the dungeon's server).
         /// </summary>
         private void IndunEnter(Link Link, REQ_INDUNENTER Req)

@@ -1,4 +1,4 @@
-// The stand-in game server, inventory and equipment (job 7): a new character's items and gold, equipping and taking
+// The stand-in game server, inventory and equipment: a new character's items and gold, equipping and taking
 // off, the equipment window's show/hide options, using and deleting an item, the warehouse (deposit and withdraw), the
 // bag's and warehouse's expansion (invenexpanddef) and the NPC store (its list, buying, selling). Filled from the
 // request and the character's items (State.Inventory.cs); an invalid request gets the client's own code (full bag,

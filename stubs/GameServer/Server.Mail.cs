@@ -1,4 +1,4 @@
-// The stand-in game server, the mailbox (job 12): the letters in the state listed a page at a time, read, their
+// The stand-in game server, the mailbox: the letters in the state listed a page at a time, read, their
 // items taken (points onto the character's points, items into its bag, each told to the client) and deleted.
 using System.Collections.Generic;
 using NetWork.Tcp;

@@ -1,4 +1,4 @@
-// The stand-in game server, growth's pets (job 9): pets are items of the pet bag (positions 182..245; the worn pet in
+// The stand-in game server, growth's pets: pets are items of the pet bag (positions 182..245; the worn pet in
 // equipment slot 30) that a new character finds two of; the pet window puts one on (the inventory's equip answer),
 // reforges one with others as its material (their exp, for as much gold, up the reforge levels, never to the hero's
 // level), decomposes them into iron pieces and summons new ones for gold. It knows the client's pet rows (itemdef,

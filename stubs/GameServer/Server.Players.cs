@@ -1,4 +1,4 @@
-// The stand-in game server, the other players in the field (jobs 5 and 12): the heroes entered in one field of one channel
+// The stand-in game server, the other players in the field: the heroes entered in one field of one channel
 // are told of each other (SYN_CHARACTERIN with the hero's worn items, guild and wing, as its own character info holds
 // them) when one enters the field, of its leaving (SYN_CHARACTEROUT: it enters another field, returns to the select,
 // logs out or disconnects) and of each move it makes there (SYN_MOVECHARACTER). In a field of fielddef PvpType 1 the hero

@@ -1,4 +1,4 @@
-// The stand-in game server, NPC friendship (job 10): an NPC with the friendship function (npcfunclist function 7: the
+// The stand-in game server, NPC friendship: an NPC with the friendship function (npcfunclist function 7: the
 // star keeper, NPC 9) keeps each hero's friendship with it; a talk (joke, listen, greeting) raises it, a gift of its
 // gift list raises it by the row's friendship for the row's price, and once it is full (its npcfriendship row) the
 // reward takes that much and gives the reward list's astras one unit of exp each (bootydef Exp, up the bootyexptable

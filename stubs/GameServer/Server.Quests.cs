@@ -1,4 +1,4 @@
-// The stand-in game server, quests and NPCs (job 10): the quest NPC beside field 1000's portal, the hero's quest list
+// The stand-in game server, quests and NPCs: the quest NPC beside field 1000's portal, the hero's quest list
 // when it enters a field, accepting a quest, its progress when the hero reaches the quest's place, and its reward at
 // the reward NPC. It knows the quest of the client's data rows (questdef, questprocess, questreward, npcdef 2) by the
 // few facts its answers need (Quests.Defs); the rules are in Quests, the answers here.

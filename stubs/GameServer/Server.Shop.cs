@@ -1,4 +1,4 @@
-// The stand-in game server, the cash shop (job 15): the shop's category events (the data's cashshopcategoryevent rows
+// The stand-in game server, the cash shop: the shop's category events (the data's cashshopcategoryevent rows
 // that the hero can still take), each category's products (ALL: every product; NON: the growth plan's) and the
 // purchase of a product with a point the character holds (its price taken, its points given, its count kept); the
 // monthly pay's two products are sold for real money only; the payment log (of real-money payments) stays empty; a

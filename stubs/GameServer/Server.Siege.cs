@@ -1,6 +1,6 @@
-// The stand-in game server, the siege itself (job 14): a member of the guild whose bid won (State.SiegeWinner) learns on
+// The stand-in game server, the siege itself: a member of the guild whose bid won (State.SiegeWinner) learns on
 // entering a field that the siege of the castle (indundef 2900) is on (SYN_INDUNSTATUS with the siege field's server and
-// a token) and may enter it (the guild window's siege event, the client's IndunLogin; job 14's dungeon move); there its
+// a token) and may enter it (the guild window's siege event, the client's IndunLogin; the dungeons' move); there its
 // states run as the dungeons' do, and reaching the castle's gate (the field's end point) takes the castle: SYN_INDUNCLEAR
 // with the two guilds' grades and the gold won, then the guild's members (ANS_GUILDINFO) and the member's score
 // (SYN_INDUNMEMBERSCORE). Then the siege is over (token 0), and the winning guild holds the castle (State.SiegeOwner): the

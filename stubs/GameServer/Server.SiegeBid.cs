@@ -1,4 +1,4 @@
-// The stand-in game server, the siege bid (job 15): a guild's master, of a guild of level 5 or more, bids gold for the
+// The stand-in game server, the siege bid: a guild's master, of a guild of level 5 or more, bids gold for the
 // siege of the castle (indundef 2900); the bid must be above the highest bid so far, each guild bids once. The bidding
 // ends at one time (State.SiegeBidTime after the first field entry); then the guild with the highest bid wins the siege,
 // the next bidding opens, and the heroes in a field are told (the siege event; the winner's members, its status).

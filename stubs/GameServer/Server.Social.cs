@@ -1,4 +1,4 @@
-// The stand-in game server, the social part (job 12): chat relayed between the connected clients (each channel
+// The stand-in game server, the social part: chat relayed between the connected clients (each channel
 // type to its own listeners, a whisper to the named character and back to its sender); friends (asked of the other
 // character when it is connected, added at once when it is not; removed by name; listed on entering the field);
 // parties (an invitation passed to the invited character, whose answer makes or grows the inviter's party; leaving

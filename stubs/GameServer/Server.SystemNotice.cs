@@ -1,4 +1,4 @@
-// The stand-in game server, the system notices (job 16): SYN_SYSTEMNOTICE where the server's own state has the event
+// The stand-in game server, the system notices: SYN_SYSTEMNOTICE where the server's own state has the event
 // the notice tells of. The client's CChatManager.SynSystemNotice builds the text from the notice's type and ObjectId
 // (a data row) and adds it to the chat's system list; BOSS_APPEARACNE also shows as the pop-up notice.
 // - a quest's end at its reward NPC: QUESTEND with the NPC's npcdef row, to the hero (the text names no character);

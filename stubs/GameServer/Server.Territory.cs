@@ -1,4 +1,4 @@
-// The stand-in game server, the territory (job 14): a character's one territory (the herb garden, territorydef type 0,
+// The stand-in game server, the territory: a character's one territory (the herb garden, territorydef type 0,
 // given at grade 1), its list with the time to the day's reset, a production started when it is ready and the
 // day's yield is not used up, its reward (gold, territoryrewardlist 1) collected when it is done, and the upgrade to
 // grade 2 for its price (territorymateriallist 0: gold), and its list's booty (bootydef Type 0: the slime's jelly) sold for

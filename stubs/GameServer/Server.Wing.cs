@@ -1,4 +1,4 @@
-// The stand-in game server, growth's wings (job 9): every character has a wing (grade 1, taken off) that the character info
+// The stand-in game server, growth's wings: every character has a wing (grade 1, taken off) that the character info
 // carries; the wing window puts it on and takes it off and grows it by one exp a step, for the grade's material and gold
 // or, without the material, for its gold and cash, to the next grade when its exp is full; its costume tab sells a costume
 // (a bootydef row of BootyType.WING with a price) for the row's price, and one the character has is worn. It knows the

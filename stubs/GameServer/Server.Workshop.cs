@@ -1,4 +1,4 @@
-// The stand-in game server, the item workshop (job 8): enhance, reforge, craft, polishing, extract, making,
+// The stand-in game server, the item workshop: enhance, reforge, craft, polishing, extract, making,
 // decompose, alchemy and descent. Each answer takes the materials and the gold that the workshop item's facts name
 // from the character's items and points and gives back the changed records. It knows the workshop rows of the
 // client's data tables (itemdef, itemenhance, itemenhancematerial ...) by the few facts its answers need; every
@@ -172,11 +172,11 @@ namespace GameServer
                 WriteAstraSlots(writer, c);
             }
             foreach (CHARACTEREVENT_INFO e in events)
-                writer.Write(e);                                            // the cash shop's character events (job 15)
+                writer.Write(e);                                            // the cash shop's character events
             if (c != null)
                 WriteGrowthWing(writer, c);
             if (Guild != null)
-                writer.Write(new CHARACTER_GUILDINFO { GuildIdx = Guild.Idx, szGuildName = Guild.Name });     // the hero's guild (job 13)
+                writer.Write(new CHARACTER_GUILDINFO { GuildIdx = Guild.Idx, szGuildName = Guild.Name });     // the hero's guild
             Link.Send(writer);
             Log.Write(Link.Name, "-> ANS_CHARACTERINFO " + Note + ", " + items.Count + " items, " + points.Count + " points");
         }

@@ -1,4 +1,4 @@
-// The stand-in game server's state, job 7: where a character's items lie (Items and Points are the workshop's part,
+// The stand-in game server's state, the inventory: where a character's items lie (Items and Points are the workshop's part,
 // Server.Workshop.cs: equipment slots 0..31, bag slots from 32, and here the warehouse from 10000, as the client keeps
 // them apart), the bag's end and the warehouse's size that the client is told (characterdef's counts, raised by each
 // expansion), and the few facts of the client's item rows (itemdef, itemlimit: Data.Tables) that the inventory's

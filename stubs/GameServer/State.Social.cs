@@ -1,4 +1,4 @@
-// The stand-in game server's state, the social part (jobs 12 and 13): parties, friends, mail and guilds.
+// The stand-in game server's state, the social part: parties, friends, mail and guilds.
 using System.Collections.Generic;
 
 namespace GameServer
