@@ -1,4 +1,4 @@
-// The rule job 2 rests on: CAccountManager signs a guest in at once with no account object, and each social sign-in
+// The rule the sign-in rests on: CAccountManager signs a guest in at once with no account object, and each social sign-in
 // goes through its account object (Google's Java side, Facebook's CFacebookOAuth, Game Center, which the select
 // window never shows) and reports one failure when nobody is signed in.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 17, ads: no window of the program offers an ad and nothing calls CAdMobManager, CUnityAdsManager or the
+// Ads: no window of the program offers an ad and nothing calls CAdMobManager, CUnityAdsManager or the
 // LiveOps pop-up plug-in, so each is called here as a caller would; CGameManager.Awake starts Igaworks and Tnk
 // only where GlobalLocal.InitPlugins allows it. Each SDK stand-in never fills, and the managers' own no-ad
 // path follows: nothing is shown, no result or reward arrives.

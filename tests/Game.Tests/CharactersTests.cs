@@ -1,4 +1,4 @@
-// Job 4, characters: from the start, through the Player's commands against the stand-in server, a guest reaches
+// Characters: from the start, through the Player's commands against the stand-in server, a guest reaches
 // the character select scene (CSceneSelect), CCreateWindow refuses names by the client's own checks and by the
 // server's codes, creates one, CSelectWindow lists it, deletes it after the typed confirmation, and choosing one
 // sends the request to enter (REQ_CHARACTERINFO).
@@ -157,7 +157,7 @@ public class CharactersTests
 }
 
 /// <summary>
-/// The name rules of job 4: CCreateWindow's own checks (shorter than 2, a filter word of the data in any case)
+/// The character name rules: CCreateWindow's own checks (shorter than 2, a filter word of the data in any case)
 /// refuse before a request goes out; the server refuses a name taken in its group, a name the window would not
 /// have sent, and a full character list, and the create answer shows its code.
 /// </summary>

@@ -1,4 +1,4 @@
-// Job 6, combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
+// Combat: in field 1000 the stand-in server places a slime (12, 8) and a golem (8, 16); touching the slime
 // targets it (CTargetWindow), the skill bar's first slot (CBottomWindow, CSkillManager and the hero's skill action)
 // strikes it, the server's damage shows on the target's HP bar and the slime's answer on the hero's own (CHeroStateWindow);
 // a learned skill on W finishes the slime, whose booty flies to the hero (CDropObject, CBootyManager; the notice window

@@ -27,8 +27,8 @@ public class DataTableTests
     }
 
     /// <summary>
-    /// Two records each of the country table (job 2's country choice, keyed by Id) and the character table
-    /// (job 4's race and class, keyed by both), and an interface text list: the getters find each row by
+    /// Two records each of the country table (the country choice, keyed by Id) and the character table
+    /// (the character's race and class, keyed by both), and an interface text list: the getters find each row by
     /// its key with all its fields, and a missing key gives null (a missing text its marker).
     /// </summary>
     [Fact]
@@ -63,7 +63,7 @@ public class DataTableTests
     }
 
     /// <summary>
-    /// Job 4's name check (CCreateWindow asks IsFilter before it sends a new name): a word of the filter
+    /// The character name check (CCreateWindow asks IsFilter before it sends a new name): a word of the filter
     /// table's list 0 or list 1 found in a name, in any case, refuses it; a clean name passes.
     /// </summary>
     [Fact]

@@ -1,4 +1,4 @@
-// The rules the rest of job 14 rests on, as the stand-in server applies them with the client's own codes: the hero's
+// The rules the rest of the dungeons rest on, as the stand-in server applies them with the client's own codes: the hero's
 // ready answer needs a party gathering for it, an invitation a hero recruiting and an invited character on the server,
 // of the dungeon's level and free, a join the inviter's party still gathering and recruiting and the joiner free; the skirmish and the battle zone take only their own kind of dungeon,
 // and no hero waits for them; a reward pick needs a cleared dungeon with reward rows and the price of its count; an entry stops at the

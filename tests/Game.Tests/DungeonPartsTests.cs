@@ -1,4 +1,4 @@
-// Job 14's other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
+// The dungeons' other parts: the territory's herb garden and a production, collected at the walk's end for its gold, and
 // the upgrade to grade 2 for gold, and its store's jelly (a slain slime's, kept over a re-login) sold for gold; the siege event's window with the castle's
 // guild; through the hero menu, the party entry of dungeon 2001 gathers a party on the stand-in server,
 // whose ready window takes the hero in; the back key in the dungeon asks and escapes it; its party by invitation opens

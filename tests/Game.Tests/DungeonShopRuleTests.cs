@@ -1,4 +1,4 @@
-// The rules jobs 14 and 15 rest on, as the stand-in server applies them with the client's own codes: who may enter
+// The rules the dungeons and the shop rest on, as the stand-in server applies them with the client's own codes: who may enter
 // the dungeon, and what a product costs and who may buy it.
 using GameServer;
 using Xunit;

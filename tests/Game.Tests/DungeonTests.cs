@@ -1,4 +1,4 @@
-// Job 14, dungeons and PvP, through the hero menu (the right top window's Home button): the dungeon enter window lists
+// Dungeons and PvP, through the hero menu (the right top window's Home button): the dungeon enter window lists
 // the dungeon of the data rows; entering it matches at once on the stand-in server, the client moves to the dungeon's
 // server (logout, login, the dungeon's scene), its states show the timer and its boss stands in it; the boss kills the
 // hero, whose way out from the revival window opens the growth info window in the field; entered again, reaching its

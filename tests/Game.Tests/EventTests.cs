@@ -1,4 +1,4 @@
-// Job 11, attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
+// Attendance, events and achievements: the bottom window's attendance button opens CEventWindow (through the hero
 // menu; the hero menu's event button opens it on its daily book), whose daily and weekly books take the day's reward from
 // the stand-in server (credited as its row says), and whose coupon page sends a code (a wrong one gets the code's own
 // message; a right one's reward goes to the mailbox); the hero menu's achievement button opens CAchieveWindow, whose daily list

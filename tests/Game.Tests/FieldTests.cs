@@ -1,4 +1,4 @@
-// Job 5, the field: after the character is chosen on the select window (job 4), CSceneManager loads field 1000 from
+// The field: after the character is chosen on the select window, CSceneManager loads field 1000 from
 // its data row, scene objects and navigation map, the hero stands where the stand-in server puts it and the field
 // camera follows it, the map window shows the minimap with the field's name and the hero's position; a touch (the
 // Player's touch command) walks it on the navigation map around the field's wall; the map window lists the field's NPCs
@@ -6,7 +6,7 @@
 // minimap's camera on the field map, off for the world map, the back key closes it) and its field button bring it back;
 // the bottom window's joystick walks it, the
 // right-top menu's channel button moves it to the second channel, and its system menu leads back to the login screen.
-// Job 16's notice list: another player's whisper waits as an alarm, shown in the alarm panel once the hero menu closes.
+// The notice list: another player's whisper waits as an alarm, shown in the alarm panel once the hero menu closes.
 using System;
 using System.IO;
 using UnityEngine;
@@ -48,7 +48,7 @@ public class FieldTests
             Assert.NotNull(Global.MiniMap);
             Assert.Contains("[Game UI Root/Camera/BaseUI/MapWindow(Clone)]\n  Minimap/Name: 초원\n  Minimap/Pos: 008, 008", Player.Screen().Replace("\r", ""));
 
-            // Job 16, the notice list: a whisper from another player waits as an alarm; closing the hero menu shows the
+            // The notice list: a whisper from another player waits as an alarm; closing the hero menu shows the
             // alarm panel (NoticeAlarm; its mail button for the level achievement's reward, waiting since the entry), its whisper
             // button lists the alarm, and the alarm opens the chat's whisper tab.
             Other.Chat(ECHAT_TYPE.WHISPER, "Walker 반가워요");
@@ -209,7 +209,7 @@ public class FieldTests
             Assert.Contains("Channel/Label: 2채널", Player.Screen());
             Assert.Contains("Minimap/Name: 초원", Player.Screen());
 
-            // Job 16, the system menu: character select (asked first; taken while the hero walks, whose stop after the
+            // The system menu: character select (asked first; taken while the hero walks, whose stop after the
             // field is left the server drops) and, from the select window, back to the login screen (the login scene's
             // second CSceneManager gives way to the first).
             foreach (string Line in new[] { "touch 8 40", "click RightTopWindow(Clone)/SysMenu", "click SystemMenuWindow(Clone)/WindowBack/Container/Select" })

@@ -1,4 +1,4 @@
-// Job 16, saved options: the game manager's SGameOption is saved as CGameOptionWindow saves it when it closes, and
+// Saved options: the game manager's SGameOption is saved as CGameOptionWindow saves it when it closes, and
 // the next start (PlayerPrefs read again from the persistent folder) loads the same options as CGameManager.Awake
 // loads them.
 using System.Collections.Generic;

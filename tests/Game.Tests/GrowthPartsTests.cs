@@ -1,4 +1,4 @@
-// Job 9, growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
+// Growth's name cards, wings, pets, astras and growth plan: the hero's name card shows its name; the hero menu's
 // wing button opens the wing window on the wing the character info carries, which is put on, grows for its material
 // and gold and is taken off; the pet button opens the pet window on the pet bag, where a pet (its model shown) is put on, reforged with another as its
 // material, its message option kept, and summoned; the astra button opens the astras, one of which goes into a quick slot that the server

@@ -1,4 +1,4 @@
-// Job 9, growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
+// Growth: on entering the field the rest exp waiting is received; the hero status window shows the character's
 // level, class, race, exp and the stats the stand-in server sends (its class's base plus growth per level, scaled and
 // formatted by the interface texts); the skill learn window learns the first step of the class's skill group for the
 // skill points and gold of its row and registers it on the skill bar, and its reset gives the points back; the monster collection raises a monster's level for cash; the transform window

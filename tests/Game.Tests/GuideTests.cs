@@ -1,4 +1,4 @@
-// Job 10's guide and cut scene, job 6's leftovers: the quest-navigation tutorial that taking quest 1 starts (CGuideWindow:
+// The quests' guide and cut scene, and combat's leftovers: the quest-navigation tutorial that taking quest 1 starts (CGuideWindow:
 // its open button, its talk, the left quest list's cell), a monster striking a hero beside it unasked until it dies, the
 // revival window's item and cash revivals, and the boss's cut scene on entering the dungeon (CCutSceneManager,
 // CDirectorWindow); and the rules they rest on.

@@ -1,4 +1,4 @@
-// Job 13's other parts (guild skills, shop, events, guild war, guild dungeon and boss) through the guild window as the
+// The guild's other parts (guild skills, shop, events, guild war, guild dungeon and boss) through the guild window as the
 // hero menu opens it, and the stand-in server's rules for them.
 using System.Collections.Generic;
 using System.IO;

@@ -5,7 +5,7 @@ using PacketDef;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 13 (guild) as the program runs it in the field, beside a second player (OtherPlayer).</summary>
+/// <summary>The guild as the program runs it in the field, beside a second player (OtherPlayer).</summary>
 [Collection("Engine")]
 public class GuildTests
 {

@@ -1,6 +1,6 @@
-// The way into field 1000 that jobs 5 and later begin with: the program's start, the web notice closed and the data
-// loaded (job 1), a guest on the stand-in server's first channel (jobs 2-3), a character chosen on the select window
-// (job 4); Dispose disconnects, stops the server and empties the scene.
+// The way into field 1000 that the tests in the field begin with: the program's start, the web notice closed and the data
+// loaded, a guest on the stand-in server's first channel, a character chosen on the select window;
+// Dispose disconnects, stops the server and empties the scene.
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-// Job 7, inventory and equipment: the hero menu's bag lists the items that the stand-in server sends on entering the
+// Inventory and equipment: the hero menu's bag lists the items that the stand-in server sends on entering the
 // field, by tab and sorted; an item's tool tip shows; the sword is equipped and taken off, a potion used; the warehouse
 // takes one and gives it back; the NPC store sells one (and refuses when the gold is short) and buys one back. Plus
 // the rules they rest on: the bag's empty-slot search (client and server) and the equipment slot an item goes to.

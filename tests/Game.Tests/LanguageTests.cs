@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Job 2's language choice: GlobalLocal's rules by locale, and the data bundle that GlobalValue names for it.
+/// The language choice: GlobalLocal's rules by locale, and the data bundle that GlobalValue names for it.
 /// </summary>
 public class LanguageTests
 {

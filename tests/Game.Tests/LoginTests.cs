@@ -1,7 +1,7 @@
-// Jobs 2 and 3, account and server, as the user runs them: the Player in its own process (a program starts once per
+// Account and server, as the user runs them: the Player in its own process (a program starts once per
 // process) on a copy of Assets whose client setting points at the stand-in server on a free port of 127.0.0.1,
-// driven by command lines. Job 2: the terms are agreed, Google and Facebook sign-ins fail on their stand-ins and the
-// code's own failure box shows, a guest signs in and gets the server list that the server sends. Job 3: back to
+// driven by command lines. Account: the terms are agreed, Google and Facebook sign-ins fail on their stand-ins and the
+// code's own failure box shows, a guest signs in and gets the server list that the server sends. Server: back to
 // login from the list, the start button signs the guest in again, choosing a server enters its first channel and the
 // login there leaves the login screen for the next scene.
 using System;
@@ -70,7 +70,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void Job2_TermsAgreed_GoogleAndFacebookNotSignedIn_GuestGetsTheServerList()
+    public void Account_TermsAgreed_GoogleAndFacebookNotSignedIn_GuestGetsTheServerList()
     {
         ushort Port;
         using (GameServer.Host Server = StartServer(out Port))
@@ -101,7 +101,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void Job3_BackToLogin_SignInAgain_ChooseServer_EnterItsChannel()
+    public void Server_BackToLogin_SignInAgain_ChooseServer_EnterItsChannel()
     {
         ushort Port;
         using (GameServer.Host Server = StartServer(out Port))

@@ -1,4 +1,4 @@
-// Job 8's making and alchemy, and what job 7 still lacked: from the hero menu's factory the making window makes an
+// The workshop's making and alchemy, and what the inventory still lacked: from the hero menu's factory the making window makes an
 // enhance stone from two iron pieces and 100 gold (the item box shows what came and what was used), the magic menu's
 // alchemy turns three pieces and 200 gold into an essence, the list then shows the material short and the making
 // window refuses the gold it lacks with the code's own notice; the bag's mount and costume tabs list the horse and

@@ -5,7 +5,7 @@ using UnityEngine.AI;
 using Xunit;
 
 /// <summary>
-/// The hero's navigation (issue 8, job 5): the field's triangulation loaded into Global.NaviMap as
+/// The hero's navigation: the field's triangulation loaded into Global.NaviMap as
 /// CSceneGame.Init does, and a CPathFinder on it as CBaseModelControl drives it (Set, MoveToPosition,
 /// Update each frame).
 /// </summary>

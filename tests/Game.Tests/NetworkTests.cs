@@ -154,7 +154,7 @@ public class NetworkTests
     }
 
     /// <summary>
-    /// Job 3 (server and channel) on the network: against the stand-in server, the entry server's
+    /// Server and channel on the network: against the stand-in server, the entry server's
     /// SYN_CONNECT, the server list (ANS_SERVERINFO with the groups, names as Base64 of UTF-16), entering a
     /// group (ANS_ENTERSERVER with a channel), moving there with Reconnect as CRecvParser.AnsEnterServer
     /// does, the channel list, and changing channel with Reconnect again.
@@ -174,7 +174,7 @@ public class NetworkTests
             Assert.Equal((int)ESERVER_TYPE.SERVER_TYPE_ENTRY, CPacket.BytesToStruct<SYN_CONNECT>(Got.Buff).ServerType);
             Net.ClearNetLock(false);
 
-            Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-job3"));
+            Assert.True(Net.ReqServerInfo(EACCOUNT_TYPE.ACCOUNT_GUEST, "guest-4"));
             Assert.Equal(EPAKCETCMD.ANS_SERVERINFO, Until(EPAKCETCMD.ANS_SERVERINFO, out Got)[0]);
             CPacketReader Reader = new CPacketReader(Got.Buff, Got.BuffSize);
             ANS_SERVERINFO Info = Reader.Read<ANS_SERVERINFO>();

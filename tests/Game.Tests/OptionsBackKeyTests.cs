@@ -1,4 +1,4 @@
-// Job 16, the back key and the options window: in the field the back key (Escape) closes the open window and, with
+// The back key and the options window: in the field the back key (Escape) closes the open window and, with
 // none open, opens the system menu, whose exit asks to quit; the right-top menu's notice button opens the web notice,
 // whose Back closes it; the system menu's options button opens the game options
 // window in the hero menu, whose tabs show the saved options; an option changed there is saved when the window
@@ -48,7 +48,7 @@ public class OptionsBackKeyTests
             Assert.True(Player.Command("key Escape", TextWriter.Null));
             Assert.DoesNotContain("SystemMenuWindow(Clone)]", Screen());
 
-            // Job 16, the notice: the right-top menu's notice button opens the web notice (the web view stand-in opens
+            // The notice: the right-top menu's notice button opens the web notice (the web view stand-in opens
             // nothing and says so), and its Back closes it.
             List<string> Logs = new List<string>();
             Application.LogCallback Keep = (Text, Stack, Type) => { lock (Logs) Logs.Add(Type + " " + Text); };

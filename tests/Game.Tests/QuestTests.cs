@@ -1,4 +1,4 @@
-// Job 10, quests and NPCs: the quest NPC beside field 1000's portal offers its quest in CNpcWindow, the quest shows on
+// Quests and NPCs: the quest NPC beside field 1000's portal offers its quest in CNpcWindow, the quest shows on
 // CLeftQuestWindow (whose cell walks the hero to the NPC) and in CQuestWindow with its reward, reaching its place
 // fulfils it and the NPC gives its reward, whose exp takes the hero to level 2 (the level-up's system notice pop-up,
 // CMsgSystemNoticeBox, tells of the skill it may learn now); and the stand-in server's quest rules.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// UIReuseGrid as job 2's country choice uses it: CCountrySelectWindow fills its grid from the country table
+/// UIReuseGrid as the country choice uses it: CCountrySelectWindow fills its grid from the country table
 /// and each CCountrySelectCell shows its country.
 /// </summary>
 public class ReuseGridTests

@@ -1,4 +1,4 @@
-// Job 15, the cash shop: the shop window (the right top window's shop button) lists the categories of the data rows
+// The cash shop: the shop window (the right top window's shop button) lists the categories of the data rows
 // and each category's products that the stand-in server sends; a product sold for points is bought through the
 // purchase box and the server; one sold for real money, and the monthly pay's passes, go to the store of the build's
 // store type, whose stand-in never initialised: the client's own unpaid path shows, nothing is bought (a ONE store

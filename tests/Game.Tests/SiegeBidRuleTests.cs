@@ -1,4 +1,4 @@
-// The rules the siege bid (job 15) rests on: the stand-in server refuses a bid with the client's own codes, each of
+// The rules the siege bid rests on: the stand-in server refuses a bid with the client's own codes, each of
 // which the client's error text list names; the guild level the bid needs is carried from the guild's exp on the
 // guildlev rows as the client carries it.
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 15's bidding: the master of a level-5 guild opens the siege's bid from the siege window (the guild's info came
+// The siege's bidding: the master of a level-5 guild opens the siege's bid from the siege window (the guild's info came
 // with the field entry after the login; no guild window asked for it); a rival's bid of 600 comes in meanwhile, so the stand-in server refuses a bid of 500
 // (its error text shows, the least price becomes 600); 700 of the hero's 1000 gold then is the bid the window shows.
 using System.IO;

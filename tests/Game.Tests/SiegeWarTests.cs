@@ -1,4 +1,4 @@
-// Job 14's siege: the master of a level-5 guild bids for it, and once the bidding closes (the stand-in server's
+// The siege: the master of a level-5 guild bids for it, and once the bidding closes (the stand-in server's
 // State.SiegeBidTime, short here) its bid, the highest, has won: the master learns in the field that the siege is on,
 // enters the castle's field from the guild window's siege event, takes the castle at its gate
 // (the field's end point) and sees the result and its score; back in the field, the siege is over and the guild holds the

@@ -12,7 +12,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A second player beside the program (jobs 12 and 13): a second connection to the stand-in server, framed by the server's own
+/// A second player beside the program: a second connection to the stand-in server, framed by the server's own
 /// classes on the client's side of the socket, that logs in, enters its character and keeps the packets the server sends it.
 /// </summary>
 internal sealed class OtherPlayer : IDisposable
@@ -69,7 +69,7 @@ internal sealed class OtherPlayer : IDisposable
 }
 
 /// <summary>
-/// Job 12 (social) as the program runs it in the field, beside a second player (OtherPlayer).
+/// The social part as the program runs it in the field, beside a second player (OtherPlayer).
 /// </summary>
 [Collection("Engine")]
 public class SocialTests

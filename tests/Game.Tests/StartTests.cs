@@ -1,4 +1,4 @@
-// Job 1, start and load: through the Player's own setup, CPatch and CAssetBundleManager load the patch list and the
+// Start and load: through the Player's own setup, CPatch and CAssetBundleManager load the patch list and the
 // data bundles from StreamingAssets, and once the login notice is closed and CDataManager has loaded, the login
 // window shows its texts and its start button.
 using System.IO;
@@ -24,7 +24,7 @@ public class StartTests
         Assert.Contains("Login/GameStart/Label: 게임 시작", screen);
         Assert.Contains("(button) Login/GameStart", screen);
 
-        // Job 16's debug window (opened so when the scene's CGameManager.m_DebugWindow is on): the engine's last log line
+        // The debug window (opened so when the scene's CGameManager.m_DebugWindow is on): the engine's last log line
         // shows in its label; its buttons.
         Debug.Log("로그 한 줄");
         EngineHost.RunFrames(2);

@@ -1,4 +1,4 @@
-// Job 8, the workshop's other four parts: reforge, polishing, craft and craft costume, each from the hero menu's
+// The workshop's other four parts: reforge, polishing, craft and craft costume, each from the hero menu's
 // blacksmith or factory buttons with the inventory beside it in the tab's mode. Reforge takes its charm from its list's tool
 // tip (the second time from the bag's item tool tip's equipment menu) and a second charm as material, polishing takes the
 // ring picked in the inventory, craft and craft costume an item's option slot and a material's tool tip; each pays its

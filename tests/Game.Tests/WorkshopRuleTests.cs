@@ -1,4 +1,4 @@
-// Job 8's rules without the engine: the stand-in server's workshop checks (enhance's item, level, gold and stone;
+// The workshop's rules without the engine: the stand-in server's workshop checks (enhance's item, level, gold and stone;
 // decompose's items; a making recipe's materials; reforge's materials, exp and gold; craft's slots, material and gold;
 // polishing's gold and slots; descent's kind of material) with the client's own codes, and what they take and give.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 8, the item workshop: from the hero menu's blacksmith buttons the workshop opens its tab beside the inventory
+// The item workshop: from the hero menu's blacksmith buttons the workshop opens its tab beside the inventory
 // in the tab's mode; a sword picked in the inventory goes into the enhance tab, the enhance button takes the level's
 // stone and gold and the stand-in server's answer raises the level, which the tab shows; with too little gold the tab
 // shows the code's own shortfall notice and sends nothing. Decompose, descent and extract each take their item and
