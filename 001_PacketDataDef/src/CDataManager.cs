@@ -4517,7 +4517,7 @@ public class CDataManager
 				return null;
 			}
 			
-			return (List<SGuideObjList>)m_GuidObjList[Id];
+			return m_GuidObjList[Id];
 		}
 		
 		public SArenaEventDef? GetArenaEventDef(ushort Id)

@@ -536,7 +536,7 @@ public class CChatManager
 		if(m_BookmarkUser.ContainsKey(Idx))
 		{
 			// Returns a copy of the stored value. Null means the Idx is not bookmarked.
-			return (PacketDataDef.CHATCHARACTER_INFO)m_BookmarkUser[Idx];
+			return m_BookmarkUser[Idx];
 		}
 
 		return null;

@@ -55,7 +55,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
             }
             else
             {
-                switch ( (ECHAT_TYPE)m_Data.m_ChatData.ChatType )
+                switch ( m_Data.m_ChatData.ChatType )
                 {
                     case ECHAT_TYPE.SYSTEM:
                         m_CellText.color = NGUIText.ParseColor( "ffffff", 0 );
@@ -94,7 +94,7 @@ public class CChatMsgCell : UIReuseScrollViewCell
 
     void SetRaceMark()
     {
-        switch ( (ECHAT_TYPE)m_Data.m_ChatData.ChatType )
+        switch ( m_Data.m_ChatData.ChatType )
         {
             case ECHAT_TYPE.SYSTEM:
                 m_RaceMark.gameObject.SetActive( false );

@@ -34,7 +34,7 @@ public class CLeftQuestCell : UIReuseScrollViewCell
         m_QuestExplain.text = m_Data.m_QuestExplain;
         m_QuestProgress.text = m_Data.m_QuestProgress;
 
-        m_State = (EQUEST_STATE)m_Data.m_State;
+        m_State = m_Data.m_State;
         // Only cancel and end states show a colored state label; every other state hides it.
         switch(m_State)
         {

@@ -168,7 +168,7 @@ public class CLeftQuestWindow : CWindow
 				{
 					for( int j=0; j<TypeList[i].Count; ++j )
 					{
-		                CQuest data = (CQuest)TypeList[i][j];
+		                CQuest data = TypeList[i][j];
 						
 						if (data == null)
 							continue;

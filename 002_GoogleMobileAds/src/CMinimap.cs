@@ -230,7 +230,7 @@ public class CMinimap : MonoBehaviour
                 this.Init(Global.SceneMgr.CurrentFieldID, terrain.transform.localPosition, terrain.terrainData.size.x, terrain.terrainData.size.z);
 
 
-                CMapWindow map = (CMapWindow)Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
+                CMapWindow map = Global.WindowMgr.GetActiveWindow<CMapWindow>(EWINDOW_ID.MapWindow);
 
                 if (map != null)
                 {

@@ -522,7 +522,7 @@ public class CNpcWindow : CWindow
 			if( true == m_NpcMainFunction.ContainsKey(i))
 			{
 				ENPC_FUNCTION Function;
-				Function = (ENPC_FUNCTION)m_NpcMainFunction[i];
+				Function = m_NpcMainFunction[i];
 				// The button caption's interface text id is 1400 plus the function value.
 				string msg = IGlobal.DataMgr.GetInterFaceText( (uint)(1400 + Function) );
 				m_MainButtons[i].SetText( msg );

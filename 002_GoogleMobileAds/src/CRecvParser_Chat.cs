@@ -115,7 +115,7 @@ public class CRecvParser_Chat
 			string strMessage = Reader.ReadUnicode( SynData.MsgLen ); 
 
 			// 세팅한 시스템 Notice 메시지를 채팅창 맨 위줄에 출력
-			Global.ChatMgr.AnsChattingMsg( null, strMessage , (ECHAT_TYPE)ECHAT_TYPE.INFO );
+			Global.ChatMgr.AnsChattingMsg( null, strMessage , ECHAT_TYPE.INFO );
 
 			// The same text goes both to the chat window as INFO and to the headline notice.
 			Global.NoticeMgr.AddMsgHeadLine( strMessage );

@@ -268,7 +268,7 @@ public class CRecvParser_Guild
                             }
                             
                             // 공성입찰 윈도우가 열려 있을경우 다시 신청 할 수 있게 수정
-                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>((EWINDOW_ID)EWINDOW_ID.BiddingWindow);
+                            CBiddingWindow BiddingWindow = Global.WindowMgr.GetActiveWindow<CBiddingWindow>(EWINDOW_ID.BiddingWindow);
                             // An open bidding window is closed so that it reopens with the new
                             // siege state and bidding can be submitted again.
                             if (BiddingWindow != null)

@@ -211,7 +211,7 @@ public class CRecvParser_InDun
 					// alarm through. The alarm is dropped only when both are missing.
 					if(Global.HERO.Money.GetCurrency((EPOINT_TYPE)IndunData.Value.PriceType) < IndunData.Value.Price)
                     {
-                        uint uiItemDefID = Global.ItemMgr.GetItemCount_Inven((EITEM_TYPE)EITEM_TYPE.SPECIAL, (EITEM_SUBTYPE)EITEM_SPECIAL_TYPE.TICKET, (int)IndunData.Value.PriceType);
+                        uint uiItemDefID = Global.ItemMgr.GetItemCount_Inven(EITEM_TYPE.SPECIAL, (EITEM_SUBTYPE)EITEM_SPECIAL_TYPE.TICKET, (int)IndunData.Value.PriceType);
                         // 결재 수단 부족.(입장 비용 또는 결재 아이템)
                         if (uiItemDefID == 0)
                         {
