@@ -245,7 +245,7 @@ public class CChatManager
                     // PvpType 3 hides names with a numbered label, keeping only the names on the
                     // hero's side. When neither side is the hero or a party member, szMsg stays
                     // null and nothing is shown.
-                    if (Global.SceneMgr.CurrentDef.Value.PvpType == 3)
+                    if (Global.SceneMgr.CurrentDef.Value.PvpType == (ushort)EPvpType.CHAMPIONSHIP)
                     {
                         if(Global.HERO != null && Global.HERO.ObjectIdentity.m_Name.Equals(Data.szName))
                         {
@@ -286,7 +286,7 @@ public class CChatManager
                 if (Global.SceneMgr.CurrentDef != null)
                 {
 
-                    if (Global.SceneMgr.CurrentDef.Value.PvpType == 3)
+                    if (Global.SceneMgr.CurrentDef.Value.PvpType == (ushort)EPvpType.CHAMPIONSHIP)
                     {
                         if(Global.HERO != null && Global.HERO.ObjectIdentity.m_Name.Equals(Data.szName))
                         {

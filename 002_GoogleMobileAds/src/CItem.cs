@@ -357,7 +357,7 @@ public class CItem : IDisposable
 		m_AbilityCount = Info.AbilityCount;
 
 		//돌려준 만큼 추가해준 어빌리티만 더해 초기화 준비.
-		for (EITEMABILITY_TYPE i = (EITEMABILITY_TYPE)0; i < EITEMABILITY_TYPE.EITEMABILITY_TYPE_MAX; i++)
+		for (EITEMABILITY_TYPE i = EITEMABILITY_TYPE.ITEMABILITY_TYPE_BEGIN; i < EITEMABILITY_TYPE.EITEMABILITY_TYPE_MAX; i++)
 			m_PolishingAbility[i] = 0;
 	
 		// Every type is reset to 0 first, so calling this again never accumulates. With

@@ -245,7 +245,7 @@ public class CTargetWindow : CWindow
                         if (Global.SceneMgr.CurrentDef != null)
                         {
                             // pvp 전투모드 일때 다른 플레이어 이름 비공개
-                            if (Global.SceneMgr.CurrentDef.Value.PvpType == (Byte)0x03)
+                            if (Global.SceneMgr.CurrentDef.Value.PvpType == (ushort)EPvpType.CHAMPIONSHIP)
                             {
                                 if (Global.PartyMgr.IsParty == false || Global.PartyMgr.IsPartyMember(m_Target.ObjectIdentity.m_Idx) == false)
                                 {

@@ -783,7 +783,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
 
                 // Tiered cash gifts always check the currency at point type 0, the same one
                 // CalcCashMaxAmount compares against.
-                lHaveAmount = Global.HERO.Money.GetCurrency((EPOINT_TYPE)0);
+                lHaveAmount = Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH);
                 lTotalAmount = AmountInfo.Value.Amount;
                 uiMsgNameID = IGlobal.DataMgr.GetPointDef(EPOINT_TYPE.CASH).Value.NameId;
 
@@ -984,7 +984,7 @@ public class CNpcCommCell : UIReuseScrollViewCell
                     iTotalAmount = iTotalAmount + m_GiftAmountList[iTmp].Amount;
 
 
-                    if (iTotalAmount <= Global.HERO.Money.GetCurrency((EPOINT_TYPE)0))
+                    if (iTotalAmount <= Global.HERO.Money.GetCurrency(EPOINT_TYPE.CASH))
                     {
                         iMaxCount++;
                     }
