@@ -28,7 +28,7 @@ public class CRevivalWindow : CWindow
 
     public float  m_ShowTime = 60f;
     private bool  m_bMoveActive = true;   // 현위치 버튼 비활성여부.
-    private float? m_BaseShowTime;        // configured countdown length
+    private float m_BaseShowTime;         // configured countdown length
     
     private bool  m_IsAutoHero;    // 자동재시작 중인지
     private float m_Time;           // 표시 흐른 시간
@@ -91,6 +91,7 @@ public class CRevivalWindow : CWindow
 
 	protected override void InitWindow()
 	{
+		m_BaseShowTime = m_ShowTime;
 	}
 
 	public override void OnActive(bool bActive)
@@ -117,8 +118,7 @@ public class CRevivalWindow : CWindow
             // The coroutine is started and stopped by name, so renaming Co_ShowTime breaks both
             // calls.
             StopCoroutine("Co_ShowTime");
-            if (m_BaseShowTime != null)
-                m_ShowTime = m_BaseShowTime.Value;
+            m_ShowTime = m_BaseShowTime;
 
             Global.WindowMgr.DestroyDynamicWindow(EWINDOW_ID.eWINDOW_TOP_INFO);
         }
@@ -131,8 +131,6 @@ public class CRevivalWindow : CWindow
     /// </summary>
     public void SetUI()
     {
-        if (m_BaseShowTime == null)
-            m_BaseShowTime = m_ShowTime;
         m_bMoveActive = true;
         SPointUse? RevivalInfo = IGlobal.DataMgr.GetPointUse(EPOINTUSE_TYPE.REVIVAL);
         if(RevivalInfo != null)
