@@ -1750,7 +1750,8 @@ public class CRecvParser_Character
 				if (Global.GameMgr.m_GuideData != null)
 				{
 					CGuideWindow guideWindow = Global.WindowMgr.GetActiveWindow<CGuideWindow>(EWINDOW_ID.GuideWindow);
-					guideWindow.CheckEndGuideLevel();
+					if (guideWindow != null)
+						guideWindow.CheckEndGuideLevel();
 				}
 
                 Global.QuestMgr.AutoQuestReq();
@@ -2235,8 +2236,12 @@ public class CRecvParser_Character
 		Tcp.CPacketReader packetReader = new Tcp.CPacketReader(PacketBuff.Buff, PacketBuff.BuffSize);
 		PacketDef.ANS_UPDATEQUICKSLOT packet = packetReader.Read<PacketDef.ANS_UPDATEQUICKSLOT>();
 
-        
-        // The quick slot is updated without checking the return code.
+		if (0 > packet.Header.Rtn)
+		{
+			Global.NoticeMgr.AddPopUpNotice(IGlobal.DataMgr.GetErrorText(packet.Header.Rtn));
+			return true;
+		}
+
         Global.SlotMgr.UpdateQuickSlot(packet.QuickSlotInfo);
 
         Global.SlotMgr.UpdateSkillUI();
