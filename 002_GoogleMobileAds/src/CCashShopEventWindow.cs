@@ -294,6 +294,7 @@ public class CCashShopEventWindow : CWindow
             }
         }
 
+        SetActiveWindow(false);
         switch(m_eCashShopEventWinType)
         {
             case ECASHSHOPEVENTWIN_TYPE.ECASHSHOPWINTYPE_EVENT:

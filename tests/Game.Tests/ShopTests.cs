@@ -127,6 +127,11 @@ public class ShopTests
             Assert.True(Player.Command("key Escape", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => !Global.CashShopMgr.bPurchaseGuiding, 300));
             Assert.Null(Player.FindPath("CashShopEventWindow(Clone)"));
+            // The guiding's move released its pop-up (count and back-key entry): the next back key opens the system menu.
+            Assert.Equal(0, Global.WindowMgr.GetPopupCount());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
+            Assert.Contains("SystemMenuWindow(Clone)]", Screen());
+            Assert.True(Player.Command("key Escape", TextWriter.Null));
             Assert.True(Player.Command("click RightTopWindow(Clone)/Home", TextWriter.Null));
             Assert.True(Player.Command("click HeroMenuWindow(Clone)/WindowBack/MainMenuBtns/Btns/BagButton", TextWriter.Null));
             Assert.True(EngineHost.RunUntil(() => Player.FindPath("InventoryWindow(Clone)/Tab/Tab0") != null, 300));
