@@ -179,10 +179,8 @@ public class CGuildRankWindow : CWindow
 		if( EGUILD_RANKWIN_TYPE.ERANKWIN_TYPE_GUILD_FIND != m_eWinType )
 			return;
 
-		// The grid is emptied for each entry, so only the last entry of a search reply stays
-		// listed.
-		m_FindGrid.ClearItem(false);
-
+		// The grid was emptied when the search was sent (OnFindGuild), so each entry of the reply
+		// is added beside the ones before it.
 		CGuildInfoCelldata cellData = new CGuildInfoCelldata();
 		
 		cellData.m_GuildIdx = ListData.Idx;

@@ -26,7 +26,7 @@ public class GuildTests
     /// refused by the window's own rule, a good one creates the guild for its gold and shows it with the hero as its only member;
     /// the other player finds it by name and asks to join; the hero sees the request in the management tab, refuses it
     /// (the asker is told), and accepts the second request; the member list shows both, the history tells of both, and the new member's guild chat reaches
-    /// the hero; the rank tab lists it; the hero sets the guild's notice and recruit line (the member hears them, the guild's
+    /// the hero; the rank tab lists it, and its search every guild whose name holds the word; the hero sets the guild's notice and recruit line (the member hears them, the guild's
     /// lock is released) and contributes from the events tab: the guild's experience grows, the reward's guild points are the
     /// hero's and the next guild info keeps the contribution; from the member menu the hero makes the member its deputy (the
     /// notice names the rank), whispers to it and puts it out (its own contribution leaves with it); the hero disbands the guild (calling off the guild war that was
@@ -121,6 +121,13 @@ public class GuildTests
             Click("GuildWindow(Clone)/Tab/Tab5");
             Assert.True(EngineHost.RunUntil(() => Screen().Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사들"), 300), Screen());
             Assert.Contains("Find/Grid/GuildInfoCell(Clone)/Rank: 1st", Screen());
+            // Its name search lists every guild whose name holds the word.
+            lock (F.Server.State.Lock)
+                F.Server.State.Guilds.Add(new GameServer.Guild { Idx = 98, Name = "용사단" });
+            Player.Command("type GuildWindow(Clone)/Rank/Find/Name 용사", TextWriter.Null);
+            Click("GuildWindow(Clone)/Rank/Find/Search");
+            Assert.True(EngineHost.RunUntil(() => Screen().Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사단"), 300), Screen());
+            Assert.Contains("Find/Grid/GuildInfoCell(Clone)/Name: 용사들", Screen());
 
             // The notice (member tab) and the recruit line (management tab): the member hears each, and the guild's lock
             // is released.
