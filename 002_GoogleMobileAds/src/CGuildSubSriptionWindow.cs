@@ -52,8 +52,8 @@ public class CGuildSubSriptionWindow : CWindow
     }
 
     /// <summary>
-    /// On a match the method returns before the count update, so the counter label only changes
-    /// when the id was not found.
+    /// Removes the guild's row and counts its application off; an id not in the list changes
+    /// nothing.
     /// </summary>
     public void RemoveSubScriptGuild(ulong Idx)
     {
@@ -67,13 +67,13 @@ public class CGuildSubSriptionWindow : CWindow
             if(cellData.m_GuildIdx == Idx )
             {
                 m_Grid.RemoveItem(cellData);
+                // Guarded so the ushort does not wrap below zero.
+                if (0 < m_iCount)
+                    m_iCount -= 1;
+
+                m_PresentConditionInfo.text = m_iCount.ToString();
                 return;
             }
         }
-        // Guarded so the ushort does not wrap below zero.
-        if (0 < m_iCount)
-            m_iCount -= 1;
-
-        m_PresentConditionInfo.text = m_iCount.ToString();
     }
 }
