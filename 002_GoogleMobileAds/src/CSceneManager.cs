@@ -420,7 +420,7 @@ public class CSceneManager : MonoBehaviour
                 UnityEngine.Object.Instantiate(MainCameraObj);
             }
             // This loop only exits once Camera.main carries CCameraFollow; a main camera without
-            // it keeps the loop spinning every frame.
+            // it is checked again at the end of the next frame.
             while (true)
             {
                 if (Camera.main == null)
@@ -438,6 +438,7 @@ public class CSceneManager : MonoBehaviour
 
                     break;
                 }
+                yield return Wait;
             }
 
             SetMainCameraShaderSetting();
