@@ -9,6 +9,7 @@ public class CUvAni : MonoBehaviour
     public float            m_AniFrame;
     public bool             m_Loop;
     private float           m_StartTime;
+    private float           m_Delay;
     private bool            m_bStart;
 
     private float           m_EndAniFrame;
@@ -32,13 +33,13 @@ public class CUvAni : MonoBehaviour
 
         m_Renderer.enabled = false;
 
+        m_Delay = m_StartDelay;
         if (m_ParentEffect != null)
         {
-            // Higher AttackSpeed shortens the delay, e.g. delay 0.6 at speed 2 waits 0.3 s. This
-            // divides the public field itself, so each re-enable shrinks it again.
-            m_StartDelay /= m_ParentEffect.AttackSpeed;
+            // Higher AttackSpeed shortens the delay, e.g. delay 0.6 at speed 2 waits 0.3 s.
+            m_Delay /= m_ParentEffect.AttackSpeed;
         }
-        m_StartTime = Time.time + m_StartDelay;
+        m_StartTime = Time.time + m_Delay;
 
         if (m_AniFrame > 0)
         {
@@ -85,7 +86,7 @@ public class CUvAni : MonoBehaviour
                 {
                     m_bStart = false;
                     // Looping waits the same delay again before the next visible run.
-                    m_StartTime = Time.time + m_StartDelay;
+                    m_StartTime = Time.time + m_Delay;
                 }
                 return;
             }
