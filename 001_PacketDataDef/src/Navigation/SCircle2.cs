@@ -87,6 +87,8 @@ namespace Navigation
             {
                 // intersecting at a single point
                 zC = -zB / (2.0f * zA);
+                if (zC < 0.0f)
+                    return false; // 교차점이 반직선의 시작점 뒤쪽에 있음
 
                 IntersectPoint = PointA + (zC * zMove);
 
@@ -98,6 +100,8 @@ namespace Navigation
                 // determinant > Epsilon
                 // intersecting at 2 points
                 zC = (-zB + (float)Math.Sqrt(Discriminant)) / (2.0f * zA);
+                if (zC < 0.0f)
+                    return false; // 교차점이 반직선의 시작점 뒤쪽에 있음
 
                 // Only the larger root is used, so for a start point inside the circle this gives
                 // the exit point ahead of it.
