@@ -450,6 +450,7 @@ public class CBullet : MonoBehaviour
 					var RotValue = Quaternion.RotateTowards(m_Transform.rotation, MissileRot, 20f);
 					
 					m_Rigidbody.MoveRotation(RotValue);
+					m_Rigidbody.velocity = RotValue * Vector3.forward * m_Force;
 				}
 			}
 			break;
