@@ -443,10 +443,10 @@ public class CCraftCostumeCell : UIReuseScrollViewCell
 			return;
 		
 		m_TweenScale[m_OptionSlotIdx].gameObject.SetActive(false);
-		m_OptionSlotIdx = -1;
 		
 		SetItemIcon();
 		SetOptionItemIcon();
 		OnSelectCraftTargetIcon();
+		m_OptionSlotIdx = -1;
 	}
 }

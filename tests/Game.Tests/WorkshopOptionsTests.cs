@@ -135,6 +135,8 @@ public class WorkshopOptionsTests
             EngineHost.RunFrames(60);
             Assert.Equal(0, Gold());
             Assert.Equal(1u, Global.ItemMgr.GetItemCount_Inven(205));
+            // Once its attach tween ends, the filled slot is selected again (its select sprite shows).
+            Assert.NotNull(Player.FindPath("CraftCostume/Grid/CraftCostumeCell(Clone)/Slot0/ItemIcon2D(Clone)/Sprite_Center_0"));
 
             // A second ribbon of the same group does not go onto the same costume; without gold each part refuses with
             // its own message and nothing is sent: the second costume's ribbon...
