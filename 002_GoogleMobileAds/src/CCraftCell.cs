@@ -460,10 +460,10 @@ public class CCraftCell : UIReuseScrollViewCell
 			return;
 
 		m_TweenScale[m_OptionSlotIdx].gameObject.SetActive(false);
-		m_OptionSlotIdx = -1;
 		
 		SetItemIcon();
 		SetOptionItemIcon();
 		OnSelectCraftTargetIcon();
+		m_OptionSlotIdx = -1;
 	}
 }

@@ -452,8 +452,8 @@ public class CCraftWindow : CWindow
         else
             Global.ItemMgr.HideToolTip();
 
-        // After an attach the slot index is dropped so the next action has to pick a slot again;
-        // after a detach it stays selected.
+        // After an attach the slot index is dropped until the cell's attach tween ends and selects
+        // the slot again (CCraftCell.OnTweenScaleFin); after a detach it stays selected.
         if (true == m_bAttach)
             m_iSlotIdx = -1;
     }

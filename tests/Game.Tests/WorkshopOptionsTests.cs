@@ -117,8 +117,10 @@ public class WorkshopOptionsTests
             EngineHost.RunFrames(60);
             Assert.Equal(300, Gold());
             Assert.Equal(2u, Global.ItemMgr.GetItemCount_Inven(7004));
-            Assert.Contains("  (button) Grid/CraftCell(Clone)/Target/ItemIcon2D(Clone)\n  (button) Grid/CraftCell(Clone)/Slot1/ItemIcon2D(Clone)\n"
-                + "  (button) Grid/CraftCell(Clone)/Target/ItemIcon2D(Clone)\n  (button) Grid/CraftCell(Clone)/Slot0/ItemIcon2D(Clone)\n", Screen());
+            // Once its attach tween ends, the filled slot is selected again (shown, its select sprite too).
+            Assert.Contains("  (button) Grid/CraftCell(Clone)/Target/ItemIcon2D(Clone)\n  (button) Grid/CraftCell(Clone)/Slot0/ItemIcon2D(Clone)\n"
+                + "  (button) Grid/CraftCell(Clone)/Slot1/ItemIcon2D(Clone)\n  (button) Grid/CraftCell(Clone)/Target/ItemIcon2D(Clone)\n", Screen());
+            Assert.NotNull(Player.FindPath("Craft/Grid/CraftCell(Clone)/Slot0/ItemIcon2D(Clone)/Sprite_Center_0"));
 
             // Craft costume: the costume (bag tab: the first of two) takes a ribbon into its first slot.
             Click("click HeroMenuWindow(Clone)/WindowBack/Top/BackButton");
