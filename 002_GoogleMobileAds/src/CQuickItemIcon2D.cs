@@ -84,11 +84,10 @@ public class CQuickItemIcon2D : CItemIcon2D
        
         SetEnabled(true);
 
+        gameObject.SetActive(true);
+
         //쿨타임
         ResetCoolTime();
-
-
-        gameObject.SetActive(true);
     }
 	
 	/// <summary>
