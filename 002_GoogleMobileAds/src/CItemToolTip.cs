@@ -147,6 +147,7 @@ public class CItemToolTip : CWindow
   {
     m_PriceLabel.text = string.Empty;
     m_LifeTimeLabel.text = string.Empty;
+    StopCoroutine("Coroutine_LifeTime");
   }
 
   /// <summary>
